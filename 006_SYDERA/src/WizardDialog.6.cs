@@ -1,0 +1,752 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+using GlacialComponents.Controls;
+using BELDADEX;
+using UserNotification=BELDADEX.UserNotification;
+using SYDERAInterface;
+using BELVITOR;
+using System.Net.NetworkInformation;
+
+namespace SYDERA
+{
+	/// <summary>
+	/// Summary description for WizardDialog.
+	/// </summary>
+	public partial class WizardDialog : Form
+	{
+		internal sealed class au
+		{
+			public BELDADEX.GuiCacheNetwork cbi;
+			public ArrayList cbj;
+			public ArrayList cbk;
+			public ArrayList cbl;
+			public ArrayList cbm;
+			public ArrayList cbn;
+			public ArrayList cbo;
+			public ArrayList cbp;
+			public ArrayList cbq;
+			public Role cbr;
+			public NetworkType cbs;
+			public string cbt;
+			public string cbu;
+			public ArrayList cbv;
+			public string cbw;
+			public string cbx;
+			public int cby;
+			public bool cbz;
+			public aw cca;
+		}
+
+		internal struct ay
+		{
+			public bool ccf;
+			public bool ccg;
+			public bool cch;
+			public string cci;
+		}
+
+		private struct ax
+		{
+			public string ccb;
+			public TagStoreInfo ccc;
+			public bool ccd;
+			public ArrayList cce;
+		}
+
+		internal sealed class ba
+		{
+			public LicenseDialogType ccj;
+			public LicenseDialogType cck;
+			public string ccl;
+		}
+
+		private struct bb
+		{
+			public string ccm;
+			public string ccn;
+			public string cco;
+			public bool ccp;
+		}
+
+		private struct at
+		{
+			public bool cba;
+			public string cbb;
+			public string cbc;
+			public string cbd;
+			public bool cbe;
+			public string cbf;
+			public string cbg;
+			public string cbh;
+		}
+
+		/// <summary>
+		/// Creates the account and returns 1 on success, -1 when the account already exists, and 0
+		/// on failure. On -1 the returned value is still stored as the ID. A result of 0 shows an
+		/// error and removes the account from the config by name.
+		/// </summary>
+		private int cae()
+		{
+			int num = 0;
+
+			BELDADEX.WaitDialog waitDialog = (bxs as MainDialog).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.LanguageKeys.WD_MSG_RegisterAccount), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.LanguageKeys.WD_CAPTION_CreateAccount));
+						
+			string newnetwork = string.Empty;
+
+            try
+            {
+                SYDERAInterface.GUIInterface.Instance.WriteTrace("RegisterAccount:" + " " + bxw.cbi.Name + " "
+                    + bxv.ccf.ToString() + " " + bxv.cch.ToString() + " " + bxv.ccg.ToString() + " " + bxv.cci + " "
+                    + bxw.cbi.QuotaSize.ToString() + " " + bxw.cbi.QuotaWarningLimit.ToString() + " " + bxw.cbi.QuotaSizeExceededAction.ToString() + " ", false);
+                // An exception here leaves newnetwork empty, so it is treated as failure below
+                // rather than passed on to the caller.
+                newnetwork = SYDERAInterface.GUIInterface.Instance.CreateFSNetwork(bxw.cbi.Name, bxv.ccf, bxv.cch, bxv.cci, bxw.cbi.QuotaSize, bxw.cbi.CurrentSFolderSize, bxw.cbi.QuotaWarningLimit, bxw.cbi.QuotaSizeExceededAction);
+
+            }
+			catch(Exception ex)
+			{
+				SYDERAInterface.GUIInterface.Instance.WriteLog("Create FullSync account exception:" + ex.ToString(), true);
+			}
+
+			// The wait dialog is closed before any error box is shown, so it never stays up behind
+			// the notification.
+			waitDialog.Close();
+
+			if(newnetwork == string.Empty)
+			{
+				num = 0;
+			}
+			else if(newnetwork == "REGISTERACCT_NE_ERR_ACCT_EXISTS")
+			{
+				num = -1;
+			}
+			else
+			{
+				num = 1;
+			}
+
+			// The "exists" marker (-1) is also written into the ID, so callers have to check the
+			// sign before treating the ID as a real network ID.
+			if(num >=0 )
+			{
+				bxw.cbi.ID = newnetwork;
+			}
+
+			// Automate the process of refreshing of the network tree,
+			// After adding the new network, make sure to update the control tree
+			if ((bxs as MainDialog).atr() == false)
+				num = 0;
+
+			if(num == 0)
+			{
+				//Failed creating new FullSync account.
+				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_CreateNewNetworkError );
+				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed creating new FullSync account./notify",true );
+				(bxs as MainDialog).ark.bqp(
+					UserNotification.MessageType.Error, 
+					mbErrorText, 
+					UserNotification.NotificationButtons.OK, 
+					false, 
+					0, 
+					mbErrorText, 
+					string.Empty, 
+					Color.Black, 
+					false, 
+					false
+					);
+
+				//remove from config
+                if (SYDERAInterface.GUIInterface.Instance.LeaveTeam(bxw.cbi.Name))
+                {
+                    SYDERAInterface.GUIInterface.Instance.WriteLog("Removed Network", false);
+                }
+                else
+                {
+                    SYDERAInterface.GUIInterface.Instance.WriteLog("Failed removing network", true);
+                }
+			}
+
+			return num;
+		}
+
+		/// <summary>
+		/// Joins an existing integrated network with the same 1 / -1 / 0 result as cae. Unlike cae,
+		/// both 0 and -1 remove the entry from the config here, and no message is shown to the
+		/// user.
+		/// </summary>
+		private int caf()
+		{
+			int num = 0;
+
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("Create new Exchange profile: " + " " + bxw.cbi.ID + " " + bxv.cci + " ", false);
+			string newnetwork = string.Empty;
+
+			try
+			{
+				newnetwork = SYDERAInterface.GUIInterface.Instance.JoinIntegratedNetwork(bxw.cbi.ID, bxv.cci, bxh, bxi);
+			}
+			catch(Exception ex)
+			{				
+				SYDERAInterface.GUIInterface.Instance.WriteLog("Create new Exchange profile exception: " + ex.ToString(), true);
+			}
+
+			if(newnetwork == string.Empty)
+			{
+				num = 0;
+			}
+			else if(newnetwork == "REGISTERACCT_NE_ERR_ACCT_EXISTS")
+			{
+				num = -1;
+			}
+			else
+			{
+				num = 1;
+			}
+
+			if (num <= 0)
+			{
+				// couldn't create new network, remove the previous ID from the config XML
+				if (SYDERAInterface.GUIInterface.Instance.LeaveTeam(bxw.cbi.Name))
+				{
+					SYDERAInterface.GUIInterface.Instance.WriteLog("Removed Exchange profile", false);
+				}
+				else
+				{
+					SYDERAInterface.GUIInterface.Instance.WriteLog("Failed removing Exchange profile", true);
+				}
+			}
+			return num;
+		}
+
+		/// <summary>
+		/// Returns true on failure. That is the inverse of the service call, which returns true on
+		/// success.
+		/// </summary>
+		private bool cag()
+		{
+			bool flag = false;
+
+			// The flag is set before the call, so it stays set even when the expand fails.
+			bxx.ccp = true;
+
+    		BELDADEX.WaitDialog waitDialog = (bxs as MainDialog).avo( SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_MSG_Joiningstorenetwork ),  SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_CAPTION_Joiningstorenetwork ) );
+
+			waitDialog.idOL = true;
+			waitDialog.picBoxIcon.Visible = true;
+			waitDialog.Text = "";
+
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("ExpandOLIntegratedNetwork:" + " " + bxw.cbi.ID  + " " + bxx.cco + " ", false);
+			flag = !SYDERAInterface.GUIInterface.Instance.ExpandOLIntegratedNetwork(bxw.cbi.ID, bxx.cco);
+
+			// The short pause keeps the finished icon on screen briefly before the dialog closes.
+			System.Threading.Thread.Sleep(500);//set visual indicator that we are done
+
+			waitDialog.Close();
+
+			// Automate the process of refreshing of the network tree,
+			// After adding the new network, make sure to update the control tree
+			if ((bxs as MainDialog).atr() == false)
+				flag = true;
+
+			if (flag)
+			{
+				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_ExpandOLIntegratedNetworkError );
+				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed updating new FullSync account./notify",true );
+				(bxs as MainDialog).ark.bqp(
+					UserNotification.MessageType.Error, 
+					mbErrorText, 
+					UserNotification.NotificationButtons.OK, 
+					false, 
+					0, 
+					mbErrorText, 
+					string.Empty, 
+					Color.Black, 
+					false, 
+					false
+					);
+
+			}
+			return flag;
+		}
+
+		/// <summary>
+		/// Returns true on failure. An empty ID from the service means the network was not created.
+		/// The ID is stored only when it is not empty.
+		/// </summary>
+		private bool cah()
+		{
+			bool flag = false;
+
+			BELDADEX.WaitDialog waitDialog = (bxs as MainDialog).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_MSG_CreatingaFSAccount )	,  SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_CAPTION_CreateStoreNetwork ) );
+
+			waitDialog.idOL	= true;
+			waitDialog.picBoxIcon.Visible = true;
+			waitDialog.Text = "";
+
+			string newnetwork = string.Empty;
+			// create store network
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("InitOLIntegratedNetwork:" + " " + bxw.cbi.Name + " " 
+				+ bxx.ccm + " " + bxx.ccn + " " + bxx.cco + " ", false 
+				);
+			newnetwork = SYDERAInterface.GUIInterface.Instance.InitOLIntegratedNetwork(bxw.cbi.Name, bxx.ccm, bxx.ccn, bxx.cco);
+			
+			waitDialog.Close();
+
+			if(newnetwork == string.Empty)
+			{
+				flag = true;
+			}
+			else
+			{
+				bxw.cbi.ID = newnetwork;
+			}
+
+			// Automate the process of refreshing of the network tree,
+			// After adding the new network, make sure to update the control tree
+			if ((bxs as MainDialog).atr() == false)
+				flag = true;
+
+			if(flag)
+			{
+				//Failed creating new FullSync account.
+				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_CreateStoreNetworkError );
+				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed creating new FullSync account./notify",true );
+				(bxs as MainDialog).ark.bqp(
+					UserNotification.MessageType.Error, 
+					mbErrorText, 
+					UserNotification.NotificationButtons.OK, 
+					false, 
+					0, 
+					mbErrorText, 
+					string.Empty, 
+					Color.Black, 
+					false, 
+					false
+					);
+
+				//remove from config
+				if(SYDERAInterface.GUIInterface.Instance.LeaveTeam(bxw.cbi.Name))
+					SYDERAInterface.GUIInterface.Instance.WriteLog("Removed Network", false);
+				else
+					SYDERAInterface.GUIInterface.Instance.WriteLog("Failed removing network", true);
+			}
+
+			return flag;
+		}
+
+		/// <summary>
+		/// Fills the list with the stores of the profile in bxy.ccb and selects one of them. An
+		/// exact match with the saved store wins. Otherwise the default store is picked, and
+		/// failing that the first item.
+		/// </summary>
+		private void cai(ListBox e)
+		{
+			e.Items.Clear();
+			this.Cursor = Cursors.WaitCursor;
+
+			//get stores info for the selected network's profile ID - either global or local network
+			XmlElement xmlStoreProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfileStores(bxy.ccb);
+
+			bool result = false;
+			foreach(XmlNode xmlProf in xmlStoreProfs.ChildNodes)
+			{
+				TagStoreInfo tagStore = new TagStoreInfo(bxy.ccb, xmlProf);
+				int index = e.Items.Add(tagStore);
+				// Stores are compared by their XML form. Once result is true, a later default
+				// store is not selected as well. For a multi-select list, an earlier default can
+				// stay selected alongside a later exact match.
+				if ((bxy.ccc != null) && ( tagStore.ToXml() == bxy.ccc.ToXml() ) )
+				{
+					result = true;
+					e.SetSelected(index, true);
+				}
+
+				if((tagStore.bDefault) && (result == false))
+				{
+					result = true;
+					e.SetSelected(index, true);
+				}
+			}
+
+			if (e.Items.Count == 0)
+			{
+				SYDERAInterface.GUIInterface.Instance.WriteLog("No stores in this profile, chose another", false);
+			}
+			else if (result == false)
+			{
+				e.SetSelected(0, true);
+			}
+
+			this.Cursor = Cursors.Default;
+		}
+
+		private void caj(ListBox e)
+		{
+			XmlElement allOLProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfiles();
+			e.Items.Clear();
+			foreach(XmlNode i in allOLProfs.ChildNodes)
+			{
+				// Every profile node must carry a Name attribute, or this throws.
+				string profAttr = i.Attributes.GetNamedItem("Name").Value;
+				SYDERAInterface.GUIInterface.Instance.WriteLog("Found Profile: " + profAttr, false);
+				int index = e.Items.Add(profAttr);
+				XmlNode myAttrNode = i.Attributes.GetNamedItem(profilecheckAttributeName);
+				if ( myAttrNode != null )
+				{
+					if ( myAttrNode.Value.Equals(profilecheckAttributeValue))
+						e.SetSelected(index, true);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills the tree with the stores of the profile in bxx.ccm. In StoreChange mode only the
+		/// store already bound to the account is shown.
+		/// </summary>
+		private void cak(TreeView e)
+		{
+			e.Nodes.Clear();
+			this.Cursor = Cursors.WaitCursor;
+
+			//get stores info for the selected network's profile ID - either global or local network
+			XmlElement xmlStoreProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfileStores(bxx.ccm);
+
+			TreeNode defaultStore = null;
+
+			e.BeginUpdate();
+			foreach(XmlNode xmlProf in xmlStoreProfs.ChildNodes)
+			{
+				TagStoreInfo tagStore = new TagStoreInfo(bxx.ccm, xmlProf);
+				if (bxq == bc.StoreChange && bxw.cbi.StoreID != tagStore.strID)
+					continue;
+
+				TreeNode node = new TreeNode(tagStore.strName);
+				if(tagStore.bDefault == true)
+					defaultStore = node;
+
+				node.ImageIndex = 1;
+				node.SelectedImageIndex = 1;				
+				node.Tag = tagStore;
+				// The empty child acts as a placeholder, so the node shows an expand glyph before
+				// its folders are loaded.
+				node.Nodes.Add(string.Empty);
+				
+				e.Nodes.Add(node);
+
+				// DoEvents lets other messages run inside BeginUpdate, so handlers can run while
+				// the tree is half filled.
+				Application.DoEvents();
+			}
+
+			if(e.Nodes.Count == 0)
+			{
+				SYDERAInterface.GUIInterface.Instance.WriteLog("No stores in this profile, chose another", false);
+				MessageBox.Show( this, SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_NoStores ), SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_Caution ) );
+			}
+			else
+			{
+				if(defaultStore == null && e.Nodes.Count != 0)
+					defaultStore = e.Nodes[0];
+
+				if(defaultStore != null)
+				{
+					e.SelectedNode = defaultStore;
+										
+					// The chosen store is expanded only after a successful logon to it.
+					if(SYDERAInterface.GUIInterface.Instance.LogonToStore((TagStoreInfo)defaultStore.Tag))
+						defaultStore.Expand();
+				}
+			}
+
+			e.EndUpdate();
+
+			this.Cursor = Cursors.Default;
+		}
+
+		/// <summary>
+		/// Walks the tree depth first and adds the Tag of every checked node to t. Unchecked
+		/// parents are still searched. x is set when at least one node is checked and is never
+		/// cleared, so the caller must reset it first.
+		/// </summary>
+		private void cal(TreeNode e, ArrayList t, ref bool x)
+		{
+			foreach(TreeNode i in e.Nodes)
+			{
+				if(i.Checked == true)
+				{
+					t.Add(i.Tag);
+					x = true;
+				}
+
+				if(i.Nodes.Count > 0)
+				{
+					cal(i, t, ref x);
+				}
+			}		
+		}
+
+		/// <summary>
+		/// e is the ping timeout in milliseconds. The proxy is applied only when the host answers
+		/// the ping. A port that is not numeric throws in int.Parse, and the catch below logs that
+		/// as a ping exception.
+		/// </summary>
+		private void cam(int e)
+		{
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("Testing Proxy:" + " " + bxz.cbf, false);
+
+			Ping ping = new Ping();
+			try
+			{
+				PingReply reply = ping.Send(bxz.cbf, e);
+				if(reply.Status == System.Net.NetworkInformation.IPStatus.Success)
+				{
+					// Attempt to add the manual proxy
+					bool bSuccess;
+					bSuccess = SYDERAInterface.GUIInterface.Instance.SetProxyServer(bxz.cbf, int.Parse(bxz.cbg), bxz.cbh);
+					if(bSuccess == false)
+					{
+						SYDERAInterface.GUIInterface.Instance.WriteLog("Failed setting proxy: " + bxz.cbf + ":" + bxz.cbg, true);
+					}
+					else
+					{
+						// The manual proxy settings are saved and switched on only after
+						// SetProxyServer succeeds, so a failed proxy is never left as the active
+						// setting.
+						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerAddress(bxz.cbf);
+						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerPort(int.Parse(bxz.cbg));
+						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerType(bxz.cbh);
+
+						SYDERAInterface.GUIInterface.Instance.SetManualProxy(true);
+
+						SYDERAInterface.GUIInterface.Instance.WriteTrace("Applied manual proxy: " + bxz.cbf + ":" + bxz.cbg, false);
+					}
+
+				}
+				else
+				{
+					SYDERAInterface.GUIInterface.Instance.WriteLog("Pinging proxy returned: " + reply.Status.ToString(), true);
+				}
+			}
+			catch(Exception ex)
+			{
+				SYDERAInterface.GUIInterface.Instance.WriteLog("Ping exception: " + ex.ToString(), true);
+			}
+
+		}
+
+		/// <summary>
+		/// Returns false when the password prompt is cancelled, and the store's password is then
+		/// left unchanged.
+		/// </summary>
+		private bool can(TagStoreInfo e)
+		{
+			LoginPstDialog loginPstDialog = new LoginPstDialog(this);
+			loginPstDialog.anm.Text = e.strName;
+			loginPstDialog.anp.Text = e.strProfile;
+			
+			BELDADEX.MiscIO.SetForegroundWindowEx(loginPstDialog);
+			loginPstDialog.ShowDialog(this);
+
+			if(loginPstDialog.canceled)
+				return false;
+
+			e.strPassword = loginPstDialog.password;
+			return true;
+		}
+
+		/// <summary>
+		/// Builds folder nodes under t by recursion. x is the parent path. Task, journal and search
+		/// folders are skipped together with all their subfolders.
+		/// </summary>
+		private void cao(XmlNode e, TreeNode t, string x)
+		{
+			TagFolderInfo tagFolder = null;
+
+			foreach(XmlNode i in e)
+			{
+				tagFolder = new TagFolderInfo(i, x);
+
+				if (tagFolder.FolderIPMType != SYDERAInterface.TagFolderInfo.ExchUIDefinedFolders.ExchUIFolderIPMTask && tagFolder.FolderIPMType != SYDERAInterface.TagFolderInfo.ExchUIDefinedFolders.ExchUIFolderIPMJournal && tagFolder.FolderType != SYDERAInterface.TagFolderInfo.ExchUIGenericFolders.ExchUIFolderSearch)
+				{
+					TreeNode node = new TreeNode(tagFolder.FolderName);
+					node.Tag = tagFolder;
+
+					// Folders that are already synchronized are greyed out but still listed.
+					if(SYDERAInterface.GUIInterface.Instance.IsOLFolderSynchronized(tagFolder.FolderMapiID))
+					{
+						node.ForeColor = System.Drawing.Color.LightGray;
+					}
+
+					if(tagFolder.FolderType.Equals(SYDERAInterface.TagFolderInfo.ExchUIGenericFolders.ExchUIFolderInbox ))
+					{
+						node.ImageIndex = 2;
+						node.SelectedImageIndex = 2;						
+					}
+					else if(tagFolder.FolderType.Equals(SYDERAInterface.TagFolderInfo.ExchUIGenericFolders.ExchUIFolderCalendar ))
+					{
+						node.ImageIndex = 3;
+						node.SelectedImageIndex = 3;
+					}				
+					else if(tagFolder.FolderType.Equals(SYDERAInterface.TagFolderInfo.ExchUIGenericFolders.ExchUIFolderContact ))
+					{
+						node.ImageIndex = 4;
+						node.SelectedImageIndex = 4;
+					}
+					else if(tagFolder.FolderType.Equals(SYDERAInterface.TagFolderInfo.ExchUIGenericFolders.ExchUIFolderTask ))
+					{
+						node.ImageIndex = 5;
+						node.SelectedImageIndex = 5;
+					}
+					else if(tagFolder.FolderType.Equals(SYDERAInterface.TagFolderInfo.ExchUIGenericFolders.ExchUIFolderNote ))
+					{
+						node.ImageIndex = 6;
+						node.SelectedImageIndex = 6;
+					}
+					else if(tagFolder.FolderType.Equals(SYDERAInterface.TagFolderInfo.ExchUIDefinedFolders.ExchUIFolderSFolder ))
+					{
+						//SFolders
+						node.ImageIndex = 7;
+						node.SelectedImageIndex = 7;
+
+					}
+
+					//check if this folder has subfolders, recursive
+					if(i.ChildNodes.Count > 0)
+					{
+						// Children are added before the node itself is attached to t.
+						cao(i, node, tagFolder.FolderPath);
+					}
+
+					t.Nodes.Add(node);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Sending this report is best effort, and any failure, including a missing n.exe, is
+		/// ignored.
+		/// </summary>
+		private void cap(BELDADEX.ErrorIO.ID e)
+		{
+			try
+			{
+				SYDERAInterface.GUIInterface.Instance.WriteLog("Sending signup failure data to CCP: " + e.ToString(), true);
+
+				string szDisplayVersion = "Sending signup failure data to CCP: " + e.ToString();
+				string szVersion = System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString();
+
+				string szDataDir = SYDERAInterface.GUIInterface.Instance.GetBinDir() + System.IO.Path.DirectorySeparatorChar.ToString() + "n.exe";
+				System.Diagnostics.FileVersionInfo myFileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo (szDataDir);
+				string szDMVersion    = myFileVersionInfo.FileVersion;
+
+				MiscIO.PostSignUpFailedData ( bxz.cbb,	System.Environment.MachineName,
+					SYDERAInterface.GUIInterface.Instance.Language.ActiveLanguage,
+					szDisplayVersion, szVersion, szDMVersion
+					);
+			}
+			catch
+			{
+			}
+		}
+
+		private void car(object e, EventArgs t)
+		{
+			// Only a trial license in the trial-license page takes the bzy path.
+			if(bxo == az.TrialLicense && SYDERAInterface.GUIInterface.Instance.License.IsTrial)
+			{
+				bzy();
+			}
+			else
+			{
+				byx();
+			}
+		}
+
+		private void cas(object e, EventArgs t)
+		{
+			bzy();
+		}
+
+		private void cav(object e, PaintEventArgs t)
+		{
+			try
+			{
+				BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, bwu, bxb, t.Graphics);
+			}
+			catch 
+			{
+				return;
+			}
+		}
+
+		private void caw(object e, EventArgs t)
+		{
+			bxb.Refresh();
+		}
+
+		private void cax(object e, HelpEventArgs t)
+		{
+			BELDADEX.MiscIO.LaunchTrackingUrl( SYDERAInterface.GUIInterface.Instance.Language, BELDADEX.LanguageKeys.URL_Help, UserActionSource.SourceEnum.WizardHelp, false, string.Empty );
+			t.Handled = true;
+		}
+
+		private void cay(object e, EventArgs t)
+		{
+			Dispose(true);
+		}
+
+		/// <summary>
+		/// Sizes the button to fit its text. Text wider than 100 px gets 20 px of padding. Narrower
+		/// text gets a width from 100 to 120, with less padding the further the text falls short.
+		/// For example, text 90 px wide on a plain button gives diffX = 10 and padding 10, so a
+		/// width of 110. The bwx and bwy buttons also subtract a 16 px icon allowance first.
+		/// </summary>
+		private void caz(SNButton e)
+		{
+			Graphics graphics = this.CreateGraphics();			
+			SizeF sizeF = graphics.MeasureString(e.Text, e.Font );
+			int minWidth = 100;
+			int widthAddFactor = ((int)sizeF.Width);
+
+			if(widthAddFactor > minWidth)
+			{
+				e.Width = widthAddFactor + 20;
+			}				
+			else if(widthAddFactor <= minWidth)
+			{
+				int diffX = 0;
+				if (e == bwy || e == bwx) // buttons to be right-aligned
+					diffX = minWidth - widthAddFactor - ( 16 + 0 );
+				else
+					diffX = minWidth - widthAddFactor;
+
+				// When diffX is 20 or more, paddingRight is at most 0 and the width stays at 100.
+				int paddingRight = 20 - System.Math.Abs(diffX);
+								
+				if( paddingRight > 0 && paddingRight <= 20)
+					e.Width = minWidth + paddingRight;
+				else
+					e.Width = minWidth;
+			}
+
+			if (e == bwx)
+			{
+				// back button to be right-aligned
+				bwx.Location = new Point(bwt.Width - bwx.Width - 10, bwz.Location.Y);
+
+				// The icon is drawn 24 px from the button's right edge.
+				e.IconPositionX = e.Width - 24;
+			}
+
+			if (e == bwy)
+			{
+				// nothing button to be right-aligned
+				bwy.Location = new Point(bwx.Location.X - bwy.Width - 10, bwz.Location.Y);
+			}
+		}
+	}
+}

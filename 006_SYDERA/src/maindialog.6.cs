@@ -1,0 +1,837 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Reflection;
+using GlacialComponents.Controls;
+using BELDADEX;
+using SYDERAInterface;
+
+namespace SYDERA
+{
+    /// <summary>
+    /// main dialog with the network lists and their context menus
+    /// </summary>
+    public sealed partial class MainDialog : System.Windows.Forms.Form
+    {
+        internal enum ag
+	{
+	    mvDefault,
+	    mvFS,
+	    mvOL
+	}
+
+
+#region helper functions
+
+	private BELDADEX.GuiCacheNetworkPeer FindPeerByPeerId(BELDADEX.GuiCacheNetwork pTargetNetwork, string pPeerId)
+	{
+	    foreach (BELDADEX.GuiCacheNetworkPeer tmpPeer in pTargetNetwork.Peers)
+	    {
+		if (tmpPeer.PeerID == pPeerId)
+		{
+		    return tmpPeer;
+		}
+	    }
+            return null;
+	}
+#endregion	
+	// ---------------
+	#region listview event handling
+
+        private void mlButtonStartSynk_Click(object sender, System.EventArgs e)
+	{
+            StartSynchronization();
+        }
+
+        private void mlMenuItemViewDetails_Click(object sender, System.EventArgs e)
+	{
+	    // show the details dialog
+	    GlacialComponents.Controls.GlacialList lReview;
+	    System.Windows.Forms.ListView lNetworkDetail;
+	    NetworkType lFoundNetworksType;
+	    string captionText = string.Empty;
+	    string lDetails = string.Empty;
+	    string lUserName = GUIInterface.Instance.GetUserName();
+	    string lUserEmail = GUIInterface.Instance.GetUserEmail();
+	    
+	    // The folder view uses aqn and the default texts; any other view mode, including
+	    // mvDefault, is treated as online and uses aqo.
+	    if (arh == MainDialog.ag.mvFS)
+	    {
+		lReview = aqn;
+		lFoundNetworksType = NetworkType.FS;
+		lDetails = arn.TransMsg(LanguageKeys.view_network_details_default_html);
+	    }
+	    else
+	    {
+		lReview = aqo;
+		lFoundNetworksType = NetworkType.OL;
+		lDetails = arn.TransMsg(LanguageKeys.view_network_details_overview_html);
+	    }
+	    
+	    // Without arv only a summary over the whole list is shown. With arv the details come from
+	    // the controls of the selected network in aqp.
+	    if (!arv)
+	    {
+		NetworkSummaryReportView lDlgNetworkReport = 
+		    new NetworkSummaryReportView(lReview, lFoundNetworksType, lUserName, lUserEmail);
+		lDlgNetworkReport.Text = lDetails;
+		lDlgNetworkReport.ShowDialog();
+		return;
+	    }
+	    
+            // the api has to be used for collecting and showing the network details 
+	    string lNetworkInformation = aqa.Text;
+	    ListView tmpLvPeers = aqp.mlListViewPeers;
+            if (arh == MainDialog.ag.mvFS)
+	    {
+		captionText = aqp.mlTextBoxFSLocation.Text;
+		NetworkDetailsReportSFView lDlgStandardDetailedNetworkReport = 
+		    new NetworkDetailsReportSFView(lNetworkInformation, tmpLvPeers, captionText, lFoundNetworksType);
+		lDlgStandardDetailedNetworkReport.Text = 
+		    arn.TransMsg(LanguageKeys.view_network_details_default_caption);
+		lDlgStandardDetailedNetworkReport.ShowDialog();
+	    }
+	    else
+	    {
+		// if it is an overview network the description is part of the network details list
+		// so theres need not to provide the description as additional parameter
+		lNetworkDetail = aqp.mlListViewNetworkDetails;
+		NetworkDetailsReportOLView lDlgStandardDetailedNetworkReport = 
+		    new NetworkDetailsReportOLView(lNetworkInformation, tmpLvPeers, lNetworkDetail, lFoundNetworksType);
+		lDlgStandardDetailedNetworkReport.Text = arn.TransMsg(LanguageKeys.view_network_details_overview_caption);
+		lDlgStandardDetailedNetworkReport.ShowDialog();
+	    }	    
+        }
+
+        private void mlMenuItemMaximize_Click(object sender, System.EventArgs e)
+        {
+            WindowState = FormWindowState.Maximized;
+        }
+
+        private void MainDialog_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void mlMenuItemSendLog_Click(object sender, System.EventArgs e)
+        {
+	    ark.SendLog(string.Empty);
+	}
+
+	private void mlMenuItemOpenNetworksFolder_Click(object sender, System.EventArgs e)
+        {
+	    BELDADEX.GuiCacheNetwork lClickedNetwork = GetSelectedNetwork();
+	    if (lClickedNetwork != null)
+	    {
+                // FSPath is compared with the empty string only; a null path would still reach
+                // OpenFolder.
+                if (lClickedNetwork.FSPath != string.Empty)
+                {
+                    ark.OpenFolder(lClickedNetwork.FSPath);
+                }		
+	    }
+	}
+	#endregion
+        // ---------------
+        #region context menu event handler methods
+
+        private void mlMenuItemQuit_Click(object sender, System.EventArgs e)
+	{
+	    ark.QuitApplication();
+        }
+
+        private void mlMenuItemOptions_Click(object sender, System.EventArgs e)
+        {
+	    // Options are available only once P2P is started. Afterwards the tray menu is flagged for
+	    // a forced refresh whatever the dialog result was.
+	    if (GUIInterface.Instance.IsP2PStarted)
+	    {
+
+	        // open option dialog
+	        Options lOptionsDialog = new Options(this);	
+                DialogResult dialogResult = lOptionsDialog.ShowDialog();
+	
+	        GUIInterface.Instance.TrayMenuNeedsRefresh = true;
+	        GUIInterface.Instance.TrayMenuForceRefresh = true;
+	        ShowBalloonSync(true);
+	    }
+        }
+
+        private void mlMenuItemMyAccount_Click(object sender, System.EventArgs e)
+        {
+            GUIInterface.Instance.InsertStat(Trans.dy(-85601114), GUIInterface.Instance.Language.ActiveLanguage);
+            GUIInterface.Instance.SaveStats();
+	    
+	    MiscIO.LaunchTrackingUrl(arn, LanguageKeys.my_account_url, UserActionSource.SourceEnum.IconMenuMyAccountLink, false, string.Empty);
+	}
+
+	private void mlMenuItemHelp_Click(object sender, System.EventArgs e)
+	{
+	    try
+	    {
+	    	MiscIO.LaunchTrackingUrl(arn, LanguageKeys.help_url, UserActionSource.SourceEnum.IconMenuHelp, false, string.Empty);
+	    }
+	    catch (Exception ex)
+	    {
+	        GUIInterface.Instance.WriteLog(Trans.dy(-85601098) + ex.ToString(), true);
+	    }
+	}
+	
+	private void mlMenuItemUnReadFileFolders_Click(object sender, System.EventArgs e)
+	{	    
+	    try
+	    {
+		MiscIO.LaunchTrackingUrl(arn, LanguageKeys.activate_message_center_url, UserActionSource.SourceEnum.IconMenuUnReadFilesFolders, false, string.Empty);
+	    }
+	    catch (Exception ex)
+	    {
+	        GUIInterface.Instance.WriteLog(Trans.dy(-85601045) + ex.ToString(), true);
+	    }		
+	}
+        
+	private void mlMenuItemCheckForUpdates_Click(object sender, System.EventArgs e)
+        {
+            AssemblyName lCurrentAsmName = Assembly.GetEntryAssembly().GetName();	
+            string lUpdateMessage = string.Empty;
+	    Hashtable lMessageDetails = null;
+	    Version lVersion = null;
+            
+            // An empty returned message means no update. Otherwise the shown version is stored, so
+            // the update message is recorded as shown for that version.
+            string lMessage = GUIInterface.Instance.CheckForUpdate(lCurrentAsmName.Version, out lUpdateMessage, out lMessageDetails, out lVersion);
+            
+            if (lMessage.Length <= 0)
+            {
+                ark.ShowInfoMessage(arn.TransMsg(LanguageKeys.info_no_update_found), false, 1, string.Empty, Color.Black, false);
+            }  
+            else
+            {
+                // show the description message and the download link were the installation files are available
+                ark.OpenMessage(UserNotification.MessageType.SoftwareUpdate, arn.TransMsg(LanguageKeys.info_update_found), 
+                                       UserNotification.NotificationButtons.CheckBox, false, 1, Trans.dy(-85601009), lMessage, Color.Black, false, false
+                                       );
+                
+		GUIInterface.Instance.UpdateMessageShown = true;
+		GUIInterface.Instance.StoreUpdateMessageShown(lVersion);
+	    }
+        }
+
+        private void mlMenuItemBuy_Click(object sender, System.EventArgs e)
+        {
+            // Upgrade is only offered when a license key exists and the license permits upgrading;
+            // otherwise the buy page opens.
+            if (GUIInterface.Instance.License.LicenseKey != string.Empty && GUIInterface.Instance.License.IsUpgradePossible)
+            {
+                MiscIO.LaunchTrackingUrl(arn, LanguageKeys.upgrade_url, UserActionSource.SourceEnum.IconMenuUpgrade, false, string.Empty);
+            }
+            else
+            {
+                MiscIO.LaunchTrackingUrl(arn, LanguageKeys.buy_url, UserActionSource.SourceEnum.IconMenuBuy, false, string.Empty);
+            }
+        }
+
+        private void mlMenuItemFeedback_Click(object sender, System.EventArgs e)
+        {
+            MiscIO.LaunchTrackingUrl(arn, LanguageKeys.feedback_url, UserActionSource.SourceEnum.IconMenuFeedback, false, string.Empty);
+        }
+
+        private void mlMenuItemViewDetails_Popup(object sender, System.EventArgs e)
+        {
+            if (arv)
+            {
+                if (arh == MainDialog.ag.mvFS)
+                {
+                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_details_default);
+                }
+                else
+                {
+                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_details_overview);
+                }
+            }
+            else
+            {
+                if (arh == MainDialog.ag.mvFS)
+                {
+                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_summary_default);
+                }
+                else
+                {
+                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_summary_overview);
+                }
+            }
+        }
+
+	/// <summary>
+        /// disable menu items if invalid network is selected
+        /// </summary>
+        private void mlContextMenuTaskSelection_Popup()
+        {        
+	    try
+	    {
+		if (arh == MainDialog.ag.mvFS)
+		{
+		    if (aqn.SelectedItems.Count > 0)
+		    {
+			string networkId = ((GlacialComponents.Controls.GLItem)(aqn.SelectedItems[0])).Tag.ToString();
+
+			BELDADEX.GuiCacheNetwork lClickedNetwork;
+			// The cache is only read under its SyncRoot because other threads update it; the found
+			// object is used after the lock is released.
+			lock (GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot)
+			{
+			    lClickedNetwork = FindNetworkById(GUIInterface.Instance.CacheFSNetworksUnsafe, networkId, true);
+			}
+
+			// Mark read and mark unread are mutually exclusive, so only the action that changes
+			// the current state is offered.
+			if (lClickedNetwork != null && lClickedNetwork.Status == BELDADEX.NetworkStatus.Good)
+			{		        
+			    if (lClickedNetwork.Unread)
+			    {
+		                aof.Enabled = true;
+		                aog.Enabled = false;
+			    }
+			    else
+			    {
+		                aog.Enabled = true;
+		                aof.Enabled = false;
+		            }
+
+			    // Share is offered only for manager, business or file sharing licenses. The text
+			    // is share self only when an admin-allowed license meets the Admin role on this
+			    // network.
+			    if (GUIInterface.Instance.License.IsManager || GUIInterface.Instance.License.IsBusiness
+			        || GUIInterface.Instance.License.IsFileSharing)
+			    {
+			        if (GUIInterface.Instance.License.AdminAllowed && lClickedNetwork.Role == BELDADEX.Role.Admin)
+			        {
+			            ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_self);
+			        }
+			        else
+			        {
+			            ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_online);
+			        }		           
+			        ara.Enabled = true;
+			    }
+			    else
+			    {
+			        ara.Enabled = false;
+			    }	
+
+			    // Networks where the user is Admin, ReadOnlyInvited or Local get view wording;
+			    // other roles get open wording.
+			    if (lClickedNetwork.Role == Role.Admin ||
+				lClickedNetwork.Role == Role.ReadOnlyInvited ||
+				lClickedNetwork.Role == Role.Local)
+			    {
+				aoh.Text = arn.TransMsg(LanguageKeys.action_view);
+			    }
+			    else
+			    {
+				aoh.Text = arn.TransMsg(LanguageKeys.action_open);
+			    }
+			    aoh.Enabled = true;
+			    aoe.Enabled = true;
+			    aod.Enabled = true;
+			    aod.Text = arn.TransMsg(LanguageKeys.menu_networks_download);
+			    are.Enabled = true;
+			    aok.Enabled = true;
+			    ard.Enabled = false;
+			    arc.Enabled = false;
+			}
+			else
+			{
+			    // there is a network entry selected but this network is not a valid network
+			    arc.Enabled = true;
+			    ard.Enabled = true;
+			    are.Enabled = true;
+			    arc.Text = arn.TransMsg(LanguageKeys.no_network_downloads);
+			    ard.Text = arn.TransMsg(LanguageKeys.no_network_uploads);
+			    aoh.Enabled = false;
+			    aod.Enabled = false;
+			    aoe.Enabled = false;
+			    aog.Enabled = false;
+			    aof.Enabled = false;
+			    ara.Enabled = false;
+			}
+		    }
+		    else
+		    {	// no entry was selected
+			aoh.Enabled = false;
+			arc.Enabled = false;
+			ard.Enabled = false;
+			aoe.Enabled = false;
+			aod.Enabled = false;
+			aof.Enabled = false;
+			aog.Enabled = false;
+			ara.Enabled = false;
+			are.Enabled = false;
+		    }
+		    aoc.Enabled = true;
+		    aoc.Text = arn.TransMsg(LanguageKeys.menu_help_details);
+		}
+		else
+		{	// online networks selected
+		    if (aqo.SelectedItems.Count > 0)
+		    {
+		    	GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(aqo.SelectedItems[0]);
+			string networkId = lClickedItem.Tag.ToString();
+
+			BELDADEX.GuiCacheNetwork lClickedNetwork;
+			lock (GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot)
+			{
+			    lClickedNetwork = FindNetworkById(GUIInterface.Instance.CacheOLNetworksUnsafe, networkId, true);
+			}
+
+			if (lClickedNetwork != null && lClickedNetwork.Status == BELDADEX.NetworkStatus.Good)
+			{
+			    aod.Enabled = true;
+			    aod.Text = arn.TransMsg(LanguageKeys.menu_networks_list_members);
+			    aoh.Enabled = true;
+			    are.Enabled = true;
+			    ard.Enabled = false;
+			    arc.Enabled = false;
+			    if (lClickedNetwork.Role == Role.Admin ||
+				lClickedNetwork.Role == Role.ReadOnlyInvited ||
+				lClickedNetwork.Role == Role.Local)
+			    {
+				aoh.Text = arn.TransMsg(LanguageKeys.action_view_with_browser);
+			    }
+			    else
+			    {
+				aoh.Text = arn.TransMsg(LanguageKeys.action_open_with_browser);
+			    }
+			}
+			else
+			{
+			    // there is a network entry selected but this network is not a valid network
+			    arc.Enabled = true;
+			    ard.Enabled = true;
+			    arc.Text = arn.TransMsg(LanguageKeys.no_online_network_downloads);
+			    ard.Text = arn.TransMsg(LanguageKeys.no_online_network_uploads);
+			    are.Enabled = true;
+			    aoh.Enabled = false;
+			    aod.Enabled = false;
+			}
+		    }
+		    else
+		    {
+			// no entry was selected
+			aoh.Enabled = false;
+			aod.Enabled = false;
+			arc.Enabled = false;
+			ard.Enabled = false;
+			are.Enabled = false;
+		    }
+		    aoc.Enabled = true;
+		    aoc.Text = arn.TransMsg(LanguageKeys.menu_help_userguide);
+		    aoe.Enabled = false;
+		    aof.Enabled = false;
+		    aog.Enabled = false;
+		    ara.Enabled = false;
+		}
+		    
+		// These items belong to the network content menu and are switched off on every call here,
+		// so the final visibility pass hides them while the task selection menu is shown.
+		aoi.Enabled = false;
+		aoj.Enabled = false;
+		aok.Enabled = false;
+		aoo.Enabled = false;
+		aon.Enabled = false;
+		aol.Enabled = false;
+		aom.Enabled = false;
+	
+		// deactivate 'Infos & Updates' menu item if disabled in shfo
+		if (GUIInterface.Instance.GetDisableShellUITeamFunctions())
+		{
+		    aof.Enabled = false;
+		    aog.Enabled = false;
+		}
+
+		// make all disabled items invisible
+		for (int i = 0; i < aob.MenuItems.Count; i++)
+		{    
+		    // Only the top-level items of aob are walked, so an item's Visible always ends up
+		    // equal to its Enabled; every enable decision above therefore also decides whether the
+		    // item is shown at all.
+		    if (aob.MenuItems[i].Enabled)
+		    {
+			aob.MenuItems[i].Visible = true;
+		    }
+		    else
+		    {
+			aob.MenuItems[i].Visible = false;
+		    }	    
+		}
+	    }
+            catch (Exception ex)
+	    {
+	        GUIInterface.Instance.WriteLog(Trans.dy(-85600996) + ex.ToString(), true);
+	    }
+        }
+
+        private void mlContextMenuNetworksContent_Popup()
+        {
+            try
+            {
+		bool lPeerSelected = false;
+		bool lDetailSelected = false;
+		bool lAnythingSelected = false;
+		string lRoleName = string.Empty;
+
+		// Personal and free licenses never get invite or uninvite, whatever the right management
+		// for network arp would allow.
+		if (GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
+		{
+		    aoi.Enabled = false;
+		    aoj.Enabled = false;
+		}
+		else
+		{
+		    aoi.Enabled = GUIInterface.Instance.RightManagement.InviteAllowed(arp);
+		    aoj.Enabled = GUIInterface.Instance.RightManagement.UninviteAllowed(arp);
+		}
+		aoi.Visible = true;
+		aoj.Visible = true;
+		aol.Enabled = GUIInterface.Instance.RightManagement.AddFolderAllowed(arp);
+		aom.Enabled = GUIInterface.Instance.RightManagement.RemoveFolderAllowed(arp);
+		aoo.Enabled = true;
+		aoo.Visible = true;
+		are.Visible = false;
+		aok.Visible = true;
+		aon.Visible = false;
+
+		BELDADEX.Role lPeerRole;
+                if (arh == ag.mvOL)
+		{
+		    ara.Visible = false;
+		    // Only the online view has a detail list whose selection matters, so lDetailSelected
+		    // stays false in the folder view and aom is then disabled below.
+		    for (int i = 0; i < aqp.mlListViewNetworkDetails.Items.Count; i++)
+		    {
+			if (aqp.mlListViewNetworkDetails.Items[i].Selected)
+			{
+			    lDetailSelected = true;
+			    lAnythingSelected = true;
+			    break;
+			}
+		    }
+		}
+		else if (GUIInterface.Instance.License.IsManager || GUIInterface.Instance.License.IsBusiness
+			 || GUIInterface.Instance.License.IsFileSharing)
+		{
+		    if (GUIInterface.Instance.License.AdminAllowed &&
+			GUIInterface.Instance.RightManagement.GetOwnPeerRole(arp) == BELDADEX.Role.Admin)
+		    {
+			ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_self);
+		    }
+		    else
+		    {
+			ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_online);
+		    }
+		    ara.Enabled = true;
+		    ara.Visible = true;
+		}
+		else
+		{
+		    ara.Enabled = false;
+		    ara.Visible = false;
+		}
+
+		for (int i = 0; i < aqp.mlListViewPeers.Items.Count; i++)
+		{
+		    if (aqp.mlListViewPeers.Items[i].Selected)
+		    {
+			// network peer selected
+			lPeerSelected = true;
+			lAnythingSelected = true;
+			if (arh == ag.mvOL)
+			{
+			    aon.Visible = true;
+			}
+			lRoleName = aqp.mlListViewPeers.Items[i].Tag.ToString();
+			// The role name is the part of the peer tag before the Trans.dy(-85606981) separator.
+			// If the tag lacks it, IndexOf returns -1 and Substring throws; the outer catch then
+			// logs it and the rest of the popup setup is skipped.
+			lRoleName = lRoleName.Substring(0, lRoleName.IndexOf(Trans.dy(-85606981)));
+			try
+			{
+			    // A tag that does not name a Role member falls back to -1, which matches no Role
+			    // value, so the popup still opens.
+			    lPeerRole = (BELDADEX.Role)Enum.Parse(typeof(BELDADEX.Role), lRoleName);
+			}
+			catch (Exception ex)
+			{
+			    // The same -1 fallback is used in the assign role handler, so both paths treat an
+			    // unreadable role the same way.
+			    lPeerRole = (BELDADEX.Role)(-1);
+			    GUIInterface.Instance.WriteLog(Trans.dy(-85600947) + ex.ToString(), true);
+			}
+			// Every path in this block ends in break, so only the first selected peer decides the
+			// text of aoo. When assignment is not allowed, aoo keeps the text it had from the
+			// previous popup.
+			if (GUIInterface.Instance.License.AdminAllowed)
+			{
+			    if (!GUIInterface.Instance.RightManagement.AssignRoleAllowed(arp))
+			    {
+				// aoo stays enabled and visible here; only its text is left unchanged.
+				break;
+			    }
+			    aoo.Text = arn.TransMsg(LanguageKeys.menu_members_assign_role);
+			    break;
+			}
+			aoo.Text = arn.TransMsg(LanguageKeys.menu_members_show_role);
+			break;
+		    }
+		}
+
+		// These are reset after the loops so that the permission-based values set earlier are
+		// overridden whenever no peer or detail row is selected.
+		if (!lPeerSelected)
+		{
+		    aoj.Enabled = false;
+		    aoo.Enabled = false;
+		    aoo.Visible = false;
+		}
+		if (!lDetailSelected)
+		{
+		    aom.Enabled = false;
+		}
+		// With nothing selected in the folder network view, aok is hidden and aon is offered
+		// instead, unless the license is personal or free.
+		if (!lAnythingSelected && arh == ag.mvFS)
+		{
+		    aok.Visible = false;
+		    if (GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
+		    {
+			aon.Visible = false;
+		    }
+		    else
+		    {
+			aon.Visible = true;
+		    }
+		}
+		if (arh == ag.mvFS)
+		{
+		    aol.Visible = false;
+		    aom.Visible = false;
+		}
+		else
+		{
+		    aol.Visible = true;
+		    aom.Visible = true;
+		}
+		// The task selection items are hidden here because this menu shares aob with the task
+		// selection menu.
+		aoc.Visible = false;
+		aoh.Visible = false;
+		aod.Visible = false;
+		aoe.Visible = false;
+		aof.Visible = false;
+		aog.Visible = false;
+		arc.Visible = false;
+		ard.Visible = false;
+	    }
+            catch (Exception ex)
+	    {
+	        GUIInterface.Instance.WriteLog(Trans.dy(-85600880) + ex.ToString(), true);
+	    }            	  
+        }
+
+        /// <summary>
+        /// arv decides which of the two menus is built into the same context menu: network content
+        /// when true, task selection otherwise.
+        /// </summary>
+        private void mlContextMenu_Popup(object sender, System.EventArgs e)
+        {
+            if (arv)
+            {
+                mlContextMenuNetworksContent_Popup();
+            }
+            else
+            {
+                mlContextMenuTaskSelection_Popup();
+            }
+        }
+
+        private void mlMenuItemOpen_Click(object sender, System.EventArgs e)
+        {
+            OpenSelectedNetwork();
+        }
+
+        private void mlMenuItemUploadFile_Click(object sender, System.EventArgs e)
+        {
+            UploadFiles();
+        }
+
+        private void mlMenuItemDownloadFile_Click(object sender, System.EventArgs e)
+        {
+            DownloadFiles();
+        }
+
+        private void mlMenuItemMarkAsRead_Click(object sender, System.EventArgs e)
+        {
+	    // This relies on the menu item only being enabled with a folder network row selected in
+	    // aqn; SelectedItems[0] throws on an empty selection.
+	    GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(aqn.SelectedItems[0]);
+	    string networkId = lClickedItem.Tag.ToString();
+	    GUIInterface.Instance.MarkRead(networkId);
+        }
+
+	private void mlMenuItemMarkAsUnRead_Click(object sender, System.EventArgs e)
+	{
+	    GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(aqn.SelectedItems[0]);
+	    string networkId = lClickedItem.Tag.ToString();
+	    GUIInterface.Instance.MarkUnread(networkId);
+        }
+
+        private void mlListViewNetworks_DoubleClick(object sender, System.EventArgs e)
+        {
+            OpenSelectedNetwork();
+        }
+  
+	private void mlMenuItemNetworkShare_Click(object sender, System.EventArgs e)
+	{
+	    ShareNetwork();
+        }
+
+        private void mlListViewPeers_DoubleClick(object sender, System.EventArgs e)
+        {
+            // The role column is read from SubItems[2], so the peer list needs at least three
+            // columns.
+            if (aqp.mlListViewPeers.Items.Count > 0 && aqp.mlListViewPeers.SelectedItems.Count == 1)
+            {
+                ListViewItem lSelectedPeer = aqp.mlListViewPeers.SelectedItems[0];
+                ShowPeerDetails(lSelectedPeer.Text, lSelectedPeer.SubItems[2].Text, lSelectedPeer.Tag.ToString());
+            }
+        }
+
+        private void mlMenuItemAddFolder_Click(object sender, System.EventArgs e)
+        {
+            AddFolder();
+        }
+
+        private void mlMenuItemRemoveFolder_Click(object sender, System.EventArgs e)
+        {
+            RemoveFolder();
+        }
+
+	private void mlMenuItemAssignRole_Click(object sender, System.EventArgs e)
+	{
+	    try
+	    {
+		BELDADEX.GuiCacheNetwork lClickedNetwork = FindNetwork(arp, true);
+
+		// lClickedNetwork is looked up before this check, but it is only used inside it. If the
+		// lookup returns null, lClickedNetwork.Type throws and the outer catch logs it.
+		if (arp != string.Empty && aqp.mlListViewPeers.SelectedItems.Count == 1)
+		{
+		    ListViewItem lSelectedPeer = aqp.mlListViewPeers.SelectedItems[0];
+		    string lPeerId = lSelectedPeer.Text;
+		    string lPeerTag = lSelectedPeer.Tag.ToString();
+		    // The email is taken as the last ';'-separated field of the tag; a tag with no ';'
+		    // yields the whole tag.
+		    string[] lTagParts = lPeerTag.Split(new char[] { ';' });
+		    string lPeerEmail = lTagParts[lTagParts.Length - 1];
+		    string lRoleName = lSelectedPeer.Tag.ToString();
+		    // The same separator rule applies as in the content popup: a missing separator throws
+		    // and is logged by the outer catch.
+		    lRoleName = lRoleName.Substring(0, lRoleName.IndexOf(Trans.dy(-85606981)));
+		    BELDADEX.Role lPeerRole;
+		    try
+		    {
+			lPeerRole = (BELDADEX.Role)Enum.Parse(typeof(BELDADEX.Role), lRoleName);
+		    }
+		    catch (Exception)
+		    {
+			lPeerRole = (BELDADEX.Role)(-1);
+		    }
+
+		    // gui role assignment starts right here
+		    WizardDialog tmpWizardDlg = new WizardDialog(this);
+		    tmpWizardDlg.mrWizardSettings.mvPeerRole = lPeerRole;
+		    tmpWizardDlg.mrWizardSettings.mvNetworkType = lClickedNetwork.Type;
+		    tmpWizardDlg.mrWizardSettings.mvSelectedNetworkId = arp;
+		    tmpWizardDlg.mrWizardSettings.mvPeerId = lPeerId;
+		    tmpWizardDlg.mrWizardSettings.mvPeerKeys = new ArrayList();
+		    tmpWizardDlg.mrWizardSettings.mvPeerEmail = lPeerEmail;
+		    tmpWizardDlg.mrWizardType  = WizardDialog.bc.mvWizardAssignRole;
+		    tmpWizardDlg.ShowDialog();
+		}
+	    }
+	    catch (Exception ex)
+	    {
+		GUIInterface.Instance.WriteLog(Trans.dy(-85600831) + ex.ToString(), true);
+	    }
+	}
+
+	private void mlMenuItemListMembers_Click(object sender, System.EventArgs e)
+	{
+	    // aqn is passed for both views, while the worker picks the cache from arh. In the online
+	    // view, the id is therefore taken from the aqn selection.
+	    mlMenuItemListMembersWorker(aqn);
+	}
+
+	private void mlMenuItemListMembersWorker(GlacialList pListViews)
+	{
+		// SelectedItems[0] throws when nothing is selected. Tag.ToString() is never null for a tag
+		// that is set, so the check below only guards against an unusual ToString.
+		string networkId = ((GlacialComponents.Controls.GLItem)(pListViews.SelectedItems[0])).Tag.ToString();
+
+		if (networkId != null)
+		{
+			BELDADEX.GuiCacheNetwork lClickedNetwork;
+
+			// The OL cache's SyncRoot is locked even when the FS cache is searched, so a folder
+			// network lookup here is not serialized with the FS lock taken in the task selection
+			// popup.
+			lock (GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot)
+			{
+				GUIInterface.Instance.WriteTrace(Trans.dy(-85603147), false);
+
+				if (arh == ag.mvFS)
+				{
+					lClickedNetwork = 
+					FindNetworkById(GUIInterface.Instance.CacheFSNetworksUnsafe, networkId, true);
+				}
+				else
+				{
+					lClickedNetwork = 
+					FindNetworkById(GUIInterface.Instance.CacheOLNetworksUnsafe, networkId, true);
+				}
+			}
+
+			// show the members of the network
+			WizardDialog tmpWizardDlg = new WizardDialog(this);
+			tmpWizardDlg.mrWizardType  = WizardDialog.bc.mrWizardListNetworkMembers;
+			tmpWizardDlg.mrWizardSettings.mWizardProtocol = WizardDialog.aw.mvWizardModifyNetwork;
+			tmpWizardDlg.mrWizardSettings.mvSelectedNetwork = lClickedNetwork;
+			tmpWizardDlg.ShowDialog(this);
+		}
+	}
+
+	private void mlLinkLabelStatusInfo_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+	{
+		DialogResult result = System.Windows.Forms.MessageBox.Show(
+			Trans.dy(-85600776)
+		);
+	}
+
+	private void mlLinkLabelNetworkMemberError_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+	{
+	    // The member error worker is given whichever network list is visible, which lets aqo's
+	    // visibility stand for the online view.
+	    if (aqo.Visible)
+	    {
+	        mlLinkLabelNetworkMemberErrorWorker(aqo);
+	    }
+	    else
+	    {
+	        mlLinkLabelNetworkMemberErrorWorker(aqn);
+	    }
+	}
+	#endregion
+    }
+}

@@ -1,0 +1,111 @@
+using System;
+using SyncP2P;
+
+
+
+
+namespace P2PProcessor
+{
+	/// <summary>
+	/// Ordered list of ActiveTransferWrapper items that can be sorted in place through the inner
+	/// list.
+	/// </summary>
+	public class ActiveTransferCollection : System.Collections.CollectionBase
+	{
+		
+		public ActiveTransferCollection()
+		{
+		}
+
+		public void Add(P2PProcessor.ActiveTransferWrapper at)
+		{
+			this.List.Add(at);
+		}
+		
+		/// <summary>
+		/// An index outside 0..Count-1 is ignored rather than throwing.
+		/// </summary>
+		public void Remove(int index) 
+		{
+			if ((index > Count - 1) || (index < 0))
+			{
+				return;
+			}
+			else
+			{
+				List.RemoveAt(index);
+			}
+		}
+
+		/// <summary>
+		/// Sorts using each item's own IComparable ordering.
+		/// </summary>
+		public void Sort()
+		{
+			InnerList.Sort();
+		}
+
+		public void Sort(System.Collections.IComparer comparer)
+		{	
+			InnerList.Sort(comparer);
+		}
+
+		public void Sort(int index, int count, System.Collections.IComparer comparer)
+		{	
+			InnerList.Sort(index, count, comparer);
+		}
+
+		public object SyncRoot 
+		{ 
+			get { return InnerList.SyncRoot; }
+		}
+	    
+		public P2PProcessor.ActiveTransferWrapper this[int index]
+		{
+			get { return (P2PProcessor.ActiveTransferWrapper)List[index]; }
+		    
+			// Replaces in place: inserting first pushes the old item to index + 1, which is then
+			// removed.
+			set 
+			{ 
+				List.Insert(index, value);
+				List.RemoveAt(index + 1);
+			}
+		}
+	}
+
+	public class ActiveTransferWrapper
+	{
+		private SyncP2P.ActiveTransfer m_ActiveTransfer;
+		private long m_ID;
+
+		public ActiveTransferWrapper(SyncP2P.ActiveTransfer acTransfer)
+		{
+			m_ActiveTransfer = acTransfer;
+			m_ID = 0;
+		}
+
+		public SyncP2P.ActiveTransfer ActiveTransfer
+		{
+			get
+			{
+				return m_ActiveTransfer;
+			}
+		}
+
+		/// <summary>
+		/// Display number only, starting at 0; it is not taken from the underlying transfer.
+		/// </summary>
+		public long DisplayID
+		{
+			get
+			{
+				return m_ID;
+			}
+			set
+			{
+				m_ID = value;
+			}
+		}
+	}
+}

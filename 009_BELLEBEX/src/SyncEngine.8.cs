@@ -1,0 +1,633 @@
+using System;
+using System.Drawing;
+using System.Diagnostics;
+using System.Threading;
+using System.Windows.Forms;
+
+using OLProcessor;
+using BELDADEX;
+using BELVITOR;
+using IWshRuntimeLibrary;
+
+namespace BELLEBEX
+{
+	/// <summary>
+	/// The SyncEngine class is the core synchronization engine.
+	/// </summary>
+	public partial class SyncEngine
+	{
+        #region Actions
+
+		private bool ActionBuildOutlookConflicts(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			// Every action returns true without doing work when Continue is set and adx holds, so
+			// a caller that continues a run skips these steps but still treats them as succeeded.
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				// afg holds the name of the current step and is also buffered to the log, so the
+				// last step started can be traced if the engine stalls.
+				afg = d.u(-1289662510);
+				aew.WriteToBuffer(afg);
+
+				afb = new OLConflictManagement(this);
+				afb.BuildConflicts(aeq);
+
+				if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+				{
+					SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289662483), false);
+				}
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				// Exceptions are logged unless logging is NONE and the action then returns false;
+				// this pattern is repeated in every action.
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289662591) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+	
+		private bool ActionBuildFilesystemConflicts(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				afg = d.u(-1289663407);
+				aew.WriteToBuffer(afg);
+				
+				afc = new FSConflictManagement();
+				afc.InitConflicts();
+			
+				if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+				{
+					SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663380), false);
+				}
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289663488) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+	
+		private bool ActionAlertURClientEventWithURSD(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				afg = d.u(-1289663280);
+				aew.WriteToBuffer(afg);
+
+				aga();
+
+				// With no network list, no error boxes are shown, but the completion trace is
+				// still written below.
+				if (SyncInfo.Instance.OLNetworks != null)
+				{
+					foreach (OLNetwork network in SyncInfo.Instance.OLNetworks)
+					{
+						if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+						{
+							if (network.Status == NetworkStatus.Monitoring)
+							{
+								SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663249) + network.FileSharingPath, false);
+							}
+						}
+						// One notification box is shown for each network in error, so several
+						// failing networks produce several boxes in a single pass.
+						if (network.Status == NetworkStatus.Error)
+						{
+							string msg = aea.Language.TransMsg(LanguageKeys.NetworkConnectionError);
+							// The network name is fitted to 15 before it replaces the placeholder
+							// in the translated message.
+							string ipport = GuiUtilities.FitStringToSize(network.NetworkName, 15);
+							msg = msg.Replace(d.u(-1289748242), ipport);
+
+							SyncInfo.Instance.ShowUserNotification(UserNotification.MessageType.ShowBox, msg, UserNotification.NotificationButtons.Sync, false, 1, null, null, Color.Black, false);
+
+							if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+							{
+								SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663298) + network.NetworkName, false);
+							}
+						}
+					}
+
+					if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+					{
+						SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663158) + SyncInfo.Instance.IniData.NotificationPath, false);
+					}
+				}
+
+				if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+				{
+					SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663208), false);
+				}
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289663182) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionSendQueueMessages(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+				{
+					SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663029), false);
+				}
+
+				afg = d.u(-1289662986);
+				aew.WriteToBuffer(afg);
+				SyncInfo.Instance.CheckMessages();
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289663083) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionForceDiagnosticsCheck(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				// Diagnostics run only when the dialog has been requested; otherwise the action
+				// succeeds without doing anything.
+				if (diagnosticsWrapper.bDiagnosticsDialogRequested)
+				{
+					if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+					{
+						SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663050), false);
+					}
+
+					afg = d.u(-1289665970);
+					aew.WriteToBuffer(afg);
+					diagnosticsWrapper.Process();
+					
+					if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+					{
+						SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289665939), false);
+					}
+				}
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289665989) + exception.ToString(), true);
+				}
+			}
+
+			return false;	
+		}
+
+		private bool ActionUpdateTrafficGraphs(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+				{
+					// Lines are only added when logging is NORMAL or VERBOSE; at lower levels the
+					// list is left unchanged.
+					if (adx || diagnosticsWrapper.bDiagnosticsDialogRequested)
+					{
+						afg = d.u(-1289665833);
+						aee.aml.Items.Add(d.u(-1289665833));
+
+						// The list is capped at 25 entries: each tick adds one line and drops the
+						// oldest, so the visible history stays bounded.
+						if (aee.aml.Items.Count > 25)
+						{
+							aee.aml.Items.RemoveAt(0);
+						}
+					}
+					else
+					{
+						aee.aml.Items.Add(d.u(-1289665804) + Thread.CurrentThread.IsThreadPoolThread.ToString());
+
+						if (aee.aml.Items.Count > 25)
+						{
+							aee.aml.Items.RemoveAt(0);							
+						}
+					}
+				}	
+					
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289665902) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+		
+		private bool ActionAddSharesReplaceDeletedPrimeLinks(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			// When started by the service this step is skipped and reported as done.
+			if (aea.StartedByService)
+			{
+				return true;
+			}
+			
+			try
+			{
+				afg = d.u(-1289665751);
+				aew.WriteToBuffer(afg);
+				SyncInfo.Instance.CheckIfOLWatchIsRunning(false);
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289665588) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+		
+		private bool ActionCheckForSyncPair(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				// Nothing is synced while Outlook is missing, a validation is running or sync is
+				// paused; this still counts as success, so the caller does not log it as a
+				// failure.
+				if (!SyncInfo.Instance.OutlookInstalled || SyncInfo.Instance.OLProcessor.IsValidationInProgress || SyncInfo.Instance.SynchronizationPaused)
+				{
+					return true;
+				}
+
+				afg = d.u(-1289665645);
+				aew.WriteToBuffer(afg);
+				
+				aht();
+
+				// Both flags are cleared only after aht returns; if aht throws they keep their
+				// values for the next run.
+				aev = false;
+				aeu = false;
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289665603) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionCheckNetworkInvitations(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				if (SyncInfo.Instance.OLNetworks != null && SyncInfo.Instance.OLNetworks.Count > 0)
+				{
+					// The network list is locked for the whole pass so that invitation checks see
+					// a stable set of networks.
+					lock (SyncInfo.Instance.OLNetworks.SyncRoot)
+					{
+						foreach (OLNetwork network in SyncInfo.Instance.OLNetworks)
+						{
+							// Only a manager peer checks network invitations, while folder
+							// invitations are checked for every monitoring network, so one network
+							// can do both in the same pass.
+							if (network.ThisPeer != null && network.ThisPeer.IsManager)
+							{
+								afg = d.u(-1289666397) + network.NetworkName;
+								aew.WriteToBuffer(afg);
+
+								if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
+								{
+									SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289666240) + network.NetworkName, false);
+								}
+
+								network.CheckInvitations();
+							}
+
+							if (network.Status == NetworkStatus.Monitoring)
+							{
+								afg = d.u(-1289666273) + network.NetworkName;
+								aew.WriteToBuffer(afg);
+								network.CheckFolderInvitations(string.Empty);
+							}
+						}
+					}
+				}
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289666251) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionSyncPrivateFolders(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				if (SyncInfo.Instance.OLNetworks != null && SyncInfo.Instance.OLNetworks.Count > 0 && !SyncInfo.Instance.SynchronizationPaused)
+				{
+					bool hasPrivateFolders = false;
+
+					// The lock is held only to find one monitoring network with private folders;
+					// ahs runs after the lock is released.
+					lock (SyncInfo.Instance.OLNetworks.SyncRoot)
+					{
+						foreach (OLNetwork network in SyncInfo.Instance.OLNetworks)
+						{
+							if (network.Status == NetworkStatus.Monitoring && network.PrivateFolders.Count > 0)
+							{
+								hasPrivateFolders = true;
+								break;
+							}
+						}
+					}
+
+					if (hasPrivateFolders)
+					{
+						afg = d.u(-1289666109);
+						aew.WriteToBuffer(afg);
+						ahs();
+					}
+				}
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289666063) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionRunScheduledCheck(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				afg = d.u(-1289666156);
+				aew.WriteToBuffer(afg);
+
+				afu();
+				
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289666134) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionRunPendingWork(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				afg = d.u(-1289664980);
+				aew.WriteToBuffer(afg);
+
+				ahu();
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289664814) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionCheckFileSharingPaths(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			string invalidPath = string.Empty;
+
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			// The path check runs only when removable drives are allowed; otherwise the action
+			// reports success without checking.
+			if (!aea.IniData.AllowRemovableDrives)
+			{
+				return true;
+			}
+
+			try
+			{
+				afg = d.u(-1289664675);
+				aew.WriteToBuffer(afg);
+
+				if (!SyncInfo.Instance.CheckFileSharingPaths(out invalidPath))
+				{
+					// The inner try keeps a failure in the message box, event processing or close
+					// callback from skipping the finally block, so the close-application
+					// notification is always queued once a path is invalid.
+					try
+					{
+						// The text after the first period of the ApplicationWillClose message is
+						// appended to the missing-path message; if there is no period, IndexOf
+						// gives -1 and the whole text is used.
+						int dotIndex = SyncInfo.Instance.Language.TransMsg(LanguageKeys.ApplicationWillClose).IndexOf('.');
+						string closeText = SyncInfo.Instance.Language.TransMsg(LanguageKeys.ApplicationWillClose).Substring(dotIndex + 1);
+						string msg = SyncInfo.Instance.Language.TransMsg(LanguageKeys.FileSharingPathMissing) + d.u(-1289714898) + invalidPath + d.u(-1289714728) + closeText;
+						msg = msg.Replace(d.u(-1289748334), d.u(-1289743514));
+
+						MessageBox.Show(msg, d.u(-1289726518), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+
+						afg = d.u(-1289664647);
+						aew.WriteToBuffer(afg);
+						SyncInfo.Instance.WorkP2PEvents();
+						SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289664744), false);
+
+						if (ady != null)
+						{
+							ady.OnApplicationClose();
+						}
+					}
+					catch (Exception closeException)
+					{
+						SyncInfo.Instance.InfoLog.Write(d.u(-1289664761) + closeException.ToString(), true);
+					}
+					finally
+					{
+						SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289664559), false);
+						SyncInfo.Instance.GUICache.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.CloseApplication, UserNotification.NotificationButtons.None, string.Empty, string.Empty));
+					}
+				}
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289664543) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		private bool ActionRescanNetworks(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		{
+			if (Continue && adx)
+			{
+				return true;
+			}
+
+			try
+			{
+				afg = d.u(-1289664590);
+				aew.WriteToBuffer(afg);
+
+				SyncInfo.Instance.RescanAllOLNetworks();
+
+				return true;
+			}
+			catch (Exception exception)
+			{
+				if (LogTiming != LogIO.LOGLEVELS.NONE)
+				{
+					aew.Write(d.u(-1289665448) + exception.ToString(), true);
+				}
+			}
+
+			return false;
+		}
+
+		/// <summary>
+		/// Sync stops only while connected with an expired licence; any null instance, state or
+		/// licence info leaves syncing untouched.
+		/// </summary>
+		private void StopIfLicenseExpired()
+		{
+			if (SyncInfo.Instance != null && SyncInfo.Instance.P2PState != null && SyncInfo.Instance.LicenseInfo != null && SyncInfo.Instance.P2PState.IsConnected && SyncInfo.Instance.LicenseInfo.IsExpired())
+			{
+				// Syncing is stopped and paused before logoff, so a failing logoff still leaves
+				// synchronization paused.
+				SyncInfo.Instance.StopSyncing();
+
+				SyncInfo.Instance.SynchronizationPaused = true;
+
+				if (SyncInfo.Instance.P2PConnected(false))
+				{
+					// The logoff result is not checked.
+					bool complete = SyncInfo.Instance.P2PProcessor.SCNLogoff();
+				}
+			}
+		}
+		#endregion
+	}
+}

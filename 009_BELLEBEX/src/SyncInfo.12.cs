@@ -1,0 +1,177 @@
+using System;
+using Microsoft.Win32;
+
+using P2PProcessor;
+using OLProcessor;
+using BELVITOR;
+using BELDADEX;
+
+namespace BELLEBEX
+{
+    /// <summary>
+    /// Zentrale Informationen über den Synctity-State.
+    /// </summary>
+    public sealed partial class SyncInfo
+    {
+        /// <summary>
+        /// The instance of the LicenseLogic.
+        /// </summary>
+        public LicenseLogic LicenseLogic
+        {
+            get { return aiq; }
+            set { aiq = value; }
+        }
+
+        /// <summary>
+        /// The path of the network's private files.
+        /// </summary>
+        public string NetworkPrivateFilesPath
+        {
+            // The path comes from the object held in air; there is no fallback value when that
+            // object is unset.
+            get { return air.ConfigPath; }
+        }
+        /// <summary>
+        /// The result of the Server-Test.
+        /// </summary>
+        public bool StatusOfNetworkRessource
+        {
+            get { return ajf; }
+            set { ajf = value; }
+        }
+        /// <summary>
+        /// Returns the time when the server was tested last.
+        /// </summary>
+        public DateTime TimeOfNetworkRessourceTest
+        {
+            get { return ajg; }
+            set { ajg = value; }
+        }
+
+        /// <summary>
+        /// All GUI-Informartion is stored in this cache.
+        /// </summary>
+        public GUICache GUICache
+        {
+            get { return akj; }
+            set { akj = value; }
+        }
+        /// <summary>
+        /// The instance of the Synctity-Engine.
+        /// </summary>
+        public SyncEngine SyncEngine
+        {
+            get { return aim; }
+            set { aim = value; }
+        }
+
+        /// <summary>
+        /// The state of Synctity-Engine.
+        /// </summary>
+        public bool SyncingStopped
+        {
+            // There is no setter, so this flag changes only inside the class, never through this
+            // property.
+            get { return ajr; }
+        }
+        /// <summary>
+        /// Indicates that the Refresh on the MainInterface should be stopped.
+        /// </summary>
+        public bool StopRefreshing
+        {
+            get { return ajs; }
+            set { ajs = value; }
+        }
+        /// <summary>
+        /// If true the status wll be set to displayed after sending.
+        /// </summary>
+        public bool WaitForDisplayed
+        {
+            // This property holds no state of its own; it reads and writes the P2PProcessor
+            // member, so that member must be set before either accessor runs.
+            get { return P2PProcessor.WaitForDisplayed; }
+            set { P2PProcessor.WaitForDisplayed = value; }
+        }
+        /// <summary>
+        /// Indicates that the user aborted something by button.
+        /// </summary>
+        public bool AbortedByUser
+        {
+            get { return ajt; }
+            set { ajt = value; }
+        }
+        /// <summary>
+        /// Indicates that the user is not allowed to import.
+        /// </summary>
+        public bool UninvitedDuringImport
+        {
+            get { return aju; }
+            set { aju = value; }
+        }
+        /// <summary>
+        /// Should Synctity wakeup SNA and/or SNM.
+        /// </summary>
+        public bool WakeupFromStandby
+        {
+            // Reads and writes go straight to the engine, so this throws a NullReferenceException
+            // until SyncEngine has been assigned.
+            get { return aim.GetWakeupFromStandby(); }
+            set { aim.SetWakeupFromStandby(value); }
+        }
+        /// <summary>
+        /// Indicates  that the Refrsh on the MainInterface is the first one.
+        /// </summary>
+        public bool FirstRefresh
+        {
+            // Read-only; only code inside SyncInfo can clear this flag after the first refresh.
+            get { return ajp; }
+        }
+        /// <summary>
+        /// The percent of how much CPU Synctity is allowed to use.
+        /// </summary>
+        public int CPULoad
+        {
+            get { return ajq; }
+            set { ajq = value; }
+        }
+        /// <summary>
+        /// All the file operations which will not be allowed 
+        /// (because of security level).
+        /// </summary>
+        public UnpermittedOperationQueue UnpermittedOperations
+        {
+            // The queue instance cannot be replaced from outside; callers add and remove entries
+            // through its methods.
+            get { return akr; }
+        }
+
+        /// <summary>
+        /// Sets how Outlook-activities should be seen by Synctity.
+        /// </summary>
+        public OLNetworkPermissions[] OLPermissions
+        {
+            // The array reference is read-only, but callers can still change its elements in
+            // place.
+            get { return aks; }
+        }
+
+        /// <summary>
+        /// Sets how file-activities should be seen by Synctity.
+        /// </summary>
+        public FSNetworkPermissions[] FSPermissions
+        {
+            get { return akt; }
+        }
+        /// <summary>
+        /// Here you can define if BELLEBEX/SyncProcess 
+        /// should ignore the creation of new files.
+        /// </summary>
+        public bool SynchronizationPaused
+        {
+            // Setting this changes no state in the engine itself; it only flips the stored flag
+            // that other code reads.
+            get { return aku; }
+            set { aku = value; }
+        }
+    }
+}
