@@ -975,6 +975,19 @@ namespace BELVITOR
          internal string ProgressTitle; // only used if FOF_SIMPLEPROGRESS
       }
 
+      internal enum FileFuncFlags
+      {
+         FO_DELETE = 0x3
+      }
+
+      [Flags]
+      internal enum FileOperationFlags : short
+      {
+         FOF_SILENT = 0x4,
+         FOF_NOCONFIRMATION = 0x10,
+         FOF_ALLOWUNDO = 0x40
+      }
+
       [DllImport("shell32.dll", CharSet = CharSet.Auto)]
       internal static extern int SHFileOperation(ref ShellFileOpInfo fileop);
 

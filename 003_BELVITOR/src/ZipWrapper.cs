@@ -49,6 +49,15 @@ namespace BELVITOR
 			internal ushort Flags;
 			[MarshalAs(UnmanagedType.U4)]
 			internal uint ExternalAttributes;
+
+			internal ZipFileInfo(ref ZipDateTime timeStamp)
+			{
+				TimeStamp = timeStamp;
+				DosDate = 0;
+				InternalAttributes = 0;
+				Flags = 0;
+				ExternalAttributes = 0;
+			}
 		}
 
 		[DllImport("ZLIB1.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
