@@ -21,30 +21,30 @@ namespace BELLEBEX
 		/// </summary>
 		private void loadIni()
 		{
-			if (air == null)
+			if (iniData == null)
 			{
-				air = new IniData(akb);
+				iniData = new IniData(iniFilePath);
 				// A missing settings file is created with defaults and the detected language. An
 				// existing file only gets its encoding adjusted before it is read.
-				if (!File.Exists(akb))
+				if (!File.Exists(iniFilePath))
 				{
 					// The language is looked up only when it has not been set yet. The service's
 					// file is tried first, then the registry.
 					if (LanguageCode == string.Empty)
 					{
 						// Let us get the (user) language from the <client>\all_users.lng file that (currently) is written by our service on startup (2012-12-10)
-						using (StreamReader sr = new StreamReader(akc + "all_users.lng"))
+						using (StreamReader sr = new StreamReader(appPath + "all_users.lng"))
 						{
 							try
 							{
 								// Remove any characters we do not need, e.g. \r and \n (2014-03-26)
 								LanguageCode = sr.ReadToEnd().TrimEnd();
-								if (aiw != null)
-									aiw.WriteTrace("SyncInfo.loadIni: LanguageCode = " + LanguageCode, false);
+								if (log != null)
+									log.WriteTrace("SyncInfo.loadIni: LanguageCode = " + LanguageCode, false);
 							}
 							catch (Exception ex)
 							{
-								aiw.WriteTrace("SyncInfo.loadIni: Cannot read all_users.lng from service, Exception: " + ex.ToString(), true);
+								log.WriteTrace("SyncInfo.loadIni: Cannot read all_users.lng from service, Exception: " + ex.ToString(), true);
 							}
 						}
 
@@ -60,27 +60,27 @@ namespace BELLEBEX
 							}
 							catch (Exception ex)
 							{
-								aiw.WriteTrace("SyncInfo.loadIni: Cannot get the user's language from registry, Exception: " + ex.ToString(), true);
+								log.WriteTrace("SyncInfo.loadIni: Cannot get the user's language from registry, Exception: " + ex.ToString(), true);
 							}
 						}
 					}
 					// Gets whatever language was found, which can still be empty if both lookups
 					// failed.
-					air.CreateIniFileWithDefaults(aka, LanguageCode);
+					iniData.CreateIniFileWithDefaults(appDataPath, LanguageCode);
 				}
 				else
 				{
 					// Workaround for unicode push from our SAAS (where all clients connect to) (2014-03-10)
-					ConvertFromUTF16ToUTF8(akb);
+					ConvertFromUTF16ToUTF8(iniFilePath);
 				}
 			}
 
 			// Runs on every call, including the first, so later reads pick up changes made to the
 			// file on disk.
-			air.ReadIniFile();
+			iniData.ReadIniFile();
 			// Records the file's last-modified time after reading, so a later change can be
 			// detected by comparing against it.
-			ake = FileIO.GetFileLastModified(akb);
+			iniLastModified = FileIO.GetFileLastModified(iniFilePath);
 		}
 
 
@@ -128,38 +128,38 @@ namespace BELLEBEX
 			string oSName = MiscIO.GetOSName();
 			string oSBitness = MiscIO.GetOSBitness();
 
-			aiw.WriteTrace(String.Format("OS Name: {0}   Version: {1}   Architecture: {2}-bit", oSName, oSVersion, oSBitness), false);
+			log.WriteTrace(String.Format("OS Name: {0}   Version: {1}   Architecture: {2}-bit", oSName, oSVersion, oSBitness), false);
 
-			ajw = MiscIO.GetFrameworkVersion();
+			netVersion = MiscIO.GetFrameworkVersion();
 			// Falls back to the runtime version of this process when no framework version can be
 			// read.
-			if (ajw == MiscIO.FRAMEWORK_NOT_INSTALLED)
-				ajw = Environment.Version.ToString();		// Must be at least ".NET 2.0", so enough for a GUI (2014-03-31)
-			aiw.WriteTrace(".NET Framework version: " + ajw, false);
+			if (netVersion == MiscIO.FRAMEWORK_NOT_INSTALLED)
+				netVersion = Environment.Version.ToString();		// Must be at least ".NET 2.0", so enough for a GUI (2014-03-31)
+			log.WriteTrace(".NET Framework version: " + netVersion, false);
 
-			OutlookInstallInfo outlookInfo = MiscIO.GetInstalledOutlookInfo(aiw);
+			OutlookInstallInfo outlookInfo = MiscIO.GetInstalledOutlookInfo(log);
 
-			ajx = outlookInfo.Version;
-			aji = outlookInfo.Is64Bit;
+			olVersion = outlookInfo.Version;
+			isOL64bit = outlookInfo.Is64Bit;
 
 			// Mail-client sync is only enabled when a client was detected. The service check below
 			// can disable it again.
 			if (outlookInfo.Type != MiscIO.OUTLOOKTYPE_NONE)
 			{
-				ajh = true;
+				checkNetworksOnInit = true;
 				string bitnessStr = outlookInfo.Is64Bit ? "64" : "32";
-				aiw.WriteTrace(string.Format("Detected: {0} {1} (version {2}, {3}-bit)", outlookInfo.ProductName, outlookInfo.Type, outlookInfo.Version, bitnessStr), false);
+				log.WriteTrace(string.Format("Detected: {0} {1} (version {2}, {3}-bit)", outlookInfo.ProductName, outlookInfo.Type, outlookInfo.Version, bitnessStr), false);
 			}
 			else
-				aiw.WriteTrace("Cannot detect Outlook", false);
+				log.WriteTrace("Cannot detect Outlook", false);
 
 			// If this is the service, then do not try (or wait) to sync OL from here (2014-03-18)
 			if (MiscIO.startedByService)
 			{
-				aiw.WriteTrace("This is the service, the <client>.exe will start the first sync (with version check)", false);
+				log.WriteTrace("This is the service, the <client>.exe will start the first sync (with version check)", false);
 				// Comes after the detection step so that it overrides it. The service never starts
 				// mail-client sync itself.
-				ajh = false;
+				checkNetworksOnInit = false;
 			}
 
 			string fileVersionStr = string.Empty;
@@ -169,9 +169,9 @@ namespace BELLEBEX
 			if (proc != null)
 				fileVersionStr = proc.MainModule.FileName;
 			FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(fileVersionStr);
-			ajy = fvi.ProductVersion;
-			aiw.WriteTrace("This .exe path: " + fvi.FileName, false);
-			aiw.WriteTrace("This .exe Product Version: " + ajy, false);
+			snVersion = fvi.ProductVersion;
+			log.WriteTrace("This .exe path: " + fvi.FileName, false);
+			log.WriteTrace("This .exe Product Version: " + snVersion, false);
 		}
 
 		/// <summary>
@@ -180,31 +180,31 @@ namespace BELLEBEX
 		/// </summary>
 		private bool addNetwork(OLNetwork olNetwork, bool singleAdd)
 		{
-			if (akh == null)
+			if (olNetworks == null)
 			{
-				akh = new ArrayList();
+				olNetworks = new ArrayList();
 			}
 
-			aiw.WriteTrace("         Network " + olNetwork.NetworkName, false);
+			log.WriteTrace("         Network " + olNetwork.NetworkName, false);
 
 			// The duplicate check and the add share one lock, so two callers cannot both add the
 			// same ID.
-			lock (akh.SyncRoot)
+			lock (olNetworks.SyncRoot)
 			{
 				// Prevent the user from adding the same network more than once...
-				foreach (OLNetwork n in akh)
+				foreach (OLNetwork n in olNetworks)
 				{
 					if (n.NetworkID == olNetwork.NetworkID)
 						return false;
 				}
-				akh.Add(olNetwork);
+				olNetworks.Add(olNetwork);
 			}
 
 			// During a bulk load, singleAdd is false and the cache refresh is left to the caller.
 			if (singleAdd)
 			{
-				aiw.WriteTrace("Cache.Refresh - addNetwork (de-activated)", false);
-				akj.Refresh(true, false);
+				log.WriteTrace("Cache.Refresh - addNetwork (de-activated)", false);
+				guiCache.Refresh(true, false);
 			}
 
 			return true;
@@ -216,32 +216,32 @@ namespace BELLEBEX
 		/// </summary>
 		private bool addNetwork(FSNetwork managerSharedNetwork, bool singleAdd)
 		{
-			if (aki == null)
+			if (fsNetworks == null)
 			{
-				aki = new ArrayList();
+				fsNetworks = new ArrayList();
 			}
 
-			aiw.WriteTrace("         Network " + managerSharedNetwork.NetworkName, false);
+			log.WriteTrace("         Network " + managerSharedNetwork.NetworkName, false);
 
-			lock (aki.SyncRoot)
+			lock (fsNetworks.SyncRoot)
 			{
 				// Prevent the user from adding the same network more than once...
-				foreach (FSNetwork n in aki)
+				foreach (FSNetwork n in fsNetworks)
 				{
 					if (n.NetworkID == managerSharedNetwork.NetworkID)
 						return false;
 				}
 			}
 			// This for some reason hung up, so lock was moved away from iteration FOREACH but still working (2014-03-26)
-			lock (aki.SyncRoot)
+			lock (fsNetworks.SyncRoot)
 			{
-				aki.Add(managerSharedNetwork);
+				fsNetworks.Add(managerSharedNetwork);
 			}
 
 			if (singleAdd)
 			{
-				aiw.WriteTrace("Cache.Refresh - addNetwork, privateDB", false);
-				akj.Refresh(false, true);
+				log.WriteTrace("Cache.Refresh - addNetwork, privateDB", false);
+				guiCache.Refresh(false, true);
 			}
 
 			return true;
@@ -257,12 +257,12 @@ namespace BELLEBEX
 			try
 			{
 				string[] druFiles = Directory.GetFiles(NetworkPrivateFilesPath, "*.dru");
-				akh = new ArrayList();
+				olNetworks = new ArrayList();
 
 				foreach (string druFile in druFiles)
 				{
 					// The file we shall parse
-					aiw.WriteTrace("DRU File: " + druFile + " Peer: " + ain.PeerName + ":", false);
+					log.WriteTrace("DRU File: " + druFile + " Peer: " + thisPeer.PeerName + ":", false);
 					// 1st simple validations: There is a DRU file for this network and there is an active peer on this one
 					// => Load a Network class instance for this network
 					OLNetwork olNetwork = new OLNetwork(druFile);
@@ -277,9 +277,9 @@ namespace BELLEBEX
 						string druModifiedDate = FileIO.GetFileLastModified(druFile);
 						// The dates are compared as strings, so the newest date only wins if the
 						// format sorts in date order. An empty akg accepts the first date found.
-						if (druModifiedDate.CompareTo(akg) >= 1 || akg == string.Empty)
+						if (druModifiedDate.CompareTo(privateFilesLastModified) >= 1 || privateFilesLastModified == string.Empty)
 						{
-							akg = druModifiedDate;
+							privateFilesLastModified = druModifiedDate;
 						}
 					}
 				}
@@ -287,20 +287,20 @@ namespace BELLEBEX
 			catch (Exception exc)
 			{
 				// Any failure aborts the scan. Networks added before the failure stay in the list.
-				aiw.Write("ERROR - parseMachineSetup: " + exc.ToString(), true);
+				log.Write("ERROR - parseMachineSetup: " + exc.ToString(), true);
 			}
 		}
 
 		private void addP2PNetworks()
 		{
-			if (ait == null || ain == null)
+			if (p2pProcessor == null || thisPeer == null)
 				return;
 
 			// Rebuilds the shared-file list, but only from teams whose custom data marks them as
 			// PrivateDB.
-			aki = new ArrayList();
+			fsNetworks = new ArrayList();
 
-			foreach (global::P2PProcessor.Team team in ait.GetTeamsOfPeer(ain.p2pPeerID))
+			foreach (global::P2PProcessor.Team team in p2pProcessor.GetTeamsOfPeer(thisPeer.p2pPeerID))
 			{
 				// We have a DRU file for this team and there is an active peer on it
 				// => Load a Network class instance for this team
@@ -309,7 +309,7 @@ namespace BELLEBEX
 				{
 					FSNetwork mgrSharedNet = new FSNetwork(team);
 					// Folder watching on the team is the opposite of the ajr flag.
-					team.WatchFolder = !ajr;
+					team.WatchFolder = !syncingStopped;
 					if (mgrSharedNet != null)
 						addNetwork(mgrSharedNet, false);
 				}
@@ -318,19 +318,19 @@ namespace BELLEBEX
 
 		private void feedInvitations()
 		{
-			if (ait == null)
+			if (p2pProcessor == null)
 				return;
 
 			// Invitations that are rejected are collected here and deleted only after the loop.
 			// Deleting inside the enumeration would change the collection being read.
 			ArrayList unappliedInvitations = new ArrayList();
-			foreach (global::P2PProcessor.Invitation invitation in ait.GetReceivedInvitations())
+			foreach (global::P2PProcessor.Invitation invitation in p2pProcessor.GetReceivedInvitations())
 			{
 				// Invitations without a team name or custom data are skipped and logged. They are
 				// not deleted.
 				if (invitation.TeamName == null || invitation.TeamName == string.Empty || invitation.TeamCustomData == null || invitation.TeamCustomData == string.Empty)
 				{
-					aiw.Write("Error in feedInvitation: No TeamName or TeamCustomData", true);
+					log.Write("Error in feedInvitation: No TeamName or TeamCustomData", true);
 					continue;
 				}
 				// Some invitations where received for teams that looked like "Team_<number>" with a random number suffix
@@ -353,9 +353,9 @@ namespace BELLEBEX
 						continue;
 					}
 					bool exists = false;
-					lock (akh.SyncRoot)
+					lock (olNetworks.SyncRoot)
 					{
-						foreach (OLNetwork n in akh)
+						foreach (OLNetwork n in olNetworks)
 						{
 							if (n.NetworkID == olNetwork.NetworkID)
 							{
@@ -366,13 +366,13 @@ namespace BELLEBEX
 					}
 					if (!exists)
 					{
-						lock (akh.SyncRoot)
+						lock (olNetworks.SyncRoot)
 						{
-							akh.Add(olNetwork);
+							olNetworks.Add(olNetwork);
 						}
 						string druModifiedDate = FileIO.GetFileLastModified(olNetwork.PrivateNetworkFile);
-						if (druModifiedDate.CompareTo(akg) >= 1 || akg == string.Empty)
-							akg = druModifiedDate;
+						if (druModifiedDate.CompareTo(privateFilesLastModified) >= 1 || privateFilesLastModified == string.Empty)
+							privateFilesLastModified = druModifiedDate;
 					}
 				}
 				// Shared-file invitations are merged into aki by NetworkID. This assumes aki was
@@ -386,9 +386,9 @@ namespace BELLEBEX
 						continue;
 					}
 					bool exists = false;
-					lock (aki.SyncRoot)
+					lock (fsNetworks.SyncRoot)
 					{
-						foreach (FSNetwork n in aki)
+						foreach (FSNetwork n in fsNetworks)
 						{
 							if (n.NetworkID == managerSharedNetwork.NetworkID)
 							{
@@ -399,16 +399,16 @@ namespace BELLEBEX
 					}
 					if (!exists)
 					{
-						lock (aki.SyncRoot)
+						lock (fsNetworks.SyncRoot)
 						{
-							aki.Add(managerSharedNetwork);
+							fsNetworks.Add(managerSharedNetwork);
 						}
 					}
 				}
 			}
 			foreach (global::P2PProcessor.Invitation invitation in unappliedInvitations)
 			{
-				aiw.WriteTrace("Deleting invitation to Team \"" + invitation.TeamName, false);
+				log.WriteTrace("Deleting invitation to Team \"" + invitation.TeamName, false);
 				invitation.Delete();
 			}
 		}
@@ -419,12 +419,12 @@ namespace BELLEBEX
 		/// </summary>
 		private void networkSyncRefreshGUI()
 		{
-			if (akh == null)
+			if (olNetworks == null)
 				return;
 
-			lock (akh.SyncRoot)
+			lock (olNetworks.SyncRoot)
 			{
-				foreach (OLNetwork olNetwork in akh)
+				foreach (OLNetwork olNetwork in olNetworks)
 				{
 					// This handles event of single and broadcast launch (we do NOT need extra wait-function in syncController) (2014-03-13)
 					if (olNetwork.Status == NetworkStatus.DownloadTransaction)
@@ -434,17 +434,17 @@ namespace BELLEBEX
 							olNetwork.Status = NetworkStatus.DownloadComplete;
 
 							ajl_setIgnoreLicense();
-							string msg = aio.TransMsg(LanguageKeys.YourConnectionToBeSecure_271);
+							string msg = languageIO.TransMsg(LanguageKeys.YourConnectionToBeSecure_271);
 							msg = msg.Replace("%NETWORK_NAME%", olNetwork.NetworkName);
 							msg = msg.Replace("%TEXT%", "Setup");
-							akj.AddUserNotificationToGUICache(new UserNotification(msg, UserNotification.NotificationButtons.OKCancel, UserNotification.MessageType.Open, false, 1, Color.Black, olNetwork.NetworkID, string.Empty, false, false));
+							guiCache.AddUserNotificationToGUICache(new UserNotification(msg, UserNotification.NotificationButtons.OKCancel, UserNotification.MessageType.Open, false, 1, Color.Black, olNetwork.NetworkID, string.Empty, false, false));
 						}
 						else
 						{
 							string downloadStatus = olNetwork.GetDownloadStatus();
 							// While the download is still running, a progress message is queued on
 							// every pass.
-							akj.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.ShowDownloadStatus, UserNotification.NotificationButtons.NoButton, olNetwork.NetworkID, downloadStatus.ToString()));
+							guiCache.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.ShowDownloadStatus, UserNotification.NotificationButtons.NoButton, olNetwork.NetworkID, downloadStatus.ToString()));
 						}
 					}
 					else if (olNetwork.Status == NetworkStatus.Normal)
@@ -455,7 +455,7 @@ namespace BELLEBEX
 							olNetwork.ThisPeer.Status = NetworkPeerStatus.PeerOk;
 							if (SyncInfo.Instance.P2PConnected(false))
 							{
-								aiw.WriteTrace("About to write peer data to team's custom data area (peer status = ok as is)", false);
+								log.WriteTrace("About to write peer data to team's custom data area (peer status = ok as is)", false);
 								olNetwork.ThisPeer.WritePeerCustomData(olNetwork.P2PTeamID, false);
 							}
 						}
@@ -466,7 +466,7 @@ namespace BELLEBEX
 
 		private void ajl_setIgnoreLicense()
 		{
-			akl = true;
+			refreshRequired = true;
 		}
 
 		private string getNameSuffix(string name)
@@ -481,9 +481,9 @@ namespace BELLEBEX
 
 		private OLNetwork getOLNetworkFromTeamID(ulong teamID)
 		{
-			lock (akh.SyncRoot)
+			lock (olNetworks.SyncRoot)
 			{
-				foreach (OLNetwork olNetwork in akh)
+				foreach (OLNetwork olNetwork in olNetworks)
 				{
 					if (olNetwork.P2PTeamID == teamID)
 						return olNetwork;
@@ -498,17 +498,17 @@ namespace BELLEBEX
 		/// </summary>
 		public string GetNetworkIDFromName(string name)
 		{
-			lock (aki.SyncRoot)
+			lock (fsNetworks.SyncRoot)
 			{
-				foreach (FSNetwork fsNetwork in aki)
+				foreach (FSNetwork fsNetwork in fsNetworks)
 				{
 					if (fsNetwork.NetworkName == name)
 						return fsNetwork.NetworkID;
 				}
 			}
-			lock (akh.SyncRoot)
+			lock (olNetworks.SyncRoot)
 			{
-				foreach (OLNetwork olNetwork in akh)
+				foreach (OLNetwork olNetwork in olNetworks)
 				{
 					if (olNetwork.NetworkName == name)
 						return olNetwork.NetworkID;
@@ -519,9 +519,9 @@ namespace BELLEBEX
 
 		private FSNetwork getFSNetworkFromTeamID(ulong teamID)
 		{
-			lock (aki.SyncRoot)
+			lock (fsNetworks.SyncRoot)
 			{
-				foreach (FSNetwork fsNetwork in aki)
+				foreach (FSNetwork fsNetwork in fsNetworks)
 				{
 					if (fsNetwork.P2PTeamID == teamID)
 						return fsNetwork;
@@ -534,7 +534,7 @@ namespace BELLEBEX
 		{
 			bool found = false;
 			// An empty result means no duplicates, and no dialog is shown.
-			string stores = ais.GetDuplicateStores();
+			string stores = olProcessor.GetDuplicateStores();
 			if (stores.Length > 0)
 			{
 				XmlDocument xmlDoc = new XMLFromCPlusPlus();
@@ -553,9 +553,9 @@ namespace BELLEBEX
 				// with no usable names leaves the method returning false.
 				if (stores.Length > 0)
 				{
-					stores = aio.TransMsg(LanguageKeys.DuplicateStoresFound_690) + "" + stores + "" + aio.TransMsg(LanguageKeys.DuplicateStoresRemove_691);
-					aiw.Write("" + stores, true);
-					MessageBox.Show(stores, aio.TransMsg(LanguageKeys.Warning_301), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					stores = languageIO.TransMsg(LanguageKeys.DuplicateStoresFound_690) + "" + stores + "" + languageIO.TransMsg(LanguageKeys.DuplicateStoresRemove_691);
+					log.Write("" + stores, true);
+					MessageBox.Show(stores, languageIO.TransMsg(LanguageKeys.Warning_301), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					found = true;
 				}
 			}
@@ -569,31 +569,31 @@ namespace BELLEBEX
 
 		private void showSetupInfoAndLogs()
 		{
-			if (aki == null || aki.Count == 0)
+			if (fsNetworks == null || fsNetworks.Count == 0)
 			{
-				aiw.WriteTrace("---------- SyncInfo->showSetupInfoAndLogs (0.A) - No networks ----------", false);
+				log.WriteTrace("---------- SyncInfo->showSetupInfoAndLogs (0.A) - No networks ----------", false);
 				return;
 			}
 
-			lock (aki.SyncRoot)
+			lock (fsNetworks.SyncRoot)
 			{
-				foreach (FSNetwork t in aki)
+				foreach (FSNetwork t in fsNetworks)
 				{
-					aiw.WriteTraceSection("---------- SyncInfo->showSetupInfoAndLogs [Network ID: " + t.NetworkID);
-					aiw.WriteTrace("Type: " + t.Type.ToString("g"), false);
-					aiw.WriteTrace("Status: " + t.Status.ToString("g"), false);
-					aiw.WriteTrace("Network Name: " + t.NetworkName, false);
-					aiw.WriteTrace("Manager User ID: " + t.ManagerUserID, false);
-					aiw.WriteTrace("Manager Peer ID: " + t.ManagerPeerID, false);
-					aiw.WriteTrace("Manager User Name: " + t.ManagerUserName, false);
+					log.WriteTraceSection("---------- SyncInfo->showSetupInfoAndLogs [Network ID: " + t.NetworkID);
+					log.WriteTrace("Type: " + t.Type.ToString("g"), false);
+					log.WriteTrace("Status: " + t.Status.ToString("g"), false);
+					log.WriteTrace("Network Name: " + t.NetworkName, false);
+					log.WriteTrace("Manager User ID: " + t.ManagerUserID, false);
+					log.WriteTrace("Manager Peer ID: " + t.ManagerPeerID, false);
+					log.WriteTrace("Manager User Name: " + t.ManagerUserName, false);
 					if (t.Status != NetworkStatus.Empty)
 					{
 						if (t.ThisPeer != null)
 						{
-							aiw.WriteTrace("This Peer ID: " + t.ThisPeer.PeerID, false);
-							aiw.WriteTrace("This Peer Name: " + t.ThisPeer.PeerName, false);
+							log.WriteTrace("This Peer ID: " + t.ThisPeer.PeerID, false);
+							log.WriteTrace("This Peer Name: " + t.ThisPeer.PeerName, false);
 						}
-						aiw.WriteTrace("File Sharing Path: " + t.FileSharingPath, false);
+						log.WriteTrace("File Sharing Path: " + t.FileSharingPath, false);
 					}
 				}
 			}
@@ -601,36 +601,36 @@ namespace BELLEBEX
 
 		private void showNavigatorInfoAndLogsForFS()
 		{
-			if (akh == null || akh.Count == 0)
+			if (olNetworks == null || olNetworks.Count == 0)
 			{
-				aiw.Write("SyncInfo->showNavigatorInfoAndLogsForFS (1.A) - No networks", false);
+				log.Write("SyncInfo->showNavigatorInfoAndLogsForFS (1.A) - No networks", false);
 				return;
 			}
 
-			lock (akh.SyncRoot)
+			lock (olNetworks.SyncRoot)
 			{
-				foreach (OLNetwork t in akh)
+				foreach (OLNetwork t in olNetworks)
 				{
-					aiw.WriteTraceSection("---------- SyncInfo->showSetupInfoAndLogs [Network ID: " + t.NetworkID);
-					aiw.WriteTrace("Type: " + t.Type.ToString("g"), false);
-					aiw.WriteTrace("Status: " + t.Status.ToString("g"), false);
-					aiw.WriteTrace("Network Name: " + t.NetworkName, false);
-					aiw.WriteTrace("Manager User ID: " + t.ManagerUserID, false);
-					aiw.WriteTrace("Manager Peer ID: " + t.ManagerPeerID, false);
-					aiw.WriteTrace("Manager User Name: " + t.ManagerUserName, false);
+					log.WriteTraceSection("---------- SyncInfo->showSetupInfoAndLogs [Network ID: " + t.NetworkID);
+					log.WriteTrace("Type: " + t.Type.ToString("g"), false);
+					log.WriteTrace("Status: " + t.Status.ToString("g"), false);
+					log.WriteTrace("Network Name: " + t.NetworkName, false);
+					log.WriteTrace("Manager User ID: " + t.ManagerUserID, false);
+					log.WriteTrace("Manager Peer ID: " + t.ManagerPeerID, false);
+					log.WriteTrace("Manager User Name: " + t.ManagerUserName, false);
 					if (t.Status != NetworkStatus.Empty)
 					{
 						if (t.ThisPeer != null)
 						{
-							aiw.WriteTrace("This Peer ID: " + t.ThisPeer.PeerID, false);
-							aiw.WriteTrace("This Peer Name: " + t.ThisPeer.PeerName, false);
+							log.WriteTrace("This Peer ID: " + t.ThisPeer.PeerID, false);
+							log.WriteTrace("This Peer Name: " + t.ThisPeer.PeerName, false);
 						}
-						aiw.WriteTrace("", false);
+						log.WriteTrace("", false);
 						if (t.PrivateFolders != null)
 						{
 							foreach (OLFolder folder in t.PrivateFolders)
 							{
-								aiw.WriteTrace("" + folder.FolderPath + "" + folder.FolderID, false);
+								log.WriteTrace("" + folder.FolderPath + "" + folder.FolderID, false);
 							}
 						}
 					}
@@ -646,7 +646,7 @@ namespace BELLEBEX
 		{
 			try
 			{
-				string allTables = ais.GetAllNetworkTables();
+				string allTables = olProcessor.GetAllNetworkTables();
 				if (allTables != null && allTables != string.Empty)
 				{
 					string[] tables = allTables.Split(new char[] { ';' });
@@ -654,9 +654,9 @@ namespace BELLEBEX
 					{
 						string table = tables[i];
 						bool inUse = false;
-						lock (akh.SyncRoot)
+						lock (olNetworks.SyncRoot)
 						{
-							foreach (OLNetwork olNetwork in akh)
+							foreach (OLNetwork olNetwork in olNetworks)
 							{
 								if (olNetwork.Status == NetworkStatus.Normal)
 								{
@@ -693,18 +693,18 @@ namespace BELLEBEX
 							}
 							if (!hasDruFile)
 							{
-								aiw.WriteTrace("" + tableParts[0] + "" + tableParts[1] + "", false);
-								ais.DeleteFolderTable(tableParts[0], tableParts[1]);
+								log.WriteTrace("" + tableParts[0] + "" + tableParts[1] + "", false);
+								olProcessor.DeleteFolderTable(tableParts[0], tableParts[1]);
 							}
 						}
 					}
 				}
-				aiw.WriteTrace("", false);
-				ais.CompressDatabase();
+				log.WriteTrace("", false);
+				olProcessor.CompressDatabase();
 			}
 			catch (Exception ex)
 			{
-				aiw.Write("" + ex.ToString(), true);
+				log.Write("" + ex.ToString(), true);
 			}
 		}
 
@@ -738,22 +738,22 @@ namespace BELLEBEX
 			}
 			catch (Exception ex)
 			{
-				aiw.Write("" + path + "" + ex.ToString(), true);
+				log.Write("" + path + "" + ex.ToString(), true);
 			}
 			return path;
 		}
 
 		internal void QuitApplication()
 		{
-			aiw.WriteTrace("We are doing a full kill of the manager (QuitApplication)", false);
+			log.WriteTrace("We are doing a full kill of the manager (QuitApplication)", false);
 			// If the sync run is stopped, the method returns without exiting. The process exits
 			// with code 24 only when a close was requested.
-			if (aim.StopSyncRun())
+			if (syncEngine.StopSyncRun())
 				return;
 			// Workaround for closing the Windows Service (2014-04-14)
 			if (CloseRequested)
 			{
-				aiw.Write("Exit code 24 from the service, exiting the GUI (QuitApplication)", true);
+				log.Write("Exit code 24 from the service, exiting the GUI (QuitApplication)", true);
 				Environment.Exit(24);
 			}
 		}

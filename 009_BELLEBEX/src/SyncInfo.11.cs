@@ -25,11 +25,11 @@ namespace BELLEBEX
         {
             get
             {
-                if (aik == null)
+                if (instance == null)
                 {
-                    lock (ail)
+                    lock (instanceLock)
                     {
-                        if (aik == null)
+                        if (instance == null)
                         {
                             // the app data path has to be there
                             if (string.IsNullOrEmpty(MiscIO.AppDataPath))
@@ -39,12 +39,12 @@ namespace BELLEBEX
                             }
 
                             // create the SyncInfo object
-                            aik = new SyncInfo();
+                            instance = new SyncInfo();
                         }
                     }
                 }
 
-                return aik;
+                return instance;
             }
         }
         #endregion
@@ -55,18 +55,18 @@ namespace BELLEBEX
         {
             get
             {
-                return ajz;
+                return olWatchDisabled;
             }
             set
             {
-                ajz = value;
+                olWatchDisabled = value;
             }
         }
         public bool OutlookInstalled
         {
             get
             {
-                return ajh;
+                return checkNetworksOnInit;
             }
         }
 
@@ -75,7 +75,7 @@ namespace BELLEBEX
             get
             {
 
-                return aji;
+                return isOL64bit;
             }
         }
 
@@ -83,7 +83,7 @@ namespace BELLEBEX
         {
             get
             {
-                return ajv;
+                return osVersion;
             }
 
         }
@@ -91,7 +91,7 @@ namespace BELLEBEX
         {
             get
             {
-                return ajw;
+                return netVersion;
             }
 
         }
@@ -100,7 +100,7 @@ namespace BELLEBEX
         {
             get
             {
-                return ajx;
+                return olVersion;
             }
 
         }
@@ -108,7 +108,7 @@ namespace BELLEBEX
         {
             get
             {
-                return ajy;
+                return snVersion;
             }
 
         }
@@ -122,11 +122,11 @@ namespace BELLEBEX
         {
             get
             {
-                return (this.aiv);
+                return (this.deleteList);
             }
             set
             {
-                this.aiv = value;
+                this.deleteList = value;
             }
         }
 
@@ -141,7 +141,7 @@ namespace BELLEBEX
         {
             get
             {
-                return (this.ain);
+                return (this.thisPeer);
             }
         }
 
@@ -156,7 +156,7 @@ namespace BELLEBEX
         {
             get
             {
-                return (air.ConfigPath + (char)Path.DirectorySeparatorChar + "thispeer.xml");
+                return (iniData.ConfigPath + (char)Path.DirectorySeparatorChar + "thispeer.xml");
             }
         }
 
@@ -164,11 +164,11 @@ namespace BELLEBEX
         {
             get
             {
-                return (this.ais);
+                return (this.olProcessor);
             }
             set
             {
-                this.ais = value;
+                this.olProcessor = value;
             }
         }
 
@@ -177,11 +177,11 @@ namespace BELLEBEX
         {
             get
             {
-                return (this.ait);
+                return (this.p2pProcessor);
             }
             set
             {
-                this.ait = value;
+                this.p2pProcessor = value;
             }
         }
 
@@ -189,7 +189,7 @@ namespace BELLEBEX
         {
             get
             {
-                return (this.aiu);
+                return (this.p2pState);
             }
 
 
@@ -197,18 +197,18 @@ namespace BELLEBEX
 
         public LogIO InfoLog
         {
-            get { return (this.aiw); }
+            get { return (this.log); }
         }
 
         public bool PeerOfflineMessageShown
         {
             get
             {
-                return (this.aix);
+                return (this.peerOfflineMessageShown);
             }
             set
             {
-                this.aix = value;
+                this.peerOfflineMessageShown = value;
             }
         }
 
@@ -216,7 +216,7 @@ namespace BELLEBEX
         {
             get
             {
-                return aje;
+                return countOfSpaceFiles;
             }
         }
 
@@ -258,11 +258,11 @@ namespace BELLEBEX
 
             get
             {
-                return (this.aja);
+                return (this.updateMessageShown);
             }
             set
             {
-                this.aja = value;
+                this.updateMessageShown = value;
             }
         }
 
@@ -270,11 +270,11 @@ namespace BELLEBEX
         {
             get
             {
-                return aiy;
+                return peerAddMessageShown;
             }
             set
             {
-                aiy = value;
+                peerAddMessageShown = value;
             }
         }
 
@@ -282,11 +282,11 @@ namespace BELLEBEX
         {
             get
             {
-                return ajb;
+                return importFolderMessageShown;
             }
             set
             {
-                ajb = value;
+                importFolderMessageShown = value;
             }
         }
 
@@ -294,11 +294,11 @@ namespace BELLEBEX
         {
             get
             {
-                return aiz;
+                return invitationTooOldMessageShown;
             }
             set
             {
-                aiz = value;
+                invitationTooOldMessageShown = value;
             }
         }
 
@@ -306,22 +306,22 @@ namespace BELLEBEX
         {
             get
             {
-                return ajc;
+                return debugCode;
             }
             set
             {
-                ajc = value;
+                debugCode = value;
             }
         }
 
         public bool CloseRequested
         {
-            get { return (this.ajd); }
+            get { return (this.closeRequested); }
             set
             {
-                this.ajd = value;
+                this.closeRequested = value;
 
-                if (this.ajd)
+                if (this.closeRequested)
                     this.PauseSyncProcess();
             }
         }
@@ -336,7 +336,7 @@ namespace BELLEBEX
         {
             get
             {
-                return (this.akh);
+                return (this.olNetworks);
             }
         }
 
@@ -350,26 +350,26 @@ namespace BELLEBEX
         {
             get
             {
-                return this.aki;
+                return this.fsNetworks;
             }
         }
 
         public DateTime LastRefresh
         {
-            get { return akk; }
-            set { akk = value; }
+            get { return lastRefresh; }
+            set { lastRefresh = value; }
         }
 
         public bool OutlookNeedRefresh
         {
-            get { return akl; }
-            set { akl = value; }
+            get { return refreshRequired; }
+            set { refreshRequired = value; }
         }
 
         public bool FilesharingNeedRefresh
         {
-            get { return akm; }
-            set { akm = value; }
+            get { return networksChanged; }
+            set { networksChanged = value; }
         }
 
 
@@ -377,7 +377,7 @@ namespace BELLEBEX
         {
             get
             {
-                return air;
+                return iniData;
             }
 
         }
@@ -387,11 +387,11 @@ namespace BELLEBEX
         {
             get
             {
-                return aio;
+                return languageIO;
             }
             set
             {
-                aio = value;
+                languageIO = value;
             }
         }
 
@@ -399,11 +399,11 @@ namespace BELLEBEX
         {
             get
             {
-                return aip;
+                return licenseInfo;
             }
             set
             {
-                aip = value;
+                licenseInfo = value;
             }
         }
         #endregion Public Methods
@@ -412,7 +412,7 @@ namespace BELLEBEX
         internal void ContinueSyncProcess()
         {
             this.InfoLog.WriteTrace("ContinueSyncProcess()", false);
-            this.aim.ContinueSyncRun();
+            this.syncEngine.ContinueSyncRun();
         }
 
         private void OnTeamEvent(ulong teamId)
@@ -589,9 +589,9 @@ namespace BELLEBEX
                                 this.ContinueSyncProcess();
 
                                 string netDateTime = BELVITOR.FileIO.GetFileLastModified(newOLNetwork.PrivateNetworkFile);
-                                if (netDateTime.CompareTo(akg) >= 1 || akg == string.Empty)
+                                if (netDateTime.CompareTo(privateFilesLastModified) >= 1 || privateFilesLastModified == string.Empty)
                                 {
-                                    akg = netDateTime;
+                                    privateFilesLastModified = netDateTime;
                                 }
 
                                 networkName = newOLNetwork.NetworkName;
@@ -602,7 +602,7 @@ namespace BELLEBEX
                     }
 
 
-                    if ((checkOLNetworkMsgs && networkName != string.Empty) && invitation.HostName != string.Empty && !ajk.Contains(invitation.TeamID))
+                    if ((checkOLNetworkMsgs && networkName != string.Empty) && invitation.HostName != string.Empty && !deletedP2PNetworks.Contains(invitation.TeamID))
                     {
                         string text = this.Language.TransMsg(LanguageKeys.InvitationReceived);
                         string action = string.Empty;
@@ -621,9 +621,9 @@ namespace BELLEBEX
                         text = text.Replace(d.u(-1289748334), d.u(-1289743514));
 
                         UserNotification.NotificationButtons buttonTyp = UserNotification.NotificationButtons.OKCancel;
-                        this.akj.AddUserNotificationToGUICache(new UserNotification(text, buttonTyp, UserNotification.MessageType.Accept, false, 1, Color.Black, networkId, string.Empty, false, false));
+                        this.guiCache.AddUserNotificationToGUICache(new UserNotification(text, buttonTyp, UserNotification.MessageType.Accept, false, 1, Color.Black, networkId, string.Empty, false, false));
                     }
-                    ajk.Remove(invitation.TeamID);
+                    deletedP2PNetworks.Remove(invitation.TeamID);
                 }
                 else
                 {
@@ -634,7 +634,7 @@ namespace BELLEBEX
             {
                 this.InfoLog.Write(d.u(-1289667604) + ex.ToString(), true);
                 string errorMsg = this.Language.TransMsg(LanguageKeys.InvitationError);
-                this.akj.AddUserNotificationToGUICache(new UserNotification(errorMsg, UserNotification.NotificationButtons.Ok, UserNotification.MessageType.Error, false, 1, Color.Black, string.Empty, string.Empty, false, false));
+                this.guiCache.AddUserNotificationToGUICache(new UserNotification(errorMsg, UserNotification.NotificationButtons.Ok, UserNotification.MessageType.Error, false, 1, Color.Black, string.Empty, string.Empty, false, false));
             }
 
         }
@@ -770,7 +770,7 @@ namespace BELLEBEX
                 return;
             }
 
-            if (!aks[(int) network.ThisPeer.Role].ExportDataAllowed)
+            if (!olPermissions[(int) network.ThisPeer.Role].ExportDataAllowed)
             {
                 this.InfoLog.Write(d.u(-1289668567) + network.NetworkName, true);
                 return;
@@ -791,7 +791,7 @@ namespace BELLEBEX
 
             // close old request
             CloseMessageToGUI(UserNotification.MessageType.GRANT_INITIAL_DATA, id, string.Empty);
-            this.akj.AddUserNotificationToGUICache(new UserNotification(txt, UserNotification.NotificationButtons.YesNo, UserNotification.MessageType.GRANT_INITIAL_DATA, false, 1, Color.Black, id, string.Empty, false, false));
+            this.guiCache.AddUserNotificationToGUICache(new UserNotification(txt, UserNotification.NotificationButtons.YesNo, UserNotification.MessageType.GRANT_INITIAL_DATA, false, 1, Color.Black, id, string.Empty, false, false));
 
 
         }

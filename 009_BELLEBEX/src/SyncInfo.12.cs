@@ -18,8 +18,8 @@ namespace BELLEBEX
         /// </summary>
         public LicenseLogic LicenseLogic
         {
-            get { return aiq; }
-            set { aiq = value; }
+            get { return licenseLogic; }
+            set { licenseLogic = value; }
         }
 
         /// <summary>
@@ -29,23 +29,23 @@ namespace BELLEBEX
         {
             // The path comes from the object held in air; there is no fallback value when that
             // object is unset.
-            get { return air.ConfigPath; }
+            get { return iniData.ConfigPath; }
         }
         /// <summary>
         /// The result of the Server-Test.
         /// </summary>
         public bool StatusOfNetworkRessource
         {
-            get { return ajf; }
-            set { ajf = value; }
+            get { return statusOfNetworkRessource; }
+            set { statusOfNetworkRessource = value; }
         }
         /// <summary>
         /// Returns the time when the server was tested last.
         /// </summary>
         public DateTime TimeOfNetworkRessourceTest
         {
-            get { return ajg; }
-            set { ajg = value; }
+            get { return timeOfNetworkRessourceTest; }
+            set { timeOfNetworkRessourceTest = value; }
         }
 
         /// <summary>
@@ -53,16 +53,16 @@ namespace BELLEBEX
         /// </summary>
         public GUICache GUICache
         {
-            get { return akj; }
-            set { akj = value; }
+            get { return guiCache; }
+            set { guiCache = value; }
         }
         /// <summary>
         /// The instance of the Synctity-Engine.
         /// </summary>
         public SyncEngine SyncEngine
         {
-            get { return aim; }
-            set { aim = value; }
+            get { return syncEngine; }
+            set { syncEngine = value; }
         }
 
         /// <summary>
@@ -72,15 +72,15 @@ namespace BELLEBEX
         {
             // There is no setter, so this flag changes only inside the class, never through this
             // property.
-            get { return ajr; }
+            get { return syncingStopped; }
         }
         /// <summary>
         /// Indicates that the Refresh on the MainInterface should be stopped.
         /// </summary>
         public bool StopRefreshing
         {
-            get { return ajs; }
-            set { ajs = value; }
+            get { return stopRequested; }
+            set { stopRequested = value; }
         }
         /// <summary>
         /// If true the status wll be set to displayed after sending.
@@ -97,16 +97,16 @@ namespace BELLEBEX
         /// </summary>
         public bool AbortedByUser
         {
-            get { return ajt; }
-            set { ajt = value; }
+            get { return abortedByUser; }
+            set { abortedByUser = value; }
         }
         /// <summary>
         /// Indicates that the user is not allowed to import.
         /// </summary>
         public bool UninvitedDuringImport
         {
-            get { return aju; }
-            set { aju = value; }
+            get { return uninvitedDuringImport; }
+            set { uninvitedDuringImport = value; }
         }
         /// <summary>
         /// Should Synctity wakeup SNA and/or SNM.
@@ -115,8 +115,8 @@ namespace BELLEBEX
         {
             // Reads and writes go straight to the engine, so this throws a NullReferenceException
             // until SyncEngine has been assigned.
-            get { return aim.GetWakeupFromStandby(); }
-            set { aim.SetWakeupFromStandby(value); }
+            get { return syncEngine.GetWakeupFromStandby(); }
+            set { syncEngine.SetWakeupFromStandby(value); }
         }
         /// <summary>
         /// Indicates  that the Refrsh on the MainInterface is the first one.
@@ -124,15 +124,15 @@ namespace BELLEBEX
         public bool FirstRefresh
         {
             // Read-only; only code inside SyncInfo can clear this flag after the first refresh.
-            get { return ajp; }
+            get { return forceRefresh; }
         }
         /// <summary>
         /// The percent of how much CPU Synctity is allowed to use.
         /// </summary>
         public int CPULoad
         {
-            get { return ajq; }
-            set { ajq = value; }
+            get { return cpuLoad; }
+            set { cpuLoad = value; }
         }
         /// <summary>
         /// All the file operations which will not be allowed 
@@ -142,7 +142,7 @@ namespace BELLEBEX
         {
             // The queue instance cannot be replaced from outside; callers add and remove entries
             // through its methods.
-            get { return akr; }
+            get { return unpermittedOperations; }
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace BELLEBEX
         {
             // The array reference is read-only, but callers can still change its elements in
             // place.
-            get { return aks; }
+            get { return olPermissions; }
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace BELLEBEX
         /// </summary>
         public FSNetworkPermissions[] FSPermissions
         {
-            get { return akt; }
+            get { return fsPermissions; }
         }
         /// <summary>
         /// Here you can define if BELLEBEX/SyncProcess 
@@ -170,8 +170,8 @@ namespace BELLEBEX
         {
             // Setting this changes no state in the engine itself; it only flips the stored flag
             // that other code reads.
-            get { return aku; }
-            set { aku = value; }
+            get { return synchronizationPaused; }
+            set { synchronizationPaused = value; }
         }
     }
 }

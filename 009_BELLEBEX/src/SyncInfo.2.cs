@@ -33,14 +33,14 @@ namespace BELLEBEX
 			public void CheckMessages()
 			{
 				// If not valid peer, exit
-				if (ait == null) 
+				if (p2pProcessor == null) 
 				{
 					InfoLog.Write("No valid P2P reference for this peer", true);
 					return;
 				}
 
 				// Get the sync messages (this way a message won't be processed twice by the implicit join option)
-				System.Collections.ArrayList syncMessages = ait.GetReceivedSyncMessages();
+				System.Collections.ArrayList syncMessages = p2pProcessor.GetReceivedSyncMessages();
 				// Every message in this list is either deleted or handed on to
 				// ExpandInitIntegratedStore. Messages that are deleted are those that fail to
 				// parse, name an unknown network, come from a peer that is not allowed, or target
@@ -56,9 +56,9 @@ namespace BELLEBEX
 					try { syncDoc.LoadXml(message.Text); }
 					catch (System.Exception ex) 
 					{
-						aiw.Write("The following message is invalid: Deleted, detail: " + ex.ToString(), true);
-						aiw.WriteTrace("Invalid message: " + message.Text, true);
-						ait.DeleteSyncMessage(message);	// Delete sync message
+						log.Write("The following message is invalid: Deleted, detail: " + ex.ToString(), true);
+						log.WriteTrace("Invalid message: " + message.Text, true);
+						p2pProcessor.DeleteSyncMessage(message);	// Delete sync message
 						continue;
 					}
 					
@@ -86,8 +86,8 @@ namespace BELLEBEX
 						if (net == null) 
 						{	
 							// Remove the message and continue processing the rest of the messages!!!
-							aiw.Write("Found invalid network ID in the is message : " + strNetworkID + ".", true);
-							ait.DeleteSyncMessage(message);	// Delete sync message
+							log.Write("Found invalid network ID in the is message : " + strNetworkID + ".", true);
+							p2pProcessor.DeleteSyncMessage(message);	// Delete sync message
 							continue;
 						}
 						
@@ -109,8 +109,8 @@ namespace BELLEBEX
 						// Check previous validation and delete the message if appropiate
 						if (!validSynMessage)
 						{
-							aiw.WriteTrace("The network is invalid for this peer " + net.NetworkName + ", sync message removed or skeeped", false);
-							ait.DeleteSyncMessage(message);	// Delete sync message
+							log.WriteTrace("The network is invalid for this peer " + net.NetworkName + ", sync message removed or skeeped", false);
+							p2pProcessor.DeleteSyncMessage(message);	// Delete sync message
 							continue;
 						}                         
 						
@@ -122,10 +122,10 @@ namespace BELLEBEX
 						{
 							// The network already has initial data, so nothing more is done than
 							// deleting the message.
-							aiw.WriteTrace("Invited to a network (ExpandIntegratedNetwork) "  + net.NetworkName + " cachedInititalData ", false);
+							log.WriteTrace("Invited to a network (ExpandIntegratedNetwork) "  + net.NetworkName + " cachedInititalData ", false);
 							
 							// We're done with the message, we ready it and delete it	
-							ait.DeleteSyncMessage(message);
+							p2pProcessor.DeleteSyncMessage(message);
 						}
 						/************************************************************************
 						// Store not inited yet, get the network info and initialize it
@@ -134,7 +134,7 @@ namespace BELLEBEX
 						{
 							// Here the message is not deleted, so it stays in the received list
 							// after the store is initialized.
-							aiw.WriteTrace("Invited to a network (InitIntegratedNetwork) " + net.NetworkName + " cachedInititalData ", false);
+							log.WriteTrace("Invited to a network (InitIntegratedNetwork) " + net.NetworkName + " cachedInititalData ", false);
                            
 							// Get network info and initialize							
 							ExpandInitIntegratedStore(strNetworkID, folderIDs, folderPaths);
@@ -158,9 +158,9 @@ namespace BELLEBEX
 
 				// The lock on SyncRoot keeps the enumeration consistent while other code changes
 				// the network list. A network counts only while its status is SYNCING.
-				lock(akh.SyncRoot)
+				lock(olNetworks.SyncRoot)
 				{
-					foreach(OLNetwork net in akh)
+					foreach(OLNetwork net in olNetworks)
 					{
 						if (net.NetworkID==networkId && net.Status==BELDADEX.NetworkStatus.SYNCING)
 						{
@@ -177,9 +177,9 @@ namespace BELLEBEX
 			{
 				bool networkExists=false;
 				// The name match is case-sensitive, and the first match stops the search.
-				lock(akh.SyncRoot)
+				lock(olNetworks.SyncRoot)
 				{
-					foreach(OLNetwork net in akh)
+					foreach(OLNetwork net in olNetworks)
 					{
 						if (net.NetworkName==networkName)
 						{
@@ -223,12 +223,12 @@ namespace BELLEBEX
 			public bool OLFolderIsInSync(OLStoreInfo store, string folderPath)
 			{
 				// With no network list at all, no folder can be in sync.
-				if (akh == null) return false;
+				if (olNetworks == null) return false;
 
-				lock(akh.SyncRoot)
+				lock(olNetworks.SyncRoot)
 				{
 					// Look for a valid folder
-					foreach (OLNetwork net in akh)
+					foreach (OLNetwork net in olNetworks)
 					{
 						// Networks that are not SYNCING are skipped, even if they hold the folder.
 						if (net.Status != BELDADEX.NetworkStatus.SYNCING) continue;
@@ -264,9 +264,9 @@ namespace BELLEBEX
 				OLNetwork network = null;
 				// The lookup runs under the same lock as the other id and status lookups. It
 				// returns null when no network has this id.
-				lock(akh.SyncRoot)
+				lock(olNetworks.SyncRoot)
 				{
-					foreach(OLNetwork net in akh)
+					foreach(OLNetwork net in olNetworks)
 					{
 						if (net.NetworkID==strRequestedNetworkID)
 						{
@@ -289,9 +289,9 @@ namespace BELLEBEX
 				if (strRequestedNetworkID == null || strRequestedNetworkID == string.Empty) return null;
 				
 				FSNetwork network = null;
-				lock(aki.SyncRoot)
+				lock(fsNetworks.SyncRoot)
 				{
-					foreach(FSNetwork net in aki)
+					foreach(FSNetwork net in fsNetworks)
 					{
 						if (net.NetworkID == strRequestedNetworkID)
 						{
@@ -397,7 +397,7 @@ namespace BELLEBEX
 				if (newUser)
 				{
 					bool accountChecked;
-					bool accountExists = aiu.DoesAccountExists(emailAddress, out accountChecked);
+					bool accountExists = p2pState.DoesAccountExists(emailAddress, out accountChecked);
 					// 113 means the account could not be checked. It does not mean the account is
 					// missing.
 					if (!accountChecked)
@@ -409,7 +409,7 @@ namespace BELLEBEX
 					if (accountExists)
 					{
 						// This user is already on the server
-						aiu.HandleError((P2PProcessor.ErrorNumber)1, false, false);
+						p2pState.HandleError((P2PProcessor.ErrorNumber)1, false, false);
 						errorNumber = (ErrorIO.ID)112;
 						return false;
 					}
@@ -418,7 +418,7 @@ namespace BELLEBEX
 				}
 				else /* if (newUser) */
 				{
-					bool accountValid = aiu.IsValidAccount(emailAddress, password, out valid);
+					bool accountValid = p2pState.IsValidAccount(emailAddress, password, out valid);
 					if (!accountValid || !valid)
 					{
 						// When both checks fail, 113 wins because it is assigned last.
@@ -433,7 +433,7 @@ namespace BELLEBEX
 
 					StringCollection computerNames, macAddresses;
 					string accountUserName;
-					string accountInfo = aiu.GetAccountInfo2(emailAddress, password, out valid, out computerNames, out accountUserName, out macAddresses, false);
+					string accountInfo = p2pState.GetAccountInfo2(emailAddress, password, out valid, out computerNames, out accountUserName, out macAddresses, false);
 					if (!valid || accountInfo == string.Empty)
 					{
 						// When both conditions fail, 113 wins because it is assigned last.
@@ -454,19 +454,19 @@ namespace BELLEBEX
 						// local MAC match.
 						for (int i = 0; i < computerNames.Count && !sameComputer; i++)
 						{
-							if (computerNames[i] == computerName && macAddresses[i] == ait.LocalMacAddress.ToLower())
+							if (computerNames[i] == computerName && macAddresses[i] == p2pProcessor.LocalMacAddress.ToLower())
 								sameComputer = true;
 						}
 
 						if (sameComputer)
 						{
-							var bigMessage = aio.TransMsg(BELDADEX.LanguageKeys.MSG_PROFILE_IN_USE_RECREATE_MAC);
+							var bigMessage = languageIO.TransMsg(BELDADEX.LanguageKeys.MSG_PROFILE_IN_USE_RECREATE_MAC);
 							bigMessage = bigMessage.Replace("%COMPUTER%", computerName);
 							bigMessage = bigMessage.Replace("\\n", "\n");
-							bigMessage += aio.TransMsg(BELDADEX.LanguageKeys.MSG_PROFILE_IN_USE_RECREATE_MAC_EXPLAIN);
-							var result = ShowBigCustomMessageBox(aio.TransMsg(BELDADEX.LanguageKeys.TITLE_WARNING),
-										bigMessage, aio.TransMsg(BELDADEX.LanguageKeys.BUTTON_YES),
-										aio.TransMsg(BELDADEX.LanguageKeys.BUTTON_NO), FormStartPosition.CenterParent, true, true, true);
+							bigMessage += languageIO.TransMsg(BELDADEX.LanguageKeys.MSG_PROFILE_IN_USE_RECREATE_MAC_EXPLAIN);
+							var result = ShowBigCustomMessageBox(languageIO.TransMsg(BELDADEX.LanguageKeys.TITLE_WARNING),
+										bigMessage, languageIO.TransMsg(BELDADEX.LanguageKeys.BUTTON_YES),
+										languageIO.TransMsg(BELDADEX.LanguageKeys.BUTTON_NO), FormStartPosition.CenterParent, true, true, true);
 
 							// Answering Yes keeps the current computer name and re-registers this
 							// MAC. Any other answer leads to picking a new, unused name.
@@ -501,11 +501,11 @@ namespace BELLEBEX
 				newPeerComKey = System.Guid.NewGuid().ToString();						
 
 				// The communication key is masked as *** so it never appears in the trace.
-				aiw.WriteTrace("[SavePeerInfo] ExpertMode: " + expertMode.ToString() + " useIntegrated: " + useIntegrated.ToString() + " UserName: " + userName + " newPeerComKey: " + "***" + " computerName: " + computerName + " newPeerID: " + newPeerId + " eMailAddress: " + emailAddress + ".", false);	
+				log.WriteTrace("[SavePeerInfo] ExpertMode: " + expertMode.ToString() + " useIntegrated: " + useIntegrated.ToString() + " UserName: " + userName + " newPeerComKey: " + "***" + " computerName: " + computerName + " newPeerID: " + newPeerId + " eMailAddress: " + emailAddress + ".", false);	
 
 				/////////////////////////////////////    SERIALIZE THIS PEER PARAMETERS  /////////////////////
 				// Generate the xml fils
-				ain = new BELLEBEX.SNThisPeer(expertMode, 
+				thisPeer = new BELLEBEX.SNThisPeer(expertMode, 
 												useIntegrated, 
 												userName, 
 												newPeerComKey, 
@@ -517,25 +517,25 @@ namespace BELLEBEX
 				if (useIntegrated)
 				{
 					// Get our id for this application instance from the server and register it (send own public ip, ports and mac)
-					aiw.WriteTrace("Calling RegisterUser (" + emailAddress  + ", " +  userName + ", "  + computerName + ", " + newUser.ToString() + ", " + reSaveCurrentComputerMac.ToString() + ")", false);
+					log.WriteTrace("Calling RegisterUser (" + emailAddress  + ", " +  userName + ", "  + computerName + ", " + newUser.ToString() + ", " + reSaveCurrentComputerMac.ToString() + ")", false);
 
 					// If registration fails, ain has already been replaced but nothing has been
 					// written to disk yet.
-					if (!aiu.RegisterNewUser(emailAddress, userName, computerName, password, newUser, reSaveCurrentComputerMac))
+					if (!p2pState.RegisterNewUser(emailAddress, userName, computerName, password, newUser, reSaveCurrentComputerMac))
 					{
-						aiw.WriteTrace("Error occurred while calling RegisterNewUser.", false);
+						log.WriteTrace("Error occurred while calling RegisterNewUser.", false);
 						errorNumber = (ErrorIO.ID)124;
 						return false;
 					}
 
 					// The P2P peer id is taken from the server only after registration succeeds.
 					// Without integrated mode it stays 0.
-					ain.p2pPeerID = aiu.OwnPeerID;
+					thisPeer.p2pPeerID = p2pState.OwnPeerID;
 				}
 				else
 				{
 					// Do not subscribe as we don't plan to use or have data to send, but we agreed not to do a close !
-					ain.p2pPeerID = 0;						
+					thisPeer.p2pPeerID = 0;						
 				}
 			
 
@@ -544,13 +544,13 @@ namespace BELLEBEX
 				string pathNetworkFilesPrivate = NetworkPrivateFilesPath;
 				// The file lives under the private network files path. For example, <private
 				// path>\<XmlFileName>.
-				xmlFilePath = pathNetworkFilesPrivate + System.IO.Path.DirectorySeparatorChar + ain.XmlFileName;
+				xmlFilePath = pathNetworkFilesPrivate + System.IO.Path.DirectorySeparatorChar + thisPeer.XmlFileName;
 				
-				aiw.WriteTrace("Saving own peer XML file in "  + xmlFilePath + ".", false);	
+				log.WriteTrace("Saving own peer XML file in "  + xmlFilePath + ".", false);	
 
 				// The XML file is written only after every check and registration step above has
 				// passed.
-				ain.WriteToXmlFile(xmlFilePath);
+				thisPeer.WriteToXmlFile(xmlFilePath);
 
 				return true;
 
@@ -618,31 +618,31 @@ namespace BELLEBEX
 		/// </returns>
 		public string CreateFSNetwork(string name, bool createDefaultFolder, bool useExistingFolder, string folderPath, long quotaSize, long currentSize, int quotaWarning, BELDADEX.QuotaSizeLimitExceededAction quotaOversizeLimitAction)
 		{
-			aiw.WriteTraceSection("Creating a file sharing network.");
+			log.WriteTraceSection("Creating a file sharing network.");
 
             // folderPath is replaced by whatever path the helper decides to use. That path is the
             // one stored in the network.
             folderPath = CreateFileSharingNetworkDirectory(createDefaultFolder, useExistingFolder, name, folderPath);
-			aiw.WriteTrace("Network name in CreateFSNetwork is " + name + ", folder path is " + folderPath + ".", false);
+			log.WriteTrace("Network name in CreateFSNetwork is " + name + ", folder path is " + folderPath + ".", false);
 	
 			FSNetwork fsnNetwork = new FSNetwork(name, folderPath, quotaSize, currentSize, quotaWarning, quotaOversizeLimitAction);
 			if (!fsnNetwork.Loaded)
 			{	
-				aiw.Write("Unable to create network.", true);
+				log.Write("Unable to create network.", true);
                 // On failure this returns a marker string instead of a network id, so callers must
                 // compare the result against it.
                 return "UNABLE_TO_CREATE_FILE_SHARING";
 			}
 			
-			aiw.WriteTrace("File sharing network ok, i will try to save.", false);
+			log.WriteTrace("File sharing network ok, i will try to save.", false);
 			
 			// Save and serialize in private and inner path
             this.SaveNetwork(fsnNetwork, true);
 
-			aiw.WriteTrace("Network Saved.", false);
+			log.WriteTrace("Network Saved.", false);
 			
 			// If shortcuts are enabled, we create shortcut in the user desktop
-			if (air.Shortcuts)
+			if (iniData.Shortcuts)
                 BELVITOR.FileIO.CreateDesktopShortcutForNetwork(fsnNetwork.NetworkName, fsnNetwork.FileSharingPath);            
 
 			// Link from favorites to file sharing path
@@ -674,7 +674,7 @@ namespace BELLEBEX
 			else if (folders.Length == 0)
 				return false;
 
-			this.aiw.WriteTraceSection("Expanding an Outlook Integrated Network.");
+			this.log.WriteTraceSection("Expanding an Outlook Integrated Network.");
 
 			// Add the new folders in the network.
 			OLNetwork network = this.GetOLNetworkByID(networkID);
@@ -714,8 +714,8 @@ namespace BELLEBEX
 		/// <returns>The id of the network, or an empty string if it was not created</returns>
 		public string InitOLIntegratedNetwork(string name, string profile, string store, string folders) 
 		{
-			this.aiw.WriteTraceSection("Creating an Outlook Integrated Network.");
-			this.aiw.WriteTrace("Name: " + name + ". ExchangeDefaultProfile: " + profile + ". Store: " + store + ". Folders: " + folders + ".", false);
+			this.log.WriteTraceSection("Creating an Outlook Integrated Network.");
+			this.log.WriteTrace("Name: " + name + ". ExchangeDefaultProfile: " + profile + ". Store: " + store + ". Folders: " + folders + ".", false);
 			
 			OLNetwork network = new OLNetwork(name, folders, store, profile);
 			
@@ -723,16 +723,16 @@ namespace BELLEBEX
 			// of an id.
 			if (!network.Loaded)
 			{	
-				aiw.Write("Unable to create network.", true);
+				log.Write("Unable to create network.", true);
 				return string.Empty;
 			}
 
-			this.aiw.WriteTrace("Outlook Integrated Network created.", false);
+			this.log.WriteTrace("Outlook Integrated Network created.", false);
 			
 			// Save and serialize in private and inner path
 			this.SaveNetwork(network, true);
 
-			this.aiw.WriteTrace("Network saved.", false);
+			this.log.WriteTrace("Network saved.", false);
 			
 			// The id is returned only after the network has been saved.
 			return network.NetworkID;					

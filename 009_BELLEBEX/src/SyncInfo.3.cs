@@ -53,15 +53,15 @@ namespace BELLEBEX
 
                     if (setPeer == null)
                     {
-                        _mLogger.Write("SyncInfo -> Access Denied : " + peerID + " : " + userName + " : " + peerName + " !", true);
+                        log.Write("SyncInfo -> Access Denied : " + peerID + " : " + userName + " : " + peerName + " !", true);
                         return false;
                     }
 
                     // A role without uninvite rights may only remove devices of its own e-mail
                     // address, and then only as a single-device removal.
-                    if (!this._mOLNetworkPermissions[(int)onlineNetwork.ThisPeer.Role].UninviteAllowed)
+                    if (!this.olPermissions[(int)onlineNetwork.ThisPeer.Role].UninviteAllowed)
                     {
-                        if (setPeer.UserEmail.ToLower() == this._mThisPeer.EmailAddress.ToLower())
+                        if (setPeer.UserEmail.ToLower() == this.thisPeer.EmailAddress.ToLower())
                         {
                             removePeer = true;
                         }
@@ -69,7 +69,7 @@ namespace BELLEBEX
                         {
                             if (!suppressMessages)
                             {
-                                errMsg = _mLanguageIO.TransMsg(621);
+                                errMsg = languageIO.TransMsg(621);
                                 errMsg = errMsg.Replace("%NetworkName%", onlineNetwork.NetworkName);
                                 errMsg = errMsg.Replace("%P2P%", "");
                                 System.Windows.Forms.MessageBox.Show(errMsg);
@@ -120,7 +120,7 @@ namespace BELLEBEX
                         {
                             if (!suppressMessages)
                             {
-                                errMsg = _mLanguageIO.TransMsg(626);
+                                errMsg = languageIO.TransMsg(626);
                                 errMsg = errMsg.Replace("%NetworkName%", onlineNetwork.NetworkName);
                                 errMsg = errMsg.Replace("%P2P%", "");
                                 groupResult = ShowCustomMessageBox(Instance.Language.TransMsg(57), errMsg, Instance.Language.TransMsg(161),
@@ -144,24 +144,24 @@ namespace BELLEBEX
                         if (!suppressMessages)
                         {
                             decideBetweenMessage = new DecideBetween2Message(this);
-                            errMsg = _mLanguageIO.TransMsg(444);
-                            errMsg = errMsg.Replace("%UserPeer%", _mLanguageIO.TransMsg(604));
+                            errMsg = languageIO.TransMsg(444);
+                            errMsg = errMsg.Replace("%UserPeer%", languageIO.TransMsg(604));
                             errMsg = errMsg.Replace("%NetworkName%", onlineNetwork.NetworkName);
                             errMsg = errMsg.Replace("%P2P%", "");
                             decideBetweenMessage.lblInfo.Text = errMsg;
 
-                            string tempString = _mLanguageIO.TransMsg(445);
+                            string tempString = languageIO.TransMsg(445);
                             tempString = tempString.Replace("%PeerName%", peerName);
                             tempString = tempString.Replace("%P2P%", "");
                             decideBetweenMessage.radioPeerSelected.Text = tempString;
 
-                            tempString = _mLanguageIO.TransMsg(446);
+                            tempString = languageIO.TransMsg(446);
                             tempString = tempString.Replace("%UserName%", userName);
                             tempString = tempString.Replace("%P2P%", "");
                             decideBetweenMessage.radioUserSelected.Text = tempString;
 
-                            decideBetweenMessage.btnOK.Text = _mLanguageIO.TransMsg(162);
-                            decideBetweenMessage.btnCancel.Text = _mLanguageIO.TransMsg(161);
+                            decideBetweenMessage.btnOK.Text = languageIO.TransMsg(162);
+                            decideBetweenMessage.btnCancel.Text = languageIO.TransMsg(161);
                             decideBetweenMessage.ShowDialog();
 
                             groupResult = decideBetweenMessage.DialogResult;
@@ -194,7 +194,7 @@ namespace BELLEBEX
                             {
                                 if (!suppressMessages)
                                 {
-                                    errMsg = _mLanguageIO.TransMsg(626);
+                                    errMsg = languageIO.TransMsg(626);
                                     errMsg = errMsg.Replace("%NetworkName%", onlineNetwork.NetworkName);
                                     errMsg = errMsg.Replace("%P2P%", "");
                                     groupResult = ShowCustomMessageBox(Instance.Language.TransMsg(57), errMsg, Instance.Language.TransMsg(161),
@@ -217,12 +217,12 @@ namespace BELLEBEX
                     // The result of DeleteOrLeave is not checked, and true is returned either way.
                     if (deleteGroup)
                     {
-                        _mLogger.WriteTrace("SyncInfo -> Delete Network " + onlineNetwork.NetworkName + " ( ID:" + onlineNetwork.NetworkID + " )" +
+                        log.WriteTrace("SyncInfo -> Delete Network " + onlineNetwork.NetworkName + " ( ID:" + onlineNetwork.NetworkID + " )" +
                             " because this is the last manager or the only connection to some members.", false);
 
-                        this._mDeletedOLNetworks.Add(onlineNetwork.NetworkID);
+                        this.deletedOLNetworks.Add(onlineNetwork.NetworkID);
                         bool bResult = onlineNetwork.DeleteOrLeave(true, false);
-                        _mLogger.WriteTrace("SyncInfo -> Delete Network : Communication is OK!", false);
+                        log.WriteTrace("SyncInfo -> Delete Network : Communication is OK!", false);
 
                         return true;
                     }
@@ -234,7 +234,7 @@ namespace BELLEBEX
                         {
                             if (!suppressMessages)
                             {
-                                errMsg = _mLanguageIO.TransMsg(210);
+                                errMsg = languageIO.TransMsg(210);
                                 errMsg = errMsg.Replace("%NetworkName%", onlineNetwork.NetworkName);
                                 errMsg = errMsg.Replace("%PeerName%", setPeer.PeerName);
                                 errMsg = errMsg.Replace("%P2P%", "");
@@ -248,22 +248,22 @@ namespace BELLEBEX
                                 return false;
                         }
 
-                        _mLogger.WriteTrace("SyncInfo -> Removing all peers for user :" + setPeer.UserEmail + " from " + onlineNetwork.NetworkName, false);
+                        log.WriteTrace("SyncInfo -> Removing all peers for user :" + setPeer.UserEmail + " from " + onlineNetwork.NetworkName, false);
                         onlineNetwork.RemoveUser(setPeer);
 
-                        _mLogger.WriteTrace("SyncInfo -> Removing ready!", false);
+                        log.WriteTrace("SyncInfo -> Removing ready!", false);
                         return true;
                     }
                     else if (removePeer)
                     {
-                        _mLogger.WriteTrace("SyncInfo -> Removing peer :" + setPeer.ToString() + " from " + onlineNetwork.NetworkName, false);
+                        log.WriteTrace("SyncInfo -> Removing peer :" + setPeer.ToString() + " from " + onlineNetwork.NetworkName, false);
                         // Removing this computer's own device records the P2P team as deleted
                         // before RemovePeer runs.
-                        if (setPeer.PeerID == this._mThisPeer.PeerID)
-                            this._mDeletedP2PNetworks.Add(onlineNetwork.P2PTeamID);
+                        if (setPeer.PeerID == this.thisPeer.PeerID)
+                            this.deletedP2PNetworks.Add(onlineNetwork.P2PTeamID);
                         onlineNetwork.RemovePeer(setPeer);
 
-                        _mLogger.WriteTrace("SyncInfo -> Removing ready!", false);
+                        log.WriteTrace("SyncInfo -> Removing ready!", false);
                         return true;
                     }
 
@@ -282,15 +282,15 @@ namespace BELLEBEX
 
                         if (setPeer == null)
                         {
-                            _mLogger.Write("SyncInfo -> Access Denied : " + peerID + " : " + userName + " : " + peerName + " !", true);
+                            log.Write("SyncInfo -> Access Denied : " + peerID + " : " + userName + " : " + peerName + " !", true);
                             return false;
                         }
 
                         // Same permission rule as for online networks, but checked against the
                         // file-network permission table.
-                        if (!_mFSNetworkPermissions[(int)fileNetwork.ThisPeer.Role].UninviteAllowed)
+                        if (!fsPermissions[(int)fileNetwork.ThisPeer.Role].UninviteAllowed)
                         {
-                            if (setPeer.UserEmail.ToLower() == _mThisPeer.EmailAddress.ToLower())
+                            if (setPeer.UserEmail.ToLower() == thisPeer.EmailAddress.ToLower())
                             {
                                 removePeer = true;
                             }
@@ -298,7 +298,7 @@ namespace BELLEBEX
                             {
                                 if (!suppressMessages)
                                 {
-                                    errMsg = _mLanguageIO.TransMsg(622);
+                                    errMsg = languageIO.TransMsg(622);
                                     errMsg = errMsg.Replace("%NetworkName%", fileNetwork.NetworkName);
                                     errMsg = errMsg.Replace("%P2P%", "");
                                     System.Windows.Forms.MessageBox.Show(errMsg);
@@ -342,7 +342,7 @@ namespace BELLEBEX
                             {
                                 if (!suppressMessages)
                                 {
-                                    errMsg = _mLanguageIO.TransMsg(625);
+                                    errMsg = languageIO.TransMsg(625);
                                     errMsg = errMsg.Replace("%NetworkName%", fileNetwork.NetworkName);
                                     errMsg = errMsg.Replace("%P2P%", "");
                                     groupResult = ShowCustomMessageBox(Instance.Language.TransMsg(57), errMsg, Instance.Language.TransMsg(161),
@@ -364,24 +364,24 @@ namespace BELLEBEX
                             if (!suppressMessages)
                             {
                                 decideBetweenMessage = new DecideBetween2Message(this);
-                                errMsg = _mLanguageIO.TransMsg(444);
+                                errMsg = languageIO.TransMsg(444);
                                 errMsg = errMsg.Replace("%NetworkName%", fileNetwork.NetworkName);
-                                errMsg = errMsg.Replace("%UserPeer%", _mLanguageIO.TransMsg(605));
+                                errMsg = errMsg.Replace("%UserPeer%", languageIO.TransMsg(605));
                                 errMsg = errMsg.Replace("%P2P%", "");
                                 decideBetweenMessage.lblInfo.Text = errMsg;
 
-                                string tempString = _mLanguageIO.TransMsg(445);
+                                string tempString = languageIO.TransMsg(445);
                                 tempString = tempString.Replace("%PeerName%", peerName);
                                 tempString = tempString.Replace("%P2P%", "");
                                 decideBetweenMessage.radioPeerSelected.Text = tempString;
 
-                                tempString = _mLanguageIO.TransMsg(446);
+                                tempString = languageIO.TransMsg(446);
                                 tempString = tempString.Replace("%UserName%", userName);
                                 tempString = tempString.Replace("%P2P%", "");
                                 decideBetweenMessage.radioUserSelected.Text = tempString;
 
-                                decideBetweenMessage.btnOK.Text = _mLanguageIO.TransMsg(162);
-                                decideBetweenMessage.btnCancel.Text = _mLanguageIO.TransMsg(161);
+                                decideBetweenMessage.btnOK.Text = languageIO.TransMsg(162);
+                                decideBetweenMessage.btnCancel.Text = languageIO.TransMsg(161);
                                 decideBetweenMessage.ShowDialog();
 
                                 groupResult = decideBetweenMessage.DialogResult;
@@ -410,7 +410,7 @@ namespace BELLEBEX
                                 {
                                     if (!suppressMessages)
                                     {
-                                        errMsg = _mLanguageIO.TransMsg(625);
+                                        errMsg = languageIO.TransMsg(625);
                                         errMsg = errMsg.Replace("%NetworkName%", fileNetwork.NetworkName);
                                         errMsg = errMsg.Replace("%P2P%", "");
                                         groupResult = ShowCustomMessageBox(Instance.Language.TransMsg(57), errMsg, Instance.Language.TransMsg(161),
@@ -430,14 +430,14 @@ namespace BELLEBEX
 
                         if (deleteGroup)
                         {
-                            _mLogger.WriteTrace("SyncInfo -> Delete Network : " + fileNetwork.NetworkName + " ( ID:" + fileNetwork.NetworkID + " )" +
+                            log.WriteTrace("SyncInfo -> Delete Network : " + fileNetwork.NetworkName + " ( ID:" + fileNetwork.NetworkID + " )" +
                                 " because this is the last manager or the only connection to some members.", false);
 
                             // File network IDs are added to the same _mDeletedOLNetworks list as
                             // online ones.
-                            this._mDeletedOLNetworks.Add(fileNetwork.NetworkID);
+                            this.deletedOLNetworks.Add(fileNetwork.NetworkID);
                             bool bResult = fileNetwork.DeleteOrLeave(true);
-                            _mLogger.WriteTrace("SyncInfo -> Delete Network  : Communication is OK!", false);
+                            log.WriteTrace("SyncInfo -> Delete Network  : Communication is OK!", false);
 
                             return true;
                         }
@@ -447,7 +447,7 @@ namespace BELLEBEX
                             {
                                 if (!suppressMessages)
                                 {
-                                    errMsg = _mLanguageIO.TransMsg(210);
+                                    errMsg = languageIO.TransMsg(210);
                                     errMsg = errMsg.Replace("%NetworkName%", fileNetwork.NetworkName);
                                     errMsg = errMsg.Replace("%PeerName%", setPeer.PeerName);
                                     errMsg = errMsg.Replace("%P2P%", "");
@@ -461,18 +461,18 @@ namespace BELLEBEX
                                     return false;
                             }
 
-                            _mLogger.WriteTrace("SyncInfo -> Removing all peers for user :" + setPeer.UserEmail + " from " + fileNetwork.NetworkName, false);
+                            log.WriteTrace("SyncInfo -> Removing all peers for user :" + setPeer.UserEmail + " from " + fileNetwork.NetworkName, false);
                             fileNetwork.RemoveUser(setPeer);
-                            _mLogger.WriteTrace("SyncInfo -> Removing ready!", false);
+                            log.WriteTrace("SyncInfo -> Removing ready!", false);
                             return true;
                         }
                         else if (removePeer)
                         {
-                            _mLogger.WriteTrace("SyncInfo -> Removing peer :" + setPeer.ToString() + " from " + fileNetwork.NetworkName, false);
-                            if (setPeer.PeerID == _mThisPeer.PeerID)
-                                this._mDeletedP2PNetworks.Add(fileNetwork.P2PTeamID);
+                            log.WriteTrace("SyncInfo -> Removing peer :" + setPeer.ToString() + " from " + fileNetwork.NetworkName, false);
+                            if (setPeer.PeerID == thisPeer.PeerID)
+                                this.deletedP2PNetworks.Add(fileNetwork.P2PTeamID);
                             fileNetwork.RemovePeer(setPeer);
-                            _mLogger.WriteTrace("SyncInfo -> Removing ready!", false);
+                            log.WriteTrace("SyncInfo -> Removing ready!", false);
                             return true;
                         }
                         return true;
@@ -480,7 +480,7 @@ namespace BELLEBEX
                     }
 
                     // The ID was found in neither the online nor the file network list.
-                    _mLogger.Write("SyncInfo -> Network " + networkID + " does not exists in any network list.", true);
+                    log.Write("SyncInfo -> Network " + networkID + " does not exists in any network list.", true);
                     return false;
                 }
             } while (true);
@@ -538,7 +538,7 @@ namespace BELLEBEX
 
             if (onlineNetwork == null)
             {
-                _mLogger.WriteTrace("SyncInfo -> Online network not found : " + networkID, true);
+                log.WriteTrace("SyncInfo -> Online network not found : " + networkID, true);
                 return result;
             }
 
@@ -549,8 +549,8 @@ namespace BELLEBEX
                 if (onlineNetwork.Peers != null)
                     foreach (SNNetworkPeer peer in onlineNetwork.Peers)
                     {
-                        if (this._mOLNetworkPermissions[(int)peer.Role].ExportDataAllowed &&
-                            peer.PeerID != this._mThisPeer.PeerID && peer.Status == NetworkPeerStatus.Connected)
+                        if (this.olPermissions[(int)peer.Role].ExportDataAllowed &&
+                            peer.PeerID != this.thisPeer.PeerID && peer.Status == NetworkPeerStatus.Connected)
                         lock (result.SyncRoot)
                         {
                             result.Add(peer.PeerName);
@@ -608,11 +608,11 @@ namespace BELLEBEX
                             doc.AppendChild(pi);
                             XmlElement root = doc.CreateElement("UIInitialData");
                             root.SetAttribute("NetworkID", networkID);
-                            root.SetAttribute("UserName", this._mThisPeer.UserName);
-                            root.SetAttribute("PeerName", this._mThisPeer.PeerName);
+                            root.SetAttribute("UserName", this.thisPeer.UserName);
+                            root.SetAttribute("PeerName", this.thisPeer.PeerName);
                             doc.AppendChild(root);
 
-                            return this._mP2PProcessor.SendSyncMessage(doc.InnerXml, peer.P2PPeerID);
+                            return this.p2pProcessor.SendSyncMessage(doc.InnerXml, peer.P2PPeerID);
                         }
                     }
                 }
@@ -630,12 +630,12 @@ namespace BELLEBEX
         public ErrorIO.ID InviteUsersToFSNetwork(string networkID, ArrayList users, ArrayList roles, ArrayList emails)
         {
             ErrorIO.ID result = ErrorIO.ID._0_OK;
-            this._mLogger.WriteTraceSection("SyncInfo -> Inviting Users");
+            this.log.WriteTraceSection("SyncInfo -> Inviting Users");
             // An empty user list counts as success, and nothing is touched.
             if (users.Count == 0)
             {
 
-                this._mLogger.WriteTrace("SyncInfo -> Don't have Peers in Group.", false);
+                this.log.WriteTrace("SyncInfo -> Don't have Peers in Group.", false);
                 return ErrorIO.ID._0_OK;
             }
 
@@ -645,14 +645,14 @@ namespace BELLEBEX
 
                 if (fileNetwork == null)
                 {
-                    this._mLogger.Write("SyncInfo -> Network " + networkID + " does not exists in file network list.", true);
+                    this.log.Write("SyncInfo -> Network " + networkID + " does not exists in file network list.", true);
                     return ErrorIO.ID._128_Not_Done;
                 }
 
-                Team fnTeam = this._mP2PProcessor.GetTeam(fileNetwork.P2PTeamID);
+                Team fnTeam = this.p2pProcessor.GetTeam(fileNetwork.P2PTeamID);
                 if (fnTeam == null)
                 {
-                    this._mLogger.Write("SyncInfo -> Can't get P2P Connection for this network" + fileNetwork.P2PTeamID.ToString() + ".", true);
+                    this.log.Write("SyncInfo -> Can't get P2P Connection for this network" + fileNetwork.P2PTeamID.ToString() + ".", true);
                     return ErrorIO.ID._128_Not_Done;
                 }
 
@@ -705,7 +705,7 @@ namespace BELLEBEX
                         }
 
                         string customData = fileNetwork.CreateInvitationCustomDataXML(newRole, userEmail);
-                        string notes = _mLanguageIO.TransMsg(786);
+                        string notes = languageIO.TransMsg(786);
                         P2PUserRights newRights = fileNetwork.GetP2PUserRights(newRole);
 
                         ownInv = new InvitationOutgoing(InvitationOutgoing.InvitationType.EMail, userEmail, newRole);
@@ -718,9 +718,9 @@ namespace BELLEBEX
                         {
                             // The invitation is recorded only after the send succeeds. A refused
                             // send puts the address in emails, but one that throws does not.
-                            if (!this._mP2PProcessor.SCNInvitePeer(fnTeam, userEmail, notes, fileNetwork.NetworkName, customData, newRights))
+                            if (!this.p2pProcessor.SCNInvitePeer(fnTeam, userEmail, notes, fileNetwork.NetworkName, customData, newRights))
                             {
-                                _mLogger.Write("SyncInfo -> Failed : " + this._mP2PProcessor.ErrorDescription, true);
+                                log.Write("SyncInfo -> Failed : " + this.p2pProcessor.ErrorDescription, true);
                                 result = ErrorIO.ID._127_No_Connection;
                                 emails.Add(userEmail);
                             }
@@ -732,7 +732,7 @@ namespace BELLEBEX
                         }
                         catch(Exception ex)
                         {
-                            _mLogger.Write("SyncInfo -> Failed : " + ex.ToString(), true);
+                            log.Write("SyncInfo -> Failed : " + ex.ToString(), true);
                             result = ErrorIO.ID._127_No_Connection;
                         }
                     }

@@ -48,7 +48,7 @@ namespace BELLEBEX
             {
                     // Nothing is created before this point, so returning here leaves nothing to
                     // undo.
-                    aiw.Write("Cannot find the OL Network with ID:"+networkID+" in the SyncInfo!",true);
+                    log.Write("Cannot find the OL Network with ID:"+networkID+" in the SyncInfo!",true);
                     return false;
             }
             
@@ -58,19 +58,19 @@ namespace BELLEBEX
             if(arStoreInfo.Count==0)
                 return false;
 
-            aiw.WriteTraceSection("Inviting users to OL expanded network");
+            log.WriteTraceSection("Inviting users to OL expanded network");
 
             // The matching P2P team must exist, because the packages are shared through it.
-            global::P2PProcessor.Team team = this.ait.GetTeam(olNetwork.P2PTeamID);
+            global::P2PProcessor.Team team = this.p2pProcessor.GetTeam(olNetwork.P2PTeamID);
             if(team == null)
             {
-                aiw.Write("Cannot find the P2P Network with ID:"+olNetwork.P2PTeamID+" in the SyncInfo!",true);
+                log.Write("Cannot find the P2P Network with ID:"+olNetwork.P2PTeamID+" in the SyncInfo!",true);
                 return false;
             }
 
             try
             {
-                aiw.WriteTraceSection("Preparing to create OL links for all users");
+                log.WriteTraceSection("Preparing to create OL links for all users");
                 /////////////////////////////////////////////////////////////////////////
                 
                 int     imax=0,iVal=0;
@@ -93,14 +93,14 @@ namespace BELLEBEX
                 // then skipped, and every folder is exported whatever its capacity.
                 if(ownerForm!=null)
                 {
-                    waitDialog=new WaitDialog(aio,ownerForm,true);
-                    waitDialog.lblHeader.Text=aio.TransMsg(LanguageKeys.LKoffline_Exporting_data);
+                    waitDialog=new WaitDialog(languageIO,ownerForm,true);
+                    waitDialog.lblHeader.Text=languageIO.TransMsg(LanguageKeys.LKoffline_Exporting_data);
                     waitDialog.idOL=true;
                     waitDialog.picBoxIcon.Visible=true;
                     waitDialog.Text="OL Export";   
                     waitDialog.Opacity=100;
-                    waitDialog.lblStatusDescription.Text = aio.TransMsg(LanguageKeys.LKPreparing)+" "+
-                                                            aio.TransMsg(LanguageKeys.LKto_create_initial_data);
+                    waitDialog.lblStatusDescription.Text = languageIO.TransMsg(LanguageKeys.LKPreparing)+" "+
+                                                            languageIO.TransMsg(LanguageKeys.LKto_create_initial_data);
 
                     waitDialog.progressBarComplete.Value=0;
                     waitDialog.progressBarComplete.Visible=true;
@@ -126,18 +126,18 @@ namespace BELLEBEX
 					}
 				}
 				
-                if(!Directory.Exists(air.TempPath))
+                if(!Directory.Exists(iniData.TempPath))
                 {
-                    Directory.CreateDirectory(air.TempPath);
+                    Directory.CreateDirectory(iniData.TempPath);
                 }
                 //delete the existing folders and content in the temp directory
-                string [] dirs=Directory.GetDirectories(air.TempPath);
+                string [] dirs=Directory.GetDirectories(iniData.TempPath);
                 foreach(string dd in dirs)
                 {
 					Directory.Delete(dd,true);
                 }
 
-                string [] ss=Directory.GetFiles(air.TempPath);
+                string [] ss=Directory.GetFiles(iniData.TempPath);
                 foreach(string f in ss)
                 {
                     FileIO.DeleteFileComplete(f);
@@ -147,7 +147,7 @@ namespace BELLEBEX
                 
                 // All packages for this call are exported into this subfolder. It is removed once
                 // its files are recorded.
-                string newDir=air.TempPath+@"\0000";
+                string newDir=iniData.TempPath+@"\0000";
                 
                 Directory.CreateDirectory(newDir);
                 
@@ -168,7 +168,7 @@ namespace BELLEBEX
                     iVal=0;
                     ArrayList arExportInfo=new ArrayList(arStoreInfo.Count);
                     string modificationDate = BELVITOR.DateIO.GetDateAsString1();
-                    string initialHistory = OLVersionDBItem.GetInitialHistory(modificationDate, ain.PeerID, 0);
+                    string initialHistory = OLVersionDBItem.GetInitialHistory(modificationDate, thisPeer.PeerID, 0);
                     
                     foreach(OLFolder stTemp in arStoreInfo)
                     {
@@ -309,7 +309,7 @@ namespace BELLEBEX
                         
                         OLProcessor.ExportSingleFolderByID(
                             olNetwork.NetworkID,
-                            air.TempPath,
+                            iniData.TempPath,
                             newDir,
                             olfolder.FolderID,
                             
@@ -317,7 +317,7 @@ namespace BELLEBEX
                             true,//password protected
                             true,//append date to virtual file name
                             modificationDate,
-                            ain.PeerID, //from peer
+                            thisPeer.PeerID, //from peer
                             0,
                             initialHistory);
                         
@@ -392,7 +392,7 @@ namespace BELLEBEX
                 }
                 catch(Exception ecxception)
                 {
-                    aiw.Write("Error while exporting: "+ecxception.ToString(),true);
+                    log.Write("Error while exporting: "+ecxception.ToString(),true);
                     
                     // This return skips the rollback; files already made in the temp directory and
                     // in newDir are left in place.
@@ -420,19 +420,19 @@ namespace BELLEBEX
                 
                 try
                 {
-                    string [] files = Directory.GetFiles(air.NotificationPath,"NF*.SNC");
-                    aim.CountOfNotifications = files.Length;
+                    string [] files = Directory.GetFiles(iniData.NotificationPath,"NF*.SNC");
+                    syncEngine.CountOfNotifications = files.Length;
                     // The integrity check runs only when no NF*.SNC notification files are
                     // pending. A failure here is logged and does not stop the invitation.
                     if(files.Length==0)
                     {
                         string createdSummarySQLiteFile = string.Empty;
-                        aim.CheckTTsIntegrity(olNetwork, true, ref createdSummarySQLiteFile);
+                        syncEngine.CheckTTsIntegrity(olNetwork, true, ref createdSummarySQLiteFile);
                     }
                 }
                 catch(Exception e)
                 {
-                    aiw.Write("SyncInfo.SAImportFromSSEXE : Failed to scan and process pending TTs - "+e.ToString(), true);
+                    log.Write("SyncInfo.SAImportFromSSEXE : Failed to scan and process pending TTs - "+e.ToString(), true);
                 }
 
                 string [] arFileWhatTheFuck = Directory.GetFiles(newDir,"EG*.SN3");
@@ -467,7 +467,7 @@ namespace BELLEBEX
                         // The temp copy is deleted once it is in the sharing area. The size is
                         // read before the delete so the total still counts it.
                         FileIO.DeleteFileComplete(file);
-                        aiw.WriteTrace("Folder file " + destPath + " is copied into the communication area ", false);
+                        log.WriteTrace("Folder file " + destPath + " is copied into the communication area ", false);
 
                         this.P2PProcessor.ShareFile(destPath);
                     }
@@ -568,27 +568,27 @@ namespace BELLEBEX
             }
             catch(Exception exception)
             {
-                string emsg = aio.TransMsg(LanguageKeys.LKfailed);
-                aiw.Write("Error while invitation: " + exception.ToString(), true);
+                string emsg = languageIO.TransMsg(LanguageKeys.LKfailed);
+                log.Write("Error while invitation: " + exception.ToString(), true);
 
                 // Access errors get an extra hint about privileges; the second type also suggests
                 // an administrator migration. An abort shows no box at all.
                 if (exception.GetType() == typeof(OLAccessException1))
                 {
                     emsg += Environment.NewLine;
-                    emsg += aio.TransMsg(LanguageKeys.LKcheck_olaccess_privileges);
-                    MessageBox.Show(emsg, aio.TransMsg(LanguageKeys.LKerror), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+                    emsg += languageIO.TransMsg(LanguageKeys.LKcheck_olaccess_privileges);
+                    MessageBox.Show(emsg, languageIO.TransMsg(LanguageKeys.LKerror), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                 }
                 else if (exception.GetType() == typeof(OLAccessException2))
                 {
                     emsg += Environment.NewLine;
-                    emsg += aio.TransMsg(LanguageKeys.LKcheck_olaccess_privileges);
+                    emsg += languageIO.TransMsg(LanguageKeys.LKcheck_olaccess_privileges);
                     emsg += Environment.NewLine;
-                    emsg += aio.TransMsg(LanguageKeys.LKmigrate_olsecurities_by_admin);
-                    MessageBox.Show(emsg, aio.TransMsg(LanguageKeys.LKerror), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+                    emsg += languageIO.TransMsg(LanguageKeys.LKmigrate_olsecurities_by_admin);
+                    MessageBox.Show(emsg, languageIO.TransMsg(LanguageKeys.LKerror), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                 }
                 else if (exception.GetType() != typeof(UserAbortException))
-                    MessageBox.Show(emsg, aio.TransMsg(LanguageKeys.LKerror), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
+                    MessageBox.Show(emsg, languageIO.TransMsg(LanguageKeys.LKerror), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
                 //Let's clean some data
                 string [] pfiles = Directory.GetFiles(olNetwork.FileSharingPath,
                     "EG-"+tempName+"-EG*.SN3");
@@ -610,12 +610,12 @@ namespace BELLEBEX
                 {
                     if(this.RemoveFolder(olNetwork.NetworkID, tempFolder.FolderID)==true)
                     {
-                        this.aiw.WriteTrace("Completely deleted Privatefolder by "+tempFolder.FolderID,false);
+                        this.log.WriteTrace("Completely deleted Privatefolder by "+tempFolder.FolderID,false);
                         puroselyreservedforfuturearray.Add(tempFolder.FolderID);
                     }
                     else
                     {
-                        this.aiw.Write("Failed to delete privatefolder : "+tempFolder.FolderID,true);
+                        this.log.Write("Failed to delete privatefolder : "+tempFolder.FolderID,true);
                     }
                 }
                 olNetwork.UpdateFoldersInPNF(puroselyreservedforfuturearray);
@@ -629,7 +629,7 @@ namespace BELLEBEX
                 {
                     waitDialog.Close();
                     waitDialog=null;
-                    aiw.WriteTrace("Wait Dialog is closed now", false);
+                    log.WriteTrace("Wait Dialog is closed now", false);
                 }
             }
             return retValue;

@@ -44,7 +44,7 @@ namespace BELLEBEX
                 return BELDADEX.ErrorIO.ID.PermissionToImportDenied;
             }
             
-            team = ait.GetTeam(olNetwork.P2PTeamID);
+            team = p2pProcessor.GetTeam(olNetwork.P2PTeamID);
             if (team == null)
             {
                 InfoLog.Write ("the corresponding ECA-Team doesn't exist for network (" + "ID=" + olNetwork.P2PTeamID.ToString() + ")", true);
@@ -116,7 +116,7 @@ namespace BELLEBEX
                     
 					invitation = new InvitationOutgoing(InvitationOutgoing.InvitationType.EMail, userID, role);
                     string OLCustomDataXmlToSend = olNetwork.CreateInvitationCustomDataXML(role, userID);
-                    string message = aio.TransMsg((LanguageKeys)787); // message inviation
+                    string message = languageIO.TransMsg((LanguageKeys)787); // message inviation
 					
 					try
 					{
@@ -127,7 +127,7 @@ namespace BELLEBEX
 							global::P2PProcessor.P2PUserRights.Invite.ToString() + ".", false);
 						// On a false return the invitation is not added to the list, so only
 						// invitations that were sent are persisted.
-						if (!this.ait.SCNInvitePeer (team, userID, message, olNetwork.NetworkName,
+						if (!this.p2pProcessor.SCNInvitePeer (team, userID, message, olNetwork.NetworkName,
 	                                       OLCustomDataXmlToSend, global::P2PProcessor.P2PUserRights.Invite))
 	                    {
 	                        InfoLog.WriteTrace ("SCNInvitatePeer-Error:\r\n" + this.P2PProcessor.ErrorDescription, false);
@@ -185,7 +185,7 @@ namespace BELLEBEX
 
                 #region clear temp folder
 
-                string tempPath = air.TempPath;
+                string tempPath = iniData.TempPath;
 
                 if (!Directory.Exists(tempPath)) Directory.CreateDirectory(tempPath);
                 try
@@ -235,17 +235,17 @@ namespace BELLEBEX
 
                 // All tables are created and the database is copied only when no translation table
                 // exists yet for this network.
-                bool bCreateAllTables = !ais.TranslationTableExists(olNetwork.NetworkID);
+                bool bCreateAllTables = !olProcessor.TranslationTableExists(olNetwork.NetworkID);
                 bMakeDbCopy = bCreateAllTables;
                 
-                string versionDBFilePath = air.VersionDBPath + Path.DirectorySeparatorChar + "db." + olNetwork.NetworkID + ".db";
+                string versionDBFilePath = iniData.VersionDBPath + Path.DirectorySeparatorChar + "db." + olNetwork.NetworkID + ".db";
 
                 // An existing version database means the shared information is already present, so
                 // it is not updated again.
                 if (File.Exists(versionDBFilePath)) bUpdateSharedInformations = false;
 
                 string initialBestHistoricalDate = DateIO.GetDateAsString1();
-                string initialHistory = OLVersionDBItem.GetInitialHistory(initialBestHistoricalDate, ain.PeerID, (uint)0);
+                string initialHistory = OLVersionDBItem.GetInitialHistory(initialBestHistoricalDate, thisPeer.PeerID, (uint)0);
                 
 				// Any failure while preparing or starting the import is turned into
 				// OLAccessException1, which the outer catch shows as a database synchronization
@@ -257,8 +257,8 @@ namespace BELLEBEX
 	                // prepare GUI with progress bar on the corresponding formular
 	                if (ownerForm != null)
 	                {
-	                    waitDialog = new WaitDialog(aio, ownerForm, true);
-	                    waitDialog.lblHeader.Text = aio.TransMsg((LanguageKeys)374);
+	                    waitDialog = new WaitDialog(languageIO, ownerForm, true);
+	                    waitDialog.lblHeader.Text = languageIO.TransMsg((LanguageKeys)374);
 	                    waitDialog.idOL = true;
 	                    waitDialog.picBoxIcon.Visible = true;
 	                    waitDialog.Text = "SN - Import";
@@ -272,7 +272,7 @@ namespace BELLEBEX
 	                    waitDialog.progressBarComplete.Visible = true;
 	                    waitDialog.progressBarStatus.Visible = false;
 	                    waitDialog.Show();
-	                    waitDialog.lblStatusDescription.Text = aio.TransMsg((LanguageKeys)375);
+	                    waitDialog.lblStatusDescription.Text = languageIO.TransMsg((LanguageKeys)375);
 	                    waitDialog.Refresh();
 	                    // DoEvents lets the dialog paint before CreateNetwork runs, because this
 	                    // method runs on the UI thread.
@@ -283,13 +283,13 @@ namespace BELLEBEX
 	                #endregion
 
 	                InfoLog.WriteTrace("create network with networkId: '" + olNetwork.NetworkID +
-	                    "' and corr. workingPath: '" + air.TempPath + "' and temp-path: '" + tempPath + "'." +
+	                    "' and corr. workingPath: '" + iniData.TempPath + "' and temp-path: '" + tempPath + "'." +
 	                    " bA=" + bCreateAllTables.ToString() +
 	                    " bD=" + bMakeDbCopy.ToString() + ".", false);
 
-					ais.CreateNetwork(olNetwork.NetworkID, air.TempPath, tempPath,
+					olProcessor.CreateNetwork(olNetwork.NetworkID, iniData.TempPath, tempPath,
 					       bCreateAllTables, bMakeDbCopy, bUpdateSharedInformations,
-					       initialBestHistoricalDate, ain.PeerID, (uint)0, initialHistory);
+					       initialBestHistoricalDate, thisPeer.PeerID, (uint)0, initialHistory);
 
 				}
 				catch (Exception ex)
@@ -299,21 +299,21 @@ namespace BELLEBEX
                     throw new OLAccessException1("Cannot synchronize Versions with internal Version-Database...\n");
                 }
 
-                string textProcessStatus1 = aio.TransMsg((LanguageKeys)421) + ":\r\n";
-                string textProcessStatus2 = aio.TransMsg((LanguageKeys)422) + ":\r\n";
-                string textProcessStatus3 = aio.TransMsg((LanguageKeys)423) + ":\r\n";
+                string textProcessStatus1 = languageIO.TransMsg((LanguageKeys)421) + ":\r\n";
+                string textProcessStatus2 = languageIO.TransMsg((LanguageKeys)422) + ":\r\n";
+                string textProcessStatus3 = languageIO.TransMsg((LanguageKeys)423) + ":\r\n";
                 string tmpProgressDescriptionText = string.Empty;
 
                 // CreateNetwork works in the background; this loop polls its progress on the UI
                 // thread and keeps the form responsive with DoEvents.
-                while (!ais.ProgressFinished)
+                while (!olProcessor.ProgressFinished)
                 {
                     if (waitDialog != null && waitDialog.AbortedByUser)
                     {
                         // The user abort is recorded in ajt, the engine thread is asked to stop,
                         // and the abort is raised as UserAbortException after the loop.
-                        ajt = true;
-                        ais.InterruptCurrentThread();
+                        abortedByUser = true;
+                        olProcessor.InterruptCurrentThread();
                         break;
                     }
 
@@ -324,24 +324,24 @@ namespace BELLEBEX
                         try
                         {
                             waitDialog.progressBarComplete.Value = increaseProgressBarAmount +
-                                (int)(ais.ProgressPosition * collectVersionsToInitalPercentage);
+                                (int)(olProcessor.ProgressPosition * collectVersionsToInitalPercentage);
                         }
                         catch (Exception)
                         {
                         }
                                            
-                        long type = ais.ProgressStatus1;
+                        long type = olProcessor.ProgressStatus1;
                         long v2 = 0;
                         // Status 1 and 2 choose the prefix of the first label; other values of 1
                         // or above leave the text as it is but still read the second counter.
                         if (type >= 1)
                         {
-                            tmpProgressDescriptionText = ais.ProgressStatus1Text;
+                            tmpProgressDescriptionText = olProcessor.ProgressStatus1Text;
 
                             if (type == 1) waitDialog.lblStatusDescription.Text = textProcessStatus1 + tmpProgressDescriptionText;
                             if (type == 2) waitDialog.lblStatusDescription.Text = textProcessStatus2 + tmpProgressDescriptionText;
 
-                            v2 = ais.ProgressStatus2;
+                            v2 = olProcessor.ProgressStatus2;
                         }
                         if (v2 > 0)
                         {
@@ -362,7 +362,7 @@ namespace BELLEBEX
 
                 if (waitDialog != null)
                 {
-                    waitDialog.lblStatusDescription.Text = aio.TransMsg((LanguageKeys)120);
+                    waitDialog.lblStatusDescription.Text = languageIO.TransMsg((LanguageKeys)120);
                     waitDialog.lblStatusDescription2.Text = String.Empty;
 
                     waitDialog.Refresh();
@@ -372,27 +372,27 @@ namespace BELLEBEX
 
                 // Engine error flags are checked before the user abort, so an import that failed
                 // and was also aborted is reported as a failure.
-                if (ais.ProgressHasErrorFlags)
+                if (olProcessor.ProgressHasErrorFlags)
                 {
-                    throw new OLAccessException2("ProgressStatus-Flags:\n" + ais.ProgressStatusFlags.ToString());
+                    throw new OLAccessException2("ProgressStatus-Flags:\n" + olProcessor.ProgressStatusFlags.ToString());
                 }
 
                 if (waitDialog != null && waitDialog.AbortedByUser)
                 {
-                    ajt = true;
+                    abortedByUser = true;
                     throw new UserAbortException("Cancel by user");
                 }
                 
                 // now remove all local files and pits
                 try
                 {
-                    string[] fileNames = Directory.GetFiles(air.NotificationPath, "*.*");
-                    aim.CountOfNotifications = fileNames.Length;
+                    string[] fileNames = Directory.GetFiles(iniData.NotificationPath, "*.*");
+                    syncEngine.CountOfNotifications = fileNames.Length;
                     // Check the resulting tables' integrity if function had not been cancelled
                     if (fileNames.Length == 0) 
                     {
                         string errMsg = string.Empty;
-                        aim.CheckTTsIntegrity(olNetwork, true, ref errMsg);
+                        syncEngine.CheckTTsIntegrity(olNetwork, true, ref errMsg);
                     }
                 }
                 catch (Exception exe) 
@@ -421,7 +421,7 @@ namespace BELLEBEX
                         // first encode the dbfile and store it in temppath (for copy it has to be a temp-output-path)
                         string targetFilePath = tempPath + Path.DirectorySeparatorChar +
                             Path.GetFileNameWithoutExtension(versionDBFilePath) + ".versiondb";
-                        ais.EncodeAndDevideFile (versionDBFilePath, targetFilePath, air.TempPath);
+                        olProcessor.EncodeAndDevideFile (versionDBFilePath, targetFilePath, iniData.TempPath);
                     }
                     catch (Exception e)
                     {
@@ -451,7 +451,7 @@ namespace BELLEBEX
                         
                         if (waitDialog != null)
                         {
-                            waitDialog.lblStatusDescription2.Text = aio.TransMsg((LanguageKeys)74) +
+                            waitDialog.lblStatusDescription2.Text = languageIO.TransMsg((LanguageKeys)74) +
                                 ":\r\n" + ctr.ToString() + "/" + numberOfFiles.ToString();
                             waitDialog.Refresh();
                             waitDialog.BringToFront();
@@ -498,7 +498,7 @@ namespace BELLEBEX
                 InfoLog.WriteTrace("No. of pits='" + numberOfFiles.ToString() + "'.", false);
                 #region log time
                 // zeit-log, wieviel zeit wird gebraucht, um pit-dateien zu erstellen
-                if ((int)aiw.curLogLevel >= 2)
+                if ((int)log.curLogLevel >= 2)
                 {
                     DateTime tmpNowTime = DateTime.UtcNow;
                     // The duration is logged only when the clock has moved forward, so a backward
@@ -535,13 +535,13 @@ namespace BELLEBEX
             }
             catch (Exception ex)
             {
-                string strErr4User = aio.TransMsg((LanguageKeys)689);
+                string strErr4User = languageIO.TransMsg((LanguageKeys)689);
                 InfoLog.Write("Overall error in InviteUsers:\r\n" + ex.ToString(), true);
                 if (ex.GetType() == typeof(OLAccessException1))
                 {
                     strErr4User += "\n\n";
-                    strErr4User += aio.TransMsg((LanguageKeys)101);
-                    MessageBox.Show(strErr4User, aio.TransMsg((LanguageKeys)57),
+                    strErr4User += languageIO.TransMsg((LanguageKeys)101);
+                    MessageBox.Show(strErr4User, languageIO.TransMsg((LanguageKeys)57),
                                     MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1,
                                     MessageBoxOptions.DefaultDesktopOnly);
                     
@@ -551,10 +551,10 @@ namespace BELLEBEX
                 else if (ex.GetType() == typeof(OLAccessException2))
                 {
                     strErr4User += "\n\n";
-                    strErr4User += aio.TransMsg((LanguageKeys)101);
+                    strErr4User += languageIO.TransMsg((LanguageKeys)101);
                     strErr4User += "\n\n";
-                    strErr4User += aio.TransMsg((LanguageKeys)136);
-                    MessageBox.Show(strErr4User, aio.TransMsg((LanguageKeys)57),
+                    strErr4User += languageIO.TransMsg((LanguageKeys)136);
+                    MessageBox.Show(strErr4User, languageIO.TransMsg((LanguageKeys)57),
                                     MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1,
                                     MessageBoxOptions.DefaultDesktopOnly);
 
@@ -571,7 +571,7 @@ namespace BELLEBEX
                 }
                 else
                 {
-                    MessageBox.Show(strErr4User, aio.TransMsg((LanguageKeys)57),
+                    MessageBox.Show(strErr4User, languageIO.TransMsg((LanguageKeys)57),
                                     MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1,
                                     MessageBoxOptions.DefaultDesktopOnly);
 
@@ -652,11 +652,11 @@ namespace BELLEBEX
                 }
                 
                 // network has been joined
-                akm = true;
+                networksChanged = true;
 
                 // req_06:
                 // create shortcut of fs-network
-                if (air.Shortcuts) FileIO.CreateDesktopShortcutForNetwork(fsNetwork.NetworkName, fsNetwork.FileSharingPath);
+                if (iniData.Shortcuts) FileIO.CreateDesktopShortcutForNetwork(fsNetwork.NetworkName, fsNetwork.FileSharingPath);
                 
                 // create a link to favorites
                 CreateFavoritesLink(fsNetwork.NetworkName, fsNetwork.FileSharingPath);
@@ -690,18 +690,18 @@ namespace BELLEBEX
                 }
                 
                 // network has been joined
-                akl = true;
+                refreshRequired = true;
             }
             // akl and akm carry which view lists must be rebuilt; they are reset after the refresh
             // so the next join starts from false.
-            InfoLog.WriteTrace("Synchronize::JoinIntegratedNetwork: bRefreshListsNetworks=" + this.akl.ToString() +
-                " bActivate=" + this.akm.ToString() + ".", false);
+            InfoLog.WriteTrace("Synchronize::JoinIntegratedNetwork: bRefreshListsNetworks=" + this.refreshRequired.ToString() +
+                " bActivate=" + this.networksChanged.ToString() + ".", false);
 
             // rebuild GUI-networkviewer-structures after join happened
-            this.akj.Refresh(this.akl, this.akm);
+            this.guiCache.Refresh(this.refreshRequired, this.networksChanged);
             
             // reset for further use
-            this.akl = this.akm = false;
+            this.refreshRequired = this.networksChanged = false;
             return networkID;
         }
 
@@ -709,10 +709,10 @@ namespace BELLEBEX
         public bool DeclineInvitationDirectly(global::P2PProcessor.Invitation invitation)
         {
             // Nothing is sent while offline; false then means the same as a rejected decline.
-            if (!this.aiu.IsConnected) return false;
+            if (!this.p2pState.IsConnected) return false;
 
             InfoLog.WriteTrace("Synchronize::DeclineInvitationDirectly( invitation= " + invitation.ToString(), false);
-            if (!this.ait.SCNRejectInvitation(invitation))
+            if (!this.p2pProcessor.SCNRejectInvitation(invitation))
             {
                 InfoLog.Write("Synchronize::DeclineInvitationDirectly(): Error=" + this.P2PProcessor.ErrorDescription, true);
                 return false;
@@ -731,7 +731,7 @@ namespace BELLEBEX
             if ((olNetwork = GetOLNetworkByID(networkID)) != null)
             {
                 // possible only if network is not loaded
-                string declineInvitation = aio.TransMsg((LanguageKeys)420);
+                string declineInvitation = languageIO.TransMsg((LanguageKeys)420);
                 DialogResult result = this.ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
                 
                 if (result == DialogResult.Yes)
@@ -747,7 +747,7 @@ namespace BELLEBEX
             else if ((fsNetwork = GetFSNetworkByID(networkID)) != null)
             {
                 // possible only if network is not joined
-                string declineInvitation = this.aio.TransMsg((LanguageKeys)419);
+                string declineInvitation = this.languageIO.TransMsg((LanguageKeys)419);
                 DialogResult result = this.ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
                 
                 if (result == DialogResult.Yes)
@@ -795,13 +795,13 @@ namespace BELLEBEX
             {
                 try
                 {
-                    string[] fileNames = Directory.GetFiles(air.NotificationPath, "*.*");
-                    aim.CountOfNotifications = fileNames.Length;
+                    string[] fileNames = Directory.GetFiles(iniData.NotificationPath, "*.*");
+                    syncEngine.CountOfNotifications = fileNames.Length;
                     // Check the resulting tables' integrity if function had not been cancelled
                     if (fileNames.Length == 0)
                     {
                         string errMsg = string.Empty;
-                        aim.CheckTTsIntegrity(olNetwork, true, ref errMsg);
+                        syncEngine.CheckTTsIntegrity(olNetwork, true, ref errMsg);
                     }
                 }
                 catch (Exception exe)
@@ -816,7 +816,7 @@ namespace BELLEBEX
                 InfoLog.WriteTrace("Synchronize::JoinOLIntegratedNetwork: Import has been finished.", false);
 
                 // inform gui to refresh informations
-                this.akj.Refresh(true, false);
+                this.guiCache.Refresh(true, false);
                 return true;
             }
             return false;
@@ -851,7 +851,7 @@ namespace BELLEBEX
                 InfoLog.WriteTrace("Synchronize::ImportAdditionalFolders: Import successfully finished.", false);
                 
                 // inform gui to refresh informations
-                this.akj.Refresh(true, false);
+                this.guiCache.Refresh(true, false);
 
                 InfoLog.WriteTrace("Synchronize::ImportAdditionalFolders: SyncFinished.", false);
                 // The integrity check runs only after a successful import and only when no
@@ -859,13 +859,13 @@ namespace BELLEBEX
                 // returns true.
                 try
                 {
-                    string[] fileNames = Directory.GetFiles(air.NotificationPath, "*.*");
-                    aim.CountOfNotifications = fileNames.Length;
+                    string[] fileNames = Directory.GetFiles(iniData.NotificationPath, "*.*");
+                    syncEngine.CountOfNotifications = fileNames.Length;
                     // Check the resulting tables' integrity if function had not been cancelled
                     if (fileNames.Length == 0)
                     {
                         string errMsg = string.Empty;
-                        aim.CheckTTsIntegrity(olNetwork, true, ref errMsg);
+                        syncEngine.CheckTTsIntegrity(olNetwork, true, ref errMsg);
                     }
                 }
                 catch (Exception exe) 
@@ -891,7 +891,7 @@ namespace BELLEBEX
             try
             {
                 this.InfoLog.CheckFilesForRemoving();
-                this.InfoLog.CheckOverallLogsForRemoving(this.air.LogPath, this.aiw.overAllLogSize);
+                this.InfoLog.CheckOverallLogsForRemoving(this.iniData.LogPath, this.log.overAllLogSize);
             }
             catch (Exception e)
             {

@@ -17,7 +17,7 @@ namespace BELLEBEX
 	public sealed partial class SyncInfo 
 	{
 		public string CheckForUpdate(System.Version curVersion, out string messageToDisplay, out Hashtable msgToDisplay, out System.Version updateVersion) {
-			aiw.WriteTrace("Loading version information...", false);
+			log.WriteTrace("Loading version information...", false);
 			string str5 = string.Empty;
 			messageToDisplay = string.Empty;
 			msgToDisplay = null;
@@ -30,16 +30,16 @@ namespace BELLEBEX
 			}
 			catch
 			{
-				this.aiw.WriteTrace("Error retrieving OS version, setting OS version to 0.0.0.0", false);
+				this.log.WriteTrace("Error retrieving OS version, setting OS version to 0.0.0.0", false);
 				osVersion = new System.Version(0, 0, 0, 0);
 			}
 			try
 			{
-				clientVersion = new System.Version(this.ajx);
+				clientVersion = new System.Version(this.olVersion);
 			}
 			catch
 			{
-				this.aiw.WriteTrace("Error retrieving program version, setting program version to 0.0.0.0", false);
+				this.log.WriteTrace("Error retrieving program version, setting program version to 0.0.0.0", false);
 				clientVersion = new System.Version(0, 0, 0, 0);
 			}
 			string str7 = "https://versioncheck.example/checkversion.asmx/checkcurrent";
@@ -50,7 +50,7 @@ namespace BELLEBEX
 				str7 = str7 + "?clientid=" + this.ThisPeer.PeerID + "&p2pclientid=" + this.ThisPeer.p2pPeerID.ToString() + "&licensekey=" + this.LicenseInfo.LicenseKey + "&productkey=" + this.LicenseInfo.ProductId + "&language=" + this.Language.ActiveLanguageDescription.ShortName + "&programver=" + curVersion.ToString() + "&osver=" + osVersion.ToString() + "&clientver=" + clientVersion.ToString();
 			}
 			catch (Exception exception1) {
-				this.aiw.WriteTrace("Error retrieving xml from website: " + exception1.ToString(), true);
+				this.log.WriteTrace("Error retrieving xml from website: " + exception1.ToString(), true);
 			}
 			try
 			{
@@ -85,12 +85,12 @@ namespace BELLEBEX
 				}
 				else
 				{
-					this.aiw.WriteTrace("Invalid Xml, try again later", false);
+					this.log.WriteTrace("Invalid Xml, try again later", false);
 				}
 			}
 			catch (Exception exception2)
 			{
-				this.aiw.WriteTrace("Error processing version information xml file. " + exception2.ToString(), false);
+				this.log.WriteTrace("Error processing version information xml file. " + exception2.ToString(), false);
 			}
 			finally
 			{
@@ -553,18 +553,18 @@ namespace BELLEBEX
 			DialogResult retry = DialogResult.None;
 			while (MiscIO.TestOfRunningProgram("OUTLOOK", true))
 			{
-				text = this.aio.TransMsg(LanguageKeys.Outlook_Message_2);
+				text = this.languageIO.TransMsg(LanguageKeys.Outlook_Message_2);
 				string str = text.Replace("\n", Environment.NewLine);
 				retry = MessageBox.Show(str, BelleBex.LicenseString, MessageBoxButtons.AbortRetryIgnore, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 				if (retry == DialogResult.Ignore)
 				{
-					if (MessageBox.Show(this.aio.TransMsg(LanguageKeys.Outlook_Message_3), this.aio.TransMsg(LanguageKeys.Shared_String_2), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+					if (MessageBox.Show(this.languageIO.TransMsg(LanguageKeys.Outlook_Message_3), this.languageIO.TransMsg(LanguageKeys.Shared_String_2), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.OK)
 					{
 						while (MiscIO.TestOfRunningProgram("OUTLOOK", true))
 						{
 							MiscIO.CloseProgramIfRunning("OUTLOOK");
 						}
-						this.aiw.WriteTrace("Outlook was closed by the user manually", false);
+						this.log.WriteTrace("Outlook was closed by the user manually", false);
 					}
 				}
 				else if (retry == DialogResult.Abort)
@@ -580,7 +580,7 @@ namespace BELLEBEX
 			}
 			else
 			{
-				this.aiw.WriteTrace("Outlook is closed by the user. Precced ahead operation.", false);
+				this.log.WriteTrace("Outlook is closed by the user. Precced ahead operation.", false);
 				flag = true;
 			}
 			return flag;
@@ -621,7 +621,7 @@ namespace BELLEBEX
 					catch (Exception exception)
 					{
 						string str = "Error trying to close Sync Service.";
-						MessageBox.Show(str + " Error Message: " + (exception.InnerException ?? exception).ToString(), aio.TransMsg(LanguageKeys.Error_String_8), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+						MessageBox.Show(str + " Error Message: " + (exception.InnerException ?? exception).ToString(), languageIO.TransMsg(LanguageKeys.Error_String_8), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						flag = false;
 					}
 				}

@@ -39,24 +39,24 @@ namespace BELLEBEX
 				// While a full rescan is running, the network is only queued and stays in the list
 				// until RescanAllOLNetworks applies the queue. The method still returns true, so
 				// callers must not assume it is already gone.
-				if (this.akp == true)
+				if (this.rescanInProgress == true)
 				{
-					if (this.akq == null)
-						this.akq = new ArrayList();
-					this.akq.Add(network);
-					this.aiw.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Marked network for deletion after scan or sync", false);
+					if (this.networksToRemove == null)
+						this.networksToRemove = new ArrayList();
+					this.networksToRemove.Add(network);
+					this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Marked network for deletion after scan or sync", false);
 					return true;
 				}
 
-				this.aiw.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Removing network """+network.NetworkName, false);
-				lock(this.akh.SyncRoot)
-					this.akh.Remove(network);
+				this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Removing network """+network.NetworkName, false);
+				lock(this.olNetworks.SyncRoot)
+					this.olNetworks.Remove(network);
 
 				if (refreshGUI)
 				{
-					this.aiw.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Refreshing guiCache", false);
+					this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Refreshing guiCache", false);
 					// Refreshes only the Outlook part of the cached view.
-					this.akj.Refresh(true, false);
+					this.guiCache.Refresh(true, false);
 				}
 				
 				return true;
@@ -81,15 +81,15 @@ namespace BELLEBEX
 
 			if (network != null)
 			{
-				this.aiw.WriteTrace(@"SyncInfo.RemoveFSNetworkFromList(): Removing network """+network.NetworkName, false);
-				lock(this.aki.SyncRoot)
-					this.aki.Remove(network);
+				this.log.WriteTrace(@"SyncInfo.RemoveFSNetworkFromList(): Removing network """+network.NetworkName, false);
+				lock(this.fsNetworks.SyncRoot)
+					this.fsNetworks.Remove(network);
 
 				if (refreshGUI)
 				{
-					this.aiw.WriteTrace(@"SyncInfo.RemoveFSNetworkFromList(): Refreshing guiCache", false);
+					this.log.WriteTrace(@"SyncInfo.RemoveFSNetworkFromList(): Refreshing guiCache", false);
 					// Refreshes only the file sharing part of the cached view.
-					this.akj.Refresh(false, true);
+					this.guiCache.Refresh(false, true);
 				}
 
 				return true;
@@ -109,9 +109,9 @@ namespace BELLEBEX
 			// true with an empty path.
 			if (!this.IniData.AllowRemovableDrives)
 				return true;
-			lock(this.aki.SyncRoot)
+			lock(this.fsNetworks.SyncRoot)
 			{
-				foreach (FSNetwork fsNetwork in this.aki)
+				foreach (FSNetwork fsNetwork in this.fsNetworks)
 				{
 					// Only paused networks are checked. The first missing path is returned through
 					// the out parameter and the search stops there, so later missing paths are
@@ -133,48 +133,48 @@ namespace BELLEBEX
 		/// </summary>
 		public void RescanAllOLNetworks()
 		{
-			if (this.akh == null)
+			if (this.olNetworks == null)
 				return;
 
-			this.aiw.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Entering function", false);
+			this.log.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Entering function", false);
 			
 			// Set before walking the list so that removals requested during the scan are queued
 			// instead of changing the list under this enumeration.
-			this.akp = true;
+			this.rescanInProgress = true;
 
-			lock(this.akh.SyncRoot)
+			lock(this.olNetworks.SyncRoot)
 			{
-				foreach (OLNetwork olNet in this.akh)
+				foreach (OLNetwork olNet in this.olNetworks)
 				{
-					this.aiw.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Scan network """+olNet.NetworkName, false);
+					this.log.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Scan network """+olNet.NetworkName, false);
 					this.RescanNetwork(olNet.NetworkID, false);
 				}
 			}
 
-			this.aiw.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Finished rescanning all networks", false);
+			this.log.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Finished rescanning all networks", false);
 
 			#region Finalize rescanning process...
 
 			// Queued removals are applied only after the enumeration has finished. The view is
 			// refreshed once for the whole batch and the queue is cleared, so a network is never
 			// removed twice.
-			if (this.akq != null && this.akq.Count > 0)
+			if (this.networksToRemove != null && this.networksToRemove.Count > 0)
 			{
-				foreach (OLNetwork olNetwork in this.akq)
+				foreach (OLNetwork olNetwork in this.networksToRemove)
 				{
-					this.aiw.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Deleting network """+olNetwork.NetworkName, false);
-					lock (this.akh.SyncRoot)
-						this.akh.Remove(olNetwork);						
+					this.log.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Deleting network """+olNetwork.NetworkName, false);
+					lock (this.olNetworks.SyncRoot)
+						this.olNetworks.Remove(olNetwork);						
 				}
 
-				this.aiw.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Refreshing guiCache", false);
-				this.akj.Refresh(true, false);
-				this.akq.Clear();
+				this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Refreshing guiCache", false);
+				this.guiCache.Refresh(true, false);
+				this.networksToRemove.Clear();
 			}
 
 			// Reset last, so that a removal arriving while the queue is being processed is still
 			// deferred rather than applied directly.
-			this.akp = false;
+			this.rescanInProgress = false;
 
 			#endregion
 		}
@@ -190,7 +190,7 @@ namespace BELLEBEX
 			// only as a missing connection.
 			if (!this.P2PConnected(showMessage))
 			{
-				this.aiw.WriteTrace(@"SyncInfo.RescanNetwork(): Aborting due to missing P2P connection", false);
+				this.log.WriteTrace(@"SyncInfo.RescanNetwork(): Aborting due to missing P2P connection", false);
 				return;
 			}
 
@@ -201,18 +201,18 @@ namespace BELLEBEX
 				// Only paused networks are rescanned; active and offline ones are left alone.
 				if (network.Status != NetworkStatus.Paused)
 				{
-					this.aiw.WriteTrace(@"SyncInfo.RescanNetwork(): Network is not Paused (Active or Offline)", false);
+					this.log.WriteTrace(@"SyncInfo.RescanNetwork(): Network is not Paused (Active or Offline)", false);
 					return;
 				}
 
 				// A team ID of 0 means no P2P team is attached yet, so there is nothing to rescan.
 				if (network.P2PTeamID == 0)
 				{
-					this.aiw.WriteTrace(@"SyncInfo.RescanNetwork(): Network team ID was 0", false);
+					this.log.WriteTrace(@"SyncInfo.RescanNetwork(): Network team ID was 0", false);
 					return;
 				}
 				
-				this.aiu.RescanTeam(network.NetworkName, network.P2PTeamID, showMessage);
+				this.p2pState.RescanTeam(network.NetworkName, network.P2PTeamID, showMessage);
 			}
 		}
 
@@ -226,21 +226,21 @@ namespace BELLEBEX
 		/// </summary>
 		public void StopSyncing()
 		{
-			alv();
+			PauseSyncProcess();
 
-			if (this.aki != null)
+			if (this.fsNetworks != null)
 			{
-				lock (this.aki.SyncRoot)
+				lock (this.fsNetworks.SyncRoot)
 				{
-					foreach (FSNetwork fsNetwork in this.aki)
+					foreach (FSNetwork fsNetwork in this.fsNetworks)
 						fsNetwork.StopSyncing();
 				}
 			}
 			// The shared flags are set only after every file sharing network has been stopped.
-			this.aim.StopSyncing = true;
-			this.ajr = true;
+			this.syncEngine.StopSyncing = true;
+			this.syncingStopped = true;
 
-			alw();
+			ContinueSyncProcess();
 		}
 
 		/// <summary>
@@ -249,18 +249,18 @@ namespace BELLEBEX
 		/// </summary>
 		public void RestartSyncing()
 		{
-			if (this.aki != null)
+			if (this.fsNetworks != null)
 			{
-				lock (this.aki.SyncRoot)
+				lock (this.fsNetworks.SyncRoot)
 				{
-					foreach (FSNetwork fsNetwork in this.aki)
+					foreach (FSNetwork fsNetwork in this.fsNetworks)
 						fsNetwork.RestartSyncing();
 				}
 			}
 			// RestartSyncing mirrors StopSyncing but clears the flags without the surrounding
 			// calls used when stopping.
-			this.aim.StopSyncing = false;
-			this.ajr = false;
+			this.syncEngine.StopSyncing = false;
+			this.syncingStopped = false;
 		}
 
 		/// <summary>
@@ -276,11 +276,11 @@ namespace BELLEBEX
 			// The received invitation is looked up by the composed team name, e.g. "Sales" and
 			// "42" give "Sales [42".
 			string requestedTeamName = networkName + @" [" + networkID;
-			P2PProcessor.Invitation invitation = this.ait.GetReceivedInvitationbyTeamName(requestedTeamName);
+			P2PProcessor.Invitation invitation = this.p2pProcessor.GetReceivedInvitationbyTeamName(requestedTeamName);
 			
 			if (invitation == null)
 			{
-				this.aiw.WriteTrace(@"SyncInfo.GetNumberFoldersOfInvitedNetwork(): Unable to retrieve invitation for team """+requestedTeamName, false);
+				this.log.WriteTrace(@"SyncInfo.GetNumberFoldersOfInvitedNetwork(): Unable to retrieve invitation for team """+requestedTeamName, false);
 				return -1;
 			}
 
@@ -304,7 +304,7 @@ namespace BELLEBEX
 				}
 				catch (Exception ex)
 				{
-					this.aiw.Write(@"SyncInfo.GetNumberFoldersOfInvitedNetwork(): Failed to get number of folders: " + ex.ToString(), true);
+					this.log.Write(@"SyncInfo.GetNumberFoldersOfInvitedNetwork(): Failed to get number of folders: " + ex.ToString(), true);
 					return -1;
 				}
 			}
@@ -321,23 +321,23 @@ namespace BELLEBEX
 		{
 			#region Check whether all initial data sets are really not valid anymore...
 			
-			if (this.akh == null || this.ain == null)
+			if (this.olNetworks == null || this.thisPeer == null)
 				return;
 
-			lock(this.akh.SyncRoot)
+			lock(this.olNetworks.SyncRoot)
 			{
-				foreach (OLNetwork olNetwork in this.akh)
+				foreach (OLNetwork olNetwork in this.olNetworks)
 				{
 					// Only data sets that this peer created and that were never marked as created
 					// are dropped. Data from other peers is kept. The team custom data is
 					// rewritten at once so the other members see the change.
 					if (olNetwork.InitialData != null &&
 						olNetwork.InitialData.Created == false && 
-						olNetwork.InitialData.Creator == this.ain.PeerID)
+						olNetwork.InitialData.Creator == this.thisPeer.PeerID)
 					{
-						this.aiw.WriteTrace(@"SyncInfo.CheckInitialData(): Removing an initial not created data set", false);
+						this.log.WriteTrace(@"SyncInfo.CheckInitialData(): Removing an initial not created data set", false);
 						olNetwork.InitialData = null;
-						this.aiw.WriteTrace(@"SyncInfo.CheckInitialData(): Writing custom data for P2P network " + olNetwork.NetworkName, false);
+						this.log.WriteTrace(@"SyncInfo.CheckInitialData(): Writing custom data for P2P network " + olNetwork.NetworkName, false);
 						olNetwork.WriteTeamCustomData();
 					}
 				}
@@ -361,7 +361,7 @@ namespace BELLEBEX
 			}
 			catch (Exception ex)
 			{
-				this.aiw.Write("Error while extracting network type from custom data: "+ex.ToString(), true);
+				this.log.Write("Error while extracting network type from custom data: "+ex.ToString(), true);
 				return NetworkType.Unknown;
 			}
 		}
@@ -375,7 +375,7 @@ namespace BELLEBEX
 		/// </summary>
 		public void InformGUIAboutUnpermittedFSActions()
 		{
-			this.akj.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.DisplayDetailsFSAccessViolation));
+			this.guiCache.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.DisplayDetailsFSAccessViolation));
 		}
 
 		/// <summary>
@@ -383,7 +383,7 @@ namespace BELLEBEX
 		/// </summary>
 		public void InformGUIAboutUnpermittedOLActions()
 		{
-			this.akj.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.DisplayDetailsOLAccessViolation));
+			this.guiCache.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.DisplayDetailsOLAccessViolation));
 		}
 
 		/// <summary>
@@ -403,7 +403,7 @@ namespace BELLEBEX
 			// Walks the queue until it finds an operation worth showing. Entries that are skipped
 			// are consumed and not put back. When the queue runs dry, result is null and null is
 			// returned.
-			while ((result = this.akr.GetNextFileOperation()) != null)
+			while ((result = this.unpermittedOperations.GetNextFileOperation()) != null)
 			{
 				SyncFileOperation type = result.Type;
 
@@ -490,7 +490,7 @@ namespace BELLEBEX
 		/// <returns>An UnpermittedOperation. Maybe null if the queue is empty.</returns>
 		public UnpermittedOutlookOperation GetUnpermittedOLOperation()
 		{
-			return this.akr.GetNextOutlookOperation();
+			return this.unpermittedOperations.GetNextOutlookOperation();
 		}
 		
 		#endregion GUI update methods
@@ -565,7 +565,7 @@ namespace BELLEBEX
 			// Starts at the zero value, which is returned unchanged when the team's action matches
 			// none of the cases below.
 			QuotaSizeLimitExceededAction result = (QuotaSizeLimitExceededAction)0;
-			switch (this.ait.GetTeam(teamID).GetNetworkOversizeLimitAction)
+			switch (this.p2pProcessor.GetTeam(teamID).GetNetworkOversizeLimitAction)
 			{
 				case OversizeLimitAction.CancelAddFile:
 					result = (QuotaSizeLimitExceededAction)QuotaSizeLimitExceededAction.CancelAddFile;
@@ -649,11 +649,11 @@ namespace BELLEBEX
 		public XmlElement GetOLProfiles()
 		{
 			// Profiles without stores are hidden only when Exchange support is 0.
-			bool bRemoveEmptyProfiles = (this.air.ExchangeSupport == 0);
+			bool bRemoveEmptyProfiles = (this.iniData.ExchangeSupport == 0);
 			
 			ArrayList removeProfiles = new ArrayList();
 
-			string profiles = this.ais.ReturnProfiles();
+			string profiles = this.olProcessor.ReturnProfiles();
 
 			XMLFromCPlusPlus xml = new XMLFromCPlusPlus();
 			xml.LoadXml(profiles);
@@ -715,12 +715,12 @@ namespace BELLEBEX
 			if (string.IsNullOrEmpty(profileName))
 				profileName = CONFIG.Outlook.StandardProfile;
 
-			this.aiw.WriteTrace(@"SyncInfo.GetOLProfileStores(): Request Stores for Profile: """ + profileName + @""".", false);
+			this.log.WriteTrace(@"SyncInfo.GetOLProfileStores(): Request Stores for Profile: """ + profileName + @""".", false);
 			string stores;
 
-			stores = this.ais.ReturnProfileStores(profileName, true);
+			stores = this.olProcessor.ReturnProfileStores(profileName, true);
 
-			this.aiw.WriteTrace(stores, false);
+			this.log.WriteTrace(stores, false);
 			XMLFromCPlusPlus xml = new XMLFromCPlusPlus();
 			xml.LoadXml(stores);
 			return (XmlElement)xml.DocumentElement;
@@ -734,12 +734,12 @@ namespace BELLEBEX
 		/// <returns>The folders of the specified store.</returns>
 		public XmlElement GetOLStoreFolders(string profileName, string storeID)
 		{
-			this.aiw.WriteTrace(@"SyncInfo.GetOLStoreFolders(): Request Folders for Profile: """ + profileName + @""", Store-ID: """ + storeID + @""".", false);
+			this.log.WriteTrace(@"SyncInfo.GetOLStoreFolders(): Request Folders for Profile: """ + profileName + @""", Store-ID: """ + storeID + @""".", false);
 			string folders;
 
-			folders = this.ais.ReturnStoreFolders(profileName, storeID);
+			folders = this.olProcessor.ReturnStoreFolders(profileName, storeID);
 
-			this.aiw.WriteTrace(folders, false);
+			this.log.WriteTrace(folders, false);
 			XMLFromCPlusPlus xml = new XMLFromCPlusPlus();
 			xml.LoadXml(folders);
 			return (XmlElement)xml.DocumentElement;
@@ -810,7 +810,7 @@ namespace BELLEBEX
 			catch (Exception ex)
 			{
 				// As with folders, a partial list is returned when reading fails.
-				this.aiw.Write("SyncInfo.GetAllOLContacts() threw exception: " + ex.ToString(), true);
+				this.log.Write("SyncInfo.GetAllOLContacts() threw exception: " + ex.ToString(), true);
 			}
 			return result;
 		}
@@ -823,8 +823,8 @@ namespace BELLEBEX
 		/// <param name="password">The account's password to use.</param>
 		public bool LogonToStore(string profileName, string mapiID, string password)
 		{
-			this.aiw.WriteTrace(@"SyncInfo.LogonToStore(): Logon with profileName:"""+profileName+@""", mapiID="""+mapiID + @""".", false);
-			LogonResult result = this.ais.LogonToStore(profileName, mapiID, this.ain.UserName, password);
+			this.log.WriteTrace(@"SyncInfo.LogonToStore(): Logon with profileName:"""+profileName+@""", mapiID="""+mapiID + @""".", false);
+			LogonResult result = this.olProcessor.LogonToStore(profileName, mapiID, this.thisPeer.UserName, password);
 			// Only LogonSuccessful counts. Every other result, including LogonFailed, yields
 			// false.
 			if (result != LogonResult.LogonFailed)
@@ -842,12 +842,12 @@ namespace BELLEBEX
 		/// <returns>True if the checked Outlook folder is part of any synchronized network.</returns>
 		public bool IsOLFolderSynchronized(string folderMapiID)
 		{
-			if (this.akh == null)
+			if (this.olNetworks == null)
 				return false;
 
-			lock(this.akh.SyncRoot)
+			lock(this.olNetworks.SyncRoot)
 			{
-				foreach(OLNetwork olNetwork in this.akh)
+				foreach(OLNetwork olNetwork in this.olNetworks)
 				{
 					if(olNetwork.PrivateFolders != null)
 					{
@@ -873,7 +873,7 @@ namespace BELLEBEX
 		/// <returns>True if the Outlook folder is part of the Outlook network.</returns>
 		public bool IsOLFolderPartOfNetwork(string networkID, string folderID)
 		{
-			if (this.akh == null)
+			if (this.olNetworks == null)
 				return false;
 
 			OLNetwork olNetwork = this.GetOLNetworkByID(networkID);
@@ -910,11 +910,11 @@ namespace BELLEBEX
 			if (folderPath[folderPath.Length-1] != Path.DirectorySeparatorChar)
 				folderPath += Path.DirectorySeparatorChar;
 
-			if (this.aki != null)
+			if (this.fsNetworks != null)
 			{
-				lock(this.aki.SyncRoot)
+				lock(this.fsNetworks.SyncRoot)
 				{
-					foreach(FSNetwork fsNetwork in this.aki)
+					foreach(FSNetwork fsNetwork in this.fsNetworks)
 					{
 						if (fsNetwork.FileSharingPath != null && fsNetwork.FileSharingPath != string.Empty)
 						{
@@ -933,11 +933,11 @@ namespace BELLEBEX
 
 			// Outlook networks can carry a file sharing path too, so they are checked the same
 			// way.
-			if (this.akh != null)
+			if (this.olNetworks != null)
 			{
-				lock(this.akh.SyncRoot)
+				lock(this.olNetworks.SyncRoot)
 				{
-					foreach(OLNetwork olNetwork in this.akh)
+					foreach(OLNetwork olNetwork in this.olNetworks)
 					{
 						if (olNetwork.FileSharingPath != null && olNetwork.FileSharingPath != string.Empty)
 						{

@@ -102,8 +102,8 @@ namespace BELLEBEX
 		public long GetUploadSpeed()
 		{
 			// Reports 0 when akj is absent, which cannot be told apart from a real speed of zero.
-			if(akj != null)
-				return akj.UploadSpeed;
+			if(guiCache != null)
+				return guiCache.UploadSpeed;
 			else
 				return 0;
 		} // ...End GetUploadSpeed().
@@ -113,8 +113,8 @@ namespace BELLEBEX
 		/// </summary>
 		public long GetDownloadSpeed()
 		{
-			if(akj != null)
-				return akj.DownloadSpeed;
+			if(guiCache != null)
+				return guiCache.DownloadSpeed;
 			else
 				return 0;
 		} // ...End GetDownloadSpeed().
@@ -188,20 +188,20 @@ namespace BELLEBEX
 			{
 				// With neither network list present, a syntactically valid name is always
 				// accepted.
-				if (akh == null && aki == null)
+				if (olNetworks == null && fsNetworks == null)
 				{
 					return ErrorIO.ID.NO_ERROR;
 				}
 				else
 				{
-					if (akh != null)
+					if (olNetworks != null)
 					{
 						// The locks stop the lists from changing during the loops. Names are
 						// compared without regard to case, and the OL networks are checked before
 						// the FS networks.
-						lock (akh.SyncRoot) 
+						lock (olNetworks.SyncRoot) 
 						{
-							foreach (OLNetwork olnetwork in akh) 
+							foreach (OLNetwork olnetwork in olNetworks) 
 							{
 								if (olnetwork.NetworkName.ToLower() == str.ToLower()) 
 								{
@@ -211,11 +211,11 @@ namespace BELLEBEX
 						}
 					}
 
-					if (aki != null)
+					if (fsNetworks != null)
 					{
-						lock (aki.SyncRoot) 
+						lock (fsNetworks.SyncRoot) 
 						{
-							foreach (FSNetwork fsnetwork in aki) 
+							foreach (FSNetwork fsnetwork in fsNetworks) 
 							{
 								if (fsnetwork.NetworkName.ToLower() == str.ToLower()) 
 								{
@@ -266,12 +266,12 @@ namespace BELLEBEX
 			path = path + Path.DirectorySeparatorChar;
 
 			// Check against the paths of all FSNetworks.
-			if (aki != null)
+			if (fsNetworks != null)
 			{
-				lock (aki.SyncRoot) 
+				lock (fsNetworks.SyncRoot) 
 				{	
 					string tmp;
-					foreach(FSNetwork fsnet in aki)
+					foreach(FSNetwork fsnet in fsNetworks)
 					{
 						if(fsnet.FileSharingPath != String.Empty)
 						{
@@ -357,7 +357,7 @@ namespace BELLEBEX
 			
 			// A target that contains the FileSharingPath of air is refused. Unlike the other
 			// checks, no separator is added to that path before comparing.
-			if (air.FileSharingPath.ToLower().StartsWith(resPath))
+			if (iniData.FileSharingPath.ToLower().StartsWith(resPath))
 			{
 				return ErrorIO.ID.FS_PATH_WRONG;
 			}

@@ -27,77 +27,77 @@ namespace BELLEBEX
             if((oInvitation == null) || (oInvitation.TeamName == null) || (oInvitation.TeamName == string.Empty)
                 || (oInvitation.TeamCustomData == null) || (oInvitation.TeamCustomData == string.Empty))
             {
-                aiw.WriteTrace("Invalid invitation received", true);
+                log.WriteTrace("Invalid invitation received", true);
                 return;
             }
 
-            aiw.Write("Invitation received:" + oInvitation.ToString(), false);
+            log.Write("Invitation received:" + oInvitation.ToString(), false);
             // Invitations are handled directly here, while peer and team events are queued for
             // WorkP2PEvents.
-            aly(oInvitation.TeamName);
+            CreateNetworkFromInvitation(oInvitation.TeamName);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_PeerAdded(P2PProcessor.Peer oPeer, P2PProcessor.Team oTeam)
         {
-            aiw.WriteTrace("Receiving event PeerAdded of peer:" + oPeer.ToString() + "\n Parent team is:" + oTeam.ToString(), false);
+            log.WriteTrace("Receiving event PeerAdded of peer:" + oPeer.ToString() + "\n Parent team is:" + oTeam.ToString(), false);
 
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.PeerAdded, oPeer.UniqueId, oTeam.UniqueId);
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_PeerChanged(P2PProcessor.Peer oPeer)
         {
-            aiw.WriteTrace("Receiving event PeerChanged of peer:" + oPeer.ToString() + " online status:" + oPeer.Online.ToString(), false);
+            log.WriteTrace("Receiving event PeerChanged of peer:" + oPeer.ToString() + " online status:" + oPeer.Online.ToString(), false);
 
             // teams changed event needs not to be created as this is a member of the team, we need then to create a peer changed event
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.PeerChanged, oPeer.UniqueId);
             // The online state travels as the text of a bool and is turned back with
             // Convert.ToBoolean when the event is processed.
             oEvent.Data = oPeer.Online.ToString();
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_PeerDeleted(P2PProcessor.Peer oPeer, P2PProcessor.Team oTeam)
         {
-            aiw.WriteTrace("Receiving event PeerDeleted of peer:" + oPeer.ToString() + "\n Parent team is:" + oTeam.ToString(), false);
+            log.WriteTrace("Receiving event PeerDeleted of peer:" + oPeer.ToString() + "\n Parent team is:" + oTeam.ToString(), false);
 
             // Do not react on peers who were removed automatically after removing the peer information
-            if(oPeer.UniqueId == ain.p2pPeerID)
+            if(oPeer.UniqueId == thisPeer.p2pPeerID)
             {
                 return;
             }
 
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.PeerDeleted, oPeer.UniqueId, oTeam.UniqueId);
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         public void P2PProcessor_ServerConnected()
         {
-            aiw.WriteTrace("Receiving event ServerConnected", false);
-            akj.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.RECONNECT_TO_SERVER));
+            log.WriteTrace("Receiving event ServerConnected", false);
+            guiCache.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.RECONNECT_TO_SERVER));
         }
 
         public void P2PProcessor_ServerDisconnected()
         {
-            aiw.WriteTrace("Receiving event ServerDisconnected", false);
-            akj.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.RECONNECT_TO_SERVER));
+            log.WriteTrace("Receiving event ServerDisconnected", false);
+            guiCache.AddUserNotificationToGUICache(new UserNotification(UserNotification.ActionType.RECONNECT_TO_SERVER));
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_TeamChanged(P2PProcessor.Team oTeam)
         {
-            aiw.WriteTrace("Receiving event TeamChanged of team:" + oTeam.ToString(), false);
+            log.WriteTrace("Receiving event TeamChanged of team:" + oTeam.ToString(), false);
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.TeamChanged, oTeam.UniqueId);
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_TeamDeleted(P2PProcessor.Team oTeam)
         {
-            aiw.WriteTrace("Receiving event TeamDeleted of team:" + oTeam.ToString(), false);
+            log.WriteTrace("Receiving event TeamDeleted of team:" + oTeam.ToString(), false);
 
             // A nameless team cannot be mapped to a network ID, so the event is dropped.
             if(oTeam.Name == string.Empty)
@@ -105,7 +105,7 @@ namespace BELLEBEX
                 return;
             }
 
-            string oTeamID = all(oTeam.Name);
+            string oTeamID = getNameSuffix(oTeam.Name);
 
             if(oTeamID == string.Empty)
             {
@@ -118,11 +118,11 @@ namespace BELLEBEX
             {
                 // alv and alw bracket the removal; the exception handler sits inside the pair so
                 // alw still runs when TeamDeleted or Remove throws.
-                alv();
+                PauseSyncProcess();
                 // The team ID is read before removal, because it is needed for the ajk check after
                 // the network is gone.
                 ulong uiOLTeamID = oOL.P2PTeamID;
-                aiw.WriteTrace("Team found in cache as " + oOL.NetworkName + ". Deleting", false);
+                log.WriteTrace("Team found in cache as " + oOL.NetworkName + ". Deleting", false);
 
                 try
                 {
@@ -132,28 +132,28 @@ namespace BELLEBEX
                     // Remove succeeded.
                     if(oOL.Remove())
                     {
-                        aiw.WriteTrace("Removed offerlist" + oTeamID + " from sharing networks list", false);
+                        log.WriteTrace("Removed offerlist" + oTeamID + " from sharing networks list", false);
                         RemoveOLNetworkFromList(oTeamID, true);
-                        aim.OLNetworkRemoved(oTeamID);
+                        syncEngine.OLNetworkRemoved(oTeamID);
                     }
                 }
                 catch(Exception ex)
                 {
-                    aiw.Write("Exception in P2P thread TeamDeleted handling " + ex.ToString(), true);
+                    log.Write("Exception in P2P thread TeamDeleted handling " + ex.ToString(), true);
                 }
 
-                alw();
+                ContinueSyncProcess();
 
                 // A team ID found in ajj is removed from it and no notification is shown; each
                 // entry silences exactly one deletion.
-                if(ajj.Contains(oTeamID))
+                if(deletedOLNetworks.Contains(oTeamID))
                 {
-                    ajj.Remove(oTeamID);
+                    deletedOLNetworks.Remove(oTeamID);
                     return;
                 }
 
                 // Team IDs in ajk also suppress the notification but are left in the set.
-                if(ajk.Contains(uiOLTeamID))
+                if(deletedP2PNetworks.Contains(uiOLTeamID))
                 {
                     return;
                 }
@@ -162,7 +162,7 @@ namespace BELLEBEX
                 // is set; for file servers it is always shown.
                 if(oOL.ImportIntoExistingFolders)
                 {
-                    string strDeletedText = aio.TransMsg(LanguageKeys.AnnounceOLToLastBackup);
+                    string strDeletedText = languageIO.TransMsg(LanguageKeys.AnnounceOLToLastBackup);
                     strDeletedText = strDeletedText.Replace("{OLName}", oOL.NetworkName);
                     // The {Backup} placeholder is replaced with a closing quote and anchor end
                     // tag, so the translated text is expected to hold the opening markup.
@@ -176,8 +176,8 @@ namespace BELLEBEX
 
                 if(oFS != null)
                 {
-                    alv();
-                    aiw.WriteTrace("Team found in cache as " + oFS.NetworkName + ". Deleting", false);
+                    PauseSyncProcess();
+                    log.WriteTrace("Team found in cache as " + oFS.NetworkName + ". Deleting", false);
                     ulong uiFSTeamID = oFS.P2PTeamID;
 
                     try
@@ -186,37 +186,37 @@ namespace BELLEBEX
 
                         if(oFS.Remove())
                         {
-                            aiw.WriteTrace("Removed fileserver" + oTeamID + " from sharing networks list", false);
+                            log.WriteTrace("Removed fileserver" + oTeamID + " from sharing networks list", false);
                             RemoveFSNetworkFromList(oTeamID, true);
-                            aim.FSNetworkRemoved(oTeamID);
+                            syncEngine.FSNetworkRemoved(oTeamID);
                         }
                     }
                     catch(Exception ex)
                     {
-                        aiw.Write("Exception in P2P thread TeamDeleted handling " + ex.ToString(), true);
+                        log.Write("Exception in P2P thread TeamDeleted handling " + ex.ToString(), true);
                     }
 
-                    alw();
+                    ContinueSyncProcess();
 
-                    if(ajj.Contains(oTeamID))
+                    if(deletedOLNetworks.Contains(oTeamID))
                     {
-                        ajj.Remove(oTeamID);
+                        deletedOLNetworks.Remove(oTeamID);
                         return;
                     }
 
-                    if(ajk.Contains(uiFSTeamID))
+                    if(deletedP2PNetworks.Contains(uiFSTeamID))
                     {
                         return;
                     }
 
-                    string strDeletedTextFS = aio.TransMsg(LanguageKeys.AnnounceFSToLastBackup);
+                    string strDeletedTextFS = languageIO.TransMsg(LanguageKeys.AnnounceFSToLastBackup);
                     strDeletedTextFS = strDeletedTextFS.Replace("{FSName}", oFS.NetworkName);
                     strDeletedTextFS = strDeletedTextFS.Replace("{Backup}", "\"</a>");
                     ShowUserNotification(strDeletedTextFS);
                 }
                 else
                 {
-                    aiw.WriteTrace("Team to delete not found in cache. TeamID: " + oTeam.ToString() + ".", false);
+                    log.WriteTrace("Team to delete not found in cache. TeamID: " + oTeam.ToString() + ".", false);
                 }
             }
         }
@@ -224,33 +224,33 @@ namespace BELLEBEX
         [CLSCompliant(false)]
         public void P2PProcessor_InvitationDeleted(ulong teamID)
         {
-            aiw.WriteTrace("Receiving event InvitationDeleted of invitation:" + teamID.ToString(), false);
+            log.WriteTrace("Receiving event InvitationDeleted of invitation:" + teamID.ToString(), false);
 
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.InvitationDeleted, teamID);
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_MessageReceived(P2PProcessor.SyncMessage oMessage)
         {
-            aiw.WriteTrace("Receiving event MessageReceived of message:" + oMessage.ToString(), false);
+            log.WriteTrace("Receiving event MessageReceived of message:" + oMessage.ToString(), false);
 
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.MessageReceived, oMessage.ID, oMessage.Text);
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_MessageSent(P2PProcessor.SyncMessage oMessage, P2PProcessor.Peer oPeer)
         {
-            aiw.WriteTrace("Receiving event MessageSent of message:" + oMessage.ToString(), false);
+            log.WriteTrace("Receiving event MessageSent of message:" + oMessage.ToString(), false);
 
-            alz(oMessage);
+            OnP2PRcvSyncMessage(oMessage);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_SyncWarningAdded(P2PProcessor.SyncWarning oWarning)
         {
-            aiw.WriteTrace("Receiving event SyncWarningAdded of warning " + oWarning.ID + "", false);
+            log.WriteTrace("Receiving event SyncWarningAdded of warning " + oWarning.ID + "", false);
 
             SyncEngine.SyncWarningAdded(oWarning);
         }
@@ -258,7 +258,7 @@ namespace BELLEBEX
         [CLSCompliant(false)]
         public void P2PProcessor_SyncWarningDeleted(P2PProcessor.SyncWarning oWarning)
         {
-            aiw.WriteTrace("Receiving event SyncWarningDeleted of warning " + oWarning.ID + "", false);
+            log.WriteTrace("Receiving event SyncWarningDeleted of warning " + oWarning.ID + "", false);
 
             SyncEngine.SyncWarningDeleted(oWarning.ID);
         }
@@ -269,18 +269,18 @@ namespace BELLEBEX
 
             // alv is called here with no matching alw in this method; the client is closed at the
             // end through the CLOSE_REQUEST notification.
-            alv();
+            PauseSyncProcess();
 
-            aiw.WriteTrace("Receiving event LocalPeerDeleted", false);
-            aiw.WriteTrace("Stop synchronisation", false);
+            log.WriteTrace("Receiving event LocalPeerDeleted", false);
+            log.WriteTrace("Stop synchronisation", false);
 
             // The account is deleted and pending events are cleared before local files are
             // removed, so no queued event runs against deleted data.
-            ait.DeleteUserAccount();
-            aiu.ClearP2PEvents();
+            p2pProcessor.DeleteUserAccount();
+            p2pState.ClearP2PEvents();
 
-            aiw.WriteTrace("Remove p2p registry database", false);
-            string strTempDatabasePath = air.ConfigPath + Path.DirectorySeparatorChar + "BelleBex.dat";
+            log.WriteTrace("Remove p2p registry database", false);
+            string strTempDatabasePath = iniData.ConfigPath + Path.DirectorySeparatorChar + "BelleBex.dat";
             // The settings file shares the database file's name with the extension "dat3".
             string strTempSettingsPath = Path.ChangeExtension(strTempDatabasePath, "dat3");
 
@@ -294,23 +294,23 @@ namespace BELLEBEX
                 BELVITOR.FileIO.DeleteFileComplete(strTempSettingsPath);
             }
 
-            if(akh != null)
+            if(olNetworks != null)
             {
                 // Offer lists are removed while holding the collection's SyncRoot so other threads
                 // cannot enumerate or change it meanwhile; they stay in akh itself.
-                lock (akh.SyncRoot)
+                lock (olNetworks.SyncRoot)
                 {
-                    foreach(OLNetwork oOL in akh)
+                    foreach(OLNetwork oOL in olNetworks)
                     {
-                        aiw.WriteTrace("Removed " + oOL.NetworkName + " from sharing networks list", false);
+                        log.WriteTrace("Removed " + oOL.NetworkName + " from sharing networks list", false);
                         oOL.TeamDeleted();
                         oOL.Remove();
                     }
                 }
             }
 
-            aiw.WriteTrace("Remove cached database files", false);
-            string[] liste = Directory.GetFiles(air.ConfigPath, "*.sndb");
+            log.WriteTrace("Remove cached database files", false);
+            string[] liste = Directory.GetFiles(iniData.ConfigPath, "*.sndb");
 
             if(liste.Length > 0)
             {
@@ -320,8 +320,8 @@ namespace BELLEBEX
                 }
             }
 
-            aiw.WriteTrace("Remove translation database", false);
-            strTransFolder = air.TranslationPath;
+            log.WriteTrace("Remove translation database", false);
+            strTransFolder = iniData.TranslationPath;
             strTempDatabasePath = strTransFolder + Path.DirectorySeparatorChar + "SNLanguage.dat";
 
             if(File.Exists(strTempDatabasePath) == true)
@@ -329,43 +329,43 @@ namespace BELLEBEX
                 BELVITOR.FileIO.DeleteFileComplete(strTempDatabasePath);
             }
 
-            aiw.WriteTrace("Remove alert engine notifications and legitimations", false);
-            aim.CleanNotifications();
-            aim.CleanLegitimations();
+            log.WriteTrace("Remove alert engine notifications and legitimations", false);
+            syncEngine.CleanNotifications();
+            syncEngine.CleanLegitimations();
 
-            aiw.WriteTrace("Request app restart", false);
+            log.WriteTrace("Request app restart", false);
             // This modal box blocks the calling thread until the user confirms; the close request
             // is only queued afterwards.
-            MessageBox.Show(aio.TransMsg(LanguageKeys.PeerInformationDeleted), aio.TransMsg(LanguageKeys.PeerInformationDeletedCaption), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            MessageBox.Show(languageIO.TransMsg(LanguageKeys.PeerInformationDeleted), languageIO.TransMsg(LanguageKeys.PeerInformationDeletedCaption), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
-            aiw.WriteTrace("Send close request event to GUI", false);
+            log.WriteTrace("Send close request event to GUI", false);
             UserNotification oClose = new UserNotification(UserNotification.ActionType.CLOSE_REQUEST, UserNotification.NotificationButtons.NONE, string.Empty, string.Empty);
-            akj.AddUserNotificationToGUICache(oClose);
+            guiCache.AddUserNotificationToGUICache(oClose);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_TeamUnreadChanged(P2PProcessor.Team oTeam)
         {
-            aiw.WriteTrace("Receiving event TeamUnreadChanged of unreadchanged:" + oTeam.Name + "", false);
+            log.WriteTrace("Receiving event TeamUnreadChanged of unreadchanged:" + oTeam.Name + "", false);
 
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.TeamUnreadChanged, oTeam.UniqueId);
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         public void P2PProcessor_ListeningPortChanged()
         {
-            aiw.WriteTrace("Receiving event ListeningPortChanged", false);
+            log.WriteTrace("Receiving event ListeningPortChanged", false);
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_IllegalFileChange(string filename, BELDADEX.SyncFileOperation operation, ulong teamID)
         {
-            aiw.WriteTrace("Receiving event IllegalFileChange: " + operation.ToString() + ": " + filename, false);
+            log.WriteTrace("Receiving event IllegalFileChange: " + operation.ToString() + ": " + filename, false);
 
             string strPath = string.Empty;
             P2PProcessor.Team oTeam;
 
-            oTeam = ait.GetTeam(teamID);
+            oTeam = p2pProcessor.GetTeam(teamID);
 
             if((oTeam != null) && (filename != string.Empty))
             {
@@ -381,19 +381,19 @@ namespace BELLEBEX
                     strPath = oTeam.Folder + filename;
                 }
 
-                akr.AddFileOperation(operation, oTeam.Folder, filename, strPath, teamID);
+                unpermittedOperations.AddFileOperation(operation, oTeam.Folder, filename, strPath, teamID);
             }
         }
 
         [CLSCompliant(false)]
         public void P2PProcessor_NetworkSizeWarning(string filename, BELDADEX.SyncFileOperation operation, ulong teamID)
         {
-            aiw.WriteTrace("Receiving event OwnQuota: " + operation.ToString() + ": " + filename, false);
+            log.WriteTrace("Receiving event OwnQuota: " + operation.ToString() + ": " + filename, false);
 
             string strPath = string.Empty;
             P2PProcessor.Team oTeam;
 
-            oTeam = ait.GetTeam(teamID);
+            oTeam = p2pProcessor.GetTeam(teamID);
 
             if((oTeam != null) && (filename != string.Empty))
             {
@@ -413,7 +413,7 @@ namespace BELLEBEX
                 {
                     // The incoming operation is only logged; the queued operation is always
                     // FILE_QUOTA_WARNING.
-                    akr.AddFileOperation(BELDADEX.SyncFileOperation.FILE_QUOTA_WARNING, oTeam.Folder, filename, strPath, teamID);
+                    unpermittedOperations.AddFileOperation(BELDADEX.SyncFileOperation.FILE_QUOTA_WARNING, oTeam.Folder, filename, strPath, teamID);
                 }
             }
         }
@@ -421,12 +421,12 @@ namespace BELLEBEX
         [CLSCompliant(false)]
         public void P2PProcessor_NetworkSizeExceeded(string filename, BELDADEX.SyncFileOperation operation, ulong teamID)
         {
-            aiw.WriteTrace("Receiving event OwnQuota: " + operation.ToString() + ": " + filename, false);
+            log.WriteTrace("Receiving event OwnQuota: " + operation.ToString() + ": " + filename, false);
 
             string strPath = string.Empty;
             P2PProcessor.Team oTeam;
 
-            oTeam = ait.GetTeam(teamID);
+            oTeam = p2pProcessor.GetTeam(teamID);
 
             if((oTeam != null) && (filename != string.Empty))
             {
@@ -444,7 +444,7 @@ namespace BELLEBEX
                 {
                     // As with the warning, the incoming operation is replaced by
                     // FILE_QUOTA_EXCEEDED.
-                    akr.AddFileOperation(BELDADEX.SyncFileOperation.FILE_QUOTA_EXCEEDED, oTeam.Folder, filename, strPath, teamID);
+                    unpermittedOperations.AddFileOperation(BELDADEX.SyncFileOperation.FILE_QUOTA_EXCEEDED, oTeam.Folder, filename, strPath, teamID);
                 }
             }
         }
@@ -456,9 +456,9 @@ namespace BELLEBEX
         {
             bool bExitEventLoop;
 
-            if(aiu == null)
+            if(p2pState == null)
             {
-                aiw.WriteTrace("WorkP2PEvents: no valid event file loaded.", false);
+                log.WriteTrace("WorkP2PEvents: no valid event file loaded.", false);
                 return;
             }
 
@@ -468,19 +468,19 @@ namespace BELLEBEX
 
             // Events are drained one by one until the queue returns null; the flag only ensures
             // the "processing" trace is written once per call, not once per event.
-            while((oEvent = aiu.GetNextEvent()) != null)
+            while((oEvent = p2pState.GetNextEvent()) != null)
             {
                 if(bExitEventLoop == true)
                 {
                     bExitEventLoop = false;
-                    aiw.WriteTrace("WorkP2PEvents: processing queued events", false);
+                    log.WriteTrace("WorkP2PEvents: processing queued events", false);
                 }
 
                 switch(oEvent.Type)
                 {
                     case P2PEvent.EventType.InvitationReceived:
-                        aiw.WriteTrace("Received event:" + oEvent.Name + "", false);
-                        aly(oEvent.Name);
+                        log.WriteTrace("Received event:" + oEvent.Name + "", false);
+                        CreateNetworkFromInvitation(oEvent.Name);
                         break;
 
                     case P2PEvent.EventType.PeerAdded:
@@ -492,8 +492,8 @@ namespace BELLEBEX
                             break;
                         }
 
-                        aiw.WriteTrace("ePeer-Event: PeerAdded. Peerid1: " + oEvent.ID1.ToString() + ". Peerid2: " + oEvent.ID2.ToString() + "", false);
-                        ame(oEvent.ID1, oEvent.ID2);
+                        log.WriteTrace("ePeer-Event: PeerAdded. Peerid1: " + oEvent.ID1.ToString() + ". Peerid2: " + oEvent.ID2.ToString() + "", false);
+                        OnLogoffReceived(oEvent.ID1, oEvent.ID2);
                         break;
                     }
 
@@ -504,13 +504,13 @@ namespace BELLEBEX
                             break;
                         }
 
-                        if(aim != null)
+                        if(syncEngine != null)
                         {
-                            aim.RemovePeerFromSNCache(oEvent.ID1, oEvent.ID2);
+                            syncEngine.RemovePeerFromSNCache(oEvent.ID1, oEvent.ID2);
                         }
 
-                        aiw.WriteTrace("ePeer-Event: PeerDeleted. Peerid1: " + oEvent.ID1.ToString() + ". Peerid2: " + oEvent.ID2.ToString() + "", false);
-                        ame(oEvent.ID1, oEvent.ID2);
+                        log.WriteTrace("ePeer-Event: PeerDeleted. Peerid1: " + oEvent.ID1.ToString() + ". Peerid2: " + oEvent.ID2.ToString() + "", false);
+                        OnLogoffReceived(oEvent.ID1, oEvent.ID2);
                         break;
                     }
 
@@ -521,8 +521,8 @@ namespace BELLEBEX
                             break;
                         }
 
-                        aiw.WriteTrace("ePeer-Event: PeerChanged. Peerid1: " + oEvent.ID1.ToString() + " Online: " + Convert.ToBoolean(oEvent.Data).ToString() + "", false);
-                        amf(oEvent.ID1, Convert.ToBoolean(oEvent.Data));
+                        log.WriteTrace("ePeer-Event: PeerChanged. Peerid1: " + oEvent.ID1.ToString() + " Online: " + Convert.ToBoolean(oEvent.Data).ToString() + "", false);
+                        OnStateOrPresenceIsAboutToChange(oEvent.ID1, Convert.ToBoolean(oEvent.Data));
                         break;
                     }
 
@@ -533,14 +533,14 @@ namespace BELLEBEX
                             break;
                         }
 
-                        aiw.WriteTrace("ePeer-Event: TeamChanged. Teamid: " + oEvent.ID1.ToString() + "", false);
-                        alx(oEvent.ID1);
+                        log.WriteTrace("ePeer-Event: TeamChanged. Teamid: " + oEvent.ID1.ToString() + "", false);
+                        OnTeamEvent(oEvent.ID1);
                         break;
                     }
 
                     case P2PEvent.EventType.InvitationFileClicked:
                     {
-                        aiw.WriteTrace("Processing event: InvitationFileClicked", false);
+                        log.WriteTrace("Processing event: InvitationFileClicked", false);
 
                         ProcessInvitationFiles();
 
@@ -549,7 +549,7 @@ namespace BELLEBEX
 
                     case P2PEvent.EventType.SntLinkClicked:
                     {
-                        aiw.WriteTrace("Processing event: SntLinkClicked", false);
+                        log.WriteTrace("Processing event: SntLinkClicked", false);
 
                         ProcessSntProtocolLink(oEvent.Name);
 
@@ -558,26 +558,26 @@ namespace BELLEBEX
 
                     case P2PEvent.EventType.InvitationDeleted:
                     {
-                        aiw.WriteTrace("Received event:InvitationDeleted" + oEvent.ID1.ToString() + "", false);
-                        amb(oEvent.ID1);
+                        log.WriteTrace("Received event:InvitationDeleted" + oEvent.ID1.ToString() + "", false);
+                        OnTeamDeleted(oEvent.ID1);
                         break;
                     }
 
                     case P2PEvent.EventType.MessageReceived:
                     {
-                        ama(oEvent);
+                        OnReqSaveReceived(oEvent);
                         break;
                     }
 
                     case P2PEvent.EventType.TeamUnreadChanged:
                     {
-                        aiw.WriteTrace("ePeer-Event: TeamUnreadChanged. Teamid: " + oEvent.ID1.ToString() + "", false);
+                        log.WriteTrace("ePeer-Event: TeamUnreadChanged. Teamid: " + oEvent.ID1.ToString() + "", false);
 
-                        P2PProcessor.Team oTeam = ait.GetTeam(oEvent.ID1);
+                        P2PProcessor.Team oTeam = p2pProcessor.GetTeam(oEvent.ID1);
 
                         if(oTeam == null)
                         {
-                            aiw.WriteTrace("ePeer-Event: TeamUnreadChanged: no matching team found for id: " + oEvent.ID1.ToString() + ".", true);
+                            log.WriteTrace("ePeer-Event: TeamUnreadChanged: no matching team found for id: " + oEvent.ID1.ToString() + ".", true);
                             // This returns from the whole method, not just the case, so events
                             // still queued after an unknown team wait until the next call.
                             return;
@@ -589,16 +589,16 @@ namespace BELLEBEX
                         {
                             if(this.IniData.ShowUnreadPopup && oTeam.Unread)
                             {
-                                string oText = "<a>" + aio.TransMsg(LanguageKeys.BubblePopupShowNewHintBefore) + " \"" + Path.GetFileName(oTeam.Folder) + "\"</a>";
-                                akj.AddUserNotificationToGUICache(new UserNotification(oText, UserNotification.NotificationButtons.Close, UserNotification.MessageType.Announcement, true, 15000, Color.Black, oTeam.Folder, string.Empty, false, false));
+                                string oText = "<a>" + languageIO.TransMsg(LanguageKeys.BubblePopupShowNewHintBefore) + " \"" + Path.GetFileName(oTeam.Folder) + "\"</a>";
+                                guiCache.AddUserNotificationToGUICache(new UserNotification(oText, UserNotification.NotificationButtons.Close, UserNotification.MessageType.Announcement, true, 15000, Color.Black, oTeam.Folder, string.Empty, false, false));
                             }
 
-                            aiw.WriteTrace("WatchFolder for team " + oEvent.ID1.ToString() + " is active or CloseRequested isnt true", false);
-                            alx(oEvent.ID1);
+                            log.WriteTrace("WatchFolder for team " + oEvent.ID1.ToString() + " is active or CloseRequested isnt true", false);
+                            OnTeamEvent(oEvent.ID1);
                         }
                         else
                         {
-                            aiw.WriteTrace("WatchFolder is deaktivated for " + oEvent.ID1.ToString() + "", false);
+                            log.WriteTrace("WatchFolder is deaktivated for " + oEvent.ID1.ToString() + "", false);
                         }
 
                         break;
@@ -607,9 +607,9 @@ namespace BELLEBEX
 
                 // The loop stops after the current event once ajs is set; remaining events stay in
                 // the queue.
-                if(ajs == true)
+                if(stopRequested == true)
                 {
-                    aiw.WriteTrace("CloseRequested is true", false);
+                    log.WriteTrace("CloseRequested is true", false);
                     break;
                 }
             }
@@ -617,7 +617,7 @@ namespace BELLEBEX
             // The flag is false only if at least one event was taken from the queue.
             if(bExitEventLoop == false)
             {
-                aiw.WriteTrace("bExitEventLoop is False", false);
+                log.WriteTrace("bExitEventLoop is False", false);
             }
         }
 
@@ -627,45 +627,45 @@ namespace BELLEBEX
 
         public void InvitationFileClicked()
         {
-            aiw.WriteTrace("Invitation file was clicked", false);
+            log.WriteTrace("Invitation file was clicked", false);
 
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.InvitationFileClicked, string.Empty);
 
             // if P2P is set to null (GUI was started without p2p loaded, for example by clicking on an invitation file, init P2P on demand
-            if(aiu == null)
+            if(p2pState == null)
             {
                 InitP2P(false);
             }
 
             // InitP2P may leave the queue null; the click is then only logged and lost.
-            if(aiu == null)
+            if(p2pState == null)
             {
-                aiw.Write("Something went very wrong. Dont get any invitation files, because P2P event queue is not existing", true);
+                log.Write("Something went very wrong. Dont get any invitation files, because P2P event queue is not existing", true);
                 return;
             }
 
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         public void SntProtocolLinkClicked(string link)
         {
-            aiw.WriteTrace("T SNT link was clicked", false);
+            log.WriteTrace("T SNT link was clicked", false);
 
             P2PEvent oEvent = new P2PEvent(P2PEvent.EventType.SntLinkClicked, link);
 
             // if P2P is set to null (GUI was started without p2p loaded, for example by clicking on an invitation file, init P2P on demand
-            if(aiu == null)
+            if(p2pState == null)
             {
                 InitP2P(false);
             }
 
-            if(aiu == null)
+            if(p2pState == null)
             {
-                aiw.Write("Something went very wrong. Dont get a sync path, because P2P event queue is not initialized", true);
+                log.Write("Something went very wrong. Dont get a sync path, because P2P event queue is not initialized", true);
                 return;
             }
 
-            aiu.AddEvent(oEvent);
+            p2pState.AddEvent(oEvent);
         }
 
         public void ProcessSntProtocolLink(string link)
@@ -693,11 +693,11 @@ namespace BELLEBEX
                 string networkOnly = networkID.Substring((indexLastDot > 0) ? indexLastDot + 1 : networkID.Length);
                 string networkIDOnly = networkID.Substring(0, (indexLastDot > 0) ? indexLastDot : networkID.Length);
 
-                if(aki != null)
+                if(fsNetworks != null)
                 {
-                    lock (aki.SyncRoot)
+                    lock (fsNetworks.SyncRoot)
                     {
-                        foreach(FSNetwork tmpNetwork in aki)
+                        foreach(FSNetwork tmpNetwork in fsNetworks)
                         {
                             // An empty ID part satisfies StartsWith for every network, so this
                             // first branch can already match on name alone; the second branch only
@@ -720,7 +720,7 @@ namespace BELLEBEX
                     }
                 }
 
-                aiw.WriteTrace("Process start info is " + p.FileName, false);
+                log.WriteTrace("Process start info is " + p.FileName, false);
                 p.WindowStyle = ProcessWindowStyle.Normal;
 
                 // The file must exist and its full path must lie under the matched sharing root,
@@ -733,7 +733,7 @@ namespace BELLEBEX
             }
             catch(Exception e)
             {
-                aiw.Write("Synctoy link execution error: Invalid Fileoffer or ItemPath specified in that link:" + p.FileName + " Message: " + e.ToString(), true);
+                log.Write("Synctoy link execution error: Invalid Fileoffer or ItemPath specified in that link:" + p.FileName + " Message: " + e.ToString(), true);
                 return;
             }
         }
@@ -767,10 +767,10 @@ namespace BELLEBEX
 
                 foreach(string file in liste)
                 {
-                    aiw.WriteTrace("Processing invitationfile " + file, false);
+                    log.WriteTrace("Processing invitationfile " + file, false);
                     // Each .sni file is processed and then deleted, so it is not handled again on
                     // the next click.
-                    P2PProcessor_InvitationReceived(ait.ProcessInvitationFile(file));
+                    P2PProcessor_InvitationReceived(p2pProcessor.ProcessInvitationFile(file));
                     // Attributes are reset to Normal so that a read-only invitation file can still
                     // be deleted.
                     File.SetAttributes(file, FileAttributes.Normal);
@@ -783,13 +783,13 @@ namespace BELLEBEX
                     }
                     else
                     {
-                        aiw.Write("Cannot delete invitation file because of deny write permissions: " + file, true);
+                        log.Write("Cannot delete invitation file because of deny write permissions: " + file, true);
                     }
                 }
             }
             catch(Exception e)
             {
-                aiw.Write("Exception processing invitationfiles: " + e.ToString(), true);
+                log.Write("Exception processing invitationfiles: " + e.ToString(), true);
                 // The exception is logged and rethrown; "throw e" resets its stack trace, but the
                 // full original trace is already in the log line above.
                 throw e;
@@ -802,8 +802,8 @@ namespace BELLEBEX
 
         ~SyncInfo()
         {
-            ait = null;
-            ais = null;
+            p2pProcessor = null;
+            olProcessor = null;
         }
         #endregion
     }

@@ -40,33 +40,33 @@ namespace BELLEBEX
 
     private LogIO log;
 
-    private bool stateFlag1;
+    private bool peerOfflineMessageShown;
 
-    private bool stateFlag2;
+    private bool peerAddMessageShown;
 
-    private bool stateFlag3;
+    private bool invitationTooOldMessageShown;
 
-    private bool stateFlag4;
+    private bool updateMessageShown;
 
-    private bool stateFlag5;
+    private bool importFolderMessageShown;
 
-    private string stateText1 = string.Empty;
+    private string debugCode = string.Empty;
 
-    private bool stateFlag6;
+    private bool closeRequested;
 
     private int countOfSpaceFiles = 9500;
 
-    private DateTime startTime = DateTime.Now;
+    private DateTime timeOfNetworkRessourceTest = DateTime.Now;
 
-    private bool stateFlag7;
+    private bool statusOfNetworkRessource;
 
     private bool checkNetworksOnInit;
 
-    private bool stateFlag8;
+    private bool isOL64bit;
 
-    private ArrayList itemList1;
+    private ArrayList deletedOLNetworks;
 
-    private ArrayList itemList2;
+    private ArrayList deletedP2PNetworks;
 
     private int refreshCounter;
 
@@ -76,25 +76,25 @@ namespace BELLEBEX
 
     private int p2pStateInterval = 40;
 
-    private int stateCounter;
+    private int cpuLoad;
 
-    private bool stateFlag9;
+    private bool syncingStopped;
 
     private bool forceRefresh = true;
 
     private bool stopRequested;
 
-    private bool stateFlag10;
+    private bool abortedByUser;
 
-    private bool stateFlag11;
+    private bool uninvitedDuringImport;
 
-    private string stateText2 = string.Empty;
+    private string osVersion = string.Empty;
 
-    private string stateText3 = string.Empty;
+    private string netVersion = string.Empty;
 
-    private string stateText4 = string.Empty;
+    private string olVersion = string.Empty;
 
-    private string stateText5 = string.Empty;
+    private string snVersion = string.Empty;
 
     private bool olWatchDisabled;
 
@@ -124,9 +124,9 @@ namespace BELLEBEX
 
     private bool networksChanged;
 
-    private bool stateFlag12;
+    private bool rescanInProgress;
 
-    private ArrayList itemList3;
+    private ArrayList networksToRemove;
 
     private UnpermittedOperationQueue unpermittedOperations;
 
@@ -134,7 +134,7 @@ namespace BELLEBEX
 
     private BELDADEX.FSNetworkPermissions[] fsPermissions = new BELDADEX.FSNetworkPermissions[7];
 
-    private bool stateFlag13;
+    private bool synchronizationPaused;
 
     public const string productName = "WELVAVIA";
 
@@ -206,8 +206,8 @@ namespace BELLEBEX
       }
       this.appPath = MiscIO.GetAppPath(this.log);
       this.guiCache = new GUICache();
-      this.itemList1 = new ArrayList();
-      this.itemList2 = new ArrayList();
+      this.deletedOLNetworks = new ArrayList();
+      this.deletedP2PNetworks = new ArrayList();
       this.unpermittedOperations = new UnpermittedOperationQueue();
       // One permission set per Role value, 0 to 6, matching the seven-element arrays.
       for (int i = 0; i < 7; i++)
@@ -243,7 +243,7 @@ namespace BELLEBEX
         // The INI must be read first, because the log path, level and size limits passed to LogIO
         // come from it. Until this line log is null, so failures above are shown in message boxes
         // or not logged at all.
-        this.alb();
+        this.loadIni();
         this.log = new LogIO(this.iniData.LogPath, "BELLEBEX", ".snlog", this.iniData.SNLogLevel, this.iniData.MaxLogSize, this.iniData.MaxFileCloneDaysArch, this.iniData.OverAllLogSize, (LogIO)null);
         try
         {
@@ -262,7 +262,7 @@ namespace BELLEBEX
         // The setup run needs settings and logging only, not Outlook access.
         if (!CalledFromSetup)
         {
-          this.ale();
+          this.getMachinesInformation();
           try
           {
             this.olProcessor = new OLProcessor.OLProcessor();
@@ -434,9 +434,9 @@ namespace BELLEBEX
       if (this.thisPeer != null && this.thisPeer.IsRegistered)
       {
         this.log.WriteTrace("InitNetworks: loading networks", false);
-        this.alh();
+        this.parseMachineSetup();
         this.log.WriteTrace("InitNetworks: networks loaded", false);
-        this.ali();
+        this.addP2PNetworks();
         if (!readOnly)
         {
           // Takes the list's SyncRoot so other threads cannot change the networks while version
@@ -450,7 +450,7 @@ namespace BELLEBEX
             }
           }
           this.log.WriteTrace("InitNetworks: preparing networks", false);
-          this.alj();
+          this.feedInvitations();
           this.log.WriteTrace("InitNetworks: networks prepared", false);
           this.CheckInitialData();
         }
@@ -467,18 +467,18 @@ namespace BELLEBEX
       this.log.WriteTrace("InitNetworks: refreshing GUI cache", false);
       this.guiCache.Refresh(true, true);
       this.log.WriteTrace("InitNetworks: GUI cache refreshed", false);
-      this.alq();
+      this.showSetupInfoAndLogs();
       if (!this.checkNetworksOnInit)
         return;
       // When alo returns true the process ends with exit code 4 before the network checks run.
-      if (this.checkNetworksOnInit && this.alo())
+      if (this.checkNetworksOnInit && this.checkDuplicateStores())
         Environment.Exit(4);
       this.log.WriteTrace("InitNetworks: checking networks (1)", false);
-      this.alr();
+      this.showNavigatorInfoAndLogsForFS();
       this.log.WriteTrace("InitNetworks: checking networks (2)", false);
-      this.alp();
+      this.organizeGUICache();
       this.log.WriteTrace("InitNetworks: checking networks (3)", false);
-      this.als();
+      this.cleanUpFolderTables();
     }
 
     public void CheckFavorites()
@@ -622,7 +622,7 @@ namespace BELLEBEX
         return;
       if (this.refreshCounter > this.refreshInterval || this.forceRefresh)
       {
-        this.alk();
+        this.networkSyncRefreshGUI();
         this.refreshCounter = 0;
       }
       else
@@ -648,7 +648,7 @@ namespace BELLEBEX
         return;
       this.log.WriteTrace("RefreshIni: INI has changed", false);
       this.log.WriteTrace("RefreshIni: Reading INI...", false);
-      this.alb();
+      this.loadIni();
       this.log.WriteTrace("RefreshIni: Setting Log Params to " + this.iniData.SNLogLevel.ToString() + " - " + this.iniData.MaxLogSize.ToString() + " - " + this.iniData.MaxFileCloneDaysArch.ToString() + " - " + this.iniData.OverAllLogSize.ToString() + ".", false);
       this.log.SetLogParams(this.iniData.SNLogLevel, this.iniData.MaxLogSize, this.iniData.MaxFileCloneDaysArch, this.iniData.OverAllLogSize);
     }
@@ -701,7 +701,7 @@ namespace BELLEBEX
           if (fileLastModified.CompareTo(this.privateFilesLastModified) >= 1 || files.Length != this.olNetworks.Count)
           {
             this.log.WriteTrace("CheckPrivateNetworkFiles: reloading networks", false);
-            this.alh();
+            this.parseMachineSetup();
             this.log.WriteTrace("CheckPrivateNetworkFiles: networks reloaded", false);
             this.GUICache.Refresh(true, false);
             break;
@@ -770,7 +770,7 @@ namespace BELLEBEX
           XmlNode rootFolder = foldersDocument.SelectSingleNode("*/*");
           // Stores that have no root folder are still listed, with no folder children.
           if (rootFolder != null)
-            this.akw(targetDocument, rootFolder, element);
+            this.ProcessOLStoreFolders(targetDocument, rootFolder, element);
           profileElement.AppendChild((XmlNode)element);
         }
       }
