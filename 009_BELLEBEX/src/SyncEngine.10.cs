@@ -38,13 +38,13 @@ namespace BELLEBEX
 					threadNotNull = false;
 					threadAlive = false;
 
-					if( this.parent.mSyncThread != null )
+					if( this.parent.syncRunThread != null )
 					{
 						threadNotNull = true;
-						if( this.parent.mSyncThread.IsAlive )
+						if( this.parent.syncRunThread.IsAlive )
 						{
 							threadAlive = true;
-							threadState = this.parent.mSyncThread.ThreadState;
+							threadState = this.parent.syncRunThread.ThreadState;
 						}
 					}
 				}
@@ -59,44 +59,44 @@ namespace BELLEBEX
 
 		private void LoadResults()
 		{
-			aew.WriteTrace("Loading results from multiplexed networks.", false);
+			logIO.WriteTrace("Loading results from multiplexed networks.", false);
 
 			#region Handling of results files
 
-			if (aeq != null)
+			if (ownResponses != null)
 			{
-				aeq.Clear();
+				ownResponses.Clear();
 			}
 			else
 			{
-				aeq = new Hashtable();
+				ownResponses = new Hashtable();
 			}
 
 			Hashtable loadedOLResults = new Hashtable();
 
-			if( aea.OLNetworks != null )
+			if( syncInfo.OLNetworks != null )
 			{
-				lock (aea.OLNetworks.SyncRoot)
+				lock (syncInfo.OLNetworks.SyncRoot)
 				{
-					foreach (OLNetwork shareNetwork in aea.OLNetworks)
+					foreach (OLNetwork shareNetwork in syncInfo.OLNetworks)
 					{
 						// A fresh table per network keeps one network's results from leaking into
 						// the next when its load fails.
 						loadedOLResults = new Hashtable();
 
-						string sResFilename = aea.IniData.ConfigPath + Path.DirectorySeparatorChar + "SyncResults" +
+						string sResFilename = syncInfo.IniData.ConfigPath + Path.DirectorySeparatorChar + "SyncResults" +
 							shareNetwork.NetworkID + ".bin";
 
-						string sSNVResFilename = aea.IniData.ConfigPath + Path.DirectorySeparatorChar + "SyncResults" +
+						string sSNVResFilename = syncInfo.IniData.ConfigPath + Path.DirectorySeparatorChar + "SyncResults" +
 							shareNetwork.NetworkID + ".sr";
 
 						// When a file was already chosen for this network, the .sr copy is used
 						// only if that is exactly the remembered path; any other remembered value
 						// falls back to the .bin copy.
 						string resultsFilepath = sResFilename;
-						if (aex.ContainsKey(shareNetwork.NetworkID))
+						if (resultsFilePaths.ContainsKey(shareNetwork.NetworkID))
 						{
-							if (aex[shareNetwork.NetworkID].ToString() == sSNVResFilename)
+							if (resultsFilePaths[shareNetwork.NetworkID].ToString() == sSNVResFilename)
 							{
 								resultsFilepath = sSNVResFilename;
 							}
@@ -124,18 +124,18 @@ namespace BELLEBEX
 							}
 						}
 
-						aew.WriteTrace("Loading results from file: " + resultsFilepath, false);
+						logIO.WriteTrace("Loading results from file: " + resultsFilepath, false);
 
 						try
 						{
-							aew.WriteTrace("Loading Result file: " + resultsFilepath, false);
+							logIO.WriteTrace("Loading Result file: " + resultsFilepath, false);
 							loadedOLResults = FileIO.LoadHashtable(resultsFilepath);
 						}
 						catch (Exception)
 						{
 							// A failed read switches to the other copy and records that switch, so
 							// later saves for this network alternate from the file just tried.
-							aew.WriteTrace("Failed to load Result file: " + resultsFilepath, true);
+							logIO.WriteTrace("Failed to load Result file: " + resultsFilepath, true);
 
 							if (resultsFilepath == sResFilename)
 							{
@@ -146,43 +146,43 @@ namespace BELLEBEX
 								resultsFilepath = sResFilename;
 							}
 
-							aew.WriteTrace("Trying to load new Result file: " + resultsFilepath, false);
+							logIO.WriteTrace("Trying to load new Result file: " + resultsFilepath, false);
 
-							if (aex.ContainsKey(shareNetwork.NetworkID))
+							if (resultsFilePaths.ContainsKey(shareNetwork.NetworkID))
 							{
-								aex[shareNetwork.NetworkID] = resultsFilepath;
+								resultsFilePaths[shareNetwork.NetworkID] = resultsFilepath;
 							}
 							else
 							{
-								aex.Add(shareNetwork.NetworkID, resultsFilepath);
+								resultsFilePaths.Add(shareNetwork.NetworkID, resultsFilepath);
 							}
 
 							try
 							{
-								aew.WriteTrace("Loading Result file: " + resultsFilepath, false);
+								logIO.WriteTrace("Loading Result file: " + resultsFilepath, false);
 								loadedOLResults = FileIO.LoadHashtable(resultsFilepath);
 							}
 							catch
 							{
 								// When both copies fail, both are deleted and the network starts
 								// with the empty table created at the top of the loop.
-								aew.WriteTrace("Failed to load Result file: " + resultsFilepath, true);
-								aew.WriteTrace("Removing Result files", false);
+								logIO.WriteTrace("Failed to load Result file: " + resultsFilepath, true);
+								logIO.WriteTrace("Removing Result files", false);
 
 								File.Delete(sResFilename);
 								File.Delete(sSNVResFilename);
 							}
 						}
 						// A network ID that appears twice keeps the table from its first entry.
-						if( !aeq.Contains( shareNetwork.NetworkID )) 
+						if( !ownResponses.Contains( shareNetwork.NetworkID )) 
 						{
-							aeq.Add(shareNetwork.NetworkID, loadedOLResults);
+							ownResponses.Add(shareNetwork.NetworkID, loadedOLResults);
 						}					
 					}
 				}
 			}
 
-			aew.WriteTrace("Loading results finished", false);
+			logIO.WriteTrace("Loading results finished", false);
 
 			#endregion
 		}
@@ -191,7 +191,7 @@ namespace BELLEBEX
 		{
 			#region Saving results files
 
-			string configPath = aea.IniData.ConfigPath;
+			string configPath = syncInfo.IniData.ConfigPath;
 			string sResFilename = configPath + Path.DirectorySeparatorChar + "SyncResults" +
 				networkID + ".bin";
 
@@ -203,9 +203,9 @@ namespace BELLEBEX
 			// Saving always targets the file other than the one last used, so a write that fails
 			// midway leaves the previous copy intact. Example: last used .bin, so this save goes
 			// to .sr.
-			if (aex.ContainsKey(networkID))
+			if (resultsFilePaths.ContainsKey(networkID))
 			{
-				if (aex[networkID].ToString() == sResFilename)
+				if (resultsFilePaths[networkID].ToString() == sResFilename)
 				{
 					resultFilepath = sSNVResFilename;
 				}
@@ -235,20 +235,20 @@ namespace BELLEBEX
 				}
 			}
 
-			aew.WriteTrace("Saving results for multiplexed network " + networkID + " to file: " + resultFilepath, false);
+			logIO.WriteTrace("Saving results for multiplexed network " + networkID + " to file: " + resultFilepath, false);
 			
-			FileIO.SaveHashtable((Hashtable)aeq[networkID], resultFilepath);
+			FileIO.SaveHashtable((Hashtable)ownResponses[networkID], resultFilepath);
 
 
 			// Remembering the written path makes the next save alternate and the next load read
 			// this file.
-			if (aex.ContainsKey(networkID))
+			if (resultsFilePaths.ContainsKey(networkID))
 			{
-				aex[networkID] = resultFilepath;
+				resultsFilePaths[networkID] = resultFilepath;
 			}
 			else
 			{
-				aex.Add(networkID, resultFilepath);
+				resultsFilePaths.Add(networkID, resultFilepath);
 			}
 
 			#endregion
@@ -256,18 +256,18 @@ namespace BELLEBEX
 
 		private Hashtable GetOLResultsbyNetID( string networkID )
 		{
-			Hashtable OLResults = ( Hashtable)aeq[networkID];
+			Hashtable OLResults = ( Hashtable)ownResponses[networkID];
 			// A missing table is reloaded only from the .bin copy, ignoring any remembered .sr
 			// choice; the table returned by that load is cached as is.
 			if (OLResults == null)
 			{
-				aew.Write("Hashtable not found for join: " + networkID + " - trying reLoad", true);
+				logIO.Write("Hashtable not found for join: " + networkID + " - trying reLoad", true);
 
-				string sResFilename = aea.IniData.ConfigPath + Path.DirectorySeparatorChar + "SyncResults" +
+				string sResFilename = syncInfo.IniData.ConfigPath + Path.DirectorySeparatorChar + "SyncResults" +
 					networkID + ".bin";
 
 				OLResults = FileIO.LoadHashtable(sResFilename);
-				aeq.Add(networkID, OLResults);
+				ownResponses.Add(networkID, OLResults);
 			}
 			return OLResults;
 		}
@@ -278,11 +278,11 @@ namespace BELLEBEX
 		{
 			get
 			{
-				return adx;
+				return snMutexOn;
 			}
 			set
 			{
-				adx = value;
+				snMutexOn = value;
 			}
 		}
 
@@ -290,11 +290,11 @@ namespace BELLEBEX
 		{
 			get
 			{
-				return afe;
+				return stopSyncing;
 			}
 			set
 			{
-				afe = value;
+				stopSyncing = value;
 			}
 		}
 
@@ -302,11 +302,11 @@ namespace BELLEBEX
 		{
 			get
 			{
-				return aff;
+				return lastDiagnosticsWrapper;
 			}
 			set
 			{
-				aff = value;
+				lastDiagnosticsWrapper = value;
 			}
 		}
 
@@ -314,7 +314,7 @@ namespace BELLEBEX
 		{
 			get
 			{
-				return this.adw;
+				return this.syncRunDiagnostics;
 			}
 		}
 		#endregion
@@ -378,7 +378,7 @@ namespace BELLEBEX
 					//check a file
 					requestID = las.Key.ToString();
 
-					OLNetwork removedNetwork = aea.GetOLNetworkByID(networkID);
+					OLNetwork removedNetwork = syncInfo.GetOLNetworkByID(networkID);
 					if (File.Exists(removedNetwork.FileSharingPath + Path.DirectorySeparatorChar +
 						SyncInfo.GetRequestFilenamebyID(las.Key.ToString() )))
 					{
@@ -417,7 +417,7 @@ namespace BELLEBEX
 							request = tmpRequest;
 							requestID = las.Key.ToString();
 							//is the same network removed?
-							OLNetwork removedNetwork = aea.GetOLNetworkByID(networkID);
+							OLNetwork removedNetwork = syncInfo.GetOLNetworkByID(networkID);
 							if (File.Exists(removedNetwork.FileSharingPath + Path.DirectorySeparatorChar +
 								SyncInfo.GetRequestFilenamebyID(las.Key.ToString())))
 							{
@@ -433,7 +433,7 @@ namespace BELLEBEX
 						}
 						else
 						{
-							aew.Write("Response of own Request found for deleted Network [" + las.Key?.ToString() + "] - RID['" + tmpRequest.RID + "'] . It should NOT BE HERE!", true);
+							logIO.Write("Response of own Request found for deleted Network [" + las.Key?.ToString() + "] - RID['" + tmpRequest.RID + "'] . It should NOT BE HERE!", true);
 							// should never happen
 						}
 					}
@@ -446,7 +446,7 @@ namespace BELLEBEX
 			{
 				string currKey = (string)nonExistingEntries[i];
 				RemovefromCache(networkID, currKey);
-				aew.WriteTrace("Request [" + currKey + "] removed from OLResults -file was not found", false);
+				logIO.WriteTrace("Request [" + currKey + "] removed from OLResults -file was not found", false);
 			}
 
 			return requestID;
@@ -490,7 +490,7 @@ namespace BELLEBEX
 						if (tmpRequest.RecievedResponses.IndexOf(locatedRequest.AuthorID) == -1)
 						{
 							requestID = las.Key.ToString();
-							OLNetwork removedNetwork = aea.GetOLNetworkByID(networkID);
+							OLNetwork removedNetwork = syncInfo.GetOLNetworkByID(networkID);
 							if (File.Exists(removedNetwork.FileSharingPath + Path.DirectorySeparatorChar +
 								SyncInfo.GetRequestFilenamebyID(las.Key.ToString())))
 							{
@@ -509,7 +509,7 @@ namespace BELLEBEX
 						// foreign entries are neither checked nor pruned.
 						if (otherThreadHasMoreResponses == false)
 						{
-							OLNetwork removedNetwork = aea.GetOLNetworkByID(networkID);
+							OLNetwork removedNetwork = syncInfo.GetOLNetworkByID(networkID);
 							if (!File.Exists(removedNetwork.FileSharingPath + Path.DirectorySeparatorChar +
 								SyncInfo.GetRequestFilenamebyID(las.Key.ToString())))
 							{
@@ -532,7 +532,7 @@ namespace BELLEBEX
 			{
 				string currKey = (string)nonExistingEntries[i];
 				RemovefromCache(networkID, currKey);
-				aew.WriteTrace("Request [" + currKey + "] removed from OLResults - file was not found", false);
+				logIO.WriteTrace("Request [" + currKey + "] removed from OLResults - file was not found", false);
 			}
 			return requestID;
 		}
@@ -555,7 +555,7 @@ namespace BELLEBEX
 					&& tmpRequest.IsOwnRequest == false
 					&& tmpRequest.RID == verifiedRequest.RecordID && tmpRequest.IsResponded == false)
 				{
-					OLNetwork currNetwork = aea.GetOLNetworkByID(verifiedRequest.NetworkID);
+					OLNetwork currNetwork = syncInfo.GetOLNetworkByID(verifiedRequest.NetworkID);
 					if (File.Exists(currNetwork.FileSharingPath + Path.DirectorySeparatorChar +
 						SyncInfo.GetRequestFilenamebyID(las.Key.ToString())))
 					{
@@ -602,11 +602,11 @@ namespace BELLEBEX
 					{
 						resultsChanged = true;
 						OLresults.Remove(currKey);
-						aew.WriteTrace("Request [" + currKey + "] removed from OLResults - file was not found", false);
+						logIO.WriteTrace("Request [" + currKey + "] removed from OLResults - file was not found", false);
 					}
 					// Pruning stops early when the engine flag is set, unpermitted file operations
 					// exist or notifications are pending; removals made so far are still saved.
-					if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+					if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
 					{
 						break;
 					}
@@ -621,7 +621,7 @@ namespace BELLEBEX
 			}
 			catch (Exception ex)
 			{
-				aew.Write("Caught inside OLREsults update:" + ex.ToString(), true);
+				logIO.Write("Caught inside OLREsults update:" + ex.ToString(), true);
 				throw ex;
 			}
 		}

@@ -29,15 +29,15 @@ public partial class SyncEngine {
         bool sendResponse = true;
         bool responseSent = false;
         bool importFailed = false;
-        this.afg = LogIO.SNPrefix + olRequest.RequestID + LogIO.SNSeperatorInternal + LogIO.SNPrefixInner + olRequest.NetworkID;
+        this.activity = LogIO.SNPrefix + olRequest.RequestID + LogIO.SNSeperatorInternal + LogIO.SNPrefixInner + olRequest.NetworkID;
 
         SyncInfo.Instance.InfoLog.WriteTrace(LogIO.SNPrefix + olRequest.RequestID + LogIO.SNSeperatorInternal + LogIO.SNPrefixInner + olRequest.NetworkID
             + LogIO.SNSeperatorInternal + LogIO.SNPrefix + olRequest.RecordID, false);
 
         // Any exported.msg left in the temp path by an earlier run is deleted before this request
         // is processed.
-        if (File.Exists(this.aea.IniData.TempPath + "\\exported.msg")) {
-            FileIO.DeleteFileComplete(this.aea.IniData.TempPath + Path.DirectorySeparatorChar + "exported.msg");
+        if (File.Exists(this.syncInfo.IniData.TempPath + "\\exported.msg")) {
+            FileIO.DeleteFileComplete(this.syncInfo.IniData.TempPath + Path.DirectorySeparatorChar + "exported.msg");
         }
 
         try {
@@ -55,17 +55,17 @@ public partial class SyncEngine {
 
             if (previousOLEntryID != null && previousOLEntryID.Length > 0)
             {
-                aew.WriteTrace("onelookID of the folder " + olRequest.NetworkID + " " + previousOLEntryID + " folder path from RecordIDDB " + preferredFolderOLEntryID, false);
-                bool itemFound = ady.ExistsOLEntry(olRequest.NetworkID, previousOLEntryID, preferredFolderOLEntryID, out folderOLItemExists);
+                logIO.WriteTrace("onelookID of the folder " + olRequest.NetworkID + " " + previousOLEntryID + " folder path from RecordIDDB " + preferredFolderOLEntryID, false);
+                bool itemFound = olProcessor.ExistsOLEntry(olRequest.NetworkID, previousOLEntryID, preferredFolderOLEntryID, out folderOLItemExists);
 
                 if (!itemFound)
                 {
                     SyncInfo.Instance.InfoLog.WriteTrace("item " + previousOLEntryID + " in preferred folder " + preferredFolderOLEntryID + " can't be found. Looking for it in default location (root folder), to rescue it.", false);
-                    aew.WriteTrace("onelookID of the folder " + olRequest.NetworkID + " " + previousOLEntryID + " root folder which should be searched for the folder itself", false);
+                    logIO.WriteTrace("onelookID of the folder " + olRequest.NetworkID + " " + previousOLEntryID + " root folder which should be searched for the folder itself", false);
                     // The second search uses an empty folder ID, which covers the root folder. If
                     // it succeeds, folderOLItemExists holds the folder where the item was really
                     // found, not the preferred one.
-                    itemFound = ady.ExistsOLEntry(olRequest.NetworkID, previousOLEntryID, string.Empty, out folderOLItemExists);
+                    itemFound = olProcessor.ExistsOLEntry(olRequest.NetworkID, previousOLEntryID, string.Empty, out folderOLItemExists);
                 }
                 else
                 {
@@ -87,9 +87,9 @@ public partial class SyncEngine {
                     // request for the same record is handled as a new item.
                     SyncInfo.Instance.InfoLog.WriteTrace("item not found, removing its RecordID and its VersionDB entry", false);
                     SyncInfo.Instance.InfoLog.WriteTrace("RemoveRecordIDFromTable record " + olRequest.RecordID + " folder " + preferredFolderOLEntryID + " network " + olRequest.NetworkID, false);
-                    ady.RemoveRecordIDFromTable(olRequest.RecordID, preferredFolderOLEntryID, olRequest.NetworkID);
+                    olProcessor.RemoveRecordIDFromTable(olRequest.RecordID, preferredFolderOLEntryID, olRequest.NetworkID);
                     SyncInfo.Instance.InfoLog.WriteTrace("OLVersionDBDeleteRecord network " + olRequest.NetworkID + " record " + olRequest.RecordID, false);
-                    ady.OLVersionDBDeleteRecord(olRequest.NetworkID, olRequest.RecordID);
+                    olProcessor.OLVersionDBDeleteRecord(olRequest.NetworkID, olRequest.RecordID);
                 }
             }
             #endregion
@@ -101,10 +101,10 @@ public partial class SyncEngine {
                     try {
                         if (olRequest.RemoveCompleteFlag) {
                             SyncInfo.Instance.InfoLog.WriteTrace("RemoveItemCompleteByEntryID " + previousOLEntryID + " folder " + folderOLItemExists, false);
-                            ady.RemoveItemCompleteByEntryID(previousOLEntryID, folderOLItemExists);
+                            olProcessor.RemoveItemCompleteByEntryID(previousOLEntryID, folderOLItemExists);
                         } else {
                             SyncInfo.Instance.InfoLog.WriteTrace("RemoveItemByEntryID " + previousOLEntryID + " folder " + folderOLItemExists, false);
-                            ady.RemoveItemByEntryID(previousOLEntryID, folderOLItemExists);
+                            olProcessor.RemoveItemByEntryID(previousOLEntryID, folderOLItemExists);
                         }
                     }
                     catch (Exception exc) {
@@ -119,9 +119,9 @@ public partial class SyncEngine {
                     // The record ID and version entries are removed after the item itself. If
                     // removing the item throws, the databases still describe the item and nothing
                     // is lost from them.
-                    ady.RemoveRecordIDFromTable(olRequest.RecordID, preferredFolderOLEntryID, olRequest.NetworkID);
+                    olProcessor.RemoveRecordIDFromTable(olRequest.RecordID, preferredFolderOLEntryID, olRequest.NetworkID);
                     SyncInfo.Instance.InfoLog.WriteTrace("OLVersionDBDeleteRecord network " + olRequest.NetworkID + " record " + olRequest.RecordID, false);
-                    ady.OLVersionDBDeleteRecord(olRequest.NetworkID, olRequest.RecordID);
+                    olProcessor.OLVersionDBDeleteRecord(olRequest.NetworkID, olRequest.RecordID);
                 } else {
                     SyncInfo.Instance.InfoLog.WriteTrace("item wasn't existing, nothing to remove", false);
                 }
@@ -145,7 +145,7 @@ public partial class SyncEngine {
 
                         if (olRequest.TargetFolderID != folderOLItemExists) {
                             SyncInfo.Instance.InfoLog.WriteTrace("moving item " + previousOLEntryID + " from folder " + folderOLItemExists + " to folder " + olRequest.TargetFolderID, false);
-                            curOLEntryID = ady.MoveItembyEntryID(previousOLEntryID, folderOLItemExists, olRequest.TargetFolderID);
+                            curOLEntryID = olProcessor.MoveItembyEntryID(previousOLEntryID, folderOLItemExists, olRequest.TargetFolderID);
                         }
 
                         // The version record is rewritten when the move returned a new entry ID or
@@ -182,7 +182,7 @@ public partial class SyncEngine {
                                 " targetID= " + olRequest.RecordID + "strrovid ",
                                 false);
                             
-                            strNewItemPath = this.ady.ImportMSGtoFolder(olRequest.MSGFilePath, olRequest.TargetFolderID, true, true, olRequest.RecordID, true, false);
+                            strNewItemPath = this.olProcessor.ImportMSGtoFolder(olRequest.MSGFilePath, olRequest.TargetFolderID, true, true, olRequest.RecordID, true, false);
                         }
                         catch (Exception e)
                         {
@@ -266,7 +266,7 @@ public partial class SyncEngine {
                             }
                         }
                     } catch (Exception exc) {
-                        aew.Write("some serious error! " + exc.ToString(), true);
+                        logIO.Write("some serious error! " + exc.ToString(), true);
                         exc = ErrorIO.GetCOMException(exc);
                         sendResponse = false;
                         throw exc;
@@ -274,11 +274,11 @@ public partial class SyncEngine {
                     //new item imported, delete old one
                     if (bItemExisting && !importFailed) {
                         SyncInfo.Instance.InfoLog.WriteTrace("removing because of import was successful previousOLID " + previousOLEntryID + " folderOLItemExists " + folderOLItemExists, false);
-                        ady.RemoveItemCompleteByEntryID(previousOLEntryID, folderOLItemExists);
+                        olProcessor.RemoveItemCompleteByEntryID(previousOLEntryID, folderOLItemExists);
 
                         if (preferredFolderOLEntryID != olRequest.TargetFolderID) {
                             SyncInfo.Instance.InfoLog.WriteTrace("RemoveRecordIDFromTable record " + olRequest.RecordID + " folder " + preferredFolderOLEntryID + " network " + olRequest.NetworkID, false);
-                            ady.RemoveRecordIDFromTable(olRequest.RecordID, preferredFolderOLEntryID, olRequest.NetworkID);
+                            olProcessor.RemoveRecordIDFromTable(olRequest.RecordID, preferredFolderOLEntryID, olRequest.NetworkID);
                             SyncInfo.Instance.InfoLog.WriteTrace("item datails found at folder " + preferredFolderOLEntryID + " removed from history. REQUESTID removed from Version", false);
                         }
                     }
@@ -318,9 +318,9 @@ public partial class SyncEngine {
             #endregion
 
         } catch (Exception exc) {
-            aew.Write("there was something wrong " + exc.ToString(), true);
-            string errMsg = adz.TransMsg(LanguageKeys.sync_error_msg);
-            ErrorIO.HandleCOMError(exc, errMsg, adz);
+            logIO.Write("there was something wrong " + exc.ToString(), true);
+            string errMsg = language.TransMsg(LanguageKeys.sync_error_msg);
+            ErrorIO.HandleCOMError(exc, errMsg, language);
             try {
                 // Tries to send a response that the exception may have prevented. It is skipped
                 // when a failure cleared sendResponse, when a response already went out, or when
@@ -339,7 +339,7 @@ public partial class SyncEngine {
                 SyncInfo.Instance.InfoLog.Write("FATAL - OLRequest was removed although it wasn't processed. Might cause problems!", true);
             } catch (Exception e) {
                 // if this exception is thrown the program will crash ... so we just try to log it.
-                aew.Write("Error " + e.ToString(), true);
+                logIO.Write("Error " + e.ToString(), true);
 
                 // Rethrowing the original exception here means the error raised while sending the
                 // response or caching is only logged, never passed on.
@@ -352,7 +352,7 @@ public partial class SyncEngine {
     /// This method redirects an OL Woes conflict call.
     /// </summary>
     public string GetOLConflictData() {
-        return afb.GetConflictData(this.aeq);
+        return olConflictManagement.GetConflictData(this.ownResponses);
     }
 
     /// <summary>
@@ -360,7 +360,7 @@ public partial class SyncEngine {
     /// </summary>
     /// <param name="selected">the solution selected by the user</param>
     public bool UserSolvedOLConflict(int selected) {
-        return afb.UserSolvedConflict(selected, this.aeq);
+        return olConflictManagement.UserSolvedConflict(selected, this.ownResponses);
     }
 
     /// <summary>
@@ -369,7 +369,7 @@ public partial class SyncEngine {
     /// <param name="warning">the conflict that it to be added to the list of unsolved conflicts</param>
     [CLSCompliant(false)]
     public void SyncWarningAdded(SyncWarning warning) {
-        afc.ConflictAdded(warning);
+        fsConflictManagement.ConflictAdded(warning);
     }
 
     /// <summary>
@@ -378,7 +378,7 @@ public partial class SyncEngine {
     /// <param name="warningID">THe problem  that is solved is identified by this id</param>
     [CLSCompliant(false)]
     public void SyncWarningDeleted(ulong warningID) {
-        afc.ConflictDeleted(warningID.ToString());
+        fsConflictManagement.ConflictDeleted(warningID.ToString());
     }
 
     /// <summary>
@@ -386,7 +386,7 @@ public partial class SyncEngine {
     /// </summary>
     /// <param name="networkID">the id of the removed network</param>
     public void OLNetworkRemoved(string networkID) {
-        afb.NetworkRemoved(networkID);
+        olConflictManagement.NetworkRemoved(networkID);
         // The network's request cache is dropped together with the network.
         RemoveOlRequestCacheOfNetwork(networkID);
     }
@@ -396,7 +396,7 @@ public partial class SyncEngine {
     /// </summary>
     /// <param name="networkID">the id of the removed network</param>
     public void FSNetworkRemoved(string networkID) {
-        afc.NetworkRemoved(networkID);
+        fsConflictManagement.NetworkRemoved(networkID);
     }
     #endregion
     #region other eventhandler
@@ -410,7 +410,7 @@ public partial class SyncEngine {
         if (files == null || files.Count == 0 || olNet == null)
             return; // nothing to do
 
-        this.afg = "SNT_ROOT" + BELVITOR.LogIO.SNSeperatorInternal + BELVITOR.LogIO.SNPrefixInner
+        this.activity = "SNT_ROOT" + BELVITOR.LogIO.SNSeperatorInternal + BELVITOR.LogIO.SNPrefixInner
                             + olNet.NetworkID + BELVITOR.LogIO.SNSeperatorInternal + BELVITOR.LogIO.SNPrefixInner;
         
         string[] shareFiles = new string[files.Count];
@@ -434,12 +434,12 @@ public partial class SyncEngine {
                             // and set the decrypted file as the one to share
                             curFile = tmpDecFile;
                         } else {
-                            aew.Write("timeout while waiting for " + curFile, true);
+                            logIO.Write("timeout while waiting for " + curFile, true);
                             // The .dec file written above is left on disk when this path is taken.
                             continue;
                         }
                     } catch (Exception exc) {
-                        aew.Write("error " + exc.ToString(), true);
+                        logIO.Write("error " + exc.ToString(), true);
                         throw exc;
                     }
                 }
@@ -448,11 +448,11 @@ public partial class SyncEngine {
                 if (File.Exists(curFile)) {
                     shareFiles[fileIndex++] = curFile;
                 } else {
-                    aew.Write("failed to access " + curFile + " when syncing!", true);
+                    logIO.Write("failed to access " + curFile + " when syncing!", true);
                 }
             }
         } catch (Exception e) {
-            aew.WriteTrace("can't access the Outlook folder: " + e.ToString(), true);
+            logIO.WriteTrace("can't access the Outlook folder: " + e.ToString(), true);
             throw e;
         } finally {
             // shareFiles is never null at this point, so hashing runs even after an exception,
@@ -491,7 +491,7 @@ public partial class SyncEngine {
             XmlDocument xmlDocument = new XmlDocument();
 
             String[] requestFileNames = Directory.GetFiles(olNetwork.FileSharingPath, SyncInfo.GetRequestSearchPattern(false));
-            Hashtable requestCacheForNetwork = (Hashtable)this.aeq[olNetwork.NetworkID];
+            Hashtable requestCacheForNetwork = (Hashtable)this.ownResponses[olNetwork.NetworkID];
             retVal[0] = 0;
             retVal[1] = 0;
             foreach (String curRequestFileName in requestFileNames) {
@@ -534,7 +534,7 @@ public partial class SyncEngine {
     public int GetCountOfAllPeersRequests(String peerID, OLNetwork olNetwork) {
         try {
             int retVal = 0;
-            Hashtable requestCacheForNetwork = (Hashtable)this.aeq[olNetwork.NetworkID];
+            Hashtable requestCacheForNetwork = (Hashtable)this.ownResponses[olNetwork.NetworkID];
             // For this peer, the method counts own cached requests. For any other peerID, it
             // counts all foreign cached requests in the network, not only those from that peer.
             if (peerID.Equals(SyncInfo.Instance.ThisPeer.PeerID)) {
@@ -603,15 +603,15 @@ public partial class SyncEngine {
 
     #region helper methods    
     public bool GetWakeupFromStandby() {
-        return this.aeu;
+        return this.wakeupFromStandby;
     }
     public void SetWakeupFromStandby(bool wakeup) {
-        this.aeu = wakeup;
+        this.wakeupFromStandby = wakeup;
     }
 
     //types: 0 = NOK since client didn't appear to sync (to be removed completely if conflict), 1 = no item could be found after searching 60% of LastSight, 2 = no matching item could be found after searching 100% of LastSight, 3 = was responded, 4 = suspected error, 5 = own request, 6 = bad item (can't do but everything ok)
     public void AddtoCache(string strNetworkID, string strRequestID, string strRecordID, bool bIsConflict, bool bOwnRequest, bool bResponded, string strRecievedResponses, string strLastSight) {
-        this.aew.WriteTrace("AddToCache RecordID: " + strRecordID
+        this.logIO.WriteTrace("AddToCache RecordID: " + strRecordID
             + " Is conflict " + bIsConflict.ToString()
             + " is own request " + bOwnRequest.ToString()
             + " responded " + bResponded.ToString()
@@ -621,7 +621,7 @@ public partial class SyncEngine {
         OLRequestCacheEntry cacheEntry = new OLRequestCacheEntry(strRecordID, bIsConflict, bOwnRequest, bResponded, strRecievedResponses, strLastSight);
 
         if (GetOlRequestCacheOfNetwork(strNetworkID).ContainsKey(strRequestID)) {
-            aew.Write("double entry " + strNetworkID + ", " + strRequestID + ", " + strRecordID + ", " + bIsConflict.ToString() +
+            logIO.Write("double entry " + strNetworkID + ", " + strRequestID + ", " + strRecordID + ", " + bIsConflict.ToString() +
                 ", " + bOwnRequest.ToString() + ", " + bResponded.ToString() + ", " + strRecievedResponses + ", " + strLastSight, true);
             GetOlRequestCacheOfNetwork(strNetworkID).Remove(strRequestID);
         }
@@ -631,7 +631,7 @@ public partial class SyncEngine {
 
     // implicitly removes from timeout conflict list
     public void RemovefromCache(string strNetworkID, string strRequestID) {
-        this.aew.WriteTrace("RemoveFromCache NetworkID: " + strNetworkID + " RequestID: " + strRequestID, false);        
+        this.logIO.WriteTrace("RemoveFromCache NetworkID: " + strNetworkID + " RequestID: " + strRequestID, false);        
         // Removing a missing request ID does nothing. Pruning still runs.
         GetOlRequestCacheOfNetwork(strNetworkID).Remove(strRequestID);
         RemoveOldOlRequestCacheEntries(strNetworkID);

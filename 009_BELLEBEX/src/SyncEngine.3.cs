@@ -39,7 +39,7 @@ namespace BELLEBEX
 				_OLNetwork = ann;
 				// The request cache is kept per network and keyed by NetworkID; the cache of a
 				// network is a Hashtable of OLRequestCacheEntry keyed by RequestID.
-				_RequestCacheContainer = (Hashtable)this.aeq[ann.NetworkID];
+				_RequestCacheContainer = (Hashtable)this.ownResponses[ann.NetworkID];
 
 				if(_RequestCacheContainer == null)
 				{
@@ -122,7 +122,7 @@ namespace BELLEBEX
 
 			// afg holds the current step of the sync for status and logging; it is updated again
 			// for each request file below.
-			this.afg = "* % _SEND_SYNC_REQUESTS_MESSAGE_BEGIN_% * NetworkID: " + _OLNetwork.NetworkID + "\".";
+			this.activity = "* % _SEND_SYNC_REQUESTS_MESSAGE_BEGIN_% * NetworkID: " + _OLNetwork.NetworkID + "\".";
 
 			// Collects files that are shared in the finally block, so they are shared even when
 			// processing throws.
@@ -131,7 +131,7 @@ namespace BELLEBEX
 			try
 			{
 				// Declare and init request cache hasharray
-				Hashtable _RequestCacheContainer = (Hashtable)this.aeq[_OLNetwork.NetworkID];
+				Hashtable _RequestCacheContainer = (Hashtable)this.ownResponses[_OLNetwork.NetworkID];
 				// Init temporary variable current datetime
 				string _CurrentDateTime = System.DateTime.Now.ToString("yyyy MM dd HH:mm:ss");
 
@@ -141,7 +141,7 @@ namespace BELLEBEX
 				// Parsing all request files.
 				foreach (string requestfile in _RequestFiles)
 				{
-					this.afg = "* % _SEND_SYNC_REQUESTS_MESSAGE_BEGIN_% * NetworkID: " + _OLNetwork.NetworkID + ", Request File: " + requestfile;
+					this.activity = "* % _SEND_SYNC_REQUESTS_MESSAGE_BEGIN_% * NetworkID: " + _OLNetwork.NetworkID + ", Request File: " + requestfile;
 
 					// Keeps the Windows Forms message loop responsive while the sharing folder is
 					// walked on this thread.
@@ -204,7 +204,7 @@ namespace BELLEBEX
 						{
 							// A request written by another peer is an incoming request to apply
 							// here.
-							if(_Request.AuthorID != this.aea.ThisPeer.PeerID)
+							if(_Request.AuthorID != this.syncInfo.ThisPeer.PeerID)
 							{
 								SyncInfo.Instance.InfoLog.WriteClone(_Request.XMLFilePath, "Clone wird rauf bearbeitet.");
 								SyncInfo.Instance.InfoLog.WriteTrace(
@@ -246,20 +246,20 @@ namespace BELLEBEX
 					}
 																
 					// Break, if GUI sent any command, Outlook message, or something else are waiting for processing.
-					if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || this.CountOfNotifications > 0)
+					if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || this.CountOfNotifications > 0)
 						break;
 					else // otherwise, wait before the next request file.
 						try
 						{						
 							// The pause between files grows with the number of used peers.
-							System.Threading.Thread.Sleep(afa * this.GetUsedPeersCount());
+							System.Threading.Thread.Sleep(fileDelay * this.GetUsedPeersCount());
 						}
 						catch
 						{}	
 				}
 
 				// Registrate status of processing request
-				this.aek += _RequestFiles.Length;
+				this.sentRequestFilesCount += _RequestFiles.Length;
 				// Write time of sending request
 				this.SendSyncRequests_FixSentTime(_OLNetwork, _CurrentDateTime);
 			}
@@ -289,21 +289,21 @@ namespace BELLEBEX
 		{
 			string entryid = string.Empty;
 			
-			this.aew.WriteTrace("RecodID: >>>>>" + recordid + "<<<<<, TargetFolderID: " + folderid, false);
-			entryid = this.ady.GetEntryIDByRecordID(recordid, folderid, _OLNetwork.NetworkID);
+			this.logIO.WriteTrace("RecodID: >>>>>" + recordid + "<<<<<, TargetFolderID: " + folderid, false);
+			entryid = this.olProcessor.GetEntryIDByRecordID(recordid, folderid, _OLNetwork.NetworkID);
 			
 			if(entryid != null)
 				return entryid;
 
 			if(searchinotherfolders)
 			{
-				this.aew.WriteTrace("Item with RecordID \"" + recordid + "\" not found in target folder, searching in other network folders.", false);
+				this.logIO.WriteTrace("Item with RecordID \"" + recordid + "\" not found in target folder, searching in other network folders.", false);
 
-				foreach (OLFolder folder in this.aea.GetOLNetworkByID(_OLNetwork.NetworkID).PrivateFolders)
+				foreach (OLFolder folder in this.syncInfo.GetOLNetworkByID(_OLNetwork.NetworkID).PrivateFolders)
 				{
 					if(folder.FolderID != folderid)
 					{
-						entryid = this.ady.GetEntryIDByRecordID(
+						entryid = this.olProcessor.GetEntryIDByRecordID(
 							recordid,
 							folder.FolderID,
 							_OLNetwork.NetworkID);
@@ -311,14 +311,14 @@ namespace BELLEBEX
 						if(entryid != null)
 						{
 							foundfolderid = folder.FolderID;
-							this.aew.WriteTrace("****** Item is found in other folder. FolderID: " + foundfolderid, false);
+							this.logIO.WriteTrace("****** Item is found in other folder. FolderID: " + foundfolderid, false);
 							return entryid;
 						}
 					}
 				}
 			}
 
-			this.aew.WriteTrace("Item not found in network folders.", false);
+			this.logIO.WriteTrace("Item not found in network folders.", false);
 			return null;
 		}
 
@@ -326,12 +326,12 @@ namespace BELLEBEX
 		{
 			string recordid = String.Empty;
 
-			this.aew.WriteTrace("EntryID: >>>>>" + entryid + "<<<<<, searching in network folders.", false);
+			this.logIO.WriteTrace("EntryID: >>>>>" + entryid + "<<<<<, searching in network folders.", false);
 
 			// The first private folder that knows the EntryID wins; folderid is set only on a hit.
-			foreach (OLFolder folder in this.aea.GetOLNetworkByID(networkid).PrivateFolders)
+			foreach (OLFolder folder in this.syncInfo.GetOLNetworkByID(networkid).PrivateFolders)
 			{
-					recordid = this.ady.GetRecordIDByEntryID(
+					recordid = this.olProcessor.GetRecordIDByEntryID(
 						entryid,
 						folder.FolderID,
 						networkid);
@@ -339,12 +339,12 @@ namespace BELLEBEX
 					if(recordid != null)
 					{
 						folderid = folder.FolderID;
-						this.aew.WriteTrace("Item found in FolderID: " + folderid, false);
+						this.logIO.WriteTrace("Item found in FolderID: " + folderid, false);
 						return recordid;
 					}
 			}
 
-			this.aew.WriteTrace("Item not found in network folders.", false);
+			this.logIO.WriteTrace("Item not found in network folders.", false);
 			return null;
 		}
 
@@ -410,7 +410,7 @@ namespace BELLEBEX
 					}
 					catch (Exception ex)
 					{
-						this.aew.Write("****PROBLEM WITH ProcessResponRequests():" + ex.ToString(), true);
+						this.logIO.Write("****PROBLEM WITH ProcessResponRequests():" + ex.ToString(), true);
 						throw ex;
 					}
 				}
@@ -585,7 +585,7 @@ namespace BELLEBEX
 					{
 						SyncInfo.Instance.InfoLog.WriteTrace("Saving item with EntryID \"" + actualentryid + "\" from FolderID \"" + folderid_for_clone + "\" to \"" + path_to_clonned_response_in_sf + "\".", false);
 						// The item itself becomes the clone's response file.
-						this.ady.SaveItemByEntryID(actualentryid, folderid_for_clone, path_to_clonned_response_in_sf, true, true);
+						this.olProcessor.SaveItemByEntryID(actualentryid, folderid_for_clone, path_to_clonned_response_in_sf, true, true);
 					}
 					catch(Exception saveex)
 					{
@@ -656,10 +656,10 @@ namespace BELLEBEX
 		private bool UpdatePreferredFolder(OLNetwork _olnetwork, OLRequest _olrequest)
 		{
 			// Requests for a network that is missing or not syncing are removed for good.
-			if(!this.aea.OLNetworkExistsAndSyncing(_olrequest.NetworkID))
+			if(!this.syncInfo.OLNetworkExistsAndSyncing(_olrequest.NetworkID))
 			{
 				_olrequest.RemoveComplete(null);
-				this.aew.Write("Network with NetworkID \"" + _olrequest.NetworkID + "\" does not exist or is not syncing. Request removed, RequestID: " + _olrequest.RequestID, true);
+				this.logIO.Write("Network with NetworkID \"" + _olrequest.NetworkID + "\" does not exist or is not syncing. Request removed, RequestID: " + _olrequest.RequestID, true);
 				return false;
 			}
 
@@ -670,17 +670,17 @@ namespace BELLEBEX
 				{
 					if(SyncInfo.Instance.GetAddedFoldersFromInitialData(_olnetwork).Contains(_olrequest.PreferredFolderID))
 					{
-						this.aew.WriteTrace("Suppressed sending. Preferred Folder with FolderID \"" +  _olrequest.PreferredFolderID + "\" comes from his folder addition.... Ignoring.", false);
+						this.logIO.WriteTrace("Suppressed sending. Preferred Folder with FolderID \"" +  _olrequest.PreferredFolderID + "\" comes from his folder addition.... Ignoring.", false);
 						return false;
 					}
 
 					if(_olnetwork.P2PTeamID != 0 && SyncInfo.Instance.P2PState.TeamChangedEventExists(_olnetwork.P2PTeamID))
 					{
-						this.aew.Write("PreferredFolder with FolderID \"" +  _olrequest.PreferredFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\", because TeamChanged event is pending. Suppressing sending..", false);
+						this.logIO.Write("PreferredFolder with FolderID \"" +  _olrequest.PreferredFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\", because TeamChanged event is pending. Suppressing sending..", false);
 						return false;
 					}
 
-					this.aew.Write("PreferredFolder with FolderID \"" +  _olrequest.PreferredFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\".", false);
+					this.logIO.Write("PreferredFolder with FolderID \"" +  _olrequest.PreferredFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\".", false);
 				}
 
 			// An unknown target folder removes the request unless the folder is still being added
@@ -690,20 +690,20 @@ namespace BELLEBEX
 			{
 				if(SyncInfo.Instance.GetAddedFoldersFromInitialData(_olnetwork).Contains(_olrequest.TargetFolderID))
 				{
-					this.aew.WriteTrace("Target Folder with FolderID \"" +  _olrequest.TargetFolderID + "\" comes from his folder addition.... Ignoring.", false);
+					this.logIO.WriteTrace("Target Folder with FolderID \"" +  _olrequest.TargetFolderID + "\" comes from his folder addition.... Ignoring.", false);
 					return false;
 				}
 
 				if(_olnetwork.P2PTeamID != 0 && SyncInfo.Instance.P2PState.TeamChangedEventExists(_olnetwork.P2PTeamID))
 				{
-					this.aew.Write("Target Folder with FolderID \"" +  _olrequest.TargetFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\", because TeamChanged event is pending. Suppressing sending..", false);
+					this.logIO.Write("Target Folder with FolderID \"" +  _olrequest.TargetFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\", because TeamChanged event is pending. Suppressing sending..", false);
 					return false;
 				}
 
-				this.aew.Write("Target Folder with FolderID \"" +  _olrequest.TargetFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\". Trying to modify....", false);
+				this.logIO.Write("Target Folder with FolderID \"" +  _olrequest.TargetFolderID + "\" is not known in network \"" + _olnetwork.NetworkID + "\". Trying to modify....", false);
 
 				_olrequest.RemoveComplete(_olnetwork);
-				this.aew.WriteTrace("------------REQUEST WITH TARGET FOLDERID NOT EXISTING WILL BE DELETED, COMPETION HAS BEEN SENT - " + _olrequest.XMLFilePath, false);
+				this.logIO.WriteTrace("------------REQUEST WITH TARGET FOLDERID NOT EXISTING WILL BE DELETED, COMPETION HAS BEEN SENT - " + _olrequest.XMLFilePath, false);
 				return false;
 			}
 
@@ -739,9 +739,9 @@ namespace BELLEBEX
 						// sharing folder; otherwise the incoming request is not blocked by it.
 						if(req_in_sharing_folder.Loaded && req_in_sharing_folder.TransferredCompletely)
 						{
-							OLNetwork _OLNetwork_From_Request_In_Sharing_Folder = this.aea.GetOLNetworkByID(req_in_sharing_folder.NetworkID);
+							OLNetwork _OLNetwork_From_Request_In_Sharing_Folder = this.syncInfo.GetOLNetworkByID(req_in_sharing_folder.NetworkID);
 
-							outRequestIsNormal = this.afb.SolveConflict(_OLNetwork_From_Request_In_Sharing_Folder, req_in_sharing_folder, _IN_Request, this.aeq);
+							outRequestIsNormal = this.olConflictManagement.SolveConflict(_OLNetwork_From_Request_In_Sharing_Folder, req_in_sharing_folder, _IN_Request, this.ownResponses);
 						}
 					}
 					
@@ -766,7 +766,7 @@ namespace BELLEBEX
 					return outRequestIsNormal;
 			}catch(Exception ex)
 			{
-				this.aew.Write("PROBLEM with NoItemConflict()" + ex.ToString(), true);
+				this.logIO.Write("PROBLEM with NoItemConflict()" + ex.ToString(), true);
 				return false;
 			}
 		}

@@ -13,8 +13,6 @@ namespace BELLEBEX
 {
     public partial class SyncEngine
     {
-        internal BELVITOR.LogIO _logIo;
-
         /// <summary>
         /// True once at least all but one of the network's peers appear in the entry's
         /// semicolon-separated RecievedResponses list; the one left out is presumably the sender.
@@ -136,18 +134,18 @@ namespace BELLEBEX
 
             // Setting aec makes the next cycle run as if a new file had arrived, so nothing
             // created while watchers were being rebuilt is missed.
-            aec = true;
+            syncAllNetworks = true;
 
-            if (aea.OLNetworks != null)
+            if (syncInfo.OLNetworks != null)
             {
                 // Stale watchers are collected first and removed afterwards, because removing from
                 // aeb while enumerating it would throw.
-                foreach (FileSystemWatcher oldWatcher in aeb)
+                foreach (FileSystemWatcher oldWatcher in listener)
                 {
                     bool exWatch = false;
-                    lock (aea.OLNetworks.SyncRoot)
+                    lock (syncInfo.OLNetworks.SyncRoot)
                     {
-                        foreach (OLNetwork net in aea.OLNetworks)
+                        foreach (OLNetwork net in syncInfo.OLNetworks)
                         {
                             if (oldWatcher.Path == net.FileSharingPath)
                             {
@@ -166,7 +164,7 @@ namespace BELLEBEX
                     foreach (FileSystemWatcher watcher in deletedWatchers)
                     {
                         (watcher as FileSystemWatcher).EnableRaisingEvents = false;
-                        aeb.Remove(watcher);
+                        listener.Remove(watcher);
                         (watcher as FileSystemWatcher).Dispose();
                     }
                 }
@@ -175,9 +173,9 @@ namespace BELLEBEX
                 // disposed ones first.
                 deletedWatchers.Clear();
 
-                lock (aea.OLNetworks.SyncRoot)
+                lock (syncInfo.OLNetworks.SyncRoot)
                 {
-                    foreach (OLNetwork net in aea.OLNetworks)
+                    foreach (OLNetwork net in syncInfo.OLNetworks)
                     {
                         // A null path passes this test, but Directory.Exists returns false for
                         // null, so no watcher is made for it.
@@ -187,14 +185,14 @@ namespace BELLEBEX
                             {
                                 // With no watchers present nothing needs checking, so every
                                 // existing path gets one.
-                                if (aeb.Count == 0)
+                                if (listener.Count == 0)
                                 {
                                     deletedWatchers.Add(createOLWatcher(net.FileSharingPath));
                                 }
                                 else
                                 {
                                     bool exWatch = false;
-                                    foreach (FileSystemWatcher watcher in aeb)
+                                    foreach (FileSystemWatcher watcher in listener)
                                     {
                                         if (watcher.Path == net.FileSharingPath)
                                         {
@@ -204,7 +202,7 @@ namespace BELLEBEX
                                     if (!exWatch)
                                     {
                                         deletedWatchers.Add(createOLWatcher(net.FileSharingPath));
-                                        _logIo.WriteTrace("File Watcher - net path: " + net.FileSharingPath, false);
+                                        logIO.WriteTrace("File Watcher - net path: " + net.FileSharingPath, false);
                                     }
                                 }
                             }
@@ -216,11 +214,11 @@ namespace BELLEBEX
                 {
                     // New watchers are added only after the loop, so aeb is not changed while
                     // paths are matched against it.
-                    aeb.AddRange(deletedWatchers);
+                    listener.AddRange(deletedWatchers);
                 }
             }
 
-            _logIo.WriteTrace("File Watchers: " + aeb.Count.ToString(), false);
+            logIO.WriteTrace("File Watchers: " + listener.Count.ToString(), false);
         }
 
         /// <summary>
@@ -243,7 +241,7 @@ namespace BELLEBEX
         private void olWatcher_Created(object sender, FileSystemEventArgs e)
         {
             // This only sets a flag; the work is done later, on the sync thread.
-            aec = true;
+            syncAllNetworks = true;
         }
 
         /// <summary>
@@ -252,19 +250,19 @@ namespace BELLEBEX
         /// </summary>
         private void olWatcher_Error(object sender, ErrorEventArgs e)
         {
-            _logIo.Write("Watcher Error: " + e.ToString(), true);
+            logIO.Write("Watcher Error: " + e.ToString(), true);
 
             // Every watcher is dropped, not just the failing one, so InitRequestWatchers rebuilds
             // all of them.
-            foreach (FileSystemWatcher watcher in aeb)
+            foreach (FileSystemWatcher watcher in listener)
             {
                 watcher.EnableRaisingEvents = false;
                 watcher.Dispose();
             }
-            aeb.Clear();
+            listener.Clear();
             InitRequestWatchers();
 
-            _logIo.Write("Watchers are re-initialized!", false);
+            logIO.Write("Watchers are re-initialized!", false);
         }
 
         /// <summary>
@@ -274,7 +272,7 @@ namespace BELLEBEX
         private void createRequestWatch()
         {
             FileSystemWatcher watch = new FileSystemWatcher();
-            watch.Path = aea.IniData.NotificationPath;
+            watch.Path = syncInfo.IniData.NotificationPath;
             watch.NotifyFilter = NotifyFilters.FileName;
             // FileSystemWatcher raises events on a thread-pool thread, so these counter updates
             // and label writes run off the UI thread.
@@ -283,10 +281,10 @@ namespace BELLEBEX
                 this.DateTimeNotifications = DateTime.Now;
                 this.CountOfNotifications++;
                 LastCountOfNotifications++;
-                if (aef != null)
+                if (miniMonitorForm != null)
                 {
-                    aef.labelCurrentNum.Text = CountOfNotifications.ToString();
-                    aef.labelMiscellNum.Text = LastCountOfNotifications.ToString();
+                    miniMonitorForm.lblAlle.Text = CountOfNotifications.ToString();
+                    miniMonitorForm.lblLast.Text = LastCountOfNotifications.ToString();
                 }
             });
             watch.EnableRaisingEvents = true;
@@ -299,101 +297,101 @@ namespace BELLEBEX
         private void readNotifications()
         {
             // aem stops the pass before anything is read.
-            if (aem)
+            if (shutDown)
             {
                 return;
             }
-            afg = "(S)";
+            activity = "(S)";
 
             try
             {
-                if (Directory.Exists(aea.IniData.NotificationPath))
+                if (Directory.Exists(syncInfo.IniData.NotificationPath))
                 {
-                    string[] files = Directory.GetFiles(aea.IniData.NotificationPath, "*.req");
+                    string[] files = Directory.GetFiles(syncInfo.IniData.NotificationPath, "*.req");
                     // Set to the number of files found on disk, which replaces the count built up
                     // by the watcher events.
                     CountOfNotifications = files.Length;
                     foreach (string filePath in files)
                     {
                         OLNotification notif = new OLNotification(filePath);
-                        aeo.Add(notif);
-                        _logIo.WriteClone(filePath, " (saved for sorting)");
+                        notificationCache.Add(notif);
+                        logIO.WriteClone(filePath, " (saved for sorting)");
                         // Reading stops early when aen is set or unpermitted file operations are
                         // pending; the notifications already collected are then not processed in
                         // this pass.
-                        if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles())
+                        if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles())
                         {
                             break;
                         }
                         try
                         {
                             // Pauses between files; the delay is afa scaled by getCoeff().
-                            Thread.Sleep(afa * getCoeff());
+                            Thread.Sleep(fileDelay * getCoeff());
                         }
                         catch { }
                     }
                 }
-                if (!aen && !aem)
+                if (!personalMode && !shutDown)
                 {
-                    if (aeo.Count > 0)
+                    if (notificationCache.Count > 0)
                     {
                         // Processing in time order matters because later notifications can depend
                         // on earlier ones, for example a create followed by a modify of the same
                         // item.
-                        aeo.Sort(new OLNotificationTimeComparer());
-                        _logIo.WriteTrace("Notifications are sorted by time", false);
+                        notificationCache.Sort(new OLNotificationTimeComparer());
+                        logIO.WriteTrace("Notifications are sorted by time", false);
                         processNotifications();
-                        _logIo.WriteTrace("Notifications are processed", false);
+                        logIO.WriteTrace("Notifications are processed", false);
                     }
 
                     try
                     {
-                        string[] files = Directory.GetFiles(aea.IniData.NotificationPath, "*.req");
+                        string[] files = Directory.GetFiles(syncInfo.IniData.NotificationPath, "*.req");
                         CountOfNotifications = files.Length;
                         // A restart happens once aej has counted up to aei, or at once when aeu or
                         // aev is set.
-                        if ((aej >= aei) || aeu || aev)
+                        if ((readNotificationsCount >= delayCheckNotifications) || wakeupFromStandby || introRunning)
                         {
-                            if (aeu)
+                            if (wakeupFromStandby)
                             {
-                                _logIo.WriteTrace("Event occured by Response watcher", false);
+                                logIO.WriteTrace("Event occured by Response watcher", false);
                             }
-                            _logIo.WriteTrace("Cycle restart", false);
+                            logIO.WriteTrace("Cycle restart", false);
                             // While unread notification files remain, the restart is put off and
                             // aej is not reset, so it is tried again on the next pass.
                             if (files.Length == 0)
                             {
-                                _logIo.WriteTrace("Restart with check state...", false);
+                                logIO.WriteTrace("Restart with check state...", false);
                                 CheckTTsIntegrity();
-                                _logIo.WriteTrace("Restart with check state done", false);
-                                aej = 0;
+                                logIO.WriteTrace("Restart with check state done", false);
+                                readNotificationsCount = 0;
                             }
                             else
                             {
-                                _logIo.WriteTrace("Restart is delayed", false);
+                                logIO.WriteTrace("Restart is delayed", false);
                             }
                         }
                         else
                         {
-                            aej++;
+                            readNotificationsCount++;
                         }
                     }
                     catch (Exception e)
                     {
-                        _logIo.Write("Reading Files for new Notifications: " + e.ToString(), true);
+                        logIO.Write("Reading Files for new Notifications: " + e.ToString(), true);
                     }
                 }
             }
             catch (Exception e)
             {
-                _logIo.Write("Unexpected error during synchronization! " + e.ToString(), true);
+                logIO.Write("Unexpected error during synchronization! " + e.ToString(), true);
                 // Rethrowing with "throw e" resets the exception's stack trace.
                 throw e;
             }
             finally
             {
-                aeo.Clear();
-                aep.Clear();
+                notificationCache.Clear();
+                fileCache.Clear();
                 SyncInfo.Instance.Dl.Delete();
             }
         }
@@ -414,15 +412,15 @@ namespace BELLEBEX
             // check below is never reached.
             if ((n.MessageType == OLNotificationMessageType.Delete) || (n.MessageType == OLNotificationMessageType.RecordDelete))
             {
-                _logIo.WriteTrace("Notification is not checked", false);
+                logIO.WriteTrace("Notification is not checked", false);
                 return true;
             }
 
-            _logIo.WriteTrace("Checking " + n.MessageType + " Notification...", false);
+            logIO.WriteTrace("Checking " + n.MessageType + " Notification...", false);
 
-            if (!aea.OLNetworkExistsAndSyncing(n.NetworkId))
+            if (!syncInfo.OLNetworkExistsAndSyncing(n.NetworkId))
             {
-                _logIo.Write("Network is not existing or not syncing! ", true);
+                logIO.Write("Network is not existing or not syncing! ", true);
                 return false;
             }
 
@@ -432,7 +430,7 @@ namespace BELLEBEX
             {
                 if (n.FolderId == string.Empty)
                 {
-                    _logIo.Write("Invalid Folder FolderID in Notification! - NOT PROCESSED", true);
+                    logIO.Write("Invalid Folder FolderID in Notification! - NOT PROCESSED", true);
                     return false;
                 }
             }
@@ -441,7 +439,7 @@ namespace BELLEBEX
             {
                 if (n.FolderPath == string.Empty)
                 {
-                    _logIo.Write("Invalid Item FolderPath in Notification! - NOT PROCESSED", true);
+                    logIO.Write("Invalid Item FolderPath in Notification! - NOT PROCESSED", true);
                     return false;
                 }
             }
@@ -455,19 +453,19 @@ namespace BELLEBEX
             {
                 if (n.EntryId == string.Empty)
                 {
-                    _logIo.Write("Invalid EntryID in Notification! - NOT PROCESSED", true);
+                    logIO.Write("Invalid EntryID in Notification! - NOT PROCESSED", true);
                     return false;
                 }
                 if (n.FolderId == string.Empty)
                 {
-                    _logIo.Write("Invalid FolderID in Notification! - NOT PROCESSED", true);
+                    logIO.Write("Invalid FolderID in Notification! - NOT PROCESSED", true);
                     return false;
                 }
             }
 
             if ((n.MessageType == OLNotificationMessageType.Move) && (n.TargetFolderId == string.Empty))
             {
-                _logIo.Write("Invalid TargetFolderID in Notification! - NOT PROCESSED", true);
+                logIO.Write("Invalid TargetFolderID in Notification! - NOT PROCESSED", true);
                 return false;
             }
 
@@ -488,7 +486,7 @@ namespace BELLEBEX
             OLNetwork net = SyncInfo.Instance.GetOLNetworkByID(n.NetworkId);
             if (net == null)
             {
-                _logIo.WriteTrace("Nicht bekanntes Netzwerk!", true);
+                logIO.WriteTrace("Nicht bekanntes Netzwerk!", true);
                 return false;
             }
 
@@ -509,7 +507,7 @@ namespace BELLEBEX
             {
                 if (net == null)
                 {
-                    _logIo.WriteTrace("Nicht bekanntes Netzwerk!", true);
+                    logIO.WriteTrace("Nicht bekanntes Netzwerk!", true);
                     return false;
                 }
 
@@ -518,7 +516,7 @@ namespace BELLEBEX
 
                 try
                 {
-                    recordid = ady.GetRecordIDByEntryID(origEntryId, n.FolderId, n.NetworkId);
+                    recordid = olProcessor.GetRecordIDByEntryID(origEntryId, n.FolderId, n.NetworkId);
                 }
                 catch
                 {
@@ -602,7 +600,7 @@ namespace BELLEBEX
                     checkSharedCalendarOrTask(n, ref isCalendarOrTask, ref isPublic);
                     if (!isPublic)
                     {
-                        _logIo.Write("Processing of non public Item is not permitted!", false);
+                        logIO.Write("Processing of non public Item is not permitted!", false);
                         return false;
                     }
                     if ((n.TargetEntryId != null) && (n.TargetEntryId != string.Empty) && (n.TargetEntryId != tempAPPEntryId))
@@ -650,7 +648,7 @@ namespace BELLEBEX
 
             // Entry IDs in aep are handled through processDimfix instead; record-level messages
             // still go through.
-            if ((aep.Contains(n.EntryId)) || (aep.Contains(n.TargetEntryId)))
+            if ((fileCache.Contains(n.EntryId)) || (fileCache.Contains(n.TargetEntryId)))
             {
                 if ((n.MessageType != OLNotificationMessageType.RecordModify) && (n.MessageType != OLNotificationMessageType.RecordUnlink))
                 {
@@ -679,17 +677,17 @@ namespace BELLEBEX
                     checkFolderID = n.TargetFolderId;
                 }
 
-                _logIo.WriteTrace("Checking ExistsOLEntry(" + n.NetworkId + ", " + tempAPPEntryId + ", " + checkFolderID + ")...", false);
-                entID = ady.ExistsOLEntry(n.NetworkId, tempAPPEntryId, checkFolderID, out foundFolderID);
+                logIO.WriteTrace("Checking ExistsOLEntry(" + n.NetworkId + ", " + tempAPPEntryId + ", " + checkFolderID + ")...", false);
+                entID = olProcessor.ExistsOLEntry(n.NetworkId, tempAPPEntryId, checkFolderID, out foundFolderID);
 
                 if (entID)
                 {
-                    _logIo.WriteTrace("...true!", false);
+                    logIO.WriteTrace("...true!", false);
                     entriD = true;
                 }
                 else
                 {
-                    _logIo.Write("...false!", false);
+                    logIO.Write("...false!", false);
                 }
             }
 
@@ -698,10 +696,10 @@ namespace BELLEBEX
                 (n.MessageType == OLNotificationMessageType.RecordModify) ||
                 (n.MessageType == OLNotificationMessageType.Move))
             {
-                _logIo.WriteTrace("Checking RecordID for ID: " + origEntryId + " in folder: " + n.FolderId + ", network: " + n.NetworkId + "...", false);
+                logIO.WriteTrace("Checking RecordID for ID: " + origEntryId + " in folder: " + n.FolderId + ", network: " + n.NetworkId + "...", false);
                 try
                 {
-                    n.RecordId = ady.GetRecordIDByEntryID(origEntryId, n.FolderId, n.NetworkId);
+                    n.RecordId = olProcessor.GetRecordIDByEntryID(origEntryId, n.FolderId, n.NetworkId);
                 }
                 catch
                 {
@@ -710,12 +708,12 @@ namespace BELLEBEX
 
                 if ((n.RecordId == null) || (n.RecordId == string.Empty))
                 {
-                    _logIo.Write("...false!", false);
+                    logIO.Write("...false!", false);
                     recID = false;
                 }
                 else
                 {
-                    _logIo.WriteTrace("...true!", false);
+                    logIO.WriteTrace("...true!", false);
                     recID = true;
                 }
 
@@ -732,7 +730,7 @@ namespace BELLEBEX
                     checkSharedCalendarOrTask(n, ref isCalendarOrTask, ref isPublic);
                     if (!isPublic)
                     {
-                        _logIo.Write("Processing of non public Item is not permitted!", false);
+                        logIO.Write("Processing of non public Item is not permitted!", false);
                         return false;
                     }
                     if ((n.TargetEntryId != null) && (n.TargetEntryId != string.Empty) && (n.TargetEntryId != tempAPPEntryId))
@@ -741,15 +739,15 @@ namespace BELLEBEX
                     }
                     // An empty folder ID searches every folder, and a hit moves n to the folder
                     // where the entry was found.
-                    entriD = ady.ExistsOLEntry(n.NetworkId, tempAPPEntryId, string.Empty, out foundFolderID);
+                    entriD = olProcessor.ExistsOLEntry(n.NetworkId, tempAPPEntryId, string.Empty, out foundFolderID);
                     if (entriD)
                     {
                         n.FolderId = foundFolderID;
-                        _logIo.WriteTrace("...true!  " + foundFolderID, false);
+                        logIO.WriteTrace("...true!  " + foundFolderID, false);
                     }
                     else
                     {
-                        _logIo.Write("...false!", false);
+                        logIO.Write("...false!", false);
                         return false;
                     }
 
@@ -771,7 +769,7 @@ namespace BELLEBEX
                     // are invalidated.
                     if (copyFolderID != n.FolderId)
                     {
-                        _logIo.WriteTrace("Invalidate folders with date " + n.NetworkId + ", id: " + n.RecordId + ", old: " + copyFolderID + ", new: " + n.FolderId + ", entID:" + origEntryId, false);
+                        logIO.WriteTrace("Invalidate folders with date " + n.NetworkId + ", id: " + n.RecordId + ", old: " + copyFolderID + ", new: " + n.FolderId + ", entID:" + origEntryId, false);
                         invalidateTwoFoldersWithDate(n.NetworkId, n.RecordId, copyFolderID, n.FolderId, origEntryId);
                     }
                     return true;
@@ -788,10 +786,10 @@ namespace BELLEBEX
                     // lookup already failed for this folder.
                     if (copyFolderID != n.FolderId)
                     {
-                        _logIo.WriteTrace("Checking RecordID for ID: " + origEntryId + " in folder: " + n.FolderId + ", network: " + n.NetworkId + "...", false);
+                        logIO.WriteTrace("Checking RecordID for ID: " + origEntryId + " in folder: " + n.FolderId + ", network: " + n.NetworkId + "...", false);
                         try
                         {
-                            n.RecordId = ady.GetRecordIDByEntryID(origEntryId, n.FolderId, n.NetworkId);
+                            n.RecordId = olProcessor.GetRecordIDByEntryID(origEntryId, n.FolderId, n.NetworkId);
                         }
                         catch
                         {
@@ -801,7 +799,7 @@ namespace BELLEBEX
                     }
                     if (newEFB == true)
                     {
-                        _logIo.Write("Dont process message already exists in new Folder! Folder with Date:" + n.FolderId, false);
+                        logIO.Write("Dont process message already exists in new Folder! Folder with Date:" + n.FolderId, false);
                         return true;
                     }
                 }
@@ -819,10 +817,10 @@ namespace BELLEBEX
                     // as the old folder to invalidateTwoFoldersWithDate.
                     n.RecordId = existRecord(origEntryId, n.NetworkId, ref oldAPPEntryId);
                     newEFB = (n.RecordId != null) && (n.RecordId != string.Empty);
-                    _logIo.WriteTrace((newEFB == true) ? "...true!" : "...false+", false);
+                    logIO.WriteTrace((newEFB == true) ? "...true!" : "...false+", false);
                     if (newEFB == true)
                     {
-                        _logIo.WriteTrace("Invalidate folders with date and setting to delete. " + n.NetworkId + ", id: " + n.RecordId + ", old: " + oldAPPEntryId + ", new: " + n.FolderId + ", entID:" + origEntryId, false);
+                        logIO.WriteTrace("Invalidate folders with date and setting to delete. " + n.NetworkId + ", id: " + n.RecordId + ", old: " + oldAPPEntryId + ", new: " + n.FolderId + ", entID:" + origEntryId, false);
                         invalidateTwoFoldersWithDate(n.NetworkId, n.RecordId, oldAPPEntryId, n.FolderId, origEntryId);
                         return true;
                     }
@@ -833,7 +831,7 @@ namespace BELLEBEX
                         if ((n.MessageType == OLNotificationMessageType.Modify) ||
                         (n.MessageType == OLNotificationMessageType.Move))
                         {
-                            _logIo.Write("New STATE CREATE POSTPONE", false);
+                            logIO.Write("New STATE CREATE POSTPONE", false);
                             n.MessageType = OLNotificationMessageType.Create;
                             n.EntryId = tempAPPEntryId;
                             if ((n.TargetFolderId != null) && (n.TargetFolderId != string.Empty) && (n.TargetFolderId != n.FolderId))
@@ -843,7 +841,7 @@ namespace BELLEBEX
                             return true;
                         }
                     }
-                    _logIo.Write("OLProcessor CANNOT firnd folder for EntryID!", true);
+                    logIO.Write("OLProcessor CANNOT firnd folder for EntryID!", true);
                     return false;
                 }
             }

@@ -19,7 +19,7 @@ namespace BELLEBEX
 		{
 			while (true)
 			{	
-				m_issyncrunning=true;
+				isSyncRunning=true;
 
 				//< dictionary: ids of networks that were shared > 
 				OLNotification notification=null;
@@ -38,11 +38,11 @@ namespace BELLEBEX
 				try
 				{
 					//< process outlook actions > 
-					lock(m_olnotifications)
+					lock(notificationCache)
 					{
 						// The whole queue is held locked for the batch, so notices queued
 						// meanwhile wait until the finally clears the list.
-						foreach (OLNotification notification2 in m_olnotifications)
+						foreach (OLNotification notification2 in notificationCache)
 						{
 							// Processed is reset here because SyncFile may set it; a true value
 							// after SyncFile skips the event switch below.
@@ -123,7 +123,7 @@ namespace BELLEBEX
 							{
 								// Items in the version history are skipped without logging as
 								// unsynced or cloning.
-								if (m_versionhistory.Contains(notification2.EntryId) || m_versionhistory.Contains(notification2.TargetEntryId))
+								if (fileCache.Contains(notification2.EntryId) || fileCache.Contains(notification2.TargetEntryId))
 								{
 									SyncInfo.Instance.InfoLog.WriteTrace("ignore notification for file: "+notification2.FilePath,false);
 								}
@@ -172,7 +172,7 @@ namespace BELLEBEX
 								SyncInfo.Instance.InformGUIAboutUnpermittedOLActions();
 
 							//< ABORT >
-							if (m_stopprocessing || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles())
+							if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles())
 								break;
 
 						}//foreach
@@ -205,11 +205,11 @@ namespace BELLEBEX
 				{
 					// Clears the queue even after an exception, so notices left after an abort or
 					// failure are dropped from the list.
-					m_olnotifications.Clear();
+					notificationCache.Clear();
 
 
 					//< set status to idle > 
-					m_issyncrunning=false;
+					isSyncRunning=false;
 
 
 					//< send notification files with changes > 
@@ -236,11 +236,11 @@ namespace BELLEBEX
 			try
 			{				
 				//< OUTLOOK ACTION
-				m_logio.WriteTrace("**IOL** ((item))",false);
+				logIO.WriteTrace("**IOL** ((item))",false);
 				OLNetwork network = SyncInfo.Instance.GetOLNetworkByID(e.NetworkId);
 				if (network==null) 
 				{
-					m_logio.WriteTrace("**IOL** Error, network doesn't exist",true);	
+					logIO.WriteTrace("**IOL** Error, network doesn't exist",true);	
 					ok=false;
 				}
 				else
@@ -250,12 +250,12 @@ namespace BELLEBEX
 					{
 						//< add LocalObjectIdentifier, db info  >
 						e.RecordId = SyncInfo.GetRandomRecordID(48);	
-						m_logio.WriteTrace("generating new unique id: "+e.RecordId, false);
-						m_logio.WriteTrace("save local identifier("+e.EntryId+", "+e.RecordId+", "+e.FolderId +", "+e.NetworkId+")",false);
+						logIO.WriteTrace("generating new unique id: "+e.RecordId, false);
+						logIO.WriteTrace("save local identifier("+e.EntryId+", "+e.RecordId+", "+e.FolderId +", "+e.NetworkId+")",false);
 
-						if ( m_olprocessor.AddRecordIDToTable(e.EntryId, e.RecordId, e.FolderId, e.NetworkId, false) ==false) 
+						if ( olProcessor.AddRecordIDToTable(e.EntryId, e.RecordId, e.FolderId, e.NetworkId, false) ==false) 
 						{
-							m_logio.Write("error generating local item identifier: "+e.EntryId+".",true);
+							logIO.Write("error generating local item identifier: "+e.EntryId+".",true);
 							// A failed id table write returns true, so the notice is not logged as
 							// unsynced and no clone is written.
 							ok=true;
@@ -265,7 +265,7 @@ namespace BELLEBEX
 							//< add OLVersionDB data >
 							string dt= DateIO.GetDateAsString1();
 
-							m_logio.WriteTrace("a) add version info("+e.NetworkId+", "+e.RecordId+", "+e.FolderId +", "+dt+", "+ SyncInfo.Instance.ThisPeer.PeerID+",history) ", false);
+							logIO.WriteTrace("a) add version info("+e.NetworkId+", "+e.RecordId+", "+e.FolderId +", "+dt+", "+ SyncInfo.Instance.ThisPeer.PeerID+",history) ", false);
 							OLProcessor.OLVersionDBItem versiondbitem = new OLProcessor.OLVersionDBItem(e.NetworkId, e.RecordId, e.FolderId, dt, SyncInfo.Instance.ThisPeer.PeerID, 0, 0,
 								                                                                                 OLVersionDBItem.GetInitialHistory(dt,SyncInfo.Instance.ThisPeer.PeerID,0));
 							versiondbitem.AddRecord(SyncInfo.Instance.OLProcessor);
@@ -275,7 +275,7 @@ namespace BELLEBEX
 
 
 							//< syncheck: send sync request >
-							bool syncSpecialMessageTypes = m_syncinfo.IniData.SyncSpecialMessageTypesEnabled;
+							bool syncSpecialMessageTypes = syncInfo.IniData.SyncSpecialMessageTypesEnabled;
 							if (!syncSpecialMessageTypes)
 							{
 								// With special types off, call logs, contacts, calendar and
@@ -322,14 +322,14 @@ namespace BELLEBEX
 	
 			catch (Exception ex)
 			{
-				m_logio.Write("Exception occurred when handling Outlook item: "+ex.ToString(),true);
+				logIO.Write("Exception occurred when handling Outlook item: "+ex.ToString(),true);
 
 				//< remove record from olprocessor
-				m_logio.WriteTrace("remove record identifier from table, recordid="+e.RecordId+", folder="+e.FolderId+", network="+e.NetworkId, false);
-				m_olprocessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
+				logIO.WriteTrace("remove record identifier from table, recordid="+e.RecordId+", folder="+e.FolderId+", network="+e.NetworkId, false);
+				olProcessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
 
 				SyncInfo.Instance.InfoLog.WriteTrace("remove version info "+e.NetworkId+", "+e.RecordId, false);
-				m_olprocessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
+				olProcessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
 
 				// On any exception the id row and version row are rolled back; both calls run even
 				// if they were never written.
@@ -371,19 +371,19 @@ namespace BELLEBEX
 			
 			try 
 			{
-				m_logio.WriteTrace("save a) outlook entry("+e.EntryId+", "+e.FolderId+") b) to target directory "+network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename+", hide="+true+")",false);
-				m_olprocessor.SaveItemByEntryID(e.EntryId, e.FolderId, network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename, true, true);
+				logIO.WriteTrace("save a) outlook entry("+e.EntryId+", "+e.FolderId+") b) to target directory "+network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename+", hide="+true+")",false);
+				olProcessor.SaveItemByEntryID(e.EntryId, e.FolderId, network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename, true, true);
 			}
 			catch (Exception ex)
 			{		
-				m_logio.Write("XXX Exception: unable to save outlook ( item) in filesystem \n "+ex.ToString(), true);	
+				logIO.Write("XXX Exception: unable to save outlook ( item) in filesystem \n "+ex.ToString(), true);	
 
 				//< remove record from olprocessor
-				m_logio.WriteTrace("remove record identifier from table, recordid="+e.RecordId+", folder="+e.FolderId+", network="+e.NetworkId, false);
-				m_olprocessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
+				logIO.WriteTrace("remove record identifier from table, recordid="+e.RecordId+", folder="+e.FolderId+", network="+e.NetworkId, false);
+				olProcessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
 
 				SyncInfo.Instance.InfoLog.WriteTrace("remove version info "+e.NetworkId+", "+e.RecordId, false);
-				m_olprocessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
+				olProcessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
 
 				return false;
 			}
@@ -392,24 +392,24 @@ namespace BELLEBEX
 			// nothing may still leave no file; either failure rolls back the id and version rows.
 			if (!File.Exists(network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename))
 			{	
-				m_logio.Write("XXX Error: unable to save the outlook record in the administration folder "+network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename, true);
+				logIO.Write("XXX Error: unable to save the outlook record in the administration folder "+network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename, true);
 				//< remove record from olprocessor
-				m_logio.WriteTrace("remove record identifier from table, recordid="+e.RecordId+", folder="+e.FolderId+", network="+e.NetworkId, false);
-				m_olprocessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
+				logIO.WriteTrace("remove record identifier from table, recordid="+e.RecordId+", folder="+e.FolderId+", network="+e.NetworkId, false);
+				olProcessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
 
 				SyncInfo.Instance.InfoLog.WriteTrace("remove version info "+e.NetworkId+", "+e.RecordId, false);
-				m_olprocessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
+				olProcessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
 				return false;
 			}
 			else
 			{
-				m_logio.WriteClone(network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename, constants.FILEPREFIX_OUTLOOKHIDDEN);
+				logIO.WriteClone(network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename, constants.FILEPREFIX_OUTLOOKHIDDEN);
 			}
 			//< send file sync request >
-			m_logio.WriteTrace("send sync request("+network.FileSharingPath+Path.DirectorySeparatorChar+requestfilename+")",false);
+			logIO.WriteTrace("send sync request("+network.FileSharingPath+Path.DirectorySeparatorChar+requestfilename+")",false);
 			syncrequest.SendSyncRequest(network.FileSharingPath+Path.DirectorySeparatorChar+requestfilename);
 
-			m_logio.WriteClone(syncrequest.XMLFilePath, constants.FILEPREFIX_XMLSYNCREQUEST);
+			logIO.WriteClone(syncrequest.XMLFilePath, constants.FILEPREFIX_XMLSYNCREQUEST);
 
 			share.Add(syncrequest.XMLFilePath);
 			share.Add(network.FileSharingPath+Path.DirectorySeparatorChar+targetitemfilename);

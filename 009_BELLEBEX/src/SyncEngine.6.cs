@@ -39,7 +39,7 @@ namespace BELLEBEX
 
             try
             {
-                m_logEngine.WriteTrace("OLAdded_Handler: NetID: " + e.FolderId + " CreatedBy: " + e.NetworkId + " RecordID: " + e.RecordId + " EntryId: " + e.EntryId + " TargetEntryId: " + e.TargetEntryId);
+                logIO.WriteTrace("OLAdded_Handler: NetID: " + e.FolderId + " CreatedBy: " + e.NetworkId + " RecordID: " + e.RecordId + " EntryId: " + e.EntryId + " TargetEntryId: " + e.TargetEntryId);
 
                 SyncInfo sInfo = SyncInfo.Instance;
 
@@ -50,7 +50,7 @@ namespace BELLEBEX
 
                 if (olnetwork == null)
                 {
-                    m_logEngine.WriteTrace("OLAdded_Handler: Network not found", true);
+                    logIO.WriteTrace("OLAdded_Handler: Network not found", true);
                     return false;
                 }
                 // One timestamp is taken up front so that the version history and the request
@@ -201,7 +201,7 @@ namespace BELLEBEX
                 // The version entry has already been written at this point, so a skipped special
                 // message type still leaves its version recorded; only the request and the message
                 // copy are left out.
-                if (!this.m_sInfo.IniData.SyncSpecialMessageTypesEnabled)
+                if (!this.syncInfo.IniData.SyncSpecialMessageTypesEnabled)
                 {
                     if ((e.SpecialEntryType == OLProcessor.Constants.ITEMCLASS_SN_CANCEL) ||
                         (e.SpecialEntryType == OLProcessor.Constants.ITEMCLASS_SN_CONFLICT) ||
@@ -249,7 +249,7 @@ namespace BELLEBEX
                             for (int i = 0; i < olFoundRequest.History.Count; i++)
                                 arrHistory.Add(olFoundRequest.History[i]);
 
-                        m_logEngine.WriteTrace("OLAdded_Handler: Found REQ " + olFoundRequest.RequestID + " already loaded from network.");
+                        logIO.WriteTrace("OLAdded_Handler: Found REQ " + olFoundRequest.RequestID + " already loaded from network.");
                     }
                     else
                     {
@@ -288,13 +288,13 @@ namespace BELLEBEX
 
                 try
                 {
-                    m_logEngine.WriteTrace("OLAdded_Handler: Saving to Net:" + DestinationEntryID + " | Category: " + e.FolderId + " | Path: " + olnetwork.FileSharingPath
+                    logIO.WriteTrace("OLAdded_Handler: Saving to Net:" + DestinationEntryID + " | Category: " + e.FolderId + " | Path: " + olnetwork.FileSharingPath
                         + System.IO.Path.DirectorySeparatorChar.ToString() + strMSGFilePath + " | Message Copy: " + true.ToString());
 
                     // The item is saved as a message copy next to the request file. The request is
                     // only written after the file check below, so a request never goes out without
                     // its message copy.
-                    m_ol.SaveItemByEntryID(
+                    olProcessor.SaveItemByEntryID(
                         DestinationEntryID,
                         e.FolderId,
                         olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strMSGFilePath,
@@ -303,7 +303,7 @@ namespace BELLEBEX
                 }
                 catch (System.Exception _e1)
                 {
-                    m_logEngine.Write("OLAdded_Handler: Exception 1: " + _e1, true);
+                    logIO.Write("OLAdded_Handler: Exception 1: " + _e1, true);
                     return false;
                 }
 
@@ -311,12 +311,12 @@ namespace BELLEBEX
                 // file is checked before anything is sent.
                 if (!File.Exists(olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strMSGFilePath))
                 {
-                    m_logEngine.Write("OLAdded_Handler: Saving failed MSG-File not found:"
+                    logIO.Write("OLAdded_Handler: Saving failed MSG-File not found:"
                         + olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strMSGFilePath, true);
                     return false;
                 }
 
-                m_logEngine.WriteTrace("OLAdded_Handler: Sending newly created req to " + olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strSyncReqFilePath);
+                logIO.WriteTrace("OLAdded_Handler: Sending newly created req to " + olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strSyncReqFilePath);
 
                 olRequest.SendSyncRequest(
                     olnetwork.FileSharingPath + 
@@ -325,9 +325,9 @@ namespace BELLEBEX
 
                 // Copies of the request file and the message copy are passed to the log engine for
                 // tracing.
-                m_logEngine.WriteClone(olRequest.XMLFilePath, "OLAdded_Handler:");
+                logIO.WriteClone(olRequest.XMLFilePath, "OLAdded_Handler:");
 
-                m_logEngine.WriteClone(olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strMSGFilePath, "OLAdded_Handler:");
+                logIO.WriteClone(olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strMSGFilePath, "OLAdded_Handler:");
 
                 //Add Request XML-File path to Local-Row list
                 sRequests.Add(olRequest.XMLFilePath);
@@ -376,7 +376,7 @@ namespace BELLEBEX
                         true/*ConflictProcessed*/, string.Empty/*targetEntryId*/, string.Empty /*reqEntryId*/);
 
                     if (appOriginated.IsConflict)
-                        m_olConflictManagement.CheckForNewConflict(m_htFolderPrecedence, olRequest);
+                        olConflictManagement.CheckForNewConflict(ownResponses, olRequest);
                 }
                 else
                     AddtoCache(e.NetworkId, olRequest.RequestID, e.RecordId, false/*IsConflict*/,
@@ -387,7 +387,7 @@ namespace BELLEBEX
             {
                 // Any other exception, including one from the sync request write, is logged and
                 // reported as a failure.
-                m_logEngine.Write("OLAdded_Handler: Exception 2: " + _e2, true);
+                logIO.Write("OLAdded_Handler: Exception 2: " + _e2, true);
                 return false;
             }
         }
@@ -409,7 +409,7 @@ namespace BELLEBEX
 
             try
             {
-                m_logEngine.WriteTrace("OLChanged_Handler: NetID: " + e.FolderId + " CreatedBy: " + e.NetworkId + " RecordID: " + e.RecordId + " EntryId: " + e.EntryId + " TargetEntryId: " + e.TargetEntryId);
+                logIO.WriteTrace("OLChanged_Handler: NetID: " + e.FolderId + " CreatedBy: " + e.NetworkId + " RecordID: " + e.RecordId + " EntryId: " + e.EntryId + " TargetEntryId: " + e.TargetEntryId);
 
                 SyncInfo sInfo = SyncInfo.Instance;
 
@@ -417,7 +417,7 @@ namespace BELLEBEX
                 OLNetwork olnetwork = sInfo.GetOLNetworkByID(e.NetworkId);
                 if (olnetwork == null)
                 {
-                    m_logEngine.WriteTrace("OLChanged_Handler: Network not found", true);
+                    logIO.WriteTrace("OLChanged_Handler: Network not found", true);
                     return false;
                 }
                 string strDateCreated = DateIO.GetDateAsString1();
@@ -494,16 +494,16 @@ namespace BELLEBEX
                 }
                 #endregion
 
-                m_logEngine.WriteTrace("OLChanged_Handler: Del. RecordID "
+                logIO.WriteTrace("OLChanged_Handler: Del. RecordID "
                         + e.RecordId + " at NetID " + e.FolderId + " (CreatedBy: " + e.NetworkId + ")");
                 // The local record and its version entry are removed before the request is built,
                 // so they are gone even when a special message type skips the sync below.
-                m_ol.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
+                olProcessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
                 SyncInfo.Instance.InfoLog.WriteTrace("OLChanged_Handler: Removing from OL-Version-Table (CreaterID: "
                     + e.NetworkId + ", RecordID " + e.RecordId + ")");
-                m_ol.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
+                olProcessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
 
-                if (!m_sInfo.IniData.SyncSpecialMessageTypesEnabled)
+                if (!syncInfo.IniData.SyncSpecialMessageTypesEnabled)
                 {
                     if ((e.SpecialEntryType == OLProcessor.Constants.ITEMCLASS_SN_CANCEL) ||
                         (e.SpecialEntryType == OLProcessor.Constants.ITEMCLASS_SN_CONFLICT) ||
@@ -543,7 +543,7 @@ namespace BELLEBEX
                             for (int i = 0; i < olFoundRequest.History.Count; i++)
                                 arrHistory.Add(olFoundRequest.History[i]);
 
-                        m_logEngine.WriteTrace("OLChanged_Handler: Found REQ " + olFoundRequest.RequestID + " already loaded from network.");
+                        logIO.WriteTrace("OLChanged_Handler: Found REQ " + olFoundRequest.RequestID + " already loaded from network.");
                     }
                     else
                     {
@@ -581,10 +581,10 @@ namespace BELLEBEX
                     System.IO.Path.DirectorySeparatorChar.ToString() + 
                     strSyncReqFilename);
 
-                m_logEngine.WriteTrace("OLChanged_Handler: New Request XML-File path is: "
+                logIO.WriteTrace("OLChanged_Handler: New Request XML-File path is: "
                     + olRequest.XMLFilePath);
 
-                m_logEngine.WriteClone(olRequest.XMLFilePath, "OLChanged_Handler:");
+                logIO.WriteClone(olRequest.XMLFilePath, "OLChanged_Handler:");
 
                 //Add Request XMl-File path to Local-Row list
                 sRequests.Add(olRequest.XMLFilePath);
@@ -621,7 +621,7 @@ namespace BELLEBEX
             }
             catch (System.Exception _ec)
             {
-                m_logEngine.Write("OLChanged_Handler: Exception: " + _ec, true);
+                logIO.Write("OLChanged_Handler: Exception: " + _ec, true);
                 return false;
             }
         }
@@ -645,7 +645,7 @@ namespace BELLEBEX
 
             try
             {
-                m_logEngine.WriteTrace("OLDeleted_Handler: NetID: " + e.FolderId + " CreatedBy: " + e.NetworkId + " RecordID: " + e.RecordId + " EntryId: " + e.EntryId + " TargetEntryId: " + e.TargetEntryId);
+                logIO.WriteTrace("OLDeleted_Handler: NetID: " + e.FolderId + " CreatedBy: " + e.NetworkId + " RecordID: " + e.RecordId + " EntryId: " + e.EntryId + " TargetEntryId: " + e.TargetEntryId);
 
                 SyncInfo sInfo = SyncInfo.Instance;
 
@@ -654,7 +654,7 @@ namespace BELLEBEX
                 OLNetwork olnetwork = sInfo.GetOLNetworkByID(e.NetworkId);
                 if (olnetwork == null)
                 {
-                    m_logEngine.WriteTrace("OLDeleted_Handler: Network not found", true);
+                    logIO.WriteTrace("OLDeleted_Handler: Network not found", true);
                     return false;
                 }
 
@@ -728,16 +728,16 @@ namespace BELLEBEX
                 }
                 #endregion
 
-                m_logEngine.WriteTrace("OLDeleted_Handler: Del. RecordID "
+                logIO.WriteTrace("OLDeleted_Handler: Del. RecordID "
                         + e.RecordId + " at NetID " + e.FolderId + " (CreatedBy: " + e.NetworkId + ")");
-                m_ol.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
+                olProcessor.RemoveRecordIDFromTable(e.RecordId, e.FolderId, e.NetworkId);
                 SyncInfo.Instance.InfoLog.WriteTrace("OLDeleted_Handler: Removing from OL-Version-Table (CreaterID: "
                     + e.NetworkId + ", RecordID " + e.RecordId + ")");
                 // Removal happens before the special type check, so a skipped special message is
                 // still deleted locally.
-                m_ol.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
+                olProcessor.OLVersionDBDeleteRecord(e.NetworkId, e.RecordId);
 
-                if (!m_sInfo.IniData.SyncSpecialMessageTypesEnabled)
+                if (!syncInfo.IniData.SyncSpecialMessageTypesEnabled)
                 {
                     if ((e.SpecialEntryType == OLProcessor.Constants.ITEMCLASS_SN_CANCEL) ||
                         (e.SpecialEntryType == OLProcessor.Constants.ITEMCLASS_SN_CONFLICT) ||
@@ -780,7 +780,7 @@ namespace BELLEBEX
                             for (int i = 0; i < olFoundRequest.History.Count; i++)
                                 arrHistory.Add(olFoundRequest.History[i]);
 
-                        m_logEngine.WriteTrace("OLDeleted_Handler: Found REQ "
+                        logIO.WriteTrace("OLDeleted_Handler: Found REQ "
                             + olFoundRequest.RequestID + " already loaded from network.");
                     }
                     else
@@ -815,10 +815,10 @@ namespace BELLEBEX
 
                 olRequest.SendSyncRequest(olnetwork.FileSharingPath + System.IO.Path.DirectorySeparatorChar.ToString() + strSyncReqFilename);
 
-                m_logEngine.WriteTrace("OLDeleted_Handler: New Request XML-File path is: "
+                logIO.WriteTrace("OLDeleted_Handler: New Request XML-File path is: "
                     + olRequest.XMLFilePath);
 
-                m_logEngine.WriteClone(olRequest.XMLFilePath, "OLDeleted_Handler:");
+                logIO.WriteClone(olRequest.XMLFilePath, "OLDeleted_Handler:");
 
                 //Add Request XMl-File path to Local-Row list
                 sRequests.Add(olRequest.XMLFilePath);
@@ -860,7 +860,7 @@ namespace BELLEBEX
             }
             catch (System.Exception _e)
             {
-                m_logEngine.Write("OLDeleted_Handler: Exception: " + _e.ToString(), true);
+                logIO.Write("OLDeleted_Handler: Exception: " + _e.ToString(), true);
                 return false;
             }
         }

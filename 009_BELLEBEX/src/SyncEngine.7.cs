@@ -38,14 +38,14 @@ namespace BELLEBEX
 			try
 			{
 				#region log here.
-				aew.WriteTrace(d.u(-1289661400)+notification.NetworkId+d.u(-1289661234)+notification.RecordId+d.u(-1289661188)+notification.FolderId+d.u(-1289661213)+notification.TargetFolderId+d.u(-1289661290)+notification.EntryId+d.u(-1289661306)+notification.TargetEntryId+d.u(-1289729506), false);		
+				logIO.WriteTrace(d.u(-1289661400)+notification.NetworkId+d.u(-1289661234)+notification.RecordId+d.u(-1289661188)+notification.FolderId+d.u(-1289661213)+notification.TargetFolderId+d.u(-1289661290)+notification.EntryId+d.u(-1289661306)+notification.TargetEntryId+d.u(-1289729506), false);		
 				#endregion 
 
 				#region Operations
 				OLNetwork targetNetwork = SyncInfo.Instance.GetOLNetworkByID(notification.NetworkId);
 				if (targetNetwork == null)
 				{
-					aew.WriteTrace(d.u(-1289659786), true);
+					logIO.WriteTrace(d.u(-1289659786), true);
 					return false;
 				}
 				string created = BELVITOR.DateIO.GetDateAsString1();
@@ -222,7 +222,7 @@ namespace BELLEBEX
 
 				// Special entry types are dropped only after the mapping and version row were
 				// updated. The move is kept locally but never sent to peers.
-				if (aea.IniData.SyncSpecialMessageTypesEnabled == false)
+				if (syncInfo.IniData.SyncSpecialMessageTypesEnabled == false)
 				{
 					if (notification.SpecialEntryType == d.u(-1289661622) ||
 						notification.SpecialEntryType == d.u(-1289661571) ||
@@ -264,7 +264,7 @@ namespace BELLEBEX
 							}
 						}
 						itemAttached = previousRequest.ItemAttached;
-						aew.WriteTrace(d.u(-1289660430)
+						logIO.WriteTrace(d.u(-1289660430)
 							+previousRequest.RequestID+d.u(-1289660715), false);
 					}
 					else
@@ -292,9 +292,9 @@ namespace BELLEBEX
 					history);
 
 				string requestFileName  = SyncInfo.GetRequestFilenamebyID(newRequest.RequestID);
-				aew.WriteTrace(d.u(-1289699395)+targetNetwork.FileSharingPath+System.IO.Path.DirectorySeparatorChar+requestFileName+d.u(-1289729506), false);
+				logIO.WriteTrace(d.u(-1289699395)+targetNetwork.FileSharingPath+System.IO.Path.DirectorySeparatorChar+requestFileName+d.u(-1289729506), false);
 				newRequest.SendSyncRequest(targetNetwork.FileSharingPath+System.IO.Path.DirectorySeparatorChar+requestFileName);
-				aew.WriteClone(newRequest.XMLFilePath, d.u(-1289663978));
+				logIO.WriteClone(newRequest.XMLFilePath, d.u(-1289663978));
 				// The new file is marked processed before the earlier one is dropped, so a watcher
 				// does not pick up the new request as incoming.
 				processedFiles.Add(newRequest.XMLFilePath);
@@ -350,7 +350,7 @@ namespace BELLEBEX
 					AddtoCache(notification.NetworkId, newRequest.RequestID, notification.RecordId, cacheEntry.IsConflict, true, true, string.Empty, string.Empty);
 					if (cacheEntry.IsConflict == true)
 					{
-						afb.CheckForNewConflict(this.aeq, newRequest);
+						olConflictManagement.CheckForNewConflict(this.ownResponses, newRequest);
 					}
 				}
 				else
@@ -361,7 +361,7 @@ namespace BELLEBEX
 			}
 			catch (Exception ex)
 			{
-				aew.Write(d.u(-1289663949)+ex.ToString(), true);
+				logIO.Write(d.u(-1289663949)+ex.ToString(), true);
 				return false;				
 			}		
 		}
@@ -483,11 +483,11 @@ namespace BELLEBEX
 						true,
 						false);
 
-					aew.WriteTrace(d.u(-1289699952)+entryId+d.u(-1289700109)+folderId+d.u(-1289729506), false);					
+					logIO.WriteTrace(d.u(-1289699952)+entryId+d.u(-1289700109)+folderId+d.u(-1289729506), false);					
 					// The old entry is removed only after the import, so a failed import throws
 					// before the only local copy is lost.
-					ady.RemoveItemCompleteByEntryID(entryId, folderId);
-					aew.WriteTrace(d.u(-1289664492), false);
+					olProcessor.RemoveItemCompleteByEntryID(entryId, folderId);
+					logIO.WriteTrace(d.u(-1289664492), false);
 
 					OLProcessor.OLVersionDBItem dbItem = new OLProcessor.OLVersionDBItem(
 						SyncInfo.Instance.OLProcessor,
@@ -599,8 +599,8 @@ namespace BELLEBEX
 				+recordId+d.u(-1289664353)+oldFolderId
 				+d.u(-1289664384)+newFolderId
 				+d.u(-1289664343)+newEntryId+d.u(-1289729506), false);
-			ady.RemoveRecordIDFromTable(recordId, oldFolderId, networkID);
-			ady.AddRecordIDToTable(newEntryId, recordId, newFolderId, networkID, true);
+			olProcessor.RemoveRecordIDFromTable(recordId, oldFolderId, networkID);
+			olProcessor.AddRecordIDToTable(newEntryId, recordId, newFolderId, networkID, true);
 
 			// also update the folderId in the dbItem
 			OLProcessor.OLVersionDBItem dbItem = new OLProcessor.OLVersionDBItem(
@@ -652,9 +652,9 @@ namespace BELLEBEX
 		/// </summary>
 		private void DeleteNetworkNotifications(string networkID)
 		{
-			if (System.IO.Directory.Exists(aea.IniData.NotificationPath) == true)
+			if (System.IO.Directory.Exists(syncInfo.IniData.NotificationPath) == true)
 			{				
-				string[] notificationFiles = System.IO.Directory.GetFiles(aea.IniData.NotificationPath, d.u(-1289723278));
+				string[] notificationFiles = System.IO.Directory.GetFiles(syncInfo.IniData.NotificationPath, d.u(-1289723278));
 				foreach(string notificationFile in notificationFiles)
 				{
 					OLNotification notification = new OLNotification(notificationFile);
@@ -667,7 +667,7 @@ namespace BELLEBEX
 						catch {}
 					}
 				}
-				notificationFiles = System.IO.Directory.GetFiles(aea.IniData.NotificationPath, d.u(-1289723278));
+				notificationFiles = System.IO.Directory.GetFiles(syncInfo.IniData.NotificationPath, d.u(-1289723278));
 				CountOfNotifications = notificationFiles.Length;
 			}
 		}	
@@ -680,19 +680,19 @@ namespace BELLEBEX
 		{
 			// This guard is the same in every step. With NoSound and adx both set, the step
 			// reports success without doing anything.
-			if (NoSound == true && this.adx == true)
+			if (NoSound == true && this.snMutexOn == true)
 			{
 				return true;
 			}
 			try
 			{
-				afg=d.u(-1289664255);
-				aew.WriteToBuffer(afg);
+				activity=d.u(-1289664255);
+				logIO.WriteToBuffer(activity);
 
 				SyncInfo.Instance.InitP2P(false);
 
-				afg=d.u(-1289664210);
-				aew.WriteToBuffer(afg);
+				activity=d.u(-1289664210);
+				logIO.WriteToBuffer(activity);
 
 				SyncInfo.Instance.InitNetworks(false);
 				P2PProcessor.P2PProcessor processor = (P2PProcessor.P2PProcessor)SyncInfo.Instance.P2PProcessor;
@@ -719,16 +719,16 @@ namespace BELLEBEX
 			}
 			catch (Exception ex)
 			{
-				if (logLevel != LogIO.LOGLEVELS.None)
+				if (logLevel != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289662928)+ex.ToString(), true);
+					logIO.Write(d.u(-1289662928)+ex.ToString(), true);
 				}
 				return false;
 			}
 		}
-		private bool CheckLicenseStep(LogIO.LOGLEVELS logLevel, bool isService, bool NoSound)
+		private bool CheckLicense(LogIO.LOGLEVELS logLevel, bool isService, bool NoSound)
 		{
-			if (NoSound == true && this.adx == true)
+			if (NoSound == true && this.snMutexOn == true)
 			{
 				return true;
 			}
@@ -739,63 +739,63 @@ namespace BELLEBEX
 			}
 			try
 			{
-				afg=d.u(-1289662767);
-				aew.WriteToBuffer(afg);
+				activity=d.u(-1289662767);
+				logIO.WriteToBuffer(activity);
 				SyncInfo.Instance.LicenseLogic.CheckLicense();
 				return true;
 			}
 			catch (Exception ex)
 			{
-				if (logLevel != LogIO.LOGLEVELS.None)
+				if (logLevel != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289662735)+ex.ToString(), true);
+					logIO.Write(d.u(-1289662735)+ex.ToString(), true);
 				}
 				return false;
 			}
 		}
 		private bool InitRequestWatchersStep(LogIO.LOGLEVELS logLevel, bool isService, bool NoSound)
 		{
-			if (NoSound == true && this.adx == true)
+			if (NoSound == true && this.snMutexOn == true)
 			{
 				return true;
 			}
 			try
 			{
-				afg=d.u(-1289662830);
-				aew.WriteToBuffer(afg);				
+				activity=d.u(-1289662830);
+				logIO.WriteToBuffer(activity);				
 				
 				InitRequestWatchers();
 
-				if (logLevel == LogIO.LOGLEVELS.Normal ||logLevel == LogIO.LOGLEVELS.All)
+				if (logLevel == LogIO.LOGLEVELS.NORMAL ||logLevel == LogIO.LOGLEVELS.VERBOSE)
 				{
-					aew.WriteTrace(d.u(-1289662805), false);					
+					logIO.WriteTrace(d.u(-1289662805), false);					
 
 				}
 				return true;
 			}
 			catch (Exception ex)
 			{
-				if (logLevel != LogIO.LOGLEVELS.None)
+				if (logLevel != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289662646)+ex.ToString(), true);
+					logIO.Write(d.u(-1289662646)+ex.ToString(), true);
 				}
 				return false;
 			}
 		}
 		private bool ProcessNetworksStep(LogIO.LOGLEVELS logLevel, bool isService, bool NoSound)
 		{
-			if (NoSound == true && this.adx == true)
+			if (NoSound == true && this.snMutexOn == true)
 			{
 				return true;
 			}
 			try
 			{
-				afg=d.u(-1289662610);
-				aew.WriteToBuffer(afg);				
+				activity=d.u(-1289662610);
+				logIO.WriteToBuffer(activity);				
 				
 				ProcessNetworks();
 
-				if (logLevel == LogIO.LOGLEVELS.Normal ||logLevel == LogIO.LOGLEVELS.All)
+				if (logLevel == LogIO.LOGLEVELS.NORMAL ||logLevel == LogIO.LOGLEVELS.VERBOSE)
 				{
 					SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289662705), false);					
 				}
@@ -803,9 +803,9 @@ namespace BELLEBEX
 			}
 			catch (Exception ex)
 			{
-				if (logLevel != LogIO.LOGLEVELS.None)
+				if (logLevel != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289662672)+ex.ToString(), true);
+					logIO.Write(d.u(-1289662672)+ex.ToString(), true);
 				}
 				return false;
 			}

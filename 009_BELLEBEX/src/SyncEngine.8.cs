@@ -22,7 +22,7 @@ namespace BELLEBEX
 		{
 			// Every action returns true without doing work when Continue is set and adx holds, so
 			// a caller that continues a run skips these steps but still treats them as succeeded.
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
@@ -31,11 +31,11 @@ namespace BELLEBEX
 			{
 				// afg holds the name of the current step and is also buffered to the log, so the
 				// last step started can be traced if the engine stalls.
-				afg = d.u(-1289662510);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289662510);
+				logIO.WriteToBuffer(activity);
 
-				afb = new OLConflictManagement(this);
-				afb.BuildConflicts(aeq);
+				olConflictManagement = new OLConflictManagement(this);
+				olConflictManagement.BuildConflicts(ownResponses);
 
 				if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
 				{
@@ -50,7 +50,7 @@ namespace BELLEBEX
 				// this pattern is repeated in every action.
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289662591) + exception.ToString(), true);
+					logIO.Write(d.u(-1289662591) + exception.ToString(), true);
 				}
 			}
 
@@ -59,18 +59,18 @@ namespace BELLEBEX
 	
 		private bool ActionBuildFilesystemConflicts(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
 
 			try
 			{
-				afg = d.u(-1289663407);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289663407);
+				logIO.WriteToBuffer(activity);
 				
-				afc = new FSConflictManagement();
-				afc.InitConflicts();
+				fsConflictManagement = new FSConflictManagement();
+				fsConflictManagement.InitConflicts();
 			
 				if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
 				{
@@ -83,7 +83,7 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289663488) + exception.ToString(), true);
+					logIO.Write(d.u(-1289663488) + exception.ToString(), true);
 				}
 			}
 
@@ -92,17 +92,17 @@ namespace BELLEBEX
 	
 		private bool ActionAlertURClientEventWithURSD(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
 
 			try
 			{
-				afg = d.u(-1289663280);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289663280);
+				logIO.WriteToBuffer(activity);
 
-				aga();
+				CheckNetworkConnections();
 
 				// With no network list, no error boxes are shown, but the completion trace is
 				// still written below.
@@ -121,7 +121,7 @@ namespace BELLEBEX
 						// failing networks produce several boxes in a single pass.
 						if (network.Status == NetworkStatus.Error)
 						{
-							string msg = aea.Language.TransMsg(LanguageKeys.NetworkConnectionError);
+							string msg = syncInfo.Language.TransMsg(LanguageKeys.NetworkConnectionError);
 							// The network name is fitted to 15 before it replaces the placeholder
 							// in the translated message.
 							string ipport = GuiUtilities.FitStringToSize(network.NetworkName, 15);
@@ -153,16 +153,16 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289663182) + exception.ToString(), true);
+					logIO.Write(d.u(-1289663182) + exception.ToString(), true);
 				}
 			}
 
 			return false;
 		}
 
-		private bool ActionSendQueueMessages(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool PeriodicAction(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
@@ -174,8 +174,8 @@ namespace BELLEBEX
 					SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663029), false);
 				}
 
-				afg = d.u(-1289662986);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289662986);
+				logIO.WriteToBuffer(activity);
 				SyncInfo.Instance.CheckMessages();
 
 				return true;
@@ -184,16 +184,16 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289663083) + exception.ToString(), true);
+					logIO.Write(d.u(-1289663083) + exception.ToString(), true);
 				}
 			}
 
 			return false;
 		}
 
-		private bool ActionForceDiagnosticsCheck(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool ProcessDiagnosticsWrapper(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
@@ -209,8 +209,8 @@ namespace BELLEBEX
 						SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663050), false);
 					}
 
-					afg = d.u(-1289665970);
-					aew.WriteToBuffer(afg);
+					activity = d.u(-1289665970);
+					logIO.WriteToBuffer(activity);
 					diagnosticsWrapper.Process();
 					
 					if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
@@ -225,16 +225,16 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289665989) + exception.ToString(), true);
+					logIO.Write(d.u(-1289665989) + exception.ToString(), true);
 				}
 			}
 
 			return false;	
 		}
 
-		private bool ActionUpdateTrafficGraphs(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool ProcessDebugList(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
@@ -245,25 +245,25 @@ namespace BELLEBEX
 				{
 					// Lines are only added when logging is NORMAL or VERBOSE; at lower levels the
 					// list is left unchanged.
-					if (adx || diagnosticsWrapper.bDiagnosticsDialogRequested)
+					if (snMutexOn || diagnosticsWrapper.bDiagnosticsDialogRequested)
 					{
-						afg = d.u(-1289665833);
-						aee.aml.Items.Add(d.u(-1289665833));
+						activity = d.u(-1289665833);
+						timer.listActions.Items.Add(d.u(-1289665833));
 
 						// The list is capped at 25 entries: each tick adds one line and drops the
 						// oldest, so the visible history stays bounded.
-						if (aee.aml.Items.Count > 25)
+						if (timer.listActions.Items.Count > 25)
 						{
-							aee.aml.Items.RemoveAt(0);
+							timer.listActions.Items.RemoveAt(0);
 						}
 					}
 					else
 					{
-						aee.aml.Items.Add(d.u(-1289665804) + Thread.CurrentThread.IsThreadPoolThread.ToString());
+						timer.listActions.Items.Add(d.u(-1289665804) + Thread.CurrentThread.IsThreadPoolThread.ToString());
 
-						if (aee.aml.Items.Count > 25)
+						if (timer.listActions.Items.Count > 25)
 						{
-							aee.aml.Items.RemoveAt(0);							
+							timer.listActions.Items.RemoveAt(0);							
 						}
 					}
 				}	
@@ -274,30 +274,30 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289665902) + exception.ToString(), true);
+					logIO.Write(d.u(-1289665902) + exception.ToString(), true);
 				}
 			}
 
 			return false;
 		}
 		
-		private bool ActionAddSharesReplaceDeletedPrimeLinks(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool CheckIfOlWatchIsRunning(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
 
 			// When started by the service this step is skipped and reported as done.
-			if (aea.StartedByService)
+			if (syncInfo.StartedByService)
 			{
 				return true;
 			}
 			
 			try
 			{
-				afg = d.u(-1289665751);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289665751);
+				logIO.WriteToBuffer(activity);
 				SyncInfo.Instance.CheckIfOLWatchIsRunning(false);
 				return true;
 			}
@@ -305,16 +305,16 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289665588) + exception.ToString(), true);
+					logIO.Write(d.u(-1289665588) + exception.ToString(), true);
 				}
 			}
 
 			return false;
 		}
 		
-		private bool ActionCheckForSyncPair(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool ProcessNotifsAndRequests(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
@@ -329,15 +329,15 @@ namespace BELLEBEX
 					return true;
 				}
 
-				afg = d.u(-1289665645);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289665645);
+				logIO.WriteToBuffer(activity);
 				
-				aht();
+				RunSyncCycle();
 
 				// Both flags are cleared only after aht returns; if aht throws they keep their
 				// values for the next run.
-				aev = false;
-				aeu = false;
+				introRunning = false;
+				wakeupFromStandby = false;
 
 				return true;
 			}
@@ -345,16 +345,16 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289665603) + exception.ToString(), true);
+					logIO.Write(d.u(-1289665603) + exception.ToString(), true);
 				}
 			}
 
 			return false;
 		}
 
-		private bool ActionCheckNetworkInvitations(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool CheckInvitations(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
@@ -374,8 +374,8 @@ namespace BELLEBEX
 							// can do both in the same pass.
 							if (network.ThisPeer != null && network.ThisPeer.IsManager)
 							{
-								afg = d.u(-1289666397) + network.NetworkName;
-								aew.WriteToBuffer(afg);
+								activity = d.u(-1289666397) + network.NetworkName;
+								logIO.WriteToBuffer(activity);
 
 								if (LogTiming == LogIO.LOGLEVELS.NORMAL || LogTiming == LogIO.LOGLEVELS.VERBOSE)
 								{
@@ -387,8 +387,8 @@ namespace BELLEBEX
 
 							if (network.Status == NetworkStatus.Monitoring)
 							{
-								afg = d.u(-1289666273) + network.NetworkName;
-								aew.WriteToBuffer(afg);
+								activity = d.u(-1289666273) + network.NetworkName;
+								logIO.WriteToBuffer(activity);
 								network.CheckFolderInvitations(string.Empty);
 							}
 						}
@@ -400,7 +400,7 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289666251) + exception.ToString(), true);
+					logIO.Write(d.u(-1289666251) + exception.ToString(), true);
 				}
 			}
 
@@ -409,7 +409,7 @@ namespace BELLEBEX
 
 		private bool ActionSyncPrivateFolders(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
@@ -436,9 +436,9 @@ namespace BELLEBEX
 
 					if (hasPrivateFolders)
 					{
-						afg = d.u(-1289666109);
-						aew.WriteToBuffer(afg);
-						ahs();
+						activity = d.u(-1289666109);
+						logIO.WriteToBuffer(activity);
+						SyncPrivateFolders();
 					}
 				}
 				return true;
@@ -447,7 +447,7 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289666063) + exception.ToString(), true);
+					logIO.Write(d.u(-1289666063) + exception.ToString(), true);
 				}
 			}
 
@@ -456,17 +456,17 @@ namespace BELLEBEX
 
 		private bool ActionRunScheduledCheck(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
 
 			try
 			{
-				afg = d.u(-1289666156);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289666156);
+				logIO.WriteToBuffer(activity);
 
-				afu();
+				RunScheduledCheck();
 				
 				return true;
 			}
@@ -474,7 +474,7 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289666134) + exception.ToString(), true);
+					logIO.Write(d.u(-1289666134) + exception.ToString(), true);
 				}
 			}
 
@@ -483,17 +483,17 @@ namespace BELLEBEX
 
 		private bool ActionRunPendingWork(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
 
 			try
 			{
-				afg = d.u(-1289664980);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289664980);
+				logIO.WriteToBuffer(activity);
 
-				ahu();
+				RunPendingWork();
 
 				return true;
 			}
@@ -501,33 +501,33 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289664814) + exception.ToString(), true);
+					logIO.Write(d.u(-1289664814) + exception.ToString(), true);
 				}
 			}
 
 			return false;
 		}
 
-		private bool ActionCheckFileSharingPaths(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool CheckIfRemovableDrivesAreAvailable(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
 			string invalidPath = string.Empty;
 
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
 
 			// The path check runs only when removable drives are allowed; otherwise the action
 			// reports success without checking.
-			if (!aea.IniData.AllowRemovableDrives)
+			if (!syncInfo.IniData.AllowRemovableDrives)
 			{
 				return true;
 			}
 
 			try
 			{
-				afg = d.u(-1289664675);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289664675);
+				logIO.WriteToBuffer(activity);
 
 				if (!SyncInfo.Instance.CheckFileSharingPaths(out invalidPath))
 				{
@@ -546,14 +546,14 @@ namespace BELLEBEX
 
 						MessageBox.Show(msg, d.u(-1289726518), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
-						afg = d.u(-1289664647);
-						aew.WriteToBuffer(afg);
+						activity = d.u(-1289664647);
+						logIO.WriteToBuffer(activity);
 						SyncInfo.Instance.WorkP2PEvents();
 						SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289664744), false);
 
-						if (ady != null)
+						if (olProcessor != null)
 						{
-							ady.OnApplicationClose();
+							olProcessor.OnApplicationClose();
 						}
 					}
 					catch (Exception closeException)
@@ -573,24 +573,24 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289664543) + exception.ToString(), true);
+					logIO.Write(d.u(-1289664543) + exception.ToString(), true);
 				}
 			}
 
 			return false;
 		}
 
-		private bool ActionRescanNetworks(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool RescanAllOLNetworks(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
-			if (Continue && adx)
+			if (Continue && snMutexOn)
 			{
 				return true;
 			}
 
 			try
 			{
-				afg = d.u(-1289664590);
-				aew.WriteToBuffer(afg);
+				activity = d.u(-1289664590);
+				logIO.WriteToBuffer(activity);
 
 				SyncInfo.Instance.RescanAllOLNetworks();
 
@@ -600,7 +600,7 @@ namespace BELLEBEX
 			{
 				if (LogTiming != LogIO.LOGLEVELS.NONE)
 				{
-					aew.Write(d.u(-1289665448) + exception.ToString(), true);
+					logIO.Write(d.u(-1289665448) + exception.ToString(), true);
 				}
 			}
 

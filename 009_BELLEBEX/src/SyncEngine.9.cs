@@ -18,35 +18,35 @@ namespace BELLEBEX
         private void Run()
         {
             //Aufruf der einzelnen Subroutinen in der richtigen Reihenfolge  
-            aew.WriteToBuffer("Start run: ");
+            logIO.WriteToBuffer("Start run: ");
             List<FunctionDescription> FunctionList = new List<FunctionDescription>();
             // aev stays true while the intro routines run, which keeps notification processing
             // from being pulled forward during that phase. It is only cleared elsewhere.
-            aev = true;
+            introRunning = true;
             try
             {
                 if (!BELDADEX.MiscIO.startedByService)
                 {
                     SyncInfo.Instance.LicenseLogic.CheckLicense();
                 }
-                bool flag = LogIntro(aew.curLogLevel, true, false);
+                bool flag = LogIntro(logIO.curLogLevel, true, false);
                 ProcessPendingEvents();
-                bool flag1 = LogFTPIntro(aew.curLogLevel, true, false);
-                LogFTEventIntro(aew.curLogLevel, true, false);
-                LogReqEventIntro(aew.curLogLevel, true, false);
-                LogTIntro(aew.curLogLevel, true, false);
-                LogDIntro(aew.curLogLevel, true, false);
-                PeriodicAction(aew.curLogLevel, true, false);
+                bool flag1 = LogFTPIntro(logIO.curLogLevel, true, false);
+                LogFTEventIntro(logIO.curLogLevel, true, false);
+                LogReqEventIntro(logIO.curLogLevel, true, false);
+                LogTIntro(logIO.curLogLevel, true, false);
+                LogDIntro(logIO.curLogLevel, true, false);
+                PeriodicAction(logIO.curLogLevel, true, false);
                 // afd is reset only when every intro step succeeded. On an exception it keeps its
                 // previous value.
-                afd = false;
+                introPending = false;
             }
             catch (Exception ex)
             {
-                aew.Write("ERROR InitFunctions: " + ex.ToString(), true);
+                logIO.Write("ERROR InitFunctions: " + ex.ToString(), true);
                 if (!BELDADEX.MiscIO.startedByService)
                 {
-                    MessageBox.Show(adz.TransMsg(BELDADEX.LanguageKeys.UnexpectedError), "OOODataExchange Setup", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    MessageBox.Show(language.TransMsg(BELDADEX.LanguageKeys.UnexpectedError), "OOODataExchange Setup", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 }
             }
 
@@ -58,7 +58,7 @@ namespace BELLEBEX
                     false,
                     true,
                     false,
-                    aew,
+                    logIO,
                     new FuncDel1(ProcessDiagnosticsWrapper));
 
                 FunctionDescription Func2 = new FunctionDescription(
@@ -67,7 +67,7 @@ namespace BELLEBEX
                     false,
                     true,
                     false,
-                    aew,
+                    logIO,
                     new FuncDel1(ProcessDebugList));
 
                 FunctionDescription Func4 = new FunctionDescription(
@@ -76,12 +76,12 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1((LogIO.LOGLEVELS level, bool messgag, bool trace) =>
                     {
                         // With tracing on and adx set, the job reports success without doing any
                         // work.
-                        if (trace && adx) return true;
+                        if (trace && snMutexOn) return true;
                         try
                         {
                             if (SyncInfo.Instance.UnpermittedOperations.ExistsForFiles())
@@ -94,7 +94,7 @@ namespace BELLEBEX
                         {
                             if (level != LogIO.LOGLEVELS.NONE)
                             {
-                                aew.Write("ERROR InformAboutSyncRequests: " + ex.ToString(), true);
+                                logIO.Write("ERROR InformAboutSyncRequests: " + ex.ToString(), true);
                             }
                         }
                         return false;
@@ -106,21 +106,21 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(
                     (LogIO.LOGLEVELS level, bool messgag, bool trace) =>
                     {
-                        if (trace && adx) return true;
+                        if (trace && snMutexOn) return true;
                         try
                         {
-                            afg = "INFO: Before RefreshConfiguration -> ";
-                            aew.WriteToBuffer(afg);
+                            activity = "INFO: Before RefreshConfiguration -> ";
+                            logIO.WriteToBuffer(activity);
                             RefreshConfiguration();
                             return true;
                         }
                         catch (Exception ex)
                         {
-                            if (level != LogIO.LOGLEVELS.NONE) aew.Write("ERROR RefreshConfiguration: " + ex.ToString(), true);
+                            if (level != LogIO.LOGLEVELS.NONE) logIO.Write("ERROR RefreshConfiguration: " + ex.ToString(), true);
                         }
                         return false;
                     }));
@@ -131,7 +131,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(CheckIfOlWatchIsRunning));
 
                 FunctionDescription Func7 = new FunctionDescription(
@@ -140,7 +140,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(ProcessNotifsAndRequests));
 
                 FunctionDescription Func9 = new FunctionDescription(
@@ -149,7 +149,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(CheckLicense));
 
                 FunctionDescription Func12 = new FunctionDescription(
@@ -158,21 +158,21 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1((LogIO.LOGLEVELS level, bool messgag, bool trace) =>
                     {
-                        if (trace && adx) return true;
+                        if (trace && snMutexOn) return true;
                         try
                         {
-                            afg = "INFO: Before DisposeTransferThread -> ";
-                            aew.WriteToBuffer(afg);
+                            activity = "INFO: Before DisposeTransferThread -> ";
+                            logIO.WriteToBuffer(activity);
                             if (level == LogIO.LOGLEVELS.VERBOSE || (level == LogIO.LOGLEVELS.TRACE))
                             {
                                 SyncInfo.Instance.InfoLog.WriteTrace("Start DisposeTransferThread", false);
                             }
                             SyncInfo.Instance.P2PProcessor.CleanUpActiveTransfersList();
-                            afg = "INFO: After DisposeTransferThread -> ";
-                            aew.WriteToBuffer(afg);
+                            activity = "INFO: After DisposeTransferThread -> ";
+                            logIO.WriteToBuffer(activity);
                             if (level == LogIO.LOGLEVELS.VERBOSE || (level == LogIO.LOGLEVELS.TRACE))
                             {
                                 SyncInfo.Instance.InfoLog.WriteTrace("Finish DisposeTransferThread", false);
@@ -181,7 +181,7 @@ namespace BELLEBEX
                         }
                         catch (Exception ex)
                         {
-                            if (level != LogIO.LOGLEVELS.NONE) aew.Write("ERROR DisposeTransferThread: " + ex.ToString(), true);
+                            if (level != LogIO.LOGLEVELS.NONE) logIO.Write("ERROR DisposeTransferThread: " + ex.ToString(), true);
                         }
                         return false;
                     }));
@@ -192,7 +192,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(CheckInvitations));
 
                 FunctionDescription Func14 = new FunctionDescription(
@@ -201,7 +201,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(ValidateOLW));
 
                 FunctionDescription Func15 = new FunctionDescription(
@@ -210,7 +210,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(CheckReceivedUserMessages));
 
 
@@ -220,20 +220,20 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1((LogIO.LOGLEVELS level, bool messgag, bool trace) =>
                     {
-                        if (trace && adx) return true;
+                        if (trace && snMutexOn) return true;
                         try
                         {
-                            afg = "INFO: Before CheckRequestItemMessages -> ";
-                            aew.WriteToBuffer(afg);
+                            activity = "INFO: Before CheckRequestItemMessages -> ";
+                            logIO.WriteToBuffer(activity);
                             CheckRequestItemMessages();
                             return true;
                         }
                         catch (Exception ex)
                         {
-                            if (level != LogIO.LOGLEVELS.NONE) aew.Write("ERROR CheckRequestItemMessages: " + ex.ToString(), true);
+                            if (level != LogIO.LOGLEVELS.NONE) logIO.Write("ERROR CheckRequestItemMessages: " + ex.ToString(), true);
                         }
                         return false;
                     }));
@@ -244,7 +244,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(ProcessMisc));
 
                 FunctionDescription Func21 = new FunctionDescription(
@@ -253,7 +253,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(PeriodicAction));
 
                 FunctionDescription Func26 = new FunctionDescription(
@@ -262,20 +262,20 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1((LogIO.LOGLEVELS level, bool messgag, bool trace) =>
                     {
-                        if (trace && adx) return true;
+                        if (trace && snMutexOn) return true;
                         try
                         {
-                            afg = "INFO: Before SolveAllConflicts -> ";
-                            aew.WriteToBuffer(afg);
-                            afc.SolveAllConflicts();
+                            activity = "INFO: Before SolveAllConflicts -> ";
+                            logIO.WriteToBuffer(activity);
+                            fsConflictManagement.SolveAllConflicts();
                             return true;
                         }
                         catch (Exception ex)
                         {
-                            if (level != LogIO.LOGLEVELS.NONE) aew.Write("ERROR SolveAllConflicts: " + ex.ToString(), true);
+                            if (level != LogIO.LOGLEVELS.NONE) logIO.Write("ERROR SolveAllConflicts: " + ex.ToString(), true);
                         }
                         return false;
                     }));
@@ -286,7 +286,7 @@ namespace BELLEBEX
                     false,
                     true,
                     true,
-                    aew,
+                    logIO,
                     new FuncDel1(RescanAllOLNetworks));
 
                 // This is the only job registered with the fifth flag false. The others that pass
@@ -297,7 +297,7 @@ namespace BELLEBEX
                     false,
                     false,
                     false,
-                    aew,
+                    logIO,
                     new FuncDel1(CheckIfRemovableDrivesAreAvailable));
 
                 // The order of insertion matters only until the first sort. After that,
@@ -359,7 +359,7 @@ namespace BELLEBEX
                     // Notification files found by CheckOLWatchNotifications override the choice
                     // above once the intro phase has cleared aev. If both conditions hold,
                     // notification processing wins because it is checked last.
-                    if (!aev && CountOfNotifications > 0)
+                    if (!introRunning && CountOfNotifications > 0)
                     {
                         FunctionDescription FuncNotifications = FunctionList.Find(e => e.getActionType() == ActionType.ProcessNotifsAndRequests);
                         if (FuncNotifications != null)
@@ -371,13 +371,13 @@ namespace BELLEBEX
 
                     // The load level is taken from the chosen job's own timing. It ranges from 1
                     // to 6 by average CPU load, or 8 while synchronization is paused.
-                    aez = GetCpuLoadLevel();
-                    FuncToCallNow.setLoadLevel(aez);
+                    loadLevel = GetCpuLoadLevel();
+                    FuncToCallNow.setLoadLevel(loadLevel);
 
                     if (FuncToCallNow.getActionType() == ActionType.ProcessNotifsAndRequests && FuncToCallNow.getDateTimeToCall() < DateTime.Now)
                     {
-                        string LoadInfo = "INFO: CPU load: " + aea.CPULoad.ToString() + ", interval: " + FuncToCallNow.getInterval().ToString() + ", paused: " + SyncInfo.Instance.SynchronizationPaused.ToString();
-                        aew.WriteToBuffer(LoadInfo);
+                        string LoadInfo = "INFO: CPU load: " + syncInfo.CPULoad.ToString() + ", interval: " + FuncToCallNow.getInterval().ToString() + ", paused: " + SyncInfo.Instance.SynchronizationPaused.ToString();
+                        logIO.WriteToBuffer(LoadInfo);
                     }
 
                     // Non-critical jobs may fail and the loop simply continues. A failing critical
@@ -387,7 +387,7 @@ namespace BELLEBEX
                     if (!Success && FuncToCallNow.isCritical())
                     {
                         Exception FailedException = new Exception("ERROR Function failed: " + FuncToCallNow.getActionType().ToString());
-                        aew.Write(FailedException.ToString(), true);
+                        logIO.Write(FailedException.ToString(), true);
                         throw FailedException;
                     }
                     // The short sleep keeps the loop from spinning at full CPU when no job is due.
@@ -396,10 +396,10 @@ namespace BELLEBEX
             }
             catch (Exception ex)
             {
-                aew.Write("ERROR Run: " + ex.ToString(), true);
+                logIO.Write("ERROR Run: " + ex.ToString(), true);
                 if (!BELDADEX.MiscIO.startedByService)
                 {
-                    MessageBox.Show(adz.TransMsg(BELDADEX.LanguageKeys.UnexpectedError), "OOODataExchange Setup", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    MessageBox.Show(language.TransMsg(BELDADEX.LanguageKeys.UnexpectedError), "OOODataExchange Setup", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 }
             }
 
@@ -407,13 +407,13 @@ namespace BELLEBEX
             // events before the application-close hook.
             try
             {
-                afg = "INFO: Before WorkP2PEvents -> ";
-                aew.WriteToBuffer(afg);
+                activity = "INFO: Before WorkP2PEvents -> ";
+                logIO.WriteToBuffer(activity);
                 SyncInfo.Instance.WorkP2PEvents();
                 SyncInfo.Instance.InfoLog.WriteTrace("INFO: P2P events processed", false);
-                if (ady != null)
+                if (olProcessor != null)
                 {
-                    ady.OnApplicationClose();
+                    olProcessor.OnApplicationClose();
                 }
             }
             catch (Exception ex)
@@ -444,18 +444,18 @@ namespace BELLEBEX
             // Sliding window of the last 6 samples; aey never holds more than 6 values after this.
             // For example, samples 5, 5, 20, 30, 40 and 50 average to 150 / 6 = 25, which gives
             // level 3. Integer division truncates the average.
-            aey.Enqueue(aea.CPULoad);
-            if (aey.Count > 6)
+            intervals.Enqueue(syncInfo.CPULoad);
+            if (intervals.Count > 6)
             {
-                aey.Dequeue();
+                intervals.Dequeue();
             }
 
             int AverageLoad = 0;
-            foreach (int Load in aey)
+            foreach (int Load in intervals)
             {
                 AverageLoad += Load;
             }
-            AverageLoad /= aey.Count;
+            AverageLoad /= intervals.Count;
 
             if (AverageLoad < 10) return 1;
             if (AverageLoad < 25) return 2;
@@ -470,7 +470,7 @@ namespace BELLEBEX
             SyncInfo.Instance.Refresh();
             // With aen set, the Outlook refresh is skipped and OutlookNeedRefresh stays set, so
             // the refresh is retried on a later call.
-            if (aen)
+            if (personalMode)
             {
                 return;
             }
@@ -489,16 +489,16 @@ namespace BELLEBEX
             {
                 DateTime CurrentTime = DateTime.Now;
                 TimeSpan TimeSinceNotifications = CurrentTime.Subtract(DateTimeNotifications);
-                string[] NotificationFiles = Directory.GetFiles(aea.IniData.NotificationPath, "*");
+                string[] NotificationFiles = Directory.GetFiles(syncInfo.IniData.NotificationPath, "*");
                 CountOfNotifications = NotificationFiles.Length;
 
                 // This is a two-stage check. The first call with no notifications for over 300 s
                 // (5 minutes) starts a validation and records the time in aeh. The next call
                 // restarts OLWatch only if still no notification file exists, and never when
                 // started by the service. Either way the flag is cleared again.
-                if (aeg)
+                if (olWatchValidationStarted)
                 {
-                    if (aeh > DateTimeNotifications && NotificationFiles.Length == 0 && !aea.StartedByService)
+                    if (LastUserInteraction > DateTimeNotifications && NotificationFiles.Length == 0 && !syncInfo.StartedByService)
                     {
                         SyncInfo.Instance.InfoLog.Write("WARNING: OLWatch does not respond, restarting it", true);
                         string ProgramName = "OLWatch";
@@ -526,12 +526,12 @@ namespace BELLEBEX
                         Thread.Sleep(3000);
                         SyncInfo.Instance.CheckIfOLWatchIsRunning(false);
                     }
-                    aeg = false;
+                    olWatchValidationStarted = false;
                 }
                 else if (NotificationFiles.Length == 0 && TimeSinceNotifications.TotalMilliseconds > 300000d)
                 {
-                    aeg = true;
-                    aeh = DateTime.Now;
+                    olWatchValidationStarted = true;
+                    LastUserInteraction = DateTime.Now;
                     SyncInfo.Instance.InfoLog.WriteTrace("INFO: No notifications since " + TimeSinceNotifications.ToString() + " -> validating OLWatch", false);
                     SyncInfo.Instance.OLProcessor.ExecuteOLWValidation();
                 }
@@ -547,21 +547,21 @@ namespace BELLEBEX
             try
             {
                 SyncInfo.Instance.Dl.Delete();
-                if (!afe)
+                if (!stopSyncing)
                 {
                     PrepareSynchronization();
                 }
                 // Sync steps stop early whenever stopping is requested, unpermitted operations are
                 // pending or notifications are waiting. This lets the scheduler handle those
                 // first.
-                if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+                if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
                 {
                     return;
                 }
                 Application.DoEvents();
 
                 SyncLocalChanges();
-                if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+                if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
                 {
                     return;
                 }
@@ -569,48 +569,48 @@ namespace BELLEBEX
 
                 // A full network sync runs when aec requests it, or on every 100th call otherwise.
                 // For example, after 99 calls without aec, the 100th call forces it.
-                bool SyncAllNetworks = aec;
+                bool SyncAllNetworks = syncAllNetworks;
                 if (!SyncAllNetworks)
                 {
-                    aed++;
+                    syncCallsWithoutFullSync++;
                 }
-                if (aed >= 100)
+                if (syncCallsWithoutFullSync >= 100)
                 {
                     SyncAllNetworks = true;
                 }
 
-                if (SyncAllNetworks && !afe && !aen)
+                if (SyncAllNetworks && !stopSyncing && !personalMode)
                 {
-                    aec = false;
-                    aed = 0;
-                    aek = 0;
-                    lock (aea.OLNetworks.SyncRoot)
+                    syncAllNetworks = false;
+                    syncCallsWithoutFullSync = 0;
+                    sentRequestFilesCount = 0;
+                    lock (syncInfo.OLNetworks.SyncRoot)
                     {
-                        foreach (OLNetwork Network in aea.OLNetworks)
+                        foreach (OLNetwork Network in syncInfo.OLNetworks)
                         {
                             if (Directory.Exists(Network.FileSharingPath) && Network.Status == BELDADEX.NetworkStatus.Connected)
                             {
                                 SynchronizeNetwork(Network);
                             }
-                            if (aen)
+                            if (personalMode)
                             {
                                 break;
                             }
                         }
                     }
-                    if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+                    if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
                     {
                         // An interrupted full sync sets aec again, so the next call retries the
                         // full pass rather than waiting another 100 calls.
-                        aec = true;
+                        syncAllNetworks = true;
                         return;
                     }
-                    afb.CheckConflicts(aeq);
-                    afb.CheckForConflictMessage();
+                    olConflictManagement.CheckConflicts(ownResponses);
+                    olConflictManagement.CheckForConflictMessage();
                 }
 
                 Application.DoEvents();
-                if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+                if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
                 {
                     return;
                 }
@@ -618,7 +618,7 @@ namespace BELLEBEX
             }
             catch (Exception ex)
             {
-                aew.Write("ERROR Synchronize: " + ex.ToString(), true);
+                logIO.Write("ERROR Synchronize: " + ex.ToString(), true);
                 // Rethrowing with "throw ex" resets the stack trace. The original trace survives
                 // only in the log line above.
                 throw ex;
@@ -627,12 +627,12 @@ namespace BELLEBEX
 
         private void DoMaintenance()
         {
-            if (aea.IniData.SearchForUpdate && !aea.UpdateMessageShown)
+            if (syncInfo.IniData.SearchForUpdate && !syncInfo.UpdateMessageShown)
             {
                 try
                 {
-                    afg = "INFO: Before CheckForUpdate -> ";
-                    aew.WriteToBuffer(afg);
+                    activity = "INFO: Before CheckForUpdate -> ";
+                    logIO.WriteToBuffer(activity);
                     AssemblyName EntryAssemblyName = Assembly.GetEntryAssembly().GetName();
                     string UpdateInfo = string.Empty;
                     Hashtable UpdateData = null;
@@ -643,9 +643,9 @@ namespace BELLEBEX
                     // repeated for the same version.
                     if (UpdateText.Length > 0)
                     {
-                        aea.ShowUserNotification(
+                        syncInfo.ShowUserNotification(
                             BELDADEX.UserNotification.MessageType.Update,
-                            aea.Language.TransMsg(BELDADEX.LanguageKeys.NewVersionAvailable),
+                            syncInfo.Language.TransMsg(BELDADEX.LanguageKeys.NewVersionAvailable),
                             BELDADEX.UserNotification.NotificationButtons.Download,
                             false,
                             1,
@@ -653,7 +653,7 @@ namespace BELLEBEX
                             UpdateText,
                             Color.Black,
                             false);
-                        aea.UpdateMessageShown = true;
+                        syncInfo.UpdateMessageShown = true;
                         DatabaseIO.StoreUpdateMessageShown(NewVersion);
                     }
                 }
@@ -664,7 +664,7 @@ namespace BELLEBEX
             }
             else
             {
-                if (!aea.IniData.SearchForUpdate)
+                if (!syncInfo.IniData.SearchForUpdate)
                 {
                     SyncInfo.Instance.InfoLog.WriteTrace("INFO: Search for updates is disabled", false);
                 }
@@ -677,26 +677,26 @@ namespace BELLEBEX
             // Each cleanup step is guarded by the same early-exit check and its own empty catch.
             // One failing step never stops the later ones, but urgent work still interrupts the
             // sequence.
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
-            afg = "INFO: Before RemoveLogs -> ";
-            SyncInfo.Instance.InfoLog.WriteToBuffer(afg);
+            activity = "INFO: Before RemoveLogs -> ";
+            SyncInfo.Instance.InfoLog.WriteToBuffer(activity);
             try
             {
-                aea.RemoveLogs();
+                syncInfo.RemoveLogs();
             }
             catch
             {
             }
 
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
-            afg = "INFO: Before CleanUpNetworkSettings -> ";
-            SyncInfo.Instance.InfoLog.WriteToBuffer(afg);
+            activity = "INFO: Before CleanUpNetworkSettings -> ";
+            SyncInfo.Instance.InfoLog.WriteToBuffer(activity);
             try
             {
                 CleanUpNetworkSettings();
@@ -705,15 +705,15 @@ namespace BELLEBEX
             {
             }
 
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
             try
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("Start TidyUpRequests", false);
-                afg = "INFO: Before TidyUpRequests -> ";
-                SyncInfo.Instance.InfoLog.WriteToBuffer(afg);
+                activity = "INFO: Before TidyUpRequests -> ";
+                SyncInfo.Instance.InfoLog.WriteToBuffer(activity);
                 TidyUpRequests();
                 SyncInfo.Instance.InfoLog.WriteTrace("Finish TidyUpRequests", false);
             }
@@ -721,15 +721,15 @@ namespace BELLEBEX
             {
             }
 
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
             try
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("INFO: Before CleanOrphanedResponses -> ", false);
-                afg = "INFO: Before CleanOrphanedResponses -> ";
-                SyncInfo.Instance.InfoLog.WriteToBuffer(afg);
+                activity = "INFO: Before CleanOrphanedResponses -> ";
+                SyncInfo.Instance.InfoLog.WriteToBuffer(activity);
                 CleanOrphanedResponses();
                 SyncInfo.Instance.InfoLog.WriteTrace("Finish CleanOrphanedResponses", false);
             }
@@ -737,56 +737,56 @@ namespace BELLEBEX
             {
             }
 
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
             try
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("Start CheckInitialData", false);
-                afg = "INFO: Before CheckInitialData -> ";
-                SyncInfo.Instance.InfoLog.WriteToBuffer(afg);
+                activity = "INFO: Before CheckInitialData -> ";
+                SyncInfo.Instance.InfoLog.WriteToBuffer(activity);
                 SyncInfo.Instance.CheckInitialData();
             }
             catch
             {
             }
 
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
             try
             {
-                afg = "INFO: Before CheckFavorites -> ";
-                SyncInfo.Instance.InfoLog.WriteToBuffer(afg);
+                activity = "INFO: Before CheckFavorites -> ";
+                SyncInfo.Instance.InfoLog.WriteToBuffer(activity);
                 SyncInfo.Instance.CheckFavorites();
             }
             catch
             {
             }
 
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
             try
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("Start TidyUpP2PMessages", false);
-                afg = "INFO: Before TidyUpP2PMessages -> ";
-                SyncInfo.Instance.InfoLog.WriteToBuffer(afg);
+                activity = "INFO: Before TidyUpP2PMessages -> ";
+                SyncInfo.Instance.InfoLog.WriteToBuffer(activity);
                 TidyUpP2PMessages();
             }
             catch
             {
             }
 
-            if (aen || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
+            if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
             {
                 return;
             }
-            afg = "INFO: Before SaveMemory -> ";
-            aew.WriteToBuffer(afg);
+            activity = "INFO: Before SaveMemory -> ";
+            logIO.WriteToBuffer(activity);
             try
             {
                 BELDADEX.MiscIO.SaveMemory();
@@ -805,9 +805,9 @@ namespace BELLEBEX
                 return;
             }
 
-            lock (aea.OLNetworks.SyncRoot)
+            lock (syncInfo.OLNetworks.SyncRoot)
             {
-                foreach (OLNetwork Network in aea.OLNetworks)
+                foreach (OLNetwork Network in syncInfo.OLNetworks)
                 {
                     // Every network is checked, even after one fails, so that ErrorText can
                     // collect the errors for all of them.
@@ -820,11 +820,11 @@ namespace BELLEBEX
 
             // The error notification appears at most once while afh stays set, and is held back
             // for one call whenever afi is set. afi is cleared at the end of every call.
-            if (!AllValid && ErrorText != string.Empty && !afh && !afi)
+            if (!AllValid && ErrorText != string.Empty && !ttErrorShown && !ttErrorSuppressed)
             {
-                afh = true;
-                string Title = adz.TransMsg(BELDADEX.LanguageKeys.UnexpectedError);
-                aea.ShowUserNotification(BELDADEX.UserNotification.MessageType.Error, Title, BELDADEX.UserNotification.NotificationButtons.Ok, false, 5, ErrorText, string.Empty, Color.Red, false);
+                ttErrorShown = true;
+                string Title = language.TransMsg(BELDADEX.LanguageKeys.UnexpectedError);
+                syncInfo.ShowUserNotification(BELDADEX.UserNotification.MessageType.Error, Title, BELDADEX.UserNotification.NotificationButtons.Ok, false, 5, ErrorText, string.Empty, Color.Red, false);
             }
 
             if (!AllValid)
@@ -840,7 +840,7 @@ namespace BELLEBEX
                     SyncInfo.Instance.InfoLog.Write("ERROR ValidateCheck: " + ex.ToString(), true);
                 }
             }
-            afi = false;
+            ttErrorSuppressed = false;
         }
 
         /// <summary>
@@ -848,7 +848,7 @@ namespace BELLEBEX
         /// </summary>
         private void CleanUpNetworkSettings()
         {
-            string FilePath = aea.IniData.ConfigPath + Path.DirectorySeparatorChar.ToString() + "NetworkSettings.dat";
+            string FilePath = syncInfo.IniData.ConfigPath + Path.DirectorySeparatorChar.ToString() + "NetworkSettings.dat";
             Hashtable StoredEntries = null;
             Hashtable KeptEntries = new Hashtable();
             try
@@ -860,9 +860,9 @@ namespace BELLEBEX
                     // cannot occur because the Hashtable keys come from the loaded table.
                     foreach (DictionaryEntry Entry in StoredEntries)
                     {
-                        lock (aea.OLNetworks.SyncRoot)
+                        lock (syncInfo.OLNetworks.SyncRoot)
                         {
-                            foreach (OLNetwork Network in aea.OLNetworks)
+                            foreach (OLNetwork Network in syncInfo.OLNetworks)
                             {
                                 if (Entry.Key.ToString() == Network.NetworkID)
                                 {
@@ -879,7 +879,7 @@ namespace BELLEBEX
             }
             catch (Exception ex)
             {
-                aew.Write("ERROR CleanUpNetworkSettings: " + ex.ToString(), true);
+                logIO.Write("ERROR CleanUpNetworkSettings: " + ex.ToString(), true);
             }
         }
     }

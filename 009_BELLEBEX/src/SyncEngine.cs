@@ -72,6 +72,23 @@ namespace BELLEBEX
 
         string activity = Descriptions.NotYet;
 
+        bool snMutexOn;
+        bool stopSyncing;
+        bool isSyncRunning;
+        bool introRunning;
+        bool introPending;
+        bool wakeupFromStandby;
+        bool syncAllNetworks;
+        int syncCallsWithoutFullSync;
+        int readNotificationsCount;
+        int sentRequestFilesCount;
+        int fileDelay;
+        int loadLevel;
+        bool olWatchValidationStarted;
+        bool ttErrorShown;
+        bool ttErrorSuppressed;
+        Hashtable resultsFilePaths = new Hashtable();
+
 
         public SyncEngine(bool useBuffer)
         {
@@ -108,7 +125,7 @@ namespace BELLEBEX
 
                 // The worker thread starts inside the constructor. Every field SNRun reads must be
                 // assigned above this point, or the thread may see it unset.
-                syncRunThread = new Thread(new ThreadStart(SNRun));
+                syncRunThread = new Thread(new ThreadStart(Run));
                 // The apartment state must be set before Start. Setting it afterwards throws.
                 syncRunThread.SetApartmentState(ApartmentState.MTA);
                 syncRunThread.Start();
