@@ -162,6 +162,11 @@ namespace BELVITOR
             if (traceToBuffer)
                 WriteToBuffer(strLine + ";" + error.ToString());
         }
+        /// <summary>A line that is no error.</summary>
+        public void Write(string strLine)
+        {
+            Write(strLine, false);
+        }
         #endregion
 
         #region Write Traces
@@ -174,6 +179,11 @@ namespace BELVITOR
             }
             if (traceToBuffer)
                 WriteToBuffer(strLine);
+        }
+        /// <summary>A trace line that is no error.</summary>
+        public void WriteTrace(string strLine)
+        {
+            WriteTrace(strLine, false);
         }
         #endregion
         #region WriteTraceSection
