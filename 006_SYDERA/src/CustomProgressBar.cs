@@ -1,0 +1,39 @@
+namespace SYDERA
+{
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// A bar drawn as a gradient from StartColor to EndColor, with a highlight on its upper half and a glow line at
+    /// its top edge (the licence page's days bar).
+    /// </summary>
+    public class CustomProgressBar : Control
+    {
+        public CustomProgressBar()
+        {
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw
+                     | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
+        }
+
+        public Color StartColor { get; set; } = Color.Green;
+        public Color EndColor { get; set; } = Color.Red;
+        public Color HighlightColor { get; set; } = Color.White;
+        public Color GlowColor { get; set; } = Color.White;
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Rectangle r = new Rectangle(0, 0, Width - 1, Height - 1);
+            if (r.Width <= 0 || r.Height <= 0) return;
+            using (LinearGradientBrush bar = new LinearGradientBrush(r, StartColor, EndColor, LinearGradientMode.Horizontal))
+                e.Graphics.FillRectangle(bar, r);
+            Rectangle upper = new Rectangle(r.X, r.Y, r.Width, r.Height / 2 + 1);
+            using (LinearGradientBrush shine = new LinearGradientBrush(upper, Color.FromArgb(120, HighlightColor), Color.FromArgb(0, HighlightColor), LinearGradientMode.Vertical))
+                e.Graphics.FillRectangle(shine, upper);
+            using (Pen glow = new Pen(Color.FromArgb(160, GlowColor)))
+                e.Graphics.DrawLine(glow, r.Left + 1, r.Top + 1, r.Right - 1, r.Top + 1);
+            using (Pen border = new Pen(Color.FromArgb(90, Color.Black)))
+                e.Graphics.DrawRectangle(border, r);
+        }
+    }
+}
