@@ -28,11 +28,11 @@ namespace BELLEBEX
 			string hist;
 
 			// xg records whether profile logon succeeded and is false until Profile_Logon returns.
-			this.xs = importIntoExisting;
-			this.xg = false;
-			SyncInfo.Instance.InfoLog.WriteTrace("Initial import, previous network status: " + this.ww.ToString("G"), false);
+			this.importIntoExisting = importIntoExisting;
+			this.loaded = false;
+			SyncInfo.Instance.InfoLog.WriteTrace("Initial import, previous network status: " + this.networkStatus.ToString("G"), false);
 			// The previous status is logged before being overwritten with failed.
-			ww = NetworkStatus.failed;
+			networkStatus = NetworkStatus.failed;
 
 			try 
 			{
@@ -83,10 +83,10 @@ namespace BELLEBEX
 				SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.InfoText(157), false);
 				
 				// check networkpath
-				if (!Directory.Exists(this.xj)) 
+				if (!Directory.Exists(this.fileSharingPath)) 
 				{
 					SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.FileIOError(105), false);
-					string errMessage = SyncInfo.Instance.Language.TransMsg(LanguageKeys.errmsg_syncwizard_networkpath).Replace("%1", this.xj);
+					string errMessage = SyncInfo.Instance.Language.TransMsg(LanguageKeys.errmsg_syncwizard_networkpath).Replace("%1", this.fileSharingPath);
 					MessageBox.Show(errMessage);
 					AbortImport();
 					return;
@@ -95,8 +95,8 @@ namespace BELLEBEX
 				SyncInfo.Instance.InfoLog.Write(ErrorIO.InfoText(120), false);
 
 				this.Profile_LoadInitialData(profileName, storeInfo, importIntoExisting);
-				this.xg = this.Profile_Logon();
-				if (this.xg == false) 
+				this.loaded = this.Profile_Logon();
+				if (this.loaded == false) 
 				{
 					SyncInfo.Instance.InfoLog.Write(ErrorIO.OLError(101), true);
 					AbortImport();
@@ -119,7 +119,7 @@ namespace BELLEBEX
 
 				try 
 				{
-					if (SyncInfo.Instance.OLProcessor.TranslationTableExists(this.wy)) 
+					if (SyncInfo.Instance.OLProcessor.TranslationTableExists(this.networkID)) 
 					{
 						string translationTablePath = SyncInfo.Instance.IniData.TranslationPath;
 						string translationTablePathWithFileName = translationTablePath + Path.DirectorySeparatorChar + Defs.TRANSLATIONTABLEFILENAME;
@@ -138,15 +138,15 @@ namespace BELLEBEX
 				Application.DoEvents();
 
 				curfilenum = 0;
-				folderPercD = new double[this.xl.Count];
+				folderPercD = new double[this.foldersList.Count];
 				if (folderPercD.Length > 1) 
 				{
 					// Count images to be imported
 
-					foreach (OLFolder folderEntry in xl) 
+					foreach (OLFolder folderEntry in foldersList) 
 					{
 						folderPercD[curfilenum] = 0;
-						string exportpath1 = this.xj;
+						string exportpath1 = this.fileSharingPath;
 						files = System.IO.Directory.GetFiles(exportpath1, Defs.DATAFILEPREFIX + folderEntry.FolderID + ".*");
 						foreach (string file1 in files) 
 						{
@@ -203,16 +203,16 @@ namespace BELLEBEX
 
 								
 				// identify profile to be imported into
-				undoProfileName = this.xk.Profile;
-				string undoFolderName = Defs.UNDOFOLDERNAME + this.wx;
+				undoProfileName = this.storeInfo.Profile;
+				string undoFolderName = Defs.UNDOFOLDERNAME + this.networkName;
 				string undoStartName = undoFolderName;
 
 				int rufCount = 1;
-				SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.InfoText(123) + undoProfileName + ErrorIO.InfoText(124) + this.xk.MapiID + ErrorIO.InfoText(126) + undoStartName + ErrorIO.InfoText(236), false);
+				SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.InfoText(123) + undoProfileName + ErrorIO.InfoText(124) + this.storeInfo.MapiID + ErrorIO.InfoText(126) + undoStartName + ErrorIO.InfoText(236), false);
 
 				// A free undo folder name is found by appending the separator and a counter that
 				// starts at 1, so earlier undo folders are never reused.
-				while (SyncInfo.Instance.OLProcessor.IsFolderExists(undoProfileName, this.xk.MapiID, undoStartName, out hist)) 
+				while (SyncInfo.Instance.OLProcessor.IsFolderExists(undoProfileName, this.storeInfo.MapiID, undoStartName, out hist)) 
 				{
 					undoStartName = undoFolderName + Defs.UNDOFOLDERSEPERATOR + (rufCount++);
 				}
@@ -220,7 +220,7 @@ namespace BELLEBEX
 
 				// import all export-folders
 				bool createNothingFolderCheck = false;
-				foreach (OLFolder folderEntry in xl) 
+				foreach (OLFolder folderEntry in foldersList) 
 				{	
 					int oldSize = 0;
 					waitDialog1.lblStatusDescription2.Text = string.Empty;
@@ -234,15 +234,15 @@ namespace BELLEBEX
 					waitDialog1.Refresh();
 					Application.DoEvents();
 					waitDialog1.BringToFront();
-					if (SyncInfo.Instance.OLProcessor.IsFolderExists(undoProfileName, this.xk.MapiID, folderEntry.FolderPath, out hist)) 
+					if (SyncInfo.Instance.OLProcessor.IsFolderExists(undoProfileName, this.storeInfo.MapiID, folderEntry.FolderPath, out hist)) 
 					{
-						oldSize = SyncInfo.Instance.OLProcessor.GetFolderCapacity(undoProfileName, this.xk.MapiID, folderEntry.FolderPath);
-						SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.InfoText(188) + undoProfileName + ErrorIO.InfoText(187) + this.xk.MapiID + ErrorIO.InfoText(123) + folderEntry.FolderPath + ErrorIO.InfoText(190) + oldSize.ToString(), false);
+						oldSize = SyncInfo.Instance.OLProcessor.GetFolderCapacity(undoProfileName, this.storeInfo.MapiID, folderEntry.FolderPath);
+						SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.InfoText(188) + undoProfileName + ErrorIO.InfoText(187) + this.storeInfo.MapiID + ErrorIO.InfoText(123) + folderEntry.FolderPath + ErrorIO.InfoText(190) + oldSize.ToString(), false);
 					}
 
 					// create folder
-					SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(103) + folderName + ErrorIO.InfoText(191) + undoProfileName + ErrorIO.InfoText(124) + this.xk.MapiID + ErrorIO.InfoText(181) + parentPath + ErrorIO.InfoText(192) + folderEntry.FolderType + ErrorIO.InfoText(236), false);
-					string folderMapiID2 = SyncInfo.Instance.OLProcessor.CreateFolder(folderName, undoProfileName, this.xk.MapiID, parentPath, folderEntry.FolderType);
+					SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(103) + folderName + ErrorIO.InfoText(191) + undoProfileName + ErrorIO.InfoText(124) + this.storeInfo.MapiID + ErrorIO.InfoText(181) + parentPath + ErrorIO.InfoText(192) + folderEntry.FolderType + ErrorIO.InfoText(236), false);
+					string folderMapiID2 = SyncInfo.Instance.OLProcessor.CreateFolder(folderName, undoProfileName, this.storeInfo.MapiID, parentPath, folderEntry.FolderType);
 
 					folderEntry.FolderMapiID = folderMapiID2;
 
@@ -266,9 +266,9 @@ namespace BELLEBEX
 							// moving, so an import into empty folders leaves no undo root.
 							if (!createNothingFolderCheck) 
 							{
-								SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(103) + undoStartName + ErrorIO.InfoText(191) + undoProfileName + ErrorIO.InfoText(124) + this.xk.MapiID + ErrorIO.InfoText(181) + string.Empty + ErrorIO.InfoText(193), false);
+								SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(103) + undoStartName + ErrorIO.InfoText(191) + undoProfileName + ErrorIO.InfoText(124) + this.storeInfo.MapiID + ErrorIO.InfoText(181) + string.Empty + ErrorIO.InfoText(193), false);
 
-								SyncInfo.Instance.OLProcessor.CreateFolder(undoStartName, undoProfileName, this.xk.MapiID, string.Empty, "IPF.Note");
+								SyncInfo.Instance.OLProcessor.CreateFolder(undoStartName, undoProfileName, this.storeInfo.MapiID, string.Empty, "IPF.Note");
 								createNothingFolderCheck = true;
 							}
 
@@ -277,12 +277,12 @@ namespace BELLEBEX
 							Application.DoEvents();
 							waitDialog1.BringToFront();
 
-							SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(103) + undoParentFolderName + ErrorIO.InfoText(191) + undoProfileName + ErrorIO.InfoText(124) + this.xk.MapiID + ErrorIO.InfoText(181) + undoFolderpath + ErrorIO.InfoText(192) + folderEntry.FolderType + ErrorIO.InfoText(236), false);
+							SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(103) + undoParentFolderName + ErrorIO.InfoText(191) + undoProfileName + ErrorIO.InfoText(124) + this.storeInfo.MapiID + ErrorIO.InfoText(181) + undoFolderpath + ErrorIO.InfoText(192) + folderEntry.FolderType + ErrorIO.InfoText(236), false);
 							// The undo copy of the folder must exist before its content can be
 							// moved into it.
-							SyncInfo.Instance.OLProcessor.CreateFolder(undoParentFolderName, undoProfileName, this.xk.MapiID, undoFolderpath, folderEntry.FolderType);
-							SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(110) + undoProfileName + ErrorIO.InfoText(124) + this.xk.MapiID + ErrorIO.InfoText(111) + oldPath + ErrorIO.InfoText(181) + newPath + ErrorIO.InfoText(236), false);
-							SyncInfo.Instance.OLProcessor.MoveFolderContent(undoProfileName, this.xk.MapiID, oldPath, newPath);
+							SyncInfo.Instance.OLProcessor.CreateFolder(undoParentFolderName, undoProfileName, this.storeInfo.MapiID, undoFolderpath, folderEntry.FolderType);
+							SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.OLError(110) + undoProfileName + ErrorIO.InfoText(124) + this.storeInfo.MapiID + ErrorIO.InfoText(111) + oldPath + ErrorIO.InfoText(181) + newPath + ErrorIO.InfoText(236), false);
+							SyncInfo.Instance.OLProcessor.MoveFolderContent(undoProfileName, this.storeInfo.MapiID, oldPath, newPath);
 
 							statusrepresentationStr1 = SyncInfo.Instance.Language.TransMsg(LanguageKeys.form_generaluser_sstatus_it_progressbar_appitemscheck);
 							statusrepresentationStr2 = SyncInfo.Instance.Language.TransMsg(LanguageKeys.form_generaluser_sstatus_it_progressbar_movecontent);
@@ -341,14 +341,14 @@ namespace BELLEBEX
 
 				// The status stays failed for the whole import; nothing in this method sets a
 				// success status.
-				this.ww = NetworkStatus.failed;
+				this.networkStatus = NetworkStatus.failed;
 
 				WritePrivateNetworkFile(true);
 				// hist is reused here as the initial version history passed to every ImportFolder
 				// call.
-				hist = OLVersionDBItem.GetInitialHistory(this.xq.CreationDate, this.xq.Creator, 0);
+				hist = OLVersionDBItem.GetInitialHistory(this.initialData.CreationDate, this.initialData.Creator, 0);
 	
-				foreach (OLFolder folderEntry in xl) 
+				foreach (OLFolder folderEntry in foldersList) 
 				{
 					if (waitDialog1.AbortedByUser) 
 					{
@@ -358,7 +358,7 @@ namespace BELLEBEX
 
 					// A null team means this peer was removed from the group mid-import. The loop
 					// stops, and the flag is turned into an UninvitedException after the loop.
-					if (this.xu == null) 
+					if (this.p2pTeam == null) 
 					{
 						SyncInfo.Instance.UninvitedDuringImport = true;
 						break;
@@ -370,7 +370,7 @@ namespace BELLEBEX
 					Application.DoEvents();
 
 					// add all attachment streams to docfileFolder
-					files = System.IO.Directory.GetFiles(this.xj, Defs.ATTACHMENTFILEPREFIX + this.InitialData.DataFileID + @"." + folderEntry.FolderID + ".*");
+					files = System.IO.Directory.GetFiles(this.fileSharingPath, Defs.ATTACHMENTFILEPREFIX + this.InitialData.DataFileID + @"." + folderEntry.FolderID + ".*");
 					numoffiles = files.Length;
 					int attcount = 1;
 					foreach (string file in files) 
@@ -388,7 +388,7 @@ namespace BELLEBEX
 					try 
 					{
 						SyncInfo.Instance.InfoLog.WriteTrace(ErrorIO.InfoText(133) + folderEntry.FolderID + ErrorIO.InfoText(128) + exportpath + ErrorIO.InfoText(135) + folderEntry.FolderID + ErrorIO.InfoText(138) + SyncInfo.Instance.IniData.TempPath + ErrorIO.InfoText(139) + importIntoRealProfile.ToString() + ErrorIO.InfoText(236), false);
-						SyncInfo.Instance.OLProcessor.ImportFolder(this.wy, folderEntry.FolderID, exportpath, folderEntry.FolderID, SyncInfo.Instance.IniData.TempPath, importIntoRealProfile, false, doNotSupportUndoFallback, xq.CreationDate, xq.Creator, 0, hist);
+						SyncInfo.Instance.OLProcessor.ImportFolder(this.networkID, folderEntry.FolderID, exportpath, folderEntry.FolderID, SyncInfo.Instance.IniData.TempPath, importIntoRealProfile, false, doNotSupportUndoFallback, initialData.CreationDate, initialData.Creator, 0, hist);
 
 						double calcStart = 0;
 						if (curfilenum == 0) 
@@ -530,7 +530,7 @@ namespace BELLEBEX
 
 				// Links are regenerated only after every folder is imported, because references
 				// may cross folders. A failure here is logged and the remaining folders still run.
-				foreach (OLFolder folderEntry in xl) 
+				foreach (OLFolder folderEntry in foldersList) 
 				{
 					try 
 					{
@@ -606,20 +606,20 @@ namespace BELLEBEX
 		{
 			// delete/leave Networkgroup in P2P-Network; use reinviteNetworkGroup if reinvite is set to true
 
-			if (this.xv == 0) 
+			if (this.teamID == 0) 
 			{
 				SyncInfo.Instance.InfoLog.Write(@"networkGroupID not set! No delete/leave nor reinvitation possible - returning..", false);
 				return true;
 			}
 
 			IP2PProcessor p2p = SyncInfo.Instance.P2PProcessor;
-			this.xu = p2p.GetTeam(this.xv);
+			this.p2pTeam = p2p.GetTeam(this.teamID);
 			
 			// A missing team with a status other than none means the group is already gone, so
 			// there is nothing left to do.
-			if (this.ww != NetworkStatus.none && this.xu == null) 
+			if (this.networkStatus != NetworkStatus.none && this.p2pTeam == null) 
 			{
-				SyncInfo.Instance.InfoLog.Write(@"The old teamspace has already been deleted or left by this peer: " + this.wx, false);
+				SyncInfo.Instance.InfoLog.Write(@"The old teamspace has already been deleted or left by this peer: " + this.networkName, false);
 				return true;
 			}
 
@@ -630,8 +630,8 @@ namespace BELLEBEX
 				{
 					return false;
 				}
-				SyncInfo.Instance.InfoLog.WriteTrace(@"Saving/Deleting/Leaving networkgroup " + this.xu.ToString() + @"..", false);
-				if (SyncInfo.Instance.P2PProcessor.SCNDeleteTeam(this.xu) == false) 
+				SyncInfo.Instance.InfoLog.WriteTrace(@"Saving/Deleting/Leaving networkgroup " + this.p2pTeam.ToString() + @"..", false);
+				if (SyncInfo.Instance.P2PProcessor.SCNDeleteTeam(this.p2pTeam) == false) 
 				{
 					SyncInfo.Instance.InfoLog.Write(@"Could not delete or leave networkgroup: " + SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
 					return false;
@@ -640,15 +640,15 @@ namespace BELLEBEX
 			else 
 			{
 				// or the invitee is uninvited from the networkgroup
-				if (this.xh != null) 
+				if (this.thisPeer != null) 
 				{			
 					bool foundotherpeerid = false;
 				
-					foreach (SNNetworkPeer peerEntry in this.xm) 
+					foreach (SNNetworkPeer peerEntry in this.peerList) 
 					{
 						// Emails are compared without case. The same user on another PeerID means
 						// the user has other devices in the group.
-						if (peerEntry.UserEmail.ToLower() == this.xh.UserEmail.ToLower() && peerEntry.PeerID != this.xh.PeerID) 
+						if (peerEntry.UserEmail.ToLower() == this.thisPeer.UserEmail.ToLower() && peerEntry.PeerID != this.thisPeer.PeerID) 
 						{
 							foundotherpeerid = true; 
 							break;
@@ -665,8 +665,8 @@ namespace BELLEBEX
 					// removed.
 					if (foundotherpeerid || reinvite) 
 					{
-						SyncInfo.Instance.InfoLog.WriteTrace(@"Deleting peerid from networkgroup " + this.xu.ToString() + @": " + this.xh.P2PPeerID.ToString() + @"..", false);
-						if (SyncInfo.Instance.P2PProcessor.SCNRemovePeer(this.xu, this.xh.P2PPeerID) == false) 
+						SyncInfo.Instance.InfoLog.WriteTrace(@"Deleting peerid from networkgroup " + this.p2pTeam.ToString() + @": " + this.thisPeer.P2PPeerID.ToString() + @"..", false);
+						if (SyncInfo.Instance.P2PProcessor.SCNRemovePeer(this.p2pTeam, this.thisPeer.P2PPeerID) == false) 
 						{
 							SyncInfo.Instance.InfoLog.Write(@"Could not delete peerid: " + SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
 							return false;
@@ -674,8 +674,8 @@ namespace BELLEBEX
 					} 
 					else 
 					{
-						SyncInfo.Instance.InfoLog.Write(@"Deleting user from networkgroup " + this.xu.ToString() + @": " + this.xh.UserEmail + @"..", false);
-						if (SyncInfo.Instance.P2PProcessor.SCNRemoveUser(this.xu, this.xh.UserEmail) == false) 
+						SyncInfo.Instance.InfoLog.Write(@"Deleting user from networkgroup " + this.p2pTeam.ToString() + @": " + this.thisPeer.UserEmail + @"..", false);
+						if (SyncInfo.Instance.P2PProcessor.SCNRemoveUser(this.p2pTeam, this.thisPeer.UserEmail) == false) 
 						{
 							SyncInfo.Instance.InfoLog.Write(@"Could not delete user: " + SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
 							return false;

@@ -21,19 +21,19 @@ namespace BELLEBEX
         /// </summary>
         public bool Remove()
         {
-            SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove network " + this.wx + " with id " + this.wy, false);
+            SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove network " + this.networkName + " with id " + this.networkID, false);
 
             //Remove whole FolderLocalData directory of this network
-            if (this.xj != string.Empty)
+            if (this.fileSharingPath != string.Empty)
             {
-                if (Directory.Exists(this.xj))
+                if (Directory.Exists(this.fileSharingPath))
                 {
-                    SyncInfo.Instance.InfoLog.Write("OLNetwork::Remove delete " + this.xj, false);
+                    SyncInfo.Instance.InfoLog.Write("OLNetwork::Remove delete " + this.fileSharingPath, false);
                     // The path is copied and the field blanked before the watchers are
                     // re-initialised, so the watchers no longer point into the folder that is
                     // about to be deleted recursively.
-                    string privateFilesPath = this.xj;
-                    this.xj = string.Empty;
+                    string privateFilesPath = this.fileSharingPath;
+                    this.fileSharingPath = string.Empty;
                     SyncInfo.Instance.SyncEngine.InitRequestWatchers();
                     try
                     {
@@ -49,18 +49,18 @@ namespace BELLEBEX
             }
 
             //remove the private network file
-            if (this.xi != string.Empty)
+            if (this.privateFilePath != string.Empty)
             {
-                if (System.IO.File.Exists(this.xi))
+                if (System.IO.File.Exists(this.privateFilePath))
                 {
-                    SyncInfo.Instance.InfoLog.Write("OLNetwork::Remove delete " + this.xi, false);
+                    SyncInfo.Instance.InfoLog.Write("OLNetwork::Remove delete " + this.privateFilePath, false);
                     try
                     {
                         // A false return and an exception are both only logged, and the method
                         // still returns true at the end.
-                        if (!FileIO.DeleteFileComplete(this.xi))
+                        if (!FileIO.DeleteFileComplete(this.privateFilePath))
                         {
-                            SyncInfo.Instance.InfoLog.Write("OLNetwork::Remove failed to remove " + this.xi, true);
+                            SyncInfo.Instance.InfoLog.Write("OLNetwork::Remove failed to remove " + this.privateFilePath, true);
                         }
                         else
                             SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove succeeded", false);
@@ -73,7 +73,7 @@ namespace BELLEBEX
             }
 
             //Remove all its request messages
-            if (this.ww == NetworkStatus.ready)
+            if (this.networkStatus == NetworkStatus.ready)
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove delete response messages", false);
                 SyncInfo.Instance.SyncEngine.DeleteResponseMessagesOfNetwork(this);
@@ -82,7 +82,7 @@ namespace BELLEBEX
             }
 
             //Refresh file lists
-            if (this.ww == NetworkStatus.ready)
+            if (this.networkStatus == NetworkStatus.ready)
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove refresh file lists", false);
                 // The private network file was already deleted above, so the reloaded state no
@@ -93,13 +93,13 @@ namespace BELLEBEX
 
             // The folder match is left in the registry when the flag is set, even for a ready
             // network.
-            if (this.ww == NetworkStatus.ready && !this.xs)
+            if (this.networkStatus == NetworkStatus.ready && !this.importIntoExisting)
             {
-                this.RemoveFolderMatchFromRegistry(this.wx, this.xk.Profile, this.xk.MapiID, this.xl, true);
+                this.RemoveFolderMatchFromRegistry(this.networkName, this.storeInfo.Profile, this.storeInfo.MapiID, this.foldersList, true);
             }
 
             //delete the network
-            if (this.ww == NetworkStatus.ready)
+            if (this.networkStatus == NetworkStatus.ready)
             {
                 try
                 {
@@ -117,13 +117,13 @@ namespace BELLEBEX
             // This resolves to a directory named after the network, one level above the private
             // files path, for example "<private>\..\<name>". It is checked with Directory.Exists
             // even though the variable name says file.
-            string sendersReceiversFile = SyncInfo.Instance.NetworkPrivateFilesPath + System.IO.Path.DirectorySeparatorChar.ToString() + ".." + System.IO.Path.DirectorySeparatorChar.ToString() + this.wy;
+            string sendersReceiversFile = SyncInfo.Instance.NetworkPrivateFilesPath + System.IO.Path.DirectorySeparatorChar.ToString() + ".." + System.IO.Path.DirectorySeparatorChar.ToString() + this.networkID;
             if (System.IO.Directory.Exists(sendersReceiversFile))
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove local setting file exists", false);
                 try
                 {
-                    System.IO.Directory.Delete(SyncInfo.Instance.NetworkPrivateFilesPath + System.IO.Path.DirectorySeparatorChar.ToString() + ".." + System.IO.Path.DirectorySeparatorChar.ToString() + this.wy, true);
+                    System.IO.Directory.Delete(SyncInfo.Instance.NetworkPrivateFilesPath + System.IO.Path.DirectorySeparatorChar.ToString() + ".." + System.IO.Path.DirectorySeparatorChar.ToString() + this.networkID, true);
                     SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove local setting file deleted", false);
                 }
                 catch (Exception exp)
@@ -133,12 +133,12 @@ namespace BELLEBEX
             }
 
             //Delete match and version data files
-            string matchFilePath = SyncInfo.Instance.IniData.ConfigPath + Path.DirectorySeparatorChar.ToString() + "match" + Path.DirectorySeparatorChar.ToString() + this.wy + Path.DirectorySeparatorChar.ToString() + "data.xml";
-            string versionFilePath = SyncInfo.Instance.IniData.ConfigPath + Path.DirectorySeparatorChar.ToString() + "olsync" + Path.DirectorySeparatorChar.ToString() + this.wy + Path.DirectorySeparatorChar.ToString() + "data.xml";
+            string matchFilePath = SyncInfo.Instance.IniData.ConfigPath + Path.DirectorySeparatorChar.ToString() + "match" + Path.DirectorySeparatorChar.ToString() + this.networkID + Path.DirectorySeparatorChar.ToString() + "data.xml";
+            string versionFilePath = SyncInfo.Instance.IniData.ConfigPath + Path.DirectorySeparatorChar.ToString() + "olsync" + Path.DirectorySeparatorChar.ToString() + this.networkID + Path.DirectorySeparatorChar.ToString() + "data.xml";
             DeleteFileComplete(matchFilePath);
             DeleteFileComplete(versionFilePath);
 
-            SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove localpath " + this.wx + " with name " + this.wy, false);
+            SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::Remove localpath " + this.networkName + " with name " + this.networkID, false);
 
             return true;
         }
@@ -170,8 +170,8 @@ namespace BELLEBEX
 		/// </summary>
 		public void TeamDeleted()
 		{
-			this.xv = 0;
-			this.xu = null;
+			this.teamID = 0;
+			this.p2pTeam = null;
 		}
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace BELLEBEX
 
             // This matches every file "match<id>*.sdb" in the folder local data directory, so the
             // files of one id and of any id that begins with it are removed together.
-            string[] files = System.IO.Directory.GetFiles(this.xj, "match" + dataFileID + "*.sdb");
+            string[] files = System.IO.Directory.GetFiles(this.fileSharingPath, "match" + dataFileID + "*.sdb");
             foreach (string strFile in files)
             {
                 try
@@ -214,12 +214,12 @@ namespace BELLEBEX
         {
             // The team is fetched again each time, so the cached team reflects the current
             // peer-to-peer state and may become null.
-            this.xu = SyncInfo.Instance.P2PProcessor.GetTeam(this.xv);
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.teamID);
 
             string customData = string.Empty;
-            if (this.xu != null)
+            if (this.p2pTeam != null)
             {
-                customData = this.xu.CustomData;
+                customData = this.p2pTeam.CustomData;
                 if (customData != string.Empty)
                 {
                     XmlDocument teamXml = new XmlDocument();
@@ -235,7 +235,7 @@ namespace BELLEBEX
                     }
                     catch (Exception exp)
                     {
-                        this.ReportOLSetupError("Network " + this.wy + " custom data of team is not valid");
+                        this.ReportOLSetupError("Network " + this.networkID + " custom data of team is not valid");
                         SyncInfo.Instance.InfoLog.Write("OLNetwork::LoadNetworkInfoFromTeam: " + exp.ToString(), true);
                         return false;
                     }
@@ -244,17 +244,17 @@ namespace BELLEBEX
 
             // This is only reached when there is no team or when its custom data is empty. Both
             // cases are reported as setup errors and return false.
-            if (this.xu == null)
+            if (this.p2pTeam == null)
             {
-                this.ReportOLSetupError("Network " + this.wy + " team is null");
-                SyncInfo.Instance.InfoLog.Write("OLNetwork::LoadNetworkInfoFromTeam " + this.wy + " team is null", true);
+                this.ReportOLSetupError("Network " + this.networkID + " team is null");
+                SyncInfo.Instance.InfoLog.Write("OLNetwork::LoadNetworkInfoFromTeam " + this.networkID + " team is null", true);
                 return false;
             }
             //custom data of the team is empty
             if (customData == string.Empty)
             {
-                this.ReportOLSetupError("Network " + this.wy + " team does not have custom data");
-                SyncInfo.Instance.InfoLog.Write("OLNetwork::LoadNetworkInfoFromTeam " + this.wy + " team does not have custom data", true);
+                this.ReportOLSetupError("Network " + this.networkID + " team does not have custom data");
+                SyncInfo.Instance.InfoLog.Write("OLNetwork::LoadNetworkInfoFromTeam " + this.networkID + " team does not have custom data", true);
                 return false;
             }
 
@@ -264,34 +264,34 @@ namespace BELLEBEX
 		public void ReadAllPeerInfo()
 		{
             // A network that is not set up keeps its existing peer lists untouched.
-            if (this.ww == NetworkStatus.notSetup)
+            if (this.networkStatus == NetworkStatus.notSetup)
             {
                 return;
             }
 
-            this.xu = SyncInfo.Instance.P2PProcessor.GetTeam(this.xv);
-            if (this.xu != null)
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.teamID);
+            if (this.p2pTeam != null)
             {
                 ArrayList peers = new ArrayList();
                 // The sender and receiver lists are cleared before peers are read, so a failure in
                 // GetPeersOfTeam leaves them empty while the peer list keeps its old contents.
-                this.xn.Clear();
-                this.xo.Clear();
+                this.mobilePeers.Clear();
+                this.notMobilePeers.Clear();
 
-                ArrayList newPeers = SyncInfo.Instance.P2PProcessor.GetPeersOfTeam(this.xu);
+                ArrayList newPeers = SyncInfo.Instance.P2PProcessor.GetPeersOfTeam(this.p2pTeam);
 
                 foreach (Peer peer in newPeers)
                 {
                     if (peer == null)
                         continue;
 
-                    SNNetworkPeer p = new SNNetworkPeer(this.xu, peer);
+                    SNNetworkPeer p = new SNNetworkPeer(this.p2pTeam, peer);
                     // A peer without a stored role is classed by email, compared
                     // case-insensitively with the network's admin address. It becomes remoteAdmin
                     // on a match and remoteUser otherwise.
                     if (p.Role == Role.undefined)
                     {
-                        if (this.wz.ToLower() == p.UserEmail.ToLower())
+                        if (this.ownerEmail.ToLower() == p.UserEmail.ToLower())
                             p.Role = Role.remoteAdmin;
                         else
                             p.Role = Role.remoteUser;
@@ -309,16 +309,16 @@ namespace BELLEBEX
                         // sender list. Any other id puts it in the receiver list.
                         if (p.PeerID.StartsWith("{") && p.PeerID.EndsWith("}"))
                         {
-                            lock (this.xn.SyncRoot)
+                            lock (this.mobilePeers.SyncRoot)
                             {
-                                this.xn.Add(p);
+                                this.mobilePeers.Add(p);
                             }
                         }
                         else
                         {
-                            lock (this.xo.SyncRoot)
+                            lock (this.notMobilePeers.SyncRoot)
                             {
-                                this.xo.Add(p);
+                                this.notMobilePeers.Add(p);
                             }
                         }
                     }
@@ -327,7 +327,7 @@ namespace BELLEBEX
                         SyncInfo.Instance.InfoLog.Write("The data isn't set and will be ignored " + peer.NameAndDevice, true);
                     }
                 }
-                SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::ReadAllPeerInfo retrieved peers:" + peers.Count.ToString() + " senders:" + this.xn.Count.ToString() + " receivers" + this.xo.Count.ToString(), false);
+                SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::ReadAllPeerInfo retrieved peers:" + peers.Count.ToString() + " senders:" + this.mobilePeers.Count.ToString() + " receivers" + this.notMobilePeers.Count.ToString(), false);
                 foreach (SNNetworkPeer p2 in peers)
                 {
                     // Role corrections happen only once license info is loaded; before that, roles
@@ -337,14 +337,14 @@ namespace BELLEBEX
                         //admin is not allowed by the license
                         if (p2.Role == Role.localAdmin && p2.PeerID == SyncInfo.Instance.ThisPeer.PeerID && !SyncInfo.Instance.LicenseInfo.AdminAllowed)
                         {
-                            if (this.wz.ToLower() == p2.UserEmail.ToLower())
+                            if (this.ownerEmail.ToLower() == p2.UserEmail.ToLower())
                                 p2.Role = Role.unlicensedAdmin;
                             else
                                 p2.Role = Role.localUser;
 
                             // The downgraded role is written back to the peer's custom data so
                             // other members see it.
-                            p2.WritePeerCustomData(this.xv, false);
+                            p2.WritePeerCustomData(this.teamID, false);
                         }
 
                         //this is me
@@ -362,27 +362,27 @@ namespace BELLEBEX
 
                     if (SyncInfo.Instance.ThisPeer.PeerID == p2.PeerID)
                     {
-                        this.xh = p2;
+                        this.thisPeer = p2;
                     }
                 }
                 // The lock is taken on the old list object while the field is replaced, so readers
                 // that lock on the new list are not held back by it.
-                lock (this.xm)
+                lock (this.peerList)
                 {
-                    this.xm = peers;
+                    this.peerList = peers;
                 }
                 //create dummy SNNetworkPeer only for this network before making first connection to storepoint and writing peer info
-                if (this.xh == null)
+                if (this.thisPeer == null)
                 {
                         if (SyncInfo.Instance.ThisPeer != null)
                         {
                             SyncInfo.Instance.InfoLog.Write("OLNetwork::ReadAllPeerInfo new peer identity not recognized???????", true);
                             bool isLocalAdmin = false;
-                            if (this.wz.ToLower() == SyncInfo.Instance.ThisPeer.EmailAddress.ToLower())
+                            if (this.ownerEmail.ToLower() == SyncInfo.Instance.ThisPeer.EmailAddress.ToLower())
                                 isLocalAdmin = true;
 
-                            this.xh = new SNNetworkPeer(SyncInfo.Instance.ThisPeer, isLocalAdmin ? Role.localAdmin : Role.localUser, SyncInfo.Instance.ThisPeer.EmailAddress, SyncInfo.Instance.P2PProcessor.PeerUniqueId);
-                            this.xh.OnlineState = true;
+                            this.thisPeer = new SNNetworkPeer(SyncInfo.Instance.ThisPeer, isLocalAdmin ? Role.localAdmin : Role.localUser, SyncInfo.Instance.ThisPeer.EmailAddress, SyncInfo.Instance.P2PProcessor.PeerUniqueId);
+                            this.thisPeer.OnlineState = true;
                         }
                 }
             }
@@ -391,8 +391,8 @@ namespace BELLEBEX
 		[CLSCompliant(false)]
 		public void ReadPeerInfoByP2PPeerID(SNNetworkPeer peer, bool online)
 		{
-			this.xu = SyncInfo.Instance.P2PProcessor.GetTeam(this.xv);
-			if (this.xu == null)
+			this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.teamID);
+			if (this.p2pTeam == null)
 			{
 				return;
 			}
@@ -400,7 +400,7 @@ namespace BELLEBEX
 			ulong uniqueId = peer.P2PPeerID;		
 			SNNetworkPeer resetPeer = null;
 			
-			ArrayList newPeers = SyncInfo.Instance.P2PProcessor.GetPeersOfTeam(this.xu);
+			ArrayList newPeers = SyncInfo.Instance.P2PProcessor.GetPeersOfTeam(this.p2pTeam);
 			foreach (Peer p in newPeers)
 			{
 				if (p.UniqueId == uniqueId)
@@ -408,17 +408,17 @@ namespace BELLEBEX
                     // The cached peer is reused only when its last custom data is non-empty and
                     // equal to what the team now holds; otherwise it is rebuilt with the same role
                     // rules as ReadAllPeerInfo.
-                    if (peer.LastCustomData != string.Empty && peer.LastCustomData == p.GetCustomData(this.xu.UniqueId))
+                    if (peer.LastCustomData != string.Empty && peer.LastCustomData == p.GetCustomData(this.p2pTeam.UniqueId))
                     {
                         resetPeer = peer;
 						resetPeer.OnlineState = online;
                     }
                     else
                     {
-                        resetPeer = new SNNetworkPeer(this.xu, p);
+                        resetPeer = new SNNetworkPeer(this.p2pTeam, p);
                         if (resetPeer.Role == Role.undefined)
                         {
-                            if (this.wz.ToLower() == resetPeer.UserEmail.ToLower())
+                            if (this.ownerEmail.ToLower() == resetPeer.UserEmail.ToLower())
                                 resetPeer.Role = Role.remoteAdmin;
                             else
                                 resetPeer.Role = Role.remoteUser;
@@ -430,12 +430,12 @@ namespace BELLEBEX
                             //admin is not allowed by the license
                             if (resetPeer.Role == Role.localAdmin && resetPeer.PeerID == SyncInfo.Instance.ThisPeer.PeerID && !SyncInfo.Instance.LicenseInfo.AdminAllowed)
                             {
-                                if (this.wz.ToLower() == resetPeer.UserEmail.ToLower())
+                                if (this.ownerEmail.ToLower() == resetPeer.UserEmail.ToLower())
                                     resetPeer.Role = Role.unlicensedAdmin;
                                 else
                                     resetPeer.Role = Role.localUser;
 
-                                resetPeer.WritePeerCustomData(this.xv, false);
+                                resetPeer.WritePeerCustomData(this.teamID, false);
                             }
 
                             //this is me
@@ -444,7 +444,7 @@ namespace BELLEBEX
                                 //if the role is not recognized or this is a remote admin or user then this peer is as receiver                      
                                 if (resetPeer.Role == Role.undefined || resetPeer.Role == Role.remoteAdmin || resetPeer.Role == Role.remoteUser)
                                 {
-                                    this.RestoreSendersReceiversRoles(resetPeer, this.xm);
+                                    this.RestoreSendersReceiversRoles(resetPeer, this.peerList);
                                 }
                             }
                         }
@@ -452,7 +452,7 @@ namespace BELLEBEX
                     //this is me
                     if (SyncInfo.Instance.ThisPeer.PeerID == resetPeer.PeerID)
 					{
-                        this.xh = resetPeer;
+                        this.thisPeer = resetPeer;
 					}
 					// Only the first peer with a matching unique id is used.
 					break;
@@ -467,15 +467,15 @@ namespace BELLEBEX
 
             // Count is read outside the lock, so a concurrent replacement of the list in
             // ReadAllPeerInfo is not guarded here.
-            for (int i=0; i<this.xm.Count; i++)
+            for (int i=0; i<this.peerList.Count; i++)
             {
-                SNNetworkPeer tmpP = (SNNetworkPeer)this.xm[i];
+                SNNetworkPeer tmpP = (SNNetworkPeer)this.peerList[i];
                 if (tmpP.P2PPeerID == resetPeer.P2PPeerID)
                 {
-                    lock (this.xm)
+                    lock (this.peerList)
                     {
-                        this.xm.RemoveAt(i);
-                        this.xm.Insert(i, resetPeer);
+                        this.peerList.RemoveAt(i);
+                        this.peerList.Insert(i, resetPeer);
                     }
                 }
             }
@@ -483,36 +483,36 @@ namespace BELLEBEX
 
         public void WriteTeamCustomData()
         {
-            this.xu = SyncInfo.Instance.P2PProcessor.GetTeam(this.xv);
-            if (this.xu == null)
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.teamID);
+            if (this.p2pTeam == null)
             {
                 return;
             }
 
             string sCustomDataPath = this.BuildCustomData();
-            this.xu.SetCustomData(sCustomDataPath);
+            this.p2pTeam.SetCustomData(sCustomDataPath);
             SyncInfo.Instance.InfoLog.Write("OLNetwork::WriteTeamCustomData team custom data written", false);
         }
 
         public void SetLicense(LicenseInfo info)
         {
-            if (this.xh == null)
+            if (this.thisPeer == null)
             {
                 return;
             }
             // A team id of zero means there is no team, as after TeamDeleted, so no license is
             // written.
-            if (this.xv == 0)
+            if (this.teamID == 0)
             {
                 return;
             }
-            SyncInfo.Instance.InfoLog.Write("OLNetwork::SetLicense set license to peer " + this.xh.ToString(), false);
-            this.xh.SetLicense(this.wz, this.xv, info);
+            SyncInfo.Instance.InfoLog.Write("OLNetwork::SetLicense set license to peer " + this.thisPeer.ToString(), false);
+            this.thisPeer.SetLicense(this.ownerEmail, this.teamID, info);
         }
 
 		public void SetFolderMapiId(string sFolderId, string sFolderMapiId)
 		{			
-            string strText = this.xi;
+            string strText = this.privateFilePath;
             string strValue = sFolderId;
             string strAnD = " and @ID='";
             string strEnd = "']";
@@ -532,16 +532,16 @@ namespace BELLEBEX
             {
 
                 //The private network file is not found, just return
-                if (!System.IO.File.Exists(this.xi))
+                if (!System.IO.File.Exists(this.privateFilePath))
                 {
-                    SyncInfo.Instance.InfoLog.Write("OLNetwork::AppendFolderToPrivateNetworkFile: " + this.xi + " not found", true);
+                    SyncInfo.Instance.InfoLog.Write("OLNetwork::AppendFolderToPrivateNetworkFile: " + this.privateFilePath + " not found", true);
                     return;
                 }
 
                 //try to lock write
-                if (!FileIO.WaitForUnlockWrite(this.xi, 5))
+                if (!FileIO.WaitForUnlockWrite(this.privateFilePath, 5))
                 {
-                    SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::AppendFolderToPrivateNetworkFile: can not lock write " + this.xi, false);
+                    SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::AppendFolderToPrivateNetworkFile: can not lock write " + this.privateFilePath, false);
                     return;
                 }
 
@@ -549,7 +549,7 @@ namespace BELLEBEX
                 {
                     string strIN = string.Empty;
 
-                    strIN = FileIO.ReadTextFileWithoutLock(this.xi);
+                    strIN = FileIO.ReadTextFileWithoutLock(this.privateFilePath);
                     xmldocNetworks.LoadXml(strIN);
 
                     XmlNodeList theFolderList = xmldocNetworks.DocumentElement.SelectNodes("Folder");
@@ -573,7 +573,7 @@ namespace BELLEBEX
                     }
                     else
                     {
-                        SyncInfo.Instance.InfoLog.Write("OLNetwork::AppendFolderToPrivateNetworkFile: " + this.wx + " has not <Folder></Folder> sub nodes!!!", true);
+                        SyncInfo.Instance.InfoLog.Write("OLNetwork::AppendFolderToPrivateNetworkFile: " + this.networkName + " has not <Folder></Folder> sub nodes!!!", true);
                         // With no Folder nodes, the new element is nested inside the last "Sync"
                         // node instead. If there is none either, indexing at -1 throws and is
                         // caught below, so nothing is saved.
@@ -582,7 +582,7 @@ namespace BELLEBEX
                         folderNodeInsertBeforePoint.AppendChild(folderNode);
                     }
 
-                    xmldocNetworks.Save(this.xi);
+                    xmldocNetworks.Save(this.privateFilePath);
                     SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::AppendFolderToPrivateNetworkFile: write network file of " + id, false);
 
                     //Reload the just added items in the new folder
@@ -608,15 +608,15 @@ namespace BELLEBEX
             {
                 // Files are shared only when a team exists; otherwise the list is ignored
                 // silently.
-                if (this.xv != 0)
+                if (this.teamID != 0)
                 {
-                    SyncInfo.Instance.InfoLog.Write("OLNetwork::HashNewFiles share these files for network: " + this.wx, false);
+                    SyncInfo.Instance.InfoLog.Write("OLNetwork::HashNewFiles share these files for network: " + this.networkName, false);
                     foreach (string fileName in fileList)
                     {
                         SyncInfo.Instance.InfoLog.WriteTrace(fileName, false);
                     }
-                    SyncInfo.Instance.P2PProcessor.ShareFiles(fileList, this.xv);
-                    SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::HashNewFiles share files done for network: " + this.wx, false);
+                    SyncInfo.Instance.P2PProcessor.ShareFiles(fileList, this.teamID);
+                    SyncInfo.Instance.InfoLog.WriteTrace("OLNetwork::HashNewFiles share files done for network: " + this.networkName, false);
                 }
             }
         }
@@ -625,19 +625,19 @@ namespace BELLEBEX
         {
             if (files != null && files.Count > 0)
             {
-                if (this.xv != 0)
+                if (this.teamID != 0)
                 {
                     // The StringCollection is copied into an array because DeleteFiles and the
                     // loop take a string array.
                     string[] filesToDelete = new string[files.Count];
                     files.CopyTo(filesToDelete, 0);
-                    SyncInfo.Instance.InfoLog.Write("OLNetwork::HashDeleteFiles delete these files for network: " + this.wx, false);
+                    SyncInfo.Instance.InfoLog.Write("OLNetwork::HashDeleteFiles delete these files for network: " + this.networkName, false);
                     foreach (string fileName in filesToDelete)
                     {
                         SyncInfo.Instance.InfoLog.WriteTrace(fileName, false);
                     }
-                    SyncInfo.Instance.P2PProcessor.DeleteFiles(filesToDelete, this.xv);
-                    SyncInfo.Instance.InfoLog.Write("OLNetwork::HashDeleteFiles delete files done for network: " + this.wx, false);
+                    SyncInfo.Instance.P2PProcessor.DeleteFiles(filesToDelete, this.teamID);
+                    SyncInfo.Instance.InfoLog.Write("OLNetwork::HashDeleteFiles delete files done for network: " + this.networkName, false);
                 }
             }
         }
@@ -707,7 +707,7 @@ namespace BELLEBEX
 
         public SNNetworkPeer GetPeerByName(string email, string userName, string peerName)
         {
-            foreach (SNNetworkPeer p in this.xm)
+            foreach (SNNetworkPeer p in this.peerList)
             {
                 // The email is compared case-insensitively, while the user and peer names must
                 // match exactly.

@@ -60,7 +60,7 @@ namespace BELLEBEX
             ArrayList p2pFolders = new ArrayList();
 
             // Peers are listed only once the network has left the NotInitialized state.
-            if (ww != NetworkStatus.NotInitialized)
+            if (networkStatus != NetworkStatus.NotInitialized)
             {
                 foreach (SNNetworkPeer currentPeer in Peers)
                 {
@@ -79,27 +79,27 @@ namespace BELLEBEX
 
             // Manager flag, profile, name and MAPI ID come from the local peer only after the
             // download completes. Before that they are sent as false and empty.
-            if (ww == NetworkStatus.DownloadComplete)
+            if (networkStatus == NetworkStatus.DownloadComplete)
             {
-                foreach (OLFolder folder in xl)
+                foreach (OLFolder folder in foldersList)
                     p2pFolders.Add(new GuiCacheOLFolder(folder.FolderID,folder.FolderType,folder.FolderPath));
 
 			    GuiCacheNetwork guiCacheNetwork = 
-                     new GuiCacheNetwork(wx,wy,wv,ww,
-                                         xh.IsManager,p2pPeers,p2pFolders,
-                                         xk.Profile,xk.Name,
-                                         xx,
-                                         GetDownloadStatus(),xk.MapiID,xh.Role);
+                     new GuiCacheNetwork(networkName,networkID,networkType,networkStatus,
+                                         thisPeer.IsManager,p2pPeers,p2pFolders,
+                                         storeInfo.Profile,storeInfo.Name,
+                                         hostName,
+                                         GetDownloadStatus(),storeInfo.MapiID,thisPeer.Role);
 			    return guiCacheNetwork;
             }
             else
             {
                 GuiCacheNetwork guiCacheNetwork = 
-                    new GuiCacheNetwork(wx,wy,wv,ww,
+                    new GuiCacheNetwork(networkName,networkID,networkType,networkStatus,
                                         false,p2pPeers,p2pFolders,
                                         String.Empty,String.Empty,
-                                        xx,
-                                        GetDownloadStatus(),String.Empty,xz);
+                                        hostName,
+                                        GetDownloadStatus(),String.Empty,invitedRole);
                 return guiCacheNetwork;
             }
         }
@@ -114,7 +114,7 @@ namespace BELLEBEX
         /// </returns>
         public string GetFolderType(string sFolderId)
         {
-            foreach (OLFolder subFolder in xl)
+            foreach (OLFolder subFolder in foldersList)
             {
                 if (subFolder.FolderID == sFolderId)
                     return subFolder.FolderType;
@@ -136,10 +136,10 @@ namespace BELLEBEX
             
             // The peer list can be null before the team is read, so null is returned rather than
             // iterating.
-            if (xm == null)
+            if (peerList == null)
                 return null;
 
-            foreach (SNNetworkPeer peer in xm)
+            foreach (SNNetworkPeer peer in peerList)
             {
                 if (peer.PeerID == peerId)
                     return peer;
@@ -158,7 +158,7 @@ namespace BELLEBEX
         public OLFolder GetFolderById(string folderId)
         {
 
-            foreach (OLFolder folder in xl)
+            foreach (OLFolder folder in foldersList)
             {
                 if (folder.FolderID == folderId)
                     return folder;
@@ -201,14 +201,14 @@ namespace BELLEBEX
         {
             // Invitation data is checked only after this network's own download has completed. A
             // null invitation is always treated as not complete.
-            if (iniData == null || ww != NetworkStatus.DownloadComplete)
+            if (iniData == null || networkStatus != NetworkStatus.DownloadComplete)
             {
                 return false;
             }
 
-            if (!Directory.Exists(xj))
+            if (!Directory.Exists(fileSharingPath))
             {
-                SyncInfo.Instance.InfoLog.Write(Language.Instance.TransMsg(LanguageKeys.InfoFolderNotCreated)+xj,true);
+                SyncInfo.Instance.InfoLog.Write(SyncInfo.Instance.Language.TransMsg(LanguageKeys.InfoFolderNotCreated)+fileSharingPath,true);
                 return false;
             }
 
@@ -217,7 +217,7 @@ namespace BELLEBEX
             string[] fileNames;
             try
             {
-                fileNames = Directory.GetFiles(xj, "*.*");
+                fileNames = Directory.GetFiles(fileSharingPath, "*.*");
                 foreach (string file in fileNames)
                 {
                     // Files with the downloaded, scheduled or platform-managed suffixes, and files
@@ -231,7 +231,7 @@ namespace BELLEBEX
 
                     filesCount++;
                     filesSize += new FileInfo(file).Length;
-                    SyncInfo.Instance.InfoLog.WriteTrace(Language.Instance.TransMsg(LanguageKeys.InfoFileFound) + file, false);
+                    SyncInfo.Instance.InfoLog.WriteTrace(SyncInfo.Instance.Language.TransMsg(LanguageKeys.InfoFileFound) + file, false);
                 }
             }
             catch { return false; }
@@ -239,7 +239,7 @@ namespace BELLEBEX
             // having fewer fails.
             if (filesCount < iniData.FilesCount)
             {
-                SyncInfo.Instance.InfoLog.WriteTrace(Language.Instance.TransMsg(LanguageKeys.DebugDownloadIncomplete) + fileNames.Length + " Files Counted: " + filesCount + " Init Data Count: " + iniData.FilesCount.ToString(), false);
+                SyncInfo.Instance.InfoLog.WriteTrace(SyncInfo.Instance.Language.TransMsg(LanguageKeys.DebugDownloadIncomplete) + fileNames.Length + " Files Counted: " + filesCount + " Init Data Count: " + iniData.FilesCount.ToString(), false);
                 return false;
             }
 
@@ -259,25 +259,25 @@ namespace BELLEBEX
         /// </returns>
         public bool CheckDownloadComplete(bool LogResults)
         {
-            if (ww == NetworkStatus.DownloadComplete)
+            if (networkStatus == NetworkStatus.DownloadComplete)
                 return true;
 
-            if (!Directory.Exists(xj))
+            if (!Directory.Exists(fileSharingPath))
             {
                 if(LogResults)
-                 SyncInfo.Instance.InfoLog.Write(Language.Instance.TransMsg(LanguageKeys.InfoFolderNotCreated)+xj,true);
+                 SyncInfo.Instance.InfoLog.Write(SyncInfo.Instance.Language.TransMsg(LanguageKeys.InfoFolderNotCreated)+fileSharingPath,true);
                 return false;
             }
 
             // The team data may not have been read yet, so it is loaded once and checked again
             // before giving up.
-            if (xq == null || !xq.Created)
+            if (initialData == null || !initialData.Created)
             {
                 LoadNetworkInfoFromTeam();
-                if (xq == null || !xq.Created)
+                if (initialData == null || !initialData.Created)
                 {
                     if(LogResults)
-                        SyncInfo.Instance.InfoLog.Write(Language.Instance.TransMsg(LanguageKeys.InfoFolderNotInited), false);
+                        SyncInfo.Instance.InfoLog.Write(SyncInfo.Instance.Language.TransMsg(LanguageKeys.InfoFolderNotInited), false);
                     return false;
                 }
             }
@@ -287,11 +287,11 @@ namespace BELLEBEX
             string[] fileNames;
             try
             {
-                fileNames = Directory.GetFiles(xj, "*.*");
+                fileNames = Directory.GetFiles(fileSharingPath, "*.*");
                 foreach (string file in fileNames)
                 {
                     if (file.EndsWith(Constants.P2PFileDownloaded) || file.EndsWith(Constants.P2PFileScheduled)
-                    || file.EndsWith(Constants.PlatformManagedFile) || file.IndexOf(xq.DataFileID) <= -1)
+                    || file.EndsWith(Constants.PlatformManagedFile) || file.IndexOf(initialData.DataFileID) <= -1)
                     {
                         if(LogResults)
                          SyncInfo.Instance.InfoLog.WriteTrace("File Skipped: " + file,false);
@@ -301,19 +301,19 @@ namespace BELLEBEX
                     filesCount++;
                     filesSize += new FileInfo(file).Length;
                     if(LogResults)
-                        SyncInfo.Instance.InfoLog.WriteTrace(Language.Instance.TransMsg(LanguageKeys.InfoFileFound) + file, false);
+                        SyncInfo.Instance.InfoLog.WriteTrace(SyncInfo.Instance.Language.TransMsg(LanguageKeys.InfoFileFound) + file, false);
                 }
             }
             catch { return false; }
             // Unlike CheckFolderDownloadComplete, this test demands an exact match of both count
             // and total size. Extra matching files therefore also count as incomplete.
-            if (filesCount != xq.FilesCount)
+            if (filesCount != initialData.FilesCount)
             {
                 if(LogResults)
-                    SyncInfo.Instance.InfoLog.WriteTrace(Language.Instance.TransMsg(LanguageKeys.DebugDownloadIncomplete) + fileNames.Length + " Files Counted: " + filesCount + " Init Data Count: " + xq.FilesCount.ToString(), false);
+                    SyncInfo.Instance.InfoLog.WriteTrace(SyncInfo.Instance.Language.TransMsg(LanguageKeys.DebugDownloadIncomplete) + fileNames.Length + " Files Counted: " + filesCount + " Init Data Count: " + initialData.FilesCount.ToString(), false);
                 return false;
             }
-            if (xq.FilesTotalSize != filesSize)
+            if (initialData.FilesTotalSize != filesSize)
                 return false;
             return true;
         }
@@ -344,7 +344,7 @@ namespace BELLEBEX
             }
             catch (Exception e)
             {
-                SyncInfo.Instance.InfoLog.Write(Language.Instance.TransMsg(LanguageKeys.IssueExceptionGetSpaceCount) + e.ToString(), true);
+                SyncInfo.Instance.InfoLog.Write(SyncInfo.Instance.Language.TransMsg(LanguageKeys.IssueExceptionGetSpaceCount) + e.ToString(), true);
                 return 0;
             }
         }
@@ -358,13 +358,13 @@ namespace BELLEBEX
         {
             // Progress is reported only while the network is Initialized. Every other state,
             // including DownloadComplete, reports not downloaded.
-            if (ww != NetworkStatus.Initialized)
+            if (networkStatus != NetworkStatus.Initialized)
                 return Constants.StatusNotDownloaded;
 
-            if (xq == null || !xq.Created)
+            if (initialData == null || !initialData.Created)
             {
                 LoadNetworkInfoFromTeam();
-                if (xq == null || !xq.Created)
+                if (initialData == null || !initialData.Created)
                     return Constants.StatusNotDownloaded;
             }
             int sizeOfIFilesInFolder = 0;
@@ -374,12 +374,12 @@ namespace BELLEBEX
 
             try
             {
-                string[] folderFiles = Directory.GetFiles(xj, "*.*");
+                string[] folderFiles = Directory.GetFiles(fileSharingPath, "*.*");
                 foreach (string file in folderFiles)
                 {
                     // Only files whose names contain the network's DataFileID belong to the
                     // initial data set. Every other file in the folder is ignored.
-                    if (file.IndexOf(xq.DataFileID) > -1)
+                    if (file.IndexOf(initialData.DataFileID) > -1)
                     {
                         // GetFiles only lists files that exist, so this branch is reached only if
                         // a file vanished between the listing and this check. A vanished scheduled
@@ -406,14 +406,14 @@ namespace BELLEBEX
                         }
                     }
                 }
-                if (totalSizeOfIFilesInFolder == xq.FilesTotalSize && sizeOfIFilesInFolder == xq.FilesCount)
+                if (totalSizeOfIFilesInFolder == initialData.FilesTotalSize && sizeOfIFilesInFolder == initialData.FilesCount)
                     status = Constants.StatusDownloaded;
                 else
                 {
                     // Percentage of the expected total bytes found so far, e.g. 250 of 1000 bytes
                     // gives 25. This divides by FilesTotalSize, so a zero total with a count
                     // mismatch throws and is reported as not downloaded by the catch below.
-                    int percentage = (int)((totalSizeOfIFilesInFolder * 100) / xq.FilesTotalSize);
+                    int percentage = (int)((totalSizeOfIFilesInFolder * 100) / initialData.FilesTotalSize);
                     status = percentage.ToString();
                 }
             }
@@ -437,12 +437,12 @@ namespace BELLEBEX
         public string CheckFolderInvitations(string netId)
         {
             string newFolderDataFileID = string.Empty;
-            if (xr == null || 
-                xr.Count <= 0)
+            if (folderInitialData == null || 
+                folderInitialData.Count <= 0)
                 return newFolderDataFileID;
 
             bool acceptCreateNew;
-            foreach (DictionaryEntry entry in xr)
+            foreach (DictionaryEntry entry in folderInitialData)
             {
                 FolderInitialData ini = (FolderInitialData)entry.Value;
                 
@@ -453,11 +453,11 @@ namespace BELLEBEX
 
                     // Only non-managers are told, and only once per invitation. The break shows at
                     // most one notification per call.
-                    if (!ini.MessageShown && !xt)
+                    if (!ini.MessageShown && !isManager)
                     {
                         newFolderDataFileID = ini.DataFileID;
                         SyncInfo.Instance.InfoLog.WriteTrace("Debug 1 - ini.MessageShown: " + ini.MessageShown
-                            + " ini.Imported: " + ini.Imported + " isManager: " + xt, false);
+                            + " ini.Imported: " + ini.Imported + " isManager: " + isManager, false);
                         string sMessage =
                             SyncInfo.Instance.Language.TransMsg(LanguageKeys.NotManagerFoundInvMessage);
                         int foldersCount = ini.Folders.Count;
@@ -482,7 +482,7 @@ namespace BELLEBEX
                 // The waiting-list step runs for every invitation entry except the one that broke
                 // out of the loop above. It is skipped whenever team data is already present or
                 // there are no peers.
-                if (xq == null && xm != null)
+                if (initialData == null && peerList != null)
                 {
                     string filename = 
                         SyncInfo.Instance.IniData.ConfigPath + 
@@ -499,7 +499,7 @@ namespace BELLEBEX
                         // the folder's waiting list. A single peer missing keeps the invitation
                         // and the list.
                         acceptCreateNew = true;
-                        foreach (SNNetworkPeer peer in xm)
+                        foreach (SNNetworkPeer peer in peerList)
                         {
                             if (peer.PeerID != SyncInfo.Instance.ThisPeer.PeerID && 
                                 !currentFolderWaitingList.Contains(peer.PeerID))
@@ -535,7 +535,7 @@ namespace BELLEBEX
         /// </summary>  
         public void CheckInvitations()
         {
-            if (xp == null)
+            if (pendingInvites == null)
                 return;
 
             bool update = false;
@@ -543,12 +543,12 @@ namespace BELLEBEX
             int i = 0;
 
             // Check when the other side accepted when network is pending for initial accept
-            while (i < xp.Count)
+            while (i < pendingInvites.Count)
             {
-                InvitationOutgoing inv = (InvitationOutgoing)xp[i];
+                InvitationOutgoing inv = (InvitationOutgoing)pendingInvites[i];
                 bool isAccepted = false;
 
-                foreach (SNNetworkPeer incomingInvitation in xm)
+                foreach (SNNetworkPeer incomingInvitation in peerList)
                 {
                     // An outgoing invitation counts as accepted when any peer matches its receiver
                     // by user name or by e-mail, depending on the invitation type.
@@ -567,7 +567,7 @@ namespace BELLEBEX
 
                 if (isAccepted)
                 {
-                    xp.RemoveAt(i);
+                    pendingInvites.RemoveAt(i);
                     update = true;
                 }
                 else
@@ -577,9 +577,9 @@ namespace BELLEBEX
 
             }
 
-            if(xq != null && xq.Created)
+            if(initialData != null && initialData.Created)
             {
-                DateTime invitationDate = xq.CreatedDate;
+                DateTime invitationDate = initialData.CreatedDate;
 
                 // Data older than three days is removed only while connected. It is removed once
                 // ten days have passed or when no peer has accepted yet. For example, on day five
@@ -590,7 +590,7 @@ namespace BELLEBEX
                     try
                     {
                         bool areOtherUsersOnline = false;
-                        foreach (SNNetworkPeer incomingInvitation in xm)
+                        foreach (SNNetworkPeer incomingInvitation in peerList)
                         {
                             if (incomingInvitation.Status == NetworkPeerStatus.InvitationAccepted)
                             {
@@ -603,14 +603,14 @@ namespace BELLEBEX
                         {
                             if (invitationDate.AddDays(10) <= DateTime.Now || !areOtherUsersOnline)
                             {
-                                SyncInfo.Instance.InfoLog.Write(Language.Instance.TransMsg(LanguageKeys.DebugDynamicSpaceDeletedInPP) + wx + Language.Instance.TransMsg(LanguageKeys.DebugRemovingDynamicSpaceData), false);
+                                SyncInfo.Instance.InfoLog.Write(SyncInfo.Instance.Language.TransMsg(LanguageKeys.DebugDynamicSpaceDeletedInPP) + networkName + SyncInfo.Instance.Language.TransMsg(LanguageKeys.DebugRemovingDynamicSpaceData), false);
                                 // The pattern is built before xq is cleared because the DataFileID
                                 // is read from xq.
-                                string lookForTeamData = Constants.DataFilePrefix + xq.DataFileID + "-*";
+                                string lookForTeamData = Constants.DataFilePrefix + initialData.DataFileID + "-*";
                                 // xq is cleared first so this network no longer counts as having
                                 // initial data, even if deleting files throws.
-                                xq = null;
-                                string[] fileToRemove = Directory.GetFiles(xj, lookForTeamData);
+                                initialData = null;
+                                string[] fileToRemove = Directory.GetFiles(fileSharingPath, lookForTeamData);
                                 foreach (string file in fileToRemove)
                                 {
                                     FileIO.DeleteFileComplete(file);
@@ -623,21 +623,21 @@ namespace BELLEBEX
                     }
                     catch (Exception exp)
                     {
-                        SyncInfo.Instance.InfoLog.Write(Language.Instance.TransMsg(LanguageKeys.IssueCantReadDir) + exp.ToString(), true);
+                        SyncInfo.Instance.InfoLog.Write(SyncInfo.Instance.Language.TransMsg(LanguageKeys.IssueCantReadDir) + exp.ToString(), true);
                     }
                 }
             }
 
             if (update)
             {
-                SyncInfo.Instance.InfoLog.WriteTrace(Language.Instance.TransMsg(LanguageKeys.InfoPendingInvitationListChanged) + wx, false);
+                SyncInfo.Instance.InfoLog.WriteTrace(SyncInfo.Instance.Language.TransMsg(LanguageKeys.InfoPendingInvitationListChanged) + networkName, false);
                 // The private network file is rewritten only if pending invitations actually
                 // changed.
                 WritePrivateNetworkFile(false);
             }
             if (deleting)
             {
-                SyncInfo.Instance.InfoLog.WriteTrace(Language.Instance.TransMsg(LanguageKeys.InfoPendingDynamicInvitationListChanged) + wx, false);
+                SyncInfo.Instance.InfoLog.WriteTrace(SyncInfo.Instance.Language.TransMsg(LanguageKeys.InfoPendingDynamicInvitationListChanged) + networkName, false);
                 // The team custom data is rewritten only after initial data was deleted, so other
                 // peers see the change.
                 WriteTeamCustomData();
@@ -659,17 +659,17 @@ namespace BELLEBEX
             IP2PProcessor iP2PProcessor = SyncInfo.Instance.P2PProcessor;
             // The team is fetched again on every call, so xu reflects the service's current state
             // rather than a cached one.
-            xu = iP2PProcessor.GetTeam(xv);
-            if(xu != null)
+            p2pTeam = iP2PProcessor.GetTeam(teamID);
+            if(p2pTeam != null)
             {
                 // Nothing is done or logged when offline. The log line below is written only for a
                 // missing team.
                 if (!SyncInfo.Instance.P2PConnected(true)) return;
 
                 SyncInfo.Instance.InfoLog.WriteTrace(
-                    "TeamScenarios.SCNRemoveUser " + xu + sComma + peer.UserEmail + sCommaNull, false);
+                    "TeamScenarios.SCNRemoveUser " + p2pTeam + sComma + peer.UserEmail + sCommaNull, false);
 
-                if (!SyncInfo.Instance.P2PProcessor.SCNRemoveUser(xu, peer.UserEmail))
+                if (!SyncInfo.Instance.P2PProcessor.SCNRemoveUser(p2pTeam, peer.UserEmail))
                 {
                     SyncInfo.Instance.P2PState.HandleError(SyncInfo.Instance.P2PProcessor.Error, false, false);
                     SyncInfo.Instance.InfoLog.WriteTrace("  " + SyncInfo.Instance.P2PProcessor.ErrorDescription, false);
@@ -685,7 +685,7 @@ namespace BELLEBEX
                 }
                 return;
             }
-            SyncInfo.Instance.InfoLog.Write("Peer removed but Network does not exist yet; NetworkID: " + wx, false);
+            SyncInfo.Instance.InfoLog.Write("Peer removed but Network does not exist yet; NetworkID: " + networkName, false);
         }
 
         /// <summary>
@@ -703,16 +703,16 @@ namespace BELLEBEX
         public void RemovePeer(SNNetworkPeer peer)
         {
             IP2PProcessor iP2PProcessor = SyncInfo.Instance.P2PProcessor;
-            xu = iP2PProcessor.GetTeam(xv);
+            p2pTeam = iP2PProcessor.GetTeam(teamID);
             // A null peer and a missing team both end with the same log message.
-            if (peer != null && xu != null)
+            if (peer != null && p2pTeam != null)
             {
                 if (!SyncInfo.Instance.P2PConnected(true)) return;
 
                 SyncInfo.Instance.InfoLog.WriteTrace(
-                    "TeamScenarios.SCNRemovePeer " + xu + sComma + peer.ToString() + sCommaNull, false);
+                    "TeamScenarios.SCNRemovePeer " + p2pTeam + sComma + peer.ToString() + sCommaNull, false);
 
-                if (!SyncInfo.Instance.P2PProcessor.SCNRemovePeer(xu, peer.P2PPeerID))
+                if (!SyncInfo.Instance.P2PProcessor.SCNRemovePeer(p2pTeam, peer.P2PPeerID))
                 {
                     SyncInfo.Instance.P2PState.HandleError(SyncInfo.Instance.P2PProcessor.Error, false, false);
                     SyncInfo.Instance.InfoLog.WriteTrace("  " + SyncInfo.Instance.P2PProcessor.ErrorDescription, false);
@@ -722,7 +722,7 @@ namespace BELLEBEX
                 return;
             }
 
-            SyncInfo.Instance.InfoLog.Write("Peer could not be removed but network does not exist yet; NetworkID: " + wx, false);
+            SyncInfo.Instance.InfoLog.Write("Peer could not be removed but network does not exist yet; NetworkID: " + networkName, false);
         }
 
         /// <summary>
@@ -731,14 +731,14 @@ namespace BELLEBEX
         public void WriteNetworkAndPeerInfo(string path)
         {
 			IP2PProcessor iP2PProcessor = SyncInfo.Instance.P2PProcessor;
-            xu = iP2PProcessor.GetTeam(xv);
+            p2pTeam = iP2PProcessor.GetTeam(teamID);
 			
             string customData = String.Empty;
             // Initialized networks take custom data from the team. Uninitialized ones take it from
             // the received invitation matched by team name.
-            if (ww != NetworkStatus.NotInitialized)
+            if (networkStatus != NetworkStatus.NotInitialized)
             {
-                if (xu == null)
+                if (p2pTeam == null)
                 {
                     SyncInfo.Instance.InfoLog.Write(
                         "MappingTeam ERROR: There was not a team with id " +
@@ -747,7 +747,7 @@ namespace BELLEBEX
                         "and your connection to PP. Break!", true);
                     return;
                 }
-                customData = xu.CustomData;
+                customData = p2pTeam.CustomData;
             }
             else
             {
@@ -764,7 +764,7 @@ namespace BELLEBEX
             // file at that path stays unchanged.
             if (customData != null && customData != String.Empty)
             {
-                StreamWriter writer = new StreamWriter(path + System.IO.Path.DirectorySeparatorChar + wy + Constants.NetworkFileExtension);
+                StreamWriter writer = new StreamWriter(path + System.IO.Path.DirectorySeparatorChar + networkID + Constants.NetworkFileExtension);
                 try { writer.Write(customData); }
                 catch (Exception ex) { throw ex; }
                 finally {if( writer != null)((IDisposable)writer).Dispose();}
@@ -772,9 +772,9 @@ namespace BELLEBEX
 
             // Peer files are written only for initialized networks. Each is named after the peer
             // ID.
-            if (ww != NetworkStatus.NotInitialized)
+            if (networkStatus != NetworkStatus.NotInitialized)
             {
-                foreach (SNNetworkPeer incomingInvitation in xm)
+                foreach (SNNetworkPeer incomingInvitation in peerList)
                 {
                     try { incomingInvitation.WritePeerInfoToFile(P2PTeamID, path + System.IO.Path.DirectorySeparatorChar + incomingInvitation.PeerID + Constants.XMLExtension); }
                     catch (Exception ex) { throw ex; }
@@ -790,7 +790,7 @@ namespace BELLEBEX
         /// <returns>True if update is successful</returns>
         public bool OLFolderMoved(string folderID, string folderPath)
         {
-            string indexLocation = this.xi;
+            string indexLocation = this.privateFilePath;
             string parent = Constants.FolderId;
             string attribute = Constants.UIPath;
             string newValue = folderPath;

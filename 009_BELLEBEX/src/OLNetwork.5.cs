@@ -37,7 +37,7 @@ namespace BELLEBEX
             // When the peer's role may not remove folders, the network keeps the folder. The
             // method then either leaves it as is or recreates it in the store, and never removes
             // it from olFolders.
-            if (SyncInfo.Instance.OLPermissions[(int)this.currentPeer.Role].RemoveFolderAllowed == false)
+            if (SyncInfo.Instance.OLPermissions[(int)this.thisPeer.Role].RemoveFolderAllowed == false)
             {
                 int capacity = -1;
 
@@ -54,7 +54,7 @@ namespace BELLEBEX
                     try
                     {
                         capacity = SyncInfo.Instance.OLProcessor.GetFolderCapacity(
-                            this.olStore.Profile, this.olStore.MapiID, removedOLFolder.FolderPath);
+                            this.storeInfo.Profile, this.storeInfo.MapiID, removedOLFolder.FolderPath);
                     }
                     catch { }
                 }
@@ -66,7 +66,7 @@ namespace BELLEBEX
                 {
                     string message = SyncInfo.Instance.Language.TransMsg(BELDADEX.LanguageKeys.MapiFolderNotRecreatedInsufficientCapacity);
                     message = message.Replace("<FolderName>", "\"" + removedOLFolder.FolderPath + "\"");
-                    message = message.Replace("<NetworkName>", this.name);
+                    message = message.Replace("<NetworkName>", this.networkName);
 
                     SyncInfo.Instance.ShowUserNotification(message);
 
@@ -82,10 +82,10 @@ namespace BELLEBEX
                     string folderPath = removedOLFolder.FolderPath.Substring(0, removedOLFolder.FolderPath.LastIndexOf(folderName + @"\"));
 
                     SyncInfo.Instance.InfoLog.WriteTrace("Creating folder: " + folderName +
-                        " in store: " + this.olStore.Profile + "path store: " + this.olStore.MapiID +
+                        " in store: " + this.storeInfo.Profile + "path store: " + this.storeInfo.MapiID +
                         " at parent path: " + folderPath + " with type: " + removedOLFolder.FolderType + ".", false);
 
-                    string newFolderMapiID = SyncInfo.Instance.OLProcessor.CreateFolder(folderName, this.olStore.Profile, this.olStore.MapiID, folderPath, removedOLFolder.FolderType);
+                    string newFolderMapiID = SyncInfo.Instance.OLProcessor.CreateFolder(folderName, this.storeInfo.Profile, this.storeInfo.MapiID, folderPath, removedOLFolder.FolderType);
 
                     // The new MAPI id is stored both in memory and through SetFolderMapiId, so
                     // later sync binds to the recreated folder and not to the deleted one.
@@ -102,24 +102,24 @@ namespace BELLEBEX
                 }
             }
 
-            foreach (OLFolder folder in this.olFolders)
+            foreach (OLFolder folder in this.foldersList)
             {
                 if (folder.FolderID == folderID)
                 {
                     // The break is required. Continuing the foreach after Remove would throw on
                     // the next MoveNext because the collection was modified.
-                    this.olFolders.Remove(folder);
+                    this.foldersList.Remove(folder);
                     break;
                 }
             }
 			// Removing the last folder empties the network. Returning true signals that the whole
 			// network is removed.
-			if (this.olFolders.Count == 0)
+			if (this.foldersList.Count == 0)
             {
-                SyncInfo.Instance.InfoLog.WriteTrace("OLFolder network: " + this.name + " will be removed because is empty.");
+                SyncInfo.Instance.InfoLog.WriteTrace("OLFolder network: " + this.networkName + " will be removed because is empty.");
 
                 string message = SyncInfo.Instance.Language.TransMsg(BELDADEX.LanguageKeys.CloudEmpty);
-                message = message.Replace("<NetworkName>", this.name);
+                message = message.Replace("<NetworkName>", this.networkName);
                 message = message.Replace("<FolderName>", "\"" + removedOLFolder.FolderPath + "\"");
                 message += SyncInfo.Instance.Language.TransMsg(BELDADEX.LanguageKeys.NetworkRemoved);
                 
@@ -144,7 +144,7 @@ namespace BELLEBEX
 		{
 			// Pruning runs only for joined networks. Pending or other states leave the network
 			// file and databases untouched.
-			if (this.status != NetworkStatus.Joined)
+			if (this.networkStatus != NetworkStatus.Joined)
 			{
 				return;
 			}
@@ -160,7 +160,7 @@ namespace BELLEBEX
                         // status is not checked, so the database cleanup below runs even if no
                         // element matched.
                         int status = XmlIO.SetSingleXmlAttributeValue(
-                            this.networkFile, "./OLFolders/OLFolder", "FolderID", "", folderID, true, SyncInfo.Instance.InfoLog);
+                            this.privateFilePath, "./OLFolders/OLFolder", "FolderID", "", folderID, true, SyncInfo.Instance.InfoLog);
 
                         SyncInfo.Instance.InfoLog.WriteTrace("Sync - Delete Folder ID - DeleteElement: " + folderID);
                         #endregion
@@ -169,16 +169,16 @@ namespace BELLEBEX
                         try
                         {
                             SyncInfo.Instance.InfoLog.WriteTrace("Deleting Table: " + AttributedCodes.TABLE_NAME.FULL_STATE + "_" +
-                                this.filePath + "_" + folderID + ".");
+                                this.networkID + "_" + folderID + ".");
                             // The folder's state table is dropped before its records are deleted
                             // from OLVersion. A failure in either step is logged, and the loop
                             // goes on to the next folder.
-                            SyncInfo.Instance.OLProcessor.DeleteFolderTable(this.filePath, folderID);
+                            SyncInfo.Instance.OLProcessor.DeleteFolderTable(this.networkID, folderID);
                             SyncInfo.Instance.InfoLog.WriteTrace("Deleting Folder records from OLVersion Database");
                             SyncInfo.Instance.InfoLog.WriteTrace("Folder Table: " + AttributedCodes.TABLE_NAME.FULL_STATE + "_" +
-                                 this.filePath + "_" + folderID + ".");
+                                 this.networkID + "_" + folderID + ".");
                             SyncInfo.Instance.OLProcessor.OLVersionDBDeleteRecordsOfFolder(
-                                this.filePath, folderID);
+                                this.networkID, folderID);
 
                             SyncInfo.Instance.InfoLog.WriteTrace("Delete Folder success");
                         }
@@ -196,13 +196,13 @@ namespace BELLEBEX
             bool removedFolder = false;
 
             // Check for folders that are no longer part of the network. All this folders are deleted.
-            foreach (OLFolder deletingFolder in this.foldersToPublish)
+            foreach (OLFolder deletingFolder in this.pendingFolders)
             {
                 existsFolder = false;
                 
                 // A folder queued for publishing that no longer appears in olFolders has left the
                 // network and is deleted locally.
-                foreach (OLFolder remainigFolder in this.olFolders)
+                foreach (OLFolder remainigFolder in this.foldersList)
                 {
                     if (deletingFolder.FolderID == remainigFolder.FolderID)
                     {
@@ -215,7 +215,7 @@ namespace BELLEBEX
                 {
                     #region Delete folder from OLNetworks.ini
                     int status = XmlIO.SetSingleXmlAttributeValue(
-                        this.networkFile, "./OLFolders/OLFolder", "FolderID", "", deletingFolder.FolderID, true, SyncInfo.Instance.InfoLog);
+                        this.privateFilePath, "./OLFolders/OLFolder", "FolderID", "", deletingFolder.FolderID, true, SyncInfo.Instance.InfoLog);
 
                     SyncInfo.Instance.InfoLog.WriteTrace("Sync - Delete Folder ID - DeleteElement: " + deletingFolder.FolderID);
                     #endregion
@@ -229,13 +229,13 @@ namespace BELLEBEX
                     try
                     {
                         SyncInfo.Instance.InfoLog.WriteTrace("Deleting Table: " + AttributedCodes.TABLE_NAME.FULL_STATE + "_" +
-                            this.filePath + "_" + deletingFolder.FolderID + ".");
-                        SyncInfo.Instance.OLProcessor.DeleteFolderTable(this.filePath, deletingFolder.FolderID);
+                            this.networkID + "_" + deletingFolder.FolderID + ".");
+                        SyncInfo.Instance.OLProcessor.DeleteFolderTable(this.networkID, deletingFolder.FolderID);
                         SyncInfo.Instance.InfoLog.WriteTrace("Deleting Folder records from OLVersion Database");
                         SyncInfo.Instance.InfoLog.WriteTrace("Folder Table: " + AttributedCodes.TABLE_NAME.FULL_STATE + "_" +
-                             this.filePath + "_" + deletingFolder.FolderID + ".");
+                             this.networkID + "_" + deletingFolder.FolderID + ".");
                         SyncInfo.Instance.OLProcessor.OLVersionDBDeleteRecordsOfFolder(
-                            this.filePath, deletingFolder.FolderID);
+                            this.networkID, deletingFolder.FolderID);
 
                         SyncInfo.Instance.InfoLog.WriteTrace("Delete Folder success");
                     }
@@ -261,8 +261,8 @@ namespace BELLEBEX
             {
                 string folderID = (string)deleteFolders[foldersRemoved];
                 // RemoveFolder from in-memory structure
-                this.foldersToPublish.Remove(this.GetFolderById(folderID));
-                SyncInfo.Instance.InfoLog.WriteTrace("Removed folder " + folderID + " for network " + this.filePath);
+                this.pendingFolders.Remove(this.GetFolderById(folderID));
+                SyncInfo.Instance.InfoLog.WriteTrace("Removed folder " + folderID + " for network " + this.networkID);
             }
 
 			// Notify user about the lost folder
@@ -271,10 +271,10 @@ namespace BELLEBEX
                 string message = SyncInfo.Instance.Language.TransMsg(BELDADEX.LanguageKeys.ItemRemovedFromCloud);
                 // Both placeholders are filled with the network name, so one message covers all
                 // deleted folders.
-                message = message.Replace("<FolderName>", "\"" + this.name + "\"");
-                message = message.Replace("<NetworkName>", this.name);
+                message = message.Replace("<FolderName>", "\"" + this.networkName + "\"");
+                message = message.Replace("<NetworkName>", this.networkName);
 
-                SyncInfo.Instance.ShowUserNotification(UserNotification.MessageType.Info, message, UserNotification.NotificationButtons.None, false, 1, this.filePath, string.Empty, Color.Black, false);
+                SyncInfo.Instance.ShowUserNotification(UserNotification.MessageType.Info, message, UserNotification.NotificationButtons.None, false, 1, this.networkID, string.Empty, Color.Black, false);
             }
 		}
 
@@ -320,7 +320,7 @@ namespace BELLEBEX
 		{
 			ArrayList folderList =new ArrayList();
 
-			foreach (OLFolder sharedFolder in this.olFolders)
+			foreach (OLFolder sharedFolder in this.foldersList)
 			{
 				if (initialData.Folders.Contains(sharedFolder.FolderID))
 				{
@@ -330,11 +330,11 @@ namespace BELLEBEX
 					newFolderToBeCreated.FolderMapiID = "Unknown";
 
                     string extendMedLibPath = this.NetworkName;
-                    if (!this.snow2Import)
+                    if (!this.importIntoExisting)
                     {
-                        if (this.foldersToPublish != null && this.foldersToPublish.Count > 0)
+                        if (this.pendingFolders != null && this.pendingFolders.Count > 0)
                         {
-                            string mlFolderParentPath = (this.foldersToPublish[0] as OLFolder).FolderPath;
+                            string mlFolderParentPath = (this.pendingFolders[0] as OLFolder).FolderPath;
                             // The parent is the first segment of the first published folder's
                             // path. For example, "Team_2\Inbox\" gives "Team_2", so new folders go
                             // under the same root that existing ones use.
@@ -362,9 +362,9 @@ namespace BELLEBEX
 
                     // A path already synced by another network is renamed, so two networks never
                     // share one store folder.
-                    if (SyncInfo.Instance.OLFolderIsInSync(this.olStore, newFolderToBeCreated.FolderPath))
+                    if (SyncInfo.Instance.OLFolderIsInSync(this.storeInfo, newFolderToBeCreated.FolderPath))
                     {
-                        string aux = this.name;
+                        string aux = this.networkName;
 
                         SNNetworkPeer peer = GetPeerById(initialData.AuthorPeerID);
                         if (peer != null)
@@ -385,7 +385,7 @@ namespace BELLEBEX
                             newFolderToBeCreated.FolderPath.Substring(idx) + @"\";
                         string oldPath = newFolderToBeCreated.FolderPath;
 
-                        while (SyncInfo.Instance.OLFolderIsInSync(this.olStore, oldPath))
+                        while (SyncInfo.Instance.OLFolderIsInSync(this.storeInfo, oldPath))
                         {
                             oldPath = newFolderToBeCreated.FolderPath.Substring(0, newFolderToBeCreated.FolderPath.Length - 1) + "_" + cnt + @"\";
                             cnt++;
@@ -458,12 +458,12 @@ namespace BELLEBEX
 		private void CreateLocalFolders(string networkName, string mapiId, bool snow2Import)
 		{
             // These are rebuilt from scratch, so any earlier publish list is discarded.
-            this.olStore = new OLStoreInfo(mapiId);
-            this.foldersToPublish = new ArrayList();
+            this.storeInfo = new OLStoreInfo(mapiId);
+            this.pendingFolders = new ArrayList();
 
             string mediaLibraryName = string.Empty;
 
-            string defMedLib = this.name;
+            string defMedLib = this.networkName;
 
             string exist;
 
@@ -475,14 +475,14 @@ namespace BELLEBEX
                 int cnt = 1;
 
                 SyncInfo.Instance.InfoLog.WriteTrace("IsFolderExists ( " + networkName + " )" + " for MapiId " +
-                    this.olStore.MapiID + " folder: " + defMedLib + ".");
+                    this.storeInfo.MapiID + " folder: " + defMedLib + ".");
 
                 // This picks the first unused root name. For example, with "Net" and "Net_1"
                 // taken, defMedLib becomes "Net_2".
                 while (SyncInfo.Instance.OLProcessor.IsFolderExists(
-                    networkName, this.olStore.MapiID, defMedLib, out exist))
+                    networkName, this.storeInfo.MapiID, defMedLib, out exist))
                 {
-                    defMedLib = this.name + "_" + cnt;
+                    defMedLib = this.networkName + "_" + cnt;
 
                     cnt++;
                 }
@@ -490,10 +490,10 @@ namespace BELLEBEX
             else
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("GetStoreFolders ( " + networkName + " )" + " for MapiId " +
-                    this.olStore.MapiID + ".");
+                    this.storeInfo.MapiID + ".");
 
                 string returnedMessage = SyncInfo.Instance.OLProcessor.ReturnStoreFolders(
-                       networkName, this.olStore.MapiID);
+                       networkName, this.storeInfo.MapiID);
 
                 SyncInfo.Instance.InfoLog.WriteTrace("Return Network Folders :" + returnedMessage);
 
@@ -503,7 +503,7 @@ namespace BELLEBEX
 
                 xmlParser.LoadXml(returnedMessage);
 
-                string xpath = @".//Folder[@Name='" + this.olStore.Name + "']";
+                string xpath = @".//Folder[@Name='" + this.storeInfo.Name + "']";
 
                 XmlNodeList rootNodes = xmlParser.SelectNodes(xpath);
 
@@ -516,7 +516,7 @@ namespace BELLEBEX
                     GetDefaultFolders(rootNode.ChildNodes, olFoldersHT);
                 }
 
-                foreach (OLFolder folder in this.olFolders)
+                foreach (OLFolder folder in this.foldersList)
                 {
                     if (folder.IsDefault)
                     {
@@ -537,14 +537,14 @@ namespace BELLEBEX
             }
 
             #region update ProcessFoldersList
-            string processFoldersList = this.teamInfo.CustomData;
+            string processFoldersList = this.receivedInvitation.CustomData;
 
             XmlDocument pflxml = new XmlDocument();
             pflxml.XmlResolver = null;
 
             pflxml.LoadXml(processFoldersList);
 
-            foreach (OLFolder folder in this.olFolders)
+            foreach (OLFolder folder in this.foldersList)
             {
                 string folderID = folder.FolderID;
                 string classType = folder.FolderType;
@@ -594,11 +594,11 @@ namespace BELLEBEX
                 #region collision behavior of folder creation
 
                 SyncInfo.Instance.InfoLog.WriteTrace("IsFolderExists ( " + networkName + " )" + " for MapiId " +
-                    this.olStore.MapiID + " folder: " + defMedLib + ".");
+                    this.storeInfo.MapiID + " folder: " + defMedLib + ".");
 
                 // exist receives the class of a folder already found at that path.
                 if (SyncInfo.Instance.OLProcessor.IsFolderExists(
-                    networkName, this.olStore.MapiID, isInsertedPath, out exist))
+                    networkName, this.storeInfo.MapiID, isInsertedPath, out exist))
                 {
                     // An existing folder of a different class cannot be reused, so a numeric
                     // suffix is added. "Net\Notes\" becomes "Net\Notes_1\", then "_2", and so on
@@ -610,7 +610,7 @@ namespace BELLEBEX
                         string oldPath = isInsertedPath.Substring(0, isInsertedPath.Length - 1) + "_" + cnt2 + @"\";
                         
                         while (SyncInfo.Instance.OLProcessor.IsFolderExists(
-                            networkName, this.olStore.MapiID, oldPath, out exist))
+                            networkName, this.storeInfo.MapiID, oldPath, out exist))
                         {
                             cnt2++;
                             oldPath = isInsertedPath.Substring(0, isInsertedPath.Length - 1) + "_" + cnt2 + @"\";
@@ -622,7 +622,7 @@ namespace BELLEBEX
                         // An existing folder of the same class is reused unless another network
                         // already syncs it. In that case the last segment gets the network name as
                         // a prefix, plus a suffix if needed.
-                        if (SyncInfo.Instance.OLFolderIsInSync(this.olStore, isInsertedPath))
+                        if (SyncInfo.Instance.OLFolderIsInSync(this.storeInfo, isInsertedPath))
                         {
                             int cnt2 = 1;
                             
@@ -630,11 +630,11 @@ namespace BELLEBEX
 
                             int idx = isInsertedPath.LastIndexOf(@"\") + 1;
                             
-                            isInsertedPath = isInsertedPath.Substring(0, idx) + this.name + "_" + isInsertedPath.Substring(idx) + @"\";
+                            isInsertedPath = isInsertedPath.Substring(0, idx) + this.networkName + "_" + isInsertedPath.Substring(idx) + @"\";
 
                             string oldPath = isInsertedPath;
 
-                            while (SyncInfo.Instance.OLFolderIsInSync(this.olStore, oldPath))
+                            while (SyncInfo.Instance.OLFolderIsInSync(this.storeInfo, oldPath))
                             {
                                 oldPath = isInsertedPath.Substring(0, isInsertedPath.Length - 1) + "_" + cnt2 + @"\";
                                 cnt2++;
@@ -693,7 +693,7 @@ namespace BELLEBEX
                 }
                 else
                 {
-                    this.foldersToPublish.Add(
+                    this.pendingFolders.Add(
                         new OLFolder(folderName, folderID, mediaLibraryName, classType, isInsertedPath, folder.FolderIPMType, folder.IsDefault));
                     SyncInfo.Instance.InfoLog.WriteTrace("Finished updating Custom Data movedFolderID: " + folderID, false);
                 }
@@ -710,24 +710,24 @@ namespace BELLEBEX
 		{
             SyncInfo.Instance.InfoLog.WriteTrace("Cleaning memory objects after the revoke of an invitation.");
 			// Move to Pending Network
-			this.status = NetworkStatus.Pending;
+			this.networkStatus = NetworkStatus.Pending;
 			//Clear memory objects
 
-			this.foldersToPublish = null;
-            this.olStore = null;
+			this.pendingFolders = null;
+            this.storeInfo = null;
 			// The database is deleted only when it exists, so Disconnect can run on a network that
 			// never created one.
 			WritePrivateNetworkFile(true);
             #region Delete OLVersionDB
-            if (SyncInfo.Instance.OLProcessor.ExistsOLVersionDB(this.filePath))
+            if (SyncInfo.Instance.OLProcessor.ExistsOLVersionDB(this.networkID))
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("Delete network table from OLVersionDB.");
-                SyncInfo.Instance.OLProcessor.DeleteOLVersionDB(this.filePath);
+                SyncInfo.Instance.OLProcessor.DeleteOLVersionDB(this.networkID);
             }
             #endregion
             // All folders should be uninitialized, so reset uninitialized flag
-            this.mediaLibrary = InitializeUninitializedFlag();            
-            SyncInfo.Instance.InfoLog.WriteTrace("Memory objects cleaned, with snow2Import: " + this.mediaLibrary);
+            this.importIntoExisting = InitializeUninitializedFlag();            
+            SyncInfo.Instance.InfoLog.WriteTrace("Memory objects cleaned, with snow2Import: " + this.importIntoExisting);
 		}
 	}
 }

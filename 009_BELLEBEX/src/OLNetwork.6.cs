@@ -211,80 +211,80 @@ namespace BELLEBEX
         private bool ValidateInitOLNetwork()
         {
             string text = string.Empty;
-            if (this.wy == string.Empty)
+            if (this.networkID == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГҝГҺГӣГҺГ“ГҺГҸзҮ§ГіГҺГӣГҺГҜГҺГҸГҺГӣГҸГҺГӢГҺГёзҡЎГҺГўГҺГӣГҺГҘГҺГӣГҺГҙ; ";
             }
-            if (this.wx == string.Empty)
+            if (this.networkName == string.Empty)
             {
                 text += "ГөЕёГҸГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГіГҺГ•ГҺГЎГҸГҺГӣГҸГҺГ–ГҺГӣГҺГҘ; ";
             }
-            if (this.wz == string.Empty)
+            if (this.ownerEmail == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГіГҺГӣГҺГҜГҺГҸГҺГӣГҸГҺГӢГҺГёзҡЎГҺГўГҺГӣГҺГҘГҺГӣГҺГҙзҡўГҺГһГҺГҸГҺГҷГҺГўГүГҺГҙгҮ–; ";
             }
-            if (this.xa == string.Empty)
+            if (this.userName == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГіГҺГ”ГҺГҜГҺГҺГүГҺГЎзҮ§ГҝГҺГӣГҺГ“ГҺГҸзҮ§ГіГҺГӣГҺГҜГҺГҸГҺГӣГҸГҺГӢГҺГёзҡЎГҺГўГҺГӣГҺГҘГҺГӣГҺГҙ; ";
             }
-            if (this.xb == string.Empty)
+            if (this.userID == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГіГҺГ”ГҺГҜГҺГҺГүГҺГЎзҮ§Г№Г“ГҺГҡГүГҺГҺ; ";
             }
-            if (this.xc == string.Empty)
+            if (this.peerName == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§Г№Г”ГҺГҹГҺГ”ГҺГӣГҺГҰГҺГӣГҺГҡГҺГүГҺГЎ; ";
             }
-            if (this.xd == string.Empty)
+            if (this.peerID == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§Г№ГҙГҺГҸГҺГЎГҺГ“зҮ§ГіГ“ГҺГҮГҺГӣГҺГ“GT ; ";
             }
-            if (this.xf == string.Empty)
+            if (this.storeName == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§Г№ГҘГҺГӣГҺГҸГҺГңГҸГҺГ—ГҺГӣГҺГ—зҮ§ГіГҺГӣГҺГҜГҺГҸГҺГӣГҸГҺГӢГҺГёзҡЎГҺГўГҺГӣГҺГҘГҺГӣГҺГҙ; ";
             }
-            if (this.xi == string.Empty)
+            if (this.privateFilePath == string.Empty)
             {
                 text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§Г№Г“ГҺГӣГҺГ–ГҺГӣГүГҺГ“ вҖў ГёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§Г№ГҘГҺГӣГҺГҚГҺГӣГҺГҸГҺГЎзҮ§ГіГҺГӣГҺГҜГҺГҸГҺГӣГҸГҺГӢГҺГёзҡЎГҺГўГҺГӣГҺГҘГҺГӣГҺГҙ; ";
             }
             // These values exist only after the network has left the Created state, so they are
             // required only then.
-            if (this.ww != NetworkStatus.Created)
+            if (this.networkStatus != NetworkStatus.Created)
             {
-                if (this.xj == string.Empty)
+                if (this.fileSharingPath == string.Empty)
                 {
                     text += "EС•PГҺГёзҮ§Г№Г“ГҺГӣГҺГ–ГҺГӣГүГҺГ“ Exchange; ";
                 }
-                if (this.xm == null)
+                if (this.peerList == null)
                 {
                     text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§Г№ГҚГҺГӣГҺГҸГҺГўГҺГ“ГҺГҹГҺГӣГҺГҡГҺГң; ";
                 }
-                if (this.xh == null)
+                if (this.thisPeer == null)
                 {
                     text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГіГҺГҜГҺГҺГүГҺГЎ; ";
                 }
-                if ((object)this.xu == null)
+                if ((object)this.p2pTeam == null)
                 {
                     text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§Г№ГҘГҺГӣГҺГҸГҺГңГҸГҺГ—ГҺГӣГҺГ— P2P; ";
                 }
             }
             // The store and the folder lists are loaded only for a Closed network, matching the
             // fields that LoadNetworkInfoFile reads.
-            if (this.ww == NetworkStatus.Closed)
+            if (this.networkStatus == NetworkStatus.Closed)
             {
-                if (this.xe == null)
+                if (this.networkFolders == null)
                 {
                     text += "ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГіГҺГҜГҺГҸГҺГЎГҺГЎГҺГӣГҺГҜГҺГҸГҺГЎзҮ§ГҝГҺГЎГҺГЎГҺГңГҺГЎ; ";
                 }
-                if (this.xk == null)
+                if (this.storeInfo == null)
                 {
                     text += "EС•PГҺГёзҮ§Г№ГҙГҺГӣГҺГҸГҺГЎГҺГҜ (Store); ";
                 }
-                if (this.xk == null)
+                if (this.storeInfo == null)
                 {
                     text += "EС•PГҺГёзҮ§Г№ГҙГҺГӣГҺГҸГҺГЎГҺГҜ (Store); ";
                 }
-                if (this.xl == null)
+                if (this.foldersList == null)
                 {
                     text += "EС•PГҺГёзҮ§Г№Г”ГҺГҚГңГҺГ—О“О“зҮ§Г№ГҜГҺГ–ГҺГ–ГҺГ•ГҺГӣГҺГҜГҺГҸГҺГўGT; ";
                 }
@@ -371,7 +371,7 @@ namespace BELLEBEX
                 // The parent keeps its trailing backslash, so a folder path is compared with that
                 // form. For "\A\B", text2 is "\A\" and the remainder is "B".
                 string text2 = text.Substring(0, lastIndex + 1);
-                foreach (object obj in this.xe)
+                foreach (object obj in this.networkFolders)
                 {
                     OLFolder olfolder = (OLFolder)obj;
                     if (olfolder.FolderPath == text2)
@@ -384,9 +384,9 @@ namespace BELLEBEX
                 }
             }
             string textOut;
-            if (SyncInfo.Instance.OLProcessor.IsFolderExists(this.xk.Profile, this.xk.MapiID, this.wx, out textOut))
+            if (SyncInfo.Instance.OLProcessor.IsFolderExists(this.storeInfo.Profile, this.storeInfo.MapiID, this.networkName, out textOut))
             {
-                return this.wx + "зҪЎГ—ГҺГҺГҺГўГҺГӣ" + relativePath;
+                return this.networkName + "зҪЎГ—ГҺГҺГҺГўГҺГӣ" + relativePath;
             }
             return relativePath;
         }
@@ -404,7 +404,7 @@ namespace BELLEBEX
             xmlDocument.XmlResolver = null;
             try
             {
-                xmlDocument.LoadXml(this.xw.CustomData);
+                xmlDocument.LoadXml(this.receivedInvitation.CustomData);
                 XmlNode xmlNode = xmlDocument.SelectSingleNode("INVITATION");
                 if (xmlNode != null)
                 {
@@ -452,7 +452,7 @@ namespace BELLEBEX
                 // Revoked for the owner and is demoted to User for anyone else.
                 if (role == Role.Admin && !SyncInfo.Instance.LicenseInfo.AdminAllowed)
                 {
-                    if (this.wz.ToLower() == peer.UserEmail.ToLower())
+                    if (this.ownerEmail.ToLower() == peer.UserEmail.ToLower())
                     {
                         role = Role.Revoked;
                     }
@@ -462,7 +462,7 @@ namespace BELLEBEX
                     }
                 }
             }
-            else if (this.wz.ToLower() == peer.UserEmail.ToLower())
+            else if (this.ownerEmail.ToLower() == peer.UserEmail.ToLower())
             {
                 if (SyncInfo.Instance.LicenseInfo.AdminAllowed)
                 {
@@ -478,7 +478,7 @@ namespace BELLEBEX
                 role = Role.User;
             }
             peer.Role = role;
-            peer.WritePeerCustomData(this.xv, false);
+            peer.WritePeerCustomData(this.teamID, false);
         }
 
         /// <summary>
@@ -492,29 +492,29 @@ namespace BELLEBEX
             XmlProcessingInstruction xmlProcessingInstruction = xmlDocument.CreateProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-16\"");
             xmlDocument.AppendChild(xmlProcessingInstruction);
             XmlElement xmlElement = xmlDocument.CreateElement("ГҺГӣГҺГҷГҺГищГЁГҲаРЈг…ПҹГҝГҺГӣГҺГҡГүГҺГҺГҺГӣГҺГҙ");
-            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГўГҺГҺГңГҺГЎ", this.wv.ToString());
-            BELVITOR.XmlIO.AddParam(xmlElement, "NetworkStatus", this.ww.ToString());
-            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ“ГҺГҺГҺГҸГҺГЎГҺГҡГҺГЎ", this.wx);
-            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ м", this.wy);
-            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГЎГҺГўГҺГӣГҺГқГҺГӣГҺГҡГҺГ—ГҺГӣГҺГҡГҺГң", this.xv.ToString());
-            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГҷГҺГҪГҺГўГүГҺР”ГҸГңГҺГһГҺГӣГҚГҺГҡГҺГЎГҺГў", this.xs.ToString());
-            if (this.ww != NetworkStatus.Created)
+            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГўГҺГҺГңГҺГЎ", this.networkType.ToString());
+            BELVITOR.XmlIO.AddParam(xmlElement, "NetworkStatus", this.networkStatus.ToString());
+            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ“ГҺГҺГҺГҸГҺГЎГҺГҡГҺГЎ", this.networkName);
+            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ м", this.networkID);
+            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГЎГҺГўГҺГӣГҺГқГҺГӣГҺГҡГҺГ—ГҺГӣГҺГҡГҺГң", this.teamID.ToString());
+            BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГҷГҺГҪГҺГўГүГҺР”ГҸГңГҺГһГҺГӣГҚГҺГҡГҺГЎГҺГў", this.importIntoExisting.ToString());
+            if (this.networkStatus != NetworkStatus.Created)
             {
-                BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГӣГҺГҹГҺГҸГҺГһГҺГңГҺГ•ГҺГўГҺГқГҺГҸГҺГҷГҺГҰГҺГўГүГҺГҺГҺГӣГҺГҜГҺГЎ", this.xj);
+                BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГӣГҺГҹГҺГҸГҺГһГҺГңГҺГ•ГҺГўГҺГқГҺГҸГҺГҷГҺГҰГҺГўГүГҺГҺГҺГӣГҺГҜГҺГЎ", this.fileSharingPath);
             }
-            if (this.ww == NetworkStatus.Closed)
+            if (this.networkStatus == NetworkStatus.Closed)
             {
-                BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГЎГҺГӣГҺГҙГҺГӣГҺГЎГҺГӣГҺГҸГҺГЎГҺГӣГҺГҺГҺГўГҺГӣГҺГң", this.xk.Profile);
+                BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГЎГҺГӣГҺГҙГҺГӣГҺГЎГҺГӣГҺГҸГҺГЎГҺГӣГҺГҺГҺГўГҺГӣГҺГң", this.storeInfo.Profile);
                 XmlElement xmlElement2 = xmlDocument.CreateElement("ГҺГӣГҺГЎГҺГӣГҺГҙГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷ");
                 xmlElement2.SetAttribute("TYPE", "STORE");
-                xmlElement2.SetAttribute("NAME", this.xk.Name);
-                xmlElement2.SetAttribute("ENTRYID", this.xk.MapiID);
-                xmlElement2.SetAttribute("DISPLAYED", this.xk.Encode(SyncInfo.Instance.ThisPeer.UserName));
+                xmlElement2.SetAttribute("NAME", this.storeInfo.Name);
+                xmlElement2.SetAttribute("ENTRYID", this.storeInfo.MapiID);
+                xmlElement2.SetAttribute("DISPLAYED", this.storeInfo.Encode(SyncInfo.Instance.ThisPeer.UserName));
                 XmlElement xmlElement3 = xmlElement2;
                 string name = "EXCHANGE";
-                bool isExchange = this.xk.IsExchange;
+                bool isExchange = this.storeInfo.IsExchange;
                 xmlElement3.SetAttribute(name, isExchange.ToString());
-                foreach (object obj in this.xl)
+                foreach (object obj in this.foldersList)
                 {
                     OLFolder olfolder = (OLFolder)obj;
                     XmlElement xmlElement4 = olfolder.ToXml(xmlElement2);
@@ -523,12 +523,12 @@ namespace BELLEBEX
                 xmlElement.AppendChild(xmlElement2);
                 // The invitations element is always written, even when empty, so that a list that
                 // was never loaded still saves.
-                if (this.xp == null)
+                if (this.pendingInvites == null)
                 {
-                    this.xp = new ArrayList();
+                    this.pendingInvites = new ArrayList();
                 }
                 XmlElement xmlElement5 = xmlDocument.CreateElement("ГҺГӣГҺГўГҺГӣГҺГқГҺГӣГҺГҡГҺГ—ГҺГӣГҺГҡГҺГңГҺГўГҺГҜ");
-                foreach (object obj2 in this.xp)
+                foreach (object obj2 in this.pendingInvites)
                 {
                     InvitationOutgoing invitationOutgoing = (InvitationOutgoing)obj2;
                     invitationOutgoing.AppendToXml(xmlElement5);
@@ -540,9 +540,9 @@ namespace BELLEBEX
             {
                 // Waits up to the given limit of 5 for the file to unlock. Its result is ignored,
                 // so Save still runs and may throw, which is handled by the catch below.
-                FileIO.WaitForUnlockWrite(this.xi, 5);
-                xmlDocument.Save(this.xi);
-                SyncInfo.Instance.InfoLog.WriteTrace("Network file written: " + this.xi, false);
+                FileIO.WaitForUnlockWrite(this.privateFilePath, 5);
+                xmlDocument.Save(this.privateFilePath);
+                SyncInfo.Instance.InfoLog.WriteTrace("Network file written: " + this.privateFilePath, false);
                 // The network state is reloaded only after a successful save, so the reload always
                 // reads the new file.
                 if (bReloadNetworkState)
@@ -587,47 +587,47 @@ namespace BELLEBEX
 				return false;
 			}
 			string value = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕўГҺГ”ГҺГӣГҺГЎГҺГӣГҺGTГҺГҡГҺГ“ГҺГӣГҺГўГҺГӣГҺГқ").Attributes.GetNamedItem("VALUE").Value.ToString();
-			this.wv = (NetworkType)Enum.Parse(typeof(NetworkType), value);
+			this.networkType = (NetworkType)Enum.Parse(typeof(NetworkType), value);
 			string value2 = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕЎГҺГҺГҺГҺГҸГҺГўга‘ГҺГҹГҺГўГҺГҜГҺГҸГҺГЎГҺГҡ").Attributes.GetNamedItem("VALUE").Value.ToString();
-			this.ww = (NetworkStatus)Enum.Parse(typeof(NetworkStatus), value2);
-			this.wy = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕӣГҺГўГҺГӣГҺГЎГҺГӣГҺГҡГҺГ“ГҺГӣГҺГўГҺГӣГҺГқ").Attributes.GetNamedItem("VALUE").Value.ToString();
-			this.wx = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕҡГҺГҺГҺГўГҺГӣГҺГҺГҺГңГҺГһ").Attributes.GetNamedItem("VALUE").Value.ToString();
+			this.networkStatus = (NetworkStatus)Enum.Parse(typeof(NetworkStatus), value2);
+			this.networkID = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕӣГҺГўГҺГӣГҺГЎГҺГӣГҺГҡГҺГ“ГҺГӣГҺГўГҺГӣГҺГқ").Attributes.GetNamedItem("VALUE").Value.ToString();
+			this.networkName = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕҡГҺГҺГҺГўГҺГӣГҺГҺГҺГңГҺГһ").Attributes.GetNamedItem("VALUE").Value.ToString();
 			try
 			{
 				// Files without this setting, or with an unreadable value, default to false.
-				this.xs = bool.Parse(xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕӣГҺГўГҺГӣГҺГўГҺГӣГҺГЎГҺГӣГҺГἠe").Attributes.GetNamedItem("VALUE").Value);
+				this.importIntoExisting = bool.Parse(xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕӣГҺГўГҺГӣГҺГўГҺГӣГҺГЎГҺГӣГҺГἠe").Attributes.GetNamedItem("VALUE").Value);
 			}
 			catch
 			{
-				this.xs = false;
+				this.importIntoExisting = false;
 			}
-			if (this.ww == NetworkStatus.Closed)
+			if (this.networkStatus == NetworkStatus.Closed)
 			{
-				this.xk.Profile = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕўГҺГӣГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("VALUE").Value.ToString();
-				this.xk.Name = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕқГҺГҜГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("NAME").Value.ToString();
-				this.xk.MapiID = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕқГҺГҜГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("ENTRYID").Value.ToString();
+				this.storeInfo.Profile = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕўГҺГӣГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("VALUE").Value.ToString();
+				this.storeInfo.Name = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕқГҺГҜГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("NAME").Value.ToString();
+				this.storeInfo.MapiID = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕқГҺГҜГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("ENTRYID").Value.ToString();
 				XmlNode displayedNode = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕқГҺГҜГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("DISPLAYED");
 				// DISPLAYED and EXCHANGE are optional, so files that lack them still load.
 				if (displayedNode != null)
 				{
-					this.xk.Decode(displayedNode.Value);
+					this.storeInfo.Decode(displayedNode.Value);
 				}
 				XmlNode exchangeNode = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕқГҺГҜГҺГҸГҺГЎГҺГҜ").Attributes.GetNamedItem("EXCHANGE");
 				if (exchangeNode != null)
 				{
-					this.xk.IsExchange = bool.Parse(exchangeNode.Value);
+					this.storeInfo.IsExchange = bool.Parse(exchangeNode.Value);
 				}
 				XmlNode xmlNode = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕқГҺГҜГҺГҸГҺГЎГҺГҜ");
 				// Both lists are replaced rather than appended to, so loading a file twice does
 				// not duplicate entries.
-				this.xl = new ArrayList();
+				this.foldersList = new ArrayList();
 				foreach (object obj in xmlNode.ChildNodes)
 				{
 					XmlNode xmlNode2 = (XmlNode)obj;
 					OLFolder olfolder = new OLFolder(xmlNode2);
-					this.xl.Add(olfolder);
+					this.foldersList.Add(olfolder);
 				}
-				this.xp = new ArrayList();
+				this.pendingInvites = new ArrayList();
 				XmlNode xmlNode3 = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГўГҺГӣГҺГҡГҺГ”ПқВҙГҺГЁГҺГўГҺГҜ");
 				if (xmlNode3 != null)
 				{
@@ -635,20 +635,20 @@ namespace BELLEBEX
 					{
 						XmlNode xmlNode4 = (XmlNode)obj2;
 						InvitationOutgoing invitationOutgoing = new InvitationOutgoing(xmlNode4);
-						this.xp.Add(invitationOutgoing);
+						this.pendingInvites.Add(invitationOutgoing);
 					}
 				}
 			}
 			string value3 = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөЕҜГҺГўГҺГ–ГҺГҺГӣ").Attributes.GetNamedItem("VALUE").Value.ToString();
 			ulong uniqueID = ulong.Parse(value3);
-			if (this.ww != NetworkStatus.Created)
+			if (this.networkStatus != NetworkStatus.Created)
 			{
-				this.xj = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөГәГҺгққГҺГўГҺГўГҺГӣ").Attributes.GetNamedItem("VALUE").Value.ToString();
-				this.xu = SyncInfo.Instance.P2PProcessor.GetTeam(uniqueID);
+				this.fileSharingPath = xmlDocument.SelectSingleNode("ПқFГҺГҡГүГҺГ–ГҺГўГҺГўГҺГҺГ—ГҺГўГөГәГҺгққГҺГўГҺГўГҺГӣ").Attributes.GetNamedItem("VALUE").Value.ToString();
+				this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(uniqueID);
 				// When the team is unknown, the file is renamed to ".processed" so that it is not
 				// picked up again. Any older ".processed" file is deleted first, because File.Move
 				// fails when the target already exists.
-				if ((object)this.xu == null)
+				if ((object)this.p2pTeam == null)
 				{
 					SyncInfo.Instance.InfoLog.Write("Team:" + uniqueID.ToString() + " ГҺm's ГҺКқГё?ГҺ ГҺГӣГҺ ГҺб—ңГҺ ГҺб—ңГҺ ГҺСӨГҺО–ГҺГ“ГҺГ—ГҺО— ГҺГӣГҺ ГҺГҺГҺ ГҺВҫ ГҺ’ГҺ§ГҺГқГЎГҺГӣГҺ ГҺГӣГҺГҺГ— ГҺГҺГҺ ГҺВҫ ГҺВј ГҺВҜГҺ ГҺГӣГҺ ГҺСӨ P2P! ГҺб—кқ®ГҺ ГҺГӣГҺс§«ГҺѕГҺ ГҺГӣГҺ ГҺб—™ГҺ ГҺВҝГҺ ГҺ’ГҺs ГҺб—ңГҺ ГҺб—ҷГҺ ГҺ’ГҺВҝ networkfile", true);
 					try
@@ -665,15 +665,15 @@ namespace BELLEBEX
 					}
 					return false;
 				}
-				this.xv = this.xu.UniqueId;
+				this.teamID = this.p2pTeam.UniqueId;
 				result = this.LoadNetworkInfoFromTeam();
 			}
 			else
 			{
 				// A Created network has no team yet; its ID comes from the file and its data comes
 				// from the received invitation.
-				this.xv = uniqueID;
-				this.xw = SyncInfo.Instance.P2PProcessor.GetReceivedInvitationbyTeamName(this.P2PTeamName);
+				this.teamID = uniqueID;
+				this.receivedInvitation = SyncInfo.Instance.P2PProcessor.GetReceivedInvitationbyTeamName(this.P2PTeamName);
 				result = this.LoadInvitationInfo();
 			}
 			return result;
@@ -691,27 +691,27 @@ namespace BELLEBEX
 				XmlProcessingInstruction xmlProcessingInstruction = xmlDocument.CreateProcessingInstruction("xml", "version=\"1.0\" encoding=\"utf-16\"");
 				XmlNode xmlNode = xmlDocument.AppendChild(xmlProcessingInstruction);
 				XmlElement xmlElement = xmlDocument.CreateElement("FolderList");
-				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГўГҺГҺГңГҺГЎ", this.wv.ToString());
-				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ м", this.wy);
-				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ“ГҺГҺГҺГҸГҺГЎГҺГҡГҺГЎ", this.wx);
-				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГҷГҺГищГЁГҲаРЈг…ПҹГҝГҺГўГүГҺГӣГҺГҺГҺГӣГҺГҜГҺГЎ", this.xd);
-				BELVITOR.XmlIO.AddParam(xmlElement, "DriveLetter", this.xc);
-				BELVITOR.XmlIO.AddParam(xmlElement, "MyIPID", this.xb);
-				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГңГҺГӣГҺГҜГҺГҺГҺГүГҺГЎ", this.xa);
-				BELVITOR.XmlIO.AddParam(xmlElement, "OwnerEmail", this.wz);
+				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГўГҺГҺГңГҺГЎ", this.networkType.ToString());
+				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ м", this.networkID);
+				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГ“ГҺГҺГҺГҸГҺГЎГҺГҡГҺГЎ", this.networkName);
+				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГӣГҺГҷГҺГищГЁГҲаРЈг…ПҹГҝГҺГўГүГҺГӣГҺГҺГҺГӣГҺГҜГҺГЎ", this.peerID);
+				BELVITOR.XmlIO.AddParam(xmlElement, "DriveLetter", this.peerName);
+				BELVITOR.XmlIO.AddParam(xmlElement, "MyIPID", this.userID);
+				BELVITOR.XmlIO.AddParam(xmlElement, "ГҺГҺГҺГўГҺГўГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷГҺГўГҺГңГҺГӣГҺГҜГҺГҺГҺГүГҺГЎ", this.userName);
+				BELVITOR.XmlIO.AddParam(xmlElement, "OwnerEmail", this.ownerEmail);
 				XmlElement xmlElement2 = xmlDocument.CreateElement("ГҺГӣГҺГЎГҺГӣГҺГҙГҺГӣГҺГЎГҺГӣГҺГҸГҺГўГҺГ—ГҺГЎГҺГҸГҺГҷ");
 				xmlElement2.SetAttribute("TYPE", "WATCHED");
-				xmlElement2.SetAttribute("TEAM", this.xf);
+				xmlElement2.SetAttribute("TEAM", this.storeName);
 				ArrayList arrayList;
 				// When non-watched folders are suppressed, only the filtered copy is written and
 				// the xe list itself stays complete.
 				if (SyncInfo.Instance.IniData.SuppressNonWatched)
 				{
-					arrayList = this.YankNotWatchedFoldersFromFolderList(this.xe);
+					arrayList = this.YankNotWatchedFoldersFromFolderList(this.networkFolders);
 				}
 				else
 				{
-					arrayList = this.xe;
+					arrayList = this.networkFolders;
 				}
 				foreach (object obj in arrayList)
 				{
@@ -724,21 +724,21 @@ namespace BELLEBEX
 					xmlElement3.SetAttribute("DEFAULT", olfolder.IsDefault ? "1" : "0");
 					xmlElement2.AppendChild(xmlElement3);
 				}
-				if (this.xr == null)
+				if (this.folderInitialData == null)
 				{
-					this.xr = new Hashtable();
+					this.folderInitialData = new Hashtable();
 				}
 				// Initial-data entries are appended before the folder element, so they come first
 				// in the output.
-				foreach (object obj2 in this.xr.Values)
+				foreach (object obj2 in this.folderInitialData.Values)
 				{
 					FolderInitialData folderInitialData = (FolderInitialData)obj2;
 					folderInitialData.AppendToXml(xmlElement);
 				}
 				xmlElement.AppendChild(xmlElement2);
-				if (this.xq != null)
+				if (this.initialData != null)
 				{
-					this.xq.AppendToXml(xmlElement);
+					this.initialData.AppendToXml(xmlElement);
 				}
 				xmlDocument.AppendChild(xmlElement);
 				// A StringWriter reports UTF-16, which matches the encoding declared in the

@@ -21,14 +21,14 @@ namespace  BELLEBEX
 		private bool LoadFromInvitation()
 		{
 			string teamData = string.Empty;
-			if (xw == null)
+			if (receivedInvitation == null)
 			{
 				SyncInfo.Instance.InfoLog.Write(d.u(-1289735648) + P2PTeamName, false);
 			}
 			else
 			{
-				teamData = xw.TeamCustomData;
-				xx = xw.HostName;
+				teamData = receivedInvitation.TeamCustomData;
+				hostName = receivedInvitation.HostName;
 			}
 
 			bool result;
@@ -42,28 +42,28 @@ namespace  BELLEBEX
 				doc.XmlResolver = null;
 				try
 				{
-					xz = Role.None;
-					xy = string.Empty;
+					invitedRole = Role.None;
+					invitedEmail = string.Empty;
 					// yk fills role and invited email only when the invitation has custom data;
 					// otherwise they stay None and empty.
-					if (xw.CustomData != null && xw.CustomData != string.Empty)
+					if (receivedInvitation.CustomData != null && receivedInvitation.CustomData != string.Empty)
 					{
-						yk(ref xz, ref xy);
+						ParseInvitationCustomData(ref invitedRole, ref invitedEmail);
 					}
 					doc.LoadXml(teamData);
 					result = LoadNetworkFile(doc);
 				}
 				catch (Exception ex)
 				{
-					SaveNetworkLoadingError(d.u(-1289685410) + wy + d.u(-1289729506));
+					SaveNetworkLoadingError(d.u(-1289685410) + networkID + d.u(-1289729506));
 					SyncInfo.Instance.InfoLog.Write(d.u(-1289685391) + ex.ToString(), true);
 					result = false;
 				}
 			}
 			else
 			{
-				SaveNetworkLoadingError(d.u(-1289689121) + wy + d.u(-1289747096));
-				SyncInfo.Instance.InfoLog.Write(d.u(-1289747169) + wy + d.u(-1289747096), true);
+				SaveNetworkLoadingError(d.u(-1289689121) + networkID + d.u(-1289747096));
+				SyncInfo.Instance.InfoLog.Write(d.u(-1289747169) + networkID + d.u(-1289747096), true);
 				return false;
 			}
 			return result;
@@ -76,24 +76,24 @@ namespace  BELLEBEX
 				string networkID = doc.SelectSingleNode("data/network").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
 				// An already configured network may only be reloaded with its own ID. A different
 				// ID is reported and rejected before wy is overwritten.
-				if (ww != NetworkStatus.NotConfigured && (wy != string.Empty) && (wy != null) && (wy != networkID))
+				if (networkStatus != NetworkStatus.NotConfigured && (networkID != string.Empty) && (networkID != null) && (networkID != networkID))
 				{
-					SaveNetworkLoadingError(d.u(-1289689109) + wy + d.u(-1289689206) + networkID);
-					SyncInfo.Instance.InfoLog.Write(d.u(-1289689163) + wy + d.u(-1289689206) + networkID, true);
+					SaveNetworkLoadingError(d.u(-1289689109) + networkID + d.u(-1289689206) + networkID);
+					SyncInfo.Instance.InfoLog.Write(d.u(-1289689163) + networkID + d.u(-1289689206) + networkID, true);
 					return false;
 				}
-				wy = networkID;
+				networkID = networkID;
 
-				wx = doc.SelectSingleNode("data/network").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
-				xd = doc.SelectSingleNode("data/managerPeerID").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
-				xc = doc.SelectSingleNode(d.u(-1289736100)).Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
-				xb = doc.SelectSingleNode("data/managerUserID").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
-				xa = doc.SelectSingleNode("data/managerUserName").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
-				wz = doc.SelectSingleNode("data/managerEMail").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
-				xf = doc.SelectSingleNode("data/managerFolders").Attributes.GetNamedItem(d.u(-1289689279)).Value.ToString();
+				networkName = doc.SelectSingleNode("data/network").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
+				peerID = doc.SelectSingleNode("data/managerPeerID").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
+				peerName = doc.SelectSingleNode(d.u(-1289736100)).Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
+				userID = doc.SelectSingleNode("data/managerUserID").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
+				userName = doc.SelectSingleNode("data/managerUserName").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
+				ownerEmail = doc.SelectSingleNode("data/managerEMail").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
+				storeName = doc.SelectSingleNode("data/managerFolders").Attributes.GetNamedItem(d.u(-1289689279)).Value.ToString();
 
 				XmlNode managerFoldersNode = doc.SelectSingleNode("data/managerFolders");
-				xe = new ArrayList();
+				networkFolders = new ArrayList();
 				string folderKey, folderID, folderPath, folderName;
 				bool outlookPath = false;
 				foreach (System.Xml.XmlNode childNode in managerFoldersNode.ChildNodes)
@@ -106,45 +106,45 @@ namespace  BELLEBEX
 					// matches.
 					outlookPath = childNode.Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_OUTLOOK_PATH).Value.CompareTo(BelleBex.SYNC_VAL_OUTLOOK_PATH) != 0;
 					OLFolder folder = new OLFolder(string.Empty,folderKey,null,folderPath,folderID,folderName,outlookPath);
-					xe.Add(folder);
+					networkFolders.Add(folder);
 				}
 				   #region Load Initial Data
 				XmlNode initialDataNode = doc.SelectSingleNode("data/initialData");
 				if (initialDataNode != null)
 				{
-					xq = new OLInitialData(initialDataNode);
+					initialData = new OLInitialData(initialDataNode);
 				}
 				else
 				{
-					xq = null;
+					initialData = null;
 				}
 				// A network marked configured with Outlook access drops back to PreConfigured when
 				// the invitation carries no initial data, or the initial data was not created.
-				if (ww == NetworkStatus.DBConfiguredWithOutlookAccess)
+				if (networkStatus == NetworkStatus.DBConfiguredWithOutlookAccess)
 				{
-					if (xq == null || !xq.Created)
-                        ww = NetworkStatus.PreConfigured;
+					if (initialData == null || !initialData.Created)
+                        networkStatus = NetworkStatus.PreConfigured;
 				}
 				#endregion
 
 				#region Load DataFiles
-				if (xr == null)
-					xr = new Hashtable();
+				if (folderInitialData == null)
+					folderInitialData = new Hashtable();
 
 				// Runs only when the manager shares more folders than this peer holds privately
 				// and the xt flag is off. It queues data files for the folders with no private
 				// counterpart, matched by FolderID.
-				if (!xt && xe != null && xl != null && xe.Count > xl.Count)
+				if (!isManager && networkFolders != null && foldersList != null && networkFolders.Count > foldersList.Count)
 				{
 					string missingPaths = string.Empty;
-                    SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF05_03B41E " + Convert.ToString(xe.Count - xl.Count), false);
+                    SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF05_03B41E " + Convert.ToString(networkFolders.Count - foldersList.Count), false);
 					XmlNode datafilesNode = doc.SelectSingleNode("data/dataFiles");
 					if (datafilesNode != null)
 					{
-						foreach (OLFolder managerFolder in xe)
+						foreach (OLFolder managerFolder in networkFolders)
 						{
 							bool found = false;
-							foreach (OLFolder privateFolder in xl)
+							foreach (OLFolder privateFolder in foldersList)
 							{
 								if (managerFolder.FolderID == privateFolder.FolderID)
 								{
@@ -167,24 +167,24 @@ namespace  BELLEBEX
 										dataFile.FolderPaths = missingPaths;
 										if (dataFile.Folders.Contains(managerFolder.FolderID))
 										{
-											if (!xr.Contains(dataFile.DataFileID))
+											if (!folderInitialData.Contains(dataFile.DataFileID))
 											{
-												xr.Add(dataFile.DataFileID, dataFile);
+												folderInitialData.Add(dataFile.DataFileID, dataFile);
                                                 SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF06_03B41E" + managerFolder.FolderID + "OLN_LF07_03B41E " + dataFile.DataFileID, false);
-                                                SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF08_03B41E " + xr.Count.ToString(), false);
+                                                SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF08_03B41E " + folderInitialData.Count.ToString(), false);
 
 											}
-											else if (xr.Count > 0)
+											else if (folderInitialData.Count > 0)
 											{
 												// A data file already queued keeps its MessageShown
 												// and Imported flags, so reloading the invitation
 												// does not show the import prompt again or import
 												// twice.
-												dataFile.MessageShown = (xr[dataFile.DataFileID] as FolderInitialData).MessageShown;
-												dataFile.Imported = (xr[dataFile.DataFileID] as FolderInitialData).Imported;
-												xr[dataFile.DataFileID] = dataFile;
+												dataFile.MessageShown = (folderInitialData[dataFile.DataFileID] as FolderInitialData).MessageShown;
+												dataFile.Imported = (folderInitialData[dataFile.DataFileID] as FolderInitialData).Imported;
+												folderInitialData[dataFile.DataFileID] = dataFile;
                                                 SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF09_03B41E" + managerFolder.FolderID + "OLN_LF07_03B41E " + dataFile.DataFileID, false);
-                                                SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF08_03B41E " + xr.Count.ToString(), false);
+                                                SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF08_03B41E " + folderInitialData.Count.ToString(), false);
 
 											}
 										}
@@ -214,11 +214,11 @@ namespace  BELLEBEX
 							{
 								dataFile.MessageShown = true;
 								dataFile.Imported = true;
-								if (xr == null)
-									xr = new Hashtable();
-								if (!xr.Contains(dataFile.DataFileID))
+								if (folderInitialData == null)
+									folderInitialData = new Hashtable();
+								if (!folderInitialData.Contains(dataFile.DataFileID))
 								{
-									xr.Add(dataFile.DataFileID, dataFile);
+									folderInitialData.Add(dataFile.DataFileID, dataFile);
                                     SyncInfo.Instance.InfoLog.WriteTrace("OLN_LF13_03B41E" + dataFile.DataFileID, false);
 								}
 							}
@@ -231,8 +231,8 @@ namespace  BELLEBEX
 			}
 			catch (Exception ex)
 			{
-				SaveNetworkLoadingError("OLN_LE14_2003B41E" + wy + d.u(-1289735803));
-				SyncInfo.Instance.InfoLog.Write("OLN_LE14_2003B41E" + wy + d.u(-1289689679), true);
+				SaveNetworkLoadingError("OLN_LE14_2003B41E" + networkID + d.u(-1289735803));
+				SyncInfo.Instance.InfoLog.Write("OLN_LE14_2003B41E" + networkID + d.u(-1289689679), true);
 				System.Windows.Forms.MessageBox.Show(ex.ToString());
 				// Rethrows after showing the message, so LoadFromInvitation reports the error a
 				// second time and returns false.
@@ -247,17 +247,17 @@ namespace  BELLEBEX
 			// Cleanup depends on state. An unconfigured network declines a pending invitation only
 			// while connected, or is removed when no invitation is found. A joined team is deleted
 			// or left only while connected. Anything else is removed locally.
-			if (ww == NetworkStatus.NotConfigured)
+			if (networkStatus == NetworkStatus.NotConfigured)
 			{
 				P2PProcessor.IP2PProcessor processor = SyncInfo.Instance.P2PProcessor;
-				xw = processor.GetReceivedInvitationbyTeamName(P2PTeamName);
-				if (xw != null)
+				receivedInvitation = processor.GetReceivedInvitationbyTeamName(P2PTeamName);
+				if (receivedInvitation != null)
 				{
 					if (SyncInfo.Instance.P2PConnected(false))
 					{
-						SyncInfo.Instance.InfoLog.Write(d.u(-1289734646) + xw.TeamName + d.u(-1289734623), true);
+						SyncInfo.Instance.InfoLog.Write(d.u(-1289734646) + receivedInvitation.TeamName + d.u(-1289734623), true);
 						removed = DeclineInvitation();
-						xw = null;
+						receivedInvitation = null;
 					}
 				}
 				else
@@ -265,7 +265,7 @@ namespace  BELLEBEX
 					removed = Remove();
 				}
 			}
-			else if (xv != 0 && xu != null)
+			else if (teamID != 0 && p2pTeam != null)
 			{
 				if (SyncInfo.Instance.P2PConnected(false))
 				{
@@ -282,11 +282,11 @@ namespace  BELLEBEX
 				SyncInfo.Instance.InfoLog.Write(d.u(-1289708944), true);
 				string notification = SyncInfo.Instance.Language.TransMsg(LanguageKeys.OLN_SNLE02MB_2003B41E);
 				SyncInfo.Instance.ShowUserNotification(notification);
-				SyncInfo.Instance.InfoLog.Write(d.u(-1289734459) + message + d.u(-1289734431) + wy, false);
+				SyncInfo.Instance.InfoLog.Write(d.u(-1289734459) + message + d.u(-1289734431) + networkID, false);
 				// Drops the network from the list only when no team object is attached.
-				if (xu == null)
+				if (p2pTeam == null)
 				{
-					SyncInfo.Instance.RemoveOLNetworkFromList(wy, true);
+					SyncInfo.Instance.RemoveOLNetworkFromList(networkID, true);
 				}
 			}
 			else
@@ -299,114 +299,114 @@ namespace  BELLEBEX
 
 		public NetworkType Type
 		{
-			get { return wv; }
+			get { return networkType; }
 		}
 
 		public NetworkStatus Status
 		{
-			get { return ww; }
-			set { ww = value; }
+			get { return networkStatus; }
+			set { networkStatus = value; }
 		}
 
 		public string NetworkName
 		{
-			get { return wx; }
+			get { return networkName; }
 		}
 
 		public string NetworkID
 		{
-			get { return wy; }
+			get { return networkID; }
 		}
 
 		public string ManagerEMail
 		{
-			get { return wz; }
+			get { return ownerEmail; }
 		}
 
 		public string ManagerUserName
 		{
-			get { return xa; }
+			get { return userName; }
 		}
 
 		public string ManagerUserID
 		{
-			get { return xb; }
+			get { return userID; }
 		}
 
 		public string ManagerPeerID
 		{
-			get { return xd; }
+			get { return peerID; }
 		}
 
 		public SNNetworkPeer ThisPeer
 		{
-			get { return xh; }
+			get { return thisPeer; }
 		}
 
 		public bool Loaded
 		{
-			get { return xg; }
+			get { return loaded; }
 		}
 
 		public ArrayList ManagerFolders
 		{
-			get { return xe; }
+			get { return networkFolders; }
 		}
 
 		public string ManagerStore
 		{
-			get { return xf; }
+			get { return storeName; }
 		}
         
 		public string PrivateNetworkFile
 		{
-			get { return xi; }
+			get { return privateFilePath; }
 		}
 
 		public string FileSharingPath
 		{
-			get { return xj; }
+			get { return fileSharingPath; }
 		}
 
 		public bool ImportIntoExistingFolders
 		{
-			get { return xs; }
+			get { return importIntoExisting; }
 		}
 
 		public OLStoreInfo PrivateStore
 		{
-			get { return xk; }
+			get { return storeInfo; }
 		}
 
 		public ArrayList PrivateFolders
 		{
-			get { return xl; }
+			get { return foldersList; }
 		}
 
 		public ArrayList Peers
 		{
-			get { return xm; }
+			get { return peerList; }
 		}
 
 		public ArrayList MobilePeers
 		{
 
-			get { return xn; }
+			get { return mobilePeers; }
 		}
 		public ArrayList NotMobilePeers
 		{
-			get { return xo; }
+			get { return notMobilePeers; }
 		}
 
 		public ArrayList Invitations
 		{
-			get { return xp; }
+			get { return pendingInvites; }
 		}
 
 		[CLSCompliant(false)]
 		public P2PProcessor.Team P2PTeam
 		{
-			set { xu = value;	}
+			set { p2pTeam = value;	}
 		}
 
 		/// <summary>
@@ -415,39 +415,39 @@ namespace  BELLEBEX
 		public string P2PTeamName
 		{
 			get { 
-				if (xu!=null)
-					return xu.Name;
+				if (p2pTeam!=null)
+					return p2pTeam.Name;
 				else
-					return wx+" / "+wy;
+					return networkName+" / "+networkID;
 			}
 		}
 
 		[CLSCompliant(false)]
 		public ulong P2PTeamID
 		{
-			get { return xv; }
+			get { return teamID; }
 		}
 
 		public OLInitialData InitialData
 		{
-			get { return xq; }
-			set { xq = value; }
+			get { return initialData; }
+			set { initialData = value; }
 		}
 
 		public Hashtable FolderInitialDataCollection
 		{
-			get { return xr; }
-			set{ xr = value; }
+			get { return folderInitialData; }
+			set{ folderInitialData = value; }
 		}
 
 		public bool IsExchange 
 		{ 
 			get 
 			{
-				if (xk==null)
+				if (storeInfo==null)
 					return false;
 				else
-					return xk.IsExchange;			}
+					return storeInfo.IsExchange;			}
 		}
 
         #endregion
@@ -455,7 +455,7 @@ namespace  BELLEBEX
         #region IOLNetwork Members
 		public string InvitedEmail
 		{
-			get { return xy; }
+			get { return invitedEmail; }
 		}
         #endregion
 

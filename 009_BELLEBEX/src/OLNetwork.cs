@@ -21,16 +21,16 @@ namespace BELLEBEX
         /// </summary>
         public bool ImportAddedFolders(string dataFileID, Form ownerForm)
         {
-            this._Importing = true;
-            m_NetStatus = NetworkStatus.Importing;
+            this.isProcessing = true;
+            networkStatus = NetworkStatus.Importing;
             // Without an entry for this id there is nothing to import, so the method stops before
             // it shows any dialog.
-            if (m_htInitialData == null || !m_htInitialData.ContainsKey(dataFileID))
+            if (folderInitialData == null || !folderInitialData.ContainsKey(dataFileID))
             {
                 SyncInfo.Instance.InfoLog.Write("ImportAddedFolders(): FolderInitialData is null", true);
                 return false;
             }
-            FolderInitialData fid = (FolderInitialData)m_htInitialData[dataFileID];
+            FolderInitialData fid = (FolderInitialData)folderInitialData[dataFileID];
 
             int i = 0;
             int j = 0;
@@ -108,11 +108,11 @@ namespace BELLEBEX
 
                 #region Import
                 SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): Starting import", false);
-                if (!Directory.Exists(this.m_DataDir))
+                if (!Directory.Exists(this.fileSharingPath))
                 {
                     SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): Data directory does not exist", false);
                     {
-                        string sMsg = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Msg_CannotReadMasterFile).Replace("##File_Path##", m_DataDir);
+                        string sMsg = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Msg_CannotReadMasterFile).Replace("##File_Path##", fileSharingPath);
                         MessageBox.Show(sMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     return false;
@@ -121,8 +121,8 @@ namespace BELLEBEX
                 SyncInfo.Instance.InfoLog.Write("LoadNetworkData(): Before SetupToLoadNetworkData()", false);
                 // The result of SetupToLoadNetworkData is stored in m_EncryptedData, and import
                 // goes on only when it is true.
-                m_EncryptedData = (SetupToLoadNetworkData());
-                if (!m_EncryptedData)
+                encryptedData = (SetupToLoadNetworkData());
+                if (!encryptedData)
                 {
                     SyncInfo.Instance.InfoLog.Write("LoadNetworkData(): Cannot setup to load network data", true);
                     return false;
@@ -135,14 +135,14 @@ namespace BELLEBEX
                     // Any folder table left for these folders is dropped before import. It is only
                     // dropped when the profile has a translation table and FolderUIDTable.xml
                     // exists in the translation path.
-                    if (SyncInfo.Instance.OLProcessor.TranslationTableExists(this.m_Profile))
+                    if (SyncInfo.Instance.OLProcessor.TranslationTableExists(this.networkID))
                     {
                         string sTableFile2 = SyncInfo.Instance.IniData.TranslationPath + Path.DirectorySeparatorChar + "FolderUIDTable.xml";
                         if (File.Exists(sTableFile2))
                         {
                             foreach (string sFolder in fid.Folders)
                             {
-                                SyncInfo.Instance.OLProcessor.DeleteFolderTable(this.m_Profile, sFolder);
+                                SyncInfo.Instance.OLProcessor.DeleteFolderTable(this.networkID, sFolder);
                                 SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): Deleting folder " + sFolder, false);
                             }
                         }
@@ -177,7 +177,7 @@ namespace BELLEBEX
                     foreach (OLFolder objFolder in objFolders)
                     {
                         progressMax[i] = 0;
-                        string tempDir = this.m_DataDir;
+                        string tempDir = this.fileSharingPath;
                         // This pattern matches any file ending in the folder ID plus ".dat", while
                         // the copy step later also needs the data file ID in the name. Sizes here
                         // can therefore count more files than get copied.
@@ -236,15 +236,15 @@ namespace BELLEBEX
                 }
 
                 #region Create fldrAddedParent
-                string sStore = m_InitialStoreInfo.Profile;
+                string sStore = storeInfo.Profile;
                 // The root that holds moved-aside content is named ADDED_ROOT_ plus m_MapiID. When
                 // that name is taken, _1, _2 and so on are appended until an unused name is found,
                 // so content from an earlier import is never merged into the new one.
-                string sParentName = ("ADDED_ROOT_" + m_MapiID);
+                string sParentName = ("ADDED_ROOT_" + storeInfo.MapiID);
                 string sParent = sParentName;
                 j = 1;
-                SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): IsFolderExists(\"" + sStore + "\", \"" + m_InitialStoreInfo.MapiID + "\", \"" + sParent + "\", ...)", false);
-                while (SyncInfo.Instance.OLProcessor.IsFolderExists(sStore, m_InitialStoreInfo.MapiID, sParent, out _))
+                SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): IsFolderExists(\"" + sStore + "\", \"" + storeInfo.MapiID + "\", \"" + sParent + "\", ...)", false);
+                while (SyncInfo.Instance.OLProcessor.IsFolderExists(sStore, storeInfo.MapiID, sParent, out _))
                 {
                     sParent = (sParentName + ("_" + j++.ToString()));
                 }
@@ -283,14 +283,14 @@ namespace BELLEBEX
                     #region Capacity, set parent folder if needed
                     // Capacity is read only for a folder that already exists. A folder that does
                     // not exist yet keeps 0, so nothing is moved aside for it.
-                    bool bExists = SyncInfo.Instance.OLProcessor.IsFolderExists(sStore, m_InitialStoreInfo.MapiID, objFolder.FolderPath, out _);
+                    bool bExists = SyncInfo.Instance.OLProcessor.IsFolderExists(sStore, storeInfo.MapiID, objFolder.FolderPath, out _);
                     if (bExists)
                     {
-                        nFolderCapacity = SyncInfo.Instance.OLProcessor.GetFolderCapacity(sStore, m_InitialStoreInfo.MapiID, objFolder.FolderPath);
-                        SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): GetFolderCapacity(store: " + sStore + ", storeMapiID: " + m_InitialStoreInfo.MapiID + ", " + objFolder.FolderPath + ") -> " + nFolderCapacity.ToString(), false);
+                        nFolderCapacity = SyncInfo.Instance.OLProcessor.GetFolderCapacity(sStore, storeInfo.MapiID, objFolder.FolderPath);
+                        SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): GetFolderCapacity(store: " + sStore + ", storeMapiID: " + storeInfo.MapiID + ", " + objFolder.FolderPath + ") -> " + nFolderCapacity.ToString(), false);
                     }
-                    SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): CreateFolder(\"" + sFolderName + "\", \"" + sStore + "\", \"" + m_InitialStoreInfo.MapiID + "\", \"" + sFolderParentPath + "\", \"" + objFolder.FolderType + "\")", false);
-                    string sFldrMapiID = SyncInfo.Instance.OLProcessor.CreateFolder(sFolderName, sStore, m_InitialStoreInfo.MapiID, sFolderParentPath, objFolder.FolderType);
+                    SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): CreateFolder(\"" + sFolderName + "\", \"" + sStore + "\", \"" + storeInfo.MapiID + "\", \"" + sFolderParentPath + "\", \"" + objFolder.FolderType + "\")", false);
+                    string sFldrMapiID = SyncInfo.Instance.OLProcessor.CreateFolder(sFolderName, sStore, storeInfo.MapiID, sFolderParentPath, objFolder.FolderType);
                     objFolder.FolderMapiID = sFldrMapiID;
                     string sFolderImportPath = objFolder.FolderPath;
                     // The folder's path is mirrored under the new root, so existing content lands
@@ -313,8 +313,8 @@ namespace BELLEBEX
                         {
                             if (!bIsAddedAlready)
                             {
-                                SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): CreateFolder(\"" + sParent + "\", \"" + sStore + "\", \"" + m_InitialStoreInfo.MapiID + "\", \"" + string.Empty + "\")", false);
-                                SyncInfo.Instance.OLProcessor.CreateFolder(sParent, sStore, m_InitialStoreInfo.MapiID, string.Empty, "InBox");
+                                SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): CreateFolder(\"" + sParent + "\", \"" + sStore + "\", \"" + storeInfo.MapiID + "\", \"" + string.Empty + "\")", false);
+                                SyncInfo.Instance.OLProcessor.CreateFolder(sParent, sStore, storeInfo.MapiID, string.Empty, "InBox");
                                 bIsAddedAlready = true;
                             }
 
@@ -325,13 +325,13 @@ namespace BELLEBEX
                                 Application.DoEvents();
                                 wf.BringToFront();
                             }
-                            SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): CreateFolder(\"" + sAltImportFldrName + "\", \"" + sStore + "\", \"" + m_InitialStoreInfo.MapiID + "\", \"" + sTrimmedPath + "\", \"" + objFolder.FolderType + "\")", false);
-                            SyncInfo.Instance.OLProcessor.CreateFolder(sAltImportFldrName, sStore, m_InitialStoreInfo.MapiID, sTrimmedPath, objFolder.FolderType);
-                            SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): MoveFolderContent(\"" + sStore + "\", \"" + m_InitialStoreInfo.MapiID + "\", \"" + sFolderImportPath + "\", \"" + sAltFolderImportPath + "\")", false);
+                            SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): CreateFolder(\"" + sAltImportFldrName + "\", \"" + sStore + "\", \"" + storeInfo.MapiID + "\", \"" + sTrimmedPath + "\", \"" + objFolder.FolderType + "\")", false);
+                            SyncInfo.Instance.OLProcessor.CreateFolder(sAltImportFldrName, sStore, storeInfo.MapiID, sTrimmedPath, objFolder.FolderType);
+                            SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): MoveFolderContent(\"" + sStore + "\", \"" + storeInfo.MapiID + "\", \"" + sFolderImportPath + "\", \"" + sAltFolderImportPath + "\")", false);
                             // MoveFolderContent returns before it finishes. The loop below polls
                             // ProgressFinished every waitTime ms and pumps messages so the dialog
                             // stays live. This move cannot be cancelled.
-                            SyncInfo.Instance.OLProcessor.MoveFolderContent(sStore, m_InitialStoreInfo.MapiID, sFolderImportPath, sAltFolderImportPath);
+                            SyncInfo.Instance.OLProcessor.MoveFolderContent(sStore, storeInfo.MapiID, sFolderImportPath, sAltFolderImportPath);
 
                             s1 = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Msg_ImportingToTempFldrCache);
                             s2 = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Msg_Moving);
@@ -414,7 +414,7 @@ namespace BELLEBEX
                         wf.BringToFront();
                     }
 
-                    asFiles = Directory.GetFiles(this.m_DataDir, "*" + fid.DataFileID + @"_" + objFolder.FolderID + ".dat");
+                    asFiles = Directory.GetFiles(this.fileSharingPath, "*" + fid.DataFileID + @"_" + objFolder.FolderID + ".dat");
                     int nTotalFiles = asFiles.Length;
                     int nCurFile = 1;
                     foreach (string sFile in asFiles)
@@ -441,7 +441,7 @@ namespace BELLEBEX
 
                         // ImportFolder also runs in the background. Its ProgressPosition, from 0
                         // to 100, is scaled into this folder's slice of the bar.
-                        SyncInfo.Instance.OLProcessor.ImportFolder(m_Profile, objFolder.FolderID, tempPath, objFolder.FolderID, SyncInfo.Instance.IniData.TempPath, bIsStoreEncrypted, false, true, fid.CreationDate, fid.AuthorPeerID, 0, sInitialHistory);
+                        SyncInfo.Instance.OLProcessor.ImportFolder(networkID, objFolder.FolderID, tempPath, objFolder.FolderID, SyncInfo.Instance.IniData.TempPath, bIsStoreEncrypted, false, true, fid.CreationDate, fid.AuthorPeerID, 0, sInitialHistory);
 
                         double dPrevPos = 0;
                         if (i == 0)
@@ -631,7 +631,7 @@ namespace BELLEBEX
             {
                 // This always runs, so the importing flag is cleared and the dialog is closed on
                 // every path after the try starts.
-                this._Importing = false;
+                this.isProcessing = false;
                 if (wf != null)
                 {
                     wf.Close();

@@ -55,6 +55,14 @@ namespace BELLEBEX
         private Role                            invitedRole = Role.Undefined;
         private ulong							teamID;
 		private Invitation						receivedInvitation;
+		private bool							loaded;
+		private ArrayList						mobilePeers = new ArrayList();
+		private ArrayList						notMobilePeers = new ArrayList();
+		private Hashtable						folderInitialData;
+		private bool							importIntoExisting;
+		private bool							isManager;
+		private string							invitedEmail = string.Empty;
+		private bool							encryptedData;
 		#endregion
 
 		#region Public Methods
@@ -214,7 +222,7 @@ namespace BELLEBEX
                 this.peerList = null;
                 this.initialData = null;
 
-                bool blnOk = ParseTeamXML();
+                bool blnOk = LoadFromInvitation();
                 // If parsing fails, no private file is written and peerListValid stays false.
                 if (!blnOk)
                 {
