@@ -11,7 +11,10 @@ namespace OLProcessor
       {
             lrOk,
             lrNeedPst,
-            lrNeedExch
+            lrNeedExch,
+            // The names the sync engine uses: a logon that went through is lrOk; a failed one has a value of its own.
+            LogonSuccessful = lrOk,
+            LogonFailed = 3
       }
 
       #region IOLProcessor
