@@ -1059,6 +1059,8 @@ namespace BELDADEX
         /// above, so an array or list sized by the count would not reach every key by its number.
         /// The underlying type is the default int, so numbers this large and far larger fit.
         /// </summary>
-        Key_OLNoLocalStoresAvailable = 1036
+        Key_OLNoLocalStoresAvailable = 1036,
+        COMMON_UNKNOWN = 1037,
+        COMMON_COMPLETED = 1038
     }
 }

@@ -249,6 +249,71 @@ namespace SyncP2P
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(76)]
         public virtual extern bool SetAdditionalEmails([In] [MarshalAs(UnmanagedType.BStr)] string additionalEmails);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(3)]
+        public virtual extern ulong PeerUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; }
+        [DispId(8)]
+        public virtual extern string userName { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        public virtual extern ErrorNumber Error { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] get; }
+        [DispId(11)]
+        public virtual extern string ErrorDescription { [MethodImpl(MethodImplOptions.InternalCall), DispId(11)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(12)]
+        public virtual extern CP2PTeamCollection Teams { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(13)]
+        public virtual extern CP2PPeerCollection Peers { [MethodImpl(MethodImplOptions.InternalCall), DispId(13)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(14)]
+        public virtual extern CP2PInvitationCollection ReceivedInvitations { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x16)]
+        public virtual extern CP2PInvitationCollection SentInvitations { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x16)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x17)]
+        public virtual extern CP2PMessageCollection ReceivedMessages { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x17)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x1b)]
+        public virtual extern CP2PMessageCollection SentMessages { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1b)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x1c)]
+        public virtual extern CP2PMessageCollection AllMessages { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1c)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x1d)]
+        public virtual extern CP2PSyncWarningCollection SyncWarnings { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1d)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x27)]
+        public virtual extern string LocalMacAddress { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x27)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(0x28)]
+        public virtual extern TransferStatus FileSharingTransferStatus { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x28)] get; }
+        [DispId(0x33)]
+        public virtual extern TransferStatus OutlookTransferStatus { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x33)] get; }
+        [DispId(0x36)]
+        public virtual extern ulong StoredFileSize { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x36)] get; }
+        [DispId(0x38)]
+        public virtual extern uint UploadSpeed { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x38)] get; }
+        [DispId(0x39)]
+        public virtual extern uint DownloadSpeed { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x39)] get; }
+        [DispId(0x3a)]
+        public virtual extern ServerConnectionType ConnectionType { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x3a)] get; }
+
+        // Events of the _IP2PEvents source interface, connected through _IP2PEvents_EventProvider.
+        public virtual extern event _IP2PEvents_PeerAddedEventHandler PeerAdded;
+        public virtual extern event _IP2PEvents_PeerChangedEventHandler PeerChanged;
+        public virtual extern event _IP2PEvents_PeerDeletedEventHandler PeerDeleted;
+        public virtual extern event _IP2PEvents_InvitationReceivedEventHandler InvitationReceived;
+        public virtual extern event _IP2PEvents_ServerConnectedEventHandler ServerConnected;
+        public virtual extern event _IP2PEvents_ServerDisconnectedEventHandler ServerDisconnected;
+        public virtual extern event _IP2PEvents_MessageReceivedEventHandler MessageReceived;
+        public virtual extern event _IP2PEvents_MessageSentEventHandler MessageSent;
+        public virtual extern event _IP2PEvents_TeamChangedEventHandler TeamChanged;
+        public virtual extern event _IP2PEvents_TeamDeletedEventHandler TeamDeleted;
+        public virtual extern event _IP2PEvents_TeamUnreadChangedEventHandler TeamUnreadChanged;
+        public virtual extern event _IP2PEvents_EmailConfirmedEventHandler EmailConfirmed;
+        public virtual extern event _IP2PEvents_InvitationRejectedEventHandler InvitationRejected;
+        public virtual extern event _IP2PEvents_InvitationDeletedEventHandler InvitationDeleted;
+        public virtual extern event _IP2PEvents_SyncWarningAddedEventHandler SyncWarningAdded;
+        public virtual extern event _IP2PEvents_SyncWarningDeletedEventHandler SyncWarningDeleted;
+        public virtual extern event _IP2PEvents_LocalPeerDeletedEventHandler LocalPeerDeleted;
+        public virtual extern event _IP2PEvents_ListeningPortChangedEventHandler ListeningPortChanged;
+        public virtual extern event _IP2PEvents_ActiveTransferStartedEventHandler ActiveTransferStarted;
+        public virtual extern event _IP2PEvents_IllegalFileChangeEventHandler IllegalFileChange;
+        public virtual extern event _IP2PEvents_NetworkSizeWarningEventHandler NetworkSizeWarning;
+        public virtual extern event _IP2PEvents_NetworkSizeExceededEventHandler NetworkSizeExceeded;
+        public virtual extern event _IP2PEvents_FileSyncStatusEventHandler FileSyncStatus;
     }
 
     /// <summary>
@@ -288,6 +353,36 @@ namespace SyncP2P
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(19)]
         public virtual extern bool Resync();
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        public virtual extern ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        public virtual extern ulong TeamUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] get; }
+        [DispId(5)]
+        public virtual extern string Filename { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(6)]
+        public virtual extern string FullFilename { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(7)]
+        public virtual extern ulong FileSize { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] get; }
+        [DispId(8)]
+        public virtual extern string CheckSum { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        public virtual extern uint Version { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] get; }
+        [DispId(10)]
+        public virtual extern string ModifiedDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(11)]
+        public virtual extern string OwnerUser { [MethodImpl(MethodImplOptions.InternalCall), DispId(11)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(12)]
+        public virtual extern string LocalCheckSum { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(13)]
+        public virtual extern uint LocalVersion { [MethodImpl(MethodImplOptions.InternalCall), DispId(13)] get; }
+        [DispId(14)]
+        public virtual extern string LocalModifiedDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(15)]
+        public virtual extern uint SyncStatus { [MethodImpl(MethodImplOptions.InternalCall), DispId(15)] get; }
+        [DispId(16)]
+        public virtual extern uint SyncType { [MethodImpl(MethodImplOptions.InternalCall), DispId(16)] get; }
     }
 
     [Guid("1B23C98F-2FEA-4487-B979-0EFEE8FC1F6C")]
@@ -303,6 +398,16 @@ namespace SyncP2P
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(6)]
         public virtual extern bool AddRecipient([In] ulong peerUId);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        public virtual extern ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        public virtual extern string Body { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(3)]
+        public virtual extern ulong SenderUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; }
+        [DispId(4)]
+        public virtual extern object ReceivedDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.Struct)] get; }
     }
 
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
@@ -322,6 +427,28 @@ namespace SyncP2P
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(14)]
         public virtual extern bool SetCustomData([In] ulong teamUid, [In] [MarshalAs(UnmanagedType.BStr)] string customData);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        public virtual extern ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        public virtual extern string Email { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(3)]
+        public virtual extern string Name { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(4)]
+        public virtual extern string Device { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(5)]
+        public virtual extern bool Online { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] get; }
+        [DispId(6)]
+        public virtual extern string IPAddress { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(7)]
+        public virtual extern string IPAddress1 { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(8)]
+        public virtual extern string IPAddress2 { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        public virtual extern string IPAddress3 { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(10)]
+        public virtual extern string Version { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] [return: MarshalAs(UnmanagedType.BStr)] get; }
     }
 
     /// <summary>
@@ -346,6 +473,20 @@ namespace SyncP2P
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(14)]
         public virtual extern SyncWarningResult ResolveConflictRename([In] bool renameBackup);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        public virtual extern ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        public virtual extern SyncWarningType Type { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] get; }
+        [DispId(3)]
+        public virtual extern string Filename { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(4)]
+        public virtual extern string LocalFilename { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(5)]
+        public virtual extern string LocalFolder { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(6)]
+        public virtual extern ulong TeamUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] get; }
     }
 
     /// <summary>
@@ -375,5 +516,29 @@ namespace SyncP2P
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(16)]
         public virtual extern bool Cancel();
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        public virtual extern string HostName { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(2)]
+        public virtual extern string RecipientEmail { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(3)]
+        public virtual extern bool Response { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; }
+        [DispId(4)]
+        public virtual extern string TeamName { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(6)]
+        public virtual extern ulong TeamUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] get; }
+        [DispId(7)]
+        public virtual extern string TeamCustomData { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        public virtual extern string customData { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(10)]
+        public virtual extern ulong SizeLimit { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] get; }
+        [DispId(12)]
+        public virtual extern ulong SizeUsed { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] get; }
+        [DispId(13)]
+        public virtual extern uint SizeWarningPercent { [MethodImpl(MethodImplOptions.InternalCall), DispId(13)] get; }
+        [DispId(14)]
+        public virtual extern OverSizeAction SizeLimitAction { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] get; }
     }
 }

@@ -86,5 +86,21 @@ namespace SyncP2P
         public virtual extern bool SetOverSizeLimitAction([In] OverSizeAction action);
         [DispId(0x23)]
         public virtual extern bool TestNetworkIntegrity();
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(6)]
+        public virtual extern string Name { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(7)]
+        public virtual extern ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] get; }
+        [DispId(8)]
+        public virtual extern string Folder { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        public virtual extern CP2PPeerCollection Peers { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(11)]
+        public virtual extern string customData { [MethodImpl(MethodImplOptions.InternalCall), DispId(11)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(14)]
+        public virtual extern bool WatchFolder { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] get; }
+        [DispId(0x14)]
+        public virtual extern bool Unread { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x14)] get; }
     }
 }

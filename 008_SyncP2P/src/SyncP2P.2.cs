@@ -163,6 +163,46 @@ namespace SyncP2P
         string GetAdditionalEmails();
         [DispId(0x4c), MethodImpl(MethodImplOptions.InternalCall)]
         bool SetAdditionalEmails([In, MarshalAs(UnmanagedType.BStr)] string additionalEmails);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(3)]
+        ulong PeerUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; }
+        [DispId(8)]
+        string userName { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        ErrorNumber Error { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] get; }
+        [DispId(11)]
+        string ErrorDescription { [MethodImpl(MethodImplOptions.InternalCall), DispId(11)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(12)]
+        CP2PTeamCollection Teams { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(13)]
+        CP2PPeerCollection Peers { [MethodImpl(MethodImplOptions.InternalCall), DispId(13)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(14)]
+        CP2PInvitationCollection ReceivedInvitations { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x16)]
+        CP2PInvitationCollection SentInvitations { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x16)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x17)]
+        CP2PMessageCollection ReceivedMessages { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x17)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x1b)]
+        CP2PMessageCollection SentMessages { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1b)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x1c)]
+        CP2PMessageCollection AllMessages { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1c)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x1d)]
+        CP2PSyncWarningCollection SyncWarnings { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1d)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(0x27)]
+        string LocalMacAddress { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x27)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(0x28)]
+        TransferStatus FileSharingTransferStatus { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x28)] get; }
+        [DispId(0x33)]
+        TransferStatus OutlookTransferStatus { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x33)] get; }
+        [DispId(0x36)]
+        ulong StoredFileSize { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x36)] get; }
+        [DispId(0x38)]
+        uint UploadSpeed { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x38)] get; }
+        [DispId(0x39)]
+        uint DownloadSpeed { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x39)] get; }
+        [DispId(0x3a)]
+        ServerConnectionType ConnectionType { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x3a)] get; }
     }
 
     /// <summary>
@@ -187,6 +227,36 @@ namespace SyncP2P
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x13)]
         bool Resync();
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        ulong TeamUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] get; }
+        [DispId(5)]
+        string Filename { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(6)]
+        string FullFilename { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(7)]
+        ulong FileSize { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] get; }
+        [DispId(8)]
+        string CheckSum { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        uint Version { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] get; }
+        [DispId(10)]
+        string ModifiedDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(11)]
+        string OwnerUser { [MethodImpl(MethodImplOptions.InternalCall), DispId(11)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(12)]
+        string LocalCheckSum { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(13)]
+        uint LocalVersion { [MethodImpl(MethodImplOptions.InternalCall), DispId(13)] get; }
+        [DispId(14)]
+        string LocalModifiedDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(15)]
+        uint SyncStatus { [MethodImpl(MethodImplOptions.InternalCall), DispId(15)] get; }
+        [DispId(16)]
+        uint SyncType { [MethodImpl(MethodImplOptions.InternalCall), DispId(16)] get; }
     }
 
     [Guid("66C3DC65-B9F8-4289-8281-57351C462696")]
@@ -228,6 +298,30 @@ namespace SyncP2P
         bool RemoveUser([In, MarshalAs(UnmanagedType.BStr)] string Email);
         [DispId(0x10), MethodImpl(MethodImplOptions.InternalCall)]
         bool Cancel();
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        string HostName { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(2)]
+        string RecipientEmail { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(3)]
+        bool Response { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; }
+        [DispId(4)]
+        string TeamName { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(6)]
+        ulong TeamUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] get; }
+        [DispId(7)]
+        string TeamCustomData { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        string customData { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(10)]
+        ulong SizeLimit { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] get; }
+        [DispId(12)]
+        ulong SizeUsed { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] get; }
+        [DispId(13)]
+        uint SizeWarningPercent { [MethodImpl(MethodImplOptions.InternalCall), DispId(13)] get; }
+        [DispId(14)]
+        OverSizeAction SizeLimitAction { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] get; }
     }
 
     [TypeLibType(4160)]
@@ -257,6 +351,16 @@ namespace SyncP2P
         /// </summary>
         [DispId(6), MethodImpl(MethodImplOptions.InternalCall)]
         bool AddRecipient([In] ulong peerUId);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        string Body { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(3)]
+        ulong SenderUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; }
+        [DispId(4)]
+        object ReceivedDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.Struct)] get; }
     }
 
     [Guid("7149C4E1-E92C-4DC1-81E2-DD9832473D60")]

@@ -46,6 +46,28 @@ namespace SyncP2P
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(14)]
         bool SetCustomData([In] ulong teamUid, [MarshalAs(UnmanagedType.BStr), In] string customData);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        string Email { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(3)]
+        string Name { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(4)]
+        string Device { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(5)]
+        bool Online { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] get; }
+        [DispId(6)]
+        string IPAddress { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(7)]
+        string IPAddress1 { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(8)]
+        string IPAddress2 { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        string IPAddress3 { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(10)]
+        string Version { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] [return: MarshalAs(UnmanagedType.BStr)] get; }
     }
 
     [ComImport, Guid("68C4CBB0-748E-47C4-8BD8-756C7DCD11DD"), TypeLibType(0x1040)]
@@ -150,6 +172,22 @@ namespace SyncP2P
         bool SetOverSizeLimitAction([In] OverSizeAction action);
         [DispId(0x23), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         bool TestNetworkIntegrity();
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(6)]
+        string Name { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(7)]
+        ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] get; }
+        [DispId(8)]
+        string Folder { [MethodImpl(MethodImplOptions.InternalCall), DispId(8)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(9)]
+        CP2PPeerCollection Peers { [MethodImpl(MethodImplOptions.InternalCall), DispId(9)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+        [DispId(11)]
+        string customData { [MethodImpl(MethodImplOptions.InternalCall), DispId(11)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(14)]
+        bool WatchFolder { [MethodImpl(MethodImplOptions.InternalCall), DispId(14)] get; }
+        [DispId(0x14)]
+        bool Unread { [MethodImpl(MethodImplOptions.InternalCall), DispId(0x14)] get; }
     }
 
     [ComImport, Guid("4519E4E5-A62F-495E-8425-AC3965465FE4"), TypeLibType(0x1040)]
@@ -177,5 +215,19 @@ namespace SyncP2P
         /// </summary>
         [DispId(14), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         SyncWarningResult ResolveConflictRename([In] bool renameBackup);
+
+        // Properties; their dispatch ids fill the gaps the methods leave.
+        [DispId(1)]
+        ulong UniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; }
+        [DispId(2)]
+        SyncWarningType Type { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] get; }
+        [DispId(3)]
+        string Filename { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(4)]
+        string LocalFilename { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(5)]
+        string LocalFolder { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+        [DispId(6)]
+        ulong TeamUniqueId { [MethodImpl(MethodImplOptions.InternalCall), DispId(6)] get; }
     }
 }

@@ -13,6 +13,10 @@ namespace SyncP2P
         QueuedToSync,
         FileIgnored,
         NoPeers,
-        InvalidOperation
+        InvalidOperation,
+        DoneWithAdditionalRename,
+        ServerFileAlreadyDeletedDeleteObject,
+        EmptyLocalFolderDeleted,
+        EmptyRemoteFolderDeleted
     }
 }

@@ -17,7 +17,7 @@ namespace P2PProcessor
 		{
 		}
 
-		public void Add(P2PProcessor.ActiveTransferWrapper at)
+		public void Add(ActiveTransferWrapper at)
 		{
 			this.List.Add(at);
 		}
@@ -60,9 +60,9 @@ namespace P2PProcessor
 			get { return InnerList.SyncRoot; }
 		}
 	    
-		public P2PProcessor.ActiveTransferWrapper this[int index]
+		public ActiveTransferWrapper this[int index]
 		{
-			get { return (P2PProcessor.ActiveTransferWrapper)List[index]; }
+			get { return (ActiveTransferWrapper)List[index]; }
 		    
 			// Replaces in place: inserting first pushes the old item to index + 1, which is then
 			// removed.

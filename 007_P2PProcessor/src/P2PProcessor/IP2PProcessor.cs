@@ -179,6 +179,27 @@ namespace P2PProcessor
 		/// No network
 		/// </remarks>
 		NoNetwork				= 27,
+		/// <remarks>
+		/// The names the sync engine (BELLEBEX) checks: the first six are other names of the codes
+		/// above, the rest have numbers of their own.
+		/// </remarks>
+		OK						= Success,
+		InvalidUser				= UnknwonUser,
+		SentInvitationDuplicated	= UserAlreadyInvited,
+		InvitationNotFound		= UserNotInvited,
+		ServerNoConnection		= ServerNotConnected,
+		AlreadyLocked			= FileLocked,
+		DiskFull				= 30,
+		NoWritePermission		= 31,
+		NoReadPermission		= 32,
+		NotEnoughSyncDiskSpace	= 33,
+		NotEnoughUserDiskSpace	= 34,
+		LocalPeerExists			= 35,
+		ApplicationDestructed	= 36,
+		LimitedizeTeamUnallowed	= 37,
+		InvitationNotForMe		= 38,
+		peerAlreadyExists		= 39,
+		couldNotAutomaticallyJoinTeam	= 40,
 	}
 
 	/// <summary>
@@ -190,6 +211,8 @@ namespace P2PProcessor
 		DirectConnetion,
 		Proxy,
 		NoConnection,
+		Direct = DirectConnetion,
+		None = NoConnection,
 	}
 
 	/// <summary>
@@ -204,6 +227,18 @@ namespace P2PProcessor
 		MoveFile		= 1,
 		DeleteFile		= 2,
 		Unused			= 3,
+		/// <summary>
+		/// Quota actions of the sync engine (BELLEBEX), with numbers of their own.
+		/// </summary>
+		Undefined		= 4,
+		CancelAddFile	= 5,
+		ContinueAddFile	= 6,
+		AskInvitedUser	= 7,
+		InformInvitedUserAndContinueAddFile	= 8,
+		AddToExistingSpace	= 9,
+		UnshareSpace	= 10,
+		BackupNewSpace	= 11,
+		VersionNewSpace	= 12,
 	}
 
 	/// <summary>
@@ -218,6 +253,14 @@ namespace P2PProcessor
 		ReadOnly		= 0,
 		ModifyOwn		= 1,
 		FullAccess		= 2,
+		/// <summary>
+		/// The sync engine's (BELLEBEX) names: read-write is ModifyOwn, read-write-invite is
+		/// FullAccess; Invite and TEAM_CANNOT_INIT have numbers of their own.
+		/// </summary>
+		ReadWrite		= ModifyOwn,
+		ReadWriteInvite	= FullAccess,
+		Invite			= 3,
+		TEAM_CANNOT_INIT	= 4,
 	}
 
 	/// <summary>

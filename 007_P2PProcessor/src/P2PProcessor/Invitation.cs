@@ -121,7 +121,7 @@ namespace P2PProcessor
 		{
 			get
 			{
-				return m_p2pInvitation.SizeLimitAction;
+				return (OversizeLimitAction)m_p2pInvitation.SizeLimitAction;
 			}
 		}
 

@@ -246,7 +246,7 @@ namespace P2PProcessor
         /// </summary>
         public void _p2p_IllegalFileChange(string filename, P2PFileOperation operation, ulong teamID)
         {
-            SyncFileOperation syncOperation = SyncFileOperation.Rename;
+            SyncFileOperation syncOperation = SyncFileOperation.RenameOperation;
             try
             {
                 syncOperation = (SyncFileOperation)Enum.Parse(typeof(SyncFileOperation), operation.ToString());
@@ -267,7 +267,7 @@ namespace P2PProcessor
         /// </summary>
         public void _p2p_NetworkSizeWarning(string fileName, P2PFileOperation operation, ulong teamID)
         {
-            SyncFileOperation syncOperation = SyncFileOperation.Rename;
+            SyncFileOperation syncOperation = SyncFileOperation.RenameOperation;
             try
             {
                 syncOperation = (SyncFileOperation)Enum.Parse(typeof(SyncFileOperation), operation.ToString());
@@ -286,7 +286,7 @@ namespace P2PProcessor
         /// </summary>
         public void _p2p_NetworkSizeExceeded(string fileName, P2PFileOperation operation, ulong teamID)
         {
-            SyncFileOperation syncOperation = SyncFileOperation.Rename;
+            SyncFileOperation syncOperation = SyncFileOperation.RenameOperation;
             try
             {
                 syncOperation = (SyncFileOperation)Enum.Parse(typeof(SyncFileOperation), operation.ToString());
@@ -424,7 +424,7 @@ namespace P2PProcessor
         /// </summary>
         public ErrorNumber Error
         {
-            get { return p2p.Error; }
+            get { return (ErrorNumber)p2p.Error; }
         }
 
         /// <summary>
@@ -515,7 +515,8 @@ namespace P2PProcessor
                 SyncMessage msgWrap = new SyncMessage(msg, this);
                 msgs.Add(msgWrap);
             }
-            Marshal.ReleaseComObject(received);
+            if (Marshal.IsComObject(received))
+                Marshal.ReleaseComObject(received);
             received = null;
 
             return msgs;
@@ -675,9 +676,9 @@ namespace P2PProcessor
                         if (activeTransfer.DisplayID == 0)
                         {
                             ListViewItem item = new ListViewItem();
-                            if (activeTransfer.ActiveTransfer.Direction == TransferDirection.inbound)
+                            if (activeTransfer.ActiveTransfer.Direction == TransferDirection.DownloadTransfer)
                                 item.ImageIndex = 0;
-                            else if (activeTransfer.ActiveTransfer.Direction == TransferDirection.outbound)
+                            else if (activeTransfer.ActiveTransfer.Direction == TransferDirection.UploadTransfer)
                                 item.ImageIndex = 1;
 
                             String filename = System.IO.Path.GetFileName(activeTransfer.ActiveTransfer.Filename);
@@ -1360,20 +1361,20 @@ namespace P2PProcessor
                 }
 
                 // Maps the wrapper enum to the engine enum. A value not listed keeps WarningOnly.
-                OverSizeAction p2pOverSizeAction = OverSizeAction.WarningOnly;
+                OverSizeAction p2pOverSizeAction = OverSizeAction.ActionWarnOnly;
                 switch (quotaOversizeLimitAction)
                 {
                     case OversizeLimitAction.DeleteFile:
-                        p2pOverSizeAction = OverSizeAction.DeleteFile;
+                        p2pOverSizeAction = OverSizeAction.ActionDeleteFile;
                         break;
                     case OversizeLimitAction.MoveFile:
-                        p2pOverSizeAction = OverSizeAction.MoveFile;
+                        p2pOverSizeAction = OverSizeAction.ActionMoveFile;
                         break;
                     case OversizeLimitAction.Unused:
-                        p2pOverSizeAction = OverSizeAction.Unused;
+                        p2pOverSizeAction = OverSizeAction.ActionUnused;
                         break;
                     case OversizeLimitAction.WarningOnly:
-                        p2pOverSizeAction = OverSizeAction.WarningOnly;
+                        p2pOverSizeAction = OverSizeAction.ActionWarnOnly;
                         break;
                 }
 
@@ -1751,8 +1752,20 @@ namespace P2PProcessor
         {
             if (p2p == null)
                 return false;
-            else
-                return p2p.Start();
+
+            bool started = p2p.Start();
+            // A team whose shared folder is gone stops the start: its id (boxed ulong) and the
+            // missing folder go into NotAvailablePaths, so the caller can give it another folder.
+            notAvailablePaths = new Hashtable();
+            if (!started && p2p.Error == SyncP2P.ErrorNumber.MissingSharedFolder)
+            {
+                foreach (P2PTeam team in p2p.Teams)
+                {
+                    if (!System.IO.Directory.Exists(team.Folder))
+                        notAvailablePaths.Add(team.UniqueId, team.Folder);
+                }
+            }
+            return started;
         }
 
         /// <summary>
@@ -1949,7 +1962,7 @@ namespace P2PProcessor
         /// </summary>
         public ConnectionType CurrentConnectionType
         {
-            get{ return p2p.ConnectionType;}
+            get{ return (ConnectionType)p2p.ConnectionType;}
         }
 
         private LogIO appLog = null;

@@ -35,9 +35,9 @@ namespace P2PProcessor
 		public SyncFile( P2PProcessor proc )
 		{
 			_p2pProcessor = proc;
-			// Fresh empty service file object, so members work before a Retrieve supplies a real
-			// file.
-			m_File = new P2PFileClass();
+			// No file until a Retrieve supplies one: an empty engine file object can only be made
+			// through COM, which the engine stand-in has not.
+			m_File = null;
 		}
 
 		/// <summary>

@@ -39,11 +39,11 @@ namespace P2PProcessor
 			// These five outcomes count as success, including the case where the server file was
 			// already gone. Every other result returns false, and the exact result is kept in
 			// Result.
-			if ( m_Result == SyncWarningResult.swrDone 
-			|| 	 m_Result == SyncWarningResult.swrDoneWithAdditionalRename
-			||	 m_Result == SyncWarningResult.swrServerFileAlreadyDeletedDeleteObject
-			||	 m_Result == SyncWarningResult.swrEmptyLocalFolderDeleted
-			||	 m_Result == SyncWarningResult.swrEmptyRemoteFolderDeleted )
+			if ( m_Result == SyncWarningResult.Resolved 
+			|| 	 m_Result == SyncWarningResult.DoneWithAdditionalRename
+			||	 m_Result == SyncWarningResult.ServerFileAlreadyDeletedDeleteObject
+			||	 m_Result == SyncWarningResult.EmptyLocalFolderDeleted
+			||	 m_Result == SyncWarningResult.EmptyRemoteFolderDeleted )
 				return true;
 			else
 				return false;
@@ -61,11 +61,11 @@ namespace P2PProcessor
 		{
 			m_Result = m_Warning.ResolveConflictRename(rename);
 			// Uses the same success set as Resolve; both lists must be kept in step.
-			if ( m_Result == SyncWarningResult.swrDone 
-			|| 	 m_Result == SyncWarningResult.swrDoneWithAdditionalRename
-			||	 m_Result == SyncWarningResult.swrServerFileAlreadyDeletedDeleteObject
-			||	 m_Result == SyncWarningResult.swrEmptyLocalFolderDeleted
-			||	 m_Result == SyncWarningResult.swrEmptyRemoteFolderDeleted )
+			if ( m_Result == SyncWarningResult.Resolved 
+			|| 	 m_Result == SyncWarningResult.DoneWithAdditionalRename
+			||	 m_Result == SyncWarningResult.ServerFileAlreadyDeletedDeleteObject
+			||	 m_Result == SyncWarningResult.EmptyLocalFolderDeleted
+			||	 m_Result == SyncWarningResult.EmptyRemoteFolderDeleted )
 				return true;
 			else
 				return false;

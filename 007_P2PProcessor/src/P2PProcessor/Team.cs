@@ -76,7 +76,7 @@ namespace P2PProcessor
 			// The service argument order differs from this method's: watchFolder comes before the
 			// quota values. The quota action is cast by its numeric value, so both enums must keep
 			// the same numbering.
-			P2PTeam t = m_P2PProcessor.GetP2P().CreateTeam( Name, Folder, customData, teamPeerCustomData, watchFolder, quotaSize, currentSize, quotaWarning, (SyncP2P.OversizeLimitAction)quotaOversizeLimitAction);
+			P2PTeam t = m_P2PProcessor.GetP2P().CreateTeam( Name, Folder, customData, teamPeerCustomData, watchFolder, quotaSize, currentSize, quotaWarning, (SyncP2P.OverSizeAction)quotaOversizeLimitAction);
 			if ( t != null )
 			{
 				m_Team = t;
@@ -119,7 +119,7 @@ namespace P2PProcessor
 		{
 			// Rights are cast by numeric value; ReadOnly=0, ModifyOwn=1, FullAccess=2 must match
 			// the service enum.
-			return m_Team.InviteUser(eMail, template, name, customdata, (SyncP2P.P2PUserRights)rights);
+			return m_Team.InviteUser(eMail, template, name, customdata, (SyncP2P.UserRights)rights);
 		}
 
 
@@ -411,7 +411,7 @@ namespace P2PProcessor
 		{
 			// Converted by numeric value, so the local and service enums must keep the same
 			// numbers.
-			m_Team.SetOverSizeLimitAction((SyncP2P.OversizeLimitAction)oversizeLimitAction);
+			m_Team.SetOverSizeLimitAction((SyncP2P.OverSizeAction)oversizeLimitAction);
 		}
 
 
@@ -423,7 +423,7 @@ namespace P2PProcessor
 		/// <returns></returns>
 		public bool SetRights( string email, P2PUserRights rights )
 		{
-			return m_Team.SetRights( email, (SyncP2P.P2PUserRights)rights );
+			return m_Team.SetRights( email, (SyncP2P.UserRights)rights );
 		}
 
 		/// <summary>
@@ -433,16 +433,15 @@ namespace P2PProcessor
 		/// <returns></returns>
 		public P2PUserRights GetRights( ulong peerID )
 		{
-			// Reading rights uses a different service enum than setting them, so it is translated
-			// by name rather than cast.
-			SyncP2P.SyncP2PUserRights rights = m_Team.GetRights( peerID );
+			// Reading rights is translated by name rather than cast.
+			SyncP2P.UserRights rights = m_Team.GetRights( peerID );
 			switch( rights )
 			{
-				case SyncP2P.SyncP2PUserRights.SyncFullAccess:
+				case SyncP2P.UserRights.FullAccess:
 					return P2PUserRights.FullAccess;
-				case SyncP2P.SyncP2PUserRights.SyncModifyOwnFiles:
+				case SyncP2P.UserRights.ModifyOwn:
 					return P2PUserRights.ModifyOwn;
-				case SyncP2P.SyncP2PUserRights.SyncReadOnlyAccess:
+				case SyncP2P.UserRights.ReadOnly:
 				// Any unrecognised right falls back to ReadOnly, the most restrictive option.
 				default:
 					return P2PUserRights.ReadOnly;
