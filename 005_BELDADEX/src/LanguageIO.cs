@@ -134,7 +134,7 @@ namespace BELDADEX
 
 		private string GetResourceFileFullPath(string langShort)
 		{
-			string langResourceFile = resourcePath + "Language.Resource." + langShort + ".xml";
+			string langResourceFile = Path.Combine(resourcePath, "Language.Resource." + langShort + ".xml");
 
 			if (File.Exists(langResourceFile))
 				return langResourceFile;

@@ -18,5 +18,27 @@ namespace BELDADEX {
         /// </summary>
         public int Length;
         public EditionType Type;
+
+        /// <summary>
+        /// An edition with its limits; LicenseInfo takes a copy from SNEditions and fills in the product id,
+        /// name, duration and length.
+        /// </summary>
+        public SNEdition(EditionType type, DurationType durationType, string name, int daysTrialExpiresAfter,
+            int maxCountOfOLFolders, int maxCountOfOLPeers, int maxCountOfOLNetworks,
+            int maxCountOfFSFolders, int maxCountOfFSPeers, int maxCountOfFSNetworks)
+        {
+            ProductID = string.Empty;
+            DurationType = durationType;
+            Name = name;
+            DaysTrialExpiresAfter = daysTrialExpiresAfter;
+            MaxCountOfOLFolders = maxCountOfOLFolders;
+            MaxCountOfOLPeers = maxCountOfOLPeers;
+            MaxCountOfOLNetworks = maxCountOfOLNetworks;
+            MaxCountOfFSFolders = maxCountOfFSFolders;
+            MaxCountOfFSPeers = maxCountOfFSPeers;
+            MaxCountOfFSNetworks = maxCountOfFSNetworks;
+            Length = -1;
+            Type = type;
+        }
     }
 }
