@@ -22,10 +22,10 @@ namespace BELLEBEX
         public const string XML_ACCOUNTINFO_USER = "user";
         public const string XML_ACCOUNTINFO_PEER = "peer";
         public const string XML_ACCOUNTINFO_SENT_INVITATION = "sentInvitation";
-        public const string XML_ACCOUNTINFO_OWN_TEAM = "team";
+        public const string XML_ACCOUNTINFO_OWN_TEAM = "ownTeam";
         public const string XML_ATTR_NAME = "name";
         public const string XML_ATTR_EMAIL = "email";
-        public const string XML_ATTR_PEERID = "peerID";
+        public const string XML_ATTR_PEERID = "peerId";
         public const string XML_ATTR_MACADDRESS = "macAddress";
         public const string XML_ATTR_PEERS = "peers";
         public const string XML_ATTR_NUMMOBILEPEERS = "numMobilePeers";
