@@ -130,7 +130,7 @@ namespace BELDADEX
 				case ID.No_Read_permission: return LanguageKeys.Key_AccessFilesharingPathDenied;
 				case ID.LICENSEDPEERS_PER_FS_NETWORK_EXCEEDED: return LanguageKeys.Key_LicenseLimitsExceededFSPeers;
 				case ID.ERROR_USER_OVER_TRIAL_PEERS: return LanguageKeys.Key_LicenseWarningLimitsExceededSupport;
-				case ID.UnknownNetworkError: return LanguageKeys.Key_UnknownServerError;
+				case ID.UnknownNetworkError: return LanguageKeys.Key_UnknownErrorOccured;
 				case ID.Disk_full:
 				case ID.Not_enough_Syncdiskspace:
 				case ID.Not_enough_User_diskspace: return LanguageKeys.Key_MessageOLNotEnoughDisk;
@@ -146,7 +146,7 @@ namespace BELDADEX
 				case ID.Invalid_User: return LanguageKeys.Key_IncorrectEmailPassword;
 				case ID.AccountNotValid:
 				case ID.AccountInfoMissing: return LanguageKeys.Key_AccountDoesNotExist;
-				case ID.RegisterUserFailed: return LanguageKeys.Key_UnknownServerError;
+				case ID.RegisterUserFailed: return LanguageKeys.Key_FailedToRegisterNewUser;
 				case ID.NoConnection: return LanguageKeys.Key_NoConnectionDialogMsg;
 
 				default: return LanguageKeys.Key_UnknownErrorOccured;
