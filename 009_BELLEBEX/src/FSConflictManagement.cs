@@ -55,7 +55,7 @@ namespace BELLEBEX
     public void InitConflicts()
     {
       fConflictForUI = new ArrayList();
-      List<P2PProcessor.SyncWarning> syncWarnings = SyncInfo.Instance.P2PProcessor.GetSyncWarnings();
+      ArrayList syncWarnings = SyncInfo.Instance.P2PProcessor.GetSyncWarnings();
       foreach(P2PProcessor.SyncWarning warning in syncWarnings)
       {
         FSConflictElement elem = new FSConflictElement(warning);

@@ -598,7 +598,7 @@ namespace BELLEBEX
                 // the invitation was accepted and is dropped from the list.
                 foreach (SNNetworkPeer peer in pe)
                 {
-                    if (inv.Type == InvitationOutgoing.InvitationType.SCNUserName)
+                    if (inv.Type == InvitationOutgoing.InvitationType.Username)
                     {
                         if (inv.Receiver == peer.UserName)
                         {

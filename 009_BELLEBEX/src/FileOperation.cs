@@ -14,5 +14,7 @@ namespace BELLEBEX
         change = 2,
         deleteDirectory = 3,
         none = 4,
+        share = 5,
+        undefined = 6,
     }
 }

@@ -952,7 +952,7 @@ namespace BELLEBEX
 
         private BELDADEX.SNEdition GetSNBusinessEdition()
         {
-            BELDADEX.SNEdition Edition = null;
+            BELDADEX.SNEdition Edition = default(BELDADEX.SNEdition);
             uint productId = UInt32.Parse(this.productId);
             switch (productId)
             {

@@ -50,7 +50,7 @@ namespace BELLEBEX
         /// <summary>
         /// Duplicate IDs are not filtered, so adding the same foreign request twice lists it twice.
         /// </summary>
-        internal void AddConflictItem(String foreignRequestID)
+        internal void AddForeignRequest(String foreignRequestID)
         {
             this.m_ForeignRequests.Add(foreignRequestID);
         }

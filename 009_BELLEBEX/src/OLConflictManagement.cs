@@ -57,7 +57,7 @@ namespace BELLEBEX
 			{
 				//Check if OwnRequest with nID/rID also existing
 				//If so: Add new foreign request
-				if(conflictElement.MatchesIDs(nID, rID, oRQ))
+				if(conflictElement.CompareItem(nID, rID, oRQ))
 				{
 					conflictElement.AddForeignRequest(fRQ);
 					EntryExists = true;
@@ -1185,7 +1185,7 @@ namespace BELLEBEX
 						oldRequestCopy.AddToHistory(new OLRequestHistoryEntry(SyncInfo.Instance.ThisPeer.PeerID, DateIO.GetDateAsString2(DateTime.UtcNow)));
 					}
 
-					oNet.HashFileOperation(FileOperation.FILE_OPERATION_ADD, 
+					oNet.HashFileOperation(FileOperation.create, 
 						oNet.FileSharingPath + System.IO.Path.DirectorySeparatorChar + 
 						System.IO.Path.ChangeExtension(XMLFilePath,SafeNetLanguageStatic.S17));
 				}

@@ -8,9 +8,6 @@ using System.Xml;
 using System.Timers;
 using System.Security.Cryptography;
 
-using Nordatix;
-using Nordatix.Storage;
-using Nordatix.HandleProblem;
 using BELDADEX;
 using BELVITOR;
 

@@ -9,6 +9,7 @@ using BELDADEX;
 using BELVITOR;
 using OLProcessor;
 using P2PProcessor;
+using d=RentaLin.SnString;
 
 
 namespace  BELLEBEX
@@ -48,7 +49,7 @@ namespace  BELLEBEX
 					// otherwise they stay None and empty.
 					if (receivedInvitation.CustomData != null && receivedInvitation.CustomData != string.Empty)
 					{
-						ParseInvitationCustomData(ref invitedRole, ref invitedEmail);
+						GetInvitedUserInfo(ref invitedRole, ref invitedEmail);
 					}
 					doc.LoadXml(teamData);
 					result = LoadNetworkFile(doc);

@@ -79,7 +79,7 @@ namespace BELLEBEX
 				privateFilePath = strPNFPath;
 				// The path is stored before loading, so later writes and deletes target this same
 				// file even if the load fails.
-				bool blnOk = LoadPrivateNetworkFile(strPNFPath);
+				bool blnOk = LoadNetworkInfoFile(strPNFPath);
 				if(!blnOk)
 				{
 					peerListValid = false;

@@ -569,7 +569,7 @@ namespace BELLEBEX
 
         #region private methods
 
-        private bool CheckWriteAccess()
+        private bool IsLANAvailable()
         {
             while (true)
             {

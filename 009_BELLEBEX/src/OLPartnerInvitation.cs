@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.IO;
 using System.Text;
+using d=RentaLin.SnString;
 
 namespace BELLEBEX
 {

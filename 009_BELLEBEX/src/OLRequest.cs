@@ -3,6 +3,7 @@ using System.Xml;
 using System.IO;
 using System.Text;
 using System.Collections;
+using d=RentaLin.SnString;
 
 namespace BELLEBEX
 {

@@ -216,7 +216,7 @@ namespace BELLEBEX
 					this.networkID = string.Empty;
 				}
 
-				this.responseType = OLRequest.GetSyncRTypefromString(xmlDoc.SelectSingleNode("OLMessage/response").Attributes.GetNamedItem("type").Value);
+				this.responseType = OLRequest.getRequestType(xmlDoc.SelectSingleNode("OLMessage/response").Attributes.GetNamedItem("type").Value);
 				this.responseCreated = xmlDoc.SelectSingleNode("OLMessage/response").Attributes.GetNamedItem("created").Value.ToString();
 				this.requestID = xmlDoc.SelectSingleNode("OLMessage/response/request").Attributes.GetNamedItem("id").Value.ToString();
 				this.authorID = xmlDoc.SelectSingleNode("OLMessage/response/peer").Attributes.GetNamedItem("id").Value.ToString();	

@@ -1058,7 +1058,7 @@ namespace BELLEBEX
 					// Check type of invitation
 					foreach (P2PProcessor.Invitation invitation in tempInvitation)
 					{
-						BELDADEX.NetworkType netType = SyncInfo.Instance.GetNetworkType(invitation.TeamCustomData);
+						BELDADEX.NetworkType netType = SyncInfo.Instance.ExtractNetworkType(invitation.TeamCustomData);
 						// Every invitation that is not OnlineBackup counts as an FS invitation.
 						if (netType == NetworkType.OnlineBackup) olInvCount++;
 						else fsInvCount++;

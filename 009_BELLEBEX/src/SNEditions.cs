@@ -29,18 +29,18 @@ namespace BELLEBEX
 		public SNEdition ManagerEdition			= new SNEdition(EditionType.Manager, DurationType.Day30, "Manager Edition", 14, 3000, 100, 100, 100, 100, 100);
 		public SNEdition BusinessEdition			= new SNEdition(EditionType.Business, DurationType.Day30, "Business Edition", 14, 3000, 50, 50, 50, 50, 50);
 		public SNEdition PersonalEdition			= new SNEdition(EditionType.Personal, DurationType.Day30, "Personal Edition", 14, 300, 3, 2, 10, 3, 10);
-		public SNEdition PersonalEditionAsbyte	= new SNEdition(EditionType.Personal, DurationType.Product, "Personal Edition", 14, 300, 3, 2, 10, 3, 10);
-		public SNEdition Personal2EditionAsbyte	= new SNEdition(EditionType.Personal, DurationType.Product, "Personal Edition 2 non-expiring", 14, 300, 2, 2, 10, 2, 10);
-		public SNEdition Personal5EditionAsbyte	= new SNEdition(EditionType.Personal, DurationType.Product, "Personal Edition 5 non-expiring", 14, 1000, 5, 5, 20, 5, 20);
-		public SNEdition BusinessEditionAsbyte	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition", 14, 3000, 50, 50, 50, 50, 50);
-		public SNEdition Business2EditionAsbyte	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition 2 non-expiring", 14, 3000, 50, 50, 50, 50, 50);
-		public SNEdition Business3EditionAsbyte	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition 3 non-expiring", 14, 3000, 50, 50, 50, 50, 50);
-		public SNEdition Business5EditionAsbyte	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition 5 non-expiring", 14, 3000, 50, 50, 50, 50, 50);
-		public SNEdition ManagerEditionAsbyte		= new SNEdition(EditionType.Manager, DurationType.Product, "Manager Edition", 14, 3000, 100, 100, 100, 100, 100);
-		public SNEdition FileSharingPersonalAsbyte	= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Personal non-expiring", 14, 0, 0, 0, 10, 3, 10);
-		public SNEdition FileSharingPersonal5Asbyte= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Personal 5 non-expiring", 14, 0, 0, 0, 20, 5, 20);
-		public SNEdition FileSharingBisunessAsbyte	= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Business non-expiring", 14, 0, 0, 0, 50, 10, 50);
-		public SNEdition FileSharingManagerAsbyte	= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Manager non-expiring", 14, 0, 0, 0, 100, 20, 100);
-		public SNEdition FileSharingBusiness1Asbyte= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Business non-expiring", 14, 0, 0, 0, 2, 2, 2);
+		public SNEdition PersonalEditionSylavik	= new SNEdition(EditionType.Personal, DurationType.Product, "Personal Edition", 14, 300, 3, 2, 10, 3, 10);
+		public SNEdition Personal2EditionSylavik	= new SNEdition(EditionType.Personal, DurationType.Product, "Personal Edition 2 non-expiring", 14, 300, 2, 2, 10, 2, 10);
+		public SNEdition Personal5EditionSylavik	= new SNEdition(EditionType.Personal, DurationType.Product, "Personal Edition 5 non-expiring", 14, 1000, 5, 5, 20, 5, 20);
+		public SNEdition BusinessEditionSylavik	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition", 14, 3000, 50, 50, 50, 50, 50);
+		public SNEdition Business2EditionSylavik	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition 2 non-expiring", 14, 3000, 50, 50, 50, 50, 50);
+		public SNEdition Business3EditionSylavik	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition 3 non-expiring", 14, 3000, 50, 50, 50, 50, 50);
+		public SNEdition Business5EditionSylavik	= new SNEdition(EditionType.Business, DurationType.Product, "Business Edition 5 non-expiring", 14, 3000, 50, 50, 50, 50, 50);
+		public SNEdition ManagerEditionSylavik		= new SNEdition(EditionType.Manager, DurationType.Product, "Manager Edition", 14, 3000, 100, 100, 100, 100, 100);
+		public SNEdition FileSharingPersonalSylavik	= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Personal non-expiring", 14, 0, 0, 0, 10, 3, 10);
+		public SNEdition FileSharingPersonal5Sylavik= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Personal 5 non-expiring", 14, 0, 0, 0, 20, 5, 20);
+		public SNEdition FileSharingBisunessSylavik	= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Business non-expiring", 14, 0, 0, 0, 50, 10, 50);
+		public SNEdition FileSharingManagerSylavik	= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Manager non-expiring", 14, 0, 0, 0, 100, 20, 100);
+		public SNEdition FileSharingBusiness1Sylavik= new SNEdition(EditionType.FileSharing, DurationType.Product, "FileSharing Business non-expiring", 14, 0, 0, 0, 2, 2, 2);
 	}
 }

@@ -47,10 +47,10 @@ public partial class SyncEngine {
             // true. preferredFolderOLEntryID starts out as the request's preferred folder and can
             // be replaced with the folder stored for the record.
             if (olRequest.AddOnlyFlag) {
-                previousOLEntryID = getRecordOLPathAndEntryID(olRequest.RecordID, olRequest.PreferredFolderID, curNetwork, false, ref preferredFolderOLEntryID);
+                previousOLEntryID = GetEntryIDFromSN(olRequest.RecordID, olRequest.PreferredFolderID, curNetwork, false, ref preferredFolderOLEntryID);
             } else {
                 //find item and its current folder
-                previousOLEntryID = getRecordOLPathAndEntryID(olRequest.RecordID, olRequest.PreferredFolderID, curNetwork, true, ref preferredFolderOLEntryID);
+                previousOLEntryID = GetEntryIDFromSN(olRequest.RecordID, olRequest.PreferredFolderID, curNetwork, true, ref preferredFolderOLEntryID);
             }
 
             if (previousOLEntryID != null && previousOLEntryID.Length > 0)
@@ -620,12 +620,12 @@ public partial class SyncEngine {
         
         OLRequestCacheEntry cacheEntry = new OLRequestCacheEntry(strRecordID, bIsConflict, bOwnRequest, bResponded, strRecievedResponses, strLastSight);
 
-        if (GetOlRequestCacheOfNetwork(strNetworkID).ContainsKey(strRequestID)) {
+        if (GetOLResultsbyNetID(strNetworkID).ContainsKey(strRequestID)) {
             logIO.Write("double entry " + strNetworkID + ", " + strRequestID + ", " + strRecordID + ", " + bIsConflict.ToString() +
                 ", " + bOwnRequest.ToString() + ", " + bResponded.ToString() + ", " + strRecievedResponses + ", " + strLastSight, true);
-            GetOlRequestCacheOfNetwork(strNetworkID).Remove(strRequestID);
+            GetOLResultsbyNetID(strNetworkID).Remove(strRequestID);
         }
-        GetOlRequestCacheOfNetwork(strNetworkID).Add(strRequestID, cacheEntry);
+        GetOLResultsbyNetID(strNetworkID).Add(strRequestID, cacheEntry);
         RemoveOldOlRequestCacheEntries(strNetworkID);
     }
 
@@ -633,7 +633,7 @@ public partial class SyncEngine {
     public void RemovefromCache(string strNetworkID, string strRequestID) {
         this.logIO.WriteTrace("RemoveFromCache NetworkID: " + strNetworkID + " RequestID: " + strRequestID, false);        
         // Removing a missing request ID does nothing. Pruning still runs.
-        GetOlRequestCacheOfNetwork(strNetworkID).Remove(strRequestID);
+        GetOLResultsbyNetID(strNetworkID).Remove(strRequestID);
         RemoveOldOlRequestCacheEntries(strNetworkID);
     }
     #endregion

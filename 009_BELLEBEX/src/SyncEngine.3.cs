@@ -104,7 +104,7 @@ namespace BELLEBEX
 			// The cache is written to storage only when at least one entry changed, so an unknown
 			// peer causes no write.
 			if(cachechanged)
-				SaveRequestCache(_OLNetwork.NetworkID);
+				SaveResults(_OLNetwork.NetworkID);
 		}
 		#endregion
 		
@@ -239,7 +239,7 @@ namespace BELLEBEX
 								{
 									SyncInfo.Instance.InfoLog.Write("RequestID \"" + _Request.RequestID + "\" does not exists respond in cache files, probably responded after a sync time.", true);
 									_Request.RemoveComplete(_OLNetwork);
-									DeleteOLRequestResponseFromSharingFolder(_OLNetwork, _Request.RequestID);
+									deleteResponses(_OLNetwork, _Request.RequestID);
 								}
 							}
 						}
@@ -400,7 +400,7 @@ namespace BELLEBEX
 						
 						// The cache is saved after each response, so responses already counted
 						// survive a failure on a later file.
-						this.SaveRequestCache(_OLNetwork.NetworkID);
+						this.SaveResults(_OLNetwork.NetworkID);
 
 						// Remove response file
 						_Response.RemoveComplete(_OLNetwork);
@@ -726,7 +726,7 @@ namespace BELLEBEX
 
 					bool inc = false;
 
-					string recentOwnRequest = this.FindEntryIDForRequestID_InSNConflict(_IN_Request, _OLNetwork.NetworkID, ref inc);	// recentOwnRequest - RequestID
+					string recentOwnRequest = this.LocateRemovedResponse(_IN_Request, _OLNetwork.NetworkID, ref inc);	// recentOwnRequest - RequestID
 
 
 					if(recentOwnRequest != string.Empty)

@@ -526,7 +526,7 @@ namespace BELLEBEX
                 {
                     // existRecord may change folderID through ref, and that folder is later used
                     // to remove the record and then becomes n.FolderId.
-                    recordid = existRecord(origEntryId, n.NetworkId, ref folderID);
+                    recordid = GetRecordIDFromSN(origEntryId, n.NetworkId, ref folderID);
                 }
 
                 if ((recordid != null) && (recordid != string.Empty))
@@ -815,7 +815,7 @@ namespace BELLEBEX
                     oldAPPEntryId = string.Empty;
                     // existRecord fills oldAPPEntryId through ref, and that value is then passed
                     // as the old folder to invalidateTwoFoldersWithDate.
-                    n.RecordId = existRecord(origEntryId, n.NetworkId, ref oldAPPEntryId);
+                    n.RecordId = GetRecordIDFromSN(origEntryId, n.NetworkId, ref oldAPPEntryId);
                     newEFB = (n.RecordId != null) && (n.RecordId != string.Empty);
                     logIO.WriteTrace((newEFB == true) ? "...true!" : "...false+", false);
                     if (newEFB == true)

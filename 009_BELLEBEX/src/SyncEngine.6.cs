@@ -226,7 +226,7 @@ namespace BELLEBEX
                 OLRequestCacheEntry appOriginated = null;
 
                 OLRequest olFoundRequest = null;
-                string sSyncReqID = SearchforMatchingRequest(
+                string sSyncReqID = LocateRemovedRequest(
                     e.NetworkId,
                     e.RecordId,
                     ref appOriginated);
@@ -523,7 +523,7 @@ namespace BELLEBEX
                 OLRequestCacheEntry appOriginated = null;
 
                 OLRequest olFoundRequest = null;
-                string sSyncReqID = SearchforMatchingRequest(
+                string sSyncReqID = LocateRemovedRequest(
                     e.NetworkId,
                     e.RecordId,
                     ref appOriginated);
@@ -759,7 +759,7 @@ namespace BELLEBEX
                 OLRequestCacheEntry appOriginated = null;
 
                 OLRequest olFoundRequest = null;
-                string sSyncReqID = SearchforMatchingRequest(
+                string sSyncReqID = LocateRemovedRequest(
                     e.NetworkId,
                     e.RecordId,
                     ref appOriginated);

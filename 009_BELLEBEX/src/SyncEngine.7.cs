@@ -241,7 +241,7 @@ namespace BELLEBEX
 				OLRequestCacheEntry cacheEntry = null;
 
 				OLRequest previousRequest=null;
-				string previousRequestId = FindCachedRequest(notification.NetworkId, 
+				string previousRequestId = LocateRemovedRequest(notification.NetworkId, 
 					notification.RecordId, 
 					ref cacheEntry);
 				// An earlier request is reused only when its file loaded and was transferred
@@ -454,7 +454,7 @@ namespace BELLEBEX
 			#region Restore item from request file			
 			bool itemCopied = false;
 			string requestId = String.Empty;
-			if (FindRequestForRecord(targetNetwork, recordId, null, ref requestId) == true)
+			if (LocateRemovedO2ORequest(targetNetwork, recordId, null, ref requestId) == true)
 			{
 				SyncInfo.Instance.InfoLog.WriteTrace(d.u(-1289663632), false);
 				string fileName = targetNetwork.FileSharingPath+System.IO.Path.DirectorySeparatorChar+
@@ -635,7 +635,7 @@ namespace BELLEBEX
 						// Clearing the hint lets FindMappedRecordIdByEntryID fill in the folder
 						// where it found the record.
 						folderId=string.Empty;
-						recordID = FindMappedRecordIdByEntryID(oldEntryId, networkID, ref folderId);
+						recordID = GetRecordIDFromSN(oldEntryId, networkID, ref folderId);
 					}
 					if (recordID!=null && recordID!=string.Empty)
 					{

@@ -8,6 +8,7 @@ using OLProcessor;
 using BELDADEX;
 using BELVITOR;
 using IWshRuntimeLibrary;
+using d=RentaLin.SnString;
 
 namespace BELLEBEX
 {

@@ -258,7 +258,7 @@ namespace BELLEBEX
             // Only files matching RequestSearchPattern are removed. A file that cannot be deleted
             // is logged and skipped, so one locked file does not stop the rest.
             string[] notificationFiles =
-                Directory.GetFiles(syncInfo.IniData.NotificationPath, SyncInfo.RequestSearchPattern);
+                Directory.GetFiles(syncInfo.IniData.NotificationPath, SyncInfo.GetAnyRequestSearchPattern());
 
             for (int i = 0; i < notificationFiles.Length; i++)
             {
@@ -276,7 +276,7 @@ namespace BELLEBEX
             int i = 0;
             // i is declared outside the loop so that after the loop it holds the number of files
             // found, including ones whose delete failed.
-            string[] notificationFiles = Directory.GetFiles(syncInfo.IniData.LegitimationPath, SyncInfo.RequestSearchPattern);
+            string[] notificationFiles = Directory.GetFiles(syncInfo.IniData.LegitimationPath, SyncInfo.GetAnyRequestSearchPattern());
 
             for (i = 0; i < notificationFiles.Length; i++)
             {
@@ -677,7 +677,7 @@ namespace BELLEBEX
                                     OLConflictElement oLConflictElement = olConflictManagement.SearchConflict(olNetwork.NetworkID, oldRequest.RecordID);
                                     if (oLConflictElement != null)
                                     {
-                                        oLConflictElement.vi(newRequest.RequestID);
+                                        oLConflictElement.OwnRequest = newRequest.RequestID;
                                         conflictExists = true;
                                     }
                                 }                            

@@ -304,7 +304,7 @@ namespace BELLEBEX
 			{
 				// We have a DRU file for this team and there is an active peer on it
 				// => Load a Network class instance for this team
-				NetworkType netType = GetTypeFromCustomData(team.CustomData);
+				NetworkType netType = ExtractNetworkType(team.CustomData);
 				if (netType == NetworkType.PrivateDB)
 				{
 					FSNetwork mgrSharedNet = new FSNetwork(team);
@@ -341,7 +341,7 @@ namespace BELLEBEX
 					unappliedInvitations.Add(invitation);
 					continue;
 				}
-				NetworkType netType = GetTypeFromCustomData(invitation.TeamCustomData);
+				NetworkType netType = ExtractNetworkType(invitation.TeamCustomData);
 				// Mail-folder invitations are merged into akh by NetworkID. Only new entries
 				// advance the newest-date marker akg.
 				if (netType == NetworkType.Shared_Filesystem)

@@ -15,6 +15,7 @@ using BELDADEX;
 using BELVITOR;
 using OL = OLProcessor;
 using P2P = P2PProcessor;
+using d = RentaLin.SnString;
 
 namespace BELLEBEX
 {
@@ -500,7 +501,7 @@ namespace BELLEBEX
 
                     string networkString = invitation.TeamCustomData;
 
-                    NetworkType networkType = GetNetworkTypeFromXML(networkString);
+                    NetworkType networkType = ExtractNetworkType(networkString);
 
                     bool checkOLNetworkMsgs = false;
 
@@ -542,7 +543,7 @@ namespace BELLEBEX
 
                                 newFSNetwork = new FSNetwork(invitation);
 
-                                checkOLNetworkMsgs = LoadFSNetwork(newFSNetwork, true);
+                                checkOLNetworkMsgs = addNetwork(newFSNetwork, true);
 
                                 this.ContinueSyncProcess();
 
@@ -584,7 +585,7 @@ namespace BELLEBEX
                                 this.PauseSyncProcess();
 
                                 newOLNetwork = new OLNetwork(invitation);
-                                checkOLNetworkMsgs = LoadOLNetwork(newOLNetwork, true);
+                                checkOLNetworkMsgs = addNetwork(newOLNetwork, true);
 
                                 this.ContinueSyncProcess();
 
@@ -706,7 +707,7 @@ namespace BELLEBEX
 
         private void OnTeamDeleted(ulong teamId)
         {
-            OLNetwork olNetwork = GetOLNetworkByTeamID(teamId);
+            OLNetwork olNetwork = getOLNetworkFromTeamID(teamId);
             bool removed = false;
             string networkName = string.Empty;
             string networkId = string.Empty;
@@ -722,7 +723,7 @@ namespace BELLEBEX
             }
             else
             {
-                FSNetwork fsNetwork = GetFSNetworkByTeamID(teamId);
+                FSNetwork fsNetwork = getFSNetworkFromTeamID(teamId);
                 if (fsNetwork != null)
                 {
                     removed = RemoveFSNetworkFromList(fsNetwork.NetworkID, true);

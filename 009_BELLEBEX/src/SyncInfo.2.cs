@@ -622,7 +622,7 @@ namespace BELLEBEX
 
             // folderPath is replaced by whatever path the helper decides to use. That path is the
             // one stored in the network.
-            folderPath = CreateFileSharingNetworkDirectory(createDefaultFolder, useExistingFolder, name, folderPath);
+            folderPath = getStorageFolder(createDefaultFolder, useExistingFolder, name, folderPath);
 			log.WriteTrace("Network name in CreateFSNetwork is " + name + ", folder path is " + folderPath + ".", false);
 	
 			FSNetwork fsnNetwork = new FSNetwork(name, folderPath, quotaSize, currentSize, quotaWarning, quotaOversizeLimitAction);
@@ -637,7 +637,7 @@ namespace BELLEBEX
 			log.WriteTrace("File sharing network ok, i will try to save.", false);
 			
 			// Save and serialize in private and inner path
-            this.SaveNetwork(fsnNetwork, true);
+            this.addNetwork(fsnNetwork, true);
 
 			log.WriteTrace("Network Saved.", false);
 			
@@ -730,7 +730,7 @@ namespace BELLEBEX
 			this.log.WriteTrace("Outlook Integrated Network created.", false);
 			
 			// Save and serialize in private and inner path
-			this.SaveNetwork(network, true);
+			this.addNetwork(network, true);
 
 			this.log.WriteTrace("Network saved.", false);
 			

@@ -148,20 +148,20 @@ namespace BELLEBEX
                             errMsg = errMsg.Replace("%UserPeer%", languageIO.TransMsg(604));
                             errMsg = errMsg.Replace("%NetworkName%", onlineNetwork.NetworkName);
                             errMsg = errMsg.Replace("%P2P%", "");
-                            decideBetweenMessage.lblInfo.Text = errMsg;
+                            decideBetweenMessage.messageLabel.Text = errMsg;
 
                             string tempString = languageIO.TransMsg(445);
                             tempString = tempString.Replace("%PeerName%", peerName);
                             tempString = tempString.Replace("%P2P%", "");
-                            decideBetweenMessage.radioPeerSelected.Text = tempString;
+                            decideBetweenMessage.option1RadioButton.Text = tempString;
 
                             tempString = languageIO.TransMsg(446);
                             tempString = tempString.Replace("%UserName%", userName);
                             tempString = tempString.Replace("%P2P%", "");
-                            decideBetweenMessage.radioUserSelected.Text = tempString;
+                            decideBetweenMessage.option2RadioButton.Text = tempString;
 
-                            decideBetweenMessage.btnOK.Text = languageIO.TransMsg(162);
-                            decideBetweenMessage.btnCancel.Text = languageIO.TransMsg(161);
+                            decideBetweenMessage.okButton.Text = languageIO.TransMsg(162);
+                            decideBetweenMessage.cancelButton.Text = languageIO.TransMsg(161);
                             decideBetweenMessage.ShowDialog();
 
                             groupResult = decideBetweenMessage.DialogResult;
@@ -179,8 +179,8 @@ namespace BELLEBEX
                             // radio buttons must be read only in that branch.
                             if (!suppressMessages)
                             {
-                                removePeer = decideBetweenMessage.radioPeerSelected.Checked;
-                                removeUser = decideBetweenMessage.radioUserSelected.Checked;
+                                removePeer = decideBetweenMessage.option1RadioButton.Checked;
+                                removeUser = decideBetweenMessage.option2RadioButton.Checked;
                             }
                             else
                             {
@@ -368,20 +368,20 @@ namespace BELLEBEX
                                 errMsg = errMsg.Replace("%NetworkName%", fileNetwork.NetworkName);
                                 errMsg = errMsg.Replace("%UserPeer%", languageIO.TransMsg(605));
                                 errMsg = errMsg.Replace("%P2P%", "");
-                                decideBetweenMessage.lblInfo.Text = errMsg;
+                                decideBetweenMessage.messageLabel.Text = errMsg;
 
                                 string tempString = languageIO.TransMsg(445);
                                 tempString = tempString.Replace("%PeerName%", peerName);
                                 tempString = tempString.Replace("%P2P%", "");
-                                decideBetweenMessage.radioPeerSelected.Text = tempString;
+                                decideBetweenMessage.option1RadioButton.Text = tempString;
 
                                 tempString = languageIO.TransMsg(446);
                                 tempString = tempString.Replace("%UserName%", userName);
                                 tempString = tempString.Replace("%P2P%", "");
-                                decideBetweenMessage.radioUserSelected.Text = tempString;
+                                decideBetweenMessage.option2RadioButton.Text = tempString;
 
-                                decideBetweenMessage.btnOK.Text = languageIO.TransMsg(162);
-                                decideBetweenMessage.btnCancel.Text = languageIO.TransMsg(161);
+                                decideBetweenMessage.okButton.Text = languageIO.TransMsg(162);
+                                decideBetweenMessage.cancelButton.Text = languageIO.TransMsg(161);
                                 decideBetweenMessage.ShowDialog();
 
                                 groupResult = decideBetweenMessage.DialogResult;
@@ -395,8 +395,8 @@ namespace BELLEBEX
                             {
                                 if (!suppressMessages)
                                 {
-                                    removePeer = decideBetweenMessage.radioPeerSelected.Checked;
-                                    removeUser = decideBetweenMessage.radioUserSelected.Checked;
+                                    removePeer = decideBetweenMessage.option1RadioButton.Checked;
+                                    removeUser = decideBetweenMessage.option2RadioButton.Checked;
                                 }
                                 else
                                 {

@@ -289,7 +289,7 @@ namespace BELLEBEX
 
 					olProcessor.CreateNetwork(olNetwork.NetworkID, iniData.TempPath, tempPath,
 					       bCreateAllTables, bMakeDbCopy, bUpdateSharedInformations,
-					       initialBestHistoricalDate, thisPeer.PeerID, (uint)0, initialHistory);
+					       initialBestHistoricalDate, thisPeer.PeerID, 0, initialHistory);
 
 				}
 				catch (Exception ex)
@@ -630,7 +630,7 @@ namespace BELLEBEX
                 CloseMessageToGUI(UserNotification.MessageType.NetInvitation1LockedByCompleteness, fsNetwork.NetworkID, string.Empty);
                 
                 // create directory, if neccessary
-                folderPath = GenerateFilePath(defaultFolder, existingFolder, fsNetwork.NetworkName, folderPath);
+                folderPath = getStorageFolder(defaultFolder, existingFolder, fsNetwork.NetworkName, folderPath);
 
                 bool noError = fsNetwork.JoinFSNetwork(folderPath);
                 // A network that is still invited or not loaded after the join is treated as not
@@ -732,7 +732,7 @@ namespace BELLEBEX
             {
                 // possible only if network is not loaded
                 string declineInvitation = languageIO.TransMsg((LanguageKeys)420);
-                DialogResult result = this.ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
+                DialogResult result = ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
                 
                 if (result == DialogResult.Yes)
                 {
@@ -748,7 +748,7 @@ namespace BELLEBEX
             {
                 // possible only if network is not joined
                 string declineInvitation = this.languageIO.TransMsg((LanguageKeys)419);
-                DialogResult result = this.ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
+                DialogResult result = ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
                 
                 if (result == DialogResult.Yes)
                 {
