@@ -479,6 +479,22 @@ namespace BELVITOR
 			/// An array of WLAN_INTERFACE_INFO structures.
 			/// </summary>
 			public WLAN_INTERFACE_INFO[] InterfaceInfo;
+
+			/// <summary>
+			/// Copies the list WlanEnumInterfaces returned (two 32-bit counts, then the items) out of native
+			/// memory, so it stays readable after WlanFreeMemory.
+			/// </summary>
+			public WLAN_INTERFACE_INFO_LIST(IntPtr ppInterfaceList)
+			{
+				dwNumberofItems = Marshal.ReadInt32(ppInterfaceList, 0);
+				dwIndex = Marshal.ReadInt32(ppInterfaceList, 4);
+				InterfaceInfo = new WLAN_INTERFACE_INFO[dwNumberofItems];
+				for (int i = 0; i < dwNumberofItems; i++)
+				{
+					IntPtr pItem = new IntPtr(ppInterfaceList.ToInt64() + 8 + i * Marshal.SizeOf(typeof(WLAN_INTERFACE_INFO)));
+					InterfaceInfo[i] = (WLAN_INTERFACE_INFO)Marshal.PtrToStructure(pItem, typeof(WLAN_INTERFACE_INFO));
+				}
+			}
 		}
 
 		/// <summary>
