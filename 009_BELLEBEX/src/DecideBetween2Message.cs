@@ -24,7 +24,7 @@ namespace BELLEBEX
         public DecideBetween2Message(SyncInfo syncInfo)
         {
             this.InitializeComponent();
-            this.Text = SyncInfo.mainApplication;
+            this.Text = SyncInfo.productName;
         }
 
         protected override void Dispose(bool disposing)
@@ -95,7 +95,7 @@ namespace BELLEBEX
             base.MinimizeBox = false;
             this.Name = "DecideTwo";
             base.StartPosition = FormStartPosition.CenterScreen;
-            this.Text = SyncInfo.mainApplication;
+            this.Text = SyncInfo.productName;
             base.ResumeLayout(false);
         }
 

@@ -156,7 +156,7 @@ namespace BELLEBEX
             base.MinimizeBox = false;
             this.Name = "CallLogAnalyzer";
             base.ShowInTaskbar = false;
-            this.Text = SyncInfo.mainApplication;
+            this.Text = SyncInfo.productName;
             base.Load += new EventHandler(this.DiagCallLogAnalyzer_Load);
             this.ResumeLayout(false);
         }

@@ -231,7 +231,7 @@ namespace BELLEBEX
                         teamXml.LoadXml(customData);
                         // The result of SetTeamValues is returned directly, so a false from it
                         // reaches the caller without a setup error being reported here.
-                        return this.SetTeamValues(teamXml);
+                        return this.LoadNetworkFile(teamXml);
                     }
                     catch (Exception exp)
                     {
@@ -355,7 +355,7 @@ namespace BELLEBEX
                                 // If this machine shows up with an undefined or remote role, the
                                 // senders and receivers roles are restored against the freshly
                                 // read list.
-                                this.RestoreSendersReceiversRoles(p2, peers);
+                                this.SetRoleOfExchangeTeamInvitation(p2, peers);
                             }
                         }
                     }
@@ -444,7 +444,7 @@ namespace BELLEBEX
                                 //if the role is not recognized or this is a remote admin or user then this peer is as receiver                      
                                 if (resetPeer.Role == Role.undefined || resetPeer.Role == Role.remoteAdmin || resetPeer.Role == Role.remoteUser)
                                 {
-                                    this.RestoreSendersReceiversRoles(resetPeer, this.peerList);
+                                    this.SetRoleOfExchangeTeamInvitation(resetPeer, this.peerList);
                                 }
                             }
                         }

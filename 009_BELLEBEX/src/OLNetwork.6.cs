@@ -674,7 +674,7 @@ namespace BELLEBEX
 				// from the received invitation.
 				this.teamID = uniqueID;
 				this.receivedInvitation = SyncInfo.Instance.P2PProcessor.GetReceivedInvitationbyTeamName(this.P2PTeamName);
-				result = this.LoadInvitationInfo();
+				result = this.LoadFromInvitation();
 			}
 			return result;
 		}

@@ -71,16 +71,16 @@ namespace BELLEBEX
 										break;
 
 									case constants.OLEVENT_RECORDEDIT_RECORDCREATE:
-										notification2.Processed=CreateRecord(notification2,(StringCollection) results[notification2.NetworkId]);
+										notification2.Processed=OLAdded_Handler(notification2,(StringCollection) results[notification2.NetworkId]);
 										break;
 
 									case constants.OLEVENT_RECORDEDIT_RECORDEDIT:
 									case constants.OLEVENT_RECORDEDIT_RECORDMOVE:
-										notification2.Processed=EditRecord(notification2, (StringCollection) results[notification2.NetworkId]);
+										notification2.Processed=OLChanged_Handler(notification2, (StringCollection) results[notification2.NetworkId]);
 										break;
 
 									case constants.OLEVENT_RECORDEDIT_RECORDDELETE:
-										notification2.Processed=OnOLNotificationRecordDelete(notification2, (StringCollection) results[notification2.NetworkId]);
+										notification2.Processed=OLDeleted_Handler(notification2, (StringCollection) results[notification2.NetworkId]);
 										break;
 
 									//< folder >

@@ -176,7 +176,7 @@ namespace BELLEBEX
 					// been put back and the target copy is a new item.
 					notification.FolderId = notification.TargetFolderId;
 					notification.EntryId = targetEntryId;
-					return ProcessAddNotification(notification, processedFiles);
+					return OLAdded_Handler(notification, processedFiles);
 				}
 
 				// The entry mapping moves to the target folder before version handling, so a later
