@@ -7,6 +7,7 @@ namespace SYDERA
     using System.Diagnostics;
     using System.Drawing;
     using System.Windows.Forms;
+    using q = T1_Diag.StringEncrypter;
 
     public class ControlShowFSConflict : Form
     {

@@ -25,19 +25,19 @@ namespace SYDERA
         #region UI Events
         internal void SelectEmpty(bool e)
         {
-            if (aqo.Visible)
-                if (aqo.Items.Count > 0)
+            if (lvFiles.Visible)
+                if (lvFiles.Items.Count > 0)
                 {
-                    aqo.Items.Clear();
-                    GLItem item = aqo.Items.Add(string.Empty);
+                    lvFiles.Items.Clear();
+                    GLItem item = lvFiles.Items.Add(string.Empty);
                     item.SubItems[1].Text = arn.TransMsg(LanguageKeys.ContextMenu_UserManagement_GettingPeerInformation);
                     Refresh();
                     Application.DoEvents();
                 }
-            if (aqn.Visible && aqn.Items.Count > 0)
+            if (lvNetworks.Visible && lvNetworks.Items.Count > 0)
             {
-                aqn.Items.Clear();
-                GLItem item = aqn.Items.Add(string.Empty);
+                lvNetworks.Items.Clear();
+                GLItem item = lvNetworks.Items.Add(string.Empty);
                 item.SubItems[1].Text = arn.TransMsg(LanguageKeys.ContextMenu_UserManagement_GettingPeerInformation);
                 Refresh();
                 Application.DoEvents();
@@ -46,7 +46,7 @@ namespace SYDERA
 
         internal void OnReset()
         {
-            SetState(arh);
+            SetState(currentProgram);
             arv = false;
 
             aqa.Text = SYDERAInterface.GUIInterface.Instance.GetUserName() + LHelp.nl15("²GeHÔcTIÛcÛ") + SYDERAInterface.GUIInterface.Instance.GetConnectionStatus();
@@ -56,7 +56,7 @@ namespace SYDERA
             arb.Visible = true;
             aqp.Visible = false;
             arp = string.Empty;
-            DisplayNetworks();
+            RefreshGuiCaches(true);
             Invalidate();
         }
 
@@ -69,7 +69,7 @@ namespace SYDERA
         {
             if (SYDERAInterface.GUIInterface.Instance.License.IsPersonal || SYDERAInterface.GUIInterface.Instance.License.IsFree) return;
             if (arp == string.Empty) return;
-            if (!VerifyHash(arp))
+            if (!NetworkExists(arp))
             {
                 SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^C") + arp, false);
                 return;
@@ -77,7 +77,7 @@ namespace SYDERA
             if (!LockNetworks()) return;
             try
             {
-                GuiCacheNetwork network = GetNetworkByID(arp, false);
+                GuiCacheNetwork network = FindNetwork(arp, false);
                 WizardDialog ceeDialog;
                 if (!SYDERAInterface.GUIInterface.Instance.RightManagement.InviteAllowed(arp))
                 {
@@ -113,7 +113,7 @@ namespace SYDERA
         internal void DoRemovePeer(string ssAID, string ssGPID, string strSkyDriveAddress)
         {
             if (arp == string.Empty) return;
-            if (!VerifyHash(arp))
+            if (!NetworkExists(arp))
             {
                 SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÐxÍÉæÛytªcJÈÙçµÈøJÐÍÈ],@»±") + arp, false);
                 return;
@@ -127,12 +127,12 @@ namespace SYDERA
         internal void DoAdd()
         {
             if (arp == string.Empty) return;
-            if (!VerifyHash(arp))
+            if (!NetworkExists(arp))
             {
                 SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + arp, false);
                 return;
             }
-            GuiCacheNetwork network = GetNetworkByID(arp);
+            GuiCacheNetwork network = GetNetwork(arp);
             if (network.Type != NetworkType.OwnedNetwork)
             {
                 return;
@@ -155,7 +155,7 @@ namespace SYDERA
             Cursor = Cursors.Default;
             try
             {
-                GuiCacheNetwork currentNetwork = GetNetworkByID(arp, false);
+                GuiCacheNetwork currentNetwork = FindNetwork(arp, false);
                 WizardDialog ceeDialog = new WizardDialog(this);
                 ceeDialog.dropboxOperationType = WizardDialog.OperationType.AddFolders;
                 ceeDialog.wizardData.serverNetwork = currentNetwork;
@@ -176,12 +176,12 @@ namespace SYDERA
             string strRemovedPath = aqp.FoldersList.SelectedItems[0].Text;
             SYDERAInterface.GUIInterface.Instance.InsertStat(BELDADEX.FeatureType.FeatureRemoveFolder, strRemovedPath);
             SYDERAInterface.GUIInterface.Instance.SaveStats();
-            if (!VerifyHash(arp))
+            if (!NetworkExists(arp))
             {
                 SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + arp, false);
                 return;
             }
-            GuiCacheNetwork network = GetNetworkByID(arp);
+            GuiCacheNetwork network = GetNetwork(arp);
             if (network.Type != NetworkType.OwnedNetwork || network.Status != NetworkStatus.Online)
             {
                 return;
@@ -200,14 +200,14 @@ namespace SYDERA
             try
             {
                 Cursor = Cursors.Default;
-                GuiCacheNetwork currentNetwork = GetNetworkByID(arp, false);
+                GuiCacheNetwork currentNetwork = FindNetwork(arp, false);
                 if (currentNetwork.Folders.Count == 1)
                 {
                     DialogResult retVal = MessageBox.Show(arn.TransMsg(LanguageKeys.ProxySettings_InviteInfo) + LHelp.nl15("Via") + arn.TransMsg(LanguageKeys.ContextMenu_RemoveLibraryInfo_1), arn.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                     if (retVal == DialogResult.Yes)
                     {
                         Cursor = Cursors.WaitCursor;
-                        DoDropNetwork(currentNetwork.Name, currentNetwork.ID, currentNetwork.Type, true);
+                        RemoveNetwork(currentNetwork.Name, currentNetwork.ID, currentNetwork.Type, true);
                         Cursor = Cursors.Default;
                     }
                     SYDERAInterface.GUIInterface.Instance.SnMutexGuiSleepON = false;
@@ -256,7 +256,7 @@ namespace SYDERA
             MenuItem tmpMenuItem = new MenuItem();
             tmpMenuItem.Text = arn.TransMsg(LanguageKeys.ContextMenu_NoPermission);
             MenuItem[] retVal = { tmpMenuItem };
-            GuiCacheNetwork network = GetNetworkByID(arp, true);
+            GuiCacheNetwork network = FindNetwork(arp, true);
             if (network == null)
             {
                 SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("ßÐßëè4Ííc¨RSÛMx£[yçÏQxÍstªxÌëè") + arp + LHelp.nl15("èÉíçÍªq^ru[sèçIÇå"), true);
@@ -269,7 +269,7 @@ namespace SYDERA
                 return null;
             }
             string strAddress = strItemTag.Substring(pos + 1);
-            GuiCacheNetworkPeer peer = GetPeerFromNetworkPeers(network, strAddress);
+            GuiCacheNetworkPeer peer = FindPeerByPeerId(network, strAddress);
             if (peer == null)
             {
                 SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("sèçÉÃ~C²¯ÉæÛCÛçÜªñ[xÜý[çëçc¨RSÛMx£[yçÏQxÍst") + strAddress + LHelp.nl15("èÉíçÍªq^ru[sèçIÇå"), true);
@@ -282,7 +282,7 @@ namespace SYDERA
             }
             MenuItem mnuViewer = new MenuItem();
             mnuViewer.Text = arn.TransMsg(LanguageKeys.G_Viewer);
-            mnuViewer.Click += new EventHandler(OnMnuViewerClick);
+            mnuViewer.Click += new EventHandler(munMakeReader_Click);
             mnuViewer.Enabled = fIsOwner;
             if (peer.Role == Role.Viewer) mnuViewer.Checked = true;
             if (peer.Role == Role.NotSpecified) { mnuViewer.Text = arn.TransMsg(LanguageKeys.ContextMenu_AssignViewerPendingRole); mnuViewer.Checked = true; }
@@ -293,7 +293,7 @@ namespace SYDERA
             if (peer.Role == Role.ReadonlyEditor) mnuReadonlyEditor.Checked = true;
             MenuItem mnuEditor = new MenuItem();
             mnuEditor.Text = arn.TransMsg(LanguageKeys.G_Editor);
-            mnuEditor.Click += new EventHandler(OnMnuEditorClick);
+            mnuEditor.Click += new EventHandler(munMakeContributor_Click);
             mnuEditor.Enabled = fIsOwner;
             if (peer.Role == Role.Editor) mnuEditor.Checked = true;
             MenuItem mnuCoOwner = new MenuItem();
@@ -351,12 +351,12 @@ namespace SYDERA
             pd.dropboxOperationType = WizardDialog.OperationType.WelcomePage;
             if (pd.ShowDialog(this) != DialogResult.Cancel)
             {
-                RefreshNetworks(true);
+                RefreshGuiCaches(true);
                 int nOnlineNetworksNum = 0;
                 int pendingInvitatiosnNumber = 0;
                 SYDERAInterface.GUIInterface.Instance.GetInvitationNetworkCountByType(ref pendingInvitatiosnNumber, ref nOnlineNetworksNum);
-                if (nOnlineNetworksNum == 0 && pendingInvitatiosnNumber > 0) SetState(GUIState.GUI_Invitations);
-                if (nOnlineNetworksNum > 0 && pendingInvitatiosnNumber == 0) SetState(GUIState.GUI_Networks);
+                if (nOnlineNetworksNum == 0 && pendingInvitatiosnNumber > 0) SetState(ProgramState.files);
+                if (nOnlineNetworksNum > 0 && pendingInvitatiosnNumber == 0) SetState(ProgramState.networks);
             }
             Text = SYDERAInterface.GUIInterface.Instance.GetProductName() + LHelp.nl15("Via") + GuiUtilities.FitStringToSize(SYDERAInterface.GUIInterface.Instance.GetUserEmail(), Width / 17);
         }
@@ -390,12 +390,12 @@ namespace SYDERA
         {
             if (arp != string.Empty)
             {
-                if (!VerifyHash(arp))
+                if (!NetworkExists(arp))
                 {
                     SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + arp, false);
                     return;
                 }
-                GuiCacheNetwork network = GetNetworkByID(arp);
+                GuiCacheNetwork network = GetNetwork(arp);
                 if (network.Type == NetworkType.OwnedNetwork && network.Status != NetworkStatus.Online)
                 {
                     return;
@@ -414,8 +414,8 @@ namespace SYDERA
             SYDERAInterface.GUIInterface.Instance.SaveStats();
             DownloadThread currDelthr = new DownloadThread();
             currDelthr.DownloadUrl = url;
-            currDelthr.CompleteCallback += new DownloadCompleteHandler(DownloadUpdate_OnComplete);
-            currDelthr.ProgressCallback += new DownloadProgressHandler(DownloadUpdate_OnProgress);
+            currDelthr.CompleteCallback += new DownloadCompleteHandler(SaveUpgradeFile);
+            currDelthr.ProgressCallback += new DownloadProgressHandler(UpdateInviteProgress);
             string strDestFileName = Path.GetTempPath() + LHelp.nl15("w[sÈçx·ÈË×Ü¥çÇèI¿_Iv_¥IæðÙÙÌÖZ`øv^Îc!4Çc¿?æÝc[x÷èæøÍæëÛÙ¨¥]çmç[");
             try
             {
@@ -470,17 +470,17 @@ namespace SYDERA
             lock (SYDERAInterface.GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot)
             {
                 SYDERAInterface.GUIInterface.Instance.WriteTrace(LHelp.nl15("ßßssssèæèïIÇxÙÖÒÆpØó"), false);
-                guiCacheNetwork = GetNetworkByID(SYDERAInterface.GUIInterface.Instance.CacheOLNetworksUnsafe, strActivatedHash, true);
+                guiCacheNetwork = FindNetworkInList(SYDERAInterface.GUIInterface.Instance.CacheOLNetworksUnsafe, strActivatedHash, true);
             }
             if (guiCacheNetwork != null)
             {
                 if (guiCacheNetwork.Status == NetworkStatus.Competition)
                 {
-                    DoActivateNetwork(guiCacheNetwork);
+                    ConfigureNetwork(guiCacheNetwork);
                 }
                 else if (guiCacheNetwork.Status == NetworkStatus.Frozen || guiCacheNetwork.Status == NetworkStatus.Unlocking)
                 {
-                    DoUnfreezeNetwork(guiCacheNetwork);
+                    ConfigureNetwork(guiCacheNetwork);
                 }
             }
             else
@@ -489,14 +489,14 @@ namespace SYDERA
             }
         }
 
-        internal void SetState(MainDialog.GUIState eState)
+        internal void SetState(MainDialog.ProgramState eState)
         {
-            if (eState == GUIState.GUI_Networks)
+            if (eState == ProgramState.networks)
             {
-                arh = GUIState.GUI_Networks;
-                SYDERAInterface.GUIInterface.Instance.WriteTrace(LHelp.nl15("MNãÔJäà¥[ÜbVýÉ5øO") + aqn.Items.Count.ToString(), false);
-                aqo.Visible = false;
-                aqn.Visible = true;
+                currentProgram = ProgramState.networks;
+                SYDERAInterface.GUIInterface.Instance.WriteTrace(LHelp.nl15("MNãÔJäà¥[ÜbVýÉ5øO") + lvNetworks.Items.Count.ToString(), false);
+                lvFiles.Visible = false;
+                lvNetworks.Visible = true;
 
                 apq.Visible = true;
                 apt.Visible = false;
@@ -509,10 +509,10 @@ namespace SYDERA
             }
             else
             {
-                arh = MainDialog.GUIState.GUI_Invitations;
-                SYDERAInterface.GUIInterface.Instance.WriteTrace(LHelp.nl15("MNãÔJäà¥[]tVBL\näôz5ÉíçJÀ_Ö") + aqo.Items.Count.ToString(), false);
-                aqn.Visible = false;
-                aqo.Visible = true;
+                currentProgram = MainDialog.ProgramState.files;
+                SYDERAInterface.GUIInterface.Instance.WriteTrace(LHelp.nl15("MNãÔJäà¥[]tVBL\näôz5ÉíçJÀ_Ö") + lvFiles.Items.Count.ToString(), false);
+                lvNetworks.Visible = false;
+                lvFiles.Visible = true;
 
                 apq.Visible = false;
                 apt.Visible = true;

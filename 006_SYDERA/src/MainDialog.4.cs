@@ -29,7 +29,7 @@ namespace SYDERA
 
 				// A forced refresh only rebuilds the list of the view being shown; the other list
 				// is rebuilt only when its own changed flag is set.
-				if((forceRefresh && arh == ViewDisplayed.OnlineFiles) || GUIInterface.Instance.CacheOLNetworksChanged)
+				if((forceRefresh && currentProgram == ProgramState.files) || GUIInterface.Instance.CacheOLNetworksChanged)
 				{
 					// The cache list and its changed flag are read and reset under the same lock,
 					// so a change raised while the list is copied into the view is not lost by
@@ -38,10 +38,10 @@ namespace SYDERA
 					{
 						ArrayList caches = GUIInterface.Instance.CacheOLNetworksUnsafe;
 
-						RefreshCache(caches, aqo);
+						RefreshCache(caches, lvFiles);
 						// Detail views are refilled only for the visible view with a selected
 						// network, since the selected ID is looked up in this cache.
-						if (arh == ViewDisplayed.OnlineFiles && aqp.Visible && arp != string.Empty)
+						if (currentProgram == ProgramState.files && aqp.Visible && arp != string.Empty)
 						{
 							SetNetworkDetailMembers(caches);
 						}
@@ -50,15 +50,15 @@ namespace SYDERA
 						GUIInterface.Instance.WriteTrace("RefreshGuiCaches():CacheOL:refreshed", false);
 					}
 				}
-				if((forceRefresh && arh == ViewDisplayed.FileSharing) || GUIInterface.Instance.CacheFSNetworksChanged)
+				if((forceRefresh && currentProgram == ProgramState.networks) || GUIInterface.Instance.CacheFSNetworksChanged)
 				{
 					lock (GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot)
 					{
 						ArrayList caches = GUIInterface.Instance.CacheFSNetworksUnsafe;
 
-						RefreshCache(caches, aqn);
+						RefreshCache(caches, lvNetworks);
 						
-						if (arh == ViewDisplayed.FileSharing && aqp.Visible && arp != string.Empty)
+						if (currentProgram == ProgramState.networks && aqp.Visible && arp != string.Empty)
 						{
 							SetNetworkDetailMembers(caches);
 						}
@@ -83,7 +83,7 @@ namespace SYDERA
 
 				// display information that there are no follow-Me like networks when login Completed
 			    aqw.Visible = false;
-				if(arh == ViewDisplayed.FileSharing && GUIInterface.Instance.IsConnected)
+				if(currentProgram == ProgramState.networks && GUIInterface.Instance.IsConnected)
 				{
 					// With at least one network the placeholder panel is hidden; with none, it
 					// invites creating or joining one, but only while connected.
@@ -102,7 +102,7 @@ namespace SYDERA
 						this.aqx.BringToFront();
 					}
 				}
-				else if(arh == ViewDisplayed.OnlineFiles && GUIInterface.Instance.IsConnected)
+				else if(currentProgram == ProgramState.files && GUIInterface.Instance.IsConnected)
 				{
 					if (onlineFilesCount > 0)
 					{
@@ -243,8 +243,8 @@ namespace SYDERA
 		private string GetNetworkText(BELDADEX.GuiCacheNetwork network)
 		{
 			// Example: a downloading network named Docs with status text "Downloading {0}" and
-			// DownloadStatus "42%" gives "Docs - Downloading 42% - ". Unknown statuses give an
-			// empty string, which never equals existing item text and so forces an update.
+			// DownloadStatus "42%" gives "Docs - Downloading 42% - ". Other statuses give the
+			// plain name.
 			switch (network.Status)
 			{
 				case BELDADEX.NetworkStatus.StatusUnknown:
@@ -268,7 +268,7 @@ namespace SYDERA
 				case BELDADEX.NetworkStatus.DownloadFailed:
 					return network.Name + " - " + GUIInterface.Instance.Language.TransMsg(LanguageKeys.StatusFailed) + " - ";
 				default:
-					return string.Empty;
+					return network.Name;
 			}
 		}
 
@@ -280,7 +280,7 @@ namespace SYDERA
 			// The e-mail is shortened to a length derived from the window width (width / 17), so a
 			// wider window shows more of the address.
 			this.Text = GUIInterface.Instance.GetProductName() + " - " + GuiUtilities.FitStringToSize(GUIInterface.Instance.GetUserEmail(), this.Width / 17);
-			if (arp != string.Empty && arh == ViewDisplayed.FileSharing)
+			if (arp != string.Empty && currentProgram == ProgramState.networks)
 			{
 				GuiCacheNetwork network = GetSelectedNetwork();
 				if (network != null)
@@ -297,7 +297,7 @@ namespace SYDERA
 		{
 			// Looks up the selected network by ID; if it has left the cache, the detail views are
 			// reset instead of showing stale data.
-			GuiCacheNetwork c = GetCache(caches, arp, false);
+			GuiCacheNetwork c = FindNetworkInList(caches, arp, false);
 			if (c != null)
 			{
 				SetPeers(c); // teammembers
@@ -348,50 +348,50 @@ namespace SYDERA
 				// The Count check applies only to the branch that fills the panel; the else branch
 				// indexes Panels[1] directly and relies on the catch below if the status bar has
 				// fewer panels.
-				if (uploadSpeed > 0 && aqi.Panels.Count > 1)
+				if (uploadSpeed > 0 && sbStatus.Panels.Count > 1)
 				{
-					aqi.Panels[1].Text = uploadSpeed.ToString() + uploadUnit;
-					aqi.Panels[1].ToolTipText = arn.TransMsg(LanguageKeys.UploadSpeedLong);
-					aqi.Panels[1].Icon = new Icon(this.GetType(), "SP_Arrow_Up.ico");
+					sbStatus.Panels[1].Text = uploadSpeed.ToString() + uploadUnit;
+					sbStatus.Panels[1].ToolTipText = arn.TransMsg(LanguageKeys.UploadSpeedLong);
+					sbStatus.Panels[1].Icon = new Icon(this.GetType(), "SP_Arrow_Up.ico");
 				}
 				else
 				{
-					aqi.Panels[1].Text = string.Empty;
-					aqi.Panels[1].ToolTipText = string.Empty;
-					aqi.Panels[1].Icon = null;
+					sbStatus.Panels[1].Text = string.Empty;
+					sbStatus.Panels[1].ToolTipText = string.Empty;
+					sbStatus.Panels[1].Icon = null;
 				}
 
-				if (downloadSpeed > 0 && aqi.Panels.Count > 2)
+				if (downloadSpeed > 0 && sbStatus.Panels.Count > 2)
 				{
-					aqi.Panels[2].Text = downloadSpeed.ToString() + downloadUnit;
-					aqi.Panels[2].ToolTipText = arn.TransMsg(LanguageKeys.DownloadSpeedLong);
-					aqi.Panels[2].Icon = new Icon(this.GetType(), "SP_Arrow_Down.ico");
+					sbStatus.Panels[2].Text = downloadSpeed.ToString() + downloadUnit;
+					sbStatus.Panels[2].ToolTipText = arn.TransMsg(LanguageKeys.DownloadSpeedLong);
+					sbStatus.Panels[2].Icon = new Icon(this.GetType(), "SP_Arrow_Down.ico");
 				}
 				else
 				{
-                    aqi.Panels[2].Text = string.Empty;
-					aqi.Panels[2].ToolTipText = string.Empty;
-					aqi.Panels[2].Icon = null;
+                    sbStatus.Panels[2].Text = string.Empty;
+					sbStatus.Panels[2].ToolTipText = string.Empty;
+					sbStatus.Panels[2].Icon = null;
 				}
                 // The peer name is written only while the title already starts with the product
                 // name, i.e. after RefreshTitle has run; its width budget is a tenth of the panel
                 // width in pixels.
                 if (this.Text.StartsWith(GUIInterface.Instance.GetProductName()))
 				{
-                    aqi.Panels[0].Text = ": " + GuiUtilities.FitStringToSize(GUIInterface.Instance.GetPeerName(), aqi.Panels[0].Width/10);
+                    sbStatus.Panels[0].Text = ": " + GuiUtilities.FitStringToSize(GUIInterface.Instance.GetPeerName(), sbStatus.Panels[0].Width/10);
 				}
 
-				if (aqi.Panels.Count > 0)
+				if (sbStatus.Panels.Count > 0)
 				{
 					if (GUIInterface.Instance.GetConnectionStatus() == "Online")
 					{
-						aqi.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncOnline) + " - ";
+						sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncOnline) + " - ";
 						// set icon
 						if (arp == string.Empty)
 						{
 							apw.Image = new Bitmap(this.GetType(), "SPSyncGeneric.ico");
 						}
-						else if (arh == ViewDisplayed.FileSharing)
+						else if (currentProgram == ProgramState.networks)
 						{
 							apw.Image = new Bitmap(this.GetType(), "SPSyncO_FileSharing.ico");
 						}
@@ -410,18 +410,18 @@ namespace SYDERA
 							if(GUIInterface.Instance.SynchronizationPaused == true)
 							{
 								apw.Image = new Bitmap(this.GetType(), "SPSyncSu_Pause.ico");
-								aqi.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncPaused) + " - ";
+								sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncPaused) + " - ";
 							}
 							else
 							{
 								apw.Image = new Bitmap(this.GetType(), "SPSyncSu_Stop.ico");
-								aqi.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
+								sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
 							}
 						}
 						else
 						{
-						aqi.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
-						if (arh == ViewDisplayed.FileSharing)
+						sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
+						if (currentProgram == ProgramState.networks)
 						{
 							apw.Image = new Bitmap(this.GetType(), "SPSyncE_FileSharing.ico");
 						}
@@ -510,8 +510,8 @@ namespace SYDERA
 		internal void ResetPictureAndToolTip()
 		{
 			apw.Image = new Bitmap(this.GetType(), "SPSyncSu_Pause.ico");
-			ark.notifyIconTasksBar.Icon = ark.notifyIconOverlaySynced;
-			ark.notifyIconTasksBar.Text = GUIInterface.Instance.GetProductName() + " - " + GUIInterface.Instance.Language.TransMsg(LanguageKeys.SyncPaused);
+			ark.notifyIcon1.Icon = ark.idStopIcon;
+			ark.notifyIcon1.Text = GUIInterface.Instance.GetProductName() + " - " + GUIInterface.Instance.Language.TransMsg(LanguageKeys.SyncPaused);
 		}
 
 		private void AddPeersToMembersList(BELDADEX.GuiCacheNetwork cache)
@@ -526,13 +526,13 @@ namespace SYDERA
 		{
 			// A leading placeholder entry is recognised by its translated prefix and removed
 			// before the list is rebuilt.
-			if (aqp.lSyncFiles.Items.Count > 0)
+			if (aqp.FoldersList.Items.Count > 0)
 			{
-				string item = (aqp.lSyncFiles.Items[0]).Text;
+				string item = (aqp.FoldersList.Items[0]).Text;
 
 				if (item.StartsWith(arn.TransMsg(LanguageKeys.OnlineNetworkSelect)))
 				{
-					aqp.lSyncFiles.Items.Clear();
+					aqp.FoldersList.Items.Clear();
 				}
 			}
 
@@ -542,8 +542,8 @@ namespace SYDERA
 
 			if(first)
 			{
-				aqp.lSyncFiles.BeginUpdate();
-				aqp.lSyncFiles.Items.Clear();
+				aqp.FoldersList.BeginUpdate();
+				aqp.FoldersList.Items.Clear();
 			}
 			// show document list
 			foreach (BELDADEX.GuiCacheOLFolder fol in cache.Folders)
@@ -580,18 +580,18 @@ namespace SYDERA
 				}
 				
 				
-				aqp.lSyncFiles.Items.Add(folderText);
+				aqp.FoldersList.Items.Add(folderText);
 			}
 			
 			// Auto-resize the columns to fit the content
-			for (int i = 0; i < aqp.lSyncFiles.Columns.Count; i++)
+			for (int i = 0; i < aqp.FoldersList.Columns.Count; i++)
 			{
 				// A width of -1 makes a Windows Forms ListView column size itself to its widest
 				// content.
-				aqp.lSyncFiles.Columns[i].Width = -1;
+				aqp.FoldersList.Columns[i].Width = -1;
 			}
 			
-			aqp.lSyncFiles.EndUpdate();
+			aqp.FoldersList.EndUpdate();
 		}
 		
 		/// <summary>
@@ -600,20 +600,20 @@ namespace SYDERA
 		/// <param name="cache">GuiCacheNetwork object</param>
 		private void SetPeers(BELDADEX.GuiCacheNetwork cache)
 		{
-			if(aqp.lSyncMembers.Items.Count > 0)
+			if(aqp.PeersList.Items.Count > 0)
 			{
-				string item = (aqp.lSyncMembers.Items[0]).Text;
+				string item = (aqp.PeersList.Items[0]).Text;
 				if(item.StartsWith(arn.TransMsg(LanguageKeys.OnlineNetworkSelect)))
 				{
-					aqp.lSyncMembers.Items.Clear();
+					aqp.PeersList.Items.Clear();
 				}
 			}
 			
 			bool first = true;
 			if(first)
 			{
-				aqp.lSyncMembers.BeginUpdate();
-				aqp.lSyncMembers.Items.Clear();
+				aqp.PeersList.BeginUpdate();
+				aqp.PeersList.Items.Clear();
 			}
 			
 			// add known users
@@ -630,7 +630,7 @@ namespace SYDERA
 				}
 
 				peerItem.Tag = peer.Role.ToString() + "_" + peer.PeerID;
-				aqp.lSyncMembers.Items.Add(peerItem);
+				aqp.PeersList.Items.Add(peerItem);
 			}
 
 			// add invited users that are not yet members
@@ -657,21 +657,21 @@ namespace SYDERA
 						inviteItem.SubItems.Add(arn.TransMsg(LanguageKeys.None));
 						inviteItem.ForeColor = Color.Gray;
 						inviteItem.Tag = invitation;
-						aqp.lSyncMembers.Items.Add(inviteItem);
+						aqp.PeersList.Items.Add(inviteItem);
 					}
 				}
 			}
 			
 			
 			// distribute the list width evenly over the columns
-			for (int i = 0; i < aqp.lSyncMembers.Columns.Count; i++)
+			for (int i = 0; i < aqp.PeersList.Columns.Count; i++)
 			{
 				// Example: a 305-pixel list with 3 columns gives each column (305 - 5) / 3 = 100
 				// pixels; the 5 pixels leave room for the border.
-				aqp.lSyncMembers.Columns[i].Width = (aqp.lSyncMembers.Width - 5) / aqp.lSyncMembers.Columns.Count;
+				aqp.PeersList.Columns[i].Width = (aqp.PeersList.Width - 5) / aqp.PeersList.Columns.Count;
 			}
 			
-			aqp.lSyncMembers.EndUpdate();
+			aqp.PeersList.EndUpdate();
 		}
 		
 		/// <summary>
@@ -735,16 +735,16 @@ namespace SYDERA
 			NetworkType networkType;
 			// The online list takes precedence when visible; a selection whose network has left
 			// the cache leaves the detail view untouched.
-			if(aqo.Visible)
+			if(lvFiles.Visible)
 		 	{
-				if (aqo.Items.Count > 0 && aqo.SelectedItems.Count == 1)
+				if (lvFiles.Items.Count > 0 && lvFiles.SelectedItems.Count == 1)
 				{
-					networkID = ((GLItem)aqo.SelectedItems[0]).Tag.ToString();
+					networkID = ((GLItem)lvFiles.SelectedItems[0]).Tag.ToString();
 					if (networkID != string.Empty)
 					{
 						lock (GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot)
 						{
-							BELDADEX.GuiCacheNetwork c = GetCache(GUIInterface.Instance.CacheOLNetworksUnsafe, networkID, false);
+							BELDADEX.GuiCacheNetwork c = FindNetworkInList(GUIInterface.Instance.CacheOLNetworksUnsafe, networkID, false);
 							if (c == null)
 							{
 								return;
@@ -757,14 +757,14 @@ namespace SYDERA
 					}
 				}
 		 	}
-			else if(aqn.Items.Count > 0 && aqn.SelectedItems.Count == 1)
+			else if(lvNetworks.Items.Count > 0 && lvNetworks.SelectedItems.Count == 1)
 			{
-				networkID = ((GLItem)aqn.SelectedItems[0]).Tag.ToString();
+				networkID = ((GLItem)lvNetworks.SelectedItems[0]).Tag.ToString();
 				if (networkID != string.Empty)
 				{
 					lock (GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot)
 					{
-						BELDADEX.GuiCacheNetwork c = GetCache(GUIInterface.Instance.CacheFSNetworksUnsafe, networkID, false);
+						BELDADEX.GuiCacheNetwork c = FindNetworkInList(GUIInterface.Instance.CacheFSNetworksUnsafe, networkID, false);
 						if (c != null)
 						{
 							networkName = c.Name;

@@ -18,7 +18,7 @@ namespace SYDERA
 	{
 		private void AddNetwork()
 		{
-			if (this.aqo.Visible)
+			if (this.lvFiles.Visible)
 			{
 				if (!GUIInterface.Instance.IsOutlookInstalled())
 				{
@@ -40,18 +40,18 @@ namespace SYDERA
 		private void HandleSelectedNetwork()
 		{
 			string str = string.Empty;
-			if (this.aqo.Visible)
+			if (this.lvFiles.Visible)
 			{
-				if (this.aqo.Items.Count > 0 && this.aqo.SelectedItems.Count == 1)
+				if (this.lvFiles.Items.Count > 0 && this.lvFiles.SelectedItems.Count == 1)
 				{
-					str = ((GLItem)this.aqo.SelectedItems[0]).Tag.ToString();
+					str = ((GLItem)this.lvFiles.SelectedItems[0]).Tag.ToString();
 				}
 			}
-			else if (this.aqn.Items.Count > 0 && this.aqn.SelectedItems.Count == 1)
+			else if (this.lvNetworks.Items.Count > 0 && this.lvNetworks.SelectedItems.Count == 1)
 			{
-				str = ((GLItem)this.aqn.SelectedItems[0]).Tag.ToString();
+				str = ((GLItem)this.lvNetworks.SelectedItems[0]).Tag.ToString();
 			}
-			this.avp(str);
+			this.OpenNetwork(str);
 		}
 
 		private bool SaveUpgradeFile(byte[] data, int dataLength)
@@ -129,7 +129,7 @@ namespace SYDERA
 				this.Cursor = Cursors.Default;
 				// This flag is raised only while the mail-client add wizard is open. It is cleared
 				// on both the normal and the exception path.
-				this.aru = true;
+				this.isCreatingNetwork = true;
 				try
 				{
 					WizardDialog wizardDialog = new WizardDialog(this)
@@ -142,7 +142,7 @@ namespace SYDERA
 				{
 					GUIInterface.Instance.WriteLog("IUIM-6015: Exception in AddOutlook Network - " + exception.ToString(), true);
 				}
-				this.aru = false;
+				this.isCreatingNetwork = false;
 				GUIInterface.Instance.SnMutexGuiSleepON = false;
 				GUIInterface.Instance.StartSyncing();
 				return;
@@ -321,11 +321,11 @@ namespace SYDERA
 				// wizard's result.
 				if (oNetwork.Type != NetworkType.Outlook)
 				{
-					this.asj(MainDialog.ag.Folder);
+					this.SetState(MainDialog.ProgramState.networks);
 				}
 				else
 				{
-					this.asj(MainDialog.ag.Outlook);
+					this.SetState(MainDialog.ProgramState.files);
 				}
 			}
 			catch (Exception exception)
@@ -352,11 +352,11 @@ namespace SYDERA
 				wizardDialog.ShowDialog(this);
 				if (oNetwork.Type != NetworkType.Outlook)
 				{
-					this.asj(MainDialog.ag.Folder);
+					this.SetState(MainDialog.ProgramState.networks);
 				}
 				else
 				{
-					this.asj(MainDialog.ag.Outlook);
+					this.SetState(MainDialog.ProgramState.files);
 				}
 			}
 			catch (Exception exception)
@@ -399,21 +399,21 @@ namespace SYDERA
 			}
 			else if (netType == NetworkType.FileSystem)
 			{
-				if (this.aqn.Items.Count > 0)
+				if (this.lvNetworks.Items.Count > 0)
 				{
-					this.aqn.Items[0].Selected = true;
+					this.lvNetworks.Items[0].Selected = true;
 				}
-				this.aqn.Select();
+				this.lvNetworks.Select();
 				GUIInterface.Instance.InsertStat("MenuFS", "CancelRemove");
 				GUIInterface.Instance.SaveStats();
 			}
 			else
 			{
-				if (this.aqo.Items.Count > 0)
+				if (this.lvFiles.Items.Count > 0)
 				{
-					this.aqo.Items[0].Selected = true;
+					this.lvFiles.Items[0].Selected = true;
 				}
-				this.aqo.Select();
+				this.lvFiles.Select();
 				GUIInterface.Instance.InsertStat("MenuOA", "CancelRemove");
 				GUIInterface.Instance.SaveStats();
 			}
@@ -603,12 +603,12 @@ namespace SYDERA
 			GuiCacheNetwork guiCacheNetwork = null;
 			// The mail-client branch is taken only when that view is current and something is
 			// selected; otherwise the folder list is consulted.
-			if (this.arh == MainDialog.ag.Outlook && this.aqo.SelectedItems.Count > 0)
+			if (this.currentProgram == MainDialog.ProgramState.files && this.lvFiles.SelectedItems.Count > 0)
 			{
 				string str = string.Empty;
-				if (this.aqo.Items.Count > 0 && this.aqo.SelectedItems.Count == 1)
+				if (this.lvFiles.Items.Count > 0 && this.lvFiles.SelectedItems.Count == 1)
 				{
-					str = ((GLItem)this.aqo.SelectedItems[0]).Tag.ToString();
+					str = ((GLItem)this.lvFiles.SelectedItems[0]).Tag.ToString();
 					if (str != string.Empty)
 					{
 						object syncRoot = GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot;
@@ -624,9 +624,9 @@ namespace SYDERA
 					}
 				}
 			}
-			else if (this.aqn.Items.Count > 0 && this.aqn.SelectedItems.Count > 0)
+			else if (this.lvNetworks.Items.Count > 0 && this.lvNetworks.SelectedItems.Count > 0)
 			{
-				string str1 = ((GLItem)this.aqn.SelectedItems[0]).Tag.ToString();
+				string str1 = ((GLItem)this.lvNetworks.SelectedItems[0]).Tag.ToString();
 				if (str1 != string.Empty)
 				{
 					object obj = GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot;

@@ -15,10 +15,10 @@ namespace SYDERA
   {
     private void OpenSelectedNetwork()
     {
-      if (arh == Tab.OnlineNetworks)
-        OpenNetwork(aqn);
+      if (currentProgram == ProgramState.networks)
+        OpenNetwork(lvNetworks);
       else
-        OpenNetwork(aqo);
+        OpenNetwork(lvFiles);
     }
 
     /// <summary>
@@ -38,7 +38,7 @@ namespace SYDERA
         {
           GuiCacheNetwork network = FindNetwork(id);
           if (network != null)
-            asp(network, list);
+            InitNetworkDetailUI(network.Name, network.ID, network.Type, true);
         }
       }
     }
@@ -71,21 +71,21 @@ namespace SYDERA
       GuiCacheNetwork network;
       lock (GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot)
       {
-        network = att(GUIInterface.Instance.CacheOLNetworksUnsafe, id, true);
+        network = FindNetworkInList(GUIInterface.Instance.CacheOLNetworksUnsafe, id, true);
       }
 
       if (network != null)
       {
         if (network.Status == NetworkStatus.OCSyncDisabled)
         {
-          atm(network);
+          ShowNetworkStatusNotice(network);
           return null;
         }
         // The "not found" states are checked only for online networks. A file-sharing network is
         // returned in any status except disabled.
         if (network.Status == NetworkStatus.OCNetNotFound || network.Status == NetworkStatus.OCSolNotFound)
         {
-          atn(network);
+          ShowNetworkStatusNotice(network);
           return null;
         }
         return network;
@@ -95,14 +95,14 @@ namespace SYDERA
       GuiCacheNetwork fsNetwork;
       lock (GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot)
       {
-        fsNetwork = att(GUIInterface.Instance.CacheFSNetworksUnsafe, id, true);
+        fsNetwork = FindNetworkInList(GUIInterface.Instance.CacheFSNetworksUnsafe, id, true);
       }
 
       if (fsNetwork != null)
       {
         if (fsNetwork.Status == NetworkStatus.OCSyncDisabled)
         {
-          atm(fsNetwork);
+          ShowNetworkStatusNotice(fsNetwork);
           return null;
         }
         return fsNetwork;
@@ -130,7 +130,7 @@ namespace SYDERA
 
       // Runs last, after the language and its setting are both updated, so the refresh sees the
       // new language.
-      ark.bqw(true);
+      ark.ShowFormMain(true);
     }
 
 
@@ -140,8 +140,8 @@ namespace SYDERA
     /// </summary>
     private void munStartSync_Click(object sender, System.EventArgs e)
     {
-      aqp.zn.Items.Clear();
-      asj(Tab.FileSharing);
+      aqp.PeersList.Items.Clear();
+      SetState(ProgramState.files);
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ namespace SYDERA
 
     private void munConfigure_Click(object sender, System.EventArgs e)
     {
-      ath();
+      AddNetwork();
     }
 
     private void apaSettings_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -216,14 +216,14 @@ namespace SYDERA
     /// </summary>
     private void apaConsole_Click(object sender, System.EventArgs e)
     {
-      aqp.zk.SelectedItems.Clear();
-      aqp.zn.SelectedItems.Clear();
-      ary();
+      aqp.FoldersList.SelectedItems.Clear();
+      aqp.PeersList.SelectedItems.Clear();
+      OnReset();
     }
 
     private void apaBrowse_Click(object sender, System.EventArgs e)
     {
-      if (arh == Tab.OnlineNetworks)
+      if (currentProgram == ProgramState.networks)
         apr.Refresh();
       else
         aps.Refresh();
@@ -251,13 +251,13 @@ namespace SYDERA
     {
       GlacialList gl = ((SNLinkLabelDetails)sender).ParentItem.Parent;
 
-      if (aqn.Visible)
+      if (lvNetworks.Visible)
       {
-        if (arh == Tab.OnlineNetworks && gl == aqn)
+        if (currentProgram == ProgramState.networks && gl == lvNetworks)
           OpenNetwork(gl);
       }
 
-      if (aqo.Visible && arh == Tab.FileSharing && gl == aqo)
+      if (lvFiles.Visible && currentProgram == ProgramState.files && gl == lvFiles)
         OpenNetwork(gl);    
     }
 
@@ -272,10 +272,10 @@ namespace SYDERA
         // Assumes every item has at least three subitems, each with a hosted control.
         e.Item.SubItems[2].Control.ForeColor = Color.White;
 
-        if( e.Item.Parent.iz != null ) 
-          e.Item.Parent.iz.SubItems[2].Control.ForeColor = Color.FromArgb( 50 , 101 , 204 ); 
+        if( e.Item.Parent.FocusedItem != null ) 
+          e.Item.Parent.FocusedItem.SubItems[2].Control.ForeColor = Color.FromArgb( 50 , 101 , 204 ); 
 
-        e.Item.Parent.iz = e.Item;
+        e.Item.Parent.FocusedItem = e.Item;
       }
     }
 
@@ -311,7 +311,7 @@ namespace SYDERA
 
     void GlacialList_GotFocus( object sender , EventArgs e )
     {
-      atp( sender as GlacialList );
+      SelectFirstItem( sender as GlacialList );
     }
 
     private void GlacialList_Click(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -350,10 +350,10 @@ namespace SYDERA
         {
           GUIInterface.Instance.WriteTrace("Trying to find the right network", false);
           
-          if (arh == Tab.OnlineNetworks)
-            network = att(GUIInterface.Instance.CacheFSNetworksUnsafe, networkID, true);
+          if (currentProgram == ProgramState.networks)
+            network = FindNetworkInList(GUIInterface.Instance.CacheFSNetworksUnsafe, networkID, true);
           else
-            network = att(GUIInterface.Instance.CacheOLNetworksUnsafe, networkID, true);
+            network = FindNetworkInList(GUIInterface.Instance.CacheOLNetworksUnsafe, networkID, true);
         }
 
         if (network != null)
@@ -373,7 +373,7 @@ namespace SYDERA
       {
         MenuItem addNetwork = new MenuItem();
         string text = string.Empty;
-        if (arh == Tab.OnlineNetworks)
+        if (currentProgram == ProgramState.networks)
           text = arn.TransMsg(LanguageKeys.ClickToSetUpYourOnlineCollaborationNetwork);
         else
           text = arn.TransMsg(LanguageKeys.ClickToSetUpYourP2PFileSharing);
@@ -425,7 +425,7 @@ namespace SYDERA
       // Generic send content for fs and online
       MenuItem sendContent = new MenuItem();
       sendContent.Click += new EventHandler( ( object sender, EventArgs e ) => {
-        avj(aqn);
+        mlMenuItemListMembersWorker(lvNetworks);
       } );
 
       if (GUIInterface.Instance.License.IsManager || 
@@ -522,12 +522,12 @@ namespace SYDERA
 
     void webarchive_Click(object sender, System.EventArgs e)
     {
-      ati();
+      openArchive_Click(sender, e);
     }
 
     void menuPermissions_Click(object sender, System.EventArgs e)
     {
-      atg();
+      munUserPermissions_Click(sender, e);
     }
 
     void openFolder_Click(object sender, System.EventArgs e)
@@ -543,14 +543,14 @@ namespace SYDERA
 
     void addNetwork_Click(object sender, System.EventArgs e)
     {
-      ath();
+      AddNetwork();
     }
 
     void munMakeAdmin_Click( object sender , System.EventArgs e )
     {
-      if( aqp.zn.SelectedItems.Count == 1 )
+      if( aqp.PeersList.SelectedItems.Count == 1 )
       {
-        ListViewItem item = aqp.zn.SelectedItems[0];
+        ListViewItem item = aqp.PeersList.SelectedItems[0];
         string majorMinorRoleID = item.Tag.ToString();
         // The tag is expected to be of the form "prefix;id", and only the part after the first ';'
         // is passed on. With no ';', IndexOf returns -1 and the whole tag is used.
@@ -561,9 +561,9 @@ namespace SYDERA
 
     private void munMakeReader_Click(object sender, EventArgs e)
     {
-      if (aqp.zn.SelectedItems.Count == 1)
+      if (aqp.PeersList.SelectedItems.Count == 1)
       {
-        ListViewItem item = aqp.zn.SelectedItems[0];
+        ListViewItem item = aqp.PeersList.SelectedItems[0];
         string majorMinorRoleID = item.Tag.ToString();
         majorMinorRoleID = majorMinorRoleID.Substring(majorMinorRoleID.IndexOf(';') + 1);
         GUIInterface.Instance.RightManagement.SetPeerRole(arp, majorMinorRoleID, Role.Reader);
@@ -572,9 +572,9 @@ namespace SYDERA
 
     void munMakeContributor_Click( object sender , System.EventArgs e )
     {
-      if( aqp.zn.SelectedItems.Count == 1 )
+      if( aqp.PeersList.SelectedItems.Count == 1 )
       {
-        ListViewItem item = aqp.zn.SelectedItems[0];
+        ListViewItem item = aqp.PeersList.SelectedItems[0];
         string majorMinorRoleID = item.Tag.ToString();
         majorMinorRoleID = majorMinorRoleID.Substring(majorMinorRoleID.IndexOf(';') + 1);
         GUIInterface.Instance.RightManagement.SetPeerRole(arp, majorMinorRoleID, Role.Contributor);
@@ -591,7 +591,7 @@ namespace SYDERA
     /// </summary>
     private void munUserPermissions_Click(object sender, EventArgs e)
     {
-      if (aqo.Visible)
+      if (lvFiles.Visible)
         new Permissions(this, PermissionType.NetworkPermissions, arr, string.Empty).ShowDialog(this);
       else
         new Permissions(this, PermissionType.FSNetworkPermissions, arr, string.Empty).ShowDialog(this);
@@ -599,12 +599,12 @@ namespace SYDERA
 
     private void openArchive_Click(object sender, System.EventArgs e)
     {
-      GuiCacheNetwork localNetwork = atv();
+      GuiCacheNetwork localNetwork = GetSelectedNetwork();
       if (localNetwork != null)
       {
         // An empty path means the network has no local folder, so nothing is opened.
         if (localNetwork.FSPath != string.Empty)
-          ark.brd(localNetwork.FSPath);
+          ark.OpenUrl(localNetwork.FSPath);
       }
     }
 

@@ -9,6 +9,7 @@ namespace SYDERA
     using SYDERAInterface;
     using Microsoft.Reporting.WinForms;
     using BELVITOR;
+    using q = T1_Diag.StringEncrypter;
 
     public sealed partial class MainDialog : Form
     {
@@ -70,7 +71,7 @@ namespace SYDERA
             apm = new global::System.Windows.Forms.MenuItem();
             apo = new global::System.Windows.Forms.MenuItem();
             app = new global::System.Windows.Forms.MenuItem();
-            aqi = new global::System.Windows.Forms.StatusBar();
+            sbStatus = new global::System.Windows.Forms.StatusBar();
             aqr = new global::System.Windows.Forms.StatusBarPanel();
             aqs = new global::System.Windows.Forms.StatusBarPanel();
             aqt = new global::System.Windows.Forms.StatusBarPanel();
@@ -122,6 +123,9 @@ namespace SYDERA
             // 
             aqh.ImageStream = ((global::System.Windows.Forms.ImageListStreamer)(resources.GetObject(q.dy(-85622227))));
             aqh.TransparentColor = global::System.Drawing.Color.Transparent;
+            // The list's resource key is hidden behind q.dy and its images do not ship: blank images stand in for the
+            // 18 the key names below and the network lists use.
+            for (int i = 0; i < 18; i++) aqh.Images.Add(new global::System.Drawing.Bitmap(16, 16));
             aqh.Images.SetKeyName(0, string.Empty);
             aqh.Images.SetKeyName(1, string.Empty);
             aqh.Images.SetKeyName(2, string.Empty);
@@ -157,13 +161,13 @@ namespace SYDERA
             aqy,
             aoa});
             anz.Text = q.dy(-85606086);
-            anz.Select += new global::System.EventHandler(this.aur);
+            anz.Select += new global::System.EventHandler(this.mlMenuItemViewDetails_Popup);
             // 
             // aqy
             // 
             aqy.Index = 0;
             aqy.Text = q.dy(-85606089);
-            aqy.Click += new global::System.EventHandler(this.aua);
+            aqy.Click += new global::System.EventHandler(this.mlMenuItemViewDetails_Click);
             // 
             // aoa
             // 
@@ -196,14 +200,14 @@ namespace SYDERA
             ara,
             aoo});
             aob.Text = q.dy(-85606052);
-            aob.Popup += new global::System.EventHandler(this.auu);
+            aob.Popup += new global::System.EventHandler(this.mlContextMenu_Popup);
             // 
             // arc
             // 
             arc.Index = 0;
             arc.Text = q.dy(-85606037);
             arc.Visible = false;
-            arc.Click += new global::System.EventHandler(this.auw);
+            arc.Click += new global::System.EventHandler(this.OnMenuItemNoAction);
             // 
             // aoc
             // 
@@ -211,7 +215,7 @@ namespace SYDERA
             aoc.Text = q.dy(-85606012);
             aoc.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.ath();
+                           this.AddNetwork();
                        });
             // 
             // aod
@@ -219,28 +223,28 @@ namespace SYDERA
             aod.Index = 2;
             aod.Text = q.dy(-85605977);
             aod.Visible = false;
-            aod.Click += new global::System.EventHandler(this.auy);
+            aod.Click += new global::System.EventHandler(this.mlMenuItemListMembers_Click);
             // 
             // aoe
             // 
             aoe.Index = 3;
             aoe.Text = q.dy(-85605949);
             aoe.Visible = false;
-            aoe.Click += new global::System.EventHandler(this.auz);
+            aoe.Click += new global::System.EventHandler(this.mlMenuItemDownloadFile_Click);
             // 
             // aof
             // 
             aof.Index = 4;
             aof.Text = q.dy(-85605912);
             aof.Visible = false;
-            aof.Click += new global::System.EventHandler(this.ava);
+            aof.Click += new global::System.EventHandler(this.mlMenuItemMarkAsRead_Click);
             // 
             // aog
             // 
             aog.Index = 5;
             aog.Text = q.dy(-85605891);
             aog.Visible = false;
-            aog.Click += new global::System.EventHandler(this.avb);
+            aog.Click += new global::System.EventHandler(this.mlMenuItemMarkAsUnRead_Click);
             // 
             // are
             // 
@@ -252,28 +256,28 @@ namespace SYDERA
             ard.Index = 7;
             ard.Text = q.dy(-85604864);
             ard.Visible = false;
-            ard.Click += new global::System.EventHandler(this.auv);
+            ard.Click += new global::System.EventHandler(this.OnMenuItemNoAction);
             // 
             // aoh
             // 
             aoh.Index = 8;
             aoh.Text = q.dy(-85604804);
             aoh.Visible = false;
-            aoh.Click += new global::System.EventHandler(this.avc);
+            aoh.Click += new global::System.EventHandler(this.mlMenuItemOpen_Click);
             // 
             // aoi
             // 
             aoi.Index = 9;
             aoi.Text = q.dy(-85604772);
             aoi.Visible = false;
-            aoi.Click += new global::System.EventHandler(this.avd);
+            aoi.Click += new global::System.EventHandler(this.InviteMembers_Click);
             // 
             // aoj
             // 
             aoj.Index = 10;
             aoj.Text = q.dy(-85604753);
             aoj.Visible = false;
-            aoj.Click += new global::System.EventHandler(this.ave);
+            aoj.Click += new global::System.EventHandler(this.UninviteMember_Click);
             // 
             // aok
             // 
@@ -286,14 +290,14 @@ namespace SYDERA
             aol.Index = 12;
             aol.Text = q.dy(-85604749);
             aol.Visible = false;
-            aol.Click += new global::System.EventHandler(this.avf);
+            aol.Click += new global::System.EventHandler(this.mlMenuItemAddFolder_Click);
             // 
             // aom
             // 
             aom.Index = 13;
             aom.Text = q.dy(-85604710);
             aom.Visible = false;
-            aom.Click += new global::System.EventHandler(this.avg);
+            aom.Click += new global::System.EventHandler(this.mlMenuItemRemoveFolder_Click);
             // 
             // aon
             // 
@@ -306,14 +310,14 @@ namespace SYDERA
             ara.Index = 15;
             ara.Text = q.dy(-85604675);
             ara.Visible = false;
-            ara.Click += new global::System.EventHandler(this.avi);
+            ara.Click += new global::System.EventHandler(this.mlMenuItemNetworkShare_Click);
             // 
             // aoo
             // 
             aoo.Index = 16;
             aoo.Text = q.dy(-85604649);
             aoo.Visible = false;
-            aoo.Click += new global::System.EventHandler(this.avh);
+            aoo.Click += new global::System.EventHandler(this.mlMenuItemAssignRole_Click);
             // 
             // aox
             // 
@@ -334,10 +338,10 @@ namespace SYDERA
             aoy.Text = q.dy(-85604608);
             aoy.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqp.zk.Items.Clear();
-                           this.asj(MainDialog.ag.aeq);
+                           this.aqp.FoldersList.Items.Clear();
+                           this.SetState(MainDialog.ProgramState.networks);
                            if(this.arv)
-                               this.ary();
+                               this.OnReset();
                        });
             // 
             // aoz
@@ -346,10 +350,10 @@ namespace SYDERA
             aoz.Text = q.dy(-85617210);
             aoz.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqp.zn.Items.Clear();
-                           this.asj(MainDialog.ag.aer);
+                           this.aqp.PeersList.Items.Clear();
+                           this.SetState(MainDialog.ProgramState.files);
                            if(this.arv)
-                               this.ary();
+                               this.OnReset();
                        });
             // 
             // apa
@@ -371,7 +375,7 @@ namespace SYDERA
             // 
             apd.Index = 4;
             apd.Text = q.dy(-85604571);
-            apd.Click += new global::System.EventHandler(this.aub);
+            apd.Click += new global::System.EventHandler(this.mlMenuItemOpenNetworksFolder_Click);
             // 
             // apb
             // 
@@ -382,7 +386,7 @@ namespace SYDERA
             // 
             aot.Index = 6;
             aot.Text = q.dy(-85604533);
-            aot.Click += new global::System.EventHandler(this.auo);
+            aot.Click += new global::System.EventHandler(this.mlMenuItemQuit_Click);
             // 
             // aop
             // 
@@ -419,7 +423,7 @@ namespace SYDERA
             // 
             aou.Index = 3;
             aou.Text = q.dy(-85604479);
-            aou.Click += new global::System.EventHandler(this.aue);
+            aou.Click += new global::System.EventHandler(this.mlMenuItemOptions_Click);
             // 
             // aov
             // 
@@ -439,7 +443,7 @@ namespace SYDERA
             aow.Shortcut = global::System.Windows.Forms.Shortcut.CtrlShiftD;
             aow.Text = q.dy(-85604419);
             aow.Visible = false;
-            aow.Click += new global::System.EventHandler(this.awm);
+            aow.Click += new global::System.EventHandler(this.munMailDiagnostic_Click);
             // 
             // ape
             // 
@@ -463,7 +467,7 @@ namespace SYDERA
             apf.Index = 0;
             apf.Shortcut = global::System.Windows.Forms.Shortcut.F1;
             apf.Text = q.dy(-85604410);
-            apf.Click += new global::System.EventHandler(this.aug);
+            apf.Click += new global::System.EventHandler(this.mlMenuItemHelp_Click);
             // 
             // apg
             // 
@@ -474,7 +478,7 @@ namespace SYDERA
             // 
             aph.Index = 2;
             aph.Text = q.dy(-85604397);
-            aph.Click += new global::System.EventHandler(this.aum);
+            aph.Click += new global::System.EventHandler(this.mlMenuItemMyAccount_Click);
             // 
             // api
             // 
@@ -493,33 +497,33 @@ namespace SYDERA
             // 
             apj.Index = 4;
             apj.Text = q.dy(-85605365);
-            apj.Click += new global::System.EventHandler(this.auk);
+            apj.Click += new global::System.EventHandler(this.mlMenuItemUnReadFileFolders_Click);
             // 
             // apk
             // 
             apk.Index = 5;
             apk.Shortcut = global::System.Windows.Forms.Shortcut.CtrlR;
             apk.Text = q.dy(-85605360);
-            apk.Click += new global::System.EventHandler(this.auj);
+            apk.Click += new global::System.EventHandler(this.mlMenuItemCheckForUpdates_Click);
             // 
             // apl
             // 
             apl.Index = 6;
             apl.Text = q.dy(-85605320);
-            apl.Click += new global::System.EventHandler(this.auq);
+            apl.Click += new global::System.EventHandler(this.mlMenuItemBuy_Click);
             // 
             // apn
             // 
             apn.Index = 7;
             apn.Text = q.dy(-85605273);
-            apn.Click += new global::System.EventHandler(this.auh);
+            apn.Click += new global::System.EventHandler(this.mlMenuItemFeedback_Click);
             // 
             // apm
             // 
             apm.Index = 8;
             apm.Text = q.dy(-85605233);
             apm.Visible = false;
-            apm.Click += new global::System.EventHandler(this.aui);
+            apm.Click += new global::System.EventHandler(this.mlMenuItemSendLog_Click);
             // 
             // apo
             // 
@@ -532,24 +536,24 @@ namespace SYDERA
             app.Text = q.dy(-85605217);
             app.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.atq();
+                           this.ShowAboutBox();
                        });
             // 
-            // aqi
+            // sbStatus
             // 
-            this.aqi.Font = new global::System.Drawing.Font(q.dy(-85618144), 9.75F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.aqi.Location = new global::System.Drawing.Point(0, 474);
-            this.aqi.Name = q.dy(-85605209);
-            this.aqi.Panels.AddRange(new global::System.Windows.Forms.StatusBarPanel[] {
+            this.sbStatus.Font = new global::System.Drawing.Font(q.dy(-85618144), 9.75F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.sbStatus.Location = new global::System.Drawing.Point(0, 474);
+            this.sbStatus.Name = q.dy(-85605209);
+            this.sbStatus.Panels.AddRange(new global::System.Windows.Forms.StatusBarPanel[] {
             aqr,
             aqs,
             aqt});
-            this.aqi.ShowPanels = true;
-            this.aqi.Size = new global::System.Drawing.Size(492, 22);
-            this.aqi.TabIndex = 0;
-            this.aqi.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            this.sbStatus.ShowPanels = true;
+            this.sbStatus.Size = new global::System.Drawing.Size(492, 22);
+            this.sbStatus.TabIndex = 0;
+            this.sbStatus.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.ark.bqv();
+                           this.ark.ShowSyncStatus();
                        });
             // 
             // aqr
@@ -589,7 +593,7 @@ namespace SYDERA
             aqa.TabIndex = 0;
             aqa.Text = q.dy(-85604954);
             aqa.Visible = false;
-            aqa.TextChanged += new global::System.EventHandler(this.awf);
+            aqa.TextChanged += new global::System.EventHandler(this.munBrowseOnline_Click);
             // 
             // aqd
             // 
@@ -621,7 +625,7 @@ namespace SYDERA
             aqb.Visible = false;
             aqb.TextChanged += new global::System.EventHandler(delegate(System.Object i, System.EventArgs e)
                        {
-                           if(this.arh == MainDialog.ag.aeq)
+                           if(this.currentProgram == MainDialog.ProgramState.networks)
                                this.apq.Refresh();
                            else
                                this.apt.Refresh();
@@ -637,7 +641,7 @@ namespace SYDERA
             aqc.TabIndex = 27;
             aqc.Text = q.dy(-85617210);
             aqc.Visible = false;
-            aqc.TextChanged += new global::System.EventHandler(this.awj);
+            aqc.TextChanged += new global::System.EventHandler(this.apaBrowse_Click);
             // 
             // aqf
             // 
@@ -659,7 +663,7 @@ namespace SYDERA
             aqg.TabIndex = 26;
             aqg.Text = q.dy(-85603783);
             aqg.Visible = false;
-            aqg.TextChanged += new global::System.EventHandler(this.awg);
+            aqg.TextChanged += new global::System.EventHandler(this.munBrowseFS_Click);
             // 
             // aqv
             // 
@@ -683,7 +687,7 @@ namespace SYDERA
             aqq.Text = q.dy(-85603714);
             aqq.LinkClicked += new global::System.Windows.Forms.LinkLabelLinkClickedEventHandler(delegate(global::System.Object e, global::System.Windows.Forms.LinkLabelLinkClickedEventArgs i)
                                        {
-                                           if(this.arh == MainDialog.ag.aer)
+                                           if(this.currentProgram == MainDialog.ProgramState.files)
                                                BELDADEX.MiscIO.LaunchTrackingUrl(this.arn, LanguageKeys.GUIMainDialog_318_XMLFilePathStart, UserActionSource.SourceEnum.TrackingX, false, string.Empty);
                                            else
                                                BELDADEX.MiscIO.LaunchTrackingUrl(this.arn, LanguageKeys.GUIMainDialog_319_XMLFilePathStart, UserActionSource.SourceEnum.TrackingC, false, string.Empty);
@@ -745,7 +749,7 @@ namespace SYDERA
             this.aps.Size = new global::System.Drawing.Size(130, 29);
             this.aps.TabIndex = 22;
             this.aps.TabStop = false;
-            this.aps.Paint += new global::System.Windows.Forms.PaintEventHandler(this.avw);
+            this.aps.Paint += new global::System.Windows.Forms.PaintEventHandler(this.FSApp_Paint);
             // 
             // apr
             // 
@@ -756,10 +760,10 @@ namespace SYDERA
             this.apr.Size = new global::System.Drawing.Size(130, 29);
             this.apr.TabIndex = 18;
             this.apr.TabStop = false;
-            this.apr.Click += new global::System.EventHandler(this.avt);
+            this.apr.Click += new global::System.EventHandler(this.munStartSync_Click);
             this.apr.Paint += new global::System.Windows.Forms.PaintEventHandler(delegate(global::System.Object i, global::System.Windows.Forms.PaintEventArgs e)
                        {
-                           avy(this.aqc, System.Drawing.FontStyle.Regular);
+                           SetLabelFontStyle(this.aqc, System.Drawing.FontStyle.Regular);
                            BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, this.aqc, this.apr, e.Graphics);
                            this.aoc.Enabled = false;
                        });
@@ -804,12 +808,12 @@ namespace SYDERA
             this.apz.Size = new global::System.Drawing.Size(300, 24);
             this.apz.TabIndex = 31;
             this.apz.TabStop = false;
-            this.apz.Click += new global::System.EventHandler(this.awa);
+            this.apz.Click += new global::System.EventHandler(this.munConfigure_Click);
             this.apz.Paint += new global::System.Windows.Forms.PaintEventHandler(delegate(global::System.Object sender, global::System.Windows.Forms.PaintEventArgs e)
                        {
                            BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, this.aqg, this.apz, e.Graphics);
                        });
-            this.apz.MouseDown += new global::System.Windows.Forms.MouseEventHandler(this.awe);
+            this.apz.MouseDown += new global::System.Windows.Forms.MouseEventHandler(this.apaSettings_MouseDown);
             this.apz.MouseEnter += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
                            this.aqg.ForeColor = System.Drawing.Color.White;
@@ -829,7 +833,7 @@ namespace SYDERA
             this.apv.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.StretchImage;
             this.apv.TabIndex = 29;
             this.apv.TabStop = false;
-            this.apv.Paint += new global::System.Windows.Forms.PaintEventHandler(this.avz);
+            this.apv.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppDescOnline_Paint);
             // 
             // apt
             // 
@@ -842,10 +846,10 @@ namespace SYDERA
             this.apt.TabStop = false;
             this.apt.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqp.zk.Items.Clear();
-                           this.asj(MainDialog.ag.aeq);
+                           this.aqp.FoldersList.Items.Clear();
+                           this.SetState(MainDialog.ProgramState.networks);
                        });
-            this.apt.Paint += new global::System.Windows.Forms.PaintEventHandler(this.avv);
+            this.apt.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppOnline_MouseLeave);
             // 
             // apq
             // 
@@ -856,7 +860,7 @@ namespace SYDERA
             this.apq.Size = new global::System.Drawing.Size(130, 29);
             this.apq.TabIndex = 17;
             this.apq.TabStop = false;
-            this.apq.Paint += new global::System.Windows.Forms.PaintEventHandler(this.avu);
+            this.apq.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppOnline_Paint);
             // 
             // apu
             // 
@@ -886,7 +890,7 @@ namespace SYDERA
             this.aql.TabIndex = 37;
             this.aql.Text = q.dy(-85604220);
             this.aql.Visible = false;
-            this.aql.Click += new global::System.EventHandler(this.awh);
+            this.aql.Click += new global::System.EventHandler(this.apaConsole_Click);
             // 
             // MainDialog
             // 
@@ -912,7 +916,7 @@ namespace SYDERA
             this.Controls.Add(this.aqd);
             this.Controls.Add(this.apt);
             this.Controls.Add(this.apq);
-            this.Controls.Add(this.aqi);
+            this.Controls.Add(this.sbStatus);
             this.Controls.Add(this.apu);
             this.Font = new global::System.Drawing.Font(q.dy(-85620048), 9.75F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.Icon = ((global::System.Drawing.Icon)(resources.GetObject(q.dy(-85619791))));
@@ -920,12 +924,12 @@ namespace SYDERA
             this.MinimumSize = new global::System.Drawing.Size(472, 496);
             this.Name = q.dy(-85604203);
             this.Text = q.dy(-85618239);
-            this.Closing += new global::System.ComponentModel.CancelEventHandler(this.aso);
-            this.Load += new global::System.EventHandler(this.aty);
-            this.KeyPress += new global::System.Windows.Forms.KeyPressEventHandler(this.asn);
+            this.Closing += new global::System.ComponentModel.CancelEventHandler(this.MainDialog_OnClosing);
+            this.Load += new global::System.EventHandler(this.MainDialog_Load);
+            this.KeyPress += new global::System.Windows.Forms.KeyPressEventHandler(this.MainFormClass_KeyPress);
             this.Resize += new global::System.EventHandler(delegate(global::System.Object i, global::System.EventArgs e)
                        {
-                           this.asw();
+                           this.RefreshTitle();
                        });
             ((global::System.ComponentModel.ISupportInitialize)(this.aqr)).EndInit();
             ((global::System.ComponentModel.ISupportInitialize)(this.aqs)).EndInit();

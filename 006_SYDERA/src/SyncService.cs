@@ -1628,7 +1628,7 @@ namespace SYDERA
                 if (GUIInterface.Instance.GetStartTabFiles())
                 {
                     formMain.currentProgram = MainDialog.ProgramState.files;
-                    formMain.ShowProgram(formMain.currentProgram);
+                    formMain.SetState(formMain.currentProgram);
                     if (formMain.lvFiles.Items.Count == 0)
                     {
                         GlacialComponents.Controls.GLItem item = formMain.lvFiles.Items.Add(string.Empty);
@@ -1640,7 +1640,7 @@ namespace SYDERA
                 else
                 {
                     formMain.currentProgram = MainDialog.ProgramState.networks;
-                    formMain.ShowProgram(formMain.currentProgram);
+                    formMain.SetState(formMain.currentProgram);
                     if (formMain.lvNetworks.Items.Count == 0)
                     {
                         GlacialComponents.Controls.GLItem item = formMain.lvNetworks.Items.Add(string.Empty);
@@ -1747,7 +1747,7 @@ namespace SYDERA
                         }
                         if (formMain != null)
                         {
-                            formMain.RefreshConnectionState();
+                            formMain.RefreshRemainingTimeAndTransferRate();
                         }
                         break;
                     case UserNotification.ActionType.PauseStateChanged:
@@ -1764,7 +1764,7 @@ namespace SYDERA
                         }
                         if (formMain != null)
                         {
-                            formMain.RefreshConnectionState();
+                            formMain.RefreshRemainingTimeAndTransferRate();
                         }
                         break;
                     case UserNotification.ActionType.ShowFSConflictList:

@@ -15,11 +15,11 @@ namespace SYDERA
     /// </summary>
     public sealed partial class MainDialog : System.Windows.Forms.Form
     {
-        internal enum ag
+        internal enum ProgramState
 	{
 	    mvDefault,
-	    mvFS,
-	    mvOL
+	    networks,
+	    files
 	}
 
 
@@ -42,7 +42,7 @@ namespace SYDERA
 
         private void mlButtonStartSynk_Click(object sender, System.EventArgs e)
 	{
-            StartSynchronization();
+            GUIInterface.Instance.StartSyncing();
         }
 
         private void mlMenuItemViewDetails_Click(object sender, System.EventArgs e)
@@ -56,17 +56,17 @@ namespace SYDERA
 	    string lUserName = GUIInterface.Instance.GetUserName();
 	    string lUserEmail = GUIInterface.Instance.GetUserEmail();
 	    
-	    // The folder view uses aqn and the default texts; any other view mode, including
-	    // mvDefault, is treated as online and uses aqo.
-	    if (arh == MainDialog.ag.mvFS)
+	    // The folder view uses lvNetworks and the default texts; any other view mode, including
+	    // mvDefault, is treated as online and uses lvFiles.
+	    if (currentProgram == MainDialog.ProgramState.networks)
 	    {
-		lReview = aqn;
+		lReview = lvNetworks;
 		lFoundNetworksType = NetworkType.FS;
 		lDetails = arn.TransMsg(LanguageKeys.view_network_details_default_html);
 	    }
 	    else
 	    {
-		lReview = aqo;
+		lReview = lvFiles;
 		lFoundNetworksType = NetworkType.OL;
 		lDetails = arn.TransMsg(LanguageKeys.view_network_details_overview_html);
 	    }
@@ -84,8 +84,8 @@ namespace SYDERA
 	    
             // the api has to be used for collecting and showing the network details 
 	    string lNetworkInformation = aqa.Text;
-	    ListView tmpLvPeers = aqp.mlListViewPeers;
-            if (arh == MainDialog.ag.mvFS)
+	    ListView tmpLvPeers = aqp.PeersList;
+            if (currentProgram == MainDialog.ProgramState.networks)
 	    {
 		captionText = aqp.mlTextBoxFSLocation.Text;
 		NetworkDetailsReportSFView lDlgStandardDetailedNetworkReport = 
@@ -98,7 +98,7 @@ namespace SYDERA
 	    {
 		// if it is an overview network the description is part of the network details list
 		// so theres need not to provide the description as additional parameter
-		lNetworkDetail = aqp.mlListViewNetworkDetails;
+		lNetworkDetail = aqp.FoldersList;
 		NetworkDetailsReportOLView lDlgStandardDetailedNetworkReport = 
 		    new NetworkDetailsReportOLView(lNetworkInformation, tmpLvPeers, lNetworkDetail, lFoundNetworksType);
 		lDlgStandardDetailedNetworkReport.Text = arn.TransMsg(LanguageKeys.view_network_details_overview_caption);
@@ -117,7 +117,7 @@ namespace SYDERA
 
         private void mlMenuItemSendLog_Click(object sender, System.EventArgs e)
         {
-	    ark.SendLog(string.Empty);
+	    ark.SendReport(string.Empty);
 	}
 
 	private void mlMenuItemOpenNetworksFolder_Click(object sender, System.EventArgs e)
@@ -129,7 +129,7 @@ namespace SYDERA
                 // OpenFolder.
                 if (lClickedNetwork.FSPath != string.Empty)
                 {
-                    ark.OpenFolder(lClickedNetwork.FSPath);
+                    ark.OpenUrl(lClickedNetwork.FSPath);
                 }		
 	    }
 	}
@@ -139,7 +139,7 @@ namespace SYDERA
 
         private void mlMenuItemQuit_Click(object sender, System.EventArgs e)
 	{
-	    ark.QuitApplication();
+	    GUIInterface.Instance.RequestClose();
         }
 
         private void mlMenuItemOptions_Click(object sender, System.EventArgs e)
@@ -204,12 +204,12 @@ namespace SYDERA
             
             if (lMessage.Length <= 0)
             {
-                ark.ShowInfoMessage(arn.TransMsg(LanguageKeys.info_no_update_found), false, 1, string.Empty, Color.Black, false);
+                ark.ShowMessageBox(arn.TransMsg(LanguageKeys.info_no_update_found), false, 1, string.Empty, Color.Black, false);
             }  
             else
             {
                 // show the description message and the download link were the installation files are available
-                ark.OpenMessage(UserNotification.MessageType.SoftwareUpdate, arn.TransMsg(LanguageKeys.info_update_found), 
+                ark.ShowMessageBox(UserNotification.MessageType.SoftwareUpdate, arn.TransMsg(LanguageKeys.info_update_found), 
                                        UserNotification.NotificationButtons.CheckBox, false, 1, Trans.dy(-85601009), lMessage, Color.Black, false, false
                                        );
                 
@@ -241,7 +241,7 @@ namespace SYDERA
         {
             if (arv)
             {
-                if (arh == MainDialog.ag.mvFS)
+                if (currentProgram == MainDialog.ProgramState.networks)
                 {
                     aqy.Text = arn.TransMsg(LanguageKeys.menu_view_details_default);
                 }
@@ -252,7 +252,7 @@ namespace SYDERA
             }
             else
             {
-                if (arh == MainDialog.ag.mvFS)
+                if (currentProgram == MainDialog.ProgramState.networks)
                 {
                     aqy.Text = arn.TransMsg(LanguageKeys.menu_view_summary_default);
                 }
@@ -270,18 +270,18 @@ namespace SYDERA
         {        
 	    try
 	    {
-		if (arh == MainDialog.ag.mvFS)
+		if (currentProgram == MainDialog.ProgramState.networks)
 		{
-		    if (aqn.SelectedItems.Count > 0)
+		    if (lvNetworks.SelectedItems.Count > 0)
 		    {
-			string networkId = ((GlacialComponents.Controls.GLItem)(aqn.SelectedItems[0])).Tag.ToString();
+			string networkId = ((GlacialComponents.Controls.GLItem)(lvNetworks.SelectedItems[0])).Tag.ToString();
 
 			BELDADEX.GuiCacheNetwork lClickedNetwork;
 			// The cache is only read under its SyncRoot because other threads update it; the found
 			// object is used after the lock is released.
 			lock (GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot)
 			{
-			    lClickedNetwork = FindNetworkById(GUIInterface.Instance.CacheFSNetworksUnsafe, networkId, true);
+			    lClickedNetwork = FindNetworkInList(GUIInterface.Instance.CacheFSNetworksUnsafe, networkId, true);
 			}
 
 			// Mark read and mark unread are mutually exclusive, so only the action that changes
@@ -374,15 +374,15 @@ namespace SYDERA
 		}
 		else
 		{	// online networks selected
-		    if (aqo.SelectedItems.Count > 0)
+		    if (lvFiles.SelectedItems.Count > 0)
 		    {
-		    	GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(aqo.SelectedItems[0]);
+		    	GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(lvFiles.SelectedItems[0]);
 			string networkId = lClickedItem.Tag.ToString();
 
 			BELDADEX.GuiCacheNetwork lClickedNetwork;
 			lock (GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot)
 			{
-			    lClickedNetwork = FindNetworkById(GUIInterface.Instance.CacheOLNetworksUnsafe, networkId, true);
+			    lClickedNetwork = FindNetworkInList(GUIInterface.Instance.CacheOLNetworksUnsafe, networkId, true);
 			}
 
 			if (lClickedNetwork != null && lClickedNetwork.Status == BELDADEX.NetworkStatus.Good)
@@ -504,14 +504,14 @@ namespace SYDERA
 		aon.Visible = false;
 
 		BELDADEX.Role lPeerRole;
-                if (arh == ag.mvOL)
+                if (currentProgram == ProgramState.files)
 		{
 		    ara.Visible = false;
 		    // Only the online view has a detail list whose selection matters, so lDetailSelected
 		    // stays false in the folder view and aom is then disabled below.
-		    for (int i = 0; i < aqp.mlListViewNetworkDetails.Items.Count; i++)
+		    for (int i = 0; i < aqp.FoldersList.Items.Count; i++)
 		    {
-			if (aqp.mlListViewNetworkDetails.Items[i].Selected)
+			if (aqp.FoldersList.Items[i].Selected)
 			{
 			    lDetailSelected = true;
 			    lAnythingSelected = true;
@@ -540,18 +540,18 @@ namespace SYDERA
 		    ara.Visible = false;
 		}
 
-		for (int i = 0; i < aqp.mlListViewPeers.Items.Count; i++)
+		for (int i = 0; i < aqp.PeersList.Items.Count; i++)
 		{
-		    if (aqp.mlListViewPeers.Items[i].Selected)
+		    if (aqp.PeersList.Items[i].Selected)
 		    {
 			// network peer selected
 			lPeerSelected = true;
 			lAnythingSelected = true;
-			if (arh == ag.mvOL)
+			if (currentProgram == ProgramState.files)
 			{
 			    aon.Visible = true;
 			}
-			lRoleName = aqp.mlListViewPeers.Items[i].Tag.ToString();
+			lRoleName = aqp.PeersList.Items[i].Tag.ToString();
 			// The role name is the part of the peer tag before the Trans.dy(-85606981) separator.
 			// If the tag lacks it, IndexOf returns -1 and Substring throws; the outer catch then
 			// logs it and the rest of the popup setup is skipped.
@@ -601,7 +601,7 @@ namespace SYDERA
 		}
 		// With nothing selected in the folder network view, aok is hidden and aon is offered
 		// instead, unless the license is personal or free.
-		if (!lAnythingSelected && arh == ag.mvFS)
+		if (!lAnythingSelected && currentProgram == ProgramState.networks)
 		{
 		    aok.Visible = false;
 		    if (GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
@@ -613,7 +613,7 @@ namespace SYDERA
 			aon.Visible = true;
 		    }
 		}
-		if (arh == ag.mvFS)
+		if (currentProgram == ProgramState.networks)
 		{
 		    aol.Visible = false;
 		    aom.Visible = false;
@@ -674,15 +674,15 @@ namespace SYDERA
         private void mlMenuItemMarkAsRead_Click(object sender, System.EventArgs e)
         {
 	    // This relies on the menu item only being enabled with a folder network row selected in
-	    // aqn; SelectedItems[0] throws on an empty selection.
-	    GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(aqn.SelectedItems[0]);
+	    // lvNetworks; SelectedItems[0] throws on an empty selection.
+	    GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(lvNetworks.SelectedItems[0]);
 	    string networkId = lClickedItem.Tag.ToString();
 	    GUIInterface.Instance.MarkRead(networkId);
         }
 
 	private void mlMenuItemMarkAsUnRead_Click(object sender, System.EventArgs e)
 	{
-	    GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(aqn.SelectedItems[0]);
+	    GlacialComponents.Controls.GLItem lClickedItem = (GlacialComponents.Controls.GLItem)(lvNetworks.SelectedItems[0]);
 	    string networkId = lClickedItem.Tag.ToString();
 	    GUIInterface.Instance.MarkUnread(networkId);
         }
@@ -701,21 +701,21 @@ namespace SYDERA
         {
             // The role column is read from SubItems[2], so the peer list needs at least three
             // columns.
-            if (aqp.mlListViewPeers.Items.Count > 0 && aqp.mlListViewPeers.SelectedItems.Count == 1)
+            if (aqp.PeersList.Items.Count > 0 && aqp.PeersList.SelectedItems.Count == 1)
             {
-                ListViewItem lSelectedPeer = aqp.mlListViewPeers.SelectedItems[0];
+                ListViewItem lSelectedPeer = aqp.PeersList.SelectedItems[0];
                 ShowPeerDetails(lSelectedPeer.Text, lSelectedPeer.SubItems[2].Text, lSelectedPeer.Tag.ToString());
             }
         }
 
         private void mlMenuItemAddFolder_Click(object sender, System.EventArgs e)
         {
-            AddFolder();
+            DoAdd();
         }
 
         private void mlMenuItemRemoveFolder_Click(object sender, System.EventArgs e)
         {
-            RemoveFolder();
+            OnContextMenuClick();
         }
 
 	private void mlMenuItemAssignRole_Click(object sender, System.EventArgs e)
@@ -726,9 +726,9 @@ namespace SYDERA
 
 		// lClickedNetwork is looked up before this check, but it is only used inside it. If the
 		// lookup returns null, lClickedNetwork.Type throws and the outer catch logs it.
-		if (arp != string.Empty && aqp.mlListViewPeers.SelectedItems.Count == 1)
+		if (arp != string.Empty && aqp.PeersList.SelectedItems.Count == 1)
 		{
-		    ListViewItem lSelectedPeer = aqp.mlListViewPeers.SelectedItems[0];
+		    ListViewItem lSelectedPeer = aqp.PeersList.SelectedItems[0];
 		    string lPeerId = lSelectedPeer.Text;
 		    string lPeerTag = lSelectedPeer.Tag.ToString();
 		    // The email is taken as the last ';'-separated field of the tag; a tag with no ';'
@@ -769,9 +769,9 @@ namespace SYDERA
 
 	private void mlMenuItemListMembers_Click(object sender, System.EventArgs e)
 	{
-	    // aqn is passed for both views, while the worker picks the cache from arh. In the online
-	    // view, the id is therefore taken from the aqn selection.
-	    mlMenuItemListMembersWorker(aqn);
+	    // lvNetworks is passed for both views, while the worker picks the cache from currentProgram. In the online
+	    // view, the id is therefore taken from the lvNetworks selection.
+	    mlMenuItemListMembersWorker(lvNetworks);
 	}
 
 	private void mlMenuItemListMembersWorker(GlacialList pListViews)
@@ -791,15 +791,15 @@ namespace SYDERA
 			{
 				GUIInterface.Instance.WriteTrace(Trans.dy(-85603147), false);
 
-				if (arh == ag.mvFS)
+				if (currentProgram == ProgramState.networks)
 				{
 					lClickedNetwork = 
-					FindNetworkById(GUIInterface.Instance.CacheFSNetworksUnsafe, networkId, true);
+					FindNetworkInList(GUIInterface.Instance.CacheFSNetworksUnsafe, networkId, true);
 				}
 				else
 				{
 					lClickedNetwork = 
-					FindNetworkById(GUIInterface.Instance.CacheOLNetworksUnsafe, networkId, true);
+					FindNetworkInList(GUIInterface.Instance.CacheOLNetworksUnsafe, networkId, true);
 				}
 			}
 
@@ -821,15 +821,15 @@ namespace SYDERA
 
 	private void mlLinkLabelNetworkMemberError_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 	{
-	    // The member error worker is given whichever network list is visible, which lets aqo's
+	    // The member error worker is given whichever network list is visible, which lets lvFiles's
 	    // visibility stand for the online view.
-	    if (aqo.Visible)
+	    if (lvFiles.Visible)
 	    {
-	        mlLinkLabelNetworkMemberErrorWorker(aqo);
+	        mlMenuItemListMembersWorker(lvFiles);
 	    }
 	    else
 	    {
-	        mlLinkLabelNetworkMemberErrorWorker(aqn);
+	        mlMenuItemListMembersWorker(lvNetworks);
 	    }
 	}
 	#endregion
