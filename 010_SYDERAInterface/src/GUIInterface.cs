@@ -109,7 +109,7 @@ namespace SYDERAInterface
 			this.syncInfo = SyncInfo.Instance;
 			if (this.guiLog == null)
 			{
-				this.guiLog = new BELVITOR.LogIO(this.syncInfo.IniData.LogPath, "GUI.log", "GUI", this.syncInfo.IniData.SNLogLevel, this.syncInfo.IniData.MaxLogSize, this.syncInfo.IniData.MaxFileCloneDaysArch, this.syncInfo.IniData.OverAllLogSize, this.syncInfo.InfoLog);
+				this.guiLog = new BELVITOR.LogIO(this.syncInfo.IniData.LogPath, "GUI", ".log", this.syncInfo.IniData.SNLogLevel, this.syncInfo.IniData.MaxLogSize, this.syncInfo.IniData.MaxFileCloneDaysArch, this.syncInfo.IniData.OverAllLogSize, this.syncInfo.InfoLog);
 			}
 			// The shared info log sends its error references to the GUI log, so this must run
 			// after guiLog exists.
@@ -128,7 +128,7 @@ namespace SYDERAInterface
 
 			// An unknown edition ends the process here, before the user init or the sync engine is
 			// built. Nothing below this point runs without a recognised license.
-			if (syncInfo.LicenseInfo.CurrentEdition.Type == BELDADEX.EditionType.EditionUnknown)
+			if (syncInfo.LicenseInfo.CurrentEdition.Type == BELDADEX.EditionType.Unknown)
 			{
 				MessageBox.Show
 					( this.lang.TransMsg(BELDADEX.LanguageKeys.msgLicenseNotValid)
@@ -240,10 +240,10 @@ namespace SYDERAInterface
                                 BELVITOR.WlanIO.WLAN_CONNECTION_ATTRIBUTES connectionAttributes = new BELVITOR.WlanIO.WLAN_CONNECTION_ATTRIBUTES();
                                 for (int index = 0; index < interfaceList.dwNumberofItems; index++)
                                 {
-                                    if (interfaceList.InterfaceInfo[index].isState == BELVITOR.WlanIO.WLAN_INTERFACE_STATE.Connected)
+                                    if (interfaceList.InterfaceInfo[index].isState == BELVITOR.WlanIO.WLAN_INTERFACE_STATE.wlan_interface_state_connected)
                                     {
                                         Guid IId = interfaceList.InterfaceInfo[index].InterfaceGuid;
-                                        if (BELVITOR.WlanIO.WlanQueryInterface(handle, ref IId, BELVITOR.WlanIO.WLAN_INTF_OPCODE.CurrentConnection,
+                                        if (BELVITOR.WlanIO.WlanQueryInterface(handle, ref IId, BELVITOR.WlanIO.WLAN_INTF_OPCODE.wlan_intf_opcode_current_connection,
                                             IntPtr.Zero, out serviceVersion, ref ppInterfaceList, IntPtr.Zero) == 0)
                                         {
 
@@ -836,7 +836,7 @@ namespace SYDERAInterface
 				SyncInfo syncInfo = SyncInfo.Instance;
 				if (syncInfo.IniData.StartTabFiles != startTabFiles)
 				{
-					SyncInfo.Instance.IniData.Ini.IniWriteValue("CONFIGINIT", "StartTabFiles", startTabFiles.ToString() );
+					SyncInfo.Instance.IniData.Ini.IniWriteValue("Preferences", "StartTabFiles", startTabFiles.ToString() );
 					SyncInfo.Instance.IniData.StartTabFiles = startTabFiles;
 					return true;
 				}
@@ -1950,10 +1950,10 @@ namespace SYDERAInterface
 			{
 				switch (currType)
 				{
-					case CurrentConnectionType.csc_direct:
+					case CurrentConnectionType.DirectConnection:
 						result = lang.TransMsg(LanguageKeys.CurrServerConnDirect);
 						break;
-					case CurrentConnectionType.csc_manualproxy:
+					case CurrentConnectionType.Proxy:
 						// The back end reports one type for both proxy kinds. The ini ManualProxy
 						// flag decides which label is shown.
 						if (GetManualProxy)
@@ -1973,27 +1973,27 @@ namespace SYDERAInterface
 		/// Peridodic refresh in servicesection
 		/// </summary>
 		/// <returns>
-		/// CurrentConnectionType.csc_direct,
-		/// CurrentConnectionType.csc_manualproxy,
-		/// CurrentConnectionType.csc_undefined,
+		/// CurrentConnectionType.DirectConnection,
+		/// CurrentConnectionType.Proxy,
+		/// CurrentConnectionType.NoConnection,
 		/// </returns>
 		public BELDADEX.CurrentConnectionType GetCurrSvrConnType()
 		{
 			CurrentConnectionType currType = SyncInfo.Instance.P2PState.GetCurrentServerConnType();
 			if(!SyncInfo.Instance.P2PState.IsConnected)
-				currType = CurrentConnectionType.csc_undefined;
+				currType = CurrentConnectionType.NoConnection;
 			else
 			{
 				switch (currType)
 				{
-					case CurrentConnectionType.csc_direct:
-						currType = CurrentConnectionType.csc_direct;
+					case CurrentConnectionType.DirectConnection:
+						currType = CurrentConnectionType.DirectConnection;
 						break;
-					case CurrentConnectionType.csc_manualproxy:
-						currType = CurrentConnectionType.csc_manualproxy;
+					case CurrentConnectionType.Proxy:
+						currType = CurrentConnectionType.Proxy;
 						break;
 					default:
-						currType = CurrentConnectionType.csc_undefined;
+						currType = CurrentConnectionType.NoConnection;
 						break;
 				}
 			}
@@ -2602,8 +2602,8 @@ namespace SYDERAInterface
 		public bool IsDebugVisible()
 		{
 			// The debug menu appears only at the two debug log levels.
-			if (guiLog.curLogLevel == BELVITOR.LogIO.LOGLEVELS.LOGDEBUG ||
-				guiLog.curLogLevel == BELVITOR.LogIO.LOGLEVELS.LOGDEBUGMORE)
+			if (guiLog.curLogLevel == BELVITOR.LogIO.LOGLEVELS.TRACE ||
+				guiLog.curLogLevel == BELVITOR.LogIO.LOGLEVELS.TRACECLONE)
 				return true;
 			else
 				return false;
@@ -2913,16 +2913,17 @@ namespace SYDERAInterface
 			try
 			{
 				// get hashtable with the transfer status of the Outlook networks, one sub table per queue
+				// (SyncInfo names them after their direction: ToServer, FromServer, FromPeer)
 				Hashtable olTransferStatus = Instance.GetOLTransferStatus();
-				Hashtable olUpload = (Hashtable)olTransferStatus["Upload"];
-				Hashtable olDownload = (Hashtable)olTransferStatus["Download"];
-				Hashtable olPending = (Hashtable)olTransferStatus["Pending"];
+				Hashtable olUpload = (Hashtable)olTransferStatus["ToServer"];
+				Hashtable olDownload = (Hashtable)olTransferStatus["FromServer"];
+				Hashtable olPending = (Hashtable)olTransferStatus["FromPeer"];
 
 				// get hashtable with the transfer status of the file sharing networks, one sub table per queue
 				Hashtable fsTransferStatus = Instance.GetFSTransferStatus();
-				Hashtable fsUpload = (Hashtable)fsTransferStatus["Upload"];
-				Hashtable fsDownload = (Hashtable)fsTransferStatus["Download"];
-				Hashtable fsPending = (Hashtable)fsTransferStatus["Pending"];
+				Hashtable fsUpload = (Hashtable)fsTransferStatus["ToServer"];
+				Hashtable fsDownload = (Hashtable)fsTransferStatus["FromServer"];
+				Hashtable fsPending = (Hashtable)fsTransferStatus["FromPeer"];
 
 				// sum up the totals of all queues per network type
 				long outlookFiles = (long)olUpload[Defs.c_sKLangTotalStatus]
@@ -3675,6 +3676,14 @@ namespace SYDERAInterface
 			{
 				return this.lang;
 			}
+		}
+		/// <summary>
+		/// translation of a language key given by its number
+		/// <see cref="LanguageIO.TransMsg(int)"/>
+		/// </summary>
+		public string TransMsg(int langKey)
+		{
+			return this.lang.TransMsg(langKey);
 		}
 		/// <summary>
 		/// reference to the logging object on the GUI level

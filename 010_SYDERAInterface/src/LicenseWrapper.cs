@@ -292,7 +292,7 @@ namespace SYDERAInterface
 		/// </summary>
 		public bool IsPerpetual
 		{
-			get { return license.CurrentEdition.DurationType == DurationType.perpetual; }
+			get { return license.CurrentEdition.DurationType == DurationType.Perpetual; }
 		}
 		public int Length
 		{
@@ -304,7 +304,7 @@ namespace SYDERAInterface
 		}
 		public bool IsTimeLimited
 		{
-			get { return license.CurrentEdition.DurationType == DurationType.timeslot; }
+			get { return license.CurrentEdition.DurationType == DurationType.Limited; }
 		}
 
 
@@ -339,6 +339,14 @@ namespace SYDERAInterface
 		public bool IsCtKoll
 		{
 			get { return license.IsCtKoll; }
+		}
+		public bool IsComputerHoy
+		{
+			get { return license.CurrentEdition.Type == EditionType.ComputerHoyEdition; }
+		}
+		public bool IsPCPraxis
+		{
+			get { return license.CurrentEdition.Type == EditionType.PCPraxis; }
 		}
 
 		public bool AdminAllowed

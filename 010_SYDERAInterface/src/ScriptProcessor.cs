@@ -60,11 +60,11 @@ namespace SYDERAInterface
                 if (m_guiInterface != null && m_guiInterface.IsP2PStarted && m_guiInterface.IsConnected)
                 {
                     // A bare file name is resolved against the application folder. Anything
-                    // containing a backslash is used as given, so a relative path such as
-                    // "sub\a.xml" is resolved against the current directory instead.
-                    if (!m_scriptPath.Contains("\\"))
+                    // containing a directory separator is used as given, so a relative path such as
+                    // "sub\a.xml" (on Windows) is resolved against the current directory instead.
+                    if (!m_scriptPath.Contains(Path.DirectorySeparatorChar.ToString()))
                     {
-                        m_scriptPath = Application.StartupPath + "\\" + m_scriptPath;
+                        m_scriptPath = Application.StartupPath + Path.DirectorySeparatorChar + m_scriptPath;
                     }
 
                     if (m_guiInterface.IsConnected && File.Exists(m_scriptPath))
@@ -388,7 +388,7 @@ namespace SYDERAInterface
         {
             // Create user notification message
             UserNotification aMessage =
-                new UserNotification(UserNotification.ActionType.ScriptingResult);
+                new UserNotification(UserNotification.ActionType.ShowScriptExecution);
             // The text and the show flag both travel as strings in the notification. The interface
             // reads them back from its notification cache, not from this thread.
             aMessage.CustomParameter1 = strMessage;

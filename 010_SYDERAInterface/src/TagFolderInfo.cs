@@ -69,5 +69,28 @@ namespace SYDERAInterface
         public string FolderPath { get { return strPath; } set { strPath = value; } }
         public string FolderIPMType { get { return strIPMType; } }
         public bool IsDefault { get { return bDefault; } }
+
+        /// <summary>
+        /// Folder types (the container class a folder holds) that the folder tree shows with their own icon.
+        /// </summary>
+        public static class ExchUIGenericFolders
+        {
+            public const string ExchUIFolderInbox = "IPF.Note";
+            public const string ExchUIFolderCalendar = "IPF.Appointment";
+            public const string ExchUIFolderContact = "IPF.Contact";
+            public const string ExchUIFolderTask = "IPF.Task";
+            public const string ExchUIFolderNote = "IPF.StickyNote";
+            public const string ExchUIFolderSearch = "IPF.Search";
+        }
+
+        /// <summary>
+        /// Item classes of task and journal folders (compared with FolderIPMType) and the type of a sync folder.
+        /// </summary>
+        public static class ExchUIDefinedFolders
+        {
+            public const string ExchUIFolderIPMTask = "IPM.Task";
+            public const string ExchUIFolderIPMJournal = "IPM.Activity";
+            public const string ExchUIFolderSFolder = "IPF.SFolder";
+        }
     }
 }
