@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using BELDADEX;
-using SNDIAG;
 using GlacialComponents.Controls;
 using SYDERAInterface;
 
@@ -232,7 +231,7 @@ namespace SYDERA
 
     private void munMailDiagnostic_Click(object sender, System.EventArgs e)
     {
-        RuntimeDiagnostics.Instance.ShowAsDialog();
+        GUIInterface.Instance.RequestDiagnosticsDialog();
     }
 
     /// <summary>

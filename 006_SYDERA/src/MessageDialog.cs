@@ -409,7 +409,7 @@ namespace SYDERA
 		{
 			// Single-button sets show only the right-hand link, whose click goes to
 			// MessageDialog_Label3Clicked.
-			if (userNotification.Buttons == UserNotification.NotificationButtons.Ok)
+			if (userNotification.Buttons == UserNotification.NotificationButtons.OK)
 			{
 				linkLabel2.Visible = false;
 				linkLabel1.Visible = false;

@@ -1245,7 +1245,7 @@ namespace SYDERA
                     }
                 case WM_SHOW_DIAG:
                     {
-                        SNDIAG.RuntimeDiagnostics.Instance.ShowAsDialog();
+                        GUIInterface.Instance.RequestDiagnosticsDialog();
                         break;
                     }
                 case WM_INTERPROCESS_MESSAGE:
@@ -2029,7 +2029,7 @@ namespace SYDERA
                 try
                 {
                     string message = GUIInterface.Instance.Language.TransMsg(LanguageKeys.messageVersionMismatch);
-                    FrmMessage frmMessage = new FrmMessage();
+                    BELLEBEX.FrmMessage frmMessage = new BELLEBEX.FrmMessage();
                     frmMessage.LinkLanguageKey = LanguageKeys.landingpage_download;
                     frmMessage.LinkSource = BELDADEX.UserActionSource.SourceEnum.messageVersionMismatch;
                     int start = message.IndexOf("<link>");
@@ -2041,9 +2041,9 @@ namespace SYDERA
                         frmMessage.llMessage.LinkArea = new LinkArea(start, end - start - 6);
                     }
                     frmMessage.llMessage.Visible = true;
-                    frmMessage.btYes.Visible = false;
-                    frmMessage.btOk.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.stringOk);
-                    frmMessage.btNo.Visible = false;
+                    frmMessage.btn1.Visible = false;
+                    frmMessage.btn2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.stringOk);
+                    frmMessage.btn3.Visible = false;
                     string caption = "Syncura - " + GUIInterface.Instance.Language.TransMsg(LanguageKeys.stringVersionMismatchTitle);
                     frmMessage.Text = caption;
                     frmMessage.ShowDialog();
@@ -2108,7 +2108,7 @@ namespace SYDERA
 
             if (startAction == ".kUnitTesting-DeleteRunTimeDiagnostics")
             {
-                SNDIAG.RuntimeDiagnostics.Instance.ShowAsDialog();
+                GUIInterface.Instance.RequestDiagnosticsDialog();
             }
 
             backgroundWorkerStore.RunWorkerAsync();
@@ -2291,18 +2291,18 @@ namespace SYDERA
             {
                 if (GUIInterface.Instance.IsClickToRunOutlookInstalled(outlookPath))
                 {
-                    FrmMessage frmMessage = new FrmMessage();
+                    BELLEBEX.FrmMessage frmMessage = new BELLEBEX.FrmMessage();
                     frmMessage.Size = new System.Drawing.Size(575, 180);
                     frmMessage.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.stringWarning);
                     frmMessage.llMessage.Visible = false;
-                    frmMessage.lbMessage.Visible = false;
-                    frmMessage.btYes.Visible = false;
-                    frmMessage.btNo.Visible = false;
-                    frmMessage.btOk.Visible = true;
-                    frmMessage.btOk.Location = new System.Drawing.Point(frmMessage.Width / 2 - 39, frmMessage.btOk.Location.Y);
-                    frmMessage.btOk.Size = new System.Drawing.Size(75, frmMessage.btOk.Size.Height);
-                    frmMessage.btOk.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-                    frmMessage.btOk.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.stringOk);
+                    frmMessage.label1.Visible = false;
+                    frmMessage.btn1.Visible = false;
+                    frmMessage.btn3.Visible = false;
+                    frmMessage.btn2.Visible = true;
+                    frmMessage.btn2.Location = new System.Drawing.Point(frmMessage.Width / 2 - 39, frmMessage.btn2.Location.Y);
+                    frmMessage.btn2.Size = new System.Drawing.Size(75, frmMessage.btn2.Size.Height);
+                    frmMessage.btn2.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                    frmMessage.btn2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.stringOk);
 
                     CustomLabel customLabel = new CustomLabel();
                     customLabel.Location = new System.Drawing.Point(20, 20);

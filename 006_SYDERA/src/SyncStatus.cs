@@ -900,7 +900,7 @@ namespace SYDERA {
 			transferListView.Columns[8].Width = Convert.ToInt32(transferListView.Width * 0.15);
 			transferListView.Columns[9].Width = Convert.ToInt32(transferListView.Width * 0.1);
 
-			if ( syncService.bot.GetSettingsForSyncStatusDetails() ) {
+			if ( syncService.FEInterface.GetSettingsForSyncStatusDetails() ) {
 				showDetailsCheckBox.Checked = true;
 			}
 
@@ -1060,7 +1060,7 @@ namespace SYDERA {
 
 				// The choice is saved through the service, so the load handler restores it by
 				// checking the box.
-				syncService.bot.SetSettingsForSyncStatusDetails(true);
+				syncService.FEInterface.SetSettingsForSyncStatusDetails(true);
 			} else {
 				this.MinimumSize = new Size(658 + screenDiff, 340 + screenDiff);
 
@@ -1080,7 +1080,7 @@ namespace SYDERA {
 
 				showDetailsCheckBox.Location = new Point(this.Width / 2 - 60, this.Height - saveListButton.Height - 75);
 
-				syncService.bot.SetSettingsForSyncStatusDetails(false);
+				syncService.FEInterface.SetSettingsForSyncStatusDetails(false);
 			}
 		}
 

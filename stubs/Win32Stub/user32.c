@@ -60,3 +60,15 @@ int PostMessageA(int hwnd, int msg, int wParam, int lParam)
 {
 	return no_window();
 }
+
+/* Registered window messages (e.g. "TaskbarCreated"): Windows gives each name one id in 0xC000-0xFFFF, the same
+ * in every process of the session. Here the id is computed from the name (FNV-1a), so it is stable per name and
+ * the same in every process. CharSet.Auto strings arrive as UTF-8. */
+int RegisterWindowMessage(const char *name)
+{
+	uint32_t h = 2166136261u;
+	if (!name) return 0;
+	for (const unsigned char *c = (const unsigned char *)name; *c; c++)
+		h = (h ^ *c) * 16777619u;
+	return 0xC000 + (int)(h % 0x4000);
+}
