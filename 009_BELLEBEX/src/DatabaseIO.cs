@@ -528,9 +528,8 @@ namespace BELLEBEX
 
                 SQLiteDataReader rdr = command.ExecuteReader(CommandBehavior.SingleResult);
 
-                // FieldCount only counts columns, so rdr[2] is read without calling Read() first.
-                // Any exception this raises is logged, and the result stays empty.
-                if (rdr.FieldCount > 2)
+                // The value is taken from the first row; with no row the result stays empty.
+                if (rdr.Read() && rdr.FieldCount > 2)
                 {
                     retval = rdr[2].ToString();
                 }
@@ -581,7 +580,7 @@ namespace BELLEBEX
                 SQLiteDataReader rdr = command.ExecuteReader(CommandBehavior.SingleResult);
 
                 string retVal = string.Empty;
-                if (rdr.FieldCount > 2)
+                if (rdr.Read() && rdr.FieldCount > 2)
                     retVal = rdr[2].ToString();
 
                 if (rdr != null)

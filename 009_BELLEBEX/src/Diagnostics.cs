@@ -940,6 +940,25 @@ namespace BELLEBEX
 
 		public delegate void RefreshDelegate();
 
+		/// <summary>
+		/// Shows the paths and peer data the wrapper collected (diagMetaData, the path
+		/// properties) and leaves the busy state.
+		/// </summary>
+		public void PerformPeerInfoRefresh()
+		{
+			this.peerDataPath.Text = this.iniPath;
+			this.dataDir.Text = this.peerFilePath;
+			this.peerAppPath.Text = this.appPath;
+			this.tempDir.Text = this.tempPath;
+			this.confDir.Text = this.configFolderPath;
+			if (this.hashOL != null) {
+				this.peerVeltemex.Text = (string)this.hashOL["DemoUser"];
+				this.notificationsPath = (string)this.hashOL["P2PNOTIFICATIONS"];
+				this.legitimationsPath = (string)this.hashOL["IdentityPath"];
+			}
+			enableControls(false);
+		}
+
 		#region picBox_Paint
 		private void picBox_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{

@@ -725,6 +725,11 @@ namespace BELLEBEX
             get { return (this.currentEdition.Type == BELDADEX.EditionType.CtType); }
         }
 
+        public bool IsCtKoll
+        {
+            get { return (this.currentEdition.Type == BELDADEX.EditionType.CTKollaborationEdition); }
+        }
+
         public bool IsZenbeRen
         {
             get { return (this.currentEdition.Type == BELDADEX.EditionType.ZenbeRenType); }

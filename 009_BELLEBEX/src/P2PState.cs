@@ -691,7 +691,7 @@ namespace BELLEBEX
 				m_ismUserName = SyncInfo.Instance.P2PProcessor.UserName;
 				m_ismEmailAddress = thisPeer.EmailAddress;
 				m_ismDeviceName = thisPeer.PeerName;
-				m_ismPassword = SyncInfo.INI_NODE;
+				m_ismPassword = string.Empty;
 			}
 
 			m_ismRegisterInProgress = false;

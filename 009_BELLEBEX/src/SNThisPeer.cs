@@ -339,6 +339,17 @@ namespace BELLEBEX
 				return this.expertMode;
 			}
 		}
+
+		/// <summary>
+		/// The file name of the peer's own XML file, Peer.snx, which SyncInfo.InitUser reads.
+		/// </summary>
+		public string XmlFileName
+		{
+			get
+			{
+				return SyncInfo.peerFileName;
+			}
+		}
 		#endregion
 	}
 }
