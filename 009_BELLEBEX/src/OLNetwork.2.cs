@@ -122,7 +122,7 @@ namespace BELLEBEX
 					if (SyncInfo.Instance.OLProcessor.TranslationTableExists(this.networkID)) 
 					{
 						string translationTablePath = SyncInfo.Instance.IniData.TranslationPath;
-						string translationTablePathWithFileName = translationTablePath + Path.DirectorySeparatorChar + Defs.TRANSLATIONTABLEFILENAME;
+						string translationTablePathWithFileName = translationTablePath + Path.DirectorySeparatorChar + SyncInfo.translationTableName;
 						File.Exists(translationTablePathWithFileName);
 					}
 				} 
@@ -339,8 +339,7 @@ namespace BELLEBEX
 				statusrepresentationStr3 = SyncInfo.Instance.Language.TransMsg(LanguageKeys.label_undoimp_progress);
 				statusrepresentationStr4 = SyncInfo.Instance.Language.TransMsg(LanguageKeys.label_import_att_progress);
 
-				// The status stays failed for the whole import; nothing in this method sets a
-				// success status.
+				// The status stays failed until every folder has been imported.
 				this.networkStatus = NetworkStatus.failed;
 
 				WritePrivateNetworkFile(true);
@@ -563,6 +562,8 @@ namespace BELLEBEX
 				waitDialog1.Refresh();
 				Application.DoEvents();
 
+				this.networkStatus = NetworkStatus.ImportFinished;
+				WritePrivateNetworkFile(true);
 				return;
 			} 
 			catch (Exception e) 

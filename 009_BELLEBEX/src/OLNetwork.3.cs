@@ -489,7 +489,7 @@ namespace BELLEBEX
                 return;
             }
 
-            string sCustomDataPath = this.BuildCustomData();
+            string sCustomDataPath = this.BuildFolderListForFile();
             this.p2pTeam.SetCustomData(sCustomDataPath);
             SyncInfo.Instance.InfoLog.Write("OLNetwork::WriteTeamCustomData team custom data written", false);
         }

@@ -77,13 +77,13 @@ namespace  BELLEBEX
 				string networkID = doc.SelectSingleNode("data/network").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
 				// An already configured network may only be reloaded with its own ID. A different
 				// ID is reported and rejected before wy is overwritten.
-				if (networkStatus != NetworkStatus.NotConfigured && (networkID != string.Empty) && (networkID != null) && (networkID != networkID))
+				if (networkStatus != NetworkStatus.NotConfigured && (this.networkID != string.Empty) && (this.networkID != null) && (this.networkID != networkID))
 				{
-					SaveNetworkLoadingError(d.u(-1289689109) + networkID + d.u(-1289689206) + networkID);
-					SyncInfo.Instance.InfoLog.Write(d.u(-1289689163) + networkID + d.u(-1289689206) + networkID, true);
+					SaveNetworkLoadingError(d.u(-1289689109) + this.networkID + d.u(-1289689206) + networkID);
+					SyncInfo.Instance.InfoLog.Write(d.u(-1289689163) + this.networkID + d.u(-1289689206) + networkID, true);
 					return false;
 				}
-				networkID = networkID;
+				this.networkID = networkID;
 
 				networkName = doc.SelectSingleNode("data/network").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();
 				peerID = doc.SelectSingleNode("data/managerPeerID").Attributes.GetNamedItem(BelleBex.SYNC_ELEMENT_KEY).Value.ToString();

@@ -117,11 +117,11 @@ namespace BELLEBEX
                     }
                     return false;
                 }
-                ArrayList objFolders = RefreshAddedFoldersTree(fid);
+                ArrayList objFolders = CreateFoldersData(fid);
                 SyncInfo.Instance.InfoLog.Write("LoadNetworkData(): Before SetupToLoadNetworkData()", false);
                 // The result of SetupToLoadNetworkData is stored in m_EncryptedData, and import
                 // goes on only when it is true.
-                encryptedData = (SetupToLoadNetworkData());
+                encryptedData = (Profile_Logon());
                 if (!encryptedData)
                 {
                     SyncInfo.Instance.InfoLog.Write("LoadNetworkData(): Cannot setup to load network data", true);
@@ -151,7 +151,7 @@ namespace BELLEBEX
                 catch (Exception e)
                 {
                     SyncInfo.Instance.InfoLog.Write("LoadNetworkData(): SetTranslationInfo() -> " + e.ToString(), true);
-                    UnloadNetwork();
+                    AbortImport();
                     return false;
                 }
 
@@ -555,7 +555,7 @@ namespace BELLEBEX
 
                 SyncInfo.Instance.InfoLog.WriteTrace("LoadNetworkData(): Importing process over", false);
 
-                if ((int)SyncInfo.Instance.InfoLog.curLogLevel >= (int)LogLevels.Info)
+                if ((int)SyncInfo.Instance.InfoLog.curLogLevel >= (int)LogIO.LOGLEVELS.TRACE)
                 {
                     DateTime dtEnd = DateTime.UtcNow;
                     if (dtEnd > dtStart)

@@ -80,6 +80,7 @@ namespace BELLEBEX
 				// The path is stored before loading, so later writes and deletes target this same
 				// file even if the load fails.
 				bool blnOk = LoadNetworkInfoFile(strPNFPath);
+				loaded = blnOk;
 				if(!blnOk)
 				{
 					peerListValid = false;
@@ -189,6 +190,7 @@ namespace BELLEBEX
 
 			//since we're creating it, this makes for an easy assumption
 			networkStatus = NetworkStatus.présent;
+			loaded = true;
 		}
 
         [CLSCompliant(false)]
@@ -228,6 +230,7 @@ namespace BELLEBEX
                 {
                     return;
                 }
+                loaded = true;
                 privateFilePath = SyncInfo.Instance.GetOLNetworkPrivateFileByID(networkID);
 				// There is no sharing folder until the user joins, so the file records an empty
 				// path.
