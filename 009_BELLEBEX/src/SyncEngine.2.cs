@@ -146,6 +146,9 @@ public partial class SyncEngine {
                         if (olRequest.TargetFolderID != folderOLItemExists) {
                             SyncInfo.Instance.InfoLog.WriteTrace("moving item " + previousOLEntryID + " from folder " + folderOLItemExists + " to folder " + olRequest.TargetFolderID, false);
                             curOLEntryID = olProcessor.MoveItembyEntryID(previousOLEntryID, folderOLItemExists, olRequest.TargetFolderID);
+                            // The watcher reports this move as a local change: the entry is marked as
+                            // the engine's own, so correctnessChecking does not send it back.
+                            this.fileCache.Add(curOLEntryID);
                         }
 
                         // The version record is rewritten when the move returned a new entry ID or
@@ -154,7 +157,7 @@ public partial class SyncEngine {
                         // untouched.
                         if (curOLEntryID != previousOLEntryID || olRequest.TargetFolderID != preferredFolderOLEntryID)
                             // move the recordID in the database
-                            updateVersionRecord(olRequest.NetworkID, olRequest.RecordID, preferredFolderOLEntryID, olRequest.TargetFolderID, curOLEntryID);
+                            UpdateMovedRecord(olRequest.NetworkID, olRequest.RecordID, preferredFolderOLEntryID, olRequest.TargetFolderID, curOLEntryID);
                     }
                 } else {
                     if (olRequest.ItemAttached) {
@@ -209,6 +212,8 @@ public partial class SyncEngine {
                         // ID.
                         if (strNewItemPath != null && strNewItemPath != string.Empty)
                         {
+                            // The imported item is the engine's own change, not the user's.
+                            this.fileCache.Add(strNewItemPath);
                             OLVersionDBItem curVersionDBItem = new OLVersionDBItem(SyncInfo.Instance.OLProcessor, curNetwork.NetworkID, olRequest.RecordID);
                             if (curVersionDBItem.Loaded) {
                                 if (curVersionDBItem.Version != olRequest.Version) {

@@ -261,7 +261,7 @@ namespace BELLEBEX
 				// Registrate status of processing request
 				this.sentRequestFilesCount += _RequestFiles.Length;
 				// Write time of sending request
-				this.SendSyncRequests_FixSentTime(_OLNetwork, _CurrentDateTime);
+				this.CheckOLResultsEntriesforUpdate(_OLNetwork, _CurrentDateTime);
 			}
 			catch(Exception ex)
 			{
@@ -753,7 +753,7 @@ namespace BELLEBEX
 							// the same item exists is dropped when it is a redundant clone.
 							if(_IN_Request.ItemAttached && recentOwnRequest != string.Empty)
 							{
-								if(this.IN_Request_Is_A_Redundant_Clone(_IN_Request))
+								if(this.CheckAndDeleteRequestOLEntry(_IN_Request))
 									outRequestIsNormal = false;
 							}
 						}

@@ -18,7 +18,7 @@ namespace BELLEBEX
         /// semicolon-separated RecievedResponses list; the one left out is presumably the sender.
         /// Example: with 4 peers and responses "A;B;C", three matches satisfy 3 &gt;= 4 - 1.
         /// </summary>
-        private bool existRequests(string networkID, OLNetwork net, OLRequestCacheEntry entry)
+        private bool CanRemoveUncompleteSync(string requestID, OLNetwork net, OLRequestCacheEntry entry)
         {
             bool ret = false;
             // With no responses recorded, the answer is false whatever the peer count.
@@ -524,7 +524,7 @@ namespace BELLEBEX
 
                 if ((recordid == null) || (recordid == string.Empty))
                 {
-                    // existRecord may change folderID through ref, and that folder is later used
+                    // GetRecordIDFromSN may change folderID through ref, and that folder is later used
                     // to remove the record and then becomes n.FolderId.
                     recordid = GetRecordIDFromSN(origEntryId, n.NetworkId, ref folderID);
                 }
@@ -557,7 +557,7 @@ namespace BELLEBEX
                                     {
                                         SyncInfo.Instance.InfoLog.WriteTrace("EXCHANGE: NO CHANGE DETECTED!", false);
                                         SyncInfo.Instance.OLProcessor.OLVersionDBSetFingerprint(n.NetworkId, n.RecordId, fpValue1, eavs1, rules1);
-                                        processDimfix(n.NetworkId, n.FolderId, n.EntryId, n.TargetEntryId);
+                                        UpdateMovedEntry(n.NetworkId, n.FolderId, n.EntryId, n.TargetEntryId);
                                         n.Processed = true;
                                         return false;
                                     }
@@ -631,7 +631,7 @@ namespace BELLEBEX
                     SyncInfo.Instance.InfoLog.WriteTrace("CONFLICTED ITEM", false);
                     SyncInfo.Instance.InfoLog.WriteTrace("Moving out of the way..", false);
                     string modifiedAt = BELVITOR.DateIO.GetDateAsString1();
-                    dbItem = this.moveConflictedWay(dbItem, n.NetworkId, n.RecordId, n.FolderId, modifiedAt, CONFLICT_FOLDER, 0);
+                    dbItem = this.MarkVersionOutOfDate(dbItem, n.NetworkId, n.RecordId, n.FolderId, modifiedAt, CONFLICT_FOLDER, 0);
                     try
                     {
                         SyncInfo.Instance.OLProcessor.RemoveItemByEntryID(tempAPPEntryId, n.FolderId);
@@ -646,14 +646,14 @@ namespace BELLEBEX
                 }
             }
 
-            // Entry IDs in aep are handled through processDimfix instead; record-level messages
+            // Entry IDs in fileCache are handled through UpdateMovedEntry instead; record-level messages
             // still go through.
             if ((fileCache.Contains(n.EntryId)) || (fileCache.Contains(n.TargetEntryId)))
             {
                 if ((n.MessageType != OLNotificationMessageType.RecordModify) && (n.MessageType != OLNotificationMessageType.RecordUnlink))
                 {
                     SyncInfo.Instance.InfoLog.Write("OLFlagged Entry IDs CONTAINS ID", false);
-                    processDimfix(n.NetworkId, n.FolderId, n.EntryId, n.TargetEntryId);
+                    UpdateMovedEntry(n.NetworkId, n.FolderId, n.EntryId, n.TargetEntryId);
                     return false;
                 }
             }
@@ -770,7 +770,7 @@ namespace BELLEBEX
                     if (copyFolderID != n.FolderId)
                     {
                         logIO.WriteTrace("Invalidate folders with date " + n.NetworkId + ", id: " + n.RecordId + ", old: " + copyFolderID + ", new: " + n.FolderId + ", entID:" + origEntryId, false);
-                        invalidateTwoFoldersWithDate(n.NetworkId, n.RecordId, copyFolderID, n.FolderId, origEntryId);
+                        UpdateMovedRecord(n.NetworkId, n.RecordId, copyFolderID, n.FolderId, origEntryId);
                     }
                     return true;
                 }
@@ -813,15 +813,15 @@ namespace BELLEBEX
                     (n.MessageType == OLNotificationMessageType.Move))
                 {
                     oldAPPEntryId = string.Empty;
-                    // existRecord fills oldAPPEntryId through ref, and that value is then passed
-                    // as the old folder to invalidateTwoFoldersWithDate.
+                    // GetRecordIDFromSN fills oldAPPEntryId through ref, and that value is then passed
+                    // as the old folder to UpdateMovedRecord.
                     n.RecordId = GetRecordIDFromSN(origEntryId, n.NetworkId, ref oldAPPEntryId);
                     newEFB = (n.RecordId != null) && (n.RecordId != string.Empty);
                     logIO.WriteTrace((newEFB == true) ? "...true!" : "...false+", false);
                     if (newEFB == true)
                     {
                         logIO.WriteTrace("Invalidate folders with date and setting to delete. " + n.NetworkId + ", id: " + n.RecordId + ", old: " + oldAPPEntryId + ", new: " + n.FolderId + ", entID:" + origEntryId, false);
-                        invalidateTwoFoldersWithDate(n.NetworkId, n.RecordId, oldAPPEntryId, n.FolderId, origEntryId);
+                        UpdateMovedRecord(n.NetworkId, n.RecordId, oldAPPEntryId, n.FolderId, origEntryId);
                         return true;
                     }
                     // If there is no record but the entry exists, a Modify or Move is turned into

@@ -91,7 +91,7 @@ namespace BELLEBEX
                     SyncInfo.Instance.InfoLog.WriteTrace("OLAdded_Handler: User is not allowed to commit on folder "
                         + olnetwork.NetworkName + ", conflict message will be sent.");
 
-                    bool noConflictItemFound = CreateConflictItem(
+                    bool noConflictItemFound = RestoreItemFromRequest(
                         olnetwork,
                         sRequests,
                         e.FolderId,
@@ -100,7 +100,7 @@ namespace BELLEBEX
                         false);
 
                     // The name reads the other way round: the warning message and the version
-                    // entry below follow only when CreateConflictItem returns false.
+                    // entry below follow only when RestoreItemFromRequest returns false.
                     if (!noConflictItemFound)
                     {
                         SyncInfo.Instance.InfoLog.WriteTrace("Sending PreventItemCommitMessage");
@@ -117,7 +117,7 @@ namespace BELLEBEX
                         // The version entry is written with version 0 and the initial object ID,
                         // and reuses the entry loaded during the ownership check when there was
                         // one.
-                        oLVersionDBItem = CreateVersionInfoEntry(
+                        oLVersionDBItem = MarkVersionOutOfDate(
                             oLVersionDBItem,
                             e.NetworkId,
                             e.RecordId,
@@ -457,7 +457,7 @@ namespace BELLEBEX
                         + olnetwork.NetworkName + ", conflict message will be sent.");
 
                     // The last argument is false here, while the deleted handler passes true.
-                    bool noConflictItemFound = CreateConflictItem(
+                    bool noConflictItemFound = RestoreItemFromRequest(
                         olnetwork,
                         sRequests,
                         e.FolderId,
@@ -478,7 +478,7 @@ namespace BELLEBEX
                         else
                             SyncInfo.Instance.InfoLog.WriteTrace("Sending PreventItemCommitMessage failed");
 
-                        oLVersionDBItem = CreateVersionInfoEntry(
+                        oLVersionDBItem = MarkVersionOutOfDate(
                             oLVersionDBItem,
                             e.NetworkId,
                             e.RecordId,
@@ -693,7 +693,7 @@ namespace BELLEBEX
 
                     // The last argument is true for a delete, against false in the add and change
                     // handlers.
-                    bool noConflictItemFound = CreateConflictItem(
+                    bool noConflictItemFound = RestoreItemFromRequest(
                         olnetwork,
                         sRequests,
                         e.FolderId,
@@ -714,7 +714,7 @@ namespace BELLEBEX
                         else
                             SyncInfo.Instance.InfoLog.WriteTrace("Sending PreventItemCommitMessage failed");
 
-                        oLVersionDBItem = CreateVersionInfoEntry(
+                        oLVersionDBItem = MarkVersionOutOfDate(
                             oLVersionDBItem,
                             e.NetworkId,
                             e.RecordId,

@@ -793,7 +793,7 @@ namespace BELLEBEX
 				activity=d.u(-1289662610);
 				logIO.WriteToBuffer(activity);				
 				
-				ProcessNetworks();
+				LoadResults();
 
 				if (logLevel == LogIO.LOGLEVELS.NORMAL ||logLevel == LogIO.LOGLEVELS.VERBOSE)
 				{

@@ -103,7 +103,7 @@ namespace BELLEBEX
 				activity = d.u(-1289663280);
 				logIO.WriteToBuffer(activity);
 
-				CheckNetworkConnections();
+				createRequestWatch();
 
 				// With no network list, no error boxes are shown, but the completion trace is
 				// still written below.
@@ -333,9 +333,9 @@ namespace BELLEBEX
 				activity = d.u(-1289665645);
 				logIO.WriteToBuffer(activity);
 				
-				RunSyncCycle();
+				Synchronize();
 
-				// Both flags are cleared only after aht returns; if aht throws they keep their
+				// Both flags are cleared only after Synchronize returns; if it throws they keep their
 				// values for the next run.
 				introRunning = false;
 				wakeupFromStandby = false;
@@ -408,7 +408,7 @@ namespace BELLEBEX
 			return false;
 		}
 
-		private bool ActionSyncPrivateFolders(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool ValidateOLW(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
 			if (Continue && snMutexOn)
 			{
@@ -422,7 +422,7 @@ namespace BELLEBEX
 					bool hasPrivateFolders = false;
 
 					// The lock is held only to find one monitoring network with private folders;
-					// ahs runs after the lock is released.
+					// the OLWatch check runs after the lock is released.
 					lock (SyncInfo.Instance.OLNetworks.SyncRoot)
 					{
 						foreach (OLNetwork network in SyncInfo.Instance.OLNetworks)
@@ -439,7 +439,7 @@ namespace BELLEBEX
 					{
 						activity = d.u(-1289666109);
 						logIO.WriteToBuffer(activity);
-						SyncPrivateFolders();
+						CheckOLWatchNotifications();
 					}
 				}
 				return true;
@@ -455,7 +455,7 @@ namespace BELLEBEX
 			return false;
 		}
 
-		private bool ActionRunScheduledCheck(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool ProcessMisc(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
 			if (Continue && snMutexOn)
 			{
@@ -467,7 +467,7 @@ namespace BELLEBEX
 				activity = d.u(-1289666156);
 				logIO.WriteToBuffer(activity);
 
-				RunScheduledCheck();
+				DoMaintenance();
 				
 				return true;
 			}
@@ -482,7 +482,7 @@ namespace BELLEBEX
 			return false;
 		}
 
-		private bool ActionRunPendingWork(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
+		private bool CheckReceivedUserMessages(LogIO.LOGLEVELS LogTiming, bool OnlyAfterStart, bool Continue)
 		{
 			if (Continue && snMutexOn)
 			{
@@ -494,7 +494,7 @@ namespace BELLEBEX
 				activity = d.u(-1289664980);
 				logIO.WriteToBuffer(activity);
 
-				RunPendingWork();
+				RW_ProcessNewNotifications();
 
 				return true;
 			}

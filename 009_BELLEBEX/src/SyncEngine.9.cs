@@ -29,13 +29,13 @@ namespace BELLEBEX
                 {
                     SyncInfo.Instance.LicenseLogic.CheckLicense();
                 }
-                bool flag = LogIntro(logIO.curLogLevel, true, false);
+                bool flag = InitP2PStep(logIO.curLogLevel, true, false);
                 ProcessPendingEvents();
-                bool flag1 = LogFTPIntro(logIO.curLogLevel, true, false);
-                LogFTEventIntro(logIO.curLogLevel, true, false);
-                LogReqEventIntro(logIO.curLogLevel, true, false);
-                LogTIntro(logIO.curLogLevel, true, false);
-                LogDIntro(logIO.curLogLevel, true, false);
+                bool flag1 = InitRequestWatchersStep(logIO.curLogLevel, true, false);
+                ProcessNetworksStep(logIO.curLogLevel, true, false);
+                ActionBuildOutlookConflicts(logIO.curLogLevel, true, false);
+                ActionBuildFilesystemConflicts(logIO.curLogLevel, true, false);
+                ActionAlertURClientEventWithURSD(logIO.curLogLevel, true, false);
                 PeriodicAction(logIO.curLogLevel, true, false);
                 // afd is reset only when every intro step succeeded. On an exception it keeps its
                 // previous value.
@@ -228,7 +228,7 @@ namespace BELLEBEX
                         {
                             activity = "INFO: Before CheckRequestItemMessages -> ";
                             logIO.WriteToBuffer(activity);
-                            CheckRequestItemMessages();
+                            ProcessSentSyncMessages();
                             return true;
                         }
                         catch (Exception ex)
@@ -476,7 +476,7 @@ namespace BELLEBEX
             }
             if (SyncInfo.Instance.OutlookNeedRefresh)
             {
-                RefreshOutlook();
+                olProcessor.ReloadNetworkState();
                 SyncInfo.Instance.InfoLog.WriteTrace("INFO: Outlook refreshed", false);
                 InitRequestWatchers();
             }
@@ -549,7 +549,7 @@ namespace BELLEBEX
                 SyncInfo.Instance.Dl.Delete();
                 if (!stopSyncing)
                 {
-                    PrepareSynchronization();
+                    StopIfLicenseExpired();
                 }
                 // Sync steps stop early whenever stopping is requested, unpermitted operations are
                 // pending or notifications are waiting. This lets the scheduler handle those
@@ -560,7 +560,7 @@ namespace BELLEBEX
                 }
                 Application.DoEvents();
 
-                SyncLocalChanges();
+                readNotifications();
                 if (personalMode || SyncInfo.Instance.UnpermittedOperations.ExistsForFiles() || CountOfNotifications > 0)
                 {
                     return;
@@ -590,7 +590,7 @@ namespace BELLEBEX
                         {
                             if (Directory.Exists(Network.FileSharingPath) && Network.Status == BELDADEX.NetworkStatus.Connected)
                             {
-                                SynchronizeNetwork(Network);
+                                ProcessSentSyncRequests(Network);
                             }
                             if (personalMode)
                             {

@@ -123,7 +123,7 @@ namespace BELLEBEX
 
                 diagnosticsWrapper = new DiagnosticsWrapper();
 
-                // The worker thread starts inside the constructor. Every field SNRun reads must be
+                // The worker thread starts inside the constructor. Every field Run reads must be
                 // assigned above this point, or the thread may see it unset.
                 syncRunThread = new Thread(new ThreadStart(Run));
                 // The apartment state must be set before Start. Setting it afterwards throws.
@@ -604,12 +604,12 @@ namespace BELLEBEX
                         }
 
                         OLRequest olRequest = (OLRequest)requests[i];
-                        CheckItemAttachedAvailability(olRequest.RequestID, olNetwork, (OLRequestCacheEntry)reqCacheEntries[i]);
+                        ProcessResponRequests(olRequest.RequestID, olNetwork, (OLRequestCacheEntry)reqCacheEntries[i]);
 
 
                         // When the attached item is found available, the stale response is dropped
                         // from the cache and disk instead of being reissued.
-                        if (CheckItemAttachedAvailability2(olRequest.RequestID, olNetwork, (OLRequestCacheEntry)reqCacheEntries[i]))
+                        if (CanRemoveUncompleteSync(olRequest.RequestID, olNetwork, (OLRequestCacheEntry)reqCacheEntries[i]))
                         {
                             RemovefromCache(olNetwork.NetworkID, olRequest.RequestID);
                             olRequest.RemoveComplete(olNetwork);
@@ -701,7 +701,7 @@ namespace BELLEBEX
                     syncInfo.Dl.Delete();
 
                     //Cleanup the requests of the request folder
-                    CleanUpRequestFile(olNetwork, DateTime.Now.ToString(BELVITOR.DateIO.defaultDateTimeFormat));
+                    CheckOLResultsEntriesforUpdate(olNetwork, DateTime.Now.ToString(BELVITOR.DateIO.defaultDateTimeFormat));
 
                     syncInfo.Dl.Delete();
 
