@@ -282,34 +282,6 @@ namespace BELLEBEX
         }
 
         /// <summary>
-        /// A folder of the network was renamed, moved or created: its path is updated.
-        /// </summary>
-        public bool UpdateOLFolderInfo(string folderId, string folderPath, string networkId)
-        {
-            OLNetwork network = this.GetOLNetworkByID(networkId);
-            if (network == null)
-                return false;
-            return network.OLFolderMoved(folderId, folderPath);
-        }
-
-        /// <summary>
-        /// A sub folder was created in a folder of the network: it joins the network with the
-        /// parent's folder type.
-        /// </summary>
-        public bool UpdateOLFolderInfo2(string parentFolderId, string folderPath, string entryId, string networkId)
-        {
-            OLNetwork network = this.GetOLNetworkByID(networkId);
-            if (network == null)
-                return false;
-            OLFolder parent = network.GetFolderById(parentFolderId);
-            if (parent == null)
-                return false;
-            ArrayList folders = new ArrayList();
-            folders.Add(new OLFolder(FileIO.GetFoldernameOfPath(folderPath), entryId, entryId, parent.FolderType, folderPath, parent.FolderIPMType, false));
-            return network.AddFolders(folders);
-        }
-
-        /// <summary>
         /// True when Outlook of this main version (e.g. "16.0") is a Click-to-Run installation.
         /// </summary>
         public bool IsClickToRunOutlookInstalled(string mainVersion)
