@@ -113,6 +113,14 @@ namespace BELLEBEX
                                 }
                                 break;
 
+                            case OLNotificationMessageType.FolderCreate:
+                            case OLNotificationMessageType.FolderModify:
+                                // The folder's path is updated in the network's private file.
+                                logIO.WriteTrace("sending folder change... " + notification.FolderId + " .. " + notification.FolderPath, false);
+                                OLNetwork folderNetwork = syncInfo.GetOLNetworkByID(notification.NetworkId);
+                                processed = folderNetwork != null && folderNetwork.OLFolderMoved(notification.FolderId, notification.FolderPath);
+                                break;
+
                             default:
                                 logIO.Write("Notification type not synchronized: " + notification.MessageType, false);
                                 processed = true;
