@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using OLProcessor;
 
 namespace BELVITOR
 {
@@ -177,6 +178,33 @@ namespace BELVITOR
 			{
 				throw exp;
 			}
+		}
+
+		/// <summary>
+		/// Encrypts with the Outlook processor's own string encryption. The callers name no password,
+		/// so the processor is given none (string.Empty); DecryptString(string, IOLProcessor, ...) reads
+		/// the result.
+		/// </summary>
+		public static string EncryptString(string plainMessage, IOLProcessor olProcessor)
+		{
+			return olProcessor.EncryptString(plainMessage, string.Empty);
+		}
+
+		public static string DecryptString(string encrypted, IOLProcessor olProcessor, bool trimPadding)
+		{
+			return DecryptString(encrypted, olProcessor, trimPadding, false);
+		}
+
+		/// <summary>
+		/// Decrypts with the Outlook processor (no password, as EncryptString). With trimPadding the NUL
+		/// padding after the text is cut off: the XML readers ask for it, and OLRequest asks again with it
+		/// when the text as decrypted does not parse. fields is true only for OLStoreInfo.Decode, which
+		/// splits the text on NUL itself; it changes nothing here.
+		/// </summary>
+		public static string DecryptString(string encrypted, IOLProcessor olProcessor, bool trimPadding, bool fields)
+		{
+			string plain = olProcessor.DecryptString(encrypted, string.Empty);
+			return trimPadding ? plain.TrimEnd('\0') : plain;
 		}
 
 		#endregion

@@ -27,6 +27,8 @@ namespace BELVITOR
       public static string ApplicationPath = string.Empty;
       public static string ConfigFilePath = string.Empty;
       public static string AppDataPath = string.Empty;
+      /// <summary>The path separator the Windows paths of this class use (see GetFoldernameOfPath).</summary>
+      public const string DIRSEPERATOR = "\\";
 
       private FileIO()
       {

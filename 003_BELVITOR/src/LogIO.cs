@@ -10,7 +10,11 @@ namespace BELVITOR
         public delegate void BufferLineAddedEventHandler(string newLine);
         private event BufferLineAddedEventHandler BufferLineAdded;
         #region variables
-        public enum LOGLEVELS { NONE, ERROR, TRACE, TRACECLONE }
+        /// <summary>
+        /// NORMAL and VERBOSE are the trace levels under the names the sync engine's job steps use
+        /// (a timing line where WriteTrace writes, an error where the level is not NONE).
+        /// </summary>
+        public enum LOGLEVELS { NONE, ERROR, TRACE, TRACECLONE, NORMAL = TRACE, VERBOSE = TRACECLONE }
         private StringCollection logBuffer;
         private static LogIO errorRefLog;
         private string logPath;
@@ -33,6 +37,11 @@ namespace BELVITOR
         public LOGLEVELS curLogLevel;
         public const int logBufferLength = 100;
         public const int logParts = 7;
+        /// <summary>Labels of the ids in an activity/trace line: request or record id, the network id after
+        /// the inner prefix, the parts joined by the internal separator.</summary>
+        public const string SNPrefix = "SN#";
+        public const string SNPrefixInner = "NET#";
+        public const string SNSeperatorInternal = " | ";
         #endregion
 
         [DllImport("Kernel32.dll")]

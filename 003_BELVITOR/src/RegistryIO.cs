@@ -19,6 +19,15 @@ namespace BELVITOR
         }
 
         /// <summary>
+        /// The root names the methods of this class recognise, as their root comparisons read them
+        /// (hidden strings: ResourceStrings).
+        /// </summary>
+        public static class RegBranch
+        {
+            public static readonly string HKEY_LOCAL_MACHINE = ResourceStrings.GetString(-595228943);
+        }
+
+        /// <summary>
         /// This function validates if the registry key is present or not.
         /// It searches through the registry LocalMachine and CurrentUser in order
         /// to check if the key is present or not, respectively.
