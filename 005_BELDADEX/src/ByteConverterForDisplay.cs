@@ -48,7 +48,14 @@ namespace BELDADEX
             kilobytes,
             megabytes,
             gigabytes,
-            terabytes
+            terabytes,
+            // The main program's names: the units above, plain bytes, and the units with no suffix.
+            KB = kilobytes, MB = megabytes, GB = gigabytes, TB = terabytes,
+            ByteFormatMB = megabytes, ByteFormatGB = gigabytes, ByteFormatTB = terabytes,
+            ByteFormatBytes = 5,
+            FormatMegaBytesWithoutSuffix = 6,
+            FormatGigaBytesWithoutSuffix = 7,
+            FormatTeraBytesWithoutSuffix = 8
         }
 
         public string ConvertForDisplay(ByteFormat outFormat)
@@ -81,6 +88,18 @@ namespace BELDADEX
                     double terabytesDouble;
                     terabytesDouble = globalByteStore / (1024f * 1024f * 1024f * 1024f);
                     innerString = terabytesDouble.ToString("#.##" + destTB);
+                    break;
+                case ByteFormat.ByteFormatBytes:
+                    innerString = globalByteStore.ToString("0") + "B";
+                    break;
+                case ByteFormat.FormatMegaBytesWithoutSuffix:
+                    innerString = (globalByteStore / (1024f * 1024f)).ToString("#.##");
+                    break;
+                case ByteFormat.FormatGigaBytesWithoutSuffix:
+                    innerString = (globalByteStore / (1024f * 1024f * 1024f)).ToString("#.##");
+                    break;
+                case ByteFormat.FormatTeraBytesWithoutSuffix:
+                    innerString = (globalByteStore / (1024f * 1024f * 1024f * 1024f)).ToString("#.##");
                     break;
             }
             // With None, the text from the previous call is returned, or null if there was none.

@@ -5,6 +5,15 @@ namespace BELDADEX {
     public enum NetworkPeerStatus {
         Unknown = -1,
         Syncing = 0,
-        Waiting = 1
+        Waiting = 1,
+        /// <summary>The peer statuses the sync engine uses; none has a counterpart above.</summary>
+        Initialized = 2,
+        Invalid = 3,
+        requested = 4,
+        InvitationAccepted = 5,
+        AVAILABLE = 6,
+        Connected = 7,
+        Online = 8,
+        PeerOk = 9,
     }
 }

@@ -11,6 +11,65 @@ namespace BELDADEX {
         /// <summary>
         /// Number equals the count of defined roles from zero; Unknown is excluded.
         /// </summary>
-        Number = 7
+        Number = 7,
+        /// <summary>
+        /// The roles of the other parts (sync engine, interface, main program) from here on. Admin and
+        /// Administrateur are Administrator; None, NONE, Undefined and undefined are Unknown (a peer without
+        /// a stored role: SNNetworkPeer reads it as Unknown, OLNetwork asks for undefined). The rest have no
+        /// counterpart above and numbers past Number, so the 7-entry permission tables do not cover them.
+        /// </summary>
+        Admin = Administrator,
+        Administrateur = Administrator,
+        None = Unknown,
+        NONE = Unknown,
+        Undefined = Unknown,
+        undefined = Unknown,
+        Manager = 8,
+        Creator = 9,
+        Member = 10,
+        Slave = 11,
+        Host = 12,
+        Client = 13,
+        Invitee = 14,
+        ManagerInvite = 15,
+        ManagerJoin = 16,
+        ManagerLimit = 17,
+        LimitedAdministrator = 18,
+        Contributor = 19,
+        Reader = 20,
+        ReadAndComment = 21,
+        WriteEntitle = 22,
+        OutLook = 23,
+        Revoked = 24,
+        Unavailable = 25,
+        localAdmin = 26,
+        localUser = 27,
+        remoteAdmin = 28,
+        remoteUser = 29,
+        unlicensedAdmin = 30,
+        Publisher = 31,
+        Subscriber = 32,
+        PuddleAdministrator = 33,
+        Shadow = 34,
+        SharingInvitationSent = 35,
+        Observer = 36,
+        ReadOnly = 37,
+        AdminAll = 38,
+        CoOwner = 39,
+        Editor = 40,
+        FSNetworkCreator = 41,
+        FileServer = 42,
+        Local = 43,
+        MASTER = 44,
+        NODEADMIN = 45,
+        NotSpecified = 46,
+        OwnerMDM = 47,
+        OwnerVE = 48,
+        Parent = 49,
+        ReadOnlyInvited = 50,
+        ReadonlyEditor = 51,
+        SERVER = 52,
+        Storage = 53,
+        Viewer = 54,
     }
 }

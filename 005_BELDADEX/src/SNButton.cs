@@ -326,7 +326,7 @@ namespace BELDADEX
         }
         #endregion
 
-        public enum IconType { Normal, Next, Back }
+        public enum IconType { Normal, Next, Back, BlackX, TYPE_NORMAL = Normal }
     }
 
 }

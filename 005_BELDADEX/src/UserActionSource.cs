@@ -79,6 +79,33 @@ namespace BELDADEX
             EnergySaveSettingsFound,
 
             Main_Dialog_Help_Menu_SN_Blog,
+
+            // The sources the other parts name (sent by name in the tracking link, so each is its own member).
+            OLProcessorRegistration,
+            HowToDisableEnergySave,
+            ChangeLog,
+            About,
+            BuyNow,
+            UpgradeLink,
+            UpgradePlan,
+            FolderMapped,
+            IconMenuBuy,
+            IconMenuFeedback,
+            IconMenuHelp,
+            IconMenuMyAccountLink,
+            IconMenuUnReadFilesFolders,
+            IconMenuUpgrade,
+            KActiv,
+            WPanel,
+            OLDefaultFolders,
+            TrackingC,
+            TrackingX,
+            WizardHelp,
+            messageClickToRun,
+            messageLicenceExpired,
+            messageSupport,
+            messageVersionMismatch,
+            src_ui_bt_identifywebpage,
         }
     }
 }

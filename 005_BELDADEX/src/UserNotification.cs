@@ -41,6 +41,40 @@ namespace BELDADEX
             ShowScriptExecution = 23,
             SyncPaused = 24,
             StartSyncAdmin = 25,
+            // The other parts' names of the actions above (the main program's dispatcher, the sync engine).
+            Message = ShowInfo,                      // a text message (the text constructor's action)
+            ShowLicenseDialog = ShowLicense,
+            TRIALMESSAGE = ShowLicense,              // carries the LicenseDialogType name, as ShowLicenseDialog reads it
+            OL_CONFLICT_NOTIFY_SOLVE_DIALOG_CLOSE = CloseOLConflictDialog,
+            CloseConflictMessage = CloseOLConflictMessage,
+            OL_CONFLICT_NOTIFY_DETAILS_DIALOG_CLOSE = CloseOLConflictMessage,
+            CloseApplication = CloseApp,
+            CLOSE_REQUEST = CloseApp,
+            ShowFirstStartAssistant = ShowStartAssistant,
+            ConnectionStateChanged = ConnectionChanged,
+            RECONNECT_TO_SERVER = ConnectionChanged,  // sent on server connect and disconnect
+            ShowAllConflicts = ShowFSConflictList,
+            ShowFSConflict = ShowFSConflictDialog,
+            ShowConflictUI = ShowFSConflictDialog,
+            ShowDownloadStatus = RefreshDownloadStatus,
+            CloseDialog = CloseMessageDialog,
+            RemoveMessage = CloseMessageDialog,      // close a shown message of a type and parameters
+            UnpermittedFSOperation = UnpermittedFSActions,
+            DisplayDetailsFSAccessViolation = UnpermittedFSActions,
+            UnpermittedOLOperation = UnpermittedOLActions,
+            DisplayDetailsOLAccessViolation = UnpermittedOLActions,
+            PauseStateChanged = SyncPaused,
+            // Actions that have no counterpart above.
+            MessageBox = 26,
+            ShowMainForm = 27,
+            SetMainFormState = 28,
+            OpenSupportPage = 29,
+            ShowNetworkFolder = 30,
+            UserButton1Clicked = 31,
+            UserButton2Clicked = 32,
+            UserButton3Clicked = 33,
+            None = 34,
+            NOACTION = None,
         }
 
         /// <summary>
@@ -63,6 +97,38 @@ namespace BELDADEX
             ShowUnread = 12,
             ImportFailed = 13,
             ShowUserMessage = 14,
+            // The other parts' names of the message types above.
+            Info = ShowInfo,
+            Information = ShowInfo,
+            CONFLICT = ShowOLConflictMessage,
+            Update = ShowUpdate,
+            UpdateAvailable = ShowUpdate,
+            SoftwareUpdate = ShowUpdate,
+            Error = ShowError,
+            GRANT_INITIAL_DATA = AskedForNetworkData,
+            // Message types that have no counterpart above.
+            Invitation = 15,
+            Accept = 16,
+            Announcement = 17,
+            Database = 18,
+            NetAdditionalFolders = 19,
+            NetInvitation1LockedByCompleteness = 20,
+            NetInvitation1LockedByOfflineImport = 21,
+            Open = 22,
+            ShowBox = 23,
+            CrashReport = 24,
+            CreateOLNetwork = 25,
+            DownloadNotification = 26,
+            DuplicateFileLocationRequest = 27,
+            ErrorReport = 28,
+            LicenseHasExpired = 29,
+            LicenseWebForm = 30,
+            MpsRestart = 31,
+            NetworkRequest = 32,
+            RebootNotification = 33,
+            SpecialApplicationTaskNotification = 34,
+            UserActionConflictRequest = 35,
+            InviteReceived = Invitation,
         }
         /// <summary>
         /// Unnumbered, so the order of these buttons defines their values.
@@ -81,7 +147,34 @@ namespace BELDADEX
             CreatedataClose,                         // Restore data that is runnning for the first time.
             ImportInfoClose,
             ImportFailedReadMore,
-            DetailsOK                               // Missing dll's message
+            DetailsOK,                              // Missing dll's message
+            // Buttons of the other parts that have no counterpart above (numbered on from DetailsOK).
+            None = 13,
+            OKCancel = 14,
+            YesNo = 15,
+            Download = 16,
+            Sync = 17,
+            DoNothingDoNotShowAgain = 18,
+            InviteReceivedButtons = 19,
+            ApplyNow = 20,
+            ApplyNowLater = 21,
+            CheckBox = 22,
+            DownloadClose = 23,
+            InstallRebootLater = 24,
+            InstallRebootNow = 25,
+            LogoffNow = 26,
+            Modify = 27,
+            RebootLater = 28,
+            RebootNow = 29,
+            SendReport = 30,
+            SpecialPostponeClose = 31,
+            StartClose = 32,
+            // The other parts' names of the buttons above.
+            NONE = None,
+            NoButton = None,
+            NoButtons = None,
+            Ok = OK,
+            OK_Details_Button = DetailsOK,
         }
         #endregion
 

@@ -4,7 +4,11 @@ namespace BELDADEX
 	{
         DirectConnection = 0,
 		Proxy = 1,
-		NoConnection = 2
+		NoConnection = 2,
+		// The sync engine's names (P2PState.GetCurrentServerConnType).
+		Direct = DirectConnection,
+		ViaProxy = Proxy,
+		None = NoConnection
 	}
 	
 
@@ -39,6 +43,31 @@ namespace BELDADEX
         CTKollaborationEdition = 20, //nur für Anzeige	
         ChipEdition = 21, //nur für Anzeige	
         PCPraxis = 22, //nur für Anzeige	
+        /// <summary>
+        /// The sync engine's names of the editions above (Undefined: the empty edition), then the
+        /// editions that have no counterpart.
+        /// </summary>
+        Undefined = Empty,
+        SpecialType = Special,
+        CtType = CTEdition,
+        ChipType = ChipEdition,
+        PersonalType = Personal,
+        PersonalEditionType = Personal,
+        BusinessEditionType = Business,
+        ManagerType = Manager,
+        ComputerBildEdition = ComputerBild,
+        ComputerBild0908Edition = ComputerBild0908,
+        WindowsIntern0908Edition = WindowsIntern0908,
+        InternetIntern0908Edition = InternetIntern0908,
+        PCPraxisEdition = PCPraxis,
+        PersonalProType = 23,
+        VelvaTroType = 24,
+        GarreLixType = 25,
+        ZenbeRenType = 26,
+        TRIAL = 27,
+        EDITION_LITE = 28,
+        EDITION_PRO = 29,
+        EDITION_CORPORATE = 30,
     }
 
 
@@ -53,7 +82,18 @@ namespace BELDADEX
         Empty = -1,  // for test purpose
 
         Limited = 1,
-        Perpetual = 2
+        Perpetual = 2,
+        /// <summary>
+        /// The sync engine's names: Unknown (the empty edition) is Empty; OneTime (a one-time purchase,
+        /// no expiry date) and UNLIMITED are Perpetual; Yearly (expires a year on) is Limited. Day30 and
+        /// Product, the editions' defaults, have no counterpart.
+        /// </summary>
+        Unknown = Empty,
+        OneTime = Perpetual,
+        UNLIMITED = Perpetual,
+        Yearly = Limited,
+        Day30 = 3,
+        Product = 4
     }
 
 
