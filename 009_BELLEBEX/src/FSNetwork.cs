@@ -71,7 +71,7 @@ namespace BELLEBEX
                 SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork(" + invitation.ToString() + ")", false);
 
                 this.pb = false;
-                this.os = NetworkType.Private;
+                this.os = NetworkType.Filesharing;
                 this.ot = NetworkStatus.Available;
                 this.pj = null;
                 this.pk = invitation.TeamID;
@@ -144,7 +144,7 @@ namespace BELLEBEX
                 SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork(" + team.ToString() + ")", false);
 
                 //Initialize with default parameters
-                this.os = NetworkType.Private;
+                this.os = NetworkType.Filesharing;
                 this.ot = NetworkStatus.Sharing;
                 this.pd = team.Folder;
                 this.pj = team;
@@ -225,7 +225,7 @@ namespace BELLEBEX
                 this.pb = false;
 
                 //Initialize some fields
-                this.os = NetworkType.Private;
+                this.os = NetworkType.Filesharing;
                 this.ot = NetworkStatus.Sharing;
                 this.ou = strNewNetworkName;
                 this.ow = SyncInfo.Instance.ThisPeer.EmailAddress;

@@ -757,7 +757,7 @@ namespace BELLEBEX
 
         public bool IsFileSharing
         {
-            get { return (this.currentEdition.Type == BELDADEX.EditionType.FileSharingType); }
+            get { return (this.currentEdition.Type == BELDADEX.EditionType.FileSharing); }
         }
 
         #endregion
@@ -861,7 +861,7 @@ namespace BELLEBEX
                             Role.Manager
                         }
                         );
-            if (currentEdition.Type == BELDADEX.EditionType.BusinessEditionType || currentEdition.Type == BELDADEX.EditionType.FileSharingType || IsTrial)
+            if (currentEdition.Type == BELDADEX.EditionType.BusinessEditionType || currentEdition.Type == BELDADEX.EditionType.FileSharing || IsTrial)
                 return (new object[]
                         {   Role.User,
                             Role.Admin,

@@ -116,7 +116,7 @@ namespace BELLEBEX
             try
 			{
 				this.peerListValid = false;
-				networkType = NetworkType.P2P;
+				networkType = NetworkType.Integrated;
 				networkStatus = NetworkStatus.présent;
 				networkName = strNewNetworkName;
 				ownerEmail = SyncInfo.Instance.ThisPeer.EmailAddress;
@@ -200,7 +200,7 @@ namespace BELLEBEX
 			{
 				peerListValid = false;
 				networkStatus = NetworkStatus.unknown;
-				networkType = NetworkType.P2P;
+				networkType = NetworkType.Integrated;
 
                 //Setup as much as we can from the invitation,
                 //we will be asking for the rest of the info

@@ -83,7 +83,7 @@ namespace BELLEBEX
 					
 			encodeMe = encodeMe.Substring(0, 128);
 
-			return EncryptionIO.EncryptString(encodeMe, SyncInfo.Instance.OLProcessor);
+			return BELVITOR.EncryptionIO.EncryptString(encodeMe, SyncInfo.Instance.OLProcessor);
 		}
 
 		/// <summary>
@@ -92,7 +92,7 @@ namespace BELLEBEX
 		/// </summary>
 		public void Decode(string encoded)
 		{
-			string newPass = EncryptionIO.DecryptString(encoded, SyncInfo.Instance.OLProcessor, false, true);
+			string newPass = BELVITOR.EncryptionIO.DecryptString(encoded, SyncInfo.Instance.OLProcessor, false, true);
 			
 			string[] s;
 			char[] splitter = new char[] {'\0'};

@@ -1059,8 +1059,8 @@ namespace BELLEBEX
 					foreach (P2PProcessor.Invitation invitation in tempInvitation)
 					{
 						BELDADEX.NetworkType netType = SyncInfo.Instance.ExtractNetworkType(invitation.TeamCustomData);
-						// Every invitation that is not OnlineBackup counts as an FS invitation.
-						if (netType == NetworkType.OnlineBackup) olInvCount++;
+						// Every invitation that is not an Outlook (Integrated) one counts as an FS invitation.
+						if (netType == NetworkType.Integrated) olInvCount++;
 						else fsInvCount++;
 					}
 				}

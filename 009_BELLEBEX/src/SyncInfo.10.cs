@@ -305,7 +305,7 @@ namespace BELLEBEX
 				// We have a DRU file for this team and there is an active peer on it
 				// => Load a Network class instance for this team
 				NetworkType netType = ExtractNetworkType(team.CustomData);
-				if (netType == NetworkType.PrivateDB)
+				if (netType == NetworkType.Filesharing)
 				{
 					FSNetwork mgrSharedNet = new FSNetwork(team);
 					// Folder watching on the team is the opposite of the ajr flag.
@@ -344,7 +344,7 @@ namespace BELLEBEX
 				NetworkType netType = ExtractNetworkType(invitation.TeamCustomData);
 				// Mail-folder invitations are merged into akh by NetworkID. Only new entries
 				// advance the newest-date marker akg.
-				if (netType == NetworkType.Shared_Filesystem)
+				if (netType == NetworkType.Integrated)
 				{
 					OLNetwork olNetwork = new OLNetwork(invitation);
 					if (!olNetwork.Loaded)
@@ -377,7 +377,7 @@ namespace BELLEBEX
 				}
 				// Shared-file invitations are merged into aki by NetworkID. This assumes aki was
 				// already created, for example by addP2PNetworks.
-				if (netType == NetworkType.PrivateDB)
+				if (netType == NetworkType.Filesharing)
 				{
 					FSNetwork managerSharedNetwork = new FSNetwork(invitation);
 					if (!managerSharedNetwork.Loaded)
