@@ -922,17 +922,17 @@ namespace BELLEBEX
             #region Folders
             // If any directory doesn't exist, create it! (Except the parent directory of the EXE)
             qt=tp.IniReadValue("Folders","ConfigPath",qt);
-            // A folder is created only when the path has more than three backslash-separated parts
-            // once outer backslashes are trimmed. For example, "C:\A\B\C" splits into four parts
+            // A folder is created only when the path has more than three parts split at backslashes
+            // and at "/" on Linux, once outer backslashes are trimmed. For example, "C:\A\B\C" splits into four parts
             // and is created, while "C:\A\B" splits into three and is left alone, which keeps the
             // shallow folder holding the executable from being created here. The same test guards
             // every folder below.
-            if((!Directory.Exists(qt)) && (qt.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(qt)) && (qt.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(qt);
             }
             qw=tp.IniReadValue("Folders","NotificationPath",qw);
-            if((!Directory.Exists(qw)) && (qw.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(qw)) && (qw.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(qw);
             }
@@ -940,32 +940,32 @@ namespace BELLEBEX
             // Only the parent of the translation path is ensured, not the path itself.
             // Directory.GetParent returns null for a root path, so ToString would throw on a value
             // such as "C:\".
-            if((!Directory.Exists(Directory.GetParent(qu).ToString())) && (qu.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(Directory.GetParent(qu).ToString())) && (qu.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(Directory.GetParent(qu).ToString());
             }
             qv=tp.IniReadValue("Folders","LegitimationPath",qv);
-            if((!Directory.Exists(qv)) && (qv.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(qv)) && (qv.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(qv);
             }
             qy=tp.IniReadValue("Folders","LogPath",qy);
-            if((!Directory.Exists(qy)) && (qy.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(qy)) && (qy.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(qy);
             }
             qx=tp.IniReadValue("Folders","TempPath",qx);
-            if((!Directory.Exists(qx)) && (qx.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(qx)) && (qx.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(qx);
             }
             qz=tp.IniReadValue("Folders","TestPath",qz);
-            if((!Directory.Exists(qz)) && (qz.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(qz)) && (qz.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(qz);
             }
             ra=tp.IniReadValue("Folders","FileSharingPath",ra);
-            if((!Directory.Exists(ra)) && (ra.Trim('\\').Split('\\').Length>3))
+            if((!Directory.Exists(ra)) && (ra.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
                 System.IO.Directory.CreateDirectory(ra);
             }
