@@ -76,10 +76,13 @@ namespace BELLEBEX
         }
 
         /// <summary>
-        /// Runs the job and makes it due again one interval after it finished.
+        /// Runs the job once it is due and makes it due again one interval after it finished; a job
+        /// not yet due does nothing (the loop calls the head of its sorted list on every pass).
         /// </summary>
         public bool execute()
         {
+            if (DateTime.Now < dateTimeToCall)
+                return true;
             bool result = function(log.curLogLevel, messages, skipWhileStopped);
             dateTimeToCall = DateTime.Now.AddMilliseconds(getInterval());
             return result;
