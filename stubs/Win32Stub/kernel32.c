@@ -117,7 +117,8 @@ int GetPrivateProfileString(const wchar16 *section, const wchar16 *key, const wc
 	char *found = NULL;
 	if (data) {
 		int in = 0;
-		for (char *line = strtok(data, "\r\n"); line && !found; line = strtok(NULL, "\r\n")) {
+		char *save; /* strtok_r: the profile is read from several threads */
+		for (char *line = strtok_r(data, "\r\n", &save); line && !found; line = strtok_r(NULL, "\r\n", &save)) {
 			if (trim(line)[0] == '[') in = is_section(line, s);
 			else if (in) {
 				const char *v = key_value(line, k);
@@ -141,7 +142,8 @@ int WritePrivateProfileString(const wchar16 *section, const wchar16 *key, const 
 		const size_t none = (size_t)-1;
 		size_t n = 0, head = none, end = none, at = none; /* section header, line after the section, key line */
 		char **lines = calloc((data ? strlen(data) : 0) + 3, sizeof(char *));
-		for (char *line = data ? strtok(data, "\r\n") : NULL; line; line = strtok(NULL, "\r\n")) {
+		char *save;
+		for (char *line = data ? strtok_r(data, "\r\n", &save) : NULL; line; line = strtok_r(NULL, "\r\n", &save)) {
 			if (trim(line)[0] == '[') {
 				if (head != none && end == none) end = n;
 				if (head == none && is_section(line, s)) head = n;
