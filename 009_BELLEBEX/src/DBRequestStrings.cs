@@ -5,8 +5,9 @@ namespace BELLEBEX
     /// statement is split around a quoted literal: the text before it ends with an opening quote and
     /// the text after it starts with the closing one.
     /// SyncronizerData.sqlite holds the tables UserMessages (server notices, created here),
-    /// UpdateMessages (update notices shown, created here) and Files (synchronized files);
-    /// SNData.db holds the table Settings (ID, Name, Value).
+    /// UpdateMessages (update notices shown, created here) and Files (synchronized files; nothing
+    /// in the repo writes or creates it, so the statistics read 0); SNData.db holds the table
+    /// Settings (ID, Name, Value), created when RebuildSQLiteDatabase finds no database at start.
     /// </summary>
     public static class DBRequestStrings
     {
@@ -23,7 +24,7 @@ namespace BELLEBEX
         public const string s3 = "UPDATE UserMessages SET Displayed = 1 WHERE ID = '";
         public const string s4 = "'";
         public const string s5 = "ERROR DatabaseIO: ";
-        public const string s6 = "StoreUserMessage: database not found: ";
+        public const string s6 = "StoreUserMessage: creating the database ";
         public const string s7 = "CREATE TABLE UserMessages (RowID INTEGER PRIMARY KEY AUTOINCREMENT, ID TEXT, StartTime TEXT, EndTime TEXT, Duration TEXT, Message TEXT, Type TEXT, Style TEXT, Shown TEXT, Buttons TEXT, Inients TEXT, Schedule TEXT, Displayed INTEGER NOT NULL DEFAULT 0)";
         public const string s8 = "SELECT ID FROM UserMessages WHERE ID = '";
         public const string s9 = "INSERT INTO UserMessages (ID, StartTime, EndTime, Message, Duration, Type, Style, Shown, Buttons, Inients) VALUES ('";
@@ -41,7 +42,7 @@ namespace BELLEBEX
         public const string s20 = "' WHERE ID = '";
 
         // update notices (SyncronizerData.sqlite)
-        public const string s21 = "StoreUpdateMessageShown: database not found: ";
+        public const string s21 = "StoreUpdateMessageShown: creating the database ";
         public const string s22 = "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = 'UpdateMessages'";
         public const string s23 = "CREATE TABLE UpdateMessages (Version TEXT PRIMARY KEY, ShownCount INTEGER NOT NULL DEFAULT 0, LastShown TEXT)";
         public const string s24 = "SELECT Version FROM UpdateMessages WHERE Version = '";
@@ -57,6 +58,7 @@ namespace BELLEBEX
         public const string s32 = "VACUUM";
 
         // SNData.db
+        public const string s77 = "CREATE TABLE IF NOT EXISTS Settings (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT UNIQUE, Value TEXT)";
         public const string s33 = "UpdateWrongFileVersion: checking the database";
         public const string s34 = "PRAGMA integrity_check";
         public const string s35 = "ERROR UpdateWrongFileVersion: ";

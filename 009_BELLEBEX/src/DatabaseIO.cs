@@ -274,13 +274,10 @@ namespace BELLEBEX
                 SQLiteConnection conn = null;
                 SQLiteCommand command = null;
 
-                if (File.Exists(databasePath))
-                    conString = @"Data Source=" + databasePath + ";Pooling=true;FailIfMissing=false";
-                else
-                {
+                // A missing database is created by the open below (FailIfMissing=false).
+                if (!File.Exists(databasePath))
                     SyncInfo.Instance.InfoLog.Write(DBRequestStrings.s6 + databasePath, true);
-                    return;
-                }
+                conString = @"Data Source=" + databasePath + ";Pooling=true;FailIfMissing=false";
 
                 try
                 {
@@ -344,13 +341,10 @@ namespace BELLEBEX
                 SQLiteConnection conn = null;
                 SQLiteCommand command = null;
 
-                if (File.Exists(databasePath))
-                    conString = @"Data Source=" + databasePath + ";Pooling=true;FailIfMissing=false";
-                else
-                {
+                // A missing database is created by the open below (FailIfMissing=false).
+                if (!File.Exists(databasePath))
                     SyncInfo.Instance.InfoLog.Write(DBRequestStrings.s21 + databasePath, true);
-                    return;
-                }
+                conString = @"Data Source=" + databasePath + ";Pooling=true;FailIfMissing=false";
 
                 try
                 {
@@ -739,10 +733,8 @@ namespace BELLEBEX
             SQLiteConnection conn = null;
             SQLiteCommand command = null;
 
-            if (File.Exists(databasePath))
-                conString = @"Data Source=" + databasePath + ";Pooling=true;FailIfMissing=false";
-            else
-                return;
+            // A missing database is created by the open (FailIfMissing=false), with its settings table.
+            conString = @"Data Source=" + databasePath + ";Pooling=true;FailIfMissing=false";
 
             try
             {
@@ -751,6 +743,8 @@ namespace BELLEBEX
                 conn.Open();
                 command = new SQLiteCommand();
                 command.Connection = conn;
+                command.CommandText = DBRequestStrings.s77;
+                command.ExecuteNonQuery();
 
                 #region check when the vacuum was executed the last time
 

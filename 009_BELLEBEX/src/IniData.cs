@@ -736,7 +736,8 @@ namespace BELLEBEX
             // becomes "C:\App\temporary". A trailing separator on configPath would produce a
             // doubled one.
             qx=configPath+Path.DirectorySeparatorChar+"temporary";
-            qt=configPath+Path.DirectorySeparatorChar+"config";
+            // "Config", as SyncInfo names the folder of this file (one folder on a case-sensitive file system too).
+            qt=configPath+Path.DirectorySeparatorChar+"Config";
             // QueryMonitor is given the same path as ConfigPath.
             qs=qt;
             qw=configPath+Path.DirectorySeparatorChar+"notification";

@@ -23,7 +23,7 @@ namespace BELLEBEX.Tests
             ini.ReadIniFile();
 
             Assert.Equal("Deutsch", ini.Language);
-            Assert.Equal(Path.Combine(root, "config"), ini.ConfigPath);
+            Assert.Equal(Path.Combine(root, "Config"), ini.ConfigPath);
             Assert.Equal(ini.ConfigPath, ini.VersionDBPath);
             Assert.Equal(Path.Combine(root, "logs", "OSLog.txt"), ini.OSLogFile);
             Assert.Equal(2, ini.SNLogLevel);
