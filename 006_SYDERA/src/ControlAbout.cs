@@ -15,7 +15,7 @@ namespace SYDERA
         private Label pleaseVisit;
         private LinkLabel reportBugLink;
         private PictureBox supportCenterLogo;
-        private Label version;
+        internal Label version;
 
         public ControlAbout()
         {

@@ -17,6 +17,9 @@ namespace SYDERA {
 		internal Label lblSoftwareSecurity;
 		internal LinkLabel lnkUpgradePlan;
 		internal RichTextBox rctxtLicense;
+		// The edition box of the wizard's licence page: a panel with the edition caption in it.
+		internal Panel panelEditionBullet;
+		internal Label labelInsidePanel;
 		private Container components;
 
 		public ControlLicenseInfo() {
@@ -42,7 +45,17 @@ namespace SYDERA {
 			this.lblSoftwareSecurity = new Label();
 			this.lnkUpgradePlan = new LinkLabel();
 			this.rctxtLicense = new RichTextBox();
+			this.panelEditionBullet = new Panel();
+			this.labelInsidePanel = new Label();
 			this.SuspendLayout();
+			this.panelEditionBullet.Location = new Point(8, 296);
+			this.panelEditionBullet.Size = new Size(413, 34);
+			this.panelEditionBullet.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+			this.panelEditionBullet.Name = "panelEditionBullet";
+			this.labelInsidePanel.Location = new Point(4, 8);
+			this.labelInsidePanel.Size = new Size(400, 20);
+			this.labelInsidePanel.Name = "labelInsidePanel";
+			this.panelEditionBullet.Controls.Add(this.labelInsidePanel);
 			this.lnkLblCheckUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.lnkLblCheckUpdate.BackColor = Color.Transparent;
 			this.lnkLblCheckUpdate.Font = new Font("微软雅黑", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
@@ -126,6 +139,7 @@ namespace SYDERA {
 			this.AutoScaleDimensions = new SizeF(96F, 96F);
 			this.AutoScaleMode = AutoScaleMode.Dpi;
 			this.BackColor = Color.White;
+			this.Controls.Add(this.panelEditionBullet);
 			this.Controls.Add(this.rctxtLicense);
 			this.Controls.Add(this.lnkUpgradePlan);
 			this.Controls.Add(this.lblSoftwareSecurity);

@@ -356,15 +356,15 @@ namespace SYDERA
         // Creating a folder always allows editing. Modifying allows editing for an admin-licensed
         // parent-role folder. A free licence re-locks it (bQuotaDefaults true) even when the admin
         // branch cleared it, because this check runs second.
-        if (this.WD.wdAction == WizardDialog.WizardAction.CreateSyncFolder)
+        if (this.WD.dropboxOperationType == WizardDialog.OperationType.CreateSyncFolder)
         {
           this.bQuotaDefaults = false;
         }
-        else if (this.WD.wdAction == WizardDialog.WizardAction.ModifyFolderQuota)
+        else if (this.WD.dropboxOperationType == WizardDialog.OperationType.ModifyFolderQuota)
         {
           if (GUIInterface.Instance.License.AdminAllowed == true)
           {
-            if (this.WD.oDataForBackup.SyncFolderData.Role == BELDADEX.Role.Parent)
+            if (this.WD.wizdata_.InviterNetwork.Role == BELDADEX.Role.Parent)
             {
               this.bQuotaDefaultsVP = true;
               this.bQuotaDefaults = false;
@@ -534,12 +534,12 @@ namespace SYDERA
           this.lblDiskRemaining.Font = new System.Drawing.Font(this.lblDiskRemaining.Font.FontFamily, this.lblDiskRemaining.Font.Size, System.Drawing.FontStyle.Bold);
           // Next is both disabled and hidden, so the wizard cannot move past this page while free
           // space is short.
-          this.WD.btnNext.Enabled = false;
-          this.WD.btnNext.Visible = false;
+          this.WD.buttonNext.Enabled = false;
+          this.WD.buttonNext.Visible = false;
         }
 
         // If the quota they have already created on the sync folder is over the default, then the values start out RED
-        if (this.WD.wdAction == WizardDialog.WizardAction.ModifyFolderQuota && this.dQuotaSize <= System.Convert.ToDouble(this.lFolderSize) && this.dQuotaSize != 0)
+        if (this.WD.dropboxOperationType == WizardDialog.OperationType.ModifyFolderQuota && this.dQuotaSize <= System.Convert.ToDouble(this.lFolderSize) && this.dQuotaSize != 0)
         {
           this.lblspacelimit.ForeColor = System.Drawing.Color.Red;
           this.lblspacelimit.Font = new System.Drawing.Font(this.lblDiskRemaining.Font.FontFamily, this.lblDiskRemaining.Font.Size, System.Drawing.FontStyle.Bold);
@@ -688,7 +688,7 @@ namespace SYDERA
 
         double dCheckFileSize1 = System.Convert.ToDouble(dTempFolderSize * dQuotaCalc);
         long lQuotaFolderSize = 0;
-        double dOrigFolderSize = System.Convert.ToDouble(this.WD.oDataForBackup.SyncFolderData.QuotaSize);
+        double dOrigFolderSize = System.Convert.ToDouble(this.WD.wizdata_.InviterNetwork.QuotaSize);
         double dDisplayValue = 0;
         double dFolderSize = 0;
         double dTextValue = System.Convert.ToDouble(this.tbQuotaSize.Text);

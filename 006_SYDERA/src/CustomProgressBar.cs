@@ -21,12 +21,20 @@ namespace SYDERA
         public Color HighlightColor { get; set; } = Color.White;
         public Color GlowColor { get; set; } = Color.White;
 
+        /// <summary>The full scale and the part filled (the licence page: days of the trial, the day it is on); with
+        /// no scale the bar is drawn full.</summary>
+        public int MaxValue { get { return maxValue; } set { maxValue = value; Invalidate(); } }
+        public int Value { get { return barValue; } set { barValue = value; Invalidate(); } }
+        private int maxValue;
+        private int barValue;
+
         protected override void OnPaint(PaintEventArgs e)
         {
             Rectangle r = new Rectangle(0, 0, Width - 1, Height - 1);
             if (r.Width <= 0 || r.Height <= 0) return;
+            Rectangle filled = maxValue > 0 ? new Rectangle(r.X, r.Y, r.Width * System.Math.Max(0, System.Math.Min(barValue, maxValue)) / maxValue, r.Height) : r;
             using (LinearGradientBrush bar = new LinearGradientBrush(r, StartColor, EndColor, LinearGradientMode.Horizontal))
-                e.Graphics.FillRectangle(bar, r);
+                if (filled.Width > 0) e.Graphics.FillRectangle(bar, filled);
             Rectangle upper = new Rectangle(r.X, r.Y, r.Width, r.Height / 2 + 1);
             using (LinearGradientBrush shine = new LinearGradientBrush(upper, Color.FromArgb(120, HighlightColor), Color.FromArgb(0, HighlightColor), LinearGradientMode.Vertical))
                 e.Graphics.FillRectangle(shine, upper);

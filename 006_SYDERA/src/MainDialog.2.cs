@@ -93,7 +93,7 @@ namespace SYDERA
                 Cursor = Cursors.Default;
                 ceeDialog = new WizardDialog(this);
                 ceeDialog.dropboxOperationType = WizardDialog.OperationType.ChangeProxyConfig;
-                ceeDialog.wizardData.serverNetwork = network;
+                ceeDialog.wizdata_.InviterNetwork = network;
                 ceeDialog.ShowDialog(this);
             }
             catch (Exception er)
@@ -158,7 +158,7 @@ namespace SYDERA
                 GuiCacheNetwork currentNetwork = FindNetwork(arp, false);
                 WizardDialog ceeDialog = new WizardDialog(this);
                 ceeDialog.dropboxOperationType = WizardDialog.OperationType.AddFolders;
-                ceeDialog.wizardData.serverNetwork = currentNetwork;
+                ceeDialog.wizdata_.InviterNetwork = currentNetwork;
                 ceeDialog.ShowDialog(this);
             }
             catch (Exception er)
@@ -372,14 +372,14 @@ namespace SYDERA
                 return;
             WizardDialog pd = new WizardDialog(this);
             pd.dropboxOperationType = WizardDialog.OperationType.ShowLicense;
-            pd.licenseStruct.licenseType = licenseType;
-            pd.licenseStruct.licenseOperationType = LicenseDialogType.Notification;
+            pd.licenseDialog_.Type = licenseType;
+            pd.licenseDialog_.Operation = LicenseDialogType.Notification;
             if (text == LHelp.nl15("ç]RSÏÛB[5¿ÜêX¼6¼SæÐÛÃ4¼3¼ÐÛËåÐÛMçÔÇÜÏõÏ¬¨E¿ÚÖÞP¼7¼n/0/0VÎC[#ÐÛÎc¨RSÛMx£[yçÏQxÍstegèçJpTJªq]çÉæIÇç¨NC[ÃçÜÍkÜ:¿ÜêX¼5¼¨Í¨]çÜ[xÍstJÀøçÙHé¨ÇæËCèÃç»käJ4¦äèåøydsücègý¨ÕKøçî?hëő"))
             {
                 pd.fromLicenseDlg = true;
                 text = string.Empty;
             }
-            pd.licenseStruct.notificationMessage = text;
+            pd.licenseDialog_.Message = text;
             pd.ShowDialog();
         }
 

@@ -134,7 +134,7 @@ namespace SYDERA
 				{
 					WizardDialog wizardDialog = new WizardDialog(this)
 					{
-						CurrentPage = WizardDialog.WizardPage.AddOutlookNetwork
+						dropboxOperationType = WizardDialog.OperationType.Outlook
 					};
 					wizardDialog.ShowDialog(this);
 				}
@@ -175,7 +175,7 @@ namespace SYDERA
 				{
 					WizardDialog wizardDialog = new WizardDialog(this)
 					{
-						CurrentPage = WizardDialog.WizardPage.AddFolderNetwork
+						dropboxOperationType = WizardDialog.OperationType.CreateOLNetwork
 					};
 					wizardDialog.ShowDialog(this);
 				}
@@ -313,9 +313,9 @@ namespace SYDERA
 			{
 				WizardDialog wizardDialog = new WizardDialog(this)
 				{
-					CurrentPage = WizardDialog.WizardPage.Invitation
+					dropboxOperationType = WizardDialog.OperationType.JoinOLNetwork
 				};
-				wizardDialog.NetworkSettings.oInitializedNetwork = oNetwork;
+				wizardDialog.wizdata_.InviterNetwork = oNetwork;
 				wizardDialog.ShowDialog(this);
 				// The list for the network's type is refreshed after the wizard, whatever the
 				// wizard's result.
@@ -346,9 +346,9 @@ namespace SYDERA
 			{
 				WizardDialog wizardDialog = new WizardDialog(this)
 				{
-					CurrentPage = WizardDialog.WizardPage.ConfigureNetwork
+					dropboxOperationType = WizardDialog.OperationType.ModifyFolderQuota
 				};
-				wizardDialog.NetworkSettings.oInitializedNetwork = oNetwork;
+				wizardDialog.wizdata_.InviterNetwork = oNetwork;
 				wizardDialog.ShowDialog(this);
 				if (oNetwork.Type != NetworkType.Outlook)
 				{
@@ -437,7 +437,7 @@ namespace SYDERA
 		{
 			WizardDialog wizardDialog = new WizardDialog(this)
 			{
-				CurrentPage = WizardDialog.WizardPage.Registration
+				dropboxOperationType = WizardDialog.OperationType.WelcomePage
 			};
 			wizardDialog.ShowDialog(this);
 		}

@@ -47,7 +47,7 @@ namespace SYDERA
         /// <summary>Raised while the wizard that adds a mail-client network is open.</summary>
         internal bool isCreatingNetwork;
 
-        private readonly SyncService ark;
+        internal readonly SyncService ark;
         private LanguageIO arn;
         private ToolTip arf;
         private WaitDialog art;
@@ -190,7 +190,7 @@ namespace SYDERA
         /// <summary>
         /// Shows the detail view of a network in place of the lists: its name at the top, its folders and members.
         /// </summary>
-        private void InitNetworkDetailUI(string name, string id, NetworkType type, bool show)
+        internal void InitNetworkDetailUI(string name, string id, NetworkType type, bool show)
         {
             arp = id;
             arv = true;
@@ -281,9 +281,9 @@ namespace SYDERA
                 return;
             WizardDialog wizardDialog = new WizardDialog(this)
             {
-                CurrentPage = WizardDialog.WizardPage.InviteOthers
+                CurrentPage = WizardDialog.local.InviteOthers
             };
-            wizardDialog.NetworkSettings.oInitializedNetwork = network;
+            wizardDialog.wizdata_.InviterNetwork = network;
             wizardDialog.ShowDialog(this);
         }
 
@@ -340,7 +340,7 @@ namespace SYDERA
         {
             WizardDialog wizardDialog = new WizardDialog(this)
             {
-                CurrentPage = WizardDialog.WizardPage.AboutBox
+                CurrentPage = WizardDialog.local.AboutBox
             };
             wizardDialog.ShowDialog(this);
         }

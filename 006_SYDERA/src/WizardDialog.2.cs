@@ -22,6 +22,7 @@ namespace SYDERA
         /// </summary>
         private void NavigateTolocal(local e)
         {
+            CurrentPage = e;
             GUIInterface.Instance.WriteLog("dialog" + e.ToString() + TRANSPARENT, false);
 
             // The previous page's controls are removed before the new page is built.
@@ -230,9 +231,9 @@ namespace SYDERA
                         labelTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo945);
                         ControlGetStarted.instructionsLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo302) + " " + GUIInterface.Instance.GetUserName() + ".";
                         ControlGetStarted.step1Label.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo304);
-                        ControlGetStarted.step1defaultRadio.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo234);
+                        ControlGetStarted.customRadio.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo234);
                         ControlGetStarted.step1defaultLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo377);
-                        ControlGetStarted.step1customRadio.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo235);
+                        ControlGetStarted.integrateOutlookRadioButton.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo235);
                         ControlGetStarted.step1customLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo378);
                         ControlGetStarted.step1advancedLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo946);
                         ControlGetStarted.integrateOutlookLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo947);
@@ -608,12 +609,12 @@ namespace SYDERA
                     {
                         //select folders
                         ControlOLDefaultFolders cDefFolder = new ControlOLDefaultFolders();
-                        cDefFolder.labelTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo227);
-                        cDefFolder.useExist.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo79);
-                        cDefFolder.createNew.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo132);
-                        cDefFolder.hint1.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo49);
-                        cDefFolder.hint2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo109);
-                        cDefFolder.hint.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo606);
+                        cDefFolder.m_oLabel1.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo227);
+                        cDefFolder.m_oRadBtnWCopy.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo79);
+                        cDefFolder.m_oRadBtnPCopy.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo132);
+                        cDefFolder.m_oLblOpera.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo49);
+                        cDefFolder.m_oLblWorkspace.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo109);
+                        cDefFolder.m_oLinkToRestoreAll.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo606);
 
                         try
                         {
@@ -621,14 +622,14 @@ namespace SYDERA
                             // Pictures come from the active language's paths under the bin folder.
                             // If either picture fails to load, both fall back to the embedded
                             // English images.
-                            cDefFolder.pictureBox2.Image = Image.FromFile(GUIInterface.Instance.GetBinDir() + Path.DirectorySeparatorChar + lang.PicCreateNewPath);
-                            cDefFolder.pictureBox1.Image = Image.FromFile(GUIInterface.Instance.GetBinDir() + Path.DirectorySeparatorChar + lang.PicUseExistingPath);
+                            cDefFolder.m_oPicOpera.Image = Image.FromFile(GUIInterface.Instance.GetBinDir() + Path.DirectorySeparatorChar + lang.PicCreateNewPath);
+                            cDefFolder.m_oPicWksp.Image = Image.FromFile(GUIInterface.Instance.GetBinDir() + Path.DirectorySeparatorChar + lang.PicUseExistingPath);
                         }
                         catch (Exception ex)
                         {
                             GUIInterface.Instance.WriteLog("Error while loading language pictures " + ex.ToString(), true);
-                            cDefFolder.pictureBox2.Image = new Bitmap(this.GetType(), "olcreate_en.jpg");
-                            cDefFolder.pictureBox1.Image = new Bitmap(this.GetType(), "olyes_en.jpg");
+                            cDefFolder.m_oPicOpera.Image = new Bitmap(this.GetType(), "olcreate_en.jpg");
+                            cDefFolder.m_oPicWksp.Image = new Bitmap(this.GetType(), "olyes_en.jpg");
                         }
                         // Back appears only if the user actually picked the profile or the store
                         // by hand. If both were chosen automatically, there is no earlier page to
@@ -643,17 +644,17 @@ namespace SYDERA
                         }
                         SetPage(cDefFolder);
                         MainPanel = cDefFolder;
-                        cDefFolder.createNew.Checked = true;
-                        if (cDefFolder.createNew.CanFocus)
+                        cDefFolder.m_oRadBtnPCopy.Checked = true;
+                        if (cDefFolder.m_oRadBtnPCopy.CanFocus)
                         {
-                            cDefFolder.createNew.Focus();
+                            cDefFolder.m_oRadBtnPCopy.Focus();
                         }
                         if (startMode_ == StartMode.Restart && outlookSetup_.OverWrite)
                         {
-                            cDefFolder.createNew.Checked = true;
-                            if (cDefFolder.createNew.CanFocus)
+                            cDefFolder.m_oRadBtnPCopy.Checked = true;
+                            if (cDefFolder.m_oRadBtnPCopy.CanFocus)
                             {
-                                cDefFolder.createNew.Focus();
+                                cDefFolder.m_oRadBtnPCopy.Focus();
                             }
                         }
                     }
@@ -928,8 +929,8 @@ namespace SYDERA
                         // size selects the manager-name message.
                         if (remainDownloadSize != null && remainDownloadSize.Length > 0)
                         {
-                            cOLDownloadProgress.labelDownloadProgressDes2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo269);
-                            cOLDownloadProgress.labelDownloadProgressRemained.Text = remainDownloadSize;
+                            cOLDownloadProgress.m_oLblMsgHeader.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo269);
+                            cOLDownloadProgress.m_oLbl_ODoneDldWindowActor.Text = remainDownloadSize;
                         }
                         else
                         {
@@ -937,8 +938,8 @@ namespace SYDERA
                             // String.Replace matches "Outlook.* " literally, not as a pattern, and
                             // puts the manager's user name in its place.
                             outlook = outlook.Replace("Outlook.* ", GUIInterface.Instance.GetManagerUserName(wizdata_.InviterNetwork.ID));
-                            cOLDownloadProgress.labelDownloadProgressDes2.Text = outlook;
-                            cOLDownloadProgress.labelDownloadProgressRemained.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo293);
+                            cOLDownloadProgress.m_oLblMsgHeader.Text = outlook;
+                            cOLDownloadProgress.m_oLbl_ODoneDldWindowActor.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo293);
                         }
 
                         SetStartPage(WizardButtons.Finish, false);
@@ -1365,15 +1366,15 @@ namespace SYDERA
                             // Column widths come from measuring each header text with the list
                             // font, plus 10 to 12 pixels of padding. Reading Handle forces the
                             // list view's window to be created.
-                            System.Drawing.Graphics formGraphics = System.Drawing.Graphics.FromHwnd(cAbout.listView1.Handle);
+                            System.Drawing.Graphics formGraphics = System.Drawing.Graphics.FromHwnd(cAbout.infoList.Handle);
                             SizeF col1, col2, col3;
                             col3 = new SizeF();
-                            col1 = formGraphics.MeasureString("FILE NAME", cAbout.listView1.Font);
-                            col2 = formGraphics.MeasureString("VERSION", cAbout.listView1.Font);
-                            col3 = formGraphics.MeasureString("MODIFIED DATE", cAbout.listView1.Font);
-                            cAbout.listView1.Columns.Add("FILE NAME", Convert.ToInt16(col1.Width) + 10, HorizontalAlignment.Left);
-                            cAbout.listView1.Columns.Add("VERSION", Convert.ToInt16(col2.Width) + 12, HorizontalAlignment.Left);
-                            cAbout.listView1.Columns.Add("MODIFIED DATE", Convert.ToInt16(col3.Width) + 10, HorizontalAlignment.Left);
+                            col1 = formGraphics.MeasureString("FILE NAME", cAbout.infoList.Font);
+                            col2 = formGraphics.MeasureString("VERSION", cAbout.infoList.Font);
+                            col3 = formGraphics.MeasureString("MODIFIED DATE", cAbout.infoList.Font);
+                            cAbout.infoList.Columns.Add("FILE NAME", Convert.ToInt16(col1.Width) + 10, HorizontalAlignment.Left);
+                            cAbout.infoList.Columns.Add("VERSION", Convert.ToInt16(col2.Width) + 12, HorizontalAlignment.Left);
+                            cAbout.infoList.Columns.Add("MODIFIED DATE", Convert.ToInt16(col3.Width) + 10, HorizontalAlignment.Left);
 
                             System.Reflection.AssemblyName assemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName();
                             string filePath = assemblyName.CodeBase.Substring(8);
@@ -1387,7 +1388,7 @@ namespace SYDERA
                                 );
                             item1.SubItems.Add(File.GetLastWriteTime(filePath).ToString("yyyy-MM-dd HH:mm"));
 
-                            cAbout.listView1.Items.Add(item1);
+                            cAbout.infoList.Items.Add(item1);
                             // The product version omits a zero build part. Example: 5.2.0 is shown
                             // as "5.2" and 5.2.3 as "5.2.3". This value becomes the version label
                             // below.
@@ -1408,7 +1409,7 @@ namespace SYDERA
                                 + "." + myFileVersionInfo.FileBuildPart + "." + myFileVersionInfo.FilePrivatePart
                                 );
                             item1.SubItems.Add(File.GetLastWriteTime(filePath).ToString("yyyy-MM-dd HH:mm"));
-                            cAbout.listView1.Items.Add(item1);
+                            cAbout.infoList.Items.Add(item1);
 
                             System.Version netVersion;
                             // A failure inside this block loses only the manager row. The
@@ -1458,7 +1459,7 @@ namespace SYDERA
                                      + "." + myFileVersionInfo.FileBuildPart + "." + myFileVersionInfo.FilePrivatePart
                                      );
                                 item1.SubItems.Add(File.GetLastWriteTime(filePath).ToString("yyyy-MM-dd HH:mm"));
-                                cAbout.listView1.Items.Add(item1);
+                                cAbout.infoList.Items.Add(item1);
                             }
                             catch (Exception)
                             {
@@ -1471,7 +1472,7 @@ namespace SYDERA
                                 + "." + myFileVersionInfo.FileBuildPart + "." + myFileVersionInfo.FilePrivatePart
                                 );
                             item1.SubItems.Add(File.GetLastWriteTime(filePath).ToString("yyyy-MM-dd HH:mm"));
-                            cAbout.listView1.Items.Add(item1);
+                            cAbout.infoList.Items.Add(item1);
 
                             filePath = GUIInterface.Instance.GetBinDir() + Path.DirectorySeparatorChar + "BELDADEX.dll";
                             myFileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(filePath);
@@ -1480,7 +1481,7 @@ namespace SYDERA
                                 + "." + myFileVersionInfo.FileBuildPart + "." + myFileVersionInfo.FilePrivatePart
                                 );
                             item1.SubItems.Add(File.GetLastWriteTime(filePath).ToString("yyyy-MM-dd HH:mm"));
-                            cAbout.listView1.Items.Add(item1);
+                            cAbout.infoList.Items.Add(item1);
 
                             item1 = new ListViewItem(".NET");
                             // Environment.Version is the version of the running common language
@@ -1491,7 +1492,7 @@ namespace SYDERA
                                 + "." + netVersion.Build + "." + netVersion.Revision
                                 );
 
-                            cAbout.listView1.Items.Add(item1);
+                            cAbout.infoList.Items.Add(item1);
                         }
                         catch (Exception e1)
                         {
@@ -1500,7 +1501,7 @@ namespace SYDERA
 
                         // If anything above throws before the product version is read, `temp`
                         // stays empty and the label shows "Version: " alone.
-                        cAbout.labelVersion.Text = "Version: " + temp;
+                        cAbout.version.Text = "Version: " + temp;
                     }
                     break;
                       
@@ -1535,8 +1536,8 @@ namespace SYDERA
                         MainPanel = cLicense;
                         // A LinkArea of length 0 leaves these labels without an active link until
                         // a template supplies one.
-                        cLicense.labelPhrase4.LinkArea = new LinkArea(0, 0);
-                        cLicense.labelChangesNote.LinkArea = new LinkArea(0, 0);
+                        cLicense.lnkLblCheckUpdate.LinkArea = new LinkArea(0, 0);
+                        cLicense.lnkUpdateNotification.LinkArea = new LinkArea(0, 0);
                         cLicense.panelEditionBullet.SendToBack();
                         cLicense.labelInsidePanel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo416);
                         // TRANSPARENT wraps the edition text on both sides. The trial suffix is
@@ -1561,42 +1562,42 @@ namespace SYDERA
 
                         val += TRANSPARENT;
 
-                        cLicense.labelPhrase1.Text = val;
+                        cLicense.lblLicensePlan.Text = val;
 
                         if (GUIInterface.Instance.License.IsPerpetual)
                         {
-                            cLicense.labelPhrase3.Visible = false;
-                            cLicense.labelPhrase5.Visible = false;
-                            cLicense.labelUpgradePerpetual.Visible = true;
+                            cLicense.lblCurrentVersion.Visible = false;
+                            cLicense.lblCurrentVersionValue.Visible = false;
+                            cLicense.lnkUpgradePlan.Visible = true;
                             string text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo545);
                             // The same marker scheme as the agreement link. Here the end offset is
                             // subtracted inside the LinkArea length instead of from endIndex.
                             int startIndex = text.IndexOf(LLNK_REP);
                             int endIndex = text.LastIndexOf(LLNK_REP);
                             text = text.Replace(LLNK_REP, string.Empty);
-                            cLicense.labelUpgradePerpetual.Text = text;
+                            cLicense.lnkUpgradePlan.Text = text;
 
                             if (startIndex != -1 && endIndex != -1)
                             {
                                 if (startIndex < endIndex)
                                 {
-                                    cLicense.labelUpgradePerpetual.LinkArea = new LinkArea(startIndex, (endIndex - startIndex) - 6);
+                                    cLicense.lnkUpgradePlan.LinkArea = new LinkArea(startIndex, (endIndex - startIndex) - 6);
                                 }
                             }
                         }
                         else
                         {
-                            cLicense.labelUpgradePerpetual.Visible = false;
-                            cLicense.labelPhrase3.Visible = true;
-                            cLicense.labelPhrase5.Visible = true;
+                            cLicense.lnkUpgradePlan.Visible = false;
+                            cLicense.lblCurrentVersion.Visible = true;
+                            cLicense.lblCurrentVersionValue.Visible = true;
 
                             if (GUIInterface.Instance.License.IsTrial)
                             {
-                                cLicense.labelPhrase3.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo546);
+                                cLicense.lblCurrentVersion.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo546);
                             }
                             else
                             {
-                                cLicense.labelPhrase3.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo547);
+                                cLicense.lblCurrentVersion.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo547);
                             }
 
                             // A non-positive day count is checked a second time after a one-second
@@ -1613,15 +1614,15 @@ namespace SYDERA
                             {
                                 string days2 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo549);
                                 days2 = days2 + TRANSPARENT + GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo250) + TRANSPARENT;
-                                cLicense.labelPhrase5.Text = days2;
-                                cLicense.labelPhrase3.Visible = true;
-                                cLicense.labelPhrase5.ForeColor = Color.Red;
-                                cLicense.labelPhrase3.ForeColor = Color.Red;
-                                (parentForm_ as MainDialog).OnLicenseExpired();
+                                cLicense.lblCurrentVersionValue.Text = days2;
+                                cLicense.lblCurrentVersion.Visible = true;
+                                cLicense.lblCurrentVersionValue.ForeColor = Color.Red;
+                                cLicense.lblCurrentVersion.ForeColor = Color.Red;
+                                (parentForm_ as MainDialog).RefreshLicenseInformation();
                             }
                             else if (daysLeft > days)
                             {
-                                cLicense.labelPhrase5.Text = daysLeft.ToString();
+                                cLicense.lblCurrentVersionValue.Text = daysLeft.ToString();
                             }
                             else
                             {
@@ -1631,16 +1632,16 @@ namespace SYDERA
                                 string days2 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo550);
                                 days2 = days2.Replace("###", daysUsed.ToString());
                                 days2 = days2.Replace("yyy", days.ToString());
-                                cLicense.labelPhrase5.Text = days2;
+                                cLicense.lblCurrentVersionValue.Text = days2;
                             }
                         }
 
                         string text1 = string.Empty;
-                        LinkLabel active = cLicense.labelChangesNote;
+                        LinkLabel active = cLicense.lnkUpdateNotification;
 
                         if (GUIInterface.Instance.License.IsTrial)
                         {
-                            cLicense.labelPhrase2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo552);
+                            cLicense.lblLicensedTo.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo552);
 
                             text1 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo555);
                             // Finds the link inside the trial note with the same markers. The
@@ -1679,7 +1680,7 @@ namespace SYDERA
                                 cbDNR_ = new CheckBox();
                                 // The checkbox is placed 110 pixels below the bottom edge of
                                 // labelPhrase2.
-                                cbDNR_.Location = new Point(cLicense.labelPhrase2.Location.X, cLicense.labelPhrase2.Location.Y + cLicense.labelPhrase2.Size.Height + 110);
+                                cbDNR_.Location = new Point(cLicense.lblLicensedTo.Location.X, cLicense.lblLicensedTo.Location.Y + cLicense.lblLicensedTo.Size.Height + 110);
                                 cbDNR_.Size = new Size(200, 26);
                                 cbDNR_.Checked = false;
                                 cbDNR_.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1029);
@@ -1687,7 +1688,7 @@ namespace SYDERA
                                 cbDNR_.BringToFront();
                             }
 
-                            cLicense.labelPhrase2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo554);
+                            cLicense.lblLicensedTo.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo554);
 
                             text1 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo556);
 
@@ -1718,31 +1719,31 @@ namespace SYDERA
                                         labelTitle.Size = new Size(labelTitle.Size.Width + 30, labelTitle.Size.Height);
                                         labelTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo999);
 
-                                        cLicenseNew.labelLink.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1000);
-                                        cLicenseNew.labelLink.LinkArea = new LinkArea(0, 0);
+                                        cLicenseNew.lnkLblCheckUpdate.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1000);
+                                        cLicenseNew.lnkLblCheckUpdate.LinkArea = new LinkArea(0, 0);
 
-                                        cLicenseNew.labelCaption1.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1001);
-                                        cLicenseNew.labelCaption2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1002);
-                                        cLicenseNew.labelTrialDays.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1003);
+                                        cLicenseNew.lblDeviceLimit.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1001);
+                                        cLicenseNew.lblSyncJob.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1002);
+                                        cLicenseNew.lblLicensedTo.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1003);
                                         // Same day arithmetic as above, here feeding the progress
                                         // bar. Its MaxValue is the total number of days and its
                                         // Value is the current day.
                                         int daysUsed = (days - daysLeft) + 1;
-                                        cLicenseNew.progressBarDaysUsed.MaxValue = days;
-                                        cLicenseNew.progressBarDaysUsed.Value = daysUsed;
+                                        cLicenseNew.CPbar_License.MaxValue = days;
+                                        cLicenseNew.CPbar_License.Value = daysUsed;
 
                                         string days2 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo550);
                                         days2 = days2.Replace("###", daysUsed.ToString());
                                         days2 = days2.Replace("yyy", days.ToString());
 
-                                        cLicenseNew.labelProgressTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo546);
-                                        cLicenseNew.labelProgressTitle.Text = cLicenseNew.labelProgressTitle.Text + " " + days2;
+                                        cLicenseNew.lblPlan.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo546);
+                                        cLicenseNew.lblPlan.Text = cLicenseNew.lblPlan.Text + " " + days2;
                                         SetStartPage(WizardButtons.TrialLicense, false);
                                     }
                                     else if (GUIInterface.Instance.License.IsTimeLimited)
                                     {
                                         string num1 = daysLeft.ToString();
-                                        cLicense.labelPhrase5.Text = num1;
+                                        cLicense.lblCurrentVersionValue.Text = num1;
                                     }
                                 }
                                 break;
@@ -1753,8 +1754,8 @@ namespace SYDERA
                                     // break.
                                     text1 = string.Empty;
                                     text1 = licenseDialog_.Message + "\r\n" + text1;
-                                    cLicense.labelPhrase4.Visible = false;
-                                    active = cLicense.labelChangesNote;
+                                    cLicense.lnkLblCheckUpdate.Visible = false;
+                                    active = cLicense.lnkUpdateNotification;
                                 }
                                 break;
                             case LicenseDialogType.TrialLimitsExceeded:
@@ -1772,21 +1773,21 @@ namespace SYDERA
                                         labelTitle.Size = new Size(labelTitle.Size.Width + 30, labelTitle.Size.Height);
                                         labelTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1004).Replace("###", days.ToString());
 
-                                        cLicenseNew.labelLink.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1005);
+                                        cLicenseNew.lnkLblCheckUpdate.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1005);
                                         // Here endIndex holds a length, not a position: the last
                                         // marker's index, minus the start, minus 5. The link is
                                         // applied only when the first marker exists and that
                                         // length is positive.
-                                        int startIndex = cLicenseNew.labelLink.Text.IndexOf(LLNK_REP);
-                                        int endIndex = cLicenseNew.labelLink.Text.LastIndexOf(LLNK_REP) - startIndex - 5;
+                                        int startIndex = cLicenseNew.lnkLblCheckUpdate.Text.IndexOf(LLNK_REP);
+                                        int endIndex = cLicenseNew.lnkLblCheckUpdate.Text.LastIndexOf(LLNK_REP) - startIndex - 5;
                                         // Marker positions are taken before the markers are
                                         // removed from the text, so the computed range already
                                         // allows for the removed characters.
-                                        cLicenseNew.labelLink.Text = cLicenseNew.labelLink.Text.Replace(LLNK_REP, string.Empty);
+                                        cLicenseNew.lnkLblCheckUpdate.Text = cLicenseNew.lnkLblCheckUpdate.Text.Replace(LLNK_REP, string.Empty);
 
                                         if (startIndex != -1 && endIndex > 0)
                                         {
-                                            cLicenseNew.labelLink.LinkArea = new LinkArea(startIndex, endIndex);
+                                            cLicenseNew.lnkLblCheckUpdate.LinkArea = new LinkArea(startIndex, endIndex);
                                         }
 
                                         Hashtable stats = GUIInterface.Instance.GetStatistics();
@@ -1846,25 +1847,25 @@ namespace SYDERA
                                             }
                                         }
 
-                                        cLicenseNew.labelCaption1.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1007).Replace("###", peers);
+                                        cLicenseNew.lblDeviceLimit.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1007).Replace("###", peers);
 
                                         // The bandwidth text is appended only when a positive
                                         // daily limit was found. Otherwise the caption keeps only
                                         // the peer count.
                                         if (tempBD > 0)
                                         {
-                                            cLicenseNew.labelCaption1.Text = (GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1007) + " xxx").Replace("###", peers).Replace("xxx", licenseBandwidth);
+                                            cLicenseNew.lblDeviceLimit.Text = (GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1007) + " xxx").Replace("###", peers).Replace("xxx", licenseBandwidth);
                                         }
 
-                                        cLicenseNew.labelCaption2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1008).Replace("###", peersLimit).Replace("yyy", peersInNetwork);
-                                        cLicenseNew.labelTrialDays.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1009).Replace("###", managers).Replace("xxx", managersLimit);
+                                        cLicenseNew.lblSyncJob.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1008).Replace("###", peersLimit).Replace("yyy", peersInNetwork);
+                                        cLicenseNew.lblLicensedTo.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1009).Replace("###", managers).Replace("xxx", managersLimit);
 
-                                        cLicenseNew.progressBarDaysUsed.MaxValue = days;
+                                        cLicenseNew.CPbar_License.MaxValue = days;
                                         // When trial limits are exceeded, the bar is drawn full
                                         // regardless of the days left.
-                                        cLicenseNew.progressBarDaysUsed.Value = days;
-                                        cLicenseNew.labelProgressTitle.ForeColor = Color.Red;
-                                        cLicenseNew.labelProgressTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1006);
+                                        cLicenseNew.CPbar_License.Value = days;
+                                        cLicenseNew.lblPlan.ForeColor = Color.Red;
+                                        cLicenseNew.lblPlan.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1006);
 
                                         // This is the only place the trial button set is requested
                                         // with the second argument true.
@@ -1877,8 +1878,8 @@ namespace SYDERA
                                     // Time-limited dialogs put their message above the note
                                     // prepared earlier instead of replacing it.
                                     text1 = licenseDialog_.Message + "\r\n" + text1;
-                                    cLicense.labelPhrase4.Visible = false;
-                                    active = cLicense.labelChangesNote;
+                                    cLicense.lnkLblCheckUpdate.Visible = false;
+                                    active = cLicense.lnkUpdateNotification;
                                 }
                                 break;
                             case LicenseDialogType.FirstTimeUse:
@@ -1914,22 +1915,22 @@ namespace SYDERA
                                     labelTitle.Size = new Size(labelTitle.Size.Width + 30, labelTitle.Size.Height);
                                     labelTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo999);
 
-                                    cLicenseNew.labelLink.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1000);
-                                    cLicenseNew.labelLink.LinkArea = new LinkArea(0, 0);
+                                    cLicenseNew.lnkLblCheckUpdate.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1000);
+                                    cLicenseNew.lnkLblCheckUpdate.LinkArea = new LinkArea(0, 0);
 
-                                    cLicenseNew.labelCaption1.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1001);
-                                    cLicenseNew.labelCaption2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1002);
-                                    cLicenseNew.labelTrialDays.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1003);
+                                    cLicenseNew.lblDeviceLimit.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1001);
+                                    cLicenseNew.lblSyncJob.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1002);
+                                    cLicenseNew.lblLicensedTo.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo1003);
                                     int daysUsed = (days - daysLeft) + 1;
-                                    cLicenseNew.progressBarDaysUsed.MaxValue = days;
-                                    cLicenseNew.progressBarDaysUsed.Value = daysUsed;
+                                    cLicenseNew.CPbar_License.MaxValue = days;
+                                    cLicenseNew.CPbar_License.Value = daysUsed;
 
                                     string days2 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo550);
                                     days2 = days2.Replace("###", daysUsed.ToString());
                                     days2 = days2.Replace("yyy", days.ToString());
 
-                                    cLicenseNew.labelProgressTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo546);
-                                    cLicenseNew.labelProgressTitle.Text = cLicenseNew.labelProgressTitle.Text + " " + days2;
+                                    cLicenseNew.lblPlan.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo546);
+                                    cLicenseNew.lblPlan.Text = cLicenseNew.lblPlan.Text + " " + days2;
                                     SetStartPage(WizardButtons.TrialLicense, false);
 
                                     // The display time is recorded only after the page is built,
@@ -1949,9 +1950,9 @@ namespace SYDERA
                         {
                             active.Visible = true;
                             active.Text = text1;
-                            cLicense.labelChangesNote.Visible = true;
+                            cLicense.lnkUpdateNotification.Visible = true;
                             cLicense.panelEditionBullet.Visible = false;
-                            cLicense.pictureEditionBullet.Visible = false;
+                            cLicense.lblSoftwareSecurity.Visible = false;
                         }
                     }
                     break;
@@ -2109,13 +2110,13 @@ namespace SYDERA
                         // The quota control receives the folder path, current size, quota, warning
                         // limit and exceeded action taken from the inviting network.
                         ControlSyncFolderQuota cSyncFolderQuota = new ControlSyncFolderQuota(syncFolder_.CustomPath, wizdata_.InviterNetwork.CurrentSFolderSize, wizdata_.InviterNetwork.QuotaSize, wizdata_.InviterNetwork.QuotaWarningLimit, wizdata_.InviterNetwork.QuotaSizeExceededAction, this);
-                        cSyncFolderQuota.GroupSFolderSize.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo881);
-                        cSyncFolderQuota.labelSyncFolderSizeValue.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo884);
-                        cSyncFolderQuota.labelSyncFolderSize.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo882);
-                        cSyncFolderQuota.QuotaGroup.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo883);
-                        cSyncFolderQuota.checkQuotaEnable.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo885);
+                        cSyncFolderQuota.lblFolderSize.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo881);
+                        cSyncFolderQuota.lblFolderSizeLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo884);
+                        cSyncFolderQuota.lblspacelimitprefix.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo882);
+                        cSyncFolderQuota.lblPercentSpaceLimitationLast.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo883);
+                        cSyncFolderQuota.lblSizeLimitIsDisabled.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo885);
 
-                        cSyncFolderQuota.checkBoxAllowExceed.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo921);
+                        cSyncFolderQuota.lblFolderQuotaExceededAction.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo921);
 
                         Image img = new Bitmap(this.GetType(), "wiz_s3.jpg");
                         Graphics g = Graphics.FromImage(img);
@@ -2163,9 +2164,22 @@ namespace SYDERA
                         MainPanel = cSyncFolderQuota;
                         // Set last, after the page is installed. The control is handed this flag
                         // only once its initial values are in place.
-                        cSyncFolderQuota.allowToCheck_ = true;
+                        cSyncFolderQuota.bQuotaChanged = true;
                     }
                     break;
+                case local.InvitationsAvailable:
+                case local.Completed:
+                    {
+                        // Pages that end the wizard (ActivateScreen closes them on Next as well). The proxy page
+                        // opened from the main window ends here: the proxy entered is tested and applied as the
+                        // account pages do before they sign in.
+                        if (dropboxOperationType == OperationType.ChangeProxyConfig && !string.IsNullOrEmpty(loginData_.ProxyAddress))
+                        {
+                            cam(2000);
+                        }
+                        Close();
+                    }
+                    return;
                 default:
                     System.Windows.Forms.MessageBox.Show(this, "Not implemented.");
                     break;

@@ -14,243 +14,234 @@ namespace SYDERA
             bool flag = false;
             // The state is marked as activating before any page handler runs, so other code can
             // tell the wizard is busy.
-            this.bxr = aq.Activating;
-            SYDERAInterface.GUIInterface.Instance.WriteLog("Activating Screen:" + this.bxo.ToString() + " -----------------------------------", false);
+            this.bxr = ButtonAction.Activating;
+            SYDERAInterface.GUIInterface.Instance.WriteLog("Activating Screen:" + this.CurrentPage.ToString() + " -----------------------------------", false);
             try
             {
                 // Controls are disabled while the current screen is processed and re-enabled in
                 // finally, so a second click cannot start a second activation while long checks
                 // and waits are running.
-                this.cab(false);
-                switch (this.bxo)
+                this.enableAllButtons(false);
+                switch (this.CurrentPage)
                 {
-                    case az.ProxySettings:
+                    case local.Proxy:
                         {
-                            this.byy((ControlProxySettings)this.bxt);
+                            this.byy((ControlProxySettings)this.MainPanel);
                             break;
                         }
-                    case az.AccountNewOrExisting:
+                    case local.Login:
                         {
-                            // This page reads its control from the first child of bww, not from
-                            // bxt like the other pages. Changing how that page is hosted would
+                            // This page reads its control from the first child of panelContent, not from
+                            // MainPanel like the other pages. Changing how that page is hosted would
                             // break this cast.
-                            this.byz((ControlAccountNewOrExisting)this.bww.Controls[0]);
+                            this.byz((ControlAccountNewOrExisting)this.panelContent.Controls[0]);
                             break;
                         }
-                    case az.AccountNew:
+                    case local.CreateAccount:
                         {
-                            ControlAccountNew e = (ControlAccountNew)this.bxt;
+                            ControlAccountNew e = (ControlAccountNew)this.MainPanel;
                             // bza and bzb return false only when saving the peer info failed. In
                             // that case the wizard goes back to the new-or-existing choice with
-                            // byc set. Plain validation errors return true and keep the user on
+                            // proxyOptionVisible_ set. Plain validation errors return true and keep the user on
                             // the same page with the bad field focused.
                             if (this.bza(e))
                             {
                                 break;
                             }
-                            this.bxo = az.AccountNewOrExisting;
-                            this.byc = true;
-                            this.byw(this.bxo);
+                            this.CurrentPage = local.Login;
+                            this.proxyOptionVisible_ = true;
+                            this.NavigateTolocal(this.CurrentPage);
                             break;
                         }
-                    case az.AccountExisting:
+                    case local.LoginExisting:
                         {
-                            ControlAccountExisting ex2 = (ControlAccountExisting)this.bxt;
+                            ControlAccountExisting ex2 = (ControlAccountExisting)this.MainPanel;
                             if (this.bzb(ex2))
                             {
                                 break;
                             }
-                            this.bxo = az.AccountNewOrExisting;
-                            this.byc = true;
-                            this.byw(this.bxo);
+                            this.CurrentPage = local.Login;
+                            this.proxyOptionVisible_ = true;
+                            this.NavigateTolocal(this.CurrentPage);
                             break;
                         }
-                    case az.FirstStartGuide:
+                    case local.FirstStartGuide:
                         {
-                            ControlFirstStartGuide ex3 = (ControlFirstStartGuide)this.bxt;
+                            ControlFirstStartGuide ex3 = (ControlFirstStartGuide)this.MainPanel;
                             this.bzc(ex3);
                             break;
                         }
-                    case az.NetworkName:
+                    case local.NetworkName:
                         {
-                            ControlAnyNetworkName ex4 = (ControlAnyNetworkName)this.bxt;
+                            ControlAnyNetworkName ex4 = (ControlAnyNetworkName)this.MainPanel;
                             this.bzd(ex4);
                             break;
                         }
-                    case az.FSSelectFolder:
+                    case local.FSSelectFolder:
                         {
-                            ControlFSSelectFolder ex5 = (ControlFSSelectFolder)this.bxt;
-                            this.bze(ex5);
+                            ControlFSSelectFolder ex5 = (ControlFSSelectFolder)this.MainPanel;
+                            this.AddSyncFolderDone(ex5);
                             break;
                         }
-                    case az.OLProfile:
+                    case local.OLLogin:
                         {
-                            ControlOLProfile ex6 = (ControlOLProfile)this.bxt;
-                            this.bzf(ex6);
+                            ControlOLProfile ex6 = (ControlOLProfile)this.MainPanel;
+                            this.OlProfileDone(ex6);
                             break;
                         }
-                    case az.OLStore:
+                    case local.OLSelectStore:
                         {
-                            ControlOLStore ex7 = (ControlOLStore)this.bxt;
-                            this.bzg(ex7);
+                            ControlOLStore ex7 = (ControlOLStore)this.MainPanel;
+                            this.OlStoreDone(ex7);
                             break;
                         }
-                    case az.OLDefaultFolders:
+                    case local.OLDefaultFolders:
                         {
-                            ControlOLDefaultFolders ex8 = (ControlOLDefaultFolders)this.bxt;
-                            this.bzh(ex8);
+                            ControlOLDefaultFolders ex8 = (ControlOLDefaultFolders)this.MainPanel;
+                            this.OlProfileDefaultFoldersDone(ex8);
                             break;
                         }
-                    case az.OLFolders:
+                    case local.OLSelectDelFolder:
                         {
-                            ControlOLFolders ex9 = (ControlOLFolders)this.bxt;
-                            this.bzi(ex9);
+                            ControlOLFolders ex9 = (ControlOLFolders)this.MainPanel;
+                            this.OlProfileFoldersDone(ex9);
                             break;
                         }
-                    case az.Join:
+                    case local.OLConfirmCustomSelection:
                         {
-                            ControlAnyJoin ex10 = (ControlAnyJoin)this.bxt;
-                            this.bzj(ex10);
+                            ControlAnyJoin ex10 = (ControlAnyJoin)this.MainPanel;
+                            this.ControlAnyJoinDone(ex10);
                             break;
                         }
-                    case az.OLSelectPeer:
+                    case local.OLSelectMasterStore:
                         {
-                            ControlOLSelectPeer ex11 = (ControlOLSelectPeer)this.bxt;
-                            this.bzk(ex11);
+                            ControlOLSelectPeer ex11 = (ControlOLSelectPeer)this.MainPanel;
+                            this.OlSelectCopyFromPeerDone(ex11);
                             break;
                         }
-                    case az.InviteOthers:
+                    case local.InviteOthers:
                         {
-                            ControlAnyInviteOthers ex12 = (ControlAnyInviteOthers)this.bxt;
-                            this.bzl(ex12);
+                            ControlAnyInviteOthers ex12 = (ControlAnyInviteOthers)this.MainPanel;
+                            this.DlgCollectRecipients(ex12);
                             break;
                         }
-                    case az.Overview:
-                        {
-                            this.bzm();
-                            break;
-                        }
-                    case az.FSCompleted:
+                    case local.FSCompleted:
                         {
                             flag = true;
                             break;
                         }
-                    case az.Success:
+                    case local.Success:
                         {
-                            this.bzv((ControlAnySuccess)this.bxt);
+                            this.DlgAnySuccess((ControlAnySuccess)this.MainPanel);
                             flag = true;
                             break;
                         }
-                    case az.Error:
+                    case local.Failure2:
+                    case local.Failure3:
+                    case local.Failure:
                         {
                             flag = true;
                             break;
                         }
-                    case az.NetworkCreated:
+                    case local.NetworkCreated:
                         {
                             // Only an Outlook sync network is passed to the main dialog here,
                             // using the name, ID and type gathered on earlier pages. A file system
                             // network just closes.
-                            if (this.bxq == bc.Outlook)
+                            if (this.dropboxOperationType == OperationType.Outlook)
                             {
-                                ((MainDialog)this.bxs).ato(this.bxw.cbi.Name, this.bxw.cbi.ID, this.bxw.cbi.Type, true);
+                                ((MainDialog)this.parentForm_).InitNetworkDetailUI(this.wizdata_.InviterNetwork.Name, this.wizdata_.InviterNetwork.ID, this.wizdata_.InviterNetwork.Type, true);
                             }
                             flag = true;
                             break;
                         }
-                    case az.Completed:
+                    case local.Completed:
                         {
                             flag = true;
                             break;
                         }
-                    case az.InvitationsAvailable:
+                    case local.InvitationsAvailable:
                         {
                             flag = true;
                             break;
                         }
-                    case az.CreateFolder:
+                    case local.CreateFolder:
                         {
-                            // The as cast yields null if bxt is not a ControlCreateFolder, so bzn
+                            // The as cast yields null if MainPanel is not a ControlCreateFolder, so DlgCreateFolder
                             // receives null in that case.
-                            this.bzn(this.bxt as ControlCreateFolder);
+                            this.DlgCreateFolder(this.MainPanel as ControlCreateFolder);
                             flag = true;
                             break;
                         }
-                    case az.OLCompleted:
+                    case local.FinishSetup:
                         {
                             flag = true;
                             break;
                         }
-                    case az.JoinCompleted:
+                    case local.JoinCompleted:
                         {
                             flag = true;
                             break;
                         }
-                    case az.InviteCompleted:
+                    case local.InviteCompleted:
                         {
                             flag = true;
                             break;
                         }
-                    case az.PeerCompleted:
+                    case local.PeerCompleted:
                         {
                             flag = true;
                             break;
                         }
-                    case az.License:
+                    case local.EditionInfo:
                         {
                             // A trial licence is not accepted as final. The wizard moves on to the
                             // activation page instead of closing, and the do-not-remember setting
                             // is only saved for a non-trial licence.
                             if (SYDERAInterface.GUIInterface.Instance.License.IsTrial)
                             {
-                                this.bxo = az.LicenseActivate;
-                                this.byw(this.bxo);
+                                this.CurrentPage = local.Activate;
+                                this.NavigateTolocal(this.CurrentPage);
                                 break;
                             }
-                            if (this.bxl != null)
+                            if (this.cbDNR_ != null)
                             {
-                                SYDERAInterface.GUIInterface.Instance.SetSettingForDoNotRememberLicense(this.bxl.Checked);
+                                SYDERAInterface.GUIInterface.Instance.SetSettingForDoNotRememberLicense(this.cbDNR_.Checked);
                             }
                             flag = true;
                             break;
                         }
-                    case az.LicenseActivate:
+                    case local.Activate:
                         {
-                            ControlLicenseActivate ex14 = this.bxt as ControlLicenseActivate;
-                            // An empty licence password is caught here, before bzo runs, and the
+                            ControlLicenseActivate ex14 = this.MainPanel as ControlLicenseActivate;
+                            // An empty licence password is caught here, before DlgLicenseActivate runs, and the
                             // page stays open with the field focused. After an activation attempt
                             // the do-not-remember setting is always reset to false.
-                            if ((ex14.wy.Text == null) || (ex14.wy.Text == string.Empty))
+                            if ((ex14.licenseTextBox.Text == null) || (ex14.licenseTextBox.Text == string.Empty))
                             {
                                 MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_TIP_LICENSED_PASSWORD), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                                ex14.wy.Focus();
+                                ex14.licenseTextBox.Focus();
                                 break;
                             }
-                            this.bzo(ex14);
+                            this.DlgLicenseActivate(ex14);
                             SYDERAInterface.GUIInterface.Instance.SetSettingForDoNotRememberLicense(false);
                             break;
                         }
-                    case az.LicenseInfo:
+                    case local.NetworkExtra:
                         {
-                            this.bzu();
+                            this.ApplyRole((ControlManageRoles)this.MainPanel);
                             flag = true;
                             break;
                         }
-                    case az.ManageRoles:
+                    case local.SyncFolderQuota:
                         {
-                            this.bzw((ControlManageRoles)this.bxt);
-                            flag = true;
-                            break;
-                        }
-                    case az.SyncFolderQuota:
-                        {
-                            ControlSyncFolderQuota ex13 = (ControlSyncFolderQuota)this.bxt;
-                            this.bzx(ex13);
+                            ControlSyncFolderQuota ex13 = (ControlSyncFolderQuota)this.MainPanel;
+                            this.ApplyQuota(ex13);
                             break;
                         }
                     default:
                         {
-                            MessageBox.Show(this, "Unknown screen: " + this.bxo.ToString());
+                            MessageBox.Show(this, "Unknown screen: " + this.CurrentPage.ToString());
                             break;
                         }
                 }
@@ -261,19 +252,19 @@ namespace SYDERA
                 // Any exception from a page handler sends the wizard to the Error screen instead
                 // of letting it escape the dispatcher. The finally block still runs afterwards,
                 // but flag is still false, so the wizard stays open on the Error screen.
-                this.bxo = az.Error;
-                this.byw(this.bxo);
-                this.cab(true);
+                this.CurrentPage = local.Failure;
+                this.NavigateTolocal(this.CurrentPage);
+                this.enableAllButtons(true);
             }
             finally
             {
                 // This runs on every path, including after the catch has already re-enabled, so
                 // the controls are never left disabled; it runs before Close so the form is not
                 // closed with its controls disabled.
-                this.cab(true);
+                this.enableAllButtons(true);
                 // flag is set only by terminal screens (completed, success, error, licence info
                 // and similar). Those close the wizard once the screen has run, while input
-                // screens stay open and move on through byw.
+                // screens stay open and move on through NavigateTolocal.
                 if (flag)
                 {
                     base.Close();
@@ -288,73 +279,73 @@ namespace SYDERA
         /// </summary>
         private void byy(ControlProxySettings e)
         {
-            if (!string.IsNullOrEmpty(e.afk.Text))
+            if (!string.IsNullOrEmpty(e.proxyTextBox.Text))
             {
-                this.bxz.cbf = e.afk.Text;
-                if (!string.IsNullOrEmpty(e.afi.Text))
+                this.loginData_.ProxyAddress = e.proxyTextBox.Text;
+                if (!string.IsNullOrEmpty(e.portTextBox.Text))
                 {
-                    this.bxz.cbg = e.afi.Text;
+                    this.loginData_.ProxyPort = e.portTextBox.Text;
                 }
                 else
                 {
-                    this.bxz.cbg = "zenvaria";
+                    this.loginData_.ProxyPort = "zenvaria";
                 }
-                if (!string.IsNullOrEmpty(e.afn.Text))
+                if (!string.IsNullOrEmpty(e.protocolCombo.Text))
                 {
-                    this.bxz.cbh = e.afn.Text;
+                    this.loginData_.ProxyProtocol = e.protocolCombo.Text;
                 }
                 else
                 {
-                    this.bxz.cbh = "production";
+                    this.loginData_.ProxyProtocol = "production";
                 }
             }
             else
             {
-                this.bxz.cbf = string.Empty;
-                this.bxz.cbg = string.Empty;
-                this.bxz.cbh = string.Empty;
+                this.loginData_.ProxyAddress = string.Empty;
+                this.loginData_.ProxyPort = string.Empty;
+                this.loginData_.ProxyProtocol = string.Empty;
             }
-            // bxp holds the account page chosen before proxy settings were requested, so after
+            // nextAction_ holds the account page chosen before proxy settings were requested, so after
             // this page the wizard continues where byz meant to go.
-            this.bxo = this.bxp;
-            this.byw(this.bxo);
+            this.CurrentPage = this.nextAction_;
+            this.NavigateTolocal(this.CurrentPage);
         }
 
         /// <summary>
         /// op decides between a new and an existing account, and oy decides whether proxy settings
-        /// come first. When oy is checked, bxp stores the account page so byy can go there after
+        /// come first. When oy is checked, nextAction_ stores the account page so byy can go there after
         /// the proxy page. cbe records the proxy choice either way.
         /// </summary>
         private void byz(ControlAccountNewOrExisting e)
         {
-            if (e.op.Checked)
+            if (e.radioNew.Checked)
             {
-                this.bxz.cba = true;
-                if (!e.oy.Checked)
+                this.loginData_.IsNew = true;
+                if (!e.radioProxySettings.Checked)
                 {
-                    this.bxo = az.AccountNew;
+                    this.CurrentPage = local.CreateAccount;
                 }
                 else
                 {
-                    this.bxo = az.ProxySettings;
-                    this.bxp = az.AccountNew;
+                    this.CurrentPage = local.Proxy;
+                    this.nextAction_ = local.CreateAccount;
                 }
             }
             else
             {
-                this.bxz.cba = false;
-                if (!e.oy.Checked)
+                this.loginData_.IsNew = false;
+                if (!e.radioProxySettings.Checked)
                 {
-                    this.bxo = az.AccountExisting;
+                    this.CurrentPage = local.LoginExisting;
                 }
                 else
                 {
-                    this.bxo = az.ProxySettings;
-                    this.bxp = az.AccountExisting;
+                    this.CurrentPage = local.Proxy;
+                    this.nextAction_ = local.LoginExisting;
                 }
             }
-            this.bxz.cbe = e.oy.Checked;
-            this.byw(this.bxo);
+            this.loginData_.IsWizcontinue = e.radioProxySettings.Checked;
+            this.NavigateTolocal(this.CurrentPage);
         }
 
         /// <summary>
@@ -368,33 +359,33 @@ namespace SYDERA
             bool flag = false;
             bool flag2 = false;
             TextBox ctb = null;
-            this.bxz.cbb = e.nu.Text;
-            ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckEmailAddress(this.bxz.cbb);
+            this.loginData_.Username = e.emailTextBox.Text;
+            ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckEmailAddress(this.loginData_.Username);
             if (iD != ErrorIO.ID.None)
             {
                 MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 flag = true;
-                ctb = e.nu;
+                ctb = e.emailTextBox;
             }
             else
             {
-                string text = e.nv.Text;
+                string text = e.confirmEmailTextBox.Text;
                 // The confirmation must match the email exactly. A mismatch is reported with the
                 // Mail_NotAvailable text.
-                if (text != this.bxz.cbb)
+                if (text != this.loginData_.Username)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(ErrorIO.ID.Mail_NotAvailable)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.nv;
+                    ctb = e.confirmEmailTextBox;
                 }
             }
-            this.bxz.cbd = e.nq.Text;
-            iD = SYDERAInterface.GUIInterface.Instance.CheckPartnerName(this.bxz.cbd);
+            this.loginData_.Nickname = e.nickNameTextBox.Text;
+            iD = SYDERAInterface.GUIInterface.Instance.CheckPartnerName(this.loginData_.Nickname);
             if ((iD != ErrorIO.ID.None) && !flag)
             {
                 MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 flag = true;
-                ctb = e.nq;
+                ctb = e.nickNameTextBox;
             }
             if (!flag)
             {
@@ -406,8 +397,8 @@ namespace SYDERA
                     flag = true;
                     ctb = e.nr;
                 }
-                this.bxz.cbc = e.nr.Text;
-                iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.bxz.cbc);
+                this.loginData_.Password = e.nr.Text;
+                iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.loginData_.Password);
                 if ((iD != ErrorIO.ID.None) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -420,7 +411,7 @@ namespace SYDERA
             // It does no checking of its own.
             if (!flag)
             {
-                dialog3 = ((MainDialog)this.bxs).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_PLEASEWAIT));
+                dialog3 = ((MainDialog)this.parentForm_).ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_PLEASEWAIT));
                 dialog3.lblHeader.Image = new Bitmap(base.GetType(), "account.png");
                 System.Threading.Thread.Sleep(500);
                 dialog3.Close();
@@ -435,24 +426,24 @@ namespace SYDERA
             }
             else
             {
-                dialog3 = ((MainDialog)this.bxs).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_NEWPEER));
+                dialog3 = ((MainDialog)this.parentForm_).ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_NEWPEER));
                 dialog3.lblStatus.Text = string.Empty;
                 iD = ErrorIO.ID.None;
                 // The call to cam is made only when a proxy host was entered on the proxy page.
-                if (!string.IsNullOrEmpty(this.bxz.cbf))
+                if (!string.IsNullOrEmpty(this.loginData_.ProxyAddress))
                 {
                     this.cam(0x7d0);
                 }
                 // SavePeerInfo returns true on success; flag2 is its negation, so it is true only
                 // when a save was tried and failed, and iD then carries the reason shown by cap.
-                flag2 = !SYDERAInterface.GUIInterface.Instance.SavePeerInfo(false, true, this.bxz.cba, this.bxz.cbd, this.bxz.cbc, this.bxz.cbb, out iD);
+                flag2 = !SYDERAInterface.GUIInterface.Instance.SavePeerInfo(false, true, this.loginData_.IsNew, this.loginData_.Nickname, this.loginData_.Password, this.loginData_.Username, out iD);
                 System.Threading.Thread.Sleep(500);
                 dialog3.Close();
             }
             if (flag2)
             {
                 this.cap(iD);
-                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountNew", this.bxz.cbb + ";failure");
+                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountNew", this.loginData_.Username + ";failure");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 return !flag2;
             }
@@ -466,19 +457,19 @@ namespace SYDERA
                 MiscIO.LaunchTrackingUrl(SYDERAInterface.GUIInterface.Instance.Language, LanguageKeys.TTID_IDENTIFY_WEBPAGE, UserActionSource.SourceEnum.src_ui_bt_identifywebpage, true, trackingUrl);
                 this.Activate();
                 this.BringToFront();
-                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountNew", this.bxz.cbb + ";success");
+                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountNew", this.loginData_.Username + ";success");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 // Pending invitations skip the first start guide and go to the invitations screen,
                 // which closes the wizard when activated.
                 if (!SYDERAInterface.GUIInterface.Instance.InvitationsAvailable())
                 {
-                    this.bxo = az.FirstStartGuide;
-                    this.byw(this.bxo);
+                    this.CurrentPage = local.FirstStartGuide;
+                    this.NavigateTolocal(this.CurrentPage);
                 }
                 else
                 {
-                    this.bxo = az.InvitationsAvailable;
-                    this.byw(this.bxo);
+                    this.CurrentPage = local.InvitationsAvailable;
+                    this.NavigateTolocal(this.CurrentPage);
                 }
             }
             return !flag2;
@@ -493,19 +484,19 @@ namespace SYDERA
             bool flag = false;
             bool flag2 = false;
             TextBox ctb = null;
-            this.bxz.cbd = string.Empty;
-            this.bxz.cbb = e.ng.Text;
-            ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckEmailAddress(this.bxz.cbb);
+            this.loginData_.Nickname = string.Empty;
+            this.loginData_.Username = e.userNameTextBox.Text;
+            ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckEmailAddress(this.loginData_.Username);
             if (iD != ErrorIO.ID.None)
             {
                 MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 flag = true;
-                ctb = e.ng;
+                ctb = e.userNameTextBox;
             }
             if (!flag)
             {
-                this.bxz.cbc = e.nl.Text;
-                iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.bxz.cbc);
+                this.loginData_.Password = e.nl.Text;
+                iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.loginData_.Password);
                 if ((iD != ErrorIO.ID.None) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -516,7 +507,7 @@ namespace SYDERA
             WaitDialog dialog3 = null;
             if (!flag)
             {
-                dialog3 = ((MainDialog)this.bxs).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_PLEASEWAIT));
+                dialog3 = ((MainDialog)this.parentForm_).ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_PLEASEWAIT));
                 dialog3.lblHeader.Image = new Bitmap(base.GetType(), "account.png");
                 System.Threading.Thread.Sleep(500);
                 dialog3.Close();
@@ -531,33 +522,33 @@ namespace SYDERA
             }
             else
             {
-                dialog3 = ((MainDialog)this.bxs).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_NEWPEER));
+                dialog3 = ((MainDialog)this.parentForm_).ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_NEWPEER));
                 dialog3.lblStatus.Text = string.Empty;
                 dialog3.lblHeader.Image = new Bitmap(base.GetType(), "account.png");
                 iD = ErrorIO.ID.None;
-                if (!string.IsNullOrEmpty(this.bxz.cbf))
+                if (!string.IsNullOrEmpty(this.loginData_.ProxyAddress))
                 {
                     this.cam(0x7d0);
                 }
-                flag2 = !SYDERAInterface.GUIInterface.Instance.SavePeerInfo(false, true, this.bxz.cba, this.bxz.cbd, this.bxz.cbc, this.bxz.cbb, out iD);
+                flag2 = !SYDERAInterface.GUIInterface.Instance.SavePeerInfo(false, true, this.loginData_.IsNew, this.loginData_.Nickname, this.loginData_.Password, this.loginData_.Username, out iD);
                 System.Threading.Thread.Sleep(500);
                 dialog3.Close();
             }
             if (flag2)
             {
                 this.cap(iD);
-                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountExisting", this.bxz.cbb + ";failure");
+                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountExisting", this.loginData_.Username + ";failure");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 return !flag2;
             }
             if (!flag)
             {
-                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountExisting", this.bxz.cbb + ";success");
+                SYDERAInterface.GUIInterface.Instance.InsertStat("AccountExisting", this.loginData_.Username + ";success");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 if (!SYDERAInterface.GUIInterface.Instance.InvitationsAvailable())
                 {
-                    this.bxo = az.FirstStartGuide;
-                    this.byw(this.bxo);
+                    this.CurrentPage = local.FirstStartGuide;
+                    this.NavigateTolocal(this.CurrentPage);
                 }
                 else
                 {
@@ -571,30 +562,30 @@ namespace SYDERA
 
         /// <summary>
         /// If neither option is checked, nothing happens and the page stays. byi and byh set up the
-        /// page sequence for each path; byw is then called with bxo, which these calls are expected
+        /// page sequence for each path; NavigateTolocal is then called with CurrentPage, which these calls are expected
         /// to have set.
         /// </summary>
         private void bzc(ControlFirstStartGuide e)
         {
-            if (e.vg.Checked)
+            if (e.integrateOutlookRadioButton.Checked)
             {
                 SYDERAInterface.GUIInterface.Instance.InsertStat("FirstStartSelection", "StartSync");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
-                this.bxq = bc.Outlook;
+                this.dropboxOperationType = OperationType.Outlook;
                 this.byi();
-                this.bwz.Location = new Point(0x10, 8);
-                this.bwz.Size = new Size(100, 0x1a);
-                this.byw(this.bxo);
+                this.buttonCancel.Location = new Point(0x10, 8);
+                this.buttonCancel.Size = new Size(100, 0x1a);
+                this.NavigateTolocal(this.CurrentPage);
             }
-            else if (e.vf.Checked)
+            else if (e.customRadio.Checked)
             {
                 SYDERAInterface.GUIInterface.Instance.InsertStat("FirstStartSelection", "JoinNetwork");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
-                this.bxq = bc.FileSystem;
+                this.dropboxOperationType = OperationType.CreateOLNetwork;
                 this.byh();
-                this.bwz.Location = new Point(0x10, 8);
-                this.bwz.Size = new Size(100, 0x1a);
-                this.byw(this.bxo);
+                this.buttonCancel.Location = new Point(0x10, 8);
+                this.buttonCancel.Size = new Size(100, 0x1a);
+                this.NavigateTolocal(this.CurrentPage);
             }
         }
 
@@ -603,8 +594,8 @@ namespace SYDERA
             bool flag = false;
             // Only trailing whitespace is removed. Leading spaces stay and are passed to
             // CheckNetworkName.
-            this.bxw.cbi.Name = e.tl.Text.TrimEnd(new char[0]);
-            ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckNetworkName(this.bxw.cbi.Name);
+            this.wizdata_.InviterNetwork.Name = e.networkName.Text.TrimEnd(new char[0]);
+            ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckNetworkName(this.wizdata_.InviterNetwork.Name);
             if (iD != ErrorIO.ID.None)
             {
                 MessageBox.Show(this, SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -612,38 +603,38 @@ namespace SYDERA
             }
             // The name is logged to the stats even when it failed validation, because this runs
             // before the flag check.
-            if (this.bxw.cbi.Type == NetworkType.Buddy)
+            if (this.wizdata_.InviterNetwork.Type == NetworkType.Buddy)
             {
-                SYDERAInterface.GUIInterface.Instance.InsertStat("AddJoinAnyNetworkBuddyName", this.bxw.cbi.Name);
+                SYDERAInterface.GUIInterface.Instance.InsertStat("AddJoinAnyNetworkBuddyName", this.wizdata_.InviterNetwork.Name);
             }
-            else if (this.bxw.cbi.Type == NetworkType.User)
+            else if (this.wizdata_.InviterNetwork.Type == NetworkType.User)
             {
-                SYDERAInterface.GUIInterface.Instance.InsertStat("AddJoinAnyNetworkName", this.bxw.cbi.Name);
+                SYDERAInterface.GUIInterface.Instance.InsertStat("AddJoinAnyNetworkName", this.wizdata_.InviterNetwork.Name);
             }
             SYDERAInterface.GUIInterface.Instance.SaveStats();
             if (!flag)
             {
-                // The next page depends on the path chosen in the first start guide. If bxq is
-                // neither value, bxo is unchanged and byw shows the same screen again.
-                if (this.bxq == bc.FileSystem)
+                // The next page depends on the path chosen in the first start guide. If dropboxOperationType is
+                // neither value, CurrentPage is unchanged and NavigateTolocal shows the same screen again.
+                if (this.dropboxOperationType == OperationType.CreateOLNetwork)
                 {
-                    this.bxo = az.FSSelectFolder;
+                    this.CurrentPage = local.FSSelectFolder;
                 }
-                if (this.bxq == bc.Outlook)
+                if (this.dropboxOperationType == OperationType.Outlook)
                 {
-                    this.bxo = az.OLProfile;
+                    this.CurrentPage = local.OLLogin;
                 }
-                this.byw(this.bxo);
+                this.NavigateTolocal(this.CurrentPage);
             }
             else
             {
-                if (e.tl.CanSelect)
+                if (e.networkName.CanSelect)
                 {
-                    e.tl.Select();
+                    e.networkName.Select();
                 }
                 // The rejected name is cleared from the network info so a later step cannot use
                 // it; the text box still keeps the user's input.
-                this.bxw.cbi.Name = string.Empty;
+                this.wizdata_.InviterNetwork.Name = string.Empty;
             }
         }
 

@@ -16,9 +16,9 @@ namespace SYDERA
             bool fail = false;
             int result = -1;
             
-            bxh = ctlt.rbOlFs.Checked;
-            bxi = ctlt.rbSyncFs.Checked;
-            bool fromCurrentProfile = ctlt.chFromCurrentProfile.Checked;
+            bxh = ctlt.optDefRadio.Checked;
+            bxi = ctlt.optCustomRadio.Checked;
+            bool fromCurrentProfile = ctlt.optManagerCheck.Checked;
 
             try
             {
@@ -29,18 +29,18 @@ namespace SYDERA
                         // If we're creating a new Online Folder and the default folder is free then we're good to go
                         bxk = OLType.NewOL;
                         string nSFolderPath = String.Empty;
-                        status = GUIInterface.Instance.CheckDefaultFSPath(bxw.OLFolder.Role, bxw.OLFolder.Name, ref nSFolderPath);
-                        bxv.SyncFolderPath = nSFolderPath;
+                        status = GUIInterface.Instance.CheckDefaultFSPath(wizdata_.InviterNetwork.Role, wizdata_.InviterNetwork.Name, ref nSFolderPath);
+                        syncFolder_.CustomPath = nSFolderPath;
                         
                         if (status == ErrorIO.ID.OK)
                         {
-                            bxv.SyncFolderWasCreated = true;
+                            syncFolder_.SyncFolderWasCreated = true;
                             bxj = true;
                         }
                         else
                             if (status == ErrorIO.ID.BranchFSAlreadyExists)
                             {
-                                string sMsg = GUIInterface.Instance.Language.TransMsg(LanguageKeys.DFLT_FOLDER_TAKEN).Replace("**profile**", bxw.OLFolder.Name).Replace("**selectedpath**", GUIInterface.Instance.GetDefaultFSFoldersPath());
+                                string sMsg = GUIInterface.Instance.Language.TransMsg(LanguageKeys.DFLT_FOLDER_TAKEN).Replace("**profile**", wizdata_.InviterNetwork.Name).Replace("**selectedpath**", GUIInterface.Instance.GetDefaultFSFoldersPath());
                                 DialogResult drMsg = MessageBox.Show(this,
                                     sMsg,
                                     GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO),
@@ -58,7 +58,7 @@ namespace SYDERA
                                     }
                                     else
                                     {
-                                        bxv.SyncFolderWasCreated = true;
+                                        syncFolder_.SyncFolderWasCreated = true;
                                     }
                                 }
                                 else
@@ -83,26 +83,26 @@ namespace SYDERA
                         string nSFolderPath = string.Empty;
                         if (bxi)
                         {
-                            nSFolderPath = ctlt.tbNsfFolder.Text;
-                            bxv.SyncFolderPath = ctlt.tbNsfFolder.Text;
-                            bxv.SharedFolderWasUsed = true;
+                            nSFolderPath = ctlt.optCustomPath.Text;
+                            syncFolder_.CustomPath = ctlt.optCustomPath.Text;
+                            syncFolder_.SharedFolderWasUsed = true;
                             bxk = OLType.NewSF;
                         }
                         else
                         {
-                            nSFolderPath = ctlt.tbOlFs.Text;
-                            bxv.SyncFolderWasSelected = true;
+                            nSFolderPath = ctlt.optManagerPath.Text;
+                            syncFolder_.SyncFolderWasSelected = true;
                             GUIInterface.Instance.SetLastKnownSyncFolderPath(nSFolderPath); //remember this path as last known Sync Folder Path
                             bxk = OLType.OlFs;
 
                             //Verify New FSFolder data
                             string sNewFSFolderPath = string.Empty;
-                            status = GUIInterface.Instance.CheckNewFSPathForFSNetwork(nSFolderPath, bxw.OLFolder.Name, ref sNewFSFolderPath);
-                            bxv.SyncFolderPath = sNewFSFolderPath;
+                            status = GUIInterface.Instance.CheckNewFSPathForFSNetwork(nSFolderPath, wizdata_.InviterNetwork.Name, ref sNewFSFolderPath);
+                            syncFolder_.CustomPath = sNewFSFolderPath;
 
                             if (status == ErrorIO.ID.DefaultFSFoldersPathExists)
                             {
-                                string sMsg = GUIInterface.Instance.Language.TransMsg(LanguageKeys.DFLT_FOLDER_TAKEN_OTHERLOC).Replace("**profile**", bxw.OLFolder.Name).Replace("**selectedpath**", nSFolderPath);
+                                string sMsg = GUIInterface.Instance.Language.TransMsg(LanguageKeys.DFLT_FOLDER_TAKEN_OTHERLOC).Replace("**profile**", wizdata_.InviterNetwork.Name).Replace("**selectedpath**", nSFolderPath);
                                 DialogResult drMsg = MessageBox.Show(this, sMsg, GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 
                                 if (drMsg != DialogResult.Yes)
@@ -114,7 +114,7 @@ namespace SYDERA
 
                         if (!fail)
                         {
-                            status = GUIInterface.Instance.CheckFSPathForFSNetwork(bxw.OLFolder.Role, nSFolderPath, bxw.OLFolder.Name, bxi);
+                            status = GUIInterface.Instance.CheckFSPathForFSNetwork(wizdata_.InviterNetwork.Role, nSFolderPath, wizdata_.InviterNetwork.Name, bxi);
 
                             if (status == ErrorIO.ID.OK)
 					        {
@@ -129,22 +129,22 @@ namespace SYDERA
                             {
                                 string sInfo = GUIInterface.Instance.Language.TransMsg(LanguageKeys.ADD_FILESTORE_MAPPED);
                                 sInfo += "<a_href=http://www.sync.example>" + GUIInterface.Instance.Language.TransMsg(LanguageKeys.ADD_FILESTORE_SWITCH_TO_ONLINE) + "</a_href>";
-                                FrmMessage fa = new FrmMessage();
-                                fa.LangKey = LanguageKeys.FILESTORE;
-                                fa.UserSource = UserActionSource.SourceEnum.FolderMapped;
+                                BELLEBEX.FrmMessage fa = new BELLEBEX.FrmMessage();
+                                fa.LinkLanguageKey = LanguageKeys.FILESTORE;
+                                fa.LinkSource = UserActionSource.SourceEnum.FolderMapped;
                                 int hrefStart = sInfo.LastIndexOf("<a_href=http://www.sync.example>");
-                                fa.rtbInfo.Text = sInfo;
+                                fa.llMessage.Text = sInfo;
                                 if (hrefStart != -1)
                                 {
-                                    fa.rtbInfo.LinkArea = new System.Windows.Forms.LinkArea(hrefStart, sInfo.Length - hrefStart);
+                                    fa.llMessage.LinkArea = new System.Windows.Forms.LinkArea(hrefStart, sInfo.Length - hrefStart);
                                 }
                                 else
                                 {
-                                    fa.rtbInfo.LinkArea = new System.Windows.Forms.LinkArea(0, 0);
+                                    fa.llMessage.LinkArea = new System.Windows.Forms.LinkArea(0, 0);
                                 }
-                                fa.rtbInfo.Visible = true;
+                                fa.llMessage.Visible = true;
                                 fa.tbPassword.Visible = false;
-                                fa.btnClose.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.BTN_CLOSE);
+                                fa.btn2.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.BTN_CLOSE);
                                 fa.labelPasswordForProtectedLink.Visible = false;
                                 string sMsg = "#" + GUIInterface.Instance.Language.TransMsg(LanguageKeys.ADD_FILESTORE_WHAT_TO_DO);
                                 fa.Text = sMsg;
@@ -172,30 +172,30 @@ namespace SYDERA
                 }
                 if (!fail)
                 {
-                    bxw.OLFolder.CurrentSFolderSize = Convert.ToInt64(DiskData.GetCurrentDirectorySize(bxv.SyncFolderPath));
-                    if (fromCurrentProfile && bxw.Policy != FolderPolicy.Predefined)
+                    wizdata_.InviterNetwork.CurrentSFolderSize = Convert.ToInt64(DiskData.GetCurrentDirectorySize(syncFolder_.CustomPath));
+                    if (fromCurrentProfile && wizdata_.Policy != FolderPolicy.Predefined)
                     {
-                        bxo = WizardPage.FSPolicy;
-                        ShowWizardPage(bxo);
+                        CurrentPage = local.SyncFolderQuota;
+                        NavigateTolocal(CurrentPage);
                     }
-                    else if (bxq == OperationType.CreateOLNetwork)
+                    else if (dropboxOperationType == OperationType.CreateOLNetwork)
                     {
                         GUIInterface.Instance.InsertStat("Create", "FolderPolicy");
                         GUIInterface.Instance.SaveStats();
                         if (GUIInterface.Instance.License.IsFree)
                         {
-                            bxw.OLFolder.QuotaSize = 2147483648L;
-                            bxw.QuotaGuarantee = 1;
-                            bxw.OLFolder.QuotaWarningLimit = 15;
-                            bxw.OLFolder.QuotaSizeExceededAction = QuotaSizeLimitExceededAction.DisableQuotaSizeManagement;
-                            long freeSpaceInSelectedSyncFolder = DiskData.GetFreeDiskSpace(Directory.GetDirectoryRoot(bxv.SyncFolderPath));
-                            if (bxw.OLFolder.QuotaSize > freeSpaceInSelectedSyncFolder)
+                            wizdata_.InviterNetwork.QuotaSize = 2147483648L;
+                            wizdata_.QuotaGuarantee = 1;
+                            wizdata_.InviterNetwork.QuotaWarningLimit = 15;
+                            wizdata_.InviterNetwork.QuotaSizeExceededAction = QuotaSizeLimitExceededAction.DisableQuotaSizeManagement;
+                            long freeSpaceInSelectedSyncFolder = DiskData.GetFreeDiskSpace(Directory.GetDirectoryRoot(syncFolder_.CustomPath));
+                            if (wizdata_.InviterNetwork.QuotaSize > freeSpaceInSelectedSyncFolder)
                             {
                                 MessageBox.Show(GUIInterface.Instance.Language.TransMsg(LanguageKeys.QUOTA_SERVER_NOT_AVAIL_SHORT), GUIInterface.Instance.Language.TransMsg(LanguageKeys.ERROR), MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                             else
                             {
-                                bxw.Policy = FolderPolicy.Predefined;
+                                wizdata_.Policy = FolderPolicy.Predefined;
                                 result = CreateOLFolder();
                             }
                         }
@@ -211,7 +211,7 @@ namespace SYDERA
                         bool enabledOLQ = false;
                         bool enabledOLWS = false;
                         //Do we have enough free space for OLQ & OLWS ?? Round-up
-                        string rootDir = Directory.GetDirectoryRoot(bxv.SyncFolderPath);
+                        string rootDir = Directory.GetDirectoryRoot(syncFolder_.CustomPath);
                         long freeSpaceInSelectedSyncFolder = DiskData.GetFreeDiskSpace(rootDir);
                         double neededolq = 0.0;
                         double neededolws = 0.0;
@@ -220,12 +220,12 @@ namespace SYDERA
                         //if _newSyncFolder -> will move SF in sync folder path -> and it's size can supply some space on HD and reduce OLQ size
                         long olwsQuotaSize = Convert.ToInt64(freeSpaceInSelectedSyncFolder);
                         if (bxi)
-                            olwsQuotaSize = Convert.ToInt64(freeSpaceInSelectedSyncFolder) + bxw.OLFolder.CurrentSFolderSize;
-                        if (bxw.OLFolder.QuotaSize > olwsQuotaSize)
+                            olwsQuotaSize = Convert.ToInt64(freeSpaceInSelectedSyncFolder) + wizdata_.InviterNetwork.CurrentSFolderSize;
+                        if (wizdata_.InviterNetwork.QuotaSize > olwsQuotaSize)
                         {
                             enabledOLQ = true;
-                            neededolq = bxw.OLFolder.QuotaSize - freeSpaceInSelectedSyncFolder;
-                            double warnl = Convert.ToDouble(bxw.OLFolder.QuotaWarningLimit);
+                            neededolq = wizdata_.InviterNetwork.QuotaSize - freeSpaceInSelectedSyncFolder;
+                            double warnl = Convert.ToDouble(wizdata_.InviterNetwork.QuotaWarningLimit);
                             double roundUpl = 1.0 + (warnl / 100);
                             neededolq = neededolq * roundUpl;
                             ByteConverterForDisplay olq = new ByteConverterForDisplay(Convert.ToInt64(neededolq));
@@ -246,11 +246,11 @@ namespace SYDERA
                                 olqSizeMsg = olq.ConvertForDisplay(ByteConverterForDisplay.ByteFormat.TB);
                             }
                         }
-                        if (bxw.OLFolder.CurrentSFolderSize > olwsQuotaSize)
+                        if (wizdata_.InviterNetwork.CurrentSFolderSize > olwsQuotaSize)
                         {
                             enabledOLWS = true;
-                            neededolws = Convert.ToDouble((bxw.OLFolder.CurrentSFolderSize - Convert.ToInt64(freeSpaceInSelectedSyncFolder)));
-                            double warnw = Convert.ToDouble(bxw.OLFolder.QuotaWarningLimit); //but use this warning limit
+                            neededolws = Convert.ToDouble((wizdata_.InviterNetwork.CurrentSFolderSize - Convert.ToInt64(freeSpaceInSelectedSyncFolder)));
+                            double warnw = Convert.ToDouble(wizdata_.InviterNetwork.QuotaWarningLimit); //but use this warning limit
                             double roundUpw = 1.0 + (warnw / 100);
                             neededolws = neededolws * roundUpw;
                             ByteConverterForDisplay olws = new ByteConverterForDisplay(Convert.ToInt64(neededolws));
@@ -271,18 +271,18 @@ namespace SYDERA
                                 olwsSizeMsg = olws.ConvertForDisplay(ByteConverterForDisplay.ByteFormat.TB);
                             }
                         }
-                        if (bxw.OLFolder.Role == Role.FSNetworkCreator)
+                        if (wizdata_.InviterNetwork.Role == Role.FSNetworkCreator)
                         {
                             if (enabledOLQ)
                             {
                                 string warn = GUIInterface.Instance.Language.TransMsg(LanguageKeys.NEW_PROFILE_QUOTA_INSUFFICIENT);
-                                warn = warn.Replace("**fsname**", bxw.OLFolder.Name);
+                                warn = warn.Replace("**fsname**", wizdata_.InviterNetwork.Name);
                                 MessageBox.Show(warn, GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO), MessageBoxButtons.OK);
                             }
                             if (enabledOLWS)
                             {
                                 string warn = GUIInterface.Instance.Language.TransMsg(LanguageKeys.NEW_PROFILE_QUOTA_INSUFFICIENT_OLWS);
-                                warn = warn.Replace("**fsname**", bxw.OLFolder.Name);
+                                warn = warn.Replace("**fsname**", wizdata_.InviterNetwork.Name);
                                 MessageBox.Show(warn, GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO), MessageBoxButtons.OK);
                             }
                             result = JoinOLFolder();
@@ -292,20 +292,20 @@ namespace SYDERA
                             if (enabledOLQ)
                             {
                                 string warn = GUIInterface.Instance.Language.TransMsg(LanguageKeys.NEW_PROFILE_JOIN_QUOTA_INSUFFICIENT);
-                                warn = warn.Replace("**fsname**", bxw.OLFolder.Name);
+                                warn = warn.Replace("**fsname**", wizdata_.InviterNetwork.Name);
                                 warn = warn.Replace("**roundUpQuotaSize**", olqSizeMsg + "MB");
                                 MessageBox.Show(warn, GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO), MessageBoxButtons.OK);
                             }
                             if (enabledOLWS)
                             {
                                 string warn = GUIInterface.Instance.Language.TransMsg(LanguageKeys.NEW_PROFILE_JOIN_NOTENOUGH);
-                                warn = warn.Replace("**fsname**", bxw.OLFolder.Name);
+                                warn = warn.Replace("**fsname**", wizdata_.InviterNetwork.Name);
                                 warn = warn.Replace("**fssize**", olwsSizeMsg + "MB");
                                 MessageBox.Show(warn, GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO), MessageBoxButtons.OK);
                             }
                             if (enabledOLQ | enabledOLWS)
                             {
-                                ShowOLQandOLWSPage();
+                                NavigateTolocal(local.SyncFolderQuota);
                             }
                             else
                             {
@@ -320,33 +320,33 @@ namespace SYDERA
                 }
                 if (result == 0)
                 {
-                    bxo = WizardPage.Empty;
-                    ShowWizardPage(bxo);
+                    CurrentPage = local.Failure;
+                    NavigateTolocal(CurrentPage);
                 }
                 else if (!fail)
                 {
-                    if (bxq == OperationType.CreateOLNetwork)
+                    if (dropboxOperationType == OperationType.CreateOLNetwork)
                     {
                         if (GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
                         {
-                            bxo = WizardPage.OLStore;
+                            CurrentPage = local.OLSelectStore;
                         }
                         else
                         {
-                            bxo = WizardPage.OLProfile;
+                            CurrentPage = local.OLLogin;
                         }
                     }
                     else
                     {
-                        bxo = WizardPage.OLStore;
+                        CurrentPage = local.OLSelectStore;
                         GUIInterface.Instance.InsertStat("JoinSyncFolder", "Done");
                         GUIInterface.Instance.SaveStats();
                     }
-                    ShowWizardPage(bxo);
+                    NavigateTolocal(CurrentPage);
                 }
-                else if (ctlt.tbOlFs.CanFocus)
+                else if (ctlt.optManagerPath.CanFocus)
                 {
-                    ctlt.tbOlFs.Focus();
+                    ctlt.optManagerPath.Focus();
                 }
             }
             catch (PathTooLongException pe)
@@ -368,60 +368,60 @@ namespace SYDERA
         private void OlProfileDone(ControlOLProfile ctlt)
         {
             bool fail = false;
-            if (ctlt.cbProfiles.SelectedItem == null)
+            if (ctlt.listBox.SelectedItem == null)
             {
                 MessageBox.Show(this, GUIInterface.Instance.Language.TransMsg(LanguageKeys.NO_PROFILE_SELECTED_TEXT), GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                bxx.OLProfile = string.Empty;
-                bxy.ProfileName = string.Empty;
+                outlookJoin_.Profile = string.Empty;
+                outlookSetup_.Profile = string.Empty;
                 fail = true;
             }
             else
             {
-                if (bxq == OperationType.JoinOLNetwork)
+                if (dropboxOperationType == OperationType.JoinOLNetwork)
                 {
-                    bxx.OLProfile = ctlt.cbProfiles.SelectedItem.ToString();
-                    bxo = WizardPage.OLSelectSyncFolder;
+                    outlookJoin_.Profile = ctlt.listBox.SelectedItem.ToString();
+                    CurrentPage = local.OLSelectDelFolder;
                 }
                 else
                 {
-                    bxy.ProfileName = ctlt.cbProfiles.SelectedItem.ToString();
-                    bxo = WizardPage.OLProfileDefaultFolders;
+                    outlookSetup_.Profile = ctlt.listBox.SelectedItem.ToString();
+                    CurrentPage = local.OLDefaultFolders;
                 }
                 fail = false;
             }
             if (!fail)
             {
-                ShowWizardPage(bxo);
+                NavigateTolocal(CurrentPage);
             }
         }
 
         private void OlStoreDone(ControlOLStore ctlt)
         {
             bool fail = false;
-            if (ctlt.cbStorePeers.SelectedItem == null)
+            if (ctlt.comboBoxStores.SelectedItem == null)
             {
                 MessageBox.Show(this, GUIInterface.Instance.Language.TransMsg(LanguageKeys.NO_STORE_SELECTED_TEXT), GUIInterface.Instance.Language.TransMsg(LanguageKeys.INFO), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                bxy.TagStorePeerInfo = null;
+                outlookSetup_.Store = null;
                 fail = true;
             }
             else
             {
-                bxy.TagStorePeerInfo = (SYDERAInterface.TagStoreInfo)ctlt.cbStorePeers.SelectedItem;
+                outlookSetup_.Store = (SYDERAInterface.TagStoreInfo)ctlt.comboBoxStores.SelectedItem;
                 fail = false;
             }
             if (!fail)
             {
-                bxo = WizardPage.OLSelectStoreFolder;
-                ShowWizardPage(bxo);
+                CurrentPage = local.OLDefaultFolders;
+                NavigateTolocal(CurrentPage);
             }
         }
 
 
         private void OlProfileDefaultFoldersDone(ControlOLDefaultFolders ctlt)
         {
-            bxy.DefaultFoldersUsed = ctlt.chDefaultFoldersUsed.Checked;
-            GUIInterface.Instance.WriteTrace("_olProfile.DefaultFoldersUsed=" + bxy.DefaultFoldersUsed.ToString(), false);
-            if (bxy.DefaultFoldersUsed)
+            outlookSetup_.OverWrite = ctlt.m_oRadBtnPCopy.Checked;
+            GUIInterface.Instance.WriteTrace("_olProfile.DefaultFoldersUsed=" + outlookSetup_.OverWrite.ToString(), false);
+            if (outlookSetup_.OverWrite)
             {
                 GUIInterface.Instance.InsertStat("ProfileFolderPolicy", "Default");
             }
@@ -430,8 +430,8 @@ namespace SYDERA
                 GUIInterface.Instance.InsertStat("ProfileFolderPolicy", "NonDefault");
             }
             GUIInterface.Instance.SaveStats();
-            bxo = WizardPage.OLProfileFolders;
-            ShowWizardPage(bxo);
+            CurrentPage = local.OLSelectDelFolder;
+            NavigateTolocal(CurrentPage);
         }
 
         private void OlProfileFoldersDone(ControlOLFolders ctlt)
@@ -442,7 +442,7 @@ namespace SYDERA
             TagStoreInfo ts = null;
 
             bool atLeastOneFolderIsBeingSentAlready = false;
-            foreach (TreeNode tn in ctlt.tvFolders.Nodes)
+            foreach (TreeNode tn in ctlt.treeViewOutlookFolders.Nodes)
             {
                 atLeastOneFolderIsBeingSentAlready = false;
                 CheckSelectedFolders(tn, selectedFolders, ref atLeastOneFolderIsBeingSentAlready);
@@ -471,45 +471,47 @@ namespace SYDERA
                 }
                 else
                 {
-                    bxx.TagStorePeerData = ts.ToXml();
-                    bxx.XmlTagData = GUIInterface.Instance.FoldersAsXml(selectedFolders);
+                    outlookJoin_.TagStorePeerData = ts.ToXml();
+                    outlookJoin_.XmlTagData = GUIInterface.Instance.FoldersAsXml(selectedFolders);
                 }
             }
 
             if (!fail)
             {
-                if (bxq == OperationType.CreateNewOLProfileFromExistingPeerProfile)
+                if (dropboxOperationType == OperationType.CreateNewOLProfileFromExistingPeerProfile)
                 {
                     GUIInterface.Instance.InsertStat("SelectSyncFolders", selectedFolders.Count.ToString());
                     GUIInterface.Instance.SaveStats();
-                    success = CreateNewOLProfileFromExistingPeerProfile();
+                    // CreateNewOLProfileFromExistingPeerProfile answers true when it failed.
+                    success = !CreateNewOLProfileFromExistingPeerProfile();
                 }
                 else
                 {
                     GUIInterface.Instance.InsertStat("ProfileSyncFolders", selectedFolders.Count.ToString());
                     GUIInterface.Instance.SaveStats();
-                    success = CreateNewOLProfile();
+                    // CreateNewOLProfile answers true when it failed.
+                    success = !CreateNewOLProfile();
                 }
             }
 
             if (success)
             {
-                bxo = WizardPage.Empty;
-                ShowWizardPage(bxo);
+                CurrentPage = local.Failure;
+                NavigateTolocal(CurrentPage);
             }
             else
             {
                 if (!fail)
                 {
-                    if ((bxq == OperationType.CreateNewOLProfileFromExistingPeerProfile) || GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
+                    if ((dropboxOperationType == OperationType.CreateNewOLProfileFromExistingPeerProfile) || GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
                     {
-                        bxo = WizardPage.OLProfileFolders;
+                        CurrentPage = local.OLSelectDelFolder;
                     }
                     else
                     {
-                        bxo = WizardPage.OLProfile;
+                        CurrentPage = local.OLLogin;
                     }
-                    ShowWizardPage(bxo);
+                    NavigateTolocal(CurrentPage);
                 }
             }
         }
@@ -518,51 +520,51 @@ namespace SYDERA
         {
             bool fail = false;
 
-            if (bxw.OLFolder.Type == NetworkType.DevicePeer)
+            if (wizdata_.InviterNetwork.Type == NetworkType.DevicePeer)
             {
-                GUIInterface.Instance.InsertStat("PeerJoin", bxw.OLFolder.Name);
+                GUIInterface.Instance.InsertStat("PeerJoin", wizdata_.InviterNetwork.Name);
                 GUIInterface.Instance.SaveStats();
-                JoinPeer(false);
-                GUIInterface.Instance.WriteTrace("ProfileWizard.ProfileOrStoreNetworkDone: profile ID=" + bxw.OLFolder.ID + " will join network", false);
-                string olErr = GUIInterface.Instance.JoinIntegratedNetwork(bxw.OLFolder.ID, string.Empty, false, false);
+                enableAllButtons(false);
+                GUIInterface.Instance.WriteTrace("ProfileWizard.ProfileOrStoreNetworkDone: profile ID=" + wizdata_.InviterNetwork.ID + " will join network", false);
+                string olErr = GUIInterface.Instance.JoinIntegratedNetwork(wizdata_.InviterNetwork.ID, string.Empty, false, false);
                 if (olErr == string.Empty || olErr == "12")
                 {
                     fail = true;
                 }
-                JoinPeer(true);
+                enableAllButtons(true);
                 if (!fail)
                 {
-                    if (GUIInterface.Instance.CheckDownloadComplete(bxw.OLFolder.ID, true))
+                    if (GUIInterface.Instance.CheckDownloadComplete(wizdata_.InviterNetwork.ID, true))
                     {
-                        bxo = WizardPage.OLOperationCompleteJoin;
+                        CurrentPage = local.FinishSetup;
                     }
-                    else if (GUIInterface.Instance.CreationDataInProgress(bxw.OLFolder.ID))
+                    else if (GUIInterface.Instance.CreationDataInProgress(wizdata_.InviterNetwork.ID))
                     {
-                        bxo = WizardPage.OLOperationCompleteCreate;
+                        CurrentPage = local.FinishSetup;
                     }
                     else
                     {
-                        ArrayList peers = GUIInterface.Instance.GetPeersForCreationData(bxw.OLFolder.ID);
+                        ArrayList peers = GUIInterface.Instance.GetPeersForCreationData(wizdata_.InviterNetwork.ID);
                         if (peers == null || peers.Count == 0)
                         {
-                            GUIInterface.Instance.WriteLog("Can't get creation data for profile: " + bxw.OLFolder.Name, true);
-                            bxo = WizardPage.Empty;
+                            GUIInterface.Instance.WriteLog("Can't get creation data for profile: " + wizdata_.InviterNetwork.Name, true);
+                            CurrentPage = local.Failure;
                         }
                         else if (peers.Count == 1)
                         {
-                            GUIInterface.Instance.ChargePeerForCreationData(bxw.OLFolder.ID, (string)peers[0]);
-                            bxo = WizardPage.OLOperationCompleteCreate;
+                            GUIInterface.Instance.ChargePeerForCreationData(wizdata_.InviterNetwork.ID, (string)peers[0]);
+                            CurrentPage = local.FinishSetup;
                         }
                         else
                         {
-                            bxy.PeersForCreationData = peers;
-                            bxo = WizardPage.OLSelectFSCreateFromPeer;
+                            outlookSetup_.Stores = peers;
+                            CurrentPage = local.OLSelectMasterStore;
                         }
                     }
                 }
                 else
                 {
-                    bxo = WizardPage.Empty;
+                    CurrentPage = local.Failure;
                     GUIInterface.Instance.InsertStat("PeerJoinFail", string.Empty);
                     GUIInterface.Instance.SaveStats();
                 }
@@ -570,25 +572,25 @@ namespace SYDERA
             }
             else
             {
-                bxo = WizardPage.FSJoinComplete;
-                bxw.Policy = FolderPolicy.Integrated;
-                GUIInterface.Instance.InsertStat("FSJoin", bxw.OLFolder.Name);
+                CurrentPage = local.FSSelectFolder;
+                wizdata_.Policy = FolderPolicy.Integrated;
+                GUIInterface.Instance.InsertStat("FSJoin", wizdata_.InviterNetwork.Name);
                 GUIInterface.Instance.SaveStats();
             }
 
-            ShowWizardPage(bxo);
+            NavigateTolocal(CurrentPage);
         }
 
         private void OlSelectCopyFromPeerDone(ControlOLSelectPeer ctlt)
         {
             string cmbVal = string.Empty;
-            cmbVal = ctlt.cbStorePeers.Text;
+            cmbVal = ctlt.SelectedPeersMasterStore.Text;
             if (cmbVal != string.Empty)
             {
-                GUIInterface.Instance.ChargePeerForCreationData(bxw.OLFolder.ID, cmbVal);
-                bxo = WizardPage.OLOperationCompleteCreate;
+                GUIInterface.Instance.ChargePeerForCreationData(wizdata_.InviterNetwork.ID, cmbVal);
+                CurrentPage = local.FinishSetup;
             }
-            ShowWizardPage(bxo);
+            NavigateTolocal(CurrentPage);
         }
     }
 }

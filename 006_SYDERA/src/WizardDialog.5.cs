@@ -23,7 +23,7 @@ namespace SYDERA
                 GUIInterface i = GUIInterface.Instance;
                 // The role is only written when the rights check passes for this peer; otherwise
                 // the method returns silently.
-                if(i.RightManagement.AssignRoleAllowed(bxw.PeerID))
+                if(i.RightManagement.AssignRoleAllowed(wizdata_.PeerNetworkRole))
                 {
                     Role selectedRole=Role.AdminAll;
                     ArrayList roles = ctrl.roles;
@@ -32,8 +32,8 @@ namespace SYDERA
                     // past the end throws and ends up in the empty catch.
                     selectedRole = (Role)roles[ctrl.rToCbox.SelectedIndex];
                     GUIInterface.Instance.RightManagement.SetPeerRole(
-                        bxw.PeerID, 
-                        bxw.PeerName, 
+                        wizdata_.PeerNetworkRole, 
+                        wizdata_.PeerID, 
                         selectedRole);
                 }                
             }
@@ -44,7 +44,7 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// Validates the quota entered on the quota page, stores it on bxw.Peer and then either
+        /// Validates the quota entered on the quota page, stores it on wizdata_.InviterNetwork and then either
         /// closes the wizard (adding a folder) or moves on to a finish state. Every message box
         /// here leaves the wizard on the current page.
         /// </summary>
@@ -58,12 +58,12 @@ namespace SYDERA
                 int NetWorkQuotaErrorResult = -1;
 
                 //Only an allowed user may change the quota of an existing folder
-                if (bxq == ProcessTask.Other_AddFolder)
+                if (dropboxOperationType == OperationType.AddFolders)
                 {
                     // When adding a folder, both a license that allows admin work and an AdminAll
                     // role on the peer are required. Missing either one closes the dialog without
                     // applying anything.
-                    if (!GUIInterface.Instance.License.AdminAllowed || bxw.Peer.Role != Role.AdminAll)
+                    if (!GUIInterface.Instance.License.AdminAllowed || wizdata_.InviterNetwork.Role != Role.AdminAll)
                     {
                         Cancel = true;
                     }
@@ -74,12 +74,12 @@ namespace SYDERA
                     double SizeValue;
                     // An empty text box is reported with the same message (892) as text that
                     // cannot be parsed.
-                    if (ctrl.tbLabel.Text.Length > 0)
+                    if (ctrl.tbQuotaSize.Text.Length > 0)
                     {
                         SizeValue = 0;
 
                         //Check the validity of the size
-                        if (!double.TryParse(ctrl.tbLabel.Text, out SizeValue))
+                        if (!double.TryParse(ctrl.tbQuotaSize.Text, out SizeValue))
                         {
                             DialogResult SelctionResult;
                             SelctionResult = MessageBox.Show(GUIInterface.Instance.TransMsg(892),
@@ -100,7 +100,7 @@ namespace SYDERA
                             Double Bytes= 0;
                             // If no unit is selected (SelectedIndex -1), or the index is above 2,
                             // Bytes stays 0. A quota of 0 is then stored.
-                            switch (ctrl.cbbSize.SelectedIndex)
+                            switch (ctrl.cbQuotaSizeUnits.SelectedIndex)
                             {
                                 // Binary units are used: 1 MB = 2^20 bytes. For example, 2.5 in
                                 // the GB entry gives 2.5 * 1073741824 = 2684354560 bytes.
@@ -121,60 +121,60 @@ namespace SYDERA
                             // Convert.ToInt64 rounds to the nearest whole number. A value beyond
                             // the Int64 range throws OverflowException, which is swallowed by the
                             // outer catch, so nothing after this line runs.
-                            bxw.Peer.QuotaSize = Convert.ToInt64(Bytes);
+                            wizdata_.InviterNetwork.QuotaSize = Convert.ToInt64(Bytes);
                             // The selected unit index is kept so the same unit can be shown again
                             // later.
-                            bxw.sizeType = ctrl.cbbSize.SelectedIndex;
+                            wizdata_.sizeType = ctrl.cbQuotaSizeUnits.SelectedIndex;
 
                             // The warning limit is read from a numeric up-down control. Its Value
                             // is a decimal, which is rounded to an int.
-                            bxw.Peer.QuotaWarningLimit = Convert.ToInt32(ctrl.numValue.Value);
+                            wizdata_.InviterNetwork.QuotaWarningLimit = Convert.ToInt32(ctrl.numPercentSpaceCheck.Value);
                             
                             // Only indexes 0 and 1 map to an action. Any other selection keeps the
                             // action the peer already had.
-                            switch (ctrl.cbbNormalState.SelectedIndex)
+                            switch (ctrl.cmbFolderQuotaExceededAction.SelectedIndex)
                             {
                                 case 0:
-                                    bxw.Peer.QuotaSizeExceededAction = QuotaSizeLimitExceededAction.WarnAndUpload;
+                                    wizdata_.InviterNetwork.QuotaSizeExceededAction = QuotaSizeLimitExceededAction.WarnAndUpload;
                                     break;
                                 case 1:
-                                    bxw.Peer.QuotaSizeExceededAction = QuotaSizeLimitExceededAction.StopUpload;
+                                    wizdata_.InviterNetwork.QuotaSizeExceededAction = QuotaSizeLimitExceededAction.StopUpload;
                                     break;
                                 default:
                                     break;
                             }
 
                             //Check if the Quota is valid
-                            if (bxw.Peer.QuotaSize >= 0)
+                            if (wizdata_.InviterNetwork.QuotaSize >= 0)
                             {                      
-                                long CurrentSize = Convert.ToInt64(ctrl.lblFolderSizeDetails);
+                                long CurrentSize = Convert.ToInt64(ctrl.lDiskSpaceRemaining);
 
                                 // When adding a folder, the peer's current synced folder size is
                                 // added to the size read from the control before the comparisons
                                 // below.
-                                if (bxq == ProcessTask.Other_AddFolder)
+                                if (dropboxOperationType == OperationType.AddFolders)
                                 {
-                                    CurrentSize += bxw.Peer.CurrentSFolderSize;
+                                    CurrentSize += wizdata_.InviterNetwork.CurrentSFolderSize;
                                 }
 
                                 // These three checks run in order, and only the first one that
                                 // matches shows its message. All of them must fail before the
                                 // quota is accepted.
-                                if (bxw.Peer.QuotaSize > CurrentSize)
+                                if (wizdata_.InviterNetwork.QuotaSize > CurrentSize)
                                 {
                                     MessageBox.Show(GUIInterface.Instance.TransMsg(886),
                                                     GUIInterface.Instance.TransMsg(104),//Title: Validation err
                                                     MessageBoxButtons.OK,
                                                     MessageBoxIcon.Error);
                                 }
-                                else if (bxw.Peer.CurrentSFolderSize > CurrentSize)
+                                else if (wizdata_.InviterNetwork.CurrentSFolderSize > CurrentSize)
                                 {
                                     MessageBox.Show(GUIInterface.Instance.TransMsg(887),
                                                     GUIInterface.Instance.TransMsg(104),//Title: Validation err
                                                     MessageBoxButtons.OK,
                                                     MessageBoxIcon.Error);
                                 }
-                                else if (bxw.Peer.CurrentSFolderSize > bxw.Peer.QuotaSize)
+                                else if (wizdata_.InviterNetwork.CurrentSFolderSize > wizdata_.InviterNetwork.QuotaSize)
                                 {
                                     MessageBox.Show("Cannot set QuotaSize less than CurentSFolderSize",
                                                     GUIInterface.Instance.TransMsg(104),//Title: Validation err
@@ -185,15 +185,15 @@ namespace SYDERA
                                 {
                                     // The process state is marked as confirmed before the network
                                     // update or the finish step.
-                                    bxw.processState = PrState.UserClicksOnOk;
+                                    wizdata_.processState = PrState.UserClicksOnOk;
                                     
-                                    if (bxq == ProcessTask.Other_AddFolder)
+                                    if (dropboxOperationType == OperationType.AddFolders)
                                     {
                                         string ToShow = string.Empty;
                                         // The result message depends on whether the network quota
                                         // update succeeded (888) or failed (889). Either way the
                                         // dialog closes afterwards, because Cancel is set.
-                                        if (GUIInterface.Instance.UpdateFSNetworkQuota(bxw.Peer))
+                                        if (GUIInterface.Instance.UpdateFSNetworkQuota(wizdata_.InviterNetwork))
                                         {
                                             ToShow = GUIInterface.Instance.TransMsg(888);
                                         }
@@ -204,7 +204,7 @@ namespace SYDERA
                                         // The translated text is expected to contain a %Folder%
                                         // placeholder. If it is missing, the message is shown
                                         // unchanged.
-                                        ToShow = ToShow.Replace("%Folder%", bxw.Peer.Name);
+                                        ToShow = ToShow.Replace("%Folder%", wizdata_.InviterNetwork.Name);
                                         MessageBox.Show(ToShow, GUIInterface.Instance.TransMsg(890), MessageBoxButtons.OK, MessageBoxIcon.Information);
                                         Cancel = true;
                                     }
@@ -213,15 +213,15 @@ namespace SYDERA
                                         // Only the new master setup logs the completion stat,
                                         // saves the stats and calls SydeRaInvoke. For any other
                                         // task the result stays at -1.
-                                        if (bxq == ProcessTask.NewSetup_Master)
+                                        if (dropboxOperationType == OperationType.NewSetup_Master)
                                         {
                                             GUIInterface.Instance.InsertStat(VisualTrack.OperationCategory.Wizard, VisualTrack.OperationStat.WizardCompletedM);
                                             GUIInterface.Instance.SaveStats();
-                                            NetWorkQuotaErrorResult = SydeRaInvoke();
+                                            NetWorkQuotaErrorResult = CreateOLFolder();
                                         }
 
                                         // A negative result (including the untouched -1) counts as
-                                        // a quota error and leaves bxo unchanged. Zero moves to
+                                        // a quota error and leaves CurrentPage unchanged. Zero moves to
                                         // Finish, and any positive value moves to FinishOne.
                                         if (NetWorkQuotaErrorResult < 0)
                                         {
@@ -230,11 +230,11 @@ namespace SYDERA
 
                                         if (NetWorkQuotaErrorResult == 0)
                                         {
-                                            bxo = WizState.Finish;
+                                            CurrentPage = local.Failure;
                                         }
                                         else if (!QuotaError)
                                         {
-                                            bxo = WizState.FinishOne;
+                                            CurrentPage = local.Success;
                                         }
                                     }
                                 }
@@ -250,15 +250,15 @@ namespace SYDERA
                     }
                 }
 
-                // ShowCurrentAndDisableCancel(bxo) is also reached after a validation message. In
-                // that case bxo has not changed, so the same page is shown again.
+                // NavigateTolocal(CurrentPage) is also reached after a validation message. In
+                // that case CurrentPage has not changed, so the same page is shown again.
                 if (Cancel)
                 {
                     Close();
                 }
                 else
                 {
-                    ShowCurrentAndDisableCancel(bxo);
+                    NavigateTolocal(CurrentPage);
                 }
             }
             catch (Exception)
@@ -278,111 +278,146 @@ namespace SYDERA
             // Maps each state to the page that comes before it. Some cases set the same state
             // again or set nothing, depending on the task. In those cases the current page is
             // simply shown again.
-            switch (bxo)
+            switch (CurrentPage)
             {
-                case WizState.Setup_B:
-                case WizState.MasterSelection:
+                // The pages of NavigateTolocal that show Back return to the page before them.
+                case local.Proxy:
+                case local.CreateAccount:
+                case local.LoginExisting:
                     {
-                        if (bxz.isOpenToNet)
+                        CurrentPage = local.Login;
+                        NavigateTolocal(CurrentPage);
+                    }
+                    break;
+                case local.FSSelectFolder:
+                case local.OLLogin:
+                    {
+                        CurrentPage = local.NetworkName;
+                        NavigateTolocal(CurrentPage);
+                    }
+                    break;
+                case local.OLSelectStore:
+                case local.OLSelectDelFolder:
+                    {
+                        CurrentPage = local.OLLogin;
+                        NavigateTolocal(CurrentPage);
+                    }
+                    break;
+                case local.OLDefaultFolders:
+                    {
+                        CurrentPage = local.OLSelectStore;
+                        NavigateTolocal(CurrentPage);
+                    }
+                    break;
+                case local.SyncFolderQuota:
+                    {
+                        CurrentPage = local.FSSelectFolder;
+                        NavigateTolocal(CurrentPage);
+                    }
+                    break;
+                case local.Setup_B:
+                case local.MasterSelection:
+                    {
+                        if (loginData_.isOpenToNet)
                         {
-                            bxo = WizState.PcAccessNfo;
+                            CurrentPage = local.PcAccessNfo;
                         }
                         else
                         {
-                            bxo = WizState.Setup_A;
+                            CurrentPage = local.Setup_A;
                         }
-                        ShowCurrentAndDisableCancel(bxo);
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.CollectQuotaInfo:
+                case local.CollectQuotaInfo:
                     {
-                        // If bxq is neither of these two tasks, bxo stays CollectQuotaInfo, but
+                        // If dropboxOperationType is neither of these two tasks, CurrentPage stays CollectQuotaInfo, but
                         // the process state is still reset.
-                        if (bxq == ProcessTask.NewSetup_Master)
+                        if (dropboxOperationType == OperationType.NewSetup_Master)
                         {
-                            bxo = WizState.OpenNetworkChoice;
+                            CurrentPage = local.OpenNetworkChoice;
                         }
-                        if (bxq == ProcessTask.NewSetup_OpenNetwork)
+                        if (dropboxOperationType == OperationType.NewSetup_OpenNetwork)
                         {
-                            bxo = WizState.OpenDiskLocation;
+                            CurrentPage = local.OpenDiskLocation;
                         }
                         // Going back from the quota page discards a confirmation made earlier by
                         // ApplyQuota.
-                        bxw.processState = PrState.Unchanged;
-                        ShowCurrentAndDisableCancel(bxo);
+                        wizdata_.processState = PrState.Unchanged;
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.OpenNetworkNumber:
+                case local.OpenNetworkNumber:
                     {
-                        if (bxq == ProcessTask.NewSetup_Colleague)
+                        if (dropboxOperationType == OperationType.NewSetup_Colleague)
                         {
-                            bxo = WizState.OpenNetworkChoice;
+                            CurrentPage = local.OpenNetworkChoice;
                         }
-                        if (bxq == ProcessTask.NewSetup_OpenNetwork || bxq == ProcessTask.Join_OpenNetwork)
+                        if (dropboxOperationType == OperationType.NewSetup_OpenNetwork || dropboxOperationType == OperationType.Join_OpenNetwork)
                         {
-                            bxo = WizState.OpenNetworkChoice;
+                            CurrentPage = local.OpenNetworkChoice;
                         }
-                        if (bxq == ProcessTask.Other_ChangeQuota)
+                        if (dropboxOperationType == OperationType.ModifyFolderQuota)
                         {
-                            bxo = WizState.OpenNetworkNumber;
+                            CurrentPage = local.OpenNetworkNumber;
                         }
-                        ShowCurrentAndDisableCancel(bxo);
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.warnPersonal:
+                case local.warnPersonal:
                     {
-                        if (bxq == ProcessTask.Other_ChangeQuota)
+                        if (dropboxOperationType == OperationType.ModifyFolderQuota)
                         {
-                            bxo = WizState.warnPersonal;
+                            CurrentPage = local.warnPersonal;
                         }
                         else
                         {
-                            bxo = WizState.OpenNetworkNumber;
+                            CurrentPage = local.OpenNetworkNumber;
                         }
-                        ShowCurrentAndDisableCancel(bxo);
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.ProtectFolderWarning:
+                case local.ProtectFolderWarning:
                     {
-                        bxo = WizState.OpenNetworkNumber;
-                        ShowCurrentAndDisableCancel(bxo);
+                        CurrentPage = local.OpenNetworkNumber;
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.OpenColleagueFolderLocation:
+                case local.OpenColleagueFolderLocation:
                     {
-                        if (bxq == ProcessTask.NewSetup_Colleague)
+                        if (dropboxOperationType == OperationType.NewSetup_Colleague)
                         {
-                            bxo = WizState.FinishOne;
+                            CurrentPage = local.Success;
                         }
-                        if (bxq == ProcessTask.NewSetup_OpenNetwork || bxq == ProcessTask.Join_OpenNetwork)
+                        if (dropboxOperationType == OperationType.NewSetup_OpenNetwork || dropboxOperationType == OperationType.Join_OpenNetwork)
                         {
-                            bxo = WizState.warnQuota;
+                            CurrentPage = local.warnQuota;
                         }
-                        ShowCurrentAndDisableCancel(bxo);
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.warnQuota:
+                case local.warnQuota:
                     {
                         // Which page comes before warnQuota depends on the flags bxd and bxe. Only
                         // the combination of !bxd and bxe returns to OpenNetworkNumber.
                         if (!bxd && bxe)
                         {
-                            bxo = WizState.OpenNetworkNumber;
+                            CurrentPage = local.OpenNetworkNumber;
                         }
                         else
                         {
-                            bxo = WizState.ProtectFolderWarning;
+                            CurrentPage = local.ProtectFolderWarning;
                         }
-                        ShowCurrentAndDisableCancel(bxo);
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.PurchaseLicense:
+                case local.EditionInfo:
                     {
                         // The buttons are disabled while the browser is being launched, so
-                        // repeated clicks cannot start several launches. bxo is not changed, so
+                        // repeated clicks cannot start several launches. CurrentPage is not changed, so
                         // the purchase page stays current.
                         enableAllButtons(false);
-                        bool wasVisible = (bxs as MainDialog).appliWindow.Visible;
+                        bool wasVisible = (parentForm_ as MainDialog).Visible;
                         // A stored key that can be upgraded opens the change-license link. Any
                         // other case, including an empty key, opens the purchase link.
                         if (GUIInterface.Instance.License.LicenseKey != string.Empty && GUIInterface.Instance.License.IsUpgradePossible)
@@ -396,19 +431,19 @@ namespace SYDERA
                         enableAllButtons(true);
                     }
                     break;
-                case WizState.CollectAccountInfo:
+                case local.CollectAccountInfo:
                     {
-                        bxo = WizState.CollectQuotaInfo;
+                        CurrentPage = local.CollectQuotaInfo;
                         // The bxj flag is cleared when going back from the account page to the
                         // quota page.
                         bxj = false;
-                        ShowCurrentAndDisableCancel(bxo);
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.PcAccessNfo:
+                case local.PcAccessNfo:
                     {
-                        bxo = WizState.Setup_A;
-                        ShowCurrentAndDisableCancel(bxo);
+                        CurrentPage = local.Setup_A;
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
                 default:
@@ -427,17 +462,17 @@ namespace SYDERA
         {
             GUIInterface gui = GUIInterface.Instance;
             // Logs the state in which the user cancelled, before any state change.
-            gui.WriteLog("Wizard cancel, state: " + bxo.ToString() + ".", false);
+            gui.WriteLog("Wizard cancel, state: " + CurrentPage.ToString() + ".", false);
 
             bxr = ButtonAction.Cancel;
 
-            switch (bxo)
+            switch (CurrentPage)
             {
                 // Only the first setup pages ask for confirmation. Answering No leaves the wizard
                 // open on the same page.
-                case WizState.Setup_A:
-                case WizState.Setup_B:
-                case WizState.MasterSelection:
+                case local.Setup_A:
+                case local.Setup_B:
+                case local.MasterSelection:
                     {
                         DialogResult SelctionResult;
                         SelctionResult = MessageBox.Show(GUIInterface.Instance.TransMsg(415), //"Are you sure you want to cancel the Sync setup?"
@@ -451,13 +486,13 @@ namespace SYDERA
                             // DialogResult is set before the manager is closed, so whoever opened
                             // the dialog sees a Cancel result.
                             DialogResult = DialogResult.Cancel;
-                            (bxs as MainDialog).appliMgr.Close();
+                            Close();
                         }
                     }
                     break;
-                case WizState.OpenNetworkInfo:
+                case local.OpenNetworkInfo:
                     {
-                        GUIInterface.Instance.InsertStat(Visual_Track, Visual_Track_Product.WCancel);
+                        GUIInterface.Instance.InsertStat(VisualTrack.OperationCategory.Wizard, VisualTrack.OperationStat.WCancel);
                         GUIInterface.Instance.SaveStats();
                         // hide the window for now, some processing is pending in the background, we need to wait until done.
                         this.Visible = false;
@@ -465,20 +500,20 @@ namespace SYDERA
                         Close();
                     }
                     break;
-                case WizState.PurchaseLicense:
+                case local.EditionInfo:
                     {
                         // In the license states, Cancel moves between pages instead of closing:
                         // the purchase page returns to key entry.
-                        bxo = WizState.EnterLicenseKey;
-                        ShowCurrentAndDisableCancel(bxo);
+                        CurrentPage = local.Activate;
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
-                case WizState.EnterLicenseKey:
+                case local.Activate:
                     {
-                        // LeaveLicenseEntry is expected to set bxo, because the page shown next is
-                        // whatever bxo holds after this call.
+                        // LeaveLicenseEntry is expected to set CurrentPage, because the page shown next is
+                        // whatever CurrentPage holds after this call.
                         LeaveLicenseEntry();
-                        ShowCurrentAndDisableCancel(bxo);
+                        NavigateTolocal(CurrentPage);
                     }
                     break;
                 default:
@@ -494,238 +529,274 @@ namespace SYDERA
         /// <summary>
         /// show/hide the buttons based on the layout
         /// </summary>
-        private void ShowCurrentAndDisableCancel(ButtonLayout uiState, bool isCancel)
+        private void SetStartPage(WizardButtons uiState, bool isCancel)
         {
-            // The extra button bxa is moved off-screen first. Layouts that do not use it therefore
+            // The extra button buttonClose is moved off-screen first. Layouts that do not use it therefore
             // leave it hidden, and the layouts that use it place it again below.
-            bxa.Location = new Point(-100, -100);
+            buttonClose.Location = new Point(-100, -100);
 
-            // bwx is the main forward button, bwy is Back and bwz is Cancel/No. Every layout ends
-            // by giving bwx the focus, except RetryBeginCancel, which leaves the focus where it
+            // buttonNext is the main forward button, buttonBack is Back and buttonCancel is Cancel/No. Every layout ends
+            // by giving buttonNext the focus, except RetryBeginCancel, which leaves the focus where it
             // is.
             switch (uiState)
             {
-                case ButtonLayout.NextBackCancel:
-                    bwx.Visible = true;
-                    bwy.Visible = true;
-                    bwz.Visible = true;
+                case WizardButtons.Proxy:
+                case WizardButtons.NextBackCancel:
+                    buttonNext.Visible = true;
+                    buttonBack.Visible = true;
+                    buttonCancel.Visible = true;
 
-                    bwx.Text = GUIInterface.Instance.TransMsg(59);//>Next
-                    bwy.Text = GUIInterface.Instance.TransMsg(58);//Back
-                    bwz.Text = GUIInterface.Instance.TransMsg(60);//Cancel
+                    buttonNext.Text = GUIInterface.Instance.TransMsg(59);//>Next
+                    buttonBack.Text = GUIInterface.Instance.TransMsg(58);//Back
+                    buttonCancel.Text = GUIInterface.Instance.TransMsg(60);//Cancel
 
-                    bwx.Focus();
+                    buttonNext.Focus();
                     break;
 
-                case ButtonLayout.NextCancel:
-                    bwx.Visible = true;
-                    bwy.Visible = false;
-                    bwz.Visible = true;
+                case WizardButtons.NextCancel:
+                    buttonNext.Visible = true;
+                    buttonBack.Visible = false;
+                    buttonCancel.Visible = true;
 
-                    bwx.Text = GUIInterface.Instance.TransMsg(59); // &Next >
-                    bwz.Text = GUIInterface.Instance.TransMsg(60);//Cancel
+                    buttonNext.Text = GUIInterface.Instance.TransMsg(59); // &Next >
+                    buttonCancel.Text = GUIInterface.Instance.TransMsg(60);//Cancel
 
-                    bwx.Focus();
+                    buttonNext.Focus();
                     break;
 
-                case ButtonLayout.Finish:
-                    bwx.Visible = true;
-                    bwy.Visible = false;
-                    bwz.Visible = false;
+                case WizardButtons.Finish:
+                    buttonNext.Visible = true;
+                    buttonBack.Visible = false;
+                    buttonCancel.Visible = false;
 
-                    bwx.Text = GUIInterface.Instance.TransMsg(119);
-                    bwx.Focus();
+                    buttonNext.Text = GUIInterface.Instance.TransMsg(119);
+                    buttonNext.Focus();
                     break;
 
-                case ButtonLayout.FinishOne:
-                    bwx.Visible = true;
-                    bwy.Visible = false;
-                    bwz.Visible = false;
+                case WizardButtons.FinishFailure:
+                    buttonNext.Visible = true;
+                    buttonBack.Visible = false;
+                    buttonCancel.Visible = false;
 
-                    bwx.Text = ">" + GUIInterface.Instance.TransMsg(994) + "...";
-                    bwx.Focus();
+                    buttonNext.Text = ">" + GUIInterface.Instance.TransMsg(994) + "...";
+                    buttonNext.Focus();
                     break;
 
-                case ButtonLayout.BeginOnly:
-                    bwx.Visible = true;
-                    bwx.ButtonType = SNButton.IconType.TYPE_NORMAL;
-                    bwx.PixMoveToRight = 0;
-                    bwy.Visible = false;
-                    bwz.Visible = false;
+                case WizardButtons.BeginOnly:
+                    buttonNext.Visible = true;
+                    buttonNext.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                    buttonNext.PixMoveToRight = 0;
+                    buttonBack.Visible = false;
+                    buttonCancel.Visible = false;
 
-                    bwx.Text = GUIInterface.Instance.TransMsg(163);
-                    bwx.Focus();
+                    buttonNext.Text = GUIInterface.Instance.TransMsg(163);
+                    buttonNext.Focus();
                     break;
 
-                case ButtonLayout.RetryNextCancel:
+                case WizardButtons.FoldersEdit:
                     {
-                        bwx.Visible = true;
-                        bwy.Visible = false;
-                        bwz.Visible = true;
+                        buttonNext.Visible = true;
+                        buttonBack.Visible = false;
+                        buttonCancel.Visible = true;
 
-                        bxa.ButtonType = SNButton.IconType.TYPE_NORMAL;
-                        bxa.PixMoveToRight = 0;
+                        buttonClose.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                        buttonClose.PixMoveToRight = 0;
 
-                        bxa.Text = GUIInterface.Instance.TransMsg(78);
-                        bwx.Text = GUIInterface.Instance.TransMsg(59);//>Next
-                        bwz.Text = GUIInterface.Instance.TransMsg(60);//Cancel
+                        buttonClose.Text = GUIInterface.Instance.TransMsg(78);
+                        buttonNext.Text = GUIInterface.Instance.TransMsg(59);//>Next
+                        buttonCancel.Text = GUIInterface.Instance.TransMsg(60);//Cancel
 
-                        // The buttons are right-aligned in this order, bxa first, so bwz and bwx
-                        // end up at their final positions. bxa is then placed 10 pixels to the
-                        // right of bwz.
-                        MoveButtonToRight(bxa);
-                        MoveButtonToRight(bwz);
-                        MoveButtonToRight(bwx);
+                        // The buttons are right-aligned in this order, buttonClose first, so buttonCancel and buttonNext
+                        // end up at their final positions. buttonClose is then placed 10 pixels to the
+                        // right of buttonCancel.
+                        SetNavigationButtons(buttonClose);
+                        SetNavigationButtons(buttonCancel);
+                        SetNavigationButtons(buttonNext);
 
-                        bxa.Location = new Point(bwz.Location.X + bwz.Width + 10, bwx.Location.Y);
+                        buttonClose.Location = new Point(buttonCancel.Location.X + buttonCancel.Width + 10, buttonNext.Location.Y);
 
-                        bwx.Focus();
+                        buttonNext.Focus();
                     }
                     break;
 
-                case ButtonLayout.BeginCancel:
-                    bwx.Visible = true;
-                    bwx.ButtonType = SNButton.IconType.TYPE_NORMAL;
-                    bwx.PixMoveToRight = 0;
-                    bwy.Visible = false;
-                    bwz.Visible = true;
+                case WizardButtons.OkCancel:
+                    buttonNext.Visible = true;
+                    buttonNext.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                    buttonNext.PixMoveToRight = 0;
+                    buttonBack.Visible = false;
+                    buttonCancel.Visible = true;
 
-                    bwx.Text = GUIInterface.Instance.TransMsg(163);
-                    bwx.Focus();
+                    buttonNext.Text = GUIInterface.Instance.TransMsg(163);
+                    buttonNext.Focus();
                     break;
 
-                case ButtonLayout.RetryBeginCancel:
+                case WizardButtons.RetryBeginCancel:
                     {
-                        bxa.Enabled = true;
-                        bxa.Visible = true;
-                        bwx.Visible = true;
-                        bwy.Visible = false;
-                        bwz.Visible = true;
+                        buttonClose.Enabled = true;
+                        buttonClose.Visible = true;
+                        buttonNext.Visible = true;
+                        buttonBack.Visible = false;
+                        buttonCancel.Visible = true;
 
-                        bwx.Text = GUIInterface.Instance.TransMsg(163);
-                        bwz.Text = GUIInterface.Instance.TransMsg(60);//Cancel
+                        buttonNext.Text = GUIInterface.Instance.TransMsg(163);
+                        buttonCancel.Text = GUIInterface.Instance.TransMsg(60);//Cancel
 
-                        MoveButtonToRight(bxa);
-                        MoveButtonToRight(bwz);
-                        MoveButtonToRight(bwx);
+                        SetNavigationButtons(buttonClose);
+                        SetNavigationButtons(buttonCancel);
+                        SetNavigationButtons(buttonNext);
 
-                        bxa.Location = new Point(bwz.Location.X + bwz.Width + 10, bwx.Location.Y);
+                        buttonClose.Location = new Point(buttonCancel.Location.X + buttonCancel.Width + 10, buttonNext.Location.Y);
 
-                        bwx.ButtonType = SNButton.IconType.TYPE_NORMAL;
-                        bxa.ButtonType = SNButton.IconType.TYPE_NORMAL;
-                        bwz.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                        buttonNext.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                        buttonClose.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                        buttonCancel.ButtonType = SNButton.IconType.TYPE_NORMAL;
 
-                        bwx.PixMoveToRight = 0;
-                        bxa.PixMoveToRight = 0;
-                        bwz.PixMoveToRight = 0;
+                        buttonNext.PixMoveToRight = 0;
+                        buttonClose.PixMoveToRight = 0;
+                        buttonCancel.PixMoveToRight = 0;
                     }
                     break;
 
-                case ButtonLayout.BeginBack://Show back and next
-                    bwx.Visible = true;
-                    bwy.Visible = true;
-                    bwz.Visible = false;
+                case WizardButtons.BeginBack://Show back and next
+                    buttonNext.Visible = true;
+                    buttonBack.Visible = true;
+                    buttonCancel.Visible = false;
 
-                    bwx.ButtonType = SNButton.IconType.TYPE_NORMAL;
-                    bwy.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                    buttonNext.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                    buttonBack.ButtonType = SNButton.IconType.TYPE_NORMAL;
 
-                    bwx.PixMoveToRight = 0;
-                    bwy.PixMoveToRight = 0;
+                    buttonNext.PixMoveToRight = 0;
+                    buttonBack.PixMoveToRight = 0;
 
-                    bwx.Text = GUIInterface.Instance.TransMsg(163);
-                    bwy.Text = GUIInterface.Instance.TransMsg(417);
+                    buttonNext.Text = GUIInterface.Instance.TransMsg(163);
+                    buttonBack.Text = GUIInterface.Instance.TransMsg(417);
 
-                    bwx.Focus();
+                    buttonNext.Focus();
 
                     break;
 
-                case ButtonLayout.NextOnly:
+                case WizardButtons.Continue:
+                case WizardButtons.NextOnly:
                     {
-                        bwx.Visible = true;
-                        bwy.Visible = false;
-                        bwz.Visible = false;
+                        buttonNext.Visible = true;
+                        buttonBack.Visible = false;
+                        buttonCancel.Visible = false;
 
-                        bwx.Text = GUIInterface.Instance.TransMsg(59);
-                        bwx.Focus();
+                        buttonNext.Text = GUIInterface.Instance.TransMsg(59);
+                        buttonNext.Focus();
                     }
                     break;
 
-                case ButtonLayout.NextBack:
+                case WizardButtons.BackNext:
                     {
-                        bwx.Visible = true;
-                        bwy.Visible = true;
-                        bwz.Visible = false;
+                        buttonNext.Visible = true;
+                        buttonBack.Visible = true;
+                        buttonCancel.Visible = false;
 
-                        bwx.Text = GUIInterface.Instance.TransMsg(59);
-                        bwy.Text = GUIInterface.Instance.TransMsg(58);
-                        bwx.Focus();
+                        buttonNext.Text = GUIInterface.Instance.TransMsg(59);
+                        buttonBack.Text = GUIInterface.Instance.TransMsg(58);
+                        buttonNext.Focus();
                     }
                     break;
 
-                case ButtonLayout.YesNoCancel:
+                case WizardButtons.TrialLicense:
                     {
-                        bwx.Visible = true;
-                        bwz.Visible = true;
-                        bxa.Visible = true;
+                        buttonNext.Visible = true;
+                        buttonCancel.Visible = true;
+                        buttonClose.Visible = true;
 
-                        bxa.ButtonType = SNButton.IconType.TYPE_NORMAL;
-                        bxa.PixMoveToRight = 0;
+                        buttonClose.ButtonType = SNButton.IconType.TYPE_NORMAL;
+                        buttonClose.PixMoveToRight = 0;
 
-                        bwz.Text = GUIInterface.Instance.TransMsg(998);//No
-                        bxa.Text = GUIInterface.Instance.TransMsg(553);//Yes - Proceed protection
-                        bwx.Text = GUIInterface.Instance.TransMsg(20);
+                        buttonCancel.Text = GUIInterface.Instance.TransMsg(998);//No
+                        buttonClose.Text = GUIInterface.Instance.TransMsg(553);//Yes - Proceed protection
+                        buttonNext.Text = GUIInterface.Instance.TransMsg(20);
 
-                        MoveButtonToRight(bxa);
-                        MoveButtonToRight(bwz);
-                        MoveButtonToRight(bwx);
+                        SetNavigationButtons(buttonClose);
+                        SetNavigationButtons(buttonCancel);
+                        SetNavigationButtons(buttonNext);
 
                         //Center the extra button between the cancel and the next button
-                        int btn_BackButWidth = bwx.Location.X - (bwz.Location.X + bwz.Width);
+                        int btn_BackButWidth = buttonNext.Location.X - (buttonCancel.Location.X + buttonCancel.Width);
                         if (btn_BackButWidth > 0)
                         {
                             btn_BackButWidth /= 2;
-                            int retryPos = bwz.Location.X + bwz.Width + btn_BackButWidth;
-                            btn_BackButWidth = retryPos - bxa.Width / 2;
+                            int retryPos = buttonCancel.Location.X + buttonCancel.Width + btn_BackButWidth;
+                            btn_BackButWidth = retryPos - buttonClose.Width / 2;
                         }
                         else
                         {
-                            // When there is no gap (the buttons touch or overlap), bxa is placed 1
-                            // pixel after the right edge of bwz instead.
-                            btn_BackButWidth = bwz.Location.X + bwz.Width + 1;
+                            // When there is no gap (the buttons touch or overlap), buttonClose is placed 1
+                            // pixel after the right edge of buttonCancel instead.
+                            btn_BackButWidth = buttonCancel.Location.X + buttonCancel.Width + 1;
                         }
-                        bxa.Location = new Point(btn_BackButWidth, bwx.Location.Y);
+                        buttonClose.Location = new Point(btn_BackButWidth, buttonNext.Location.Y);
 
                         // When this layout is shown for a cancel, the extra Yes button is shown
                         // but cannot be clicked.
                         if (isCancel)
                         {
-                            bxa.Enabled = false;
+                            buttonClose.Enabled = false;
                         }
 
-                        bwx.Focus();
+                        buttonNext.Focus();
+                    }
+                    break;
+
+                case WizardButtons.CloseOnly:
+                    {
+                        buttonNext.Visible = false;
+                        buttonBack.Visible = false;
+                        buttonCancel.Visible = false;
+                        buttonClose.Visible = true;
+
+                        buttonClose.Text = GUIInterface.Instance.TransMsg(67);//Close
+                        SetNavigationButtons(buttonClose);
+                        buttonClose.Location = new Point(panelButtons.Width - buttonClose.Width - 10, buttonCancel.Location.Y);
+                        buttonClose.Focus();
+                    }
+                    break;
+
+                case WizardButtons.Activate:
+                    {
+                        // The key page: Activate, the buy button its page names (buttonClose) and Cancel.
+                        buttonNext.Visible = true;
+                        buttonBack.Visible = false;
+                        buttonCancel.Visible = true;
+                        buttonClose.Visible = true;
+
+                        buttonNext.Text = GUIInterface.Instance.TransMsg(552);//Activate
+                        buttonCancel.Text = GUIInterface.Instance.TransMsg(60);//Cancel
+
+                        SetNavigationButtons(buttonClose);
+                        SetNavigationButtons(buttonCancel);
+                        SetNavigationButtons(buttonNext);
+                        buttonClose.Location = new Point(buttonCancel.Location.X + buttonCancel.Width + 10, buttonNext.Location.Y);
+
+                        buttonNext.Focus();
                     }
                     break;
             }
         }
 
         /// <summary>
-        /// Only the three main buttons are switched. The extra button bxa keeps its own Enabled
+        /// Only the three main buttons are switched. The extra button buttonClose keeps its own Enabled
         /// state.
         /// </summary>
         private void enableAllButtons(bool state)
         {
-            bwx.Enabled = state;
-            bwy.Enabled = state;
-            bwz.Enabled = state;
+            buttonNext.Enabled = state;
+            buttonBack.Enabled = state;
+            buttonCancel.Enabled = state;
         }
 
         /// <summary>
-        /// Adds the panel to bww and docks it to fill, with the visibility chosen by the caller.
-        /// Adding a control that is already in bww only moves it to the end of the collection.
+        /// Adds the panel to panelContent and docks it to fill, with the visibility chosen by the caller.
+        /// Adding a control that is already in panelContent only moves it to the end of the collection.
         /// </summary>
-        private void panelMainContentClear(Control UIPanel, bool isVisible)
+        private void AddPage(Control UIPanel, bool isVisible)
         {
-            this.bww.Controls.Add(UIPanel);
+            this.panelContent.Controls.Add(UIPanel);
             UIPanel.Dock = DockStyle.Fill;
             UIPanel.Visible = isVisible;
         }
@@ -733,9 +804,9 @@ namespace SYDERA
         /// <summary>
         /// Same as panelMainContentClear with visibility forced on.
         /// </summary>
-        private void showControl(Control control)
+        private void SetPage(Control control)
         {
-            this.bww.Controls.Add(control);
+            this.panelContent.Controls.Add(control);
             control.Dock = DockStyle.Fill;
             control.Visible = true;
         }

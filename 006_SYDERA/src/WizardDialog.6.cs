@@ -20,68 +20,81 @@ namespace SYDERA
 	{
 		internal sealed class au
 		{
-			public BELDADEX.GuiCacheNetwork cbi;
-			public ArrayList cbj;
-			public ArrayList cbk;
-			public ArrayList cbl;
-			public ArrayList cbm;
-			public ArrayList cbn;
-			public ArrayList cbo;
-			public ArrayList cbp;
-			public ArrayList cbq;
-			public Role cbr;
-			public NetworkType cbs;
-			public string cbt;
-			public string cbu;
-			public ArrayList cbv;
-			public string cbw;
-			public string cbx;
-			public int cby;
-			public bool cbz;
-			public aw cca;
+			public BELDADEX.GuiCacheNetwork InviterNetwork;
+			public ArrayList PeersFromInvitation = new ArrayList();
+			public ArrayList InvitedEmails = new ArrayList();
+			public ArrayList invitedRecipientEmails_noinvites = new ArrayList();
+			public ArrayList invitedRecipientRoles = new ArrayList();
+			public ArrayList invitedRecipientRoleIndices = new ArrayList();
+			public ArrayList olInvitedUsers = new ArrayList();
+			public ArrayList dlgEmails = new ArrayList();
+			public ArrayList duplicates = new ArrayList();
+			public Role PeerRole;
+			public NetworkType PeerNetworkType;
+			public string PeerID;
+			public string PeerNetworkRole;
+			public ArrayList PeerKeys = new ArrayList();
+			public string PeerNickname;
+			public string PeerInternalId;
+			public int sizeType;
+			public bool InviteCopyToSelf;
+			public aw WizardProtocol;
+			// Values the pages of the other builds keep here as well.
+			public string InvitationNetworkId = string.Empty;
+			public string InviteMessage = string.Empty;
+			public Role InviteRole;
+			public string InviteSubject = string.Empty;
+			public AfterSignupSetup SetupModeAfterSignup;
+			public FolderPolicy Policy;
+			public int QuotaGuarantee;
+			public PrState processState;
+			public string supplFile = string.Empty;
 		}
 
 		internal struct ay
 		{
-			public bool ccf;
-			public bool ccg;
-			public bool cch;
-			public string cci;
+			public bool SyncFolderWasCreated;
+			public bool SharedFolderWasUsed;
+			public bool SyncFolderWasSelected;
+			public string CustomPath;
 		}
 
 		private struct ax
 		{
-			public string ccb;
-			public TagStoreInfo ccc;
-			public bool ccd;
-			public ArrayList cce;
+			public string Profile;
+			public TagStoreInfo Store;
+			public bool OverWrite;
+			public ArrayList Stores;
 		}
 
 		internal sealed class ba
 		{
-			public LicenseDialogType ccj;
-			public LicenseDialogType cck;
-			public string ccl;
+			public LicenseDialogType Type;
+			public LicenseDialogType Operation;
+			public string Message;
 		}
 
 		private struct bb
 		{
-			public string ccm;
-			public string ccn;
-			public string cco;
-			public bool ccp;
+			public string Profile;
+			public string TagStorePeerData;
+			public string XmlTagData;
+			public bool FolderExisted;
+			public string PendingInvitation;
+			public bool needExport;
 		}
 
 		private struct at
 		{
-			public bool cba;
-			public string cbb;
-			public string cbc;
-			public string cbd;
-			public bool cbe;
-			public string cbf;
-			public string cbg;
-			public string cbh;
+			public bool IsNew;
+			public string Username;
+			public string Password;
+			public string Nickname;
+			public bool IsWizcontinue;
+			public string ProxyAddress;
+			public string ProxyPort;
+			public string ProxyProtocol;
+			public bool isOpenToNet;
 		}
 
 		/// <summary>
@@ -89,22 +102,22 @@ namespace SYDERA
 		/// on failure. On -1 the returned value is still stored as the ID. A result of 0 shows an
 		/// error and removes the account from the config by name.
 		/// </summary>
-		private int cae()
+		private int CreateOLFolder()
 		{
 			int num = 0;
 
-			BELDADEX.WaitDialog waitDialog = (bxs as MainDialog).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.LanguageKeys.WD_MSG_RegisterAccount), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.LanguageKeys.WD_CAPTION_CreateAccount));
+			BELDADEX.WaitDialog waitDialog = (parentForm_ as MainDialog).ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.LanguageKeys.WD_MSG_RegisterAccount), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.LanguageKeys.WD_CAPTION_CreateAccount));
 						
 			string newnetwork = string.Empty;
 
             try
             {
-                SYDERAInterface.GUIInterface.Instance.WriteTrace("RegisterAccount:" + " " + bxw.cbi.Name + " "
-                    + bxv.ccf.ToString() + " " + bxv.cch.ToString() + " " + bxv.ccg.ToString() + " " + bxv.cci + " "
-                    + bxw.cbi.QuotaSize.ToString() + " " + bxw.cbi.QuotaWarningLimit.ToString() + " " + bxw.cbi.QuotaSizeExceededAction.ToString() + " ", false);
+                SYDERAInterface.GUIInterface.Instance.WriteTrace("RegisterAccount:" + " " + wizdata_.InviterNetwork.Name + " "
+                    + syncFolder_.SyncFolderWasCreated.ToString() + " " + syncFolder_.SyncFolderWasSelected.ToString() + " " + syncFolder_.SharedFolderWasUsed.ToString() + " " + syncFolder_.CustomPath + " "
+                    + wizdata_.InviterNetwork.QuotaSize.ToString() + " " + wizdata_.InviterNetwork.QuotaWarningLimit.ToString() + " " + wizdata_.InviterNetwork.QuotaSizeExceededAction.ToString() + " ", false);
                 // An exception here leaves newnetwork empty, so it is treated as failure below
                 // rather than passed on to the caller.
-                newnetwork = SYDERAInterface.GUIInterface.Instance.CreateFSNetwork(bxw.cbi.Name, bxv.ccf, bxv.cch, bxv.cci, bxw.cbi.QuotaSize, bxw.cbi.CurrentSFolderSize, bxw.cbi.QuotaWarningLimit, bxw.cbi.QuotaSizeExceededAction);
+                newnetwork = SYDERAInterface.GUIInterface.Instance.CreateFSNetwork(wizdata_.InviterNetwork.Name, syncFolder_.SyncFolderWasCreated, syncFolder_.SyncFolderWasSelected, syncFolder_.CustomPath, wizdata_.InviterNetwork.QuotaSize, wizdata_.InviterNetwork.CurrentSFolderSize, wizdata_.InviterNetwork.QuotaWarningLimit, wizdata_.InviterNetwork.QuotaSizeExceededAction);
 
             }
 			catch(Exception ex)
@@ -133,20 +146,19 @@ namespace SYDERA
 			// sign before treating the ID as a real network ID.
 			if(num >=0 )
 			{
-				bxw.cbi.ID = newnetwork;
+				wizdata_.InviterNetwork.ID = newnetwork;
 			}
 
 			// Automate the process of refreshing of the network tree,
 			// After adding the new network, make sure to update the control tree
-			if ((bxs as MainDialog).atr() == false)
-				num = 0;
+			(parentForm_ as MainDialog).RefreshGuiCaches(true);
 
 			if(num == 0)
 			{
 				//Failed creating new FullSync account.
 				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_CreateNewNetworkError );
 				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed creating new FullSync account./notify",true );
-				(bxs as MainDialog).ark.bqp(
+				(parentForm_ as MainDialog).ark.ShowMessageBox(
 					UserNotification.MessageType.Error, 
 					mbErrorText, 
 					UserNotification.NotificationButtons.OK, 
@@ -160,7 +172,7 @@ namespace SYDERA
 					);
 
 				//remove from config
-                if (SYDERAInterface.GUIInterface.Instance.LeaveTeam(bxw.cbi.Name))
+                if (SYDERAInterface.GUIInterface.Instance.LeaveTeam(wizdata_.InviterNetwork.Name))
                 {
                     SYDERAInterface.GUIInterface.Instance.WriteLog("Removed Network", false);
                 }
@@ -178,16 +190,16 @@ namespace SYDERA
 		/// both 0 and -1 remove the entry from the config here, and no message is shown to the
 		/// user.
 		/// </summary>
-		private int caf()
+		private int JoinOLFolder()
 		{
 			int num = 0;
 
-			SYDERAInterface.GUIInterface.Instance.WriteTrace("Create new Exchange profile: " + " " + bxw.cbi.ID + " " + bxv.cci + " ", false);
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("Create new Exchange profile: " + " " + wizdata_.InviterNetwork.ID + " " + syncFolder_.CustomPath + " ", false);
 			string newnetwork = string.Empty;
 
 			try
 			{
-				newnetwork = SYDERAInterface.GUIInterface.Instance.JoinIntegratedNetwork(bxw.cbi.ID, bxv.cci, bxh, bxi);
+				newnetwork = SYDERAInterface.GUIInterface.Instance.JoinIntegratedNetwork(wizdata_.InviterNetwork.ID, syncFolder_.CustomPath, bxh, bxi);
 			}
 			catch(Exception ex)
 			{				
@@ -210,7 +222,7 @@ namespace SYDERA
 			if (num <= 0)
 			{
 				// couldn't create new network, remove the previous ID from the config XML
-				if (SYDERAInterface.GUIInterface.Instance.LeaveTeam(bxw.cbi.Name))
+				if (SYDERAInterface.GUIInterface.Instance.LeaveTeam(wizdata_.InviterNetwork.Name))
 				{
 					SYDERAInterface.GUIInterface.Instance.WriteLog("Removed Exchange profile", false);
 				}
@@ -226,21 +238,21 @@ namespace SYDERA
 		/// Returns true on failure. That is the inverse of the service call, which returns true on
 		/// success.
 		/// </summary>
-		private bool cag()
+		private bool CreateNewOLProfileFromExistingPeerProfile()
 		{
 			bool flag = false;
 
 			// The flag is set before the call, so it stays set even when the expand fails.
-			bxx.ccp = true;
+			outlookJoin_.FolderExisted = true;
 
-    		BELDADEX.WaitDialog waitDialog = (bxs as MainDialog).avo( SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_MSG_Joiningstorenetwork ),  SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_CAPTION_Joiningstorenetwork ) );
+    		BELDADEX.WaitDialog waitDialog = (parentForm_ as MainDialog).ShowWaitDialog( SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_MSG_Joiningstorenetwork ),  SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_CAPTION_Joiningstorenetwork ) );
 
 			waitDialog.idOL = true;
 			waitDialog.picBoxIcon.Visible = true;
 			waitDialog.Text = "";
 
-			SYDERAInterface.GUIInterface.Instance.WriteTrace("ExpandOLIntegratedNetwork:" + " " + bxw.cbi.ID  + " " + bxx.cco + " ", false);
-			flag = !SYDERAInterface.GUIInterface.Instance.ExpandOLIntegratedNetwork(bxw.cbi.ID, bxx.cco);
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("ExpandOLIntegratedNetwork:" + " " + wizdata_.InviterNetwork.ID  + " " + outlookJoin_.XmlTagData + " ", false);
+			flag = !SYDERAInterface.GUIInterface.Instance.ExpandOLIntegratedNetwork(wizdata_.InviterNetwork.ID, outlookJoin_.XmlTagData);
 
 			// The short pause keeps the finished icon on screen briefly before the dialog closes.
 			System.Threading.Thread.Sleep(500);//set visual indicator that we are done
@@ -249,14 +261,13 @@ namespace SYDERA
 
 			// Automate the process of refreshing of the network tree,
 			// After adding the new network, make sure to update the control tree
-			if ((bxs as MainDialog).atr() == false)
-				flag = true;
+			(parentForm_ as MainDialog).RefreshGuiCaches(true);
 
 			if (flag)
 			{
 				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_ExpandOLIntegratedNetworkError );
 				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed updating new FullSync account./notify",true );
-				(bxs as MainDialog).ark.bqp(
+				(parentForm_ as MainDialog).ark.ShowMessageBox(
 					UserNotification.MessageType.Error, 
 					mbErrorText, 
 					UserNotification.NotificationButtons.OK, 
@@ -277,11 +288,11 @@ namespace SYDERA
 		/// Returns true on failure. An empty ID from the service means the network was not created.
 		/// The ID is stored only when it is not empty.
 		/// </summary>
-		private bool cah()
+		private bool CreateNewOLProfile()
 		{
 			bool flag = false;
 
-			BELDADEX.WaitDialog waitDialog = (bxs as MainDialog).avo(SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_MSG_CreatingaFSAccount )	,  SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_CAPTION_CreateStoreNetwork ) );
+			BELDADEX.WaitDialog waitDialog = (parentForm_ as MainDialog).ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_MSG_CreatingaFSAccount )	,  SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.WD_CAPTION_CreateStoreNetwork ) );
 
 			waitDialog.idOL	= true;
 			waitDialog.picBoxIcon.Visible = true;
@@ -289,10 +300,10 @@ namespace SYDERA
 
 			string newnetwork = string.Empty;
 			// create store network
-			SYDERAInterface.GUIInterface.Instance.WriteTrace("InitOLIntegratedNetwork:" + " " + bxw.cbi.Name + " " 
-				+ bxx.ccm + " " + bxx.ccn + " " + bxx.cco + " ", false 
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("InitOLIntegratedNetwork:" + " " + wizdata_.InviterNetwork.Name + " " 
+				+ outlookJoin_.Profile + " " + outlookJoin_.TagStorePeerData + " " + outlookJoin_.XmlTagData + " ", false 
 				);
-			newnetwork = SYDERAInterface.GUIInterface.Instance.InitOLIntegratedNetwork(bxw.cbi.Name, bxx.ccm, bxx.ccn, bxx.cco);
+			newnetwork = SYDERAInterface.GUIInterface.Instance.InitOLIntegratedNetwork(wizdata_.InviterNetwork.Name, outlookJoin_.Profile, outlookJoin_.TagStorePeerData, outlookJoin_.XmlTagData);
 			
 			waitDialog.Close();
 
@@ -302,20 +313,19 @@ namespace SYDERA
 			}
 			else
 			{
-				bxw.cbi.ID = newnetwork;
+				wizdata_.InviterNetwork.ID = newnetwork;
 			}
 
 			// Automate the process of refreshing of the network tree,
 			// After adding the new network, make sure to update the control tree
-			if ((bxs as MainDialog).atr() == false)
-				flag = true;
+			(parentForm_ as MainDialog).RefreshGuiCaches(true);
 
 			if(flag)
 			{
 				//Failed creating new FullSync account.
 				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_CreateStoreNetworkError );
 				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed creating new FullSync account./notify",true );
-				(bxs as MainDialog).ark.bqp(
+				(parentForm_ as MainDialog).ark.ShowMessageBox(
 					UserNotification.MessageType.Error, 
 					mbErrorText, 
 					UserNotification.NotificationButtons.OK, 
@@ -329,7 +339,7 @@ namespace SYDERA
 					);
 
 				//remove from config
-				if(SYDERAInterface.GUIInterface.Instance.LeaveTeam(bxw.cbi.Name))
+				if(SYDERAInterface.GUIInterface.Instance.LeaveTeam(wizdata_.InviterNetwork.Name))
 					SYDERAInterface.GUIInterface.Instance.WriteLog("Removed Network", false);
 				else
 					SYDERAInterface.GUIInterface.Instance.WriteLog("Failed removing network", true);
@@ -339,27 +349,27 @@ namespace SYDERA
 		}
 
 		/// <summary>
-		/// Fills the list with the stores of the profile in bxy.ccb and selects one of them. An
+		/// Fills the list with the stores of the profile in outlookSetup_.Profile and selects one of them. An
 		/// exact match with the saved store wins. Otherwise the default store is picked, and
 		/// failing that the first item.
 		/// </summary>
-		private void cai(ListBox e)
+		private void FillOutlookStores(ListBox e)
 		{
 			e.Items.Clear();
 			this.Cursor = Cursors.WaitCursor;
 
 			//get stores info for the selected network's profile ID - either global or local network
-			XmlElement xmlStoreProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfileStores(bxy.ccb);
+			XmlElement xmlStoreProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfileStores(outlookSetup_.Profile);
 
 			bool result = false;
 			foreach(XmlNode xmlProf in xmlStoreProfs.ChildNodes)
 			{
-				TagStoreInfo tagStore = new TagStoreInfo(bxy.ccb, xmlProf);
+				TagStoreInfo tagStore = new TagStoreInfo(outlookSetup_.Profile, xmlProf);
 				int index = e.Items.Add(tagStore);
 				// Stores are compared by their XML form. Once result is true, a later default
 				// store is not selected as well. For a multi-select list, an earlier default can
 				// stay selected alongside a later exact match.
-				if ((bxy.ccc != null) && ( tagStore.ToXml() == bxy.ccc.ToXml() ) )
+				if ((outlookSetup_.Store != null) && ( tagStore.ToXml() == outlookSetup_.Store.ToXml() ) )
 				{
 					result = true;
 					e.SetSelected(index, true);
@@ -384,7 +394,7 @@ namespace SYDERA
 			this.Cursor = Cursors.Default;
 		}
 
-		private void caj(ListBox e)
+		private void FillOutlookProfiles(ListBox e)
 		{
 			XmlElement allOLProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfiles();
 			e.Items.Clear();
@@ -404,24 +414,26 @@ namespace SYDERA
 		}
 
 		/// <summary>
-		/// Fills the tree with the stores of the profile in bxx.ccm. In StoreChange mode only the
+		/// Fills the tree with the stores of the profile in outlookJoin_.Profile. In StoreChange mode only the
 		/// store already bound to the account is shown.
 		/// </summary>
-		private void cak(TreeView e)
+		private void FillOutlookFolders(TreeView e)
 		{
+			e.BeforeExpand -= new TreeViewCancelEventHandler(OnStoreNodeExpand);
+			e.BeforeExpand += new TreeViewCancelEventHandler(OnStoreNodeExpand);
 			e.Nodes.Clear();
 			this.Cursor = Cursors.WaitCursor;
 
 			//get stores info for the selected network's profile ID - either global or local network
-			XmlElement xmlStoreProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfileStores(bxx.ccm);
+			XmlElement xmlStoreProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfileStores(outlookJoin_.Profile);
 
 			TreeNode defaultStore = null;
 
 			e.BeginUpdate();
 			foreach(XmlNode xmlProf in xmlStoreProfs.ChildNodes)
 			{
-				TagStoreInfo tagStore = new TagStoreInfo(bxx.ccm, xmlProf);
-				if (bxq == bc.StoreChange && bxw.cbi.StoreID != tagStore.strID)
+				TagStoreInfo tagStore = new TagStoreInfo(outlookJoin_.Profile, xmlProf);
+				if (dropboxOperationType == OperationType.StoreChange && wizdata_.InviterNetwork.StoreID != tagStore.strID)
 					continue;
 
 				TreeNode node = new TreeNode(tagStore.strName);
@@ -472,7 +484,7 @@ namespace SYDERA
 		/// parents are still searched. x is set when at least one node is checked and is never
 		/// cleared, so the caller must reset it first.
 		/// </summary>
-		private void cal(TreeNode e, ArrayList t, ref bool x)
+		private void CheckSelectedFolders(TreeNode e, ArrayList t, ref bool x)
 		{
 			foreach(TreeNode i in e.Nodes)
 			{
@@ -484,7 +496,7 @@ namespace SYDERA
 
 				if(i.Nodes.Count > 0)
 				{
-					cal(i, t, ref x);
+					CheckSelectedFolders(i, t, ref x);
 				}
 			}		
 		}
@@ -496,33 +508,33 @@ namespace SYDERA
 		/// </summary>
 		private void cam(int e)
 		{
-			SYDERAInterface.GUIInterface.Instance.WriteTrace("Testing Proxy:" + " " + bxz.cbf, false);
+			SYDERAInterface.GUIInterface.Instance.WriteTrace("Testing Proxy:" + " " + loginData_.ProxyAddress, false);
 
 			Ping ping = new Ping();
 			try
 			{
-				PingReply reply = ping.Send(bxz.cbf, e);
+				PingReply reply = ping.Send(loginData_.ProxyAddress, e);
 				if(reply.Status == System.Net.NetworkInformation.IPStatus.Success)
 				{
 					// Attempt to add the manual proxy
 					bool bSuccess;
-					bSuccess = SYDERAInterface.GUIInterface.Instance.SetProxyServer(bxz.cbf, int.Parse(bxz.cbg), bxz.cbh);
+					bSuccess = SYDERAInterface.GUIInterface.Instance.SetProxyServer(loginData_.ProxyAddress, int.Parse(loginData_.ProxyPort), loginData_.ProxyProtocol);
 					if(bSuccess == false)
 					{
-						SYDERAInterface.GUIInterface.Instance.WriteLog("Failed setting proxy: " + bxz.cbf + ":" + bxz.cbg, true);
+						SYDERAInterface.GUIInterface.Instance.WriteLog("Failed setting proxy: " + loginData_.ProxyAddress + ":" + loginData_.ProxyPort, true);
 					}
 					else
 					{
 						// The manual proxy settings are saved and switched on only after
 						// SetProxyServer succeeds, so a failed proxy is never left as the active
 						// setting.
-						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerAddress(bxz.cbf);
-						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerPort(int.Parse(bxz.cbg));
-						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerType(bxz.cbh);
+						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerAddress(loginData_.ProxyAddress);
+						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerPort(int.Parse(loginData_.ProxyPort));
+						SYDERAInterface.GUIInterface.Instance.SetManualProxyServerType(loginData_.ProxyProtocol);
 
 						SYDERAInterface.GUIInterface.Instance.SetManualProxy(true);
 
-						SYDERAInterface.GUIInterface.Instance.WriteTrace("Applied manual proxy: " + bxz.cbf + ":" + bxz.cbg, false);
+						SYDERAInterface.GUIInterface.Instance.WriteTrace("Applied manual proxy: " + loginData_.ProxyAddress + ":" + loginData_.ProxyPort, false);
 					}
 
 				}
@@ -643,7 +655,7 @@ namespace SYDERA
 				System.Diagnostics.FileVersionInfo myFileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo (szDataDir);
 				string szDMVersion    = myFileVersionInfo.FileVersion;
 
-				MiscIO.PostSignUpFailedData ( bxz.cbb,	System.Environment.MachineName,
+				MiscIO.PostSignUpFailedData ( loginData_.Username,	System.Environment.MachineName,
 					SYDERAInterface.GUIInterface.Instance.Language.ActiveLanguage,
 					szDisplayVersion, szVersion, szDMVersion
 					);
@@ -656,7 +668,7 @@ namespace SYDERA
 		private void car(object e, EventArgs t)
 		{
 			// Only a trial license in the trial-license page takes the bzy path.
-			if(bxo == az.TrialLicense && SYDERAInterface.GUIInterface.Instance.License.IsTrial)
+			if(CurrentPage == local.EditionInfo && SYDERAInterface.GUIInterface.Instance.License.IsTrial)
 			{
 				bzy();
 			}
@@ -675,7 +687,7 @@ namespace SYDERA
 		{
 			try
 			{
-				BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, bwu, bxb, t.Graphics);
+				BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, labelTitle, logoBox, t.Graphics);
 			}
 			catch 
 			{
@@ -685,7 +697,7 @@ namespace SYDERA
 
 		private void caw(object e, EventArgs t)
 		{
-			bxb.Refresh();
+			logoBox.Refresh();
 		}
 
 		private void cax(object e, HelpEventArgs t)
@@ -703,9 +715,9 @@ namespace SYDERA
 		/// Sizes the button to fit its text. Text wider than 100 px gets 20 px of padding. Narrower
 		/// text gets a width from 100 to 120, with less padding the further the text falls short.
 		/// For example, text 90 px wide on a plain button gives diffX = 10 and padding 10, so a
-		/// width of 110. The bwx and bwy buttons also subtract a 16 px icon allowance first.
+		/// width of 110. The buttonNext and buttonBack buttons also subtract a 16 px icon allowance first.
 		/// </summary>
-		private void caz(SNButton e)
+		private void SetNavigationButtons(SNButton e)
 		{
 			Graphics graphics = this.CreateGraphics();			
 			SizeF sizeF = graphics.MeasureString(e.Text, e.Font );
@@ -719,7 +731,7 @@ namespace SYDERA
 			else if(widthAddFactor <= minWidth)
 			{
 				int diffX = 0;
-				if (e == bwy || e == bwx) // buttons to be right-aligned
+				if (e == buttonBack || e == buttonNext) // buttons to be right-aligned
 					diffX = minWidth - widthAddFactor - ( 16 + 0 );
 				else
 					diffX = minWidth - widthAddFactor;
@@ -733,19 +745,19 @@ namespace SYDERA
 					e.Width = minWidth;
 			}
 
-			if (e == bwx)
+			if (e == buttonNext)
 			{
 				// back button to be right-aligned
-				bwx.Location = new Point(bwt.Width - bwx.Width - 10, bwz.Location.Y);
+				buttonNext.Location = new Point(panelButtons.Width - buttonNext.Width - 10, buttonCancel.Location.Y);
 
 				// The icon is drawn 24 px from the button's right edge.
 				e.IconPositionX = e.Width - 24;
 			}
 
-			if (e == bwy)
+			if (e == buttonBack)
 			{
 				// nothing button to be right-aligned
-				bwy.Location = new Point(bwx.Location.X - bwy.Width - 10, bwz.Location.Y);
+				buttonBack.Location = new Point(buttonNext.Location.X - buttonBack.Width - 10, buttonCancel.Location.Y);
 			}
 		}
 	}

@@ -27,30 +27,30 @@ namespace SYDERA
       StringBuilder sbDuplicates = new StringBuilder();
       // This is reset on every pass so roles from an earlier attempt do not open mail windows for
       // the wrong rows.
-      ob.invitedRecipientRoleIndices = new ArrayList();
+      wizdata_.invitedRecipientRoleIndices = new ArrayList();
 
       // With the box checked the list is emptied first, so CollectRecipients starts from nothing.
       if (c.ckDoNotInviteAnyRecip.Checked)
       {
-        ob.invitedRecipientEmails.Clear();
+        wizdata_.InvitedEmails.Clear();
       }
 
       // Personal and free licences skip collection, the mail windows and the duplicate check
       // entirely.
       if (!GUIInterface.Instance.License.IsPersonal && !GUIInterface.Instance.License.IsFree)
       {
-        bBadMail = !c.CollectRecipients(ref ob.invitedRecipientEmails, ref ob.invitedRecipientEmails_noinvites,
-                                        ref ob.invitedRecipientRoles, ref ob.invitedRecipientRoleIndices);
+        bBadMail = !c.CollectRecipients(ref wizdata_.InvitedEmails, ref wizdata_.invitedRecipientEmails_noinvites,
+                                        ref wizdata_.invitedRecipientRoles, ref wizdata_.invitedRecipientRoleIndices);
 
-        for (int i = 0; i < ob.invitedRecipientEmails.Count; i++)
+        for (int i = 0; i < wizdata_.InvitedEmails.Count; i++)
         {
           // A mail window is opened only for rows whose index CollectRecipients put in the role
           // index list. A failure there is logged and the loop goes on.
-          if (ob.invitedRecipientRoleIndices.Contains(i))
+          if (wizdata_.invitedRecipientRoleIndices.Contains(i))
           {
             try
             {
-              MiscIO.OpenEmailWindow(ob.invitedRecipientEmails[i].ToString(),
+              MiscIO.OpenEmailWindow(wizdata_.InvitedEmails[i].ToString(),
                                      GUIInterface.Instance.Language.TransMsg(LanguageKeys.invite_email_subject));
             }
             catch (Exception ex)
@@ -63,7 +63,7 @@ namespace SYDERA
         // collect recipients
         if (!bBadMail)
         {
-          ob.duplicates.Clear();
+          wizdata_.duplicates.Clear();
           foreach (Control quickMe in c.pnlRecipients.Controls)
           {
             int count = 0;
@@ -71,10 +71,10 @@ namespace SYDERA
             {
               if (quickMe.Name == "Email" || quickMe.Name.StartsWith("Email_"))
               {
-                // Every non-empty email box is added to ob.dlgEmails once, whether or not it later
+                // Every non-empty email box is added to wizdata_.dlgEmails once, whether or not it later
                 // turns out to be a duplicate.
-                if (!ob.dlgEmails.Contains(quickMe.Text) && quickMe.Text != null && quickMe.Text.Length > 0)
-                  ob.dlgEmails.Add(quickMe.Text);
+                if (!wizdata_.dlgEmails.Contains(quickMe.Text) && quickMe.Text != null && quickMe.Text.Length > 0)
+                  wizdata_.dlgEmails.Add(quickMe.Text);
                 foreach (Control dupMe in c.pnlRecipients.Controls)
                 {
                   if (dupMe.GetType().Name.EndsWith("TextBox") && dupMe.Text.Length > 0)
@@ -83,18 +83,18 @@ namespace SYDERA
                     {
                       if (dupMe.Text.Equals(quickMe.Text))
                       {
-                        // Once an address is already in ob.duplicates it is no longer counted, so
+                        // Once an address is already in wizdata_.duplicates it is no longer counted, so
                         // each duplicated address is reported only once, however many boxes repeat
                         // it.
-                        if (!ob.duplicates.Contains(quickMe.Text))
+                        if (!wizdata_.duplicates.Contains(quickMe.Text))
                         {
                           count++;
                           // The outer box also matches itself in the inner scan, so a count of 1
                           // is the box itself and only a second match marks a real duplicate.
                           if (count > 1)
                           {
-                            if (!ob.duplicates.Contains(dupMe.Text))
-                              ob.duplicates.Add(dupMe.Text);
+                            if (!wizdata_.duplicates.Contains(dupMe.Text))
+                              wizdata_.duplicates.Add(dupMe.Text);
 
                             bDuplicates = true;
                             bBadMail = true;
@@ -117,15 +117,15 @@ namespace SYDERA
       {
         // check if max. user number could be exceeded:
         int notMobilePeers = 0;
-        if (ob.invitedRecipientEmails != null)
+        if (wizdata_.InvitedEmails != null)
         {
-          if (ob.item.Type == NetworkType.OLNetDefault)
+          if (wizdata_.InviterNetwork.Type == NetworkType.OLNetDefault)
           {
-            notMobilePeers = GUIInterface.Instance.License.NotMobilePeersOfOLNetwork(ob.item.ID);
+            notMobilePeers = GUIInterface.Instance.License.NotMobilePeersOfOLNetwork(wizdata_.InviterNetwork.ID);
             // A result of -1 from the licence skips the limit check. Otherwise existing peers plus
             // new invitees must not pass the limit; for example 8 peers plus 3 invitees against a
             // maximum of 10 shows the warning and blocks the step.
-            if (notMobilePeers != -1 && (notMobilePeers + ob.invitedRecipientEmails.Count) > GUIInterface.Instance.License.MaxOLPeers)
+            if (notMobilePeers != -1 && (notMobilePeers + wizdata_.InvitedEmails.Count) > GUIInterface.Instance.License.MaxOLPeers)
             {
               string message1 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.max_olusers);
               message1 = message1.Replace(SNTransString.MAXIMUM, GUIInterface.Instance.License.MaxOLPeers.ToString());
@@ -139,8 +139,8 @@ namespace SYDERA
           }
           else
           {
-            notMobilePeers = GUIInterface.Instance.License.NotMobilePeersOfFSNetwork(ob.item.ID);
-            if (notMobilePeers != -1 && (notMobilePeers + ob.invitedRecipientEmails.Count) > GUIInterface.Instance.License.MaxFSPeers)
+            notMobilePeers = GUIInterface.Instance.License.NotMobilePeersOfFSNetwork(wizdata_.InviterNetwork.ID);
+            if (notMobilePeers != -1 && (notMobilePeers + wizdata_.InvitedEmails.Count) > GUIInterface.Instance.License.MaxFSPeers)
             {
               string message1 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.max_fsusers);
               message1 = message1.Replace(SNTransString.MAXIMUM, GUIInterface.Instance.License.MaxFSPeers.ToString());
@@ -153,95 +153,95 @@ namespace SYDERA
         }
       }
 
-      if (!bBadMail && ob.invitedRecipientEmails != null)
+      if (!bBadMail && wizdata_.InvitedEmails != null)
       {
-        if (ob.item.Type == NetworkType.OLNetDefault)
+        if (wizdata_.InviterNetwork.Type == NetworkType.OLNetDefault)
         {
           // 1. invite user to OL network
-          exportOb.needExport = GUIInterface.Instance.InviteUsersNeedExport(ob.item.ID);
-          if ( !exportOb.needExport)
+          outlookJoin_.needExport = GUIInterface.Instance.InviteUsersNeedExport(wizdata_.InviterNetwork.ID);
+          if ( !outlookJoin_.needExport)
           {
-            err = GUIInterface.Instance.InviteUsersToOLIntegratedNetwork(ob.item.ID, ob.invitedRecipientEmails, ob.invitedRecipientEmails_noinvites, ob.olInvitedUsers, this);
-            if (err != ErrorIO.ID.NO_ERROR)
+            lastErrorId_ = GUIInterface.Instance.InviteUsersToOLIntegratedNetwork(wizdata_.InviterNetwork.ID, wizdata_.InvitedEmails, wizdata_.invitedRecipientEmails_noinvites, wizdata_.olInvitedUsers, this);
+            if (lastErrorId_ != ErrorIO.ID.NO_ERROR)
               bMaxUsers = true;
 
-            if (ob.olInvitedUsers != null && ob.olInvitedUsers.Count > 0)
+            if (wizdata_.olInvitedUsers != null && wizdata_.olInvitedUsers.Count > 0)
             {
               // The outer loop walks a copy, so entries can be removed from
-              // ob.invitedRecipientEmails while ob.olInvitedUsers is being read. Whatever remains
+              // wizdata_.InvitedEmails while wizdata_.olInvitedUsers is being read. Whatever remains
               // afterwards is the set that the limit-exceeded message lists as not invited.
-              ArrayList inviteReceivers = new ArrayList(ob.olInvitedUsers);
+              ArrayList inviteReceivers = new ArrayList(wizdata_.olInvitedUsers);
               foreach (string user in inviteReceivers)
-                foreach (string olUser in ob.olInvitedUsers)
+                foreach (string olUser in wizdata_.olInvitedUsers)
                   if (user.Equals(olUser))
-                    ob.invitedRecipientEmails.Remove(user);
+                    wizdata_.InvitedEmails.Remove(user);
             }
           }
         }
         else
         {
           // invite user to FS network
-          err = GUIInterface.Instance.InviteUsersToFSNetwork(ob.item.ID, ob.invitedRecipientEmails, ob.invitedRecipientEmails_noinvites, ob.olInvitedUsers);
-          if (err != ErrorIO.ID.NO_ERROR)
+          lastErrorId_ = GUIInterface.Instance.InviteUsersToFSNetwork(wizdata_.InviterNetwork.ID, wizdata_.InvitedEmails, wizdata_.invitedRecipientEmails_noinvites, wizdata_.olInvitedUsers);
+          if (lastErrorId_ != ErrorIO.ID.NO_ERROR)
             bMaxUsers = true;
 
-          if (ob.olInvitedUsers != null && ob.olInvitedUsers.Count > 0)
+          if (wizdata_.olInvitedUsers != null && wizdata_.olInvitedUsers.Count > 0)
           {
-            ArrayList inviteReceivers = new ArrayList(ob.olInvitedUsers);
+            ArrayList inviteReceivers = new ArrayList(wizdata_.olInvitedUsers);
             foreach (string user in inviteReceivers)
-              foreach (string olUser in ob.olInvitedUsers)
+              foreach (string olUser in wizdata_.olInvitedUsers)
                 if (user.Equals(olUser))
-                  ob.invitedRecipientEmails.Remove(user);
+                  wizdata_.InvitedEmails.Remove(user);
           }
         }
       }
       if (!bBadMail && !bMaxUsers)
       {
-        if (ob.item.Type == NetworkType.OLNetDefault)
+        if (wizdata_.InviterNetwork.Type == NetworkType.OLNetDefault)
         {
           
-          // When an export is needed, the invite call above was skipped, so err and bMaxUsers
+          // When an export is needed, the invite call above was skipped, so lastErrorId_ and bMaxUsers
           // still reflect nothing from this pass.
-          if (exportOb.needExport)
+          if (outlookJoin_.needExport)
           {
             // Personal and free licences return here without picking a page or writing a
             // statistic, so the wizard stays on the current panel.
             if (GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
               return;
-            nextPage = Pages.DlgAddNetExport;
+            CurrentPage = local.DlgAddNetExport;
           }
           else
           {
-            nextPage = Pages.DlgAddNetSuccess;
+            CurrentPage = local.Success;
           }
           GUIInterface.Instance.InsertStat(SharedStats.UX_USER_INV_OL, SharedStats.SUCCESS);
           GUIInterface.Instance.SaveStats();
         }
         else
         {
-          nextPage = Pages.DlgAddNetSuccess;
+          CurrentPage = local.Success;
           GUIInterface.Instance.InsertStat(SharedStats.UX_USER_INV_FS, SharedStats.SUCCESS);
           GUIInterface.Instance.SaveStats();
         }
       }
       else if (bMaxUsers)
       {
-        // Only this error gets the two-part report: the users in ob.olInvitedUsers under the error
+        // Only this error gets the two-part report: the users in wizdata_.olInvitedUsers under the error
         // text, then the remaining addresses under the invitee text. Any other invite error goes
         // to the failure page.
-        if (err == ErrorIO.ID.LICENSEDPEERS_PER_FS_NETWORK_EXCEEDED)
+        if (lastErrorId_ == ErrorIO.ID.LICENSEDPEERS_PER_FS_NETWORK_EXCEEDED)
         {
           string errTxt = string.Empty;
           string warning = string.Empty;
 
-          foreach (string item in ob.invitedRecipientEmails)
+          foreach (string item in wizdata_.InvitedEmails)
           {
-            // Addresses still left in ob.invitedRecipientEmails after the removal above are listed
+            // Addresses still left in wizdata_.InvitedEmails after the removal above are listed
             // here.
             errTxt += item + SNTransString.NewLine;
           }
 
-          foreach(string item in ob.olInvitedUsers)
+          foreach(string item in wizdata_.olInvitedUsers)
           {
             warning += item + SNTransString.NewLine;
           }
@@ -263,12 +263,12 @@ namespace SYDERA
           MessageBox.Show(finalMsg, GUIInterface.Instance.Language.TransMsg(LanguageKeys.dlg_title),
                       MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
-          nextPage = Pages.DlgAddNetNoSuccess;
+          CurrentPage = local.DlgAddNetNoSuccess;
         }
         else
         {
-          nextPage = Pages.DlgAddNetFailure;
-          if (ob.item.Type == NetworkType.OLNetDefault)
+          CurrentPage = local.Failure;
+          if (wizdata_.InviterNetwork.Type == NetworkType.OLNetDefault)
             GUIInterface.Instance.InsertStat(SharedStats.UX_USER_INV_OL, SharedStats.FAILED);
           else
             GUIInterface.Instance.InsertStat(SharedStats.UX_USER_INV_FS, SharedStats.FAILED);
@@ -278,18 +278,18 @@ namespace SYDERA
       else if (bDuplicates)
       {
         string message1 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.same_email);
-        foreach (String quickMe in ob.duplicates)
+        foreach (String quickMe in wizdata_.duplicates)
         {
           sbDuplicates.Append(quickMe + SNTransString.NewLine);
         }
         message1 += SNTransString.NewLine + sbDuplicates;
         MessageBox.Show(message1, GUIInterface.Instance.Language.TransMsg(LanguageKeys.dlg_title),
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
-        nextPage = Pages.DlgAddNetNoSuccess;
+        CurrentPage = local.DlgAddNetNoSuccess;
       }
-      // ShowPanel runs on every path. When bBadMail was set by a bad address or the user limit,
-      // nextPage still holds its earlier value.
-      ShowPanel(nextPage);
+      // NavigateTolocal runs on every path. When bBadMail was set by a bad address or the user limit,
+      // CurrentPage still holds its earlier value.
+      NavigateTolocal(CurrentPage);
     }
 
     //-----------------------------------------------------------------------------------
@@ -299,22 +299,21 @@ namespace SYDERA
       bool failed = false;
       // A fresh list each run, so users recorded by an earlier invite attempt are not carried into
       // this one.
-      ob.olInvitedUsers = new ArrayList();
-      (owner as MainDialog).Cursor = Cursors.WaitCursor;
+      wizdata_.olInvitedUsers = new ArrayList();
+      (parentForm_ as MainDialog).Cursor = Cursors.WaitCursor;
       try
       {
-        (owner as MainDialog).sxuTray.ShowProgress(false);
 
-        if (wizardType == WizardType.InviteOLNetwork || wizardType == WizardType.InviteOLNetworkFile)
+        if (dropboxOperationType == OperationType.InviteOLNetwork || dropboxOperationType == OperationType.InviteOLNetworkFile)
         {
-          err = GUIInterface.Instance.InviteUsersToOLIntegratedNetwork(ob.item.ID,
-                                                                        ob.invitedRecipientEmails,
-                                                                        ob.invitedRecipientEmails_noinvites,
-                                                                        ob.olInvitedUsers,
+          lastErrorId_ = GUIInterface.Instance.InviteUsersToOLIntegratedNetwork(wizdata_.InviterNetwork.ID,
+                                                                        wizdata_.InvitedEmails,
+                                                                        wizdata_.invitedRecipientEmails_noinvites,
+                                                                        wizdata_.olInvitedUsers,
                                                                         this);
           // Only error code 128 counts as failure here; any other non-zero result is still treated
           // as success.
-          if ((int)err == 128)
+          if ((int)lastErrorId_ == 128)
             failed = true;
 
           if (!failed)
@@ -330,17 +329,17 @@ namespace SYDERA
         }
         // These wizard-type checks are separate ifs, not else-ifs, but each type matches only one
         // block, so failed comes from at most one call.
-        if (wizardType == WizardType.InviteOLExpanded)
+        if (dropboxOperationType == OperationType.InviteOLExpanded)
         {
-          ob.invitedRecipientEmails = new ArrayList();
-          foreach (BELDADEX.GuiCacheNetworkPeer peer in ob.item.Peers)
+          wizdata_.InvitedEmails = new ArrayList();
+          foreach (BELDADEX.GuiCacheNetworkPeer peer in wizdata_.InviterNetwork.Peers)
           {
             // The current user is left out, so only the other peers of the network are re-invited.
             if (peer.UserEmail != GUIInterface.Instance.GetUserEmail())
-              ob.invitedRecipientEmails.Add(peer.UserEmail);
+              wizdata_.InvitedEmails.Add(peer.UserEmail);
           }
 
-          failed = !GUIInterface.Instance.InviteUsersToOLExpandedNetwork(ob.item.ID, ob.invitedRecipientEmails, exportOb.invitedRecipientRoleIndices, this);
+          failed = !GUIInterface.Instance.InviteUsersToOLExpandedNetwork(wizdata_.InviterNetwork.ID, wizdata_.InvitedEmails, outlookJoin_.XmlTagData, this);
           if (!failed)
           {
             GUIInterface.Instance.InsertStat(SharedStats.UX_OLNW_EXPAND, SharedStats.SUCCESS);
@@ -352,10 +351,10 @@ namespace SYDERA
             GUIInterface.Instance.SaveStats();
           }
         }
-        if (wizardType == WizardType.JoinOLNetwork || wizardType == WizardType.JoinOLNetworkFile)
+        if (dropboxOperationType == OperationType.JoinOLNetwork || dropboxOperationType == OperationType.JoinOLNetworkFile)
         {
-          failed = !GUIInterface.Instance.JoinOLIntegratedNetwork(ob.item.ID, joinOb.invitePackageFile, 
-                                                                  joinOb.itemExtRec.ToXml(), joinOb.joinOptions, this);
+          failed = !GUIInterface.Instance.JoinOLIntegratedNetwork(wizdata_.InviterNetwork.ID, outlookJoin_.Profile, 
+                                                                  outlookJoin_.TagStorePeerData, outlookJoin_.FolderExisted, this);
           if (!failed)
           {
             GUIInterface.Instance.InsertStat(SharedStats.UX_OLNW_JOIN, SharedStats.SUCCESS);
@@ -374,26 +373,26 @@ namespace SYDERA
           // run.
           if (GUIInterface.Instance.AbortedByUser)
           {
-            nextPage = Pages.DlgAddNetAborted;
-            ShowPanel(nextPage);
+            CurrentPage = local.DlgAddNetAborted;
+            NavigateTolocal(CurrentPage);
             GUIInterface.Instance.AbortedByUser = false;
           }
           else if (GUIInterface.Instance.UninvitedDuringImport)
           {
-            nextPage = Pages.DlgAddNetNotExchanged;
-            ShowPanel(nextPage);
+            CurrentPage = local.DlgAddNetNotExchanged;
+            NavigateTolocal(CurrentPage);
             GUIInterface.Instance.UninvitedDuringImport = false;
           }
           else
           {
-            nextPage = Pages.DlgAddNetFailure;
-            ShowPanel(nextPage);
+            CurrentPage = local.Failure;
+            NavigateTolocal(CurrentPage);
           }
         }
         else
         {
-          nextPage = Pages.DlgAddNetSuccess;
-          ShowPanel(nextPage);
+          CurrentPage = local.Success;
+          NavigateTolocal(CurrentPage);
         }
       }
       catch (Exception IOex)
@@ -404,7 +403,7 @@ namespace SYDERA
       }
       finally
       {
-        (owner as MainDialog).Cursor = Cursors.Default;
+        (parentForm_ as MainDialog).Cursor = Cursors.Default;
       }
 
     }
@@ -414,13 +413,13 @@ namespace SYDERA
     //-----------------------------------------------------------------------------------
     {
       string folderName = c.txtFolderName.Text;
-      string folderProfile = ob.item.Profile;
+      string folderProfile = wizdata_.InviterNetwork.Profile;
       string networkID = c.selItem.strID;
       string folderType = string.Empty;
       string folderRoot = string.Empty;
-      // The index order must match the item order in cboPrivacy. An index outside 0 to 4 leaves
+      // The index order must match the item order in comboFolderType. An index outside 0 to 4 leaves
       // folderType empty.
-      switch (c.cboPrivacy.SelectedIndex)
+      switch (c.comboFolderType.SelectedIndex)
       {
         case 0:
           folderType = RAConstants.STRING_OLADMIN;
@@ -464,7 +463,7 @@ namespace SYDERA
     private void DlgLicenseActivate(ControlLicenseActivate c)
     //------------------------------------------------------------------------------------
     {
-      ErrorIO.ID err = GUIInterface.Instance.ActivateLicense(c.txtLicenseKey.Text);
+      ErrorIO.ID err = GUIInterface.Instance.ActivateLicense(c.licenseTextBox.Text);
       if(err != ErrorIO.ID.NO_ERROR)
       {
         // Code 134 is the edition-mismatch case. It opens the edition dialog instead of a plain
@@ -478,21 +477,15 @@ namespace SYDERA
         {
           MessageBox.Show(GUIInterface.Instance.Language.TransMsg(ErrorIO.GetErrorTxt(err)), GUIInterface.Instance.Language.TransMsg(LanguageKeys.dlg_title),
                           MessageBoxButtons.OK, MessageBoxIcon.Warning);
-          c.txtLicenseKey.Focus();
+          c.licenseTextBox.Focus();
         }
       }
       else
       {
-        (owner as MainDialog).RefreshLicensedUI();
+        (parentForm_ as MainDialog).RefreshLicenseInformation();
 
-        (owner as MainDialog).sxuTray.btnFileNotificationOnTray.Enabled = true;
-        (owner as MainDialog).sxuTray.btnFileNotificationOnTray.Visible = true;
-        // The online list is hidden only for non-free licences.
-        if (GUIInterface.Instance.License.IsFree == false)
-          (owner as MainDialog).dtpListOnline.Visible = false;
-
-        nextPage = Pages.DlgAddNetSuccess;
-        ShowPanel(nextPage);
+        CurrentPage = local.Success;
+        NavigateTolocal(CurrentPage);
       }
     }
 
@@ -677,7 +670,7 @@ namespace SYDERA
     //-----------------------------------------------------------------------------------
     {
       // Starts a rescan of the current network only; the result is not checked.
-      GUIInterface.Instance.RescanNetwork(ob.item.ID);
+      GUIInterface.Instance.RescanNetwork(wizdata_.InviterNetwork.ID);
     }
 
     //-----------------------------------------------------------------------------------
@@ -691,7 +684,7 @@ namespace SYDERA
           // "UApp.exe" has no path, so it is resolved the way Process.Start resolves a bare file
           // name. Failures, including a missing file, are only logged.
           ProcessStartInfo p = new ProcessStartInfo("UApp.exe");
-          p.Arguments = "/nlaunch " + successOb.supplFile;
+          p.Arguments = "/nlaunch " + wizdata_.supplFile;
           Process prc = Process.Start(p);
         }
       }

@@ -751,13 +751,13 @@ namespace SYDERA
 
 		    // gui role assignment starts right here
 		    WizardDialog tmpWizardDlg = new WizardDialog(this);
-		    tmpWizardDlg.mrWizardSettings.mvPeerRole = lPeerRole;
-		    tmpWizardDlg.mrWizardSettings.mvNetworkType = lClickedNetwork.Type;
-		    tmpWizardDlg.mrWizardSettings.mvSelectedNetworkId = arp;
-		    tmpWizardDlg.mrWizardSettings.mvPeerId = lPeerId;
-		    tmpWizardDlg.mrWizardSettings.mvPeerKeys = new ArrayList();
-		    tmpWizardDlg.mrWizardSettings.mvPeerEmail = lPeerEmail;
-		    tmpWizardDlg.mrWizardType  = WizardDialog.bc.mvWizardAssignRole;
+		    tmpWizardDlg.wizdata_.PeerRole = lPeerRole;
+		    tmpWizardDlg.wizdata_.PeerNetworkType = lClickedNetwork.Type;
+		    tmpWizardDlg.wizdata_.PeerNetworkRole = arp;
+		    tmpWizardDlg.wizdata_.PeerID = lPeerId;
+		    tmpWizardDlg.wizdata_.PeerKeys = new ArrayList();
+		    tmpWizardDlg.wizdata_.PeerNickname = lPeerEmail;
+		    tmpWizardDlg.dropboxOperationType = WizardDialog.OperationType.AssignRole;
 		    tmpWizardDlg.ShowDialog();
 		}
 	    }
@@ -805,9 +805,9 @@ namespace SYDERA
 
 			// show the members of the network
 			WizardDialog tmpWizardDlg = new WizardDialog(this);
-			tmpWizardDlg.mrWizardType  = WizardDialog.bc.mrWizardListNetworkMembers;
-			tmpWizardDlg.mrWizardSettings.mWizardProtocol = WizardDialog.aw.mvWizardModifyNetwork;
-			tmpWizardDlg.mrWizardSettings.mvSelectedNetwork = lClickedNetwork;
+			tmpWizardDlg.dropboxOperationType = WizardDialog.OperationType.ListNetworkMembers;
+			tmpWizardDlg.wizdata_.WizardProtocol = WizardDialog.aw.mvWizardModifyNetwork;
+			tmpWizardDlg.wizdata_.InviterNetwork = lClickedNetwork;
 			tmpWizardDlg.ShowDialog(this);
 		}
 	}
