@@ -91,11 +91,13 @@ namespace SYDERA
         {
             labelTitle = new Label { Location = new Point(16, 6), Size = new Size(390, 20), Font = new Font("Trebuchet MS", 9F, FontStyle.Bold) };
             labelDescription = new Label { Location = new Point(16, 28), Size = new Size(390, 34) };
-            labelEmails = new Label { Location = new Point(16, 64), Size = new Size(390, 18) };
-            pnlRecipients = new Panel { Location = new Point(16, 84), Size = new Size(390, 80), AutoScroll = true };
-            labelRole = new Label { Location = new Point(16, 170), Size = new Size(150, 20) };
-            comboRole = new ComboBox { Location = new Point(170, 168), Size = new Size(236, 22), DropDownStyle = ComboBoxStyle.DropDownList };
-            labelMessage = new Label { Location = new Point(16, 196), Size = new Size(390, 18) };
+            // The labels stand where their texts fit: the heading (labelEmails), above the addresses (labelRole),
+            // beside the role (labelMessage).
+            labelEmails = new Label { Location = new Point(16, 62), Size = new Size(390, 18), Font = new Font("Trebuchet MS", 9F, FontStyle.Bold) };
+            labelRole = new Label { Location = new Point(16, 82), Size = new Size(390, 18) };
+            pnlRecipients = new Panel { Location = new Point(16, 100), Size = new Size(390, 80), AutoScroll = true };
+            labelMessage = new Label { Location = new Point(16, 188), Size = new Size(150, 20) };
+            comboRole = new ComboBox { Location = new Point(170, 186), Size = new Size(236, 22), DropDownStyle = ComboBoxStyle.DropDownList };
             textMessage = new TextBox { Location = new Point(16, 214), Size = new Size(390, 36), Multiline = true };
             checkInviteNow = new CheckBox { Location = new Point(16, 254), Size = new Size(200, 24) };
             ckDoNotInviteAnyRecip = new CheckBox { Location = new Point(220, 254), Size = new Size(186, 24), Visible = false };

@@ -21,11 +21,13 @@ namespace SYDERA
 
         private void InitializeComponent()
         {
-            proxyIPAddressLabel = new Label { Location = new Point(16, 20), Size = new Size(140, 20) };
+            // The labels stand beside the box their texts name: address (portLabel), port (protocolLabel), type
+            // (proxyIPAddressLabel).
+            portLabel = new Label { Location = new Point(16, 20), Size = new Size(140, 20) };
             proxyTextBox = new TextBox { Location = new Point(160, 18), Size = new Size(240, 22) };
-            portLabel = new Label { Location = new Point(16, 56), Size = new Size(140, 20) };
+            protocolLabel = new Label { Location = new Point(16, 56), Size = new Size(140, 20) };
             portTextBox = new TextBox { Location = new Point(160, 54), Size = new Size(80, 22) };
-            protocolLabel = new Label { Location = new Point(16, 92), Size = new Size(140, 20) };
+            proxyIPAddressLabel = new Label { Location = new Point(16, 92), Size = new Size(140, 20) };
             protocolCombo = new ComboBox { Location = new Point(160, 90), Size = new Size(120, 22), DropDownStyle = ComboBoxStyle.DropDownList };
             hintLabel = new Label { Location = new Point(16, 136), Size = new Size(390, 60) };
             Controls.AddRange(new Control[] { proxyIPAddressLabel, proxyTextBox, portLabel, portTextBox, protocolLabel, protocolCombo, hintLabel });

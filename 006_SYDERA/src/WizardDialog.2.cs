@@ -1377,7 +1377,8 @@ namespace SYDERA
                             cAbout.infoList.Columns.Add("MODIFIED DATE", Convert.ToInt16(col3.Width) + 10, HorizontalAlignment.Left);
 
                             System.Reflection.AssemblyName assemblyName = System.Reflection.Assembly.GetExecutingAssembly().GetName();
-                            string filePath = assemblyName.CodeBase.Substring(8);
+                            // The code base as a local path (cutting "file:///" off it leaves no path on Linux).
+                            string filePath = new Uri(assemblyName.CodeBase).LocalPath;
 
                             System.Diagnostics.FileVersionInfo myFileVersionInfo;
                             myFileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(filePath);

@@ -750,7 +750,7 @@ namespace SYDERA
                         buttonCancel.Visible = false;
                         buttonClose.Visible = true;
 
-                        buttonClose.Text = GUIInterface.Instance.TransMsg(67);//Close
+                        buttonClose.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.BTN_CLOSE);
                         SetNavigationButtons(buttonClose);
                         buttonClose.Location = new Point(panelButtons.Width - buttonClose.Width - 10, buttonCancel.Location.Y);
                         buttonClose.Focus();
@@ -765,7 +765,7 @@ namespace SYDERA
                         buttonCancel.Visible = true;
                         buttonClose.Visible = true;
 
-                        buttonNext.Text = GUIInterface.Instance.TransMsg(552);//Activate
+                        buttonNext.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo552);
                         buttonCancel.Text = GUIInterface.Instance.TransMsg(60);//Cancel
 
                         SetNavigationButtons(buttonClose);
