@@ -83,7 +83,7 @@ namespace BELLEBEX
                         sbXML.Append(@"<productid>" + BELDADEX.ProductType.Product_Trial + @"</productid>");
                         sbXML.Append(@"<productname>trial</productname>");
                         sbXML.Append(@"<expireson>" + this.expiresOn + @"</expireson>");
-                        sbXML.Append(@"<producttype>trial</producttype>");
+                        sbXML.Append(@"<producttype>" + BELDADEX.ProductType.Product_Trial + @"</producttype>");
                         sbXML.Append(@"</license>");
                         sbXML.Append(@"</license>");
 
@@ -139,7 +139,7 @@ namespace BELLEBEX
                     sbXML.Append(@"<productid>" + BELDADEX.ProductType.Product_Trial + @"</productid>");
                     sbXML.Append(@"<productname>trial</productname>");
                     sbXML.Append(@"<expireson>" + sExpireDate + @"</expireson>");
-                    sbXML.Append(@"<producttype>trial</producttype>");
+                    sbXML.Append(@"<producttype>" + BELDADEX.ProductType.Product_Trial + @"</producttype>");
                     sbXML.Append(@"</license>");
                     sbXML.Append(@"</license>");
                     XmlDocument newDoc = new XmlDocument();
@@ -211,7 +211,7 @@ namespace BELLEBEX
                 sbXML.Append(sProductId);
                 sbXML.Append(sProductName);
                 sbXML.Append(@"<expireson>" + sExpireDate + @"</expireson>");
-                sbXML.Append(@"<producttype>trial</producttype>");
+                sbXML.Append(@"<producttype>" + BELDADEX.ProductType.Product_Trial + @"</producttype>");
                 sbXML.Append(@"</license>");
                 sbXML.Append(@"</license>");
                 XmlDocument newDoc = new XmlDocument();

@@ -121,7 +121,7 @@ namespace BELLEBEX
 					else
 						this.p2pPeerIDHexString = string.Empty;
 
-                    XmlNode licenseInfoNode = root.SelectSingleNode("LicenseInfo");
+                    XmlNode licenseInfoNode = root.SelectSingleNode("ThisPeerLicenseInfo");
                     this.licenseInfo = new ThisPeerLicenseInfo(licenseInfoNode);
                    
 					// Set only after every required attribute and the license node were read; any

@@ -33,20 +33,21 @@ namespace BELLEBEX
 					if (LanguageCode == string.Empty)
 					{
 						// Let us get the (user) language from the <client>\all_users.lng file that (currently) is written by our service on startup (2012-12-10)
-						using (StreamReader sr = new StreamReader(appPath + "all_users.lng"))
+						try
 						{
-							try
+							using (StreamReader sr = new StreamReader(appPath + "all_users.lng"))
 							{
 								// Remove any characters we do not need, e.g. \r and \n (2014-03-26)
 								LanguageCode = sr.ReadToEnd().TrimEnd();
 								if (log != null)
 									log.WriteTrace("SyncInfo.loadIni: LanguageCode = " + LanguageCode, false);
 							}
+						}
 							catch (Exception ex)
 							{
+								if (log != null)
 								log.WriteTrace("SyncInfo.loadIni: Cannot read all_users.lng from service, Exception: " + ex.ToString(), true);
 							}
-						}
 
 						// This is still empty when the service file was empty or could not be
 						// read, so the registry fallback runs.

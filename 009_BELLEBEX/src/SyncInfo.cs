@@ -192,7 +192,7 @@ namespace BELLEBEX
         if (Environment.OSVersion.Version.Major < 6)
           this.favoritesPath = Environment.GetFolderPath(Environment.SpecialFolder.Favorites);
         else
-          this.favoritesPath = Directory.GetParent(Environment.GetFolderPath(Environment.SpecialFolder.Personal))?.ToString() + "\\Links";
+          this.favoritesPath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "\\Links"; // the parent of Documents on Windows; Mono's Documents is the home folder itself
         this.favoritesPath = this.favoritesPath + Path.DirectorySeparatorChar.ToString() + "Shared Networks";
         if (!Directory.Exists(this.favoritesPath))
           Directory.CreateDirectory(this.favoritesPath);
