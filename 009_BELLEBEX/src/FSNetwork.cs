@@ -1676,12 +1676,12 @@ namespace BELLEBEX
                 return false;
             }
 
-            string type = xml.SelectSingleNode("/FSNetwork/Type").Attributes.GetNamedItem("value").Value.ToString();
+            string type = xml.SelectSingleNode("/FSNetwork/data[@name='Type']").Attributes.GetNamedItem("value").Value.ToString();
             this.os = (NetworkType)Enum.Parse(typeof(NetworkType), type);
-            string status = xml.SelectSingleNode("/FSNetwork/Status").Attributes.GetNamedItem("value").Value.ToString();
+            string status = xml.SelectSingleNode("/FSNetwork/data[@name='Status']").Attributes.GetNamedItem("value").Value.ToString();
             this.ot = (NetworkStatus)Enum.Parse(typeof(NetworkStatus), status);
-            this.ov = xml.SelectSingleNode("/FSNetwork/ID").Attributes.GetNamedItem("value").Value.ToString();
-            this.ou = xml.SelectSingleNode("/FSNetwork/Name").Attributes.GetNamedItem("value").Value.ToString();
+            this.ov = xml.SelectSingleNode("/FSNetwork/data[@name='ID']").Attributes.GetNamedItem("value").Value.ToString();
+            this.ou = xml.SelectSingleNode("/FSNetwork/data[@name='Name']").Attributes.GetNamedItem("value").Value.ToString();
             if (this.ot == NetworkStatus.Sharing)
             {
                 // The outgoing invitation list is rebuilt from the file only for a sharing
@@ -1863,30 +1863,30 @@ namespace BELLEBEX
             {
                 // ID, name and all manager fields are required; a missing node throws, the share
                 // is removed, and the exception is rethrown.
-                this.ov = xml.SelectSingleNode("/TeamInfo/ID").Attributes.GetNamedItem("value").Value.ToString();
-                this.ou = xml.SelectSingleNode("/TeamInfo/Name").Attributes.GetNamedItem("value").Value.ToString();
-                this.pa = xml.SelectSingleNode("/TeamInfo/ManagerPeerID").Attributes.GetNamedItem("value").Value.ToString();
-                this.oz = xml.SelectSingleNode("/TeamInfo/ManagerPeerName").Attributes.GetNamedItem("value").Value.ToString();
-                this.oy = xml.SelectSingleNode("/TeamInfo/ManagerUserID").Attributes.GetNamedItem("value").Value.ToString();
-                this.ox = xml.SelectSingleNode("/TeamInfo/ManagerUserName").Attributes.GetNamedItem("value").Value.ToString();
-                this.ow = xml.SelectSingleNode("/TeamInfo/ManagerEmail").Attributes.GetNamedItem("value").Value.ToString();
+                this.ov = xml.SelectSingleNode("/TeamInfo/data[@name='ID']").Attributes.GetNamedItem("value").Value.ToString();
+                this.ou = xml.SelectSingleNode("/TeamInfo/data[@name='Name']").Attributes.GetNamedItem("value").Value.ToString();
+                this.pa = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerPeerID']").Attributes.GetNamedItem("value").Value.ToString();
+                this.oz = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerPeerName']").Attributes.GetNamedItem("value").Value.ToString();
+                this.oy = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerUserID']").Attributes.GetNamedItem("value").Value.ToString();
+                this.ox = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerUserName']").Attributes.GetNamedItem("value").Value.ToString();
+                this.ow = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerEmail']").Attributes.GetNamedItem("value").Value.ToString();
                 // The quota nodes are optional, so values set earlier from the team or invitation
                 // stay when a node is missing.
-                if (xml.SelectSingleNode("/TeamInfo/QuotaSize") != null)
+                if (xml.SelectSingleNode("/TeamInfo/data[@name='QuotaSize']") != null)
                 {
-                    this.pq = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/QuotaSize").Attributes.GetNamedItem("value").Value.ToString());
+                    this.pq = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/data[@name='QuotaSize']").Attributes.GetNamedItem("value").Value.ToString());
                 }
-                if (xml.SelectSingleNode("/TeamInfo/CurrentSize") != null)
+                if (xml.SelectSingleNode("/TeamInfo/data[@name='CurrentSize']") != null)
                 {
-                    this.pr = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/CurrentSize").Attributes.GetNamedItem("value").Value.ToString());
+                    this.pr = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/data[@name='CurrentSize']").Attributes.GetNamedItem("value").Value.ToString());
                 }
-                if (xml.SelectSingleNode("/TeamInfo/QuotaWarning") != null)
+                if (xml.SelectSingleNode("/TeamInfo/data[@name='QuotaWarning']") != null)
                 {
-                    this.ps = Convert.ToInt32(xml.SelectSingleNode("/TeamInfo/QuotaWarning").Attributes.GetNamedItem("value").Value.ToString());
+                    this.ps = Convert.ToInt32(xml.SelectSingleNode("/TeamInfo/data[@name='QuotaWarning']").Attributes.GetNamedItem("value").Value.ToString());
                 }
-                if (xml.SelectSingleNode("/TeamInfo/OversizeAction") != null)
+                if (xml.SelectSingleNode("/TeamInfo/data[@name='OversizeAction']") != null)
                 {
-                    string oversizeAction = xml.SelectSingleNode("/TeamInfo/OversizeAction").Attributes.GetNamedItem("value").Value.ToString();
+                    string oversizeAction = xml.SelectSingleNode("/TeamInfo/data[@name='OversizeAction']").Attributes.GetNamedItem("value").Value.ToString();
                     if (oversizeAction == "VersionBackup")
                     {
                         this.pt = QuotaSizeLimitExceededAction.VersionBackup;

@@ -74,7 +74,7 @@ namespace BELLEBEX
 				try
 				{
 					doc.LoadXml(peerCustomData);
-					XmlNode peerNode		= doc.SelectSingleNode("SyncNinja/NetworkPeer");
+					XmlNode peerNode		= doc.SelectSingleNode("NetworkPeer");
 					ReadNetworkPeerInfo(peerNode);
 					try
 					{
@@ -168,12 +168,12 @@ namespace BELLEBEX
                 //old entry use userEmail
                 invitedEmail                = userEmail;
             }
-			XmlNode rightsNode				= node.SelectSingleNode("NetworkPeerRights");
+			XmlNode rightsNode				= node.SelectSingleNode("NetworkPeerRight");
 			if(rightsNode != null)
 			{
 				rights						= new NetworkPeerRights(rightsNode);
 			}
-			XmlNode licenseNode				= node.SelectSingleNode("BELDADEX.LicenseInfo");
+			XmlNode licenseNode				= node.SelectSingleNode("NetworkPeerLicenseInfo");
 			licenseInfo						= new NetworkPeerLicenseInfo(licenseNode);
 			if(peerUniqueID == string.Empty)
 			{
