@@ -35,21 +35,23 @@ namespace LoadControl.Tests
             rates.RaiseRates(5);
             Assert.Equal(95f, owner.ManualUploadBandwidth);
             Assert.Equal(25f, owner.ManualDownloadBandwidth);
-            // 95 + 5 would reach the interface speed
+            // 95 + 5 would reach the interface speed; the download rate still rises
             rates.RaiseRates(5);
             Assert.Equal(95f, rates.GetPrimaryRate());
+            Assert.Equal(30f, rates.GetSecondaryRate());
 
             rates.SetPrimaryRate(12);
             rates.LowerRates(5);
             Assert.Equal(7f, rates.GetPrimaryRate());
-            Assert.Equal(20f, rates.GetSecondaryRate());
+            Assert.Equal(25f, rates.GetSecondaryRate());
             // 7 - 5 would go below the floor
             rates.LowerRates(5);
             Assert.Equal(7f, owner.ManualUploadBandwidth);
+            Assert.Equal(20f, owner.ManualDownloadBandwidth);
 
             // a rate above the interface speed is not taken
             rates.SetSecondaryRate(101);
-            Assert.Equal(15f, rates.GetSecondaryRate());
+            Assert.Equal(20f, rates.GetSecondaryRate());
         }
 
         [Fact]

@@ -7,21 +7,13 @@ using Xunit;
 
 namespace SYDERAInterface.Tests
 {
-    /// <summary>The program's interface as it first starts on a machine: fresh settings and Outlook data folders.</summary>
-    public class GUIFixture
+    /// <summary>
+    /// The program's interface as it first starts on a machine. Each test runs its job in a new process (Program.Run):
+    /// the interface is one per process and reads its files beside the program.
+    /// </summary>
+    public class GUIInterfaceTests
     {
-        public readonly string Root = Path.Combine(Path.GetTempPath(), "gui-tests-" + Guid.NewGuid().ToString("N"));
-        public readonly GUIInterface Gui;
-
-        public GUIFixture()
-        {
-            // Mono takes the application data folder from XDG_CONFIG_HOME.
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "appdata"));
-            Environment.SetEnvironmentVariable("OLSTANDARDLIB_DATA", Path.Combine(Root, "outlook"));
-            Gui = GUIInterface.Instance;
-        }
-
-        public static void WaitFor(Func<bool> condition, int seconds)
+        internal static void WaitFor(Func<bool> condition, int seconds)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!condition())
@@ -30,42 +22,37 @@ namespace SYDERAInterface.Tests
                 Thread.Sleep(200);
             }
         }
-    }
-
-    [CollectionDefinition("GUI")]
-    public class GUICollection : ICollectionFixture<GUIFixture> { }
-
-    [Collection("GUI")]
-    public class GUIInterfaceTests
-    {
-        readonly GUIFixture fixture;
-        readonly GUIInterface gui;
-
-        public GUIInterfaceTests(GUIFixture fixture)
-        {
-            this.fixture = fixture;
-            gui = fixture.Gui;
-        }
 
         [Fact]
-        public void FirstStartRunsOnATrialLicence()
+        public void FirstStartRunsOnATrialLicence() { Program.Run<GUIInterfaceTests>(nameof(FirstStart)); }
+
+        static void FirstStart(string root)
         {
-            Assert.NotNull(gui.License.LicenseInfo);
+            GUIInterface gui = GUIInterface.Instance;
+            // settings and licence written, a trial of the business edition's 14 days, the engine started
+            string config = Path.Combine(root, "appdata", "SYDERA", "Config");
+            Assert.True(File.Exists(Path.Combine(config, "ISN4OL.ini")) && File.Exists(Path.Combine(config, "lc.dat")));
             Assert.True(gui.License.IsTrial);
+            Assert.True(gui.License.LicenseInfo.IsValid);
+            Assert.Equal(14, gui.License.DaysLeft);
+            Assert.False(gui.License.LicenseInfo.IsExpired());
+            // the engine's thread starts the peer-to-peer engine
+            WaitFor(() => gui.IsP2PStarted, 60);
         }
 
         [Fact]
-        public void ScriptHostsListsAndRemovesATeam()
+        public void ScriptHostsListsAndRemovesATeam() { Program.Run<GUIInterfaceTests>(nameof(Script)); }
+
+        static void Script(string root)
         {
-            // Signed up as the wizard does it: a new account saved, then logged in.
-            if (!gui.IsConnected)
-            {
-                ErrorIO.ID error;
-                Assert.True(gui.SavePeerInfo(false, true, true, "Me", "secret", "me@example.org", out error));
-                gui.LogIn();
-            }
-            GUIFixture.WaitFor(() => gui.IsP2PStarted && gui.IsConnected, 60);
-            string dir = Directory.CreateDirectory(Path.Combine(fixture.Root, "script")).FullName;
+            GUIInterface gui = GUIInterface.Instance;
+            // Signed up as the wizard does it once the engine runs: a new account saved, then logged in.
+            WaitFor(() => gui.IsP2PStarted, 60);
+            ErrorIO.ID error;
+            Assert.True(gui.SavePeerInfo(false, true, true, "Me", "secret", "me@example.org", out error), error.ToString());
+            gui.LogIn();
+            WaitFor(() => gui.IsConnected, 60);
+            string dir = Directory.CreateDirectory(Path.Combine(root, "script")).FullName;
             string script = Path.Combine(dir, "teams.xml");
             File.WriteAllText(script, "<root>" +
                 "<host_fs_network><attributes name=\"Team A\"/></host_fs_network>" +
@@ -74,7 +61,7 @@ namespace SYDERAInterface.Tests
                 "</root>");
 
             gui.StartScriptProcessor(script, true);
-            GUIFixture.WaitFor(() =>
+            WaitFor(() =>
             {
                 UserNotification un = gui.ForwardUserNotification();
                 return un != null && un.CustomParameter1 == "Script completed...";
@@ -82,6 +69,7 @@ namespace SYDERAInterface.Tests
 
             Assert.Contains("name=\"Team A\"", File.ReadAllText(Path.Combine(dir, "fs_list.xml")));
             Assert.True(string.IsNullOrEmpty(gui.GetNetworkIDFromName("Team A")));
+            Assert.Null(BELLEBEX.SyncInfo.Instance.P2PProcessor.GetTeambyName("Team A"));
         }
 
         static GuiCacheNetwork OLTeam(string id, Role role)
@@ -97,8 +85,11 @@ namespace SYDERAInterface.Tests
         }
 
         [Fact]
-        public void RightsFollowTheOwnRoleInTheTeam()
+        public void RightsFollowTheOwnRoleInTheTeam() { Program.Run<GUIInterfaceTests>(nameof(Rights)); }
+
+        static void Rights(string root)
         {
+            GUIInterface gui = GUIInterface.Instance;
             RightManagementWrapper rights = gui.RightManagement;
             ArrayList ol = gui.CacheOLNetworksUnsafe, fs = gui.CacheFSNetworksUnsafe;
             // Holding the caches keeps the engine from rebuilding them meanwhile.
@@ -109,29 +100,19 @@ namespace SYDERAInterface.Tests
                 GuiCacheNetwork[] fsTeams = { FSTeam("fs-admin", Role.Administrator), FSTeam("fs-owner", Role.Owner) };
                 ol.AddRange(olTeams);
                 fs.AddRange(fsTeams);
-                try
-                {
-                    Assert.True(rights.AssignRoleAllowed("ol-admin") && rights.InviteAllowed("ol-admin") && rights.UninviteAllowed("ol-admin")
-                        && rights.AddFolderAllowed("ol-admin") && rights.RemoveFolderAllowed("ol-admin"));
-                    // an owner manages members and folders, not roles
-                    Assert.True(rights.InviteAllowed("ol-owner") && rights.AddFolderAllowed("ol-owner"));
-                    Assert.False(rights.AssignRoleAllowed("ol-owner"));
-                    foreach (string id in new[] { "ol-user", "ol-guest", "no-such-team" })
-                        Assert.False(rights.InviteAllowed(id) || rights.UninviteAllowed(id) || rights.AddFolderAllowed(id) || rights.AssignRoleAllowed(id));
-                    // file sharing teams follow their own table and have no folders to manage
-                    Assert.True(rights.AssignRoleAllowed("fs-admin") && rights.InviteAllowed("fs-admin"));
-                    Assert.False(rights.AssignRoleAllowed("fs-owner"));
-                    Assert.False(rights.AddFolderAllowed("fs-admin"));
-                    Assert.Equal(Role.Owner, rights.GetOwnPeerRole("ol-owner"));
-                    Assert.Null(rights.GetOLNetworkPermissions(Role.Number));
-                }
-                finally
-                {
-                    foreach (GuiCacheNetwork team in olTeams)
-                        ol.Remove(team);
-                    foreach (GuiCacheNetwork team in fsTeams)
-                        fs.Remove(team);
-                }
+                Assert.True(rights.AssignRoleAllowed("ol-admin") && rights.InviteAllowed("ol-admin") && rights.UninviteAllowed("ol-admin")
+                    && rights.AddFolderAllowed("ol-admin") && rights.RemoveFolderAllowed("ol-admin"));
+                // an owner manages members and folders, not roles
+                Assert.True(rights.InviteAllowed("ol-owner") && rights.AddFolderAllowed("ol-owner"));
+                Assert.False(rights.AssignRoleAllowed("ol-owner"));
+                foreach (string id in new[] { "ol-user", "ol-guest", "no-such-team" })
+                    Assert.False(rights.InviteAllowed(id) || rights.UninviteAllowed(id) || rights.AddFolderAllowed(id) || rights.AssignRoleAllowed(id));
+                // file sharing teams follow their own table and have no folders to manage
+                Assert.True(rights.AssignRoleAllowed("fs-admin") && rights.InviteAllowed("fs-admin"));
+                Assert.False(rights.AssignRoleAllowed("fs-owner"));
+                Assert.False(rights.AddFolderAllowed("fs-admin"));
+                Assert.Equal(Role.Owner, rights.GetOwnPeerRole("ol-owner"));
+                Assert.Null(rights.GetOLNetworkPermissions(Role.Number));
             }
         }
     }
