@@ -603,9 +603,8 @@ namespace BELVITOR
         {
             string dateString;
             dateString = System.DateTime.Now.ToString("yyyy_MM_dd");
-            // Log files go into a tmpLog subfolder and are named per day and per log. This
-            // subfolder is not created here, so if it is missing every write fails silently in the
-            // catch.
+            // Log files go into a tmpLog subfolder and are named per day and per log; the subfolder is
+            // created with the first file of a day when it is missing.
             string logpath = this.logPath + Path.DirectorySeparatorChar + @"tmpLog\" + dateString + "_" + logName + extensionName;
 
             FileStream logFileStream = null;
@@ -616,6 +615,7 @@ namespace BELVITOR
                 {
                     if (!File.Exists(logpath))
                     {
+                        Directory.CreateDirectory(this.logPath + Path.DirectorySeparatorChar + "tmpLog");
                         File.Create(logpath).Close();
                     }
                     logFileStream = (FileStream)FileIO.OpenFileStreamAppend(logpath);
