@@ -82,7 +82,7 @@ namespace SYDERA
         /// <summary>The type name of the networks that set up an Outlook group (the pages show their texts).</summary>
         private static readonly string SETUP_NEW = NetworkType.Integrated.ToString();
         /// <summary>The profile attribute that marks Outlook's default profile (FillOutlookProfiles selects it).</summary>
-        private const string profilecheckAttributeName = "Default";
+        private const string profilecheckAttributeName = "IsDefault";
         private const string profilecheckAttributeValue = "1";
 
         internal local CurrentPage = local.None;

@@ -24,7 +24,7 @@ namespace BELLEBEX
                 public const string Type = "value";
                 // attributes of a profile in the profile list
                 public const string ProfileName = "Name";
-                public const string IsDefault = "Default";
+                public const string IsDefault = "IsDefault";
             }
         }
 
