@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Windows.Forms;
+using BELDADEX;
 
 namespace SYDERA
 {
@@ -15,12 +18,51 @@ namespace SYDERA
         /// <summary>
         /// The program's 500 ms timer (created at the end of SyncService_Load; off when started with
         /// .traystart): hands the notifications the engine queued for the user interface to
-        /// ProcessUserNotifications. Ticks also come while a dialog it opened is modal, so notifications that
-        /// close or activate that dialog reach it.
+        /// ProcessUserNotifications, refreshes the main window from the caches the engine changed, runs the
+        /// load control's passes and ends its pause, shows the statistics balloon once balloonTimeout ticks
+        /// after the start and hands a saved problem report to the mail worker once a minute.
         /// </summary>
         private void FormTimer_Tick(object sender, EventArgs e)
         {
-            ProcessUserNotifications();
+            // Mono holds a timer back while its Tick handler runs (and its message loop spins meanwhile): the
+            // notifications are handled from the message queue, so ticks keep coming while a dialog they open
+            // is modal, as on .NET, and notifications that close or activate that dialog reach it.
+            BeginInvoke(new MethodInvoker(ProcessUserNotifications));
+
+            if (formMain != null && !formMain.IsDisposed && formMain.Visible)
+            {
+                formMain.RefreshGuiCaches(false);
+            }
+
+            if (loadControlPro != null)
+            {
+                if (isPaused && loadControlPro.CurrentPauseDuration == 0)
+                {
+                    ResumeSynchronization();
+                }
+
+                if (!loadControlPro.worker.IsBusy)
+                {
+                    loadControlPro.Start();
+                }
+            }
+
+            refreshCounter++;
+            if (refreshCounter == balloonTimeout)
+            {
+                ShowStatisticsBalloon(10000);
+            }
+
+            refreshCounter2++;
+            if (refreshCounter2 >= 120 && !backgroundWorkerMail.IsBusy)
+            {
+                refreshCounter2 = 0;
+                string[] reports = Directory.GetFiles(MiscIO.AppDataPath + Path.DirectorySeparatorChar + "Temp", "report*.dat");
+                if (reports.Length > 0)
+                {
+                    backgroundWorkerMail.RunWorkerAsync(reports[0]);
+                }
+            }
         }
 
         private partial struct BandwidthItem

@@ -2077,6 +2077,17 @@ namespace SYDERA
             miOLConflict.Text = FEInterface.Language.TransMsg(LanguageKeys.menuSolveOLConflict);
             label1.Text = FEInterface.Language.TransMsg(LanguageKeys.stringSynchronizing);
 
+            try
+            {
+                loadControlPro = new LoadControl.LoadControl(GUIInterface.Instance);
+                loadControlPro.AutomaticLoadControl = GUIInterface.Instance.GetAutomaticLoadControl;
+                miLoadControl.Enabled = true;
+            }
+            catch (Exception ex)
+            {
+                GUIInterface.Instance.WriteLog("SyncService_Load: " + ex.ToString(), true);
+            }
+
             if (GUIInterface.Instance.License.IsHome || GUIInterface.Instance.License.IsPro)
             {
                 miLoadControl.Enabled = false;
