@@ -63,10 +63,11 @@ namespace BELDADEX
 			FSPathSyncstructure = 36,
 			SourceDoesNotExist = 37,
 			SyncFolderIsMapped = 38,
-			EmptyFolderExists = 39,
-			DefaultFSFoldersPathExists = 40,
-			GenericDefaultFSFoldersPathError = 41,
-			BranchFSAlreadyExists = 42,
+			// The wizard's names of the engine's folder answers above.
+			EmptyFolderExists = FS_NEW_NETWORK_WITH_C_FOLDER_NOT_EMPTY,
+			DefaultFSFoldersPathExists = FS_NEW_PATH_EXISTS,
+			GenericDefaultFSFoldersPathError = FS_PATH_WRONG,
+			BranchFSAlreadyExists = FS_PATH_EXISTS,
 			BranchSyncInProgress = 43,
 			FILE_IS_LOCKED = 44,
 
@@ -112,15 +113,11 @@ namespace BELDADEX
 				case ID.SourceDoesNotExist: return LanguageKeys.Key_PathNotFound;
 				case ID.FS_PATH_WRONG:
 				case ID.SyncFolderIsMapped: return LanguageKeys.Key_InvalidFSPath;
-				case ID.GenericDefaultFSFoldersPathError: return LanguageKeys.Key_InvalidPath;
 				case ID.FS_PATH_EXISTS:
-				case ID.FS_NEW_PATH_EXISTS:
-				case ID.DefaultFSFoldersPathExists: return LanguageKeys.Key_FolderNameExists;
+				case ID.FS_NEW_PATH_EXISTS: return LanguageKeys.Key_FolderNameExists;
 				case ID.FS_PATH_ALREADY_EXISTS_OTHERSYNC:
-				case ID.FSPathSyncstructure:
-				case ID.BranchFSAlreadyExists: return LanguageKeys.Key_FolderAlreadyWatched;
-				case ID.FS_NEW_NETWORK_WITH_C_FOLDER_NOT_EMPTY:
-				case ID.EmptyFolderExists: return LanguageKeys.Key_UseExistingFolderAlert;
+				case ID.FSPathSyncstructure: return LanguageKeys.Key_FolderAlreadyWatched;
+				case ID.FS_NEW_NETWORK_WITH_C_FOLDER_NOT_EMPTY: return LanguageKeys.Key_UseExistingFolderAlert;
 				case ID.BranchSyncInProgress: return LanguageKeys.Key_SFolderSyncErrorMsg;
 				case ID.FILE_IS_LOCKED:
 				case ID.Is_Locked: return LanguageKeys.Key_FileLockedInUse;

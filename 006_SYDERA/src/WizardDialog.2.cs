@@ -1667,8 +1667,8 @@ namespace SYDERA
                             }
                             else
                             {
-                                buttonBack.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo552);
-                                buttonNext.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo553);
+                                // A running trial: enter a licence (Cancel), keep testing (close), buy (Next).
+                                SetStartPage(WizardButtons.TrialLicense, false);
                             }
                         }
                         else

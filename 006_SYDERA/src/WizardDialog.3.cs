@@ -81,6 +81,7 @@ namespace SYDERA
                         {
                             ControlFSSelectFolder ex5 = (ControlFSSelectFolder)this.MainPanel;
                             this.AddSyncFolderDone(ex5);
+                            flag = this.CurrentPage == local.FSCompleted;
                             break;
                         }
                     case local.OLLogin:

@@ -164,7 +164,7 @@ namespace SYDERA
 					        }
                             else
                             {
-                                MessageBox.Show(this, GUIInterface.Instance.Language.TransMsg(LanguageKeys.PROF_GENERIC_ERROR));
+                                MessageBox.Show(this, GUIInterface.Instance.Language.TransMsg(ErrorIO.GetErrorTxt(status)));
                                 fail = true;
                             }
                         }
@@ -342,7 +342,15 @@ namespace SYDERA
                         GUIInterface.Instance.InsertStat("JoinSyncFolder", "Done");
                         GUIInterface.Instance.SaveStats();
                     }
-                    NavigateTolocal(CurrentPage);
+                    // A file system network is complete here: the wizard ends (FSCompleted).
+                    if (wizdata_.InviterNetwork.Type == NetworkType.Filesharing)
+                    {
+                        CurrentPage = local.FSCompleted;
+                    }
+                    else
+                    {
+                        NavigateTolocal(CurrentPage);
+                    }
                 }
                 else if (ctlt.optManagerPath.CanFocus)
                 {

@@ -210,10 +210,10 @@ namespace SYDERA
                                     }
                                     else
                                     {
-                                        // Only the new master setup logs the completion stat,
-                                        // saves the stats and calls SydeRaInvoke. For any other
-                                        // task the result stays at -1.
-                                        if (dropboxOperationType == OperationType.NewSetup_Master)
+                                        // The new master setup and the folder wizards log the
+                                        // completion stat, save the stats and create the network.
+                                        // For any other task the result stays at -1.
+                                        if (dropboxOperationType == OperationType.NewSetup_Master || dropboxOperationType == OperationType.CreateOLNetwork)
                                         {
                                             GUIInterface.Instance.InsertStat(VisualTrack.OperationCategory.Wizard, VisualTrack.OperationStat.WizardCompletedM);
                                             GUIInterface.Instance.SaveStats();

@@ -247,7 +247,7 @@ namespace BELLEBEX
 			path = path.ToLower().TrimEnd(new Char[]{Path.DirectorySeparatorChar});
 
 			// Take a look at the reserved paths.
-			if (path == Environment.GetEnvironmentVariable("SystemDrive").ToLower()			
+			if (path == (Environment.GetEnvironmentVariable("SystemDrive") ?? string.Empty).ToLower()			
 				|| path == Environment.GetFolderPath(Environment.SpecialFolder.System).ToLower()
 				|| path == Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToLower() 
 				|| path == Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToLower() 
@@ -322,7 +322,7 @@ namespace BELLEBEX
 			}
 				
 			// Take a look at the reserved paths.
-			if (resPath == Environment.GetEnvironmentVariable("SystemDrive").ToLower() + Path.DirectorySeparatorChar
+			if (resPath == (Environment.GetEnvironmentVariable("SystemDrive") ?? string.Empty).ToLower() + Path.DirectorySeparatorChar
 				|| resPath == Environment.GetFolderPath(Environment.SpecialFolder.System).ToLower() + Path.DirectorySeparatorChar
 				|| resPath == Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles).ToLower() + Path.DirectorySeparatorChar
 				|| resPath == Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToLower() + Path.DirectorySeparatorChar
