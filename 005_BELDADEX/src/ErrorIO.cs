@@ -68,7 +68,7 @@ namespace BELDADEX
 			DefaultFSFoldersPathExists = FS_NEW_PATH_EXISTS,
 			GenericDefaultFSFoldersPathError = FS_PATH_WRONG,
 			BranchFSAlreadyExists = FS_PATH_EXISTS,
-			BranchSyncInProgress = 43,
+			BranchSyncInProgress = FSPathSyncstructure,
 			FILE_IS_LOCKED = 44,
 
 			// Networks, members and licence limits.
@@ -118,7 +118,6 @@ namespace BELDADEX
 				case ID.FS_PATH_ALREADY_EXISTS_OTHERSYNC:
 				case ID.FSPathSyncstructure: return LanguageKeys.Key_FolderAlreadyWatched;
 				case ID.FS_NEW_NETWORK_WITH_C_FOLDER_NOT_EMPTY: return LanguageKeys.Key_UseExistingFolderAlert;
-				case ID.BranchSyncInProgress: return LanguageKeys.Key_SFolderSyncErrorMsg;
 				case ID.FILE_IS_LOCKED:
 				case ID.Is_Locked: return LanguageKeys.Key_FileLockedInUse;
 
