@@ -8,7 +8,7 @@ namespace SYDERA.Tests
     /// <summary>
     /// The program a test starts before a second start of the main program: on the config folder of its environment
     /// it signs up a new user as the first-start wizard does (the account made by the engine stand-in, then logged in).
-    /// Exit code 0 when it did.
+    /// Exit code 0 when it did; with arguments, the wizard job WizardTests.Run names then gives the exit code.
     /// </summary>
     public static class Program
     {
@@ -27,7 +27,7 @@ namespace SYDERA.Tests
                 {
                     gui.LogIn();
                     StartTests.WaitFor(() => gui.IsConnected, 60);
-                    result = 0;
+                    result = args.Length > 0 ? WizardTests.Run(args) : 0;
                 }
             }
             catch (Exception e)

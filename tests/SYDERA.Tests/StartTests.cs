@@ -26,9 +26,9 @@ namespace SYDERA.Tests
             }
         }
 
-        static Process Start(string program, string root)
+        internal static Process Start(string program, string root, string args = "")
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + program + "\"");
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + program + "\" " + args);
             psi.UseShellExecute = false;
             psi.WorkingDirectory = Path.GetDirectoryName(program);
             // Mono takes the documents from HOME, the application data from XDG_CONFIG_HOME, the machine registry from
