@@ -305,6 +305,9 @@ namespace BELLEBEX
 				return ErrorIO.ID.FS_PATH_NOT_EXISTS;
 			}
 			
+			// The folder as given, for the file system, which may tell case (the checks below compare in lower case).
+			string folder = path.Trim().TrimEnd(new Char[]{Path.DirectorySeparatorChar}) + Path.DirectorySeparatorChar + (useExisting ? string.Empty : name + Path.DirectorySeparatorChar);
+
 			// Convert the path to a readable form.
 			path = path.ToLower().TrimEnd(new Char[]{Path.DirectorySeparatorChar});
 
@@ -362,6 +365,7 @@ namespace BELLEBEX
 				return ErrorIO.ID.FS_PATH_WRONG;
 			}
 
+			resPath = folder;
 			// Check if the folder exists
 			if (useExisting && !Directory.Exists(resPath))
 			{
@@ -414,13 +418,12 @@ namespace BELLEBEX
 		/// </summary>
 		public ErrorIO.ID CheckNewFSPathForFSNetwork(string path, string name, ref string resPath)
 		{
-			// Convert the path to a readable form.
-			path = path.ToLower().TrimEnd(new Char[]{Path.DirectorySeparatorChar});
+			// Convert the path to a readable form (its case kept for the file system).
+			path = path.TrimEnd(new Char[]{Path.DirectorySeparatorChar});
 						
 			// Create path. If not existing, expand with the name of the network.
 			resPath = path.Trim();
-			// resPath is an out value, built from the lower-cased path but with the name kept in
-			// its original case. Unlike the path check above, it carries no trailing separator.
+			// resPath is an out value. Unlike the path check above, it carries no trailing separator.
 			resPath = resPath + Path.DirectorySeparatorChar + name;
 			
 			if (Directory.Exists(resPath))

@@ -16,9 +16,9 @@ namespace BELLEBEX.Tests
         }
 
         [Fact]
-        public void AFolderWithFilesIsTakenAndTheRootAndAMissingFolderAreRefusedWithTheirOwnText()
+        public void AFolderWithFilesIsTakenAsNamedAndTheRootAndAMissingFolderAreRefusedWithTheirOwnText()
         {
-            string folder = Directory.CreateDirectory(Path.Combine(fixture.Root, "docs")).FullName;
+            string folder = Directory.CreateDirectory(Path.Combine(fixture.Root, "Docs")).FullName;
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
             Assert.Equal(ErrorIO.ID.OK, fixture.Info.CheckFSPathForFSNetwork(Role.MASTER, folder, "Team", true));
             // The root is the wizard's path error, a missing folder has its own text.
@@ -26,7 +26,7 @@ namespace BELLEBEX.Tests
             Assert.Equal(LanguageKeys.Key_PathNotExists, ErrorIO.GetErrorTxt(fixture.Info.CheckFSPathForFSNetwork(Role.MASTER, folder + "x", "Team", true)));
             // A new folder below an existing one of the network's name brings up the wizard's question.
             string newPath = string.Empty;
-            Assert.Equal(ErrorIO.ID.DefaultFSFoldersPathExists, fixture.Info.CheckNewFSPathForFSNetwork(fixture.Root, "docs", ref newPath));
+            Assert.Equal(ErrorIO.ID.DefaultFSFoldersPathExists, fixture.Info.CheckNewFSPathForFSNetwork(fixture.Root, "Docs", ref newPath));
         }
     }
 }
