@@ -301,9 +301,9 @@ namespace SYDERA
 			if (c != null)
 			{
 				SetPeers(c); // teammembers
-				// Online networks show the local folder path; the others show the document list of
+				// Folder networks show the local folder path; the others show the document list of
 				// their folders.
-				if (c.Type == BELDADEX.NetworkType.Online)
+				if (c.Type == BELDADEX.NetworkType.Filesharing)
 				{
 					SetFSFolder(c); // folder network files are stored in
 				}

@@ -953,7 +953,9 @@ namespace SYDERA
                     if (start == StartCommand.UpdateByDirectory)
                     {
                         string currentDirectory = Directory.GetParent(System.IO.Path.GetDirectoryName(MiscIO.GetConfigPath())).ToString();
-                        currentDirectory = currentDirectory + System.IO.Path.DirectorySeparatorChar.ToString() + "Temp";
+                        // The invitation is read from the notification folder (IniData.NotificationPath).
+                        currentDirectory = currentDirectory + System.IO.Path.DirectorySeparatorChar.ToString() + "notification";
+                        Directory.CreateDirectory(currentDirectory);
                         currentDirectory = currentDirectory + System.IO.Path.DirectorySeparatorChar.ToString() + System.IO.Path.GetFileName(args[0]);
 
                         // Only if file exists, it will be replaced

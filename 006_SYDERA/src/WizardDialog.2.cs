@@ -22,6 +22,10 @@ namespace SYDERA
         /// </summary>
         private void NavigateTolocal(local e)
         {
+            // Not all invitees could be added (same address twice, too many members): the invite page again, with
+            // the addresses entered, to correct them.
+            if (e == local.DlgAddNetNoSuccess)
+                e = local.InviteOthers;
             CurrentPage = e;
             GUIInterface.Instance.WriteLog("dialog" + e.ToString() + TRANSPARENT, false);
 

@@ -42,7 +42,13 @@ static class StringDecoder
 			{
 				Assembly ms = Assembly.GetExecutingAssembly();
 				asm64 = false;
-				reader = new BinaryReader(ms.GetManifestResourceStream("\u200B\u200B\u2003\u2005\u2007\u2006\u2005\u2000\u2005\u200A\u2003"));
+				Stream resource = ms.GetManifestResourceStream("\u200B\u200B\u2003\u2005\u2007\u2006\u2005\u2000\u2005\u200A\u2003");
+				// The resource does not ship: every id answers string.Empty.
+				if (resource == null)
+				{
+					return string.Empty;
+				}
+				reader = new BinaryReader(resource);
 
 				// A nonzero header length means one shared key for all entries; zero means each
 				// entry reads its own key.

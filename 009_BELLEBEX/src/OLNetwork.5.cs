@@ -37,7 +37,7 @@ namespace BELLEBEX
             // When the peer's role may not remove folders, the network keeps the folder. The
             // method then either leaves it as is or recreates it in the store, and never removes
             // it from olFolders.
-            if (SyncInfo.Instance.OLPermissions[(int)this.thisPeer.Role].RemoveFolderAllowed == false)
+            if (SyncInfo.Instance.OLPermissionsOf(this.thisPeer.Role).RemoveFolderAllowed == false)
             {
                 int capacity = -1;
 

@@ -572,10 +572,10 @@ namespace BELLEBEX
                     // The role is used as an index into OLPermissions. Without ModifyAllowed, the
                     // change is still allowed if ModifyOwnAllowed is set and this peer created the
                     // record.
-                    if (!SyncInfo.Instance.OLPermissions[(int)net.ThisPeer.Role].ModifyAllowed)
+                    if (!SyncInfo.Instance.OLPermissionsOf(net.ThisPeer.Role).ModifyAllowed)
                     {
                         canSet = false;
-                        if (SyncInfo.Instance.OLPermissions[(int)net.ThisPeer.Role].ModifyOwnAllowed)
+                        if (SyncInfo.Instance.OLPermissionsOf(net.ThisPeer.Role).ModifyOwnAllowed)
                         {
                             if (dbItem == null)
                             {

@@ -61,7 +61,7 @@ namespace BELLEBEX
                 OLVersionDBItem oLVersionDBItem = null;
 
                 //Check if peer is allowed to modify items
-                if (!SyncInfo.Instance.OLPermissions[(int)olnetwork.ThisPeer.Role].ModifyAllowed)
+                if (!SyncInfo.Instance.OLPermissionsOf(olnetwork.ThisPeer.Role).ModifyAllowed)
                 {
                     // Without the general modify right, the add may go ahead only when the role
                     // allows changes to own items and the stored entry names this peer as creator.
@@ -69,7 +69,7 @@ namespace BELLEBEX
                     canCommit = false;
 
                     //Check if peer is allowed to overwrite own
-                    if (SyncInfo.Instance.OLPermissions[(int)olnetwork.ThisPeer.Role].ModifyOwnAllowed)
+                    if (SyncInfo.Instance.OLPermissionsOf(olnetwork.ThisPeer.Role).ModifyOwnAllowed)
                     {
                         oLVersionDBItem = new OLVersionDBItem(SyncInfo.Instance.OLProcessor, e.NetworkId, e.RecordId);
 
@@ -426,7 +426,7 @@ namespace BELLEBEX
                 OLVersionDBItem oLVersionDBItem = null;
 
                 //Check if peer is not allowed to delete item
-                if (!SyncInfo.Instance.OLPermissions[(int)olnetwork.ThisPeer.Role].DeleteAllowed)
+                if (!SyncInfo.Instance.OLPermissionsOf(olnetwork.ThisPeer.Role).DeleteAllowed)
                 {
                     // Without the general delete right, the operation may go ahead only when the
                     // role allows deleting own items and the stored entry names this peer as
@@ -434,7 +434,7 @@ namespace BELLEBEX
                     canCommit = false;
 
                     //Check if peer is allowed to overwrite own
-                    if (SyncInfo.Instance.OLPermissions[(int)olnetwork.ThisPeer.Role].DeleteOwnAllowed)
+                    if (SyncInfo.Instance.OLPermissionsOf(olnetwork.ThisPeer.Role).DeleteOwnAllowed)
                     {
                         oLVersionDBItem = new OLVersionDBItem(SyncInfo.Instance.OLProcessor, e.NetworkId, e.RecordId);
 
@@ -664,12 +664,12 @@ namespace BELLEBEX
                 OLVersionDBItem oLVersionDBItem = null;
 
                 //Check if peer is not allowed to delete item
-                if (!SyncInfo.Instance.OLPermissions[(int)olnetwork.ThisPeer.Role].DeleteAllowed)
+                if (!SyncInfo.Instance.OLPermissionsOf(olnetwork.ThisPeer.Role).DeleteAllowed)
                 {
                     canCommit = false;
 
                     //Check if peer is allowed to overwrite own
-                    if (SyncInfo.Instance.OLPermissions[(int)olnetwork.ThisPeer.Role].DeleteOwnAllowed)
+                    if (SyncInfo.Instance.OLPermissionsOf(olnetwork.ThisPeer.Role).DeleteOwnAllowed)
                     {
                         oLVersionDBItem = new OLVersionDBItem(SyncInfo.Instance.OLProcessor, e.NetworkId, e.RecordId);
 

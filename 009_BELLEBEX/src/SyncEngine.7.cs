@@ -55,7 +55,7 @@ namespace BELLEBEX
 				// Without add rights the item must not appear in the target folder. It is put back
 				// into the source folder, from a request file or by asking its author, and then
 				// removed from the target. The method returns true, so no sync request is sent.
-				if (SyncInfo.Instance.OLPermissions[(int)targetNetwork.ThisPeer.Role].AddAllowed == false)
+				if (SyncInfo.Instance.OLPermissionsOf(targetNetwork.ThisPeer.Role).AddAllowed == false)
 				{
 					folder = targetNetwork.GetFolderById(notification.TargetFolderId);
 					SyncInfo.Instance.UnpermittedOperations.AddOutlookOperation(BELDADEX.OutlookOperation.AddToFolder, 
@@ -115,10 +115,10 @@ namespace BELLEBEX
 				// DeleteOwnAllowed grants removal only when the loaded version record was created
 				// by this peer. A missing record counts as not own.
 				bool deleteAllowed=true;
-				if (SyncInfo.Instance.OLPermissions[(int)targetNetwork.ThisPeer.Role].DeleteAllowed == false)
+				if (SyncInfo.Instance.OLPermissionsOf(targetNetwork.ThisPeer.Role).DeleteAllowed == false)
 				{
 					deleteAllowed = false;
-					if (SyncInfo.Instance.OLPermissions[(int)targetNetwork.ThisPeer.Role].DeleteOwnAllowed == true)
+					if (SyncInfo.Instance.OLPermissionsOf(targetNetwork.ThisPeer.Role).DeleteOwnAllowed == true)
 					{
 						versionItem = new OLProcessor.OLVersionDBItem(
 							SyncInfo.Instance.OLProcessor,

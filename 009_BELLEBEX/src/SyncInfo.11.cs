@@ -771,7 +771,7 @@ namespace BELLEBEX
                 return;
             }
 
-            if (!olPermissions[(int) network.ThisPeer.Role].ExportDataAllowed)
+            if (!OLPermissionsOf(network.ThisPeer.Role).ExportDataAllowed)
             {
                 this.InfoLog.Write(d.u(-1289668567) + network.NetworkName, true);
                 return;

@@ -162,6 +162,32 @@ namespace BELLEBEX
         {
             get { return fsPermissions; }
         }
+
+        /// <summary>
+        /// The permission table entries of a role. The engine's roles for an administrator without the admin licence
+        /// take the entries without permission and role management (the network's manager Owner, any other
+        /// StaticAdministrator); a role the tables do not hold gets no permission.
+        /// </summary>
+        public OLNetworkPermissions OLPermissionsOf(Role role)
+        {
+            int i = PermissionIndex(role);
+            return i < 0 ? new OLNetworkPermissions() : olPermissions[i];
+        }
+
+        public FSNetworkPermissions FSPermissionsOf(Role role)
+        {
+            int i = PermissionIndex(role);
+            return i < 0 ? new FSNetworkPermissions() : fsPermissions[i];
+        }
+
+        private static int PermissionIndex(Role role)
+        {
+            if (role == Role.ManagerLimit)
+                return (int)Role.Owner;
+            if (role == Role.LimitedAdministrator)
+                return (int)Role.StaticAdministrator;
+            return role >= Role.Administrator && role < Role.Number ? (int)role : -1;
+        }
         /// <summary>
         /// Here you can define if BELLEBEX/SyncProcess 
         /// should ignore the creation of new files.

@@ -59,7 +59,7 @@ namespace BELLEBEX
 
                     // A role without uninvite rights may only remove devices of its own e-mail
                     // address, and then only as a single-device removal.
-                    if (!this.olPermissions[(int)onlineNetwork.ThisPeer.Role].UninviteAllowed)
+                    if (!this.OLPermissionsOf(onlineNetwork.ThisPeer.Role).UninviteAllowed)
                     {
                         if (setPeer.UserEmail.ToLower() == this.thisPeer.EmailAddress.ToLower())
                         {
@@ -288,7 +288,7 @@ namespace BELLEBEX
 
                         // Same permission rule as for online networks, but checked against the
                         // file-network permission table.
-                        if (!fsPermissions[(int)fileNetwork.ThisPeer.Role].UninviteAllowed)
+                        if (!FSPermissionsOf(fileNetwork.ThisPeer.Role).UninviteAllowed)
                         {
                             if (setPeer.UserEmail.ToLower() == thisPeer.EmailAddress.ToLower())
                             {
@@ -549,7 +549,7 @@ namespace BELLEBEX
                 if (onlineNetwork.Peers != null)
                     foreach (SNNetworkPeer peer in onlineNetwork.Peers)
                     {
-                        if (this.olPermissions[(int)peer.Role].ExportDataAllowed &&
+                        if (this.OLPermissionsOf(peer.Role).ExportDataAllowed &&
                             peer.PeerID != this.thisPeer.PeerID && peer.Status == NetworkPeerStatus.Connected)
                         lock (result.SyncRoot)
                         {

@@ -670,9 +670,10 @@ namespace BELLEBEX
 
         public void ProcessSntProtocolLink(string link)
         {
-            // The link must be an absolute URI; a relative or malformed one throws here, before
-            // the try block, so the exception reaches the caller instead of the error log below.
-            Uri sntLink = new Uri(link);
+            // The link (".syncprotocol:sntp://Docs_123/New%20Folder/test") must be an absolute URI after its switch; a
+            // relative or malformed one throws here, before the try block, so the exception reaches the caller instead of
+            // the error log below.
+            Uri sntLink = new Uri(link.Substring(link.IndexOf(':') + 1));
             string networkID = sntLink.Host;
 
             // OpenPath: bundle_ID/New%20Folder/test
@@ -702,7 +703,7 @@ namespace BELLEBEX
                             // An empty ID part satisfies StartsWith for every network, so this
                             // first branch can already match on name alone; the second branch only
                             // adds the file check for the same empty-ID case.
-                            if(tmpNetwork.NetworkName == networkIDOnly && tmpNetwork.NetworkID.StartsWith(networkOnly))
+                            if(string.Equals(tmpNetwork.NetworkName, networkIDOnly, StringComparison.OrdinalIgnoreCase) && tmpNetwork.NetworkID.StartsWith(networkOnly))
                             {
                                 // Forward slashes in the link path are turned into Windows
                                 // separators before being appended to the sharing root.
@@ -710,7 +711,7 @@ namespace BELLEBEX
                                 sharingRoot = tmpNetwork.FileSharingPath;
                                 break;
                             }
-                            else if(networkOnly == string.Empty && tmpNetwork.NetworkName == networkIDOnly && System.IO.File.Exists(tmpNetwork.FileSharingPath + path.Replace('/', '\\')))
+                            else if(networkOnly == string.Empty && string.Equals(tmpNetwork.NetworkName, networkIDOnly, StringComparison.OrdinalIgnoreCase) && System.IO.File.Exists(tmpNetwork.FileSharingPath + path.Replace('/', '\\')))
                             {
                                 p.FileName = tmpNetwork.FileSharingPath + path.Replace('/', '\\');
                                 sharingRoot = tmpNetwork.FileSharingPath;

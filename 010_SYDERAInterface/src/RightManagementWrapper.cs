@@ -31,7 +31,7 @@ namespace SYDERAInterface {
                     // file-server cache. The role's integer value indexes the permission table
                     // directly.
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.OLPermissions[(int)cacheNetwork.Role].AssignRoleAllowed;
+                        return SyncInfo.Instance.OLPermissionsOf(cacheNetwork.Role).AssignRoleAllowed;
                     }
                 }
             }
@@ -39,7 +39,7 @@ namespace SYDERAInterface {
             lock(GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot) {
                 foreach(GuiCacheNetwork cacheNetwork in GUIInterface.Instance.CacheFSNetworksUnsafe) {
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.FSPermissions[(int)cacheNetwork.Role].AssignRoleAllowed;
+                        return SyncInfo.Instance.FSPermissionsOf(cacheNetwork.Role).AssignRoleAllowed;
                     }
                 }
             }
@@ -55,7 +55,7 @@ namespace SYDERAInterface {
             lock(GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot) {
                 foreach(GuiCacheNetwork cacheNetwork in GUIInterface.Instance.CacheOLNetworksUnsafe) {
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.OLPermissions[(int)cacheNetwork.Role].InviteAllowed;
+                        return SyncInfo.Instance.OLPermissionsOf(cacheNetwork.Role).InviteAllowed;
                     }
                 }
             }
@@ -63,7 +63,7 @@ namespace SYDERAInterface {
             lock(GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot) {
                 foreach(GuiCacheNetwork cacheNetwork in GUIInterface.Instance.CacheFSNetworksUnsafe) {
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.FSPermissions[(int)cacheNetwork.Role].InviteAllowed;
+                        return SyncInfo.Instance.FSPermissionsOf(cacheNetwork.Role).InviteAllowed;
                     }
                 }
             }
@@ -78,7 +78,7 @@ namespace SYDERAInterface {
             lock(GUIInterface.Instance.CacheOLNetworksUnsafe.SyncRoot) {
                 foreach(GuiCacheNetwork cacheNetwork in GUIInterface.Instance.CacheOLNetworksUnsafe) {
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.OLPermissions[(int)cacheNetwork.Role].UninviteAllowed;
+                        return SyncInfo.Instance.OLPermissionsOf(cacheNetwork.Role).UninviteAllowed;
                     }
                 }
             }
@@ -86,7 +86,7 @@ namespace SYDERAInterface {
             lock(GUIInterface.Instance.CacheFSNetworksUnsafe.SyncRoot) {
                 foreach(GuiCacheNetwork cacheNetwork in GUIInterface.Instance.CacheFSNetworksUnsafe) {
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.FSPermissions[(int)cacheNetwork.Role].UninviteAllowed;
+                        return SyncInfo.Instance.FSPermissionsOf(cacheNetwork.Role).UninviteAllowed;
                     }
                 }
             }
@@ -102,7 +102,7 @@ namespace SYDERAInterface {
                 // Only Outlook networks are searched, so any file-server network id returns false.
                 foreach(GuiCacheNetwork cacheNetwork in GUIInterface.Instance.CacheOLNetworksUnsafe) {
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.OLPermissions[(int)cacheNetwork.Role].AddFolderAllowed;
+                        return SyncInfo.Instance.OLPermissionsOf(cacheNetwork.Role).AddFolderAllowed;
                     }
                 }
             }
@@ -118,7 +118,7 @@ namespace SYDERAInterface {
                 // Only Outlook networks are searched, so any file-server network id returns false.
                 foreach(GuiCacheNetwork cacheNetwork in GUIInterface.Instance.CacheOLNetworksUnsafe) {
                     if(cacheNetwork.ID == networkID && cacheNetwork.Role != Role.None) {
-                        return SyncInfo.Instance.OLPermissions[(int)cacheNetwork.Role].RemoveFolderAllowed;
+                        return SyncInfo.Instance.OLPermissionsOf(cacheNetwork.Role).RemoveFolderAllowed;
                     }
                 }
             }
@@ -506,6 +506,7 @@ namespace SYDERAInterface {
                     return GUIInterface.Instance.Language.TransMsg(LanguageKeys.Messages_04d_NetworkList_RoleSubscriber);
                 case Role.PuddleAdministrator:
                     return GUIInterface.Instance.Language.TransMsg(LanguageKeys.Messages_04d_NetworkList_RolePuddleAdmin);
+                case Role.ManagerLimit:
                 case Role.Owner:
                     return GUIInterface.Instance.Language.TransMsg(LanguageKeys.Messages_04d_NetworkList_RoleOwner);
                 case Role.Guest:

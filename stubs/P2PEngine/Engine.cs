@@ -715,7 +715,7 @@ namespace P2PEngine
                 engine = this, HostName = local.Name, HostEmail = local.Email, HostDevice = local.Device, HostPeerId = local.UniqueId,
                 RecipientEmail = email, TeamName = team.Name, TeamUniqueId = team.UniqueId, TeamCustomData = team.customData,
                 customData = customData, Rights = rights, SizeLimit = team.SizeLimit, SizeUsed = NetworkSize(team),
-                SizeWarningPercent = team.SizeWarningPercent, SizeLimitAction = team.OverSizeAction
+                SizeWarningPercent = team.SizeWarningPercent, SizeLimitAction = team.OverSizeAction, HostTeamPeerData = local.GetCustomData(team.UniqueId)
             };
             try
             {
@@ -759,7 +759,7 @@ namespace P2PEngine
             return invitation;
         }
 
-        /// <summary>Accepting joins the team on the given folder (its files are shared); either way the invitation goes.</summary>
+        /// <summary>Accepting joins the team on the given folder (its files are shared, the host peer with its team data); either way the invitation goes.</summary>
         internal bool Respond(Invitation invitation, bool accept, string folder, string teamPeerCustomData, bool watchFolder)
         {
             Begin();
@@ -777,6 +777,7 @@ namespace P2PEngine
                     return Fail(ErrorNumber.MissingSharedFolder, "Missing shared folder: " + folder);
                 if (FindPeer(invitation.HostPeerId) == null)
                     state.Peers.Add(new Peer { engine = this, UniqueId = invitation.HostPeerId, Email = invitation.HostEmail, Name = invitation.HostName, Device = invitation.HostDevice });
+                FindPeer(invitation.HostPeerId).SetData(invitation.TeamUniqueId, invitation.HostTeamPeerData);
                 team = new Team
                 {
                     engine = this, UniqueId = invitation.TeamUniqueId, Name = invitation.TeamName, Folder = folder, customData = invitation.TeamCustomData,
@@ -794,9 +795,11 @@ namespace P2PEngine
             state.ReceivedInvitations.Remove(invitation);
             Save();
             Log((accept ? "Joined " : "Rejected ") + invitation.TeamName);
+            // A declined invitation is deleted; an accepted one became the team.
             if (team != null)
                 TeamChanged?.Invoke(team);
-            InvitationDeleted?.Invoke(invitation.TeamUniqueId);
+            else
+                InvitationDeleted?.Invoke(invitation.TeamUniqueId);
             return true;
         }
 

@@ -233,6 +233,8 @@ namespace P2PEngine
         public string HostEmail;
         public string HostDevice;
         public ulong HostPeerId;
+        /// <summary>The host peer's custom data for the team.</summary>
+        public string HostTeamPeerData;
         public string RecipientEmail { get; set; }
         public bool Response { get; set; }
         public string TeamName { get; set; }
