@@ -36,7 +36,10 @@ namespace SYDERA
         if (id != string.Empty)
         {
           GuiCacheNetwork network = FindNetwork(id);
-          if (network != null)
+          // An invitation's row is accepted: the join wizard.
+          if (network != null && network.Status == NetworkStatus.Available)
+            JoinNetwork(id);
+          else if (network != null)
             InitNetworkDetailUI(network.Name, network.ID, network.Type, true);
         }
       }

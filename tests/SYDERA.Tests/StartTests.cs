@@ -14,7 +14,7 @@ namespace SYDERA.Tests
     {
         static readonly string Folder = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
         // The program as built: 006_SYDERA/bin/<configuration>/net48, beside this project's bin/<configuration>/net48.
-        static readonly string Exe = Path.GetFullPath(Path.Combine(Folder, "../../../../../006_SYDERA/bin", new DirectoryInfo(Folder).Parent.Name, "net48/SYDERA.exe"));
+        internal static readonly string Exe = Path.GetFullPath(Path.Combine(Folder, "../../../../../006_SYDERA/bin", new DirectoryInfo(Folder).Parent.Name, "net48/SYDERA.exe"));
 
         internal static void WaitFor(Func<bool> condition, int seconds)
         {
@@ -26,9 +26,9 @@ namespace SYDERA.Tests
             }
         }
 
-        static Process Start(string program, string root)
+        internal static Process Start(string program, string root, string args = "")
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + program + "\"");
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + program + "\" " + args);
             psi.UseShellExecute = false;
             psi.WorkingDirectory = Path.GetDirectoryName(program);
             // Mono takes the documents from HOME, the application data from XDG_CONFIG_HOME, the machine registry from
@@ -42,7 +42,7 @@ namespace SYDERA.Tests
         }
 
         // The program's logs (GUI, engine), read while it writes them.
-        static string Logs(string root)
+        internal static string Logs(string root)
         {
             string dir = Path.Combine(root, "appdata", "SYDERA", "logs", "tmpLog");
             string text = string.Empty;

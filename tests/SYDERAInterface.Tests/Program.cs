@@ -36,10 +36,10 @@ namespace SYDERAInterface.Tests
         }
 
         /// <summary>Runs a job in a new process on a fresh machine: settings, registry and Outlook data below root.</summary>
-        public static void Run<T>(string method)
+        public static void Run<T>(string method, string root = null)
         {
             string job = typeof(T).Name + "." + method;
-            string root = Path.Combine(Path.GetTempPath(), "gui-tests-" + Guid.NewGuid().ToString("N"));
+            root = root ?? Path.Combine(Path.GetTempPath(), "gui-tests-" + Guid.NewGuid().ToString("N"));
             ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + Assembly.GetExecutingAssembly().Location + "\" " + job + " \"" + root + "\"");
             psi.UseShellExecute = false;
             psi.RedirectStandardError = true;

@@ -1,0 +1,74 @@
+using System.Collections;
+using System.IO;
+using BELDADEX;
+using Xunit;
+
+namespace SYDERAInterface.Tests
+{
+    /// <summary>
+    /// A user invites another into a folder network; the other, on a machine below the first one's folder, reads the
+    /// invitation file from the notification folder, sees it listed, joins it and opens a file of it by a link.
+    /// </summary>
+    public class InvitationTests
+    {
+        static GUIInterface SignUp(string name, string email)
+        {
+            GUIInterface gui = GUIInterface.Instance;
+            GUIInterfaceTests.WaitFor(() => gui.IsP2PStarted, 60);
+            ErrorIO.ID error;
+            Assert.True(gui.SavePeerInfo(false, true, true, name, "secret", email, out error), error.ToString());
+            gui.LogIn();
+            GUIInterfaceTests.WaitFor(() => gui.IsConnected, 60);
+            return gui;
+        }
+
+        [Fact]
+        public void InvitedUserJoinsByTheInvitationFile()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "gui-tests-" + System.Guid.NewGuid().ToString("N"));
+            Program.Run<InvitationTests>(nameof(Invite), root);
+            Program.Run<InvitationTests>(nameof(Join), Path.Combine(root, "b"));
+        }
+
+        static void Invite(string root)
+        {
+            GUIInterface gui = SignUp("Alice", "alice@example.org");
+            string folder = Directory.CreateDirectory(Path.Combine(root, "Docs")).FullName;
+            string id = gui.CreateFSNetwork("Docs", false, true, folder, 0, 0, 10, QuotaSizeLimitExceededAction.WarningOnly);
+            GUIInterfaceTests.WaitFor(() => gui.RightManagement.GetOwnPeerRole(id) != Role.Unknown, 30);
+            // the creator on a trial (ManagerLimit) may invite
+            Assert.True(gui.RightManagement.InviteAllowed(id));
+            Assert.Equal(ErrorIO.ID.NO_ERROR, gui.InviteUsersToFSNetwork(id, new ArrayList { "bob@example.org" }, new ArrayList(), new ArrayList()));
+            Assert.Single(Directory.GetFiles(Path.Combine(root, "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"), "*.sni"));
+        }
+
+        static void Join(string root)
+        {
+            GUIInterface gui = SignUp("Bob", "bob@example.org");
+            string sni = Directory.GetFiles(Path.Combine(root, "..", "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"))[0];
+            File.Copy(sni, Path.Combine(gui.GetNotificationsPath(), "Docs.sni"));
+            gui.InvitationFileClicked();
+            // the invitation is listed
+            string id = null;
+            GUIInterfaceTests.WaitFor(() => (id = gui.GetNetworkIDFromName("Docs")) != string.Empty, 60);
+            string folder = Directory.CreateDirectory(Path.Combine(root, "Docs")).FullName;
+            File.WriteAllText(Path.Combine(folder, "readme.txt"), "hello");
+            Assert.NotEqual(string.Empty, gui.JoinIntegratedNetwork(id, folder, false, true));
+            // joined with the host as member, and kept
+            System.Threading.Thread.Sleep(3000);
+            GuiCacheNetwork joined = BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).ToGUIObject();
+            Assert.Equal(NetworkStatus.Sharing, joined.Status);
+            Assert.Equal(2, joined.Peers.Count);
+            // a link to a file of the network (name in any case) finds it
+            gui.SntProtocolLinkClicked(".syncprotocol:sntp://DOCS/readme.txt");
+            string log = Path.Combine(root, "appdata", "SYDERA", "logs", "tmpLog");
+            GUIInterfaceTests.WaitFor(() => Directory.GetFiles(log, "*BELLEBEX*").Length > 0 && Read(Directory.GetFiles(log, "*BELLEBEX*")[0]).Contains("Process start info is " + folder), 30);
+        }
+
+        static string Read(string file)
+        {
+            using (StreamReader reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
+                return reader.ReadToEnd();
+        }
+    }
+}
