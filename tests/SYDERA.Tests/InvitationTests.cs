@@ -28,8 +28,8 @@ namespace SYDERA.Tests
             {
                 try
                 {
-                    StartTests.WaitFor(() => StartTests.Logs(root).Contains("Invitation received:Docs-1"), 120);
-                    StartTests.WaitFor(() => StartTests.Logs(root).Contains("networklist=lvNetworks, caches=1"), 60);
+                    StartTests.WaitFor(() => StartTests.Logs(root).Contains("networklist=lvNetworks, caches=1"), 180);
+                    Assert.Contains("Invitation received:Docs-1", StartTests.Logs(root));
                     Assert.False(File.Exists(sni));
                 }
                 finally
