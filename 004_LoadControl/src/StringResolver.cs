@@ -64,6 +64,9 @@ internal static class StringResolver {
 
             if (_reader == null) {
                 ass = Assembly.GetExecutingAssembly();
+                // The resource does not ship: every lookup answers an empty string.
+                if (ass.GetManifestResourceStream(RESNAME) == null)
+                    return string.Empty;
                 IS_RESSOURCE = false;
                 _reader = new BinaryReader(ass.GetManifestResourceStream(RESNAME));
 

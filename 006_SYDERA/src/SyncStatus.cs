@@ -930,11 +930,11 @@ namespace SYDERA {
 		}
 
 		private static String FormatTransferSize( Hashtable status ) {
-			// The "Size" entry must be a boxed long, otherwise the unboxing cast throws. The
+			// The "Bytes" entry must be a boxed long, otherwise the unboxing cast throws. The
 			// division is done in long arithmetic before the result is converted to double, so the
 			// remainder is lost. For example, 1,234,567 becomes 1234, which is more than 1000, so
 			// it shows as 1.2 GB.
-			double size = (long) status[ "Size" ] / 1000L;
+			double size = (long) status[ "Bytes" ] / 1000L;
 			String unit;
 
 			// Here the GB switch happens only above 1000, while the used-space figure in the tick
@@ -973,21 +973,21 @@ namespace SYDERA {
 					statusRefreshTime = 0;
 
 					Hashtable onlineStatus = SYDERAInterface.GUIInterface.Instance.GetOLTransferStatus();
-					Hashtable onlineTransfers = (Hashtable) onlineStatus[ "Transfers" ];
-					Hashtable onlineReceived = (Hashtable) onlineStatus[ "Received" ];
-					Hashtable onlineSent = (Hashtable) onlineStatus[ "Sent" ];
+					Hashtable onlineTransfers = (Hashtable) onlineStatus[ "FromPeer" ];
+					Hashtable onlineReceived = (Hashtable) onlineStatus[ "FromServer" ];
+					Hashtable onlineSent = (Hashtable) onlineStatus[ "ToServer" ];
 
 					Hashtable storageStatus = SYDERAInterface.GUIInterface.Instance.GetFSTransferStatus();
-					Hashtable storageTransfers = (Hashtable) storageStatus[ "Transfers" ];
-					Hashtable storageReceived = (Hashtable) storageStatus[ "Received" ];
-					Hashtable storageSent = (Hashtable) storageStatus[ "Sent" ];
+					Hashtable storageTransfers = (Hashtable) storageStatus[ "FromPeer" ];
+					Hashtable storageReceived = (Hashtable) storageStatus[ "FromServer" ];
+					Hashtable storageSent = (Hashtable) storageStatus[ "ToServer" ];
 
-					onlineFilesValue.Text = ( (long) onlineTransfers[ "# Files" ] ).ToString();
-					receivedFilesValue.Text = ( (long) onlineReceived[ "# Files" ] ).ToString();
-					sentFilesValue.Text = ( (long) onlineSent[ "# Files" ] ).ToString();
-					storageFilesValue.Text = ( (long) storageTransfers[ "# Files" ] ).ToString();
-					storageReceivedFilesValue.Text = ( (long) storageReceived[ "# Files" ] ).ToString();
-					storageSentFilesValue.Text = ( (long) storageSent[ "# Files" ] ).ToString();
+					onlineFilesValue.Text = ( (long) onlineTransfers[ "Files" ] ).ToString();
+					receivedFilesValue.Text = ( (long) onlineReceived[ "Files" ] ).ToString();
+					sentFilesValue.Text = ( (long) onlineSent[ "Files" ] ).ToString();
+					storageFilesValue.Text = ( (long) storageTransfers[ "Files" ] ).ToString();
+					storageReceivedFilesValue.Text = ( (long) storageReceived[ "Files" ] ).ToString();
+					storageSentFilesValue.Text = ( (long) storageSent[ "Files" ] ).ToString();
 
 					onlineSizeValue.Text = FormatTransferSize(onlineTransfers);
 					receivedSizeValue.Text = FormatTransferSize(onlineReceived);

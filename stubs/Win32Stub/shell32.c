@@ -39,10 +39,3 @@ int SHFileOperation(SHFILEOPSTRUCT *op)
 	return rc;
 }
 
-/* Shell_NotifyIcon (add, modify, delete a tray icon; balloons): Linux has no Windows taskbar notification area.
- * The call succeeds and nothing is kept, so the program's own tray form runs as it does on Windows; no icon and
- * no balloon appear and no click comes back. */
-int Shell_NotifyIcon(int message, void *data)
-{
-	return 1;
-}
