@@ -134,11 +134,12 @@ namespace BELDADEX
 
 			try
 			{
-				Process.Start(url);
+				// The desktop's opener beside the program (stubs/Rundll32) hands it on.
+				Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rundll32.exe"), "url.dll,FileProtocolHandler " + url);
 			}
 			catch (Exception)
 			{
-				// No browser to open it: nothing else to do.
+				// No opener to hand it to: nothing else to do.
 			}
 		}
 

@@ -6,13 +6,13 @@ namespace BELDADEX {
         Invited = 0, DownloadingInitialData, ReadyForImport, Ready,
         /// <summary>
         /// The statuses of the other parts from here on. ready and READY are Ready; disponible is
-        /// Available; SYNCING is Syncing; unknown and StatusUnknown are UNKNOWN. The rest have no counterpart.
+        /// Available; the names of a running network are below; unknown and StatusUnknown are UNKNOWN. The rest
+        /// have no counterpart.
         /// </summary>
         ready = Ready,
         READY = Ready,
         Available = 4,
         Closed = 5,
-        Connected = 6,
         Created = 7,
         DBConfiguredWithOutlookAccess = 8,
         DownloadComplete = 9,
@@ -29,12 +29,10 @@ namespace BELDADEX {
         NotInitialized = 20,
         NotInitiated = 21,
         NotJoined = 22,
-        OLNETWORKCONFIRMED = 23,
         Paused = 24,
         Pending = 25,
         PreConfigured = 26,
         ReadOnly = 27,
-        Syncing = 28,
         Sharing = 29,
         UNKNOWN = 30,
         WAITING_FOR_NETWORK_CONFIRM = 31,
@@ -50,14 +48,22 @@ namespace BELDADEX {
         DownloadFailed = 41,
         Downloading = 42,
         Frozen = 43,
-        Good = 44,
         OCNetNotFound = 45,
         OCSolNotFound = 46,
         OCSyncDisabled = 47,
-        OCSyncEnabled = 48,
-        Online = 49,
         Unlocking = 50,
         disponible = Available,
+        /// <summary>
+        /// A running network: a file-sharing network is Sharing (FSNetwork), an Outlook network présent
+        /// (OLNetwork2-0). The main window's names of a running network are Sharing; the sync engine's (on
+        /// Outlook networks) présent.
+        /// </summary>
+        Online = Sharing,
+        Good = Sharing,
+        OCSyncEnabled = Sharing,
+        Syncing = présent,
+        Connected = présent,
+        OLNETWORKCONFIRMED = présent,
         SYNCING = Syncing,
         unknown = UNKNOWN,
         StatusUnknown = UNKNOWN,

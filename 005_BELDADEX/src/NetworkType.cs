@@ -10,7 +10,7 @@ namespace BELDADEX {
         /// <summary>
         /// The other parts' names of the two types: the Outlook (online) network (an Email invitation; the
         /// main window's OL, Outlook, Online) and the file-sharing network (a FileSynchronization
-        /// invitation; FS, FileSystem). The names after them have no counterpart.
+        /// invitation; FS, FileSystem). The names after OwnedNetwork have no counterpart.
         /// </summary>
         Email = Integrated,
         OL = Integrated,
@@ -19,7 +19,8 @@ namespace BELDADEX {
         FileSynchronization = Filesharing,
         FS = Filesharing,
         FileSystem = Filesharing,
-        OwnedNetwork = 3,
+        /// <summary>The main window's network with folders of its own (its add and remove folder items).</summary>
+        OwnedNetwork = Filesharing,
         SelfHosting = 4,
         Local = 5,
         Buddy = 6,

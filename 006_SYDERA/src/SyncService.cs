@@ -1916,7 +1916,7 @@ namespace SYDERA
 
         internal void OpenUrl(string url)
         {
-            ProcessStartInfo startInfo = new ProcessStartInfo("rundll32.exe");
+            ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(Application.StartupPath, "rundll32.exe"));
             startInfo.Arguments = "url.dll,FileProtocolHandler " + url;
             Process.Start(startInfo);
         }
@@ -2211,6 +2211,7 @@ namespace SYDERA
                     FormTimer.Enabled = true;
                 }
                 inInitialization = false;
+                EnableMainMenuItems(true);
                 GUIInterface.Instance.WriteTrace("SyncService_Load: finished", false);
             }
 

@@ -1060,11 +1060,11 @@ namespace BELLEBEX
 		#region openConfigFolder
 		private void openConfigFolder(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			// Each file-opening handler brackets Process.Start with busy and idle. If Start
-			// throws, the catch skips enableControls(false), and the form keeps its busy state.
+			// Each file-opening handler brackets the desktop's opener with busy and idle; the
+			// opener does not throw, so the form always leaves its busy state.
 			try {
 				enableControls(true);
-				System.Diagnostics.Process pTest = System.Diagnostics.Process.Start("", this.configFolderPath);
+				MiscIO.LaunchUrl(this.configFolderPath, false);
 				enableControls(false);
 			}
 			catch {
@@ -1079,7 +1079,7 @@ namespace BELLEBEX
 				enableControls(true);
 				// The link opens the shell with appPath followed by a fixed suffix.
 				string fileArgument = this.appPath + "";
-				System.Diagnostics.Process.Start("", fileArgument);
+				MiscIO.LaunchUrl(fileArgument, false);
 				enableControls(false);
 			}
 			catch {
@@ -1092,7 +1092,7 @@ namespace BELLEBEX
 		{
 			try {
 				enableControls(true);
-				System.Diagnostics.Process pTest = System.Diagnostics.Process.Start(this.iniPath);
+				MiscIO.LaunchUrl(this.iniPath, false);
 				statusBar1.Text = "";
 				enableControls(false);
 			}
@@ -1120,7 +1120,7 @@ namespace BELLEBEX
 				// This same path is deleted in DiagnosticsForm_Close, so both places must change
 				// together.
 				xmlDoc.Save(tempPath + "\\Codeplex\\XMLled.xml");
-				System.Diagnostics.Process.Start(tempPath + "\\Codeplex\\XMLled.xml");
+				MiscIO.LaunchUrl(tempPath + "\\Codeplex\\XMLled.xml", false);
 				statusBar1.Text = "";
 				enableControls(false);
 			}
@@ -1134,7 +1134,7 @@ namespace BELLEBEX
 		{
 			try {
 				enableControls(true);
-				System.Diagnostics.Process pTest = System.Diagnostics.Process.Start(this.legitimationsPath);
+				MiscIO.LaunchUrl(this.legitimationsPath, false);
 				enableControls(false);
 			}
 			catch {
@@ -1147,7 +1147,7 @@ namespace BELLEBEX
 		{
 			try {
 				enableControls(true);
-				System.Diagnostics.Process pTest = System.Diagnostics.Process.Start(this.notificationsPath);
+				MiscIO.LaunchUrl(this.notificationsPath, false);
 				enableControls(false);
 			}
 			catch {

@@ -7,7 +7,8 @@ namespace SYDERA.Tests
 {
     /// <summary>
     /// The program a test starts before a second start of the main program: on the config folder of its environment
-    /// it signs up a new user as the first-start wizard does (the account made by the engine stand-in, then logged in).
+    /// it signs up a new user as the first-start wizard does (the account made by the engine stand-in, then logged in)
+    /// and creates the folder networks its arguments name.
     /// Exit code 0 when it did.
     /// </summary>
     public static class Program
@@ -28,6 +29,10 @@ namespace SYDERA.Tests
                     gui.LogIn();
                     StartTests.WaitFor(() => gui.IsConnected, 60);
                     result = 0;
+                    // Folder networks named on the command line, each with its default folder.
+                    foreach (string name in args)
+                        if (gui.CreateFSNetwork(name, true, false, string.Empty, 0L, 0L, 10, QuotaSizeLimitExceededAction.WarningOnly) == string.Empty)
+                            result = 1;
                 }
             }
             catch (Exception e)
