@@ -7,6 +7,7 @@
  * posted window message (_SWF_PostMessageAtom). One icon per process; without a display nothing shows. */
 #include <X11/Xlib.h>
 #include <X11/Xutil.h>
+#include <X11/Xatom.h>
 #include <dlfcn.h>
 #include <fcntl.h>
 #include <pthread.h>
@@ -129,7 +130,11 @@ static void *area(void *unused)
 	unsigned long mask = CWOverrideRedirect | CWBackPixel | CWEventMask;
 	Window icon = XCreateWindow(dpy, RootWindow(dpy, scr), 0, 0, 1, 1, 0, CopyFromParent, InputOutput, CopyFromParent, mask, &at);
 	Window balloon = XCreateWindow(dpy, RootWindow(dpy, scr), 0, 0, 1, 1, 1, CopyFromParent, InputOutput, CopyFromParent, mask, &at);
+	long pid = getpid(); /* _NET_WM_PID: the program the area belongs to */
 	XStoreName(dpy, icon, "notification area");
+	XStoreName(dpy, balloon, "notification balloon");
+	for (Window *w = (Window[]){ icon, balloon, 0 }; *w; w++)
+		XChangeProperty(dpy, *w, XInternAtom(dpy, "_NET_WM_PID", False), XA_CARDINAL, 32, PropModeReplace, (unsigned char *)&pid, 1);
 	GC gc = XCreateGC(dpy, icon, 0, NULL);
 	XFontStruct *font = XQueryFont(dpy, XGContextFromGC(gc));
 	int bshown = 0, iw;
@@ -141,7 +146,7 @@ static void *area(void *unused)
 		if (changed && visible) {
 			iw = ICON + 16 + XTextWidth(font, data.szTip, strlen(data.szTip));
 			XMoveResizeWindow(dpy, icon, sw - iw - 4, sh - ICON - 12, iw, ICON + 8);
-			XMapRaised(dpy, icon);
+			XMapWindow(dpy, icon);
 			draw_icon(dpy, icon, gc);
 		}
 		if (changed && visible && balloon_new) {
