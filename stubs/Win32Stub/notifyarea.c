@@ -217,10 +217,10 @@ int Shell_NotifyIcon(int message, NOTIFYICONDATA *nid)
 	if (!started) {
 		started = 1;
 		pthread_t t;
-		if (pipe(wake) == 0 && fcntl(wake[0], F_SETFL, O_NONBLOCK) == 0)
+		if (pipe(wake) == 0 && fcntl(wake[0], F_SETFL, O_NONBLOCK) == 0 && fcntl(wake[1], F_SETFL, O_NONBLOCK) == 0)
 			pthread_create(&t, NULL, area, NULL);
 	}
 	pthread_mutex_unlock(&lock);
-	if (write(wake[1], "", 1) < 0) return 0;
+	if (write(wake[1], "", 1) < 0) ; /* a full pipe: the area is woken already (or has no display) */
 	return 1;
 }
