@@ -1918,7 +1918,7 @@ namespace SYDERA
 
         internal void OpenUrl(string url)
         {
-            ProcessStartInfo startInfo = new ProcessStartInfo("rundll32.exe");
+            ProcessStartInfo startInfo = new ProcessStartInfo(Path.Combine(Application.StartupPath, "rundll32.exe"));
             startInfo.Arguments = "url.dll,FileProtocolHandler " + url;
             Process.Start(startInfo);
         }
@@ -2213,6 +2213,7 @@ namespace SYDERA
                     FormTimer.Enabled = true;
                 }
                 inInitialization = false;
+                EnableMainMenuItems(true);
                 GUIInterface.Instance.WriteTrace("SyncService_Load: finished", false);
             }
 
