@@ -2155,9 +2155,9 @@ namespace SYDERA
                 if (startAction.ToLower().StartsWith(".script;") || startAction.ToLower().StartsWith(".hide;"))
                 {
                     string file = startAction.Split(new char[] { ';' })[1];
-                    if (!file.Contains(@"\"))
+                    if (!file.Contains(Path.DirectorySeparatorChar.ToString()))
                     {
-                        file = System.Windows.Forms.Application.StartupPath + @"\" + file;
+                        file = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + file;
                     }
                     if (File.Exists(file))
                     {
@@ -2407,9 +2407,9 @@ namespace SYDERA
             if (data.ToLower().StartsWith(".script;") || data.ToLower().StartsWith(".hide;"))
             {
                 string file = data.Split(new char[] { ';' })[1];
-                if (!file.Contains(@"\"))
+                if (!file.Contains(Path.DirectorySeparatorChar.ToString()))
                 {
-                    file = System.Windows.Forms.Application.StartupPath + @"\" + file;
+                    file = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + file;
                 }
                 if (File.Exists(file))
                 {

@@ -239,10 +239,10 @@ namespace SYDERAInterface
 
                                     if (functionToExecute.ToLower() == "host_fs_network")
                                     {
-                                        // param3 is skipped here: param4 and param5 are the sector
+                                        // param3 is the folder, param4 and param5 are the sector
                                         // size and quota, param6 is the icon and param7 is the
                                         // quota action.
-                                        HostFSN(param1, param2, param4, param5, param6, param7);
+                                        HostFSN(param1, param2, param3, param4, param5, param6, param7);
                                     }
 
                                     if (functionToExecute.ToLower() == "remove_fs_network")
@@ -1054,19 +1054,15 @@ namespace SYDERAInterface
         /// </summary>
         /// <param name="strNetworkName">Network Name</param>
         /// <param name="strPassPhrase">PassPhrase</param>
+        /// <param name="strFolder">folder of the network; empty: a folder named after it in the documents</param>
         /// <param name="strSectorSize">Size of a sector in bytes</param>
         /// <param name="strQuota">The max size of fixed chunk</param>
         /// <param name="strDefaultIcon">Default Icon for network</param>
         /// <param name="strQuotaAction">Action to be taken when Quota is exceeded</param>
-        private void HostFSN(string strNetworkName, string strPassPhrase, string strSectorSize, string strQuota, string strDefaultIcon, string strQuotaAction)
+        private void HostFSN(string strNetworkName, string strPassPhrase, string strFolder, string strSectorSize, string strQuota, string strDefaultIcon, string strQuotaAction)
         {
-            bool savePassPhrase = false;
-            bool invitationtOnly = false;
-
-            if (string.IsNullOrEmpty(strPassPhrase))
-            {
-                savePassPhrase = true;
-            }
+            // Without a folder the network gets one named after it in the documents folder.
+            bool defaultFolder = string.IsNullOrEmpty(strFolder);
 
             try
             {
@@ -1082,13 +1078,13 @@ namespace SYDERAInterface
                     quotaAction = QuotaSizeLimitExceededAction.Repopulate_network;
                 }
 
-                // Sector size and quota must parse as 64-bit integers and the icon as a 32-bit
-                // integer. Otherwise the conversion throws into the catch.
-                string result = GUIInterface.Instance.CreateFSNetwork(strNetworkName, savePassPhrase, invitationtOnly,
-                    strPassPhrase, Convert.ToInt64(strSectorSize), Convert.ToInt64(strQuota), Convert.ToInt32(strDefaultIcon), quotaAction);
+                // The quota must parse as a 64-bit integer, else the conversion throws into the catch.
+                // The pass phrase, sector size and icon have no place in this build's network.
+                string result = GUIInterface.Instance.CreateFSNetwork(strNetworkName, defaultFolder, !defaultFolder,
+                    strFolder, Convert.ToInt64(strQuota), 0, 0, quotaAction);
 
-                // The string "none" from CreateFSNetwork means the network was not created.
-                if (result == "none")
+                // An empty result or the failure marker means the network was not created.
+                if (string.IsNullOrEmpty(result) || result == "UNABLE_TO_CREATE_FILE_SHARING")
                 {
                     m_guiInterface.WriteLog("Network not Hosted: " + strNetworkName, true);
                 }
@@ -1126,7 +1122,8 @@ namespace SYDERAInterface
                 // An unknown name does nothing and logs nothing.
                 if (!string.IsNullOrEmpty(networkID))
                 {
-                    bool removed = m_guiInterface.RemoveNetwork(networkID, deleteData);
+                    // Not silent: this peer leaves the team. RemoveNetwork has no choice of data to keep.
+                    bool removed = m_guiInterface.RemoveNetwork(networkID, false);
                     if (removed)
                     {
                         m_guiInterface.WriteLog("Removed network: " + strNetworkName, false);
@@ -1165,7 +1162,8 @@ namespace SYDERAInterface
                 string networkID = m_guiInterface.GetNetworkIDFromName(strNetworkName);
                 if (!string.IsNullOrEmpty(networkID))
                 {
-                    bool removed = m_guiInterface.RemoveNetwork(networkID, deleteData);
+                    // Not silent: this peer leaves the team. RemoveNetwork has no choice of data to keep.
+                    bool removed = m_guiInterface.RemoveNetwork(networkID, false);
                     if (removed)
                     {
                         m_guiInterface.WriteLog("Removed network: " + strNetworkName, false);

@@ -90,6 +90,9 @@ namespace P2PEngine
 
         public bool RemoveUser(string Email)
         {
+            // The own account's address: this peer leaves the team, as RemovePeer of the own peer does.
+            if (engine.LocalPeer != null && string.Equals(engine.LocalPeer.Email, Email, StringComparison.OrdinalIgnoreCase))
+                return LeaveTeam();
             return engine.RemovePeers(this, p => string.Equals(p.Email, Email, StringComparison.OrdinalIgnoreCase));
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using BELDADEX;
 using Xunit;
@@ -54,8 +55,10 @@ namespace SYDERAInterface.Tests
             WaitFor(() => gui.IsConnected, 60);
             string dir = Directory.CreateDirectory(Path.Combine(root, "script")).FullName;
             string script = Path.Combine(dir, "teams.xml");
+            string folderB = Path.Combine(root, "shared", "B");
             File.WriteAllText(script, "<root>" +
                 "<host_fs_network><attributes name=\"Team A\"/></host_fs_network>" +
+                "<host_fs_network><attributes name=\"Team B\" pass=\"secret42\" folder=\"" + folderB + "\" sector=\"512\" quota=\"5000000\"/></host_fs_network>" +
                 "<export_fsn_list><attributes name=\"fs\" path=\"" + dir + "\"/></export_fsn_list>" +
                 "<remove_fs_network><attributes name=\"Team A\" deleteData=\"true\"/></remove_fs_network>" +
                 "</root>");
@@ -69,7 +72,13 @@ namespace SYDERAInterface.Tests
 
             Assert.Contains("name=\"Team A\"", File.ReadAllText(Path.Combine(dir, "fs_list.xml")));
             Assert.True(string.IsNullOrEmpty(gui.GetNetworkIDFromName("Team A")));
-            Assert.Null(BELLEBEX.SyncInfo.Instance.P2PProcessor.GetTeambyName("Team A"));
+            // engine teams are named <network>-<id>: A's is gone, B's has the folder and quota the script names
+            var engine = BELLEBEX.SyncInfo.Instance.P2PProcessor;
+            string[] teams = engine.GetTeamNames().Cast<string>().ToArray();
+            Assert.DoesNotContain(teams, n => n.StartsWith("Team A-"));
+            var teamB = engine.GetTeambyName(teams.Single(n => n.StartsWith("Team B-")));
+            Assert.Equal(folderB, teamB.Folder);
+            Assert.Equal(5000000UL, teamB.GetNetworkSizeLimit);
         }
 
         static GuiCacheNetwork OLTeam(string id, Role role)
