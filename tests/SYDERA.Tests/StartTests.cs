@@ -10,7 +10,7 @@ namespace SYDERA.Tests
     /// The main program started as the README says (no argument), in a new process on a fresh machine: settings,
     /// registry and Outlook data below a new folder. What it did is read from the files it leaves and its logs.
     /// </summary>
-    public class StartTests
+    public partial class StartTests
     {
         static readonly string Folder = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
         // The program as built: 006_SYDERA/bin/<configuration>/net48, beside this project's bin/<configuration>/net48.
@@ -26,9 +26,9 @@ namespace SYDERA.Tests
             }
         }
 
-        static Process Start(string program, string root)
+        static Process Start(string program, string root, string arguments = "")
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + program + "\"");
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "--debug \"" + program + "\" " + arguments);
             psi.UseShellExecute = false;
             psi.WorkingDirectory = Path.GetDirectoryName(program);
             // Mono takes the documents from HOME, the application data from XDG_CONFIG_HOME, the machine registry from

@@ -1,0 +1,34 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace SYDERA.Tests
+{
+    public partial class StartTests
+    {
+        [Fact]
+        public void AScriptNamedByAPathOnThisSystemRuns()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N"));
+            using (Process signUp = Start(typeof(StartTests).Assembly.Location, root))
+            {
+                Assert.True(signUp.WaitForExit(180000) && signUp.ExitCode == 0, "sign-up failed");
+            }
+            string script = Path.Combine(root, "teams.xml"), folder = Path.Combine(root, "shared", "Docs");
+            File.WriteAllText(script, "<root><host_fs_network><attributes name=\"Docs\" pass=\"\" folder=\"" + folder + "\"/></host_fs_network></root>");
+            using (Process program = Start(Exe, root, "\".script;" + script + "\""))
+            {
+                try
+                {
+                    WaitFor(() => Logs(root).Contains("Network Hosted: Docs"), 120);
+                    Assert.True(Directory.Exists(folder));
+                }
+                finally
+                {
+                    program.Kill();
+                }
+            }
+        }
+    }
+}
