@@ -2552,10 +2552,10 @@ namespace SYDERA
             formShowFSConflictList.listView1.BeginUpdate();
             foreach (XmlNode node in nodes)
             {
-                string id = node.Attributes.GetNamedItem(".folderid").Value.ToString();
-                string network = node.Attributes.GetNamedItem(".network").Value.ToString();
-                string folder = node.Attributes.GetNamedItem(".folder").Value.ToString();
-                bool attention = (node.Attributes.GetNamedItem(".attention").Value == "true");
+                string id = node.Attributes.GetNamedItem("folderid").Value.ToString();
+                string network = node.Attributes.GetNamedItem("network").Value.ToString();
+                string folder = node.Attributes.GetNamedItem("folder").Value.ToString();
+                bool attention = (node.Attributes.GetNamedItem("attention").Value == "true");
 
                 ListViewItem itemn = new ListViewItem(network);
                 itemn.SubItems.Add(folder);
@@ -2596,14 +2596,14 @@ namespace SYDERA
 
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(conflict);
-                XmlNode node = doc.SelectSingleNode("/*");
-                string id = node.Attributes.GetNamedItem(".folderid").Value.ToString();
-                string name = node.Attributes.GetNamedItem(".network").Value.ToString();
-                string olFolder = node.Attributes.GetNamedItem(".olfolder").Value.ToString();
-                string folder = node.Attributes.GetNamedItem(".folder").Value.ToString();
-                string computer = node.Attributes.GetNamedItem(".computer").Value.ToString();
-                string folder2 = node.Attributes.GetNamedItem(".clientfolder").Value.ToString();
-                string comp2 = node.Attributes.GetNamedItem(".clientcomputer").Value.ToString();
+                XmlNode node = doc.SelectSingleNode("/*/network");
+                string id = node.Attributes.GetNamedItem("folderid").Value.ToString();
+                string name = node.Attributes.GetNamedItem("network").Value.ToString();
+                string olFolder = node.Attributes.GetNamedItem("olfolder").Value.ToString();
+                string folder = node.Attributes.GetNamedItem("folder").Value.ToString();
+                string computer = node.Attributes.GetNamedItem("computer").Value.ToString();
+                string folder2 = node.Attributes.GetNamedItem("clientfolder").Value.ToString();
+                string comp2 = node.Attributes.GetNamedItem("clientcomputer").Value.ToString();
 
                 int res = 0;
                 if (lastPreferredFSConflictSolution == -1)

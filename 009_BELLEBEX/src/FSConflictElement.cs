@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Xml;
 using P2PProcessor;
 
@@ -13,6 +14,7 @@ namespace BELLEBEX
         private SyncWarning m_Warning;
         private string m_ID;
         private string m_NetworkID;
+        private FSNetwork m_Network;
         private bool m_DialogShow;
 
         [CLSCompliant(false)]
@@ -31,6 +33,7 @@ namespace BELLEBEX
                     if (network.P2PTeamID == warning.TeamID)
                     {
                         this.m_NetworkID = network.NetworkID;
+                        this.m_Network = network;
                         break;
                     }
                 }
@@ -62,11 +65,12 @@ namespace BELLEBEX
         }
 
         /// <summary>
-        /// The backup copy kept for a rename conflict; the engine's warning names none, so it is empty.
+        /// The other copy of a rename conflict: the shared file the warning names (relative to the network's folder);
+        /// empty for the other warnings.
         /// </summary>
         public string BackupFile
         {
-            get { return string.Empty; }
+            get { return this.Auto || this.m_Network == null ? string.Empty : Path.Combine(this.m_Network.FileSharingPath, this.m_Warning.Filename); }
         }
 
         /// <summary>
@@ -106,8 +110,10 @@ namespace BELLEBEX
         }
 
         /// <summary>
-        /// Adds this conflict as a conflict element under the document's conflicts root, which is
-        /// created when the document has none.
+        /// Adds this conflict as a network element under the document's conflicts root (created when the document has
+        /// none), as the conflict list and the conflict dialog read it: folderid (the conflict's ID), network (its
+        /// name), folder (the file's name in the network), attention (the user must choose), and for the dialog the
+        /// current version (olfolder) and the other copy (clientfolder, its name clientcomputer, its date computer).
         /// </summary>
         public void AppendToXml(XmlDocument xmlDoc)
         {
@@ -118,14 +124,15 @@ namespace BELLEBEX
                 xmlDoc.AppendChild(root);
             }
 
-            XmlElement conflict = xmlDoc.CreateElement("conflict");
-            conflict.SetAttribute("id", this.ID);
-            conflict.SetAttribute("network", this.NetworkID);
-            conflict.SetAttribute("type", this.m_Warning.Type);
-            conflict.SetAttribute("file", this.Filename);
-            conflict.SetAttribute("folder", this.m_Warning.Folder);
-            conflict.SetAttribute("backup", this.BackupFile);
-            conflict.SetAttribute("auto", this.Auto.ToString());
+            XmlElement conflict = xmlDoc.CreateElement("network");
+            conflict.SetAttribute("folderid", this.ID);
+            conflict.SetAttribute("network", this.m_Network == null ? this.NetworkID : this.m_Network.NetworkName);
+            conflict.SetAttribute("folder", this.m_Warning.Filename);
+            conflict.SetAttribute("attention", XmlConvert.ToString(!this.Auto));
+            conflict.SetAttribute("olfolder", this.BackupFile == string.Empty ? this.Filename : this.BackupFile);
+            conflict.SetAttribute("computer", File.GetLastWriteTime(this.Filename).ToString());
+            conflict.SetAttribute("clientfolder", this.Filename);
+            conflict.SetAttribute("clientcomputer", Path.GetFileName(this.Filename));
             root.AppendChild(conflict);
         }
     }

@@ -68,7 +68,7 @@ namespace BELLEBEX
     /// Returns an empty string when there are no conflicts or the XML cannot be built; the failure
     /// is only logged.
     /// </summary>
-    private string DumpConflictsState()
+    public string DumpConflictsState()
     {
       string result = string.Empty;
       try
@@ -176,10 +176,12 @@ namespace BELLEBEX
         fNewConflicts.Clear();
       }
 
+      bool askUser = false;
       foreach (P2PProcessor.SyncWarning warning in tmpConflicts)
       {
         FSConflictElement elem = new FSConflictElement(warning);
         fConflictForUI.Add(elem);
+        askUser |= !elem.Auto;
       }
 
       ArrayList tmpConflictsForDeletion = null;
@@ -238,6 +240,11 @@ namespace BELLEBEX
         ConflictSolved(id);
       }
       SyncInfo.Instance.InfoLog.WriteTrace("Conflicts solved.", false);
+      // A new conflict that is not solved by itself brings up the conflict list, where the user picks it.
+      if (askUser)
+      {
+        ShowConflictList();
+      }
     }
     
     /// <summary>

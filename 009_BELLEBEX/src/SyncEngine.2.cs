@@ -403,6 +403,13 @@ public partial class SyncEngine {
     public void FSNetworkRemoved(string networkID) {
         fsConflictManagement.NetworkRemoved(networkID);
     }
+
+    /// <summary>
+    /// The file sharing conflicts shown to the user (the interface's file sharing conflict calls).
+    /// </summary>
+    public FSConflictManagement FSConflicts {
+        get { return fsConflictManagement; }
+    }
     #endregion
     #region other eventhandler
     /// <summary>

@@ -2774,9 +2774,11 @@ namespace SYDERAInterface
 		#region file sharing stuff
 		public void SolveFSConflict(string conflictID)
 		{
+			syncEngine.FSConflicts.SolveConflict(conflictID);
 		}
 		public void DeleteFSConflict(string conflictID)
 		{
+			syncEngine.FSConflicts.ConflictDeleted(conflictID);
 		}
 		public string GetFSConflictDescription(string conflictID)
 		{
@@ -2784,14 +2786,19 @@ namespace SYDERAInterface
 		}
 		public string GetAllFSConflictData()
 		{
-			return string.Empty;
+			return syncEngine.FSConflicts.DumpConflictsState();
 		}
 		public string GetFSConflictData(string conflictID)
 		{
-			return string.Empty;
+			return syncEngine.FSConflicts.GetConflictData(conflictID);
 		}
+		/// <summary>
+		/// The user's choice in the conflict dialog: useBackup (keep the current version) gives the local copy the
+		/// generated name, else the current version gets it.
+		/// </summary>
 		public void UserSolvedFSConflict(string conflictID, bool useBackup)
 		{
+			syncEngine.FSConflicts.UserSolvedConflictUpdate(conflictID, useBackup ? 1 : 2);
 		}
 		#endregion
 		/// <summary>

@@ -301,6 +301,7 @@ namespace P2PEngine
                 return Fail(ErrorNumber.MissingSharedFolder, "Missing shared folder: " + string.Join(", ", missing));
             started = true;
             Log("Started");
+            folderTimer = new System.Threading.Timer(FollowFolders, null, 0, FollowInterval);
             return true;
         }
 
@@ -310,6 +311,7 @@ namespace P2PEngine
             if (connected)
                 Logoff();
             started = false;
+            folderTimer?.Dispose();
             Save();
             Log("Stopped");
             return true;
@@ -830,18 +832,23 @@ namespace P2PEngine
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
-                if (!state.SyncWarnings.Any(w => w.TeamUniqueId == team.UniqueId && w.Filename == file.Filename))
-                {
-                    SyncWarning warning = new SyncWarning
-                    {
-                        engine = this, UniqueId = NewId(), Type = warningType, Filename = file.Filename, LocalFilename = path,
-                        LocalFolder = Path.GetDirectoryName(path), TeamUniqueId = team.UniqueId
-                    };
-                    state.SyncWarnings.Add(warning);
-                    SyncWarningAdded?.Invoke(warning);
-                }
+                Warn(team, file.Filename, path, warningType);
                 return Fail(ErrorNumber.FileLocked, "Cannot read " + path + ": " + e.Message);
             }
+        }
+
+        /// <summary>A sync warning on a local file (one per file), raised as SyncWarningAdded.</summary>
+        void Warn(Team team, string filename, string path, SyncWarningType type)
+        {
+            if (state.SyncWarnings.Any(w => w.TeamUniqueId == team.UniqueId && w.LocalFilename == path))
+                return;
+            SyncWarning warning = new SyncWarning
+            {
+                engine = this, UniqueId = NewId(), Type = type, Filename = filename, LocalFilename = path,
+                LocalFolder = Path.GetDirectoryName(path), TeamUniqueId = team.UniqueId
+            };
+            state.SyncWarnings.Add(warning);
+            SyncWarningAdded?.Invoke(warning);
         }
 
         /// <summary>A new version: the local copy becomes the shared one.</summary>
@@ -898,23 +905,41 @@ namespace P2PEngine
             return true;
         }
 
-        /// <summary>Brings the team's shared files in line with its folder: new files shared, changed ones updated, gone ones dropped.</summary>
+        /// <summary>
+        /// Brings the team's shared files in line with its folder: new files shared, changed ones updated (a name
+        /// that changed only in case is taken over), gone ones dropped; a changed team raises TeamChanged. A second
+        /// file whose name differs from a shared one's only in case, which a Windows peer cannot hold beside it, gets
+        /// a rename conflict.
+        /// </summary>
         internal bool Rescan(Team team)
         {
             if (!Directory.Exists(team.Folder))
                 return Fail(ErrorNumber.MissingSharedFolder, "Missing shared folder: " + team.Folder);
-            foreach (string path in Directory.GetFiles(team.Folder, "*", SearchOption.AllDirectories))
+            string before = FilesKey(team);
+            string[] names = Directory.GetFiles(team.Folder, "*", SearchOption.AllDirectories).Select(p => RelativeName(team, p)).ToArray();
+            foreach (string relativeName in names)
             {
-                string relativeName = RelativeName(team, path);
                 SharedFile file = FilesOf(team).FirstOrDefault(f => PathKey(f.Filename) == PathKey(relativeName));
+                FileInfo info = new FileInfo(Path.Combine(team.Folder, relativeName));
                 if (file == null)
                     Share(team, relativeName);
-                else
+                else if (file.Filename != relativeName && names.Contains(file.Filename))
+                    Warn(team, file.Filename, info.FullName, SyncWarningType.ConflictRename);
+                else if (file.Filename != relativeName || file.FileSize != (ulong)info.Length || file.LocalModifiedDate != info.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"))
+                {
+                    file.Filename = relativeName;
                     Update(file);
+                }
             }
-            state.Files.RemoveAll(f => f.TeamUniqueId == team.UniqueId && !File.Exists(Path.Combine(team.Folder, f.Filename)));
-            Save();
+            state.Files.RemoveAll(f => f.TeamUniqueId == team.UniqueId && !names.Contains(f.Filename));
+            if (FilesKey(team) != before)
+                RaiseTeamChanged(team);
             return true;
+        }
+
+        string FilesKey(Team team)
+        {
+            return string.Join("|", FilesOf(team).Select(f => f.Filename + ":" + f.Version));
         }
 
         public P2PFile ShareFile(string Filename)
@@ -1032,6 +1057,64 @@ namespace P2PEngine
             Save();
             SyncWarningDeleted?.Invoke(warning);
             return true;
+        }
+
+        #endregion
+
+        #region Following the team folders
+
+        const int FollowInterval = 3000;
+        System.Threading.Timer folderTimer;
+
+        /// <summary>On start and every few seconds while started, each team's shared files follow its folder (Rescan).</summary>
+        void FollowFolders(object unused)
+        {
+            try
+            {
+                foreach (Team team in state.Teams.ToArray())
+                    if (started && Directory.Exists(team.Folder))
+                        Rescan(team);
+            }
+            catch (Exception e)
+            {
+                Log("Cannot follow the team folders: " + e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Solves a rename conflict by keeping both files: renameLocal gives the local copy a free name (name (2).ext),
+        /// else the shared file gets it and the local copy is shared under its own name. Other warnings are tried again.
+        /// </summary>
+        internal SyncWarningResult ResolveRename(SyncWarning warning, bool renameLocal)
+        {
+            Team team = FindTeam(warning.TeamUniqueId);
+            SharedFile file = team == null ? null : FilesOf(team).FirstOrDefault(f => f.Filename == warning.Filename);
+            if (warning.Type != SyncWarningType.ConflictRename || !state.SyncWarnings.Contains(warning))
+                return Resolve(warning);
+            Begin();
+            if (file == null || !File.Exists(warning.LocalFilename))
+                return SyncWarningResult.FileDoesNotExist;
+            string source = renameLocal ? warning.LocalFilename : Path.Combine(team.Folder, file.Filename);
+            string folder = Path.GetDirectoryName(source), target = source;
+            for (int n = 2; Directory.GetFiles(folder).Any(f => SameText(f, target)); n++)
+                target = Path.Combine(folder, Path.GetFileNameWithoutExtension(source) + " (" + n + ")" + Path.GetExtension(source));
+            try
+            {
+                File.Move(source, target);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                Fail(ErrorNumber.FileLocked, "Cannot rename " + source + ": " + e.Message);
+                return SyncWarningResult.Fail;
+            }
+            if (!renameLocal)
+                file.Filename = RelativeName(team, target);
+            state.SyncWarnings.Remove(warning);
+            Log("Rename conflict on " + warning.LocalFilename + " solved: " + source + " is now " + target);
+            SyncWarningDeleted?.Invoke(warning);
+            Rescan(team);
+            Save();
+            return SyncWarningResult.DoneWithAdditionalRename;
         }
 
         #endregion

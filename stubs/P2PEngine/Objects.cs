@@ -357,7 +357,7 @@ namespace P2PEngine
 
         public SyncWarningResult ResolveConflictRename(bool renameBackup)
         {
-            return engine.Resolve(this);
+            return engine.ResolveRename(this, renameBackup);
         }
 
         public bool Delete()

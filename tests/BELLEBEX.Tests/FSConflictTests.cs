@@ -50,7 +50,7 @@ namespace BELLEBEX.Tests
             // The conflict list as ActionBuildFilesystemConflicts builds it; the dialog asks the user.
             conflicts.InitConflicts();
             P2P.SyncWarning warning = (P2P.SyncWarning)processor.GetSyncWarnings()[0];
-            Assert.Contains("file=\"" + renamed + "\"", conflicts.GetConflictData(warning.ID.ToString()));
+            Assert.Contains("clientfolder=\"" + renamed + "\"", conflicts.GetConflictData(warning.ID.ToString()));
             conflicts.UserSolvedConflictUpdate(warning.ID.ToString(), 1);
             Assert.NotEqual(string.Empty, conflicts.GetConflictData(warning.ID.ToString()));
             locked.Close();
