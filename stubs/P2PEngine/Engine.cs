@@ -848,6 +848,7 @@ namespace P2PEngine
                 LocalFolder = Path.GetDirectoryName(path), TeamUniqueId = team.UniqueId
             };
             state.SyncWarnings.Add(warning);
+            Save();
             SyncWarningAdded?.Invoke(warning);
         }
 

@@ -1,0 +1,47 @@
+using System.IO;
+using BELDADEX;
+using Xunit;
+
+namespace SYDERAInterface.Tests
+{
+    /// <summary>A folder network made on a folder with files follows the folder while the program runs.</summary>
+    public class FolderSyncTests
+    {
+        /// <summary>Signed up as the wizard does it once the engine runs, with a folder network on a folder holding a.txt.</summary>
+        internal static string NetworkOnAFolder(string root, out ulong team)
+        {
+            GUIInterface gui = GUIInterface.Instance;
+            GUIInterfaceTests.WaitFor(() => gui.IsP2PStarted, 60);
+            ErrorIO.ID error;
+            Assert.True(gui.SavePeerInfo(false, true, true, "Me", "secret", "me@example.org", out error), error.ToString());
+            gui.LogIn();
+            GUIInterfaceTests.WaitFor(() => gui.IsConnected, 60);
+            string folder = Directory.CreateDirectory(Path.Combine(root, "Team")).FullName;
+            File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
+            Assert.NotEqual(string.Empty, gui.CreateFSNetwork("Team", false, true, folder, 0, 1, 0, QuotaSizeLimitExceededAction.WarningOnly));
+            team = BELLEBEX.SyncInfo.Instance.GetFSNetworkByName("Team").P2PTeamID;
+            return folder;
+        }
+
+        [Fact]
+        public void FilesAddedChangedAndDeletedReachTheNetwork() { Program.Run<FolderSyncTests>(nameof(Follow)); }
+
+        static void Follow(string root)
+        {
+            GUIInterface gui = GUIInterface.Instance;
+            ulong team;
+            string folder = NetworkOnAFolder(root, out team);
+            P2PProcessor.IP2PProcessor engine = BELLEBEX.SyncInfo.Instance.P2PProcessor;
+            // the statistics' used space is what the engine holds
+            Assert.Equal(1, gui.GetStoredFileSize());
+            Directory.CreateDirectory(Path.Combine(folder, "sub"));
+            File.WriteAllText(Path.Combine(folder, "sub", "b.txt"), "bb");
+            File.WriteAllText(Path.Combine(folder, "a.txt"), "aaaa");
+            GUIInterfaceTests.WaitFor(() => gui.GetStoredFileSize() == 6, 30);
+            Assert.Equal(2u, engine.GetFile("a.txt", team).Version);
+            File.Delete(Path.Combine(folder, "a.txt"));
+            GUIInterfaceTests.WaitFor(() => gui.GetStoredFileSize() == 2, 30);
+            Assert.Null(engine.GetFile("a.txt", team));
+        }
+    }
+}
