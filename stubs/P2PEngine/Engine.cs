@@ -916,24 +916,30 @@ namespace P2PEngine
         {
             if (!Directory.Exists(team.Folder))
                 return Fail(ErrorNumber.MissingSharedFolder, "Missing shared folder: " + team.Folder);
-            string before = FilesKey(team);
-            string[] names = Directory.GetFiles(team.Folder, "*", SearchOption.AllDirectories).Select(p => RelativeName(team, p)).ToArray();
-            foreach (string relativeName in names)
+            string before, after;
+            // The folder work of the timer, of the program's calls and of a warning's retry, one at a time.
+            lock (folderLock)
             {
-                SharedFile file = FilesOf(team).FirstOrDefault(f => PathKey(f.Filename) == PathKey(relativeName));
-                FileInfo info = new FileInfo(Path.Combine(team.Folder, relativeName));
-                if (file == null)
-                    Share(team, relativeName);
-                else if (file.Filename != relativeName && names.Contains(file.Filename))
-                    Warn(team, file.Filename, info.FullName, SyncWarningType.ConflictRename);
-                else if (file.Filename != relativeName || file.FileSize != (ulong)info.Length || file.LocalModifiedDate != info.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"))
+                before = FilesKey(team);
+                string[] names = Directory.GetFiles(team.Folder, "*", SearchOption.AllDirectories).Select(p => RelativeName(team, p)).ToArray();
+                foreach (string relativeName in names)
                 {
-                    file.Filename = relativeName;
-                    Update(file);
+                    SharedFile file = FilesOf(team).FirstOrDefault(f => PathKey(f.Filename) == PathKey(relativeName));
+                    FileInfo info = new FileInfo(Path.Combine(team.Folder, relativeName));
+                    if (file == null)
+                        Share(team, relativeName);
+                    else if (file.Filename != relativeName && names.Contains(file.Filename))
+                        Warn(team, file.Filename, info.FullName, SyncWarningType.ConflictRename);
+                    else if (file.Filename != relativeName || file.FileSize != (ulong)info.Length || file.LocalModifiedDate != info.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"))
+                    {
+                        file.Filename = relativeName;
+                        Update(file);
+                    }
                 }
+                state.Files.RemoveAll(f => f.TeamUniqueId == team.UniqueId && !names.Contains(f.Filename));
+                after = FilesKey(team);
             }
-            state.Files.RemoveAll(f => f.TeamUniqueId == team.UniqueId && !names.Contains(f.Filename));
-            if (FilesKey(team) != before)
+            if (after != before)
                 RaiseTeamChanged(team);
             return true;
         }
@@ -1041,9 +1047,12 @@ namespace P2PEngine
                 return SyncWarningResult.NotShared;
             if (!File.Exists(warning.LocalFilename))
                 return SyncWarningResult.FileDoesNotExist;
-            SharedFile file = FilesOf(team).FirstOrDefault(f => PathKey(f.Filename) == PathKey(warning.Filename));
-            if (file == null ? Share(team, warning.Filename) == null : !Update(file))
-                return SyncWarningResult.Fail;
+            lock (folderLock)
+            {
+                SharedFile file = FilesOf(team).FirstOrDefault(f => PathKey(f.Filename) == PathKey(warning.Filename));
+                if (file == null ? Share(team, warning.Filename) == null : !Update(file))
+                    return SyncWarningResult.Fail;
+            }
             state.SyncWarnings.Remove(warning);
             Save();
             SyncWarningDeleted?.Invoke(warning);
@@ -1066,6 +1075,7 @@ namespace P2PEngine
 
         const int FollowInterval = 3000;
         System.Threading.Timer folderTimer;
+        readonly object folderLock = new object();
 
         /// <summary>On start and every few seconds while started, each team's shared files follow its folder (Rescan).</summary>
         void FollowFolders(object unused)
@@ -1088,34 +1098,37 @@ namespace P2PEngine
         /// </summary>
         internal SyncWarningResult ResolveRename(SyncWarning warning, bool renameLocal)
         {
-            Team team = FindTeam(warning.TeamUniqueId);
-            SharedFile file = team == null ? null : FilesOf(team).FirstOrDefault(f => f.Filename == warning.Filename);
-            if (warning.Type != SyncWarningType.ConflictRename || !state.SyncWarnings.Contains(warning))
-                return Resolve(warning);
-            Begin();
-            if (file == null || !File.Exists(warning.LocalFilename))
-                return SyncWarningResult.FileDoesNotExist;
-            string source = renameLocal ? warning.LocalFilename : Path.Combine(team.Folder, file.Filename);
-            string folder = Path.GetDirectoryName(source), target = source;
-            for (int n = 2; Directory.GetFiles(folder).Any(f => SameText(f, target)); n++)
-                target = Path.Combine(folder, Path.GetFileNameWithoutExtension(source) + " (" + n + ")" + Path.GetExtension(source));
-            try
+            lock (folderLock)
             {
-                File.Move(source, target);
+                Team team = FindTeam(warning.TeamUniqueId);
+                SharedFile file = team == null ? null : FilesOf(team).FirstOrDefault(f => f.Filename == warning.Filename);
+                if (warning.Type != SyncWarningType.ConflictRename || !state.SyncWarnings.Contains(warning))
+                    return Resolve(warning);
+                Begin();
+                if (file == null || !File.Exists(warning.LocalFilename))
+                    return SyncWarningResult.FileDoesNotExist;
+                string source = renameLocal ? warning.LocalFilename : Path.Combine(team.Folder, file.Filename);
+                string folder = Path.GetDirectoryName(source), target = source;
+                for (int n = 2; Directory.GetFiles(folder).Any(f => SameText(f, target)); n++)
+                    target = Path.Combine(folder, Path.GetFileNameWithoutExtension(source) + " (" + n + ")" + Path.GetExtension(source));
+                try
+                {
+                    File.Move(source, target);
+                }
+                catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+                {
+                    Fail(ErrorNumber.FileLocked, "Cannot rename " + source + ": " + e.Message);
+                    return SyncWarningResult.Fail;
+                }
+                if (!renameLocal)
+                    file.Filename = RelativeName(team, target);
+                state.SyncWarnings.Remove(warning);
+                Log("Rename conflict on " + warning.LocalFilename + " solved: " + source + " is now " + target);
+                SyncWarningDeleted?.Invoke(warning);
+                Rescan(team);
+                Save();
+                return SyncWarningResult.DoneWithAdditionalRename;
             }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
-                Fail(ErrorNumber.FileLocked, "Cannot rename " + source + ": " + e.Message);
-                return SyncWarningResult.Fail;
-            }
-            if (!renameLocal)
-                file.Filename = RelativeName(team, target);
-            state.SyncWarnings.Remove(warning);
-            Log("Rename conflict on " + warning.LocalFilename + " solved: " + source + " is now " + target);
-            SyncWarningDeleted?.Invoke(warning);
-            Rescan(team);
-            Save();
-            return SyncWarningResult.DoneWithAdditionalRename;
         }
 
         #endregion
