@@ -729,7 +729,8 @@ namespace BELLEBEX
                 // With no matching network, sharingRoot stays null and nothing is started.
                 if(File.Exists(p.FileName) == true && IsPathInFolder(sharingRoot, p.FileName))
                 {
-                    Process.Start(p);
+                    // The desktop's opener opens the document, as the shell does for a started document.
+                    MiscIO.LaunchUrl(p.FileName, false);
                 }
             }
             catch(Exception e)
