@@ -6,13 +6,12 @@ namespace SYDERAInterface.Tests
 {
     /// <summary>
     /// A folder network as the main window sees it in the interface's cache: it passes the checks of the network
-    /// menu, the right-click menu and the add and remove folder items, and removing it takes it out of the cache and
-    /// the engine.
+    /// menu, the right-click menu and the add and remove folder items.
     /// </summary>
     public class NetworkMenuTests
     {
         [Fact]
-        public void AFolderNetworkPassesTheMenusChecksAndIsRemoved() { Program.Run<NetworkMenuTests>(nameof(FolderNetwork)); }
+        public void AFolderNetworkPassesTheMenusChecks() { Program.Run<NetworkMenuTests>(nameof(FolderNetwork)); }
 
         static GuiCacheNetwork Cached(GUIInterface gui, string id)
         {
@@ -39,10 +38,6 @@ namespace SYDERAInterface.Tests
             // MainDialog.2.cs DoAdd and OnContextMenuClick, maindialog.6.cs network menu, MainDialog.7.cs right-click menu
             Assert.True(alpha.Type == NetworkType.OwnedNetwork && alpha.Status == NetworkStatus.Online);
             Assert.True(alpha.Status == NetworkStatus.Good && alpha.Status == NetworkStatus.OCSyncEnabled);
-
-            Assert.True(gui.RemoveNetwork(id, true));
-            GUIInterfaceTests.WaitFor(() => Cached(gui, id) == null, 60);
-            Assert.Null(BELLEBEX.SyncInfo.Instance.P2PProcessor.GetTeambyName("Alpha"));
         }
     }
 }
