@@ -383,7 +383,7 @@ namespace SYDERA
 
 				if (sbStatus.Panels.Count > 0)
 				{
-					if (GUIInterface.Instance.GetConnectionStatus() == "Online")
+					if (GUIInterface.Instance.GetConnectionStatus() == "Connected")
 					{
 						sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncOnline) + " - ";
 						// set icon

@@ -1100,13 +1100,13 @@ namespace SYDERAInterface
 		/// <returns>connection type, empty for error</returns>
 		public string GetConnectionStatus()
 		{
-			// "D" means disconnected and "C" means connected. An empty string means no P2P state
-			// yet.
+			// "D" means disconnected and "Connected" (what the program's windows compare with) means
+			// connected. An empty string means no P2P state yet.
 			if (syncInfo.P2PState != null)
 			{
 				if (!syncInfo.P2PState.IsConnected)
 					return "D";
-				return "C";
+				return "Connected";
 			}
 			return String.Empty;
 		}

@@ -86,7 +86,7 @@ static void draw_icon(Display *dpy, Window win, GC gc)
 		XDrawPoint(dpy, win, gc, 4 + i % ICON, 4 + i / ICON);
 	}
 	XSetForeground(dpy, gc, 0);
-	XDrawString(dpy, win, gc, ICON + 10, 17, data.szTip, strlen(data.szTip));
+	XDrawString(dpy, win, gc, ICON + 10, 17, data.szTip, strcspn(data.szTip, "\n")); /* its first line */
 }
 
 /* Title, then the text's lines, broken at spaces to fit the balloon; gives the height used. */
@@ -144,7 +144,7 @@ static void *area(void *unused)
 		pthread_mutex_lock(&lock);
 		if (changed && !visible) XUnmapWindow(dpy, icon), XUnmapWindow(dpy, balloon), bshown = 0;
 		if (changed && visible) {
-			iw = ICON + 16 + XTextWidth(font, data.szTip, strlen(data.szTip));
+			iw = ICON + 16 + XTextWidth(font, data.szTip, strcspn(data.szTip, "\n"));
 			XMoveResizeWindow(dpy, icon, sw - iw - 4, sh - ICON - 12, iw, ICON + 8);
 			XMapWindow(dpy, icon);
 			draw_icon(dpy, icon, gc);
