@@ -135,7 +135,7 @@ namespace BELDADEX
 			try
 			{
 				// The desktop's opener beside the program (stubs/Rundll32) hands it on.
-				Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rundll32.exe"), "url.dll,FileProtocolHandler " + url);
+				Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rundll32.exe"), "url.dll,FileProtocolHandler \"" + url + "\"");
 			}
 			catch (Exception)
 			{

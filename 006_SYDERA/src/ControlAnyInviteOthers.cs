@@ -53,7 +53,7 @@ namespace SYDERA
         /// <summary>
         /// Adds the addresses typed (each once) to emails, with the role chosen for each to roles and, when mail
         /// windows are to open now, the address's index to roleIndices. Nothing is added when nobody is to be
-        /// invited. Answers false at the first text that is no email address.
+        /// invited. At the first text that is no email address it says so and answers false.
         /// </summary>
         internal bool CollectRecipients(ref ArrayList emails, ref ArrayList noInvites, ref ArrayList roleList, ref ArrayList roleIndices)
         {
@@ -74,6 +74,8 @@ namespace SYDERA
                 }
                 if (!MiscIO.IsEmailAddress(address))
                 {
+                    MessageBox.Show(this, SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.Key_InvalidEmailAddress) + SNTransString.NewLine + address,
+                                    SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.dlg_title), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     box.Focus();
                     return false;
                 }

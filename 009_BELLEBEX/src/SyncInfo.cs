@@ -341,6 +341,8 @@ namespace BELLEBEX
       return false;
     }
 
+    // The engine's start and a link given as the program's argument may both call it: the second waits for the first.
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
     public void InitP2P(bool doNotStart)
     {
       // Runs only once; a second call keeps the existing P2P state and skips proxy detection.
