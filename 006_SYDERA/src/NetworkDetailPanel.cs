@@ -31,7 +31,7 @@ namespace SYDERA
             fileSharingPathLabel.LinkClicked += (sender, e) =>
             {
                 if (e.Link.LinkData != null)
-                    System.Diagnostics.Process.Start(e.Link.LinkData.ToString());
+                    BELDADEX.MiscIO.LaunchUrl(e.Link.LinkData.ToString(), false); // the desktop's opener
             };
 
             FoldersList.Dock = DockStyle.Top;
