@@ -26,18 +26,15 @@ namespace SYDERAInterface.Tests
         static void FolderNetwork(string root)
         {
             GUIInterface gui = GUIInterface.Instance;
-            GUIInterfaceTests.WaitFor(() => gui.IsP2PStarted, 60);
-            ErrorIO.ID error;
-            Assert.True(gui.SavePeerInfo(false, true, true, "Me", "secret", "me@example.org", out error), error.ToString());
-            gui.LogIn();
-            GUIInterfaceTests.WaitFor(() => gui.IsConnected, 60);
-            string id = gui.CreateFSNetwork("Alpha", true, false, string.Empty, 0L, 0L, 10, QuotaSizeLimitExceededAction.WarningOnly);
+            ulong team;
+            FolderSyncTests.NetworkOnAFolder(root, out team);
+            string id = BELLEBEX.SyncInfo.Instance.GetFSNetworkByName("Team").NetworkID;
             GUIInterfaceTests.WaitFor(() => Cached(gui, id) != null, 60);
 
-            GuiCacheNetwork alpha = Cached(gui, id);
+            GuiCacheNetwork network = Cached(gui, id);
             // MainDialog.2.cs DoAdd and OnContextMenuClick, maindialog.6.cs network menu, MainDialog.7.cs right-click menu
-            Assert.True(alpha.Type == NetworkType.OwnedNetwork && alpha.Status == NetworkStatus.Online);
-            Assert.True(alpha.Status == NetworkStatus.Good && alpha.Status == NetworkStatus.OCSyncEnabled);
+            Assert.True(network.Type == NetworkType.OwnedNetwork && network.Status == NetworkStatus.Online);
+            Assert.True(network.Status == NetworkStatus.Good && network.Status == NetworkStatus.OCSyncEnabled);
         }
     }
 }
