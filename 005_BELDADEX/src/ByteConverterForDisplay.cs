@@ -115,12 +115,15 @@ namespace BELDADEX
                     output = globalByteStore / 1024f;
                     break;
                 case ByteFormat.megabytes:
+                case ByteFormat.FormatMegaBytesWithoutSuffix:
                     output = globalByteStore / (1024f * 1024f);
                     break;
                 case ByteFormat.gigabytes:
+                case ByteFormat.FormatGigaBytesWithoutSuffix:
                     output = globalByteStore / (1024f * 1024f * 1024f);
                     break;
                 case ByteFormat.terabytes:
+                case ByteFormat.FormatTeraBytesWithoutSuffix:
                     output = globalByteStore / (1024f * 1024f * 1024f * 1024f);
                     break;
             }

@@ -70,6 +70,9 @@ namespace BELDADEX.Tests
             Assert.Equal("2.25MB", new ByteConverterForDisplay(2359296).ConvertForDisplay(ByteConverterForDisplay.ByteFormat.megabytes));
             Assert.Equal("5GB", new ByteConverterForDisplay(5L << 30).ConvertForDisplay(ByteConverterForDisplay.ByteFormat.gigabytes));
             Assert.Equal(1.465, new ByteConverterForDisplay(1500).ConvertForCalculations(ByteConverterForDisplay.ByteFormat.kilobytes));
+            // the quota page's size label and quota box: the unit without its suffix
+            Assert.Equal("2.25", new ByteConverterForDisplay(2359296).ConvertForDisplay(ByteConverterForDisplay.ByteFormat.FormatMegaBytesWithoutSuffix));
+            Assert.Equal(2.25, new ByteConverterForDisplay(2359296).ConvertForCalculations(ByteConverterForDisplay.ByteFormat.FormatMegaBytesWithoutSuffix));
             Assert.Equal(1, ByteConverterForDisplay.ConvertBytesToKB(1536));
         }
     }
