@@ -75,31 +75,25 @@ namespace BELDADEX
                     innerString = kilobytesDouble.ToString("#.##" + destKB);
                     break;
                 case ByteFormat.megabytes:
+                case ByteFormat.FormatMegaBytesWithoutSuffix:
                     double megabytesDouble;
                     megabytesDouble = globalByteStore / (1024f * 1024f);
-                    innerString = megabytesDouble.ToString("#.##" + destMB);
+                    innerString = megabytesDouble.ToString("#.##" + (outFormat == ByteFormat.megabytes ? destMB : string.Empty));
                     break;
                 case ByteFormat.gigabytes:
+                case ByteFormat.FormatGigaBytesWithoutSuffix:
                     double gigabytesDouble;
                     gigabytesDouble = globalByteStore / (1024f * 1024f * 1024f);
-                    innerString = gigabytesDouble.ToString("#.##" + destGB);
+                    innerString = gigabytesDouble.ToString("#.##" + (outFormat == ByteFormat.gigabytes ? destGB : string.Empty));
                     break;
                 case ByteFormat.terabytes:
+                case ByteFormat.FormatTeraBytesWithoutSuffix:
                     double terabytesDouble;
                     terabytesDouble = globalByteStore / (1024f * 1024f * 1024f * 1024f);
-                    innerString = terabytesDouble.ToString("#.##" + destTB);
+                    innerString = terabytesDouble.ToString("#.##" + (outFormat == ByteFormat.terabytes ? destTB : string.Empty));
                     break;
                 case ByteFormat.ByteFormatBytes:
                     innerString = globalByteStore.ToString("0") + "B";
-                    break;
-                case ByteFormat.FormatMegaBytesWithoutSuffix:
-                    innerString = (globalByteStore / (1024f * 1024f)).ToString("#.##");
-                    break;
-                case ByteFormat.FormatGigaBytesWithoutSuffix:
-                    innerString = (globalByteStore / (1024f * 1024f * 1024f)).ToString("#.##");
-                    break;
-                case ByteFormat.FormatTeraBytesWithoutSuffix:
-                    innerString = (globalByteStore / (1024f * 1024f * 1024f * 1024f)).ToString("#.##");
                     break;
             }
             // With None, the text from the previous call is returned, or null if there was none.
