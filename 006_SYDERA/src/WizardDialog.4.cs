@@ -490,15 +490,13 @@ namespace SYDERA
                 {
                     GUIInterface.Instance.InsertStat("SelectSyncFolders", selectedFolders.Count.ToString());
                     GUIInterface.Instance.SaveStats();
-                    // CreateNewOLProfileFromExistingPeerProfile answers true when it failed.
-                    success = !CreateNewOLProfileFromExistingPeerProfile();
+                    success = CreateNewOLProfileFromExistingPeerProfile();
                 }
                 else
                 {
                     GUIInterface.Instance.InsertStat("ProfileSyncFolders", selectedFolders.Count.ToString());
                     GUIInterface.Instance.SaveStats();
-                    // CreateNewOLProfile answers true when it failed.
-                    success = !CreateNewOLProfile();
+                    success = CreateNewOLProfile();
                 }
             }
 
