@@ -51,11 +51,12 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// Adds the addresses typed (each once) to emails, with the role chosen for each to roles and, when mail
-        /// windows are to open now, the address's index to roleIndices. Nothing is added when nobody is to be
-        /// invited. At the first text that is no email address it says so and answers false.
+        /// Adds the addresses typed (each once) to emails, with the role chosen for each to roleList (the list the
+        /// callers hand on as the invitation's roles) and, when mail windows are to open now, the address's index to
+        /// roleIndices. Nothing is added when nobody is to be invited. At the first text that is no email address it
+        /// says so and answers false.
         /// </summary>
-        internal bool CollectRecipients(ref ArrayList emails, ref ArrayList noInvites, ref ArrayList roleList, ref ArrayList roleIndices)
+        internal bool CollectRecipients(ref ArrayList emails, ref ArrayList roleList, ref ArrayList noInvites, ref ArrayList roleIndices)
         {
             if (emails == null) emails = new ArrayList();
             if (noInvites == null) noInvites = new ArrayList();

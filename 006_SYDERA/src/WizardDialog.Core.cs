@@ -280,7 +280,7 @@ namespace SYDERA
         private void SendPendingInvitation(ControlAnyInviteOthers invite)
         {
             invite.CollectRecipients(ref wizdata_.InvitedEmails, ref wizdata_.invitedRecipientEmails_noinvites, ref wizdata_.invitedRecipientRoles, ref wizdata_.invitedRecipientRoleIndices);
-            lastErrorId_ = GUIInterface.Instance.InviteUsersToFSNetwork(wizdata_.InviterNetwork.ID, wizdata_.InvitedEmails, wizdata_.invitedRecipientRoles, wizdata_.olInvitedUsers);
+            lastErrorId_ = GUIInterface.Instance.InviteUsersToFSNetwork(wizdata_.InviterNetwork.ID, wizdata_.InvitedEmails, wizdata_.invitedRecipientEmails_noinvites, wizdata_.olInvitedUsers);
         }
 
         /// <summary>Leaves the licence key page for the licence page it came from.</summary>

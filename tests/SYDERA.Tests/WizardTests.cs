@@ -14,11 +14,27 @@ namespace SYDERA.Tests
     /// </summary>
     public class WizardTests
     {
-        /// <summary>"network folder": the main window's new-network wizard; "reminder": the trial reminder. 0 when the
-        /// wizard ended by itself.</summary>
+        /// <summary>"network folder": the main window's new-network wizard; "invite folder": a network on the folder
+        /// whose members page (the network menu's manage item) invites bob@example.org as a guest; "reminder": the
+        /// trial reminder. 0 when the wizard ended by itself.</summary>
         internal static int Run(string[] args)
         {
             WizardDialog wizard = new WizardDialog(new MainDialog(null));
+            if (args[0] == "invite")
+            {
+                GUIInterface gui = GUIInterface.Instance;
+                string id = gui.CreateFSNetwork("Docs", false, true, args[1], 0, 0, 10, QuotaSizeLimitExceededAction.WarningOnly);
+                StartTests.WaitFor(() => gui.RightManagement.GetOwnPeerRole(id) != Role.Unknown, 30);
+                wizard.dropboxOperationType = WizardDialog.OperationType.ListNetworkMembers;
+                wizard.wizdata_.InviterNetwork = BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).ToGUIObject();
+                wizard.Show();
+                ControlAnyInviteOthers page = (ControlAnyInviteOthers)wizard.MainPanel;
+                page.pnlRecipients.Controls[0].Text = "bob@example.org";
+                page.comboRole.SelectedIndex = page.comboRole.Items.IndexOf(Role.Guest.ToString());
+                page.checkInviteNow.Checked = false;
+                wizard.buttonNext.PerformClick();
+                return 0;
+            }
             if (args[0] == "network")
             {
                 wizard.dropboxOperationType = WizardDialog.OperationType.CreateOLNetwork;
@@ -61,6 +77,16 @@ namespace SYDERA.Tests
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
             Assert.Equal(0, RunJob(root, "network \"" + folder + "\""));
             Assert.Contains("<Folder>" + folder + "</Folder>", File.ReadAllText(Path.Combine(root, "appdata", "SYDERA", "Config", "P2PEngine.xml")));
+        }
+
+        [Fact]
+        public void TheMembersPageInvitesWithTheRoleChosen()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N"));
+            string folder = Directory.CreateDirectory(Path.Combine(root, "docs")).FullName;
+            Assert.Equal(0, RunJob(root, "invite \"" + folder + "\""));
+            string invitation = Directory.GetFiles(Path.Combine(root, "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"), "*.sni")[0];
+            Assert.Contains("Invitation Role=\"" + Role.Guest + "\"", File.ReadAllText(invitation));
         }
 
         [Fact]
