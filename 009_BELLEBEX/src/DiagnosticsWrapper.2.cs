@@ -14,11 +14,9 @@ namespace BELLEBEX
             Hashtable peerData = new Hashtable();
             try
             {
-                foreach (OLNetwork network in SyncInfo.Instance.OLNetworks)
+                OLNetwork network = SyncInfo.Instance.GetOLNetworkByID(strNetworkID);
+                if (network != null && network.Peers != null)
                 {
-                    if (!network.NetworkID.Equals(strNetworkID) || network.Peers == null)
-                        continue;
-
                     peerData.Add("lblNUMPEERS", "Peers of " + network.NetworkName + ": " + network.Peers.Count.ToString());
                     SNNetworkPeer peer = network.GetPeerById(strPeerID);
                     if (peer != null)
@@ -32,7 +30,6 @@ namespace BELLEBEX
                             + "Version: " + peer.Version + "\r\n"
                             + peer.LastCustomData);
                     }
-                    break;
                 }
 
                 // synchronize with main thread
