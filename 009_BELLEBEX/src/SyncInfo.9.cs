@@ -722,7 +722,6 @@ namespace BELLEBEX
                 }
 
                 log.WriteTrace("Process start info is " + p.FileName, false);
-                p.WindowStyle = ProcessWindowStyle.Normal;
 
                 // The file must exist and its full path must lie under the matched sharing root,
                 // so a path containing ".." that climbs out of the shared folder is not started.
