@@ -64,11 +64,12 @@ internal static class StringResolver {
 
             if (_reader == null) {
                 ass = Assembly.GetExecutingAssembly();
+                Stream resource = ass.GetManifestResourceStream(RESNAME);
                 // The resource does not ship: every lookup answers an empty string.
-                if (ass.GetManifestResourceStream(RESNAME) == null)
+                if (resource == null)
                     return string.Empty;
                 IS_RESSOURCE = false;
-                _reader = new BinaryReader(ass.GetManifestResourceStream(RESNAME));
+                _reader = new BinaryReader(resource);
 
                 // A zero length means there is no global key; a per-entry key length (or -1 for a
                 // length stored per entry) is read instead.
