@@ -11,11 +11,7 @@ namespace SYDERA.Tests
         [Fact]
         public void StartWithAnInvitationFileListsTheInvitation()
         {
-            string root = Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N"));
-            using (Process signUp = StartTests.Start(typeof(StartTests).Assembly.Location, root))
-            {
-                Assert.True(signUp.WaitForExit(180000) && signUp.ExitCode == 0, "sign-up failed");
-            }
+            string root = StartTests.SignedUp();
             // An invitation file as the engine writes it for the recipient: the team's data names it and its manager.
             string team = "&lt;TeamInfo&gt;";
             foreach (string data in new[] { "Type=FileSynchronization", "ID=1", "Name=Docs", "ManagerPeerID=2", "ManagerPeerName=pc", "ManagerUserID=3", "ManagerUserName=Alice", "ManagerEmail=alice@example.org" })

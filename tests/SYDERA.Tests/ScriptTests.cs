@@ -10,11 +10,7 @@ namespace SYDERA.Tests
         [Fact]
         public void AScriptNamedByAPathOnThisSystemRuns()
         {
-            string root = Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N"));
-            using (Process signUp = Start(typeof(StartTests).Assembly.Location, root))
-            {
-                Assert.True(signUp.WaitForExit(180000) && signUp.ExitCode == 0, "sign-up failed");
-            }
+            string root = SignedUp();
             string script = Path.Combine(root, "teams.xml"), folder = Path.Combine(root, "shared", "Docs");
             File.WriteAllText(script, "<root><host_fs_network><attributes name=\"Docs\" pass=\"\" folder=\"" + folder + "\"/></host_fs_network></root>");
             using (Process program = Start(Exe, root, "\".script;" + script + "\""))

@@ -41,6 +41,17 @@ namespace SYDERA.Tests
             return Process.Start(psi);
         }
 
+        /// <summary>A fresh user folder on which the sign-up program (Program.cs) has signed up a user.</summary>
+        internal static string SignedUp()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N"));
+            using (Process signUp = Start(typeof(StartTests).Assembly.Location, root))
+            {
+                Assert.True(signUp.WaitForExit(180000) && signUp.ExitCode == 0, "sign-up failed");
+            }
+            return root;
+        }
+
         // The program's logs (GUI, engine), read while it writes them.
         internal static string Logs(string root)
         {
@@ -79,11 +90,7 @@ namespace SYDERA.Tests
         [Fact]
         public void SecondStartOpensTheMainWindowFromTheTimer()
         {
-            string root = Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N"));
-            using (Process signUp = Start(typeof(StartTests).Assembly.Location, root))
-            {
-                Assert.True(signUp.WaitForExit(180000) && signUp.ExitCode == 0, "sign-up failed");
-            }
+            string root = SignedUp();
             using (Process program = Start(Exe, root))
             {
                 try

@@ -10,12 +10,7 @@ namespace SYDERAInterface.Tests
         /// <summary>Signed up as the wizard does it once the engine runs, with a folder network on a folder holding a.txt.</summary>
         internal static string NetworkOnAFolder(string root, out ulong team)
         {
-            GUIInterface gui = GUIInterface.Instance;
-            GUIInterfaceTests.WaitFor(() => gui.IsP2PStarted, 60);
-            ErrorIO.ID error;
-            Assert.True(gui.SavePeerInfo(false, true, true, "Me", "secret", "me@example.org", out error), error.ToString());
-            gui.LogIn();
-            GUIInterfaceTests.WaitFor(() => gui.IsConnected, 60);
+            GUIInterface gui = GUIInterfaceTests.SignUp("Me", "me@example.org");
             string folder = Directory.CreateDirectory(Path.Combine(root, "Team")).FullName;
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
             Assert.NotEqual(string.Empty, gui.CreateFSNetwork("Team", false, true, folder, 0, 1, 0, QuotaSizeLimitExceededAction.WarningOnly));

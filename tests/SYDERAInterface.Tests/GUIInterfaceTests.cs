@@ -24,6 +24,18 @@ namespace SYDERAInterface.Tests
             }
         }
 
+        /// <summary>Signs up as the wizard does it once the engine runs: a new account saved, then logged in.</summary>
+        internal static GUIInterface SignUp(string name, string email)
+        {
+            GUIInterface gui = GUIInterface.Instance;
+            WaitFor(() => gui.IsP2PStarted, 60);
+            ErrorIO.ID error;
+            Assert.True(gui.SavePeerInfo(false, true, true, name, "secret", email, out error), error.ToString());
+            gui.LogIn();
+            WaitFor(() => gui.IsConnected, 60);
+            return gui;
+        }
+
         [Fact]
         public void FirstStartRunsOnATrialLicence() { Program.Run<GUIInterfaceTests>(nameof(FirstStart)); }
 
@@ -46,13 +58,7 @@ namespace SYDERAInterface.Tests
 
         static void Script(string root)
         {
-            GUIInterface gui = GUIInterface.Instance;
-            // Signed up as the wizard does it once the engine runs: a new account saved, then logged in.
-            WaitFor(() => gui.IsP2PStarted, 60);
-            ErrorIO.ID error;
-            Assert.True(gui.SavePeerInfo(false, true, true, "Me", "secret", "me@example.org", out error), error.ToString());
-            gui.LogIn();
-            WaitFor(() => gui.IsConnected, 60);
+            GUIInterface gui = SignUp("Me", "me@example.org");
             string dir = Directory.CreateDirectory(Path.Combine(root, "script")).FullName;
             string script = Path.Combine(dir, "teams.xml");
             string folderB = Path.Combine(root, "shared", "B");

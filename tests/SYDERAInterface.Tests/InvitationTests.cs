@@ -11,17 +11,6 @@ namespace SYDERAInterface.Tests
     /// </summary>
     public class InvitationTests
     {
-        static GUIInterface SignUp(string name, string email)
-        {
-            GUIInterface gui = GUIInterface.Instance;
-            GUIInterfaceTests.WaitFor(() => gui.IsP2PStarted, 60);
-            ErrorIO.ID error;
-            Assert.True(gui.SavePeerInfo(false, true, true, name, "secret", email, out error), error.ToString());
-            gui.LogIn();
-            GUIInterfaceTests.WaitFor(() => gui.IsConnected, 60);
-            return gui;
-        }
-
         [Fact]
         public void InvitedUserJoinsByTheInvitationFile()
         {
@@ -32,7 +21,7 @@ namespace SYDERAInterface.Tests
 
         static void Invite(string root)
         {
-            GUIInterface gui = SignUp("Alice", "alice@example.org");
+            GUIInterface gui = GUIInterfaceTests.SignUp("Alice", "alice@example.org");
             string folder = Directory.CreateDirectory(Path.Combine(root, "Docs")).FullName;
             string id = gui.CreateFSNetwork("Docs", false, true, folder, 0, 0, 10, QuotaSizeLimitExceededAction.WarningOnly);
             GUIInterfaceTests.WaitFor(() => gui.RightManagement.GetOwnPeerRole(id) != Role.Unknown, 30);
@@ -44,7 +33,7 @@ namespace SYDERAInterface.Tests
 
         static void Join(string root)
         {
-            GUIInterface gui = SignUp("Bob", "bob@example.org");
+            GUIInterface gui = GUIInterfaceTests.SignUp("Bob", "bob@example.org");
             string sni = Directory.GetFiles(Path.Combine(root, "..", "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"))[0];
             File.Copy(sni, Path.Combine(gui.GetNotificationsPath(), "Docs.sni"));
             gui.InvitationFileClicked();
