@@ -1079,10 +1079,16 @@ namespace P2PEngine
         const int FollowInterval = 3000;
         System.Threading.Timer folderTimer;
         readonly object folderLock = new object();
+        int following;
 
-        /// <summary>On start and every few seconds while started, each team's shared files follow its folder (Rescan).</summary>
+        /// <summary>
+        /// On start and every few seconds while started, each team's shared files follow its folder (Rescan); a tick
+        /// that comes while the last one still runs is left out.
+        /// </summary>
         void FollowFolders(object unused)
         {
+            if (System.Threading.Interlocked.Exchange(ref following, 1) == 1)
+                return;
             try
             {
                 foreach (Team team in state.Teams.ToArray())
@@ -1092,6 +1098,10 @@ namespace P2PEngine
             catch (Exception e)
             {
                 Log("Cannot follow the team folders: " + e.Message);
+            }
+            finally
+            {
+                following = 0;
             }
         }
 
