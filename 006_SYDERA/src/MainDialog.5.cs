@@ -385,7 +385,7 @@ namespace SYDERA
 			GUIInterface.Instance.SaveStats();
 			// A false result is recorded as a failed removal. On success the first remaining item
 			// is selected so the list keeps a selection.
-			if (!GUIInterface.Instance.RemoveNetwork(id, false)) // not silent: this peer leaves the team
+			if (!GUIInterface.Instance.RemoveNetwork(id, !deleteConfigXML)) // deleting its configuration too is not silent: this peer leaves the team
 			{
 				if (netType == NetworkType.FileSystem)
 				{
