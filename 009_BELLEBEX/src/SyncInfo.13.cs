@@ -210,14 +210,6 @@ namespace BELLEBEX
         }
 
         /// <summary>
-        /// The e-mail addresses of all known users (GetKnownUsers lists them by address).
-        /// </summary>
-        public ArrayList GetKnownUserEmails()
-        {
-            return this.GetKnownUsers();
-        }
-
-        /// <summary>
         /// Packs the network info files of this peer (the private network files) into
         /// Network-Info.snx beside them, to be imported on another peer.
         /// </summary>

@@ -2864,7 +2864,7 @@ namespace SYDERAInterface
 		}
 		public ArrayList GetKnownUserEmails()
 		{
-			return SyncInfo.Instance.GetKnownUserEmails();
+			return SyncInfo.Instance.GetKnownUsers();
 		}
 		/// <summary>
 		/// A store already marked logged-in is not logged into again. A successful logon sets the
