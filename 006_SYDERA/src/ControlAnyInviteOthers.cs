@@ -21,7 +21,6 @@ namespace SYDERA
         internal TextBox textMessage;
         internal CheckBox checkInviteNow;
         internal CheckBox ckDoNotInviteAnyRecip;
-        private readonly ArrayList roles = new ArrayList { Role.Administrator, Role.SuperUser, Role.User, Role.Guest };
 
         /// <param name="networkId">the network the invitation is for</param>
         /// <param name="peersFromInvitation">the members an invitation brought (put into the boxes after the emails)</param>
@@ -42,11 +41,7 @@ namespace SYDERA
                 if (i < recipients.Count) email.Text = recipients[i].ToString();
                 pnlRecipients.Controls.Add(email);
             }
-            foreach (Role r in roles)
-            {
-                comboRole.Items.Add(r.ToString());
-            }
-            comboRole.SelectedIndex = roles.Contains(role) ? roles.IndexOf(role) : roles.IndexOf(Role.User);
+            ControlManageRoles.FillRoleBox(comboRole, role);
             textMessage.Text = message;
         }
 
@@ -81,7 +76,7 @@ namespace SYDERA
                     return false;
                 }
                 emails.Add(address);
-                roleList.Add(roles[comboRole.SelectedIndex]);
+                roleList.Add(ControlManageRoles.Roles[comboRole.SelectedIndex]);
                 if (checkInviteNow.Checked)
                 {
                     roleIndices.Add(emails.Count - 1);

@@ -16,7 +16,9 @@ namespace SYDERA
         internal ComboBox rToCbox;
         internal Label NoteLabel;
         internal Label ERMLabel;
-        internal ArrayList roles = new ArrayList { Role.Administrator, Role.SuperUser, Role.User, Role.Guest };
+        /// <summary>The roles a member can be given, in the order of the role boxes (this page's and the invite page's).</summary>
+        internal static readonly ArrayList Roles = new ArrayList { Role.Administrator, Role.SuperUser, Role.User, Role.Guest };
+        internal ArrayList roles = Roles;
 
         /// <param name="role">the member's role</param>
         /// <param name="peerId">the member</param>
@@ -27,11 +29,17 @@ namespace SYDERA
         {
             InitializeComponent();
             radioMaster.Text = nickname;
-            foreach (Role r in roles)
+            FillRoleBox(rToCbox, role);
+        }
+
+        /// <summary>Lists Roles in a role box and selects role there, else User.</summary>
+        internal static void FillRoleBox(ComboBox box, Role role)
+        {
+            foreach (Role r in Roles)
             {
-                rToCbox.Items.Add(r.ToString());
+                box.Items.Add(r.ToString());
             }
-            rToCbox.SelectedIndex = roles.Contains(role) ? roles.IndexOf(role) : roles.IndexOf(Role.User);
+            box.SelectedIndex = Roles.Contains(role) ? Roles.IndexOf(role) : Roles.IndexOf(Role.User);
         }
 
         private void InitializeComponent()
