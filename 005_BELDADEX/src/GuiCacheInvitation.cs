@@ -13,19 +13,20 @@ namespace BELDADEX {
 
 		public GuiCacheInvitation(string teamName, string hostName, string recipientEmail, string customData) {
 			try {
-				// Keeps the text after the last underscore. With no underscore, LastIndexOf gives
-				// -1 and the whole trimmed name is kept.
-				this.networkID = teamName.Substring(teamName.LastIndexOf('_') + 1).Trim();
+				// A folder network's team is named "<name>-<network ID>", the ID a GUID: it is the
+				// last 36 characters. Other names keep the text after the last underscore.
+				Guid folderNetworkID;
+				this.networkID = teamName.Length > 36 && Guid.TryParse(teamName.Substring(teamName.Length - 36), out folderNetworkID) ?
+					teamName.Substring(teamName.Length - 36) : teamName.Substring(teamName.LastIndexOf('_') + 1).Trim();
 				this.hostName = hostName;
 				this.recipient = recipientEmail;
-				int offset = customData.IndexOf(@"roleName=""");
+				// The custom data is <Invitation Role=".." InvitedEmail=".."/> (FSNetwork).
+				int offset = customData.IndexOf(@"Role=""");
 				if (offset != -1) {
-					// Adding 6 skips only the six characters of "roleName", so the start lands on
-					// the = sign rather than after the opening quote.
 					offset += 6;
 					this.role = customData.Substring(offset, customData.IndexOf('"', offset) - offset);
 				}
-				offset = customData.IndexOf(@"&lt;email&gt;");
+				offset = customData.IndexOf(@"InvitedEmail=""");
 				if (offset != -1) {
 					offset += 14;
 					this.invitedEmail = customData.Substring(offset, customData.IndexOf('"', offset) - offset);

@@ -105,7 +105,9 @@ namespace BELLEBEX
                 return;
             }
 
-            string oTeamID = getNameSuffix(oTeam.Name);
+            // A folder network's team is named "<name>-<network ID>": it is found by its team ID.
+            FSNetwork oTeamFS = getFSNetworkFromTeamID(oTeam.UniqueId);
+            string oTeamID = oTeamFS != null ? oTeamFS.NetworkID : getNameSuffix(oTeam.Name);
 
             if(oTeamID == string.Empty)
             {
