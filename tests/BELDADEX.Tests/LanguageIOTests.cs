@@ -29,6 +29,8 @@ namespace BELDADEX.Tests
 
             Assert.Equal("Cancel", lng.TransMsg(LanguageKeys.Key_Cancel));
             Assert.Equal("Please wait ...", lng.TransMsg(LanguageKeys.Key_PleaseWait));
+            // The permissions window's title.
+            Assert.Equal("Permissions", lng.TransMsg(LanguageKeys.Key_Permissions));
             // Callers that hold the key as a number (60 is Key_Cancel).
             Assert.Equal("Cancel", lng.TransMsg(60));
             Assert.Equal("EN", lng.GetActiveLanguageShort());
