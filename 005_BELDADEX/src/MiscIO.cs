@@ -146,7 +146,7 @@ namespace BELDADEX
 		/// <summary>Opens a new mail to the address in the user's mail program.</summary>
 		public static void OpenEmailWindow(string to, string subject)
 		{
-			Process.Start("mailto:" + to + "?subject=" + Uri.EscapeDataString(subject ?? string.Empty));
+			LaunchUrl("mailto:" + to + "?subject=" + Uri.EscapeDataString(subject ?? string.Empty), false);
 		}
 
 		private const string SignUpFailedUrl = "https://www.sync.example/signupfailed";

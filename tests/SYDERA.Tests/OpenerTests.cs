@@ -6,8 +6,8 @@ using Xunit;
 namespace SYDERA.Tests
 {
     /// <summary>
-    /// A folder and a web address opened by the program reach the desktop's opener (xdg-open, here a script on PATH
-    /// that writes down what it was given) through the opener stand-in beside the program.
+    /// A folder, a web address and a new mail opened by the program reach the desktop's opener (xdg-open, here a
+    /// script on PATH that writes down what it was given) through the opener stand-in beside the program.
     /// </summary>
     public class OpenerTests
     {
@@ -25,6 +25,8 @@ namespace SYDERA.Tests
             StartTests.WaitFor(() => File.Exists(opened) && File.ReadAllText(opened).Contains(bin + "\n"), 60);
             MiscIO.LaunchUrl("https://www.sync.example/help?a=1&b=2", false);
             StartTests.WaitFor(() => File.ReadAllText(opened).Contains("https://www.sync.example/help?a=1&b=2\n"), 60);
+            MiscIO.OpenEmailWindow("bob@example.org", "Invitation to share folders");
+            StartTests.WaitFor(() => File.ReadAllText(opened).Contains("mailto:bob@example.org?subject=Invitation%20to%20share%20folders\n"), 60);
         }
     }
 }
