@@ -46,16 +46,16 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// Adds the addresses typed (each once) to emails, with the role chosen for each to roleList (the list the
-        /// callers hand on as the invitation's roles) and, when mail windows are to open now, the address's index to
-        /// roleIndices. Nothing is added when nobody is to be invited. At the first text that is no email address it
-        /// says so and answers false.
+        /// Collects the addresses in the boxes as they stand (each once) into a new list emails, the role chosen for
+        /// each into a new roleList (the list the callers hand on as the invitation's roles) and, when mail windows are
+        /// to open now, the address's index into roleIndices. Both new lists stay empty when nobody is to be invited.
+        /// At the first text that is no email address it says so and answers false.
         /// </summary>
         internal bool CollectRecipients(ref ArrayList emails, ref ArrayList roleList, ref ArrayList noInvites, ref ArrayList roleIndices)
         {
-            if (emails == null) emails = new ArrayList();
+            emails = new ArrayList();
             if (noInvites == null) noInvites = new ArrayList();
-            if (roleList == null) roleList = new ArrayList();
+            roleList = new ArrayList();
             if (roleIndices == null) roleIndices = new ArrayList();
             if (ckDoNotInviteAnyRecip.Checked)
             {

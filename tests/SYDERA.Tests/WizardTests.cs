@@ -15,8 +15,9 @@ namespace SYDERA.Tests
     public class WizardTests
     {
         /// <summary>"network folder": the main window's new-network wizard; "invite folder": a network on the folder
-        /// whose members page (the network menu's manage item) invites bob@example.org as a guest; "reminder": the
-        /// trial reminder. 0 when the wizard ended by itself.</summary>
+        /// whose members page (the network menu's manage item) is sent with bob and carol as users and a wrong address,
+        /// then, its warning closed, with carol deleted and bob as a guest; "reminder": the trial reminder. 0 when the
+        /// wizard ended by itself.</summary>
         internal static int Run(string[] args)
         {
             WizardDialog wizard = new WizardDialog(new MainDialog(null));
@@ -30,6 +31,20 @@ namespace SYDERA.Tests
                 wizard.Show();
                 ControlAnyInviteOthers page = (ControlAnyInviteOthers)wizard.MainPanel;
                 page.pnlRecipients.Controls[0].Text = "bob@example.org";
+                page.pnlRecipients.Controls[1].Text = "carol@example.org";
+                page.pnlRecipients.Controls[2].Text = "wrong";
+                page.comboRole.SelectedIndex = page.comboRole.Items.IndexOf(Role.User.ToString());
+                page.checkInviteNow.Checked = false;
+                Timer warningClosed = new Timer { Interval = 500, Enabled = true };
+                warningClosed.Tick += delegate
+                {
+                    foreach (Form open in new System.Collections.ArrayList(Application.OpenForms))
+                        if (open != wizard) open.Close();
+                };
+                wizard.buttonNext.PerformClick();
+                warningClosed.Dispose();
+                page = (ControlAnyInviteOthers)wizard.MainPanel;
+                page.pnlRecipients.Controls[1].Text = string.Empty;
                 page.comboRole.SelectedIndex = page.comboRole.Items.IndexOf(Role.Guest.ToString());
                 page.checkInviteNow.Checked = false;
                 wizard.buttonNext.PerformClick();
@@ -80,13 +95,15 @@ namespace SYDERA.Tests
         }
 
         [Fact]
-        public void TheMembersPageInvitesWithTheRoleChosen()
+        public void TheMembersPageInvitesWithTheRoleChosenAndTheAddressesLeftAfterAWrongOne()
         {
             string root = Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N"));
             string folder = Directory.CreateDirectory(Path.Combine(root, "docs")).FullName;
             Assert.Equal(0, RunJob(root, "invite \"" + folder + "\""));
-            string invitation = Directory.GetFiles(Path.Combine(root, "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"), "*.sni")[0];
+            string invitations = Path.Combine(root, "appdata", "SYDERA", "Config", "Invitations");
+            string invitation = Directory.GetFiles(Path.Combine(invitations, "bob@example.org"), "*.sni")[0];
             Assert.Contains("Invitation Role=\"" + Role.Guest + "\"", File.ReadAllText(invitation));
+            Assert.False(Directory.Exists(Path.Combine(invitations, "carol@example.org")));
         }
 
         [Fact]
