@@ -8,9 +8,9 @@ namespace SYDERA
 
     /// <summary>
     /// The list of the folders with unsolved file conflicts (filled by SyncService.StartFSConflictDlg: network,
-    /// folder, the conflict id as Tag, urgent ones in bold). Opening a row asks for that conflict's dialog the way
-    /// the engine does: a ShowFSConflict notification with the id, which SyncService handles by hiding this list
-    /// and showing ControlShowFSConflict.
+    /// folder, the conflict id as Tag, urgent ones in bold). Opening a row ends this list's dialog and asks for that
+    /// conflict's dialog the way the engine does: a ShowFSConflict notification with the id, which SyncService
+    /// handles by showing ControlShowFSConflict.
     /// </summary>
     public class ControlShowFSConflictList : Form
     {
@@ -82,6 +82,7 @@ namespace SYDERA
             {
                 string conflictID = (string)this.listView1.SelectedItems[0].Tag;
                 GUIInterface.Instance.AddUserNotificationToCache(new UserNotification(UserNotification.ActionType.ShowFSConflict, UserNotification.NotificationButtons.OK, conflictID, string.Empty));
+                this.DialogResult = DialogResult.OK;
             }
         }
     }

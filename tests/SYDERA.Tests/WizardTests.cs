@@ -9,16 +9,28 @@ using Xunit;
 namespace SYDERA.Tests
 {
     /// <summary>
-    /// The wizard's jobs, run by the sign-up program (Program.cs) on a fresh user folder after the sign-up: the pages
-    /// are filled and their buttons clicked as a user would.
+    /// The wizard's and the conflict list's jobs, run by the sign-up program (Program.cs) on a fresh user folder after
+    /// the sign-up: the pages are filled and their buttons clicked as a user would.
     /// </summary>
     public class WizardTests
     {
         /// <summary>"network folder": the main window's new-network wizard; "invite folder": a network on the folder
         /// whose members page (the network menu's manage item) invites bob@example.org as a guest; "reminder": the
-        /// trial reminder. 0 when the wizard ended by itself.</summary>
+        /// trial reminder. 0 when the wizard ended by itself. "conflict list": Begin on the conflict list's row; 0 when
+        /// the list ended its dialog and asked for that conflict's dialog.</summary>
         internal static int Run(string[] args)
         {
+            if (args[0] == "conflict")
+            {
+                ControlShowFSConflictList list = new ControlShowFSConflictList();
+                list.listView1.Items.Add(new ListViewItem("Team") { Tag = "7" }).Selected = true;
+                string begin = GUIInterface.Instance.Language.TransMsg(LanguageKeys.Begin);
+                list.Shown += (sender, e) => { foreach (Control button in list.Controls) if (button.Text == begin) ((Button)button).PerformClick(); };
+                list.ShowDialog();
+                UserNotification asked;
+                while ((asked = GUIInterface.Instance.ForwardUserNotification()) != null && asked.Action != UserNotification.ActionType.ShowFSConflict) { }
+                return asked != null && asked.CustomParameter1 == "7" ? 0 : 2;
+            }
             WizardDialog wizard = new WizardDialog(new MainDialog(null));
             if (args[0] == "invite")
             {
@@ -87,6 +99,12 @@ namespace SYDERA.Tests
             Assert.Equal(0, RunJob(root, "invite \"" + folder + "\""));
             string invitation = Directory.GetFiles(Path.Combine(root, "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"), "*.sni")[0];
             Assert.Contains("Invitation Role=\"" + Role.Guest + "\"", File.ReadAllText(invitation));
+        }
+
+        [Fact]
+        public void BeginOnAConflictEndsTheConflictList()
+        {
+            Assert.Equal(0, RunJob(Path.Combine(Path.GetTempPath(), "sydera-tests-" + Guid.NewGuid().ToString("N")), "conflict list"));
         }
 
         [Fact]
