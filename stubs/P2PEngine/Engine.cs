@@ -1215,7 +1215,8 @@ namespace P2PEngine
         /// <summary>Nothing waits for transfer: there is no network.</summary>
         public TransferStatus FileSharingTransferStatus { get { return new TransferStatus(); } }
         public TransferStatus OutlookTransferStatus { get { return new TransferStatus(); } }
-        public ulong StoredFileSize { get { return state.Files.Aggregate(0UL, (sum, f) => sum + f.FileSize); } }
+        /// <summary>The used space in kilobytes (1000 bytes), the unit the status window reads.</summary>
+        public ulong StoredFileSize { get { return state.Files.Aggregate(0UL, (sum, f) => sum + f.FileSize) / 1000; } }
         public uint UploadSpeed { get { return 0; } }
         public uint DownloadSpeed { get { return 0; } }
         public ServerConnectionType ConnectionType { get { return connected ? ServerConnectionType.ServerConnectionDirect : ServerConnectionType.ServerConnectionNone; } }

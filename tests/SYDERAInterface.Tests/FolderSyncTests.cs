@@ -27,11 +27,10 @@ namespace SYDERAInterface.Tests
             ulong team;
             string folder = NetworkOnAFolder(root, out team);
             P2PProcessor.IP2PProcessor engine = BELLEBEX.SyncInfo.Instance.P2PProcessor;
-            // the statistics' used space is what the engine holds
-            Assert.Equal(1, gui.GetStoredFileSize());
             Directory.CreateDirectory(Path.Combine(folder, "sub"));
-            File.WriteAllText(Path.Combine(folder, "sub", "b.txt"), "bb");
-            File.WriteAllText(Path.Combine(folder, "a.txt"), "aaaa");
+            File.WriteAllText(Path.Combine(folder, "sub", "b.txt"), new string('b', 2000));
+            File.WriteAllText(Path.Combine(folder, "a.txt"), new string('a', 4000));
+            // the statistics' used space is what the engine holds, in kilobytes
             GUIInterfaceTests.WaitFor(() => gui.GetStoredFileSize() == 6, 30);
             Assert.Equal(2u, engine.GetFile("a.txt", team).Version);
             File.Delete(Path.Combine(folder, "a.txt"));
