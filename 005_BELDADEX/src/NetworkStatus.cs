@@ -5,8 +5,8 @@ namespace BELDADEX {
     public enum NetworkStatus {
         Invited = 0, DownloadingInitialData, ReadyForImport, Ready,
         /// <summary>
-        /// The statuses of the other parts from here on. ready and READY are Ready; disponible is
-        /// Available; the names of a running network are below; unknown and StatusUnknown are UNKNOWN. The rest
+        /// The statuses of the other parts from here on. ready and READY are Ready; disponible and
+        /// Active are Available; the names of a running network are below; unknown and StatusUnknown are UNKNOWN. The rest
         /// have no counterpart.
         /// </summary>
         ready = Ready,
@@ -41,7 +41,7 @@ namespace BELDADEX {
         none = 34,
         notSetup = 35,
         présent = 36,
-        Active = 37,
+        Active = Available,
         Expanding = 38,
         PeerAvailable = 39,
         Competition = 40,

@@ -31,15 +31,22 @@ namespace SYDERAInterface.Tests
             Assert.Single(Directory.GetFiles(Path.Combine(root, "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"), "*.sni"));
         }
 
-        static void Join(string root)
+        /// <summary>Bob reads the invitation Invite wrote for him; the id of the network it lists.</summary>
+        static string Received(GUIInterface gui, string root)
         {
-            GUIInterface gui = GUIInterfaceTests.SignUp("Bob", "bob@example.org");
             string sni = Directory.GetFiles(Path.Combine(root, "..", "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"))[0];
             File.Copy(sni, Path.Combine(gui.GetNotificationsPath(), "Docs.sni"));
             gui.InvitationFileClicked();
             // the invitation is listed
             string id = null;
             GUIInterfaceTests.WaitFor(() => (id = gui.GetNetworkIDFromName("Docs")) != string.Empty, 60);
+            return id;
+        }
+
+        static void Join(string root)
+        {
+            GUIInterface gui = GUIInterfaceTests.SignUp("Bob", "bob@example.org");
+            string id = Received(gui, root);
             string folder = Directory.CreateDirectory(Path.Combine(root, "Docs")).FullName;
             File.WriteAllText(Path.Combine(folder, "readme.txt"), "hello");
             Assert.NotEqual(string.Empty, gui.JoinIntegratedNetwork(id, folder, false, true));
@@ -52,6 +59,32 @@ namespace SYDERAInterface.Tests
             gui.SntProtocolLinkClicked(".syncprotocol:sntp://DOCS/readme.txt");
             string log = Path.Combine(root, "appdata", "SYDERA", "logs", "tmpLog");
             GUIInterfaceTests.WaitFor(() => Directory.GetFiles(log, "*BELLEBEX*").Length > 0 && Read(Directory.GetFiles(log, "*BELLEBEX*")[0]).Contains("Process start info is " + folder), 30);
+        }
+
+        [Fact]
+        public void InvitedUserJoinsByScript()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "gui-tests-" + System.Guid.NewGuid().ToString("N"));
+            Program.Run<InvitationTests>(nameof(Invite), root);
+            Program.Run<InvitationTests>(nameof(JoinByScript), Path.Combine(root, "b"));
+        }
+
+        static void JoinByScript(string root)
+        {
+            GUIInterface gui = GUIInterfaceTests.SignUp("Bob", "bob@example.org");
+            string id = Received(gui, root);
+            string script = Path.Combine(root, "join.xml");
+            File.WriteAllText(script, "<root><export_onn_list><attributes name=\"fs\" path=\"" + root + "\"/></export_onn_list>" +
+                "<join_fs_network><attributes name=\"Docs\"/></join_fs_network></root>");
+            gui.StartScriptProcessor(script, true);
+            GUIInterfaceTests.WaitFor(() =>
+            {
+                UserNotification un = gui.ForwardUserNotification();
+                return un != null && un.CustomParameter1 == "Script completed...";
+            }, 120);
+            // the invited network is exported, then joined
+            Assert.Contains("NetworkID=\"" + id + "\"", File.ReadAllText(Path.Combine(root, "fs_list.xml")));
+            Assert.Equal(NetworkStatus.Sharing, BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).Status);
         }
 
         static string Read(string file)
