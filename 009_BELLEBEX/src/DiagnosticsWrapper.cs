@@ -819,7 +819,7 @@ namespace BELLEBEX
                 this.oLogIO.WriteTrace("option - refresh networks list", false);
 
                 // get basic data first and fill up hashtable
-                basicNetworkData.Add("processAgent", System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "ProcessAgent.dat");
+                basicNetworkData.Add("processAgent", SyncInfo.Instance.ThisPeerFileName);
                 basicNetworkData.Add("processTool", System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "ProcessTool");
                                 
                 // networks
@@ -1255,7 +1255,7 @@ namespace BELLEBEX
             try
             {
                 // read overview (without lock)
-                string xmlString = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "ProcessAgent.dat";
+                string xmlString = SyncInfo.Instance.ThisPeerFileName;
                 // The file is read before the disposed check, so a read error is logged even when
                 // the dialog is already closed.
                 string strXml = FileIO.ReadTextFileWithoutLock(xmlString);
@@ -1264,14 +1264,14 @@ namespace BELLEBEX
                 if (!diagDialog.IsDisposed)
                 {
                     // refresh path info
-                    diagDialog.iniPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "sn_config.ini";
-                    diagDialog.peerFilePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "ProcessAgent.dat";
+                    diagDialog.iniPath = SyncInfo.Instance.IniData.IniFileName;
+                    diagDialog.peerFilePath = SyncInfo.Instance.ThisPeerFileName;
                     diagDialog.tempPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "ProcessTool";
 
                     // decrypt overview
                     diagDialog.strXMLAll = EncryptionIO.DecryptString(strXml, SyncInfo.Instance.OLProcessor, true, false);
                     // This holds the same ini path as iniPath.
-                    diagDialog.configFolderPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "sn_config.ini";
+                    diagDialog.configFolderPath = SyncInfo.Instance.IniData.IniFileName;
 
                     // application path
                     diagDialog.appPath = MiscIO.GetAppPath();

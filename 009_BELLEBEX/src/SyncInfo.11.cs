@@ -157,7 +157,7 @@ namespace BELLEBEX
         {
             get
             {
-                return (iniData.ConfigPath + (char)Path.DirectorySeparatorChar + "thispeer.xml");
+                return (iniData.ConfigPath + (char)Path.DirectorySeparatorChar + peerFileName);
             }
         }
 

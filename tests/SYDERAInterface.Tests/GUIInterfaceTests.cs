@@ -87,6 +87,21 @@ namespace SYDERAInterface.Tests
             Assert.Equal(5000000UL, teamB.GetNetworkSizeLimit);
         }
 
+        [Fact]
+        public void DiagnosticsReadTheProgramsPeerAndIniFiles() { Program.Run<GUIInterfaceTests>(nameof(Diagnostics)); }
+
+        static void Diagnostics(string root)
+        {
+            GUIInterface gui = SignUp("Me", "me@example.org");
+            // as Ctrl+D asks for it: the sync engine opens the window on its own thread and fills it
+            gui.RequestDiagnosticsDialog();
+            BELLEBEX.Diagnostics dialog = null;
+            WaitFor(() => (dialog = System.Windows.Forms.Application.OpenForms.OfType<BELLEBEX.Diagnostics>().FirstOrDefault()) != null
+                && dialog.strXMLAll.Contains("Email=\"me@example.org\""), 60);
+            Assert.Equal(gui.IniFilePath, dialog.iniPath);
+            Assert.True(File.Exists(dialog.iniPath) && File.Exists(dialog.peerFilePath));
+        }
+
         static GuiCacheNetwork OLTeam(string id, Role role)
         {
             return new GuiCacheNetwork(id, id, NetworkType.Integrated, NetworkStatus.Ready, false, new ArrayList(), new ArrayList(),
