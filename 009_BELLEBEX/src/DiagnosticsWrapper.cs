@@ -311,12 +311,12 @@ namespace BELLEBEX
                 // start up
                 if (diagDialog.peerInfoRequested)
                 {
-                    // Meta data is fetched before the peer data, and the flag is cleared only
-                    // after both have run.
+                    // The peer data (paths) is read before the meta data, whose refresh shows both;
+                    // the flag is cleared only after both have run.
                     this.oLogIO.WriteTrace("refresh peer info after startup", false);
 
-                    UpdateMetaData();
                     GetPeerData();
+                    UpdateMetaData();
                     diagDialog.peerInfoRequested = false;
 
                     return;

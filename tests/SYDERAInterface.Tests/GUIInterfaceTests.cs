@@ -95,11 +95,12 @@ namespace SYDERAInterface.Tests
             GUIInterface gui = SignUp("Me", "me@example.org");
             // as Ctrl+D asks for it: the sync engine opens the window on its own thread and fills it
             gui.RequestDiagnosticsDialog();
+            // its info box shows the program's ini file as it opens
             BELLEBEX.Diagnostics dialog = null;
             WaitFor(() => (dialog = System.Windows.Forms.Application.OpenForms.OfType<BELLEBEX.Diagnostics>().FirstOrDefault()) != null
-                && dialog.strXMLAll.Contains("Email=\"me@example.org\""), 60);
-            Assert.Equal(gui.IniFilePath, dialog.iniPath);
+                && dialog.Controls.Find("peerDataPath", true)[0].Text == gui.IniFilePath, 60);
             Assert.True(File.Exists(dialog.iniPath) && File.Exists(dialog.peerFilePath));
+            Assert.Contains("Email=\"me@example.org\"", dialog.strXMLAll);
         }
 
         static GuiCacheNetwork OLTeam(string id, Role role)
