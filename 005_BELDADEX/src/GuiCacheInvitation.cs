@@ -15,9 +15,9 @@ namespace BELDADEX {
 			try {
 				// A folder network's team is named "<name>-<network ID>", the ID a GUID: it is the
 				// last 36 characters. Other names keep the text after the last underscore.
+				string lastCharacters = teamName.Length > 36 ? teamName.Substring(teamName.Length - 36) : string.Empty;
 				Guid folderNetworkID;
-				this.networkID = teamName.Length > 36 && Guid.TryParse(teamName.Substring(teamName.Length - 36), out folderNetworkID) ?
-					teamName.Substring(teamName.Length - 36) : teamName.Substring(teamName.LastIndexOf('_') + 1).Trim();
+				this.networkID = Guid.TryParse(lastCharacters, out folderNetworkID) ? lastCharacters : teamName.Substring(teamName.LastIndexOf('_') + 1).Trim();
 				this.hostName = hostName;
 				this.recipient = recipientEmail;
 				// The custom data is <Invitation Role=".." InvitedEmail=".."/> (FSNetwork).
