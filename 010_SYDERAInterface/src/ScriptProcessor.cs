@@ -782,15 +782,6 @@ namespace SYDERAInterface
             try
             {
                 string result = String.Empty;
-                bool savePassPhrase = false;
-                bool signProps = false;
-
-                // A missing pass phrase sets the save flag. A supplied one is used for this join
-                // without being saved.
-                if (string.IsNullOrEmpty(strPassPhrase))
-                {
-                    savePassPhrase = true;
-                }
 
                 // find the network and its id:
                 foreach (FSNetwork nInfo in SyncInfo.Instance.FSNetworks)
@@ -803,8 +794,9 @@ namespace SYDERAInterface
                         if (nInfo.Status != NetworkStatus.Active)
                             break;
 
-                        // Now start joining it:
-                        result = m_guiInterface.JoinIntegratedNetwork(nInfo.NetworkID, strPassPhrase, savePassPhrase, signProps);
+                        // Now start joining it, into its default folder: the pass phrase has no place in
+                        // this build's network and is not used.
+                        result = m_guiInterface.JoinIntegratedNetwork(nInfo.NetworkID, string.Empty, true, false);
 
                         // The string "none" is how the join reports failure. Any other result
                         // counts as success.

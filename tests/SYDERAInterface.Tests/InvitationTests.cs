@@ -75,16 +75,17 @@ namespace SYDERAInterface.Tests
             string id = Received(gui, root);
             string script = Path.Combine(root, "join.xml");
             File.WriteAllText(script, "<root><export_onn_list><attributes name=\"fs\" path=\"" + root + "\"/></export_onn_list>" +
-                "<join_fs_network><attributes name=\"Docs\"/></join_fs_network></root>");
+                "<join_fs_network><attributes name=\"Docs\" passphrase=\"secret1\"/></join_fs_network></root>");
             gui.StartScriptProcessor(script, true);
             GUIInterfaceTests.WaitFor(() =>
             {
                 UserNotification un = gui.ForwardUserNotification();
                 return un != null && un.CustomParameter1 == "Script completed...";
             }, 120);
-            // the invited network is exported, then joined
+            // the invited network is exported, then joined into its default folder, whatever the pass phrase
             Assert.Contains("NetworkID=\"" + id + "\"", File.ReadAllText(Path.Combine(root, "fs_list.xml")));
             Assert.Equal(NetworkStatus.Sharing, BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).Status);
+            Assert.Equal(Path.Combine(root, "home", "Docs"), BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).FileSharingPath);
         }
 
         static string Read(string file)
