@@ -798,9 +798,9 @@ namespace SYDERAInterface
                         // this build's network and is not used.
                         result = m_guiInterface.JoinIntegratedNetwork(nInfo.NetworkID, string.Empty, true, false);
 
-                        // The string "none" is how the join reports failure. Any other result
+                        // An empty string is how the join reports failure. Any other result
                         // counts as success.
-                        if (result == "none")
+                        if (string.IsNullOrEmpty(result))
                         {
                             m_guiInterface.WriteLog("Network not joined: " + strNetworkName, true);
                         }
@@ -1580,7 +1580,8 @@ namespace SYDERAInterface
                         {
                             string res = m_guiInterface.JoinIntegratedNetwork(network.NetworkID, string.Empty, checkNetworkStatus, signProps);
 
-                            if (res == "none")
+                            // An empty string is how the join reports failure.
+                            if (string.IsNullOrEmpty(res))
                             {
                                 m_guiInterface.WriteLog("Couldnot join network: " + network.NetworkName, true);
                                 break;

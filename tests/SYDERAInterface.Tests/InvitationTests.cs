@@ -73,6 +73,16 @@ namespace SYDERAInterface.Tests
         {
             GUIInterface gui = GUIInterfaceTests.SignUp("Bob", "bob@example.org");
             string id = Received(gui, root);
+            RunJoinScript(gui, root);
+            // the invited network is exported, then joined into its default folder, whatever the pass phrase
+            Assert.Contains("NetworkID=\"" + id + "\"", File.ReadAllText(Path.Combine(root, "fs_list.xml")));
+            Assert.Equal(NetworkStatus.Sharing, BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).Status);
+            Assert.Equal(Path.Combine(root, "home", "Docs"), BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).FileSharingPath);
+        }
+
+        /// <summary>Runs the script that exports the network list and joins Docs with a pass phrase.</summary>
+        static void RunJoinScript(GUIInterface gui, string root)
+        {
             string script = Path.Combine(root, "join.xml");
             File.WriteAllText(script, "<root><export_onn_list><attributes name=\"fs\" path=\"" + root + "\"/></export_onn_list>" +
                 "<join_fs_network><attributes name=\"Docs\" passphrase=\"secret1\"/></join_fs_network></root>");
@@ -82,10 +92,26 @@ namespace SYDERAInterface.Tests
                 UserNotification un = gui.ForwardUserNotification();
                 return un != null && un.CustomParameter1 == "Script completed...";
             }, 120);
-            // the invited network is exported, then joined into its default folder, whatever the pass phrase
-            Assert.Contains("NetworkID=\"" + id + "\"", File.ReadAllText(Path.Combine(root, "fs_list.xml")));
-            Assert.Equal(NetworkStatus.Sharing, BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).Status);
-            Assert.Equal(Path.Combine(root, "home", "Docs"), BELLEBEX.SyncInfo.Instance.GetFSNetworkByID(id).FileSharingPath);
+        }
+
+        [Fact]
+        public void FailedJoinByScriptIsLoggedAsNotJoined()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "gui-tests-" + System.Guid.NewGuid().ToString("N"));
+            Program.Run<InvitationTests>(nameof(Invite), root);
+            Program.Run<InvitationTests>(nameof(JoinByScriptOnAFile), Path.Combine(root, "b"));
+        }
+
+        static void JoinByScriptOnAFile(string root)
+        {
+            GUIInterface gui = GUIInterfaceTests.SignUp("Bob", "bob@example.org");
+            Received(gui, root);
+            // a file stands where the default folder would be made, so the join fails
+            File.WriteAllText(Path.Combine(root, "home", "Docs"), "in the way");
+            RunJoinScript(gui, root);
+            string log = Read(Directory.GetFiles(gui.LogPath, "*GUI*", SearchOption.AllDirectories)[0]);
+            Assert.Contains("Network not joined: Docs", log);
+            Assert.DoesNotContain("Network joined: Docs", log);
         }
 
         static string Read(string file)
