@@ -583,6 +583,7 @@ namespace OLProcessor
 				return;
 
 			vdbw.DeleteOLVersionDB(networkID);
+			m_htVersionDB.Remove(networkID);
 		}
 
 		/// <summary>
