@@ -282,20 +282,20 @@ namespace BELVITOR
 			/// Zero is the value a zero-filled structure reads back as.
 			/// </summary>
 			dot11_phy_type_unknown = 0,
-			dot11_phy_type_any = 1,
-			dot11_phy_type_fhss = 2,
-			dot11_phy_type_dsss = 3,
-			dot11_phy_type_irbaseband = 4,
-			dot11_phy_type_ofdm = 5,
-			dot11_phy_type_hrdsss = 6,
-			dot11_phy_type_erp = 7,
-			dot11_phy_type_ht = 8,
+			dot11_phy_type_any = 0,
+			dot11_phy_type_fhss = 1,
+			dot11_phy_type_dsss = 2,
+			dot11_phy_type_irbaseband = 3,
+			dot11_phy_type_ofdm = 4,
+			dot11_phy_type_hrdsss = 5,
+			dot11_phy_type_erp = 6,
+			dot11_phy_type_ht = 7,
 			/// <summary>
-			/// Values 9 and 10 bound the vendor-specific range. For these, uDot11PhyIndex
+			/// Values 0x80000000 and 0xFFFFFFFF bound the vendor-specific range. For these, uDot11PhyIndex
 			/// identifies the vendor PHY.
 			/// </summary>
-			dot11_phy_type_IHV_start = 9,
-			dot11_phy_type_IHV_end = 10
+			dot11_phy_type_IHV_start = unchecked((int)0x80000000),
+			dot11_phy_type_IHV_end = -1
 		}
 
 		/// <summary>
