@@ -163,9 +163,9 @@ internal sealed class FileLogger
                     // The rotated name is built from the directory of CsvPath and the current
                     // time, so it sits next to the live file. Writing then goes on in a new file
                     // under the same CsvPath.
-                    string oldFileName = Path.GetDirectoryName(CsvPath)
-                                       + "\\old_" + DateTime.Now.ToString(StringResolver.LookupString(-1281764680))
-                                       + StringResolver.LookupString(-1281765045) + Path.GetFileName(CsvPath);
+                    string oldFileName = Path.Combine(Path.GetDirectoryName(CsvPath),
+                                       "old_" + DateTime.Now.ToString(StringResolver.LookupString(-1281764680))
+                                       + StringResolver.LookupString(-1281765045) + Path.GetFileName(CsvPath));
                     File.Move(CsvPath, oldFileName);
                 }
             }
