@@ -114,7 +114,7 @@ namespace SYDERAInterface.Tests
             Assert.DoesNotContain("Network joined: Docs", log);
         }
 
-        static string Read(string file)
+        internal static string Read(string file)
         {
             using (StreamReader reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete)))
                 return reader.ReadToEnd();

@@ -293,7 +293,7 @@ namespace LoadControl
                 // entries are left unchanged.
                 lock (automaticLoadControlBandwidths)
                 {
-                    if (!automaticLoadControlBandwidths.Contains(InterfaceName))
+                    if (!String.IsNullOrEmpty(InterfaceName) && !automaticLoadControlBandwidths.Contains(InterfaceName))
                         automaticLoadControlBandwidths.Add(InterfaceName, ht);
                 }
 
