@@ -335,6 +335,7 @@ internal sealed class NetworkMonitor
 
         try
         {
+            NIC = null;
             NICs = NetworkInterface.GetAllNetworkInterfaces();
             nicCount = NICs.Length;
             // Connecting a UDP socket sends nothing, but it makes the OS choose a route and so fix
@@ -383,8 +384,8 @@ internal sealed class NetworkMonitor
                     }
                 }
 
-                // NIC is a field and is not cleared at the start, so on a later call the adapter
-                // from before is kept and the loop stops at the first adapter that is not skipped.
+                // NIC is cleared at the start of each call, so the loop stops at the first
+                // adapter that matches.
                 if (NIC != null)
                 {
                     break;
