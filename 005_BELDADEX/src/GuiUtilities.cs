@@ -49,13 +49,13 @@ namespace BELDADEX {
 				// it into target coordinates.
 				int newX=sender.Width/2 - (int)(sf.Width/2);
 				newX=newX-target.Location.X;
-				Rectangle rectN =new Rectangle(newX,label.Top,(int)sf.Width,label.Height);
+				Rectangle rectN =new Rectangle(newX,rect.Y,(int)sf.Width,label.Height);
 				grx.DrawString(label.Text,label.Font,sb,rectN);
 			}else if(label.TextAlign == ContentAlignment.TopRight){
 				SizeF sf=grx.MeasureString(label.Text,label.Font);
 				int newX=(label.Width-(int)sf.Width)+label.Left;
 				newX=newX-target.Location.X;
-				Rectangle rectN =new Rectangle(newX,label.Top,(int)sf.Width,(int)sf.Height);
+				Rectangle rectN =new Rectangle(newX,rect.Y,(int)sf.Width,(int)sf.Height);
 				grx.DrawString(label.Text,label.Font,sb,rectN);
 			}else if(label.TextAlign == ContentAlignment.MiddleLeft){
 				SizeF sf=grx.MeasureString(label.Text,label.Font);
@@ -68,7 +68,7 @@ namespace BELDADEX {
 					dif=label.Height-sf.Height;
 				}
 		
-				int newX=rect.X;
+				int newX=label.Left;
 				newX=newX-target.Location.X;
               
 				if(dif< target.Height){
