@@ -148,7 +148,7 @@ namespace BELDADEX
 		{
 			if(mapiMessage.files != IntPtr.Zero)
 			{
-				int pointer = (int)mapiMessage.files;
+				long pointer = mapiMessage.files.ToInt64();
 				Type recipientStructureType = typeof(MapiFile);
 				int structureSize = Marshal.SizeOf(recipientStructureType);
 
@@ -176,7 +176,7 @@ namespace BELDADEX
 			int size = Marshal.SizeOf(structureType);
 			IntPtr nativeAttachment = Marshal.AllocHGlobal(attachments.Count * size);
 
-			int pointer = (int)nativeAttachment;
+			long pointer = nativeAttachment.ToInt64();
 			MapiFile file = new MapiFile();
 			file.position = -1;
 
@@ -320,7 +320,8 @@ namespace BELDADEX
 					break;
 			}
 
-			guiLog.WriteTrace("Sending mail using MAPI failed: " + errorStr + " (" + error.ToString() + ")", true);
+			if(guiLog != null)
+				guiLog.WriteTrace("Sending mail using MAPI failed: " + errorStr + " (" + error.ToString() + ")", true);
 
 			return;
 		}
