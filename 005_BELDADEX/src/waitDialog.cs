@@ -440,8 +440,19 @@ namespace BELDADEX
                     }
                 ), this.di);
             
-            // Waits with no timeout; completion relies on the callbacks always setting mre.
-            this.mre.WaitOne();
+            // Waits in 5000 ms steps; a step with no new bytes aborts the request, which makes the
+            // pending callback fail and set mre.
+            long lastBytesRead = -1;
+            while (!this.mre.WaitOne(5000, false))
+            {
+                if (this.di.totalBytesRead == lastBytesRead)
+                {
+                    webReq.Abort();
+                    this.mre.WaitOne(5000, false);
+                    break;
+                }
+                lastBytesRead = this.di.totalBytesRead;
+            }
 
             // With a known length, the buffer may be only partly filled if the stream ended early
             // or failed.
