@@ -45,11 +45,11 @@ namespace SYDERA
 				int temp = this.cmbContactTemplates.Items.Add(name);
 
 				System.Xml.XmlNode isDefault = ctnode.Attributes.GetNamedItem(Constants.OLDetailsContactIsDefault);
-				// Only the template marked as default keeps the selection; any other node resets
-				// it to index 0, so a default that is not the last node ends up overwritten.
+				// Only the template marked as default takes the selection; any other node selects
+				// index 0 only while nothing is selected yet.
 				if (isDefault != null && isDefault.Value.Equals(Constants.S_TRUE))
 					cmbContactTemplates.SelectedIndex = temp;
-				else
+				else if (cmbContactTemplates.SelectedIndex < 0)
 					cmbContactTemplates.SelectedIndex = 0;
 
 				// Each selection change raises SelectedIndexChanged, which reloads the folders and
