@@ -93,7 +93,7 @@ namespace SYDERA
         /// </param>
         private void MainFormClass_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            if (e.KeyChar == (char)16)
+            if (e.KeyChar == (char)Keys.Tab)
             {
                 if (e.KeyChar == (char)Keys.Tab)
                 {
