@@ -51,9 +51,9 @@ namespace SYDERA
 						// message means there is nothing to display.
 						if (tokens[tokens.Length-1].ToLower() == "labelless" || String.IsNullOrEmpty(this.userNotification.Message))
 						{
-							// This reads the second token, so CustomParameter2 must contain at
-							// least one ';'. A single token would make the index out of range.
-							if (!String.IsNullOrEmpty(tokens[1]))
+							// This reads the second token, which is present only when
+							// CustomParameter2 contains at least one ';'.
+							if (tokens.Length > 1 && !String.IsNullOrEmpty(tokens[1]))
 							{
 								this.Visible = false;
 								try
@@ -522,10 +522,10 @@ namespace SYDERA
 			{
 				if (tokens != null && tokens.Length > 0)
 				{
-					// This reads tokens[1], so it needs at least two tokens. Tokens are only set
+					// This reads tokens[1] when there are at least two tokens. Tokens are only set
 					// for SpecialApplicationTaskNotification messages, and for any other type
 					// linkLabel2 keeps its designer visibility.
-					if (!String.IsNullOrEmpty(tokens[1]))
+					if (tokens.Length > 1 && !String.IsNullOrEmpty(tokens[1]))
 						linkLabel2.Visible = true;
 					else
 						linkLabel2.Visible = false;
