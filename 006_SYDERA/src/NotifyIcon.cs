@@ -444,13 +444,13 @@ namespace SYDERA
                             break;
 
                         case 0x0201:
-                            if ((this.IconClick != null) && !this.m_DoubleClicked)
+                            if (this.IconMouseDown != null)
                             {
-                                this.IconClick(this, new MouseEventArgs(Control.MouseButtons, 0, Control.MousePosition.X, Control.MousePosition.Y, 0));
+                                this.IconMouseDown(this, new MouseEventArgs(Control.MouseButtons, 0, Control.MousePosition.X, Control.MousePosition.Y, 0));
                             }
                             break;
-                        // Right and middle presses are raised as MouseDown; left press is handled
-                        // separately as a click.
+                        // Right and middle presses are raised as MouseDown, as is the left press
+                        // above; the click itself is raised on release.
                         case 0x0204:
                         case 0x0207:
                             if (this.IconMouseDown != null)

@@ -47,8 +47,9 @@ namespace SYDERA.Tests
             using (Component icon = (Component)Activator.CreateInstance(type))
             {
                 MouseButtons clicked = MouseButtons.None;
+                int clicks = 0;
                 bool balloonClicked = false;
-                EventHandler onClick = (sender, e) => clicked = ((MouseEventArgs)e).Button;
+                EventHandler onClick = (sender, e) => { clicks++; clicked = ((MouseEventArgs)e).Button; };
                 Action<object> onBalloonClick = sender => balloonClicked = true;
                 EventInfo click = type.GetEvent("Click"), balloonClick = type.GetEvent("BalloonClick");
                 click.AddEventHandler(icon, Delegate.CreateDelegate(click.EventHandlerType, onClick.Target, onClick.Method));
@@ -58,6 +59,8 @@ namespace SYDERA.Tests
 
                 Click("notification area");
                 PumpUntil(() => clicked == MouseButtons.Left);
+                // the press and the release of one click make one Click
+                Assert.Equal(1, clicks);
 
                 type.GetMethod("ShowBalloon").Invoke(icon, new object[] { Enum.ToObject(type.GetNestedType("EBalloonIcon"), 1), "text", "title", 10000 });
                 Click("notification balloon");
