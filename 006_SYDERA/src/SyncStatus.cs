@@ -1102,9 +1102,9 @@ namespace SYDERA {
 			saveFileDialog.FileName = "SyncStatus.txt";
 
 			if ( saveFileDialog.ShowDialog() == DialogResult.OK ) {
+				try {
 				using ( StreamWriter x = new StreamWriter(saveFileDialog.FileName) ) {
 
-					try {
 					// The header line holds only the UTC time of day and an offset, with no date.
 					x.WriteLine(DateTime.Now.ToUniversalTime().ToString("HH:mm:ss tt zz"));
 
@@ -1115,9 +1115,9 @@ namespace SYDERA {
 						// The subitems that follow each end with a comma, so every line has a
 						// trailing comma.
 						if ( c.ImageIndex == 1 ) {
-							data += "Asset";
+							data += "Asset,";
 						} else {
-							data += "SQL";
+							data += "SQL,";
 						}
 
 						for ( int i = 1; i < c.SubItems.Count; i++ ) {
@@ -1128,10 +1128,10 @@ namespace SYDERA {
 					}
 
 					x.Flush();
-					} catch ( Exception ) {
-					} finally {
-						this.exportRequested = false;
 					}
+				} catch ( Exception ) {
+				} finally {
+					this.exportRequested = false;
 				}
 			}
 
