@@ -556,9 +556,9 @@ namespace SYDERA
                         {
                             olStoreAutomatically_ = true;
                             outlookSetup_.Store = (TagStoreInfo)cStore.comboBoxStores.Items[0];
-                            // A restart routes back through OLLogin. A normal run goes on to the
-                            // default-folder page.
-                            if (startMode_ == StartMode.Restart)
+                            // A restart routes back through OLLogin unless the profile was picked
+                            // automatically. Otherwise the run goes on to the default-folder page.
+                            if (startMode_ == StartMode.Restart && !olProfileAutomatically_)
                             {
                                 nextAction_ = local.OLLogin;
                             }
