@@ -712,10 +712,11 @@ namespace P2PProcessor
                             item.SubItems.Add(activeTransfer.ActiveTransfer.Filename);
 
                             string team = GetTeam(activeTransfer.ActiveTransfer.TeamUniqueId).Name;
-                            // Cuts the team name at its last "(". If the name has no "(",
-                            // LastIndexOf returns -1, Substring throws, and the whole refresh ends
-                            // in the catch.
-                            team = team.Substring(0, team.LastIndexOf("("));
+                            // Cuts the team name at its last "(". A name with no "(" is kept
+                            // whole.
+                            int parenIndex = team.LastIndexOf("(");
+                            if (parenIndex >= 0)
+                                team = team.Substring(0, parenIndex);
                             item.SubItems.Add(team);
 
                             // Progress is in hundredths of a percent. Example: Progress 5000 gives
