@@ -55,12 +55,15 @@ namespace BELLEBEX
                                 }
                             }
                         }
-                        // The swap happens inside the lock so callers locking the table never see
+                        // The queue is refilled inside the lock so callers locking the table never see
                         // a half-updated queue; it empties the queue on full success.
-                        this.pathsToRemove = this.failedPaths;
+                        this.pathsToRemove.Clear();
+                        foreach (DictionaryEntry failed in this.failedPaths)
+                        {
+                            this.pathsToRemove.Add(failed.Key, failed.Value);
+                        }
                     }
-                    // A fresh table is needed, otherwise the queue and the failure table would be
-                    // the same object.
+                    // A fresh table is needed so the next call starts with no recorded failures.
                     this.failedPaths = new Hashtable();
                     foreach (OLNetwork network2 in SyncInfo.Instance.OLNetworks)
                     {
@@ -72,7 +75,7 @@ namespace BELLEBEX
 
         /// <summary>
         /// Callers add path-to-network-ID pairs here, and should lock the table while doing so
-        /// because Delete swaps it.
+        /// because Delete rewrites it.
         /// </summary>
         public Hashtable PathsToRemove
         {
