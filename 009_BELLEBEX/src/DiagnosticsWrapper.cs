@@ -275,7 +275,7 @@ namespace BELLEBEX
             //---------------------
             // process operations
             //---------------------
-            if (oDialogThread.ThreadState == ThreadState.Running)
+            if (oDialogThread.ThreadState == ThreadState.Running && diagDialog != null && diagDialog.IsHandleCreated)
             {
                 // Each call handles at most one pending request and then returns, so the order of
                 // the checks below sets their priority. Clicking a network ranks above clicking a
@@ -619,12 +619,11 @@ namespace BELLEBEX
                     }
                 }
 
-                // The array size is the largest of three counts. Example: 3 team-linked OL rows, 2
-                // active, 4 existing-plus-orphaned gives a length of 4. This bound only covers the
-                // rows when the team rows and the orphan rows together stay within the largest
-                // count. Slots left unfilled stay null, so the consumer must handle nulls.
+                // The array size is the largest of three counts. For the OL array the team rows and
+                // the orphan rows are counted together, because both are written to it. Slots left
+                // unfilled stay null, so the consumer must handle nulls.
                 FSArrayData = new ListViewItem[Math.Max(Math.Max(FSNetworkCounter, FSActiveNetworkCounter), FSFolderExists)];
-                OLArrayData = new ListViewItem[Math.Max(Math.Max(OLNetworkCounter, OLActiveNetworkCounter), OLFolderExists)];
+                OLArrayData = new ListViewItem[Math.Max(Math.Max(OLNetworkCounter + OrphanedOLFolders, OLActiveNetworkCounter), OLFolderExists)];
 
                 // Each matching row gets a new item below, so this initial instance is only a
                 // placeholder.
@@ -1060,9 +1059,8 @@ namespace BELLEBEX
 
                                 // offered
                                 this.oLogIO.WriteTrace("count files now - detected", false);
-                                // A peer with no response entry gets no offered cell. Its later
-                                // cells then shift left one position, and the fixed index 2 used
-                                // below points at a different cell.
+                                // A peer with no response entry gets "n/a" as its offered cell, so
+                                // the fixed index 2 used below still points at the requested cell.
                                 if (peersResponses.ContainsKey(networkPeer.PeerID))
                                 {
                                     // key detected
@@ -1094,6 +1092,7 @@ namespace BELLEBEX
                                 else
                                 {
                                     // key not found
+                                    listItem.SubItems.Add("n/a");
                                 }
 
                                 // get number of files for each peer
