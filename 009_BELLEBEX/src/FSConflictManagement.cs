@@ -283,12 +283,18 @@ namespace BELLEBEX
     [CLSCompliant(false)]
     public void ConflictAdded(SyncWarning warning)
     {
-      fNewConflicts.Add(warning);
+      lock(fNewConflicts)
+      {
+        fNewConflicts.Add(warning);
+      }
     }
     
     public void ConflictDeleted(string id)
     {
-      fRecentlySolvedConflict.Add(id);
+      lock(fRecentlySolvedConflict)
+      {
+        fRecentlySolvedConflict.Add(id);
+      }
     }
     
     public void ConflictSolved(string id)
