@@ -51,12 +51,15 @@ namespace BELLEBEX
 			if(MiscIO.startedByService)
 				// Only applies when running as application
 				return;
-			userNotifications.Add(mes);
+			lock(userNotifications.SyncRoot)
+				userNotifications.Add(mes);
 		}
 
 		public void CloseUserNotification(BELDADEX.UserNotification.MessageType type, string customParameter1, string customParameter2)
 		{
 			BELDADEX.UserNotification msgRem = null;
+			lock(userNotifications.SyncRoot)
+			{
 			foreach(BELDADEX.UserNotification mes in userNotifications)
 			{
 				if(mes.MsgType == type &&
@@ -72,6 +75,7 @@ namespace BELLEBEX
 				userNotifications.Remove(msgRem);
 			else
 				userNotifications.Add(new BELDADEX.UserNotification(BELDADEX.UserNotification.ActionType.CloseDialog, BELDADEX.UserNotification.NotificationButtons.NoButtons, type, customParameter1, customParameter2));
+			}
 		}
 
 		private void RefreshOutlook()
@@ -90,7 +94,6 @@ namespace BELLEBEX
 			}
 			lock(outlookNetworks.SyncRoot)
 			{				
-				outlookNetworks.Clear();
 				// Swapping in a freshly built list means a reader that grabbed the old reference
 				// keeps a complete snapshot. Later locks use the new list's SyncRoot, so readers
 				// must lock the current list, not a saved one.
@@ -113,7 +116,6 @@ namespace BELLEBEX
 			}
 			lock(filesharingNetworks.SyncRoot)
 			{				
-				filesharingNetworks.Clear();
 				filesharingNetworks = fsNetworksTemp;
 				filesharingNetworksChanged = true;
 				// A change in file-sharing networks also marks the tray menu for rebuild, while an
@@ -126,11 +128,14 @@ namespace BELLEBEX
 		{
 			// Notifications come out in the order they were added. Returns null when the queue is
 			// empty.
-			if(userNotifications.Count == 0)
-				return null;
-			UserNotification retVal = (UserNotification)userNotifications[0];
-			userNotifications.RemoveAt(0);
-			return retVal;
+			lock(userNotifications.SyncRoot)
+			{
+				if(userNotifications.Count == 0)
+					return null;
+				UserNotification retVal = (UserNotification)userNotifications[0];
+				userNotifications.RemoveAt(0);
+				return retVal;
+			}
 		}
 
 		public ArrayList OutlookNetworks
