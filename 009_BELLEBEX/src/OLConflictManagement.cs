@@ -1026,10 +1026,14 @@ namespace BELLEBEX
                 this.ConflictElementOnDisplay = -1;
             }
                 
-			// Removing the element shifts later indexes down, while CheckedConflictElement and
-			// ConflictElementOnDisplay are not adjusted for elements that come after the deleted
+			// Removing the element shifts later indexes down, so CheckedConflictElement and
+			// ConflictElementOnDisplay are moved down for elements that come after the deleted
 			// one.
 			this.ConflictList.RemoveAt(index);
+			if (this.CheckedConflictElement > index)
+				this.CheckedConflictElement--;
+			if (this.ConflictElementOnDisplay > index)
+				this.ConflictElementOnDisplay--;
 		}
 
 
