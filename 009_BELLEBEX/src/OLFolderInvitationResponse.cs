@@ -33,7 +33,7 @@ namespace BELLEBEX
 				// A non-numeric count throws a FormatException, which is logged and rethrown like
 				// any other failure.
 				this.CountOfDataFiles = Convert.ToInt32(xmldoc.DocumentElement.Attributes.GetNamedItem("countofDataFiles").Value);
-				XmlNode idnode = xmldoc.SelectSingleNode("//peers/peer");
+				XmlNode idnode = xmldoc.SelectSingleNode("//*[local-name()='peers']/*[local-name()='peer']");
 				this.AuthorPeerId = idnode.Attributes.GetNamedItem("peerId").Value.ToString();
 			}
 			catch(Exception ex)
@@ -75,9 +75,11 @@ namespace BELLEBEX
 			sb.Append(this.CountOfDataFiles);
 			sb.Append("\">");
 			sb.Append(m_Header.CreateNewHeader(AuthorPeerId));
-			// The peers element is opened but never closed, and no peer element is written. The
+			// The peers element holds one peer element with the author peer id. The
 			// loading constructor needs a peers/peer node with a peerId.
-			sb.Append("<peers>");
+			sb.Append("<peers><peer peerId=\"");
+			sb.Append(this.AuthorPeerId);
+			sb.Append("\"/></peers></Invitation>");
 			// The file name is the path, the small id, ".X_" and the author peer id. For example,
 			// small id "A1" and peer "P9" give "A1.X_P9.xml".
 			this.InvitationFileName = this.InvitationPath+"\\"+this.SmallID+".X_"+AuthorPeerId+".xml";
