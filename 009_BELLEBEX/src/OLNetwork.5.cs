@@ -658,10 +658,10 @@ namespace BELLEBEX
 
                 bool inside = false;
 
-                // The walk starts at the Folders node and follows its siblings. A folder counts as
+                // The walk visits the children of the Folders node. A folder counts as
                 // queued if a Folder node's first child, Top, has any attribute equal to this
                 // folder's ID.
-                for (XmlNode nodeFQ = rootFQ; nodeFQ != null; nodeFQ = nodeFQ.NextSibling)
+                for (XmlNode nodeFQ = (rootFQ != null ? rootFQ.FirstChild : null); nodeFQ != null; nodeFQ = nodeFQ.NextSibling)
                 {
                     if (nodeFQ.Name == "Folder" && nodeFQ.FirstChild != null)
                     {
