@@ -367,7 +367,7 @@ namespace BELLEBEX
                             else
                             {
                                 // Other P2P errors go to the shared error handler. Only bError is
-                                // set here, so the return value stays true.
+                                // set here; the rollback below makes the return value false.
                                 SyncInfo.Instance.P2PState.HandleError(SyncInfo.Instance.P2PProcessor.Error, false, false);
                                 bError = true;
                             }
@@ -407,6 +407,7 @@ namespace BELLEBEX
             if (bError)
 			{
                 //We didn't actually join, so adjust our network status
+                bSuccess = false;
                 networkStatus = NetworkStatus.unknown;
                 fileSharingPath = string.Empty;
                 WritePrivateNetworkFile(false);
