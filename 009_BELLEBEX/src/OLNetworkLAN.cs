@@ -400,6 +400,8 @@ namespace BELLEBEX
                     }
                     catch
                     {
+                        SyncInfo.Instance.InfoLog.Write("Neplatny zaznam v hashTable pri mazani LAN site", true);
+                        continue;
                     }
 
                     // change and undefined copy the local file over the LAN one. A missing local
