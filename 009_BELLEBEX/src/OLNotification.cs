@@ -148,7 +148,10 @@ namespace BELLEBEX
             }
             finally
             {
-                fileReader.Close();
+                if (fileReader != null)
+                {
+                    fileReader.Close();
+                }
             }
 
             return;
