@@ -116,10 +116,10 @@ namespace BELLEBEX
             // finds values by fixed XPath, so names written here must match those it reads.
             strToSave.Append(d.u(-1289699239));
             
-            strToSave.Append((d.u(-1289708108) + InvitationID + d.u(-1289699325) + SmallID + d.u(-1289699279) + CountOfDataFiles.ToString() + d.u(-1289711036)));
+            strToSave.Append((d.u(-1289708108) + InvitationID + d.u(-1289699325) + System.Security.SecurityElement.Escape(SmallID) + d.u(-1289699279) + CountOfDataFiles.ToString() + d.u(-1289711036)));
 
             strToSave.Append(m_Header.CreateNewHeader(AuthorPeerId));
-            strToSave.Append(d.u(-1289710989) + PeerId + d.u(-1289711076) + NetworkName + d.u(-1289698873));
+            strToSave.Append(d.u(-1289710989) + PeerId + d.u(-1289711076) + System.Security.SecurityElement.Escape(NetworkName) + d.u(-1289698873));
 
             strToSave.Append(d.u(-1289711046));
 
