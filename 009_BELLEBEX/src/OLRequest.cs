@@ -348,19 +348,19 @@ namespace BELLEBEX
             StringBuilder requestToSave = new StringBuilder(string.Empty);
 
             requestToSave.Append(d.u(-1289738739));
-            requestToSave.Append(d.u(-1289709822) + m_strRequestID + d.u(-1289709772) + m_SNRequestType.ToString() + d.u(-1289709787) + m_strReqestCreated + d.u(-1289711036));
+            requestToSave.Append(d.u(-1289709822) + System.Security.SecurityElement.Escape(m_strRequestID) + d.u(-1289709772) + m_SNRequestType.ToString() + d.u(-1289709787) + System.Security.SecurityElement.Escape(m_strReqestCreated) + d.u(-1289711036));
             requestToSave.Append(d.u(-1289709621) + m_Version.ToString() + d.u(-1289698873));
             requestToSave.Append(d.u(-1289709571) + sequence.ToString() + d.u(-1289698873));
-            requestToSave.Append(d.u(-1289709594) + m_strNetworkID + d.u(-1289698873));
-            requestToSave.Append(d.u(-1289709676) + m_strRecordID + d.u(-1289698873));
+            requestToSave.Append(d.u(-1289709594) + System.Security.SecurityElement.Escape(m_strNetworkID) + d.u(-1289698873));
+            requestToSave.Append(d.u(-1289709676) + System.Security.SecurityElement.Escape(m_strRecordID) + d.u(-1289698873));
             requestToSave.Append(d.u(-1289709638) + getXMLBoolString(m_bRemoveFlag) + d.u(-1289698873));
             requestToSave.Append(d.u(-1289709651) + getXMLBoolString(m_bRemoveCompleteFlag) + d.u(-1289698873));
             requestToSave.Append(d.u(-1289710520) + getXMLBoolString(m_bAddOnlyFlag) + d.u(-1289698873));
             requestToSave.Append(d.u(-1289710478) + getXMLBoolString(m_bItemAttached) + d.u(-1289698873));
-            requestToSave.Append(d.u(-1289710561) + m_strPreferredFolderID + d.u(-1289698873));
-            requestToSave.Append(d.u(-1289710579) + m_strTargetFolderID + d.u(-1289698873));
-            requestToSave.Append(d.u(-1289710539) + m_strAuthorID + d.u(-1289698873));
-            requestToSave.Append(d.u(-1289710372) + m_strAuthorName + d.u(-1289698873));
+            requestToSave.Append(d.u(-1289710561) + System.Security.SecurityElement.Escape(m_strPreferredFolderID) + d.u(-1289698873));
+            requestToSave.Append(d.u(-1289710579) + System.Security.SecurityElement.Escape(m_strTargetFolderID) + d.u(-1289698873));
+            requestToSave.Append(d.u(-1289710539) + System.Security.SecurityElement.Escape(m_strAuthorID) + d.u(-1289698873));
+            requestToSave.Append(d.u(-1289710372) + System.Security.SecurityElement.Escape(m_strAuthorName) + d.u(-1289698873));
             requestToSave.Append(d.u(-1289710337));
 
             // A null history writes an empty history element.
@@ -373,7 +373,7 @@ namespace BELLEBEX
 
             if (m_History != null)
                 for (int i = 0; i < maxarrayindex; i++)
-                    requestToSave.Append(d.u(-1289710250) + ((OLRequestHistoryEntry)m_History[i]).PeerID + d.u(-1289710215) + ((OLRequestHistoryEntry)m_History[i]).TimeStamp + d.u(-1289710227));
+                    requestToSave.Append(d.u(-1289710250) + System.Security.SecurityElement.Escape(((OLRequestHistoryEntry)m_History[i]).PeerID) + d.u(-1289710215) + System.Security.SecurityElement.Escape(((OLRequestHistoryEntry)m_History[i]).TimeStamp.ToString()) + d.u(-1289710227));
 
             requestToSave.Append(d.u(-1289710309));
             requestToSave.Append(d.u(-1289710326));
