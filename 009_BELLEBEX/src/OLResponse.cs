@@ -2,6 +2,7 @@ using System;
 using System.Xml;
 using System.IO;
 using System.Text;
+using System.Security;
 using BELVITOR;
 
 namespace BELLEBEX
@@ -164,10 +165,10 @@ namespace BELLEBEX
 			
 			sb.Append("<OLMessage>");
 			
-			// Values are concatenated without XML escaping, so a quote or angle bracket in an ID,
-			// name or notification breaks parsing in ReadResponseMessage.
-			string[] res = {"<response status='info' ", "id='", responseID, "' ", "type='", responseType.ToString(),
-				  "' created='", responseCreated, "' >"	};
+			// Values are XML-escaped before concatenation so that ReadResponseMessage can parse
+			// them.
+			string[] res = {"<response status='info' ", "id='", SecurityElement.Escape(responseID), "' ", "type='", responseType.ToString(),
+				  "' created='", SecurityElement.Escape(responseCreated), "' >"	};
 			sb.Append(String.Concat(res));
 
 			if(networkID == String.Empty)
@@ -176,12 +177,12 @@ namespace BELLEBEX
 			}
 			else
 			{
-				sb.Append("<network id='" + networkID + "'/>"); 
+				sb.Append("<network id='" + SecurityElement.Escape(networkID) + "'/>"); 
 			}
 
-			sb.Append("<request id='" + requestID + "'/>");
-			sb.Append("<notifications>" + notifications + "</notifications>");				
-			sb.Append("<peer id='" + authorID + "' name='" + authorName + "'/>");
+			sb.Append("<request id='" + SecurityElement.Escape(requestID) + "'/>");
+			sb.Append("<notifications>" + SecurityElement.Escape(notifications) + "</notifications>");				
+			sb.Append("<peer id='" + SecurityElement.Escape(authorID) + "' name='" + SecurityElement.Escape(authorName) + "'/>");
 			sb.Append("</response>");
 			sb.Append("</OLMessage>");
 
