@@ -199,7 +199,7 @@ namespace BELVITOR
 		/// Decrypts with the Outlook processor (no password, as EncryptString). With trimPadding the NUL
 		/// padding after the text is cut off: the XML readers ask for it, and OLRequest asks again with it
 		/// when the text as decrypted does not parse. fields is true only for OLStoreInfo.Decode, which
-		/// splits the text on NUL itself; it changes nothing here.
+		/// splits the text on the ";^;" marker itself; it changes nothing here.
 		/// </summary>
 		public static string DecryptString(string encrypted, IOLProcessor olProcessor, bool trimPadding, bool fields)
 		{

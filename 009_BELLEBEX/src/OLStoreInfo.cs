@@ -87,7 +87,7 @@ namespace BELLEBEX
 		}
 
 		/// <summary>
-		/// Splits the decrypted text on NUL rather than on the ";^;" marker used by Encode; only
+		/// Splits the decrypted text on the ";^;" marker used by Encode; only
 		/// the first part becomes the password.
 		/// </summary>
 		public void Decode(string encoded)
@@ -95,8 +95,8 @@ namespace BELLEBEX
 			string newPass = BELVITOR.EncryptionIO.DecryptString(encoded, SyncInfo.Instance.OLProcessor, false, true);
 			
 			string[] s;
-			char[] splitter = new char[] {'\0'};
-			s = newPass.Split(splitter, 3);
+			string[] splitter = new string[] {";^;"};
+			s = newPass.Split(splitter, 3, StringSplitOptions.None);
 			password = s[0];
 		}
 
