@@ -439,7 +439,7 @@ public partial class SyncEngine {
                     try {
                         tmpDecFile = Path.ChangeExtension(curFile, ".dec");
                         // decrypt the file from the appdata sharing path to the decryption path
-                        EncryptionIO.EncryptBinaryData(curFile, tmpDecFile);
+                        EncryptionIO.DecryptBinaryData(curFile, tmpDecFile, false);
                         // now, when the file has been decryptet, wait for the file to be free again and then delete it
                         if (FileIO.WaitForUnlockWrite(curFile, 5)) {
                             FileIO.DeleteFileComplete(curFile);
