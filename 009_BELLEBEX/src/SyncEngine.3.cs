@@ -782,7 +782,16 @@ namespace BELLEBEX
 				// A null resolver keeps external DTDs and entities from being loaded while the
 				// message is parsed.
 				messagedoc.XmlResolver = null;
-				messagedoc.LoadXml(sentmessage.Text);
+				try
+				{
+					messagedoc.LoadXml(sentmessage.Text);
+				}
+				catch(XmlException)
+				{
+					SyncInfo.Instance.InfoLog.WriteTrace("Sent item message could not be read and will be deleted: " + sentmessage.Text, false);
+					sentmessage.Delete();
+					continue;
+				}
 
 				XmlNode messagenode = messagedoc.SelectSingleNode("//ItemMessage");
 
