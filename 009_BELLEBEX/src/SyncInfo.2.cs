@@ -77,7 +77,8 @@ namespace BELLEBEX
 						
 						string strNetworkID = syncNode.Attributes.GetNamedItem("network_id").Value;
 						string folderIDs = syncNode.Attributes.GetNamedItem("add_archive_folders_ids").Value;
-						string folderPaths = syncNode.Attributes.GetNamedItem("add_archive_folders_paths").Value;					
+						XmlNode folderPathsNode = syncNode.Attributes.GetNamedItem("add_archive_folders_paths");
+						string folderPaths = folderPathsNode != null ? folderPathsNode.Value : string.Empty;
 						
 						// Check for a valid network
 						OLNetwork net = this.GetOLNetworkByID(strNetworkID);
