@@ -474,9 +474,9 @@ namespace BELLEBEX
                 }
                 catch (Exception ex)
                 {
-                    // A copy or share failure is only logged. The counts passed on below still use
-                    // the number of files found, not the number copied.
+                    // A copy or share failure is logged and rethrown so the rollback runs.
                     InfoLog.Write("Error zip files to a communication location: " + ex.ToString(), true);
+                    throw;
                 }
 
                 InfoLog.WriteTrace("Zip is Ok, Files are placed in Area", false);
@@ -549,6 +549,7 @@ namespace BELLEBEX
                 catch(Exception e)
                 {
                     InfoLog.Write("Error while invitation...: "+e.ToString(),true);
+                    throw;
                 }
                 }
                 catch(Exception exc)
