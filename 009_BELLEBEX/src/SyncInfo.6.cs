@@ -67,7 +67,15 @@ namespace BELLEBEX
 							// placeholder.
 							if (((node.Name.ToLower() == "messagetodisplay") && (node.Attributes[0].Value.ToLower() == "en")) && node.HasChildNodes)
 							{
-								str5 = this.ProcessUpdateMessage(node, curVersion, osVersion, clientVersion, this.Language, out messageToDisplay, out updateVersion);
+								string noticeMessage;
+								System.Version noticeVersion;
+								string noticeUrl = this.ProcessUpdateMessage(node, curVersion, osVersion, clientVersion, this.Language, out noticeMessage, out noticeVersion);
+								if ((noticeUrl.Length > 0) || (noticeVersion != (System.Version)null))
+								{
+									str5 = noticeUrl;
+									messageToDisplay = noticeMessage;
+									updateVersion = noticeVersion;
+								}
 							}
 							else if (((node.Name.ToLower() == "messageformtodisplay") && (node.Attributes[0].Value.ToLower() == "en")) && node.HasChildNodes)
 							{
@@ -133,10 +141,9 @@ namespace BELLEBEX
 								version3 = new System.Version(node3.Attributes[0].Value);
 							}
 						}
-						// This trace calls ToString on all three versions, so a version element
-						// that lacks messagetodisplay, minversion or maxversion throws here and
-						// the whole check ends in the outer catch.
-						this.InfoLog.WriteTrace("  cli: " + curVersion.ToString() + "  verRange: " + version.ToString() + " minVer: " + version2.ToString() + " maxVer: " + version3.ToString(), false);
+						// This trace writes all three versions; a missing messagetodisplay,
+						// minversion or maxversion is written as an empty value.
+						this.InfoLog.WriteTrace("  cli: " + curVersion.ToString() + "  verRange: " + version + " minVer: " + version2 + " maxVer: " + version3, false);
 						// An update needs an advertised version above the running one; when both
 						// bounds are present, the running version must also lie inside them.
 						// Example: advertised 5.2, range 5.0 to 5.1, running 5.0.3 gives an
@@ -172,9 +179,9 @@ namespace BELLEBEX
 								version3 = new System.Version(node4.Attributes[0].Value);
 							}
 						}
-						// As with the version trace, a missing minversion or maxversion makes this
-						// line throw before the null checks below are reached.
-						this.InfoLog.WriteTrace("  os: " + os.ToString() + " minVer: " + version2.ToString() + " maxVer: " + version3.ToString(), false);
+						// As with the version trace, a missing minversion or maxversion is written
+						// as an empty value before the null checks below are reached.
+						this.InfoLog.WriteTrace("  os: " + os.ToString() + " minVer: " + version2 + " maxVer: " + version3, false);
 						if ((version2 != (System.Version)null) && (version3 != (System.Version)null))
 						{
 							if ((os < version2) || (os > version3))
@@ -199,7 +206,7 @@ namespace BELLEBEX
 								version3 = new System.Version(node10.Attributes[0].Value);
 							}
 						}
-						this.InfoLog.WriteTrace("  clientV: " + clientV.ToString() + " minVer: " + version2.ToString() + " maxVer: " + version3.ToString(), false);
+						this.InfoLog.WriteTrace("  clientV: " + clientV.ToString() + " minVer: " + version2 + " maxVer: " + version3, false);
 						if ((version2 != (System.Version)null) && (version3 != (System.Version)null))
 						{
 							if ((clientV < version2) || (clientV > version3))
