@@ -791,6 +791,8 @@ namespace BELLEBEX
 			return GetResponseSearchPattern().Substring(0,2);
 		} // ...End GetFirstCharsOfResponse().
 		
+		private static readonly Random s_recordIdRandom = new Random();
+
 		/// <summary>
 		/// Generates a random recordID.
 		/// </summary>
@@ -810,15 +812,15 @@ namespace BELLEBEX
 			if (length > 9)
 			{
 				char[] chArrOfAlphaNumbs = ("ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz1234567890").ToCharArray();
-				// A new Random is seeded from the clock on each call, so calls made very close
-				// together can produce the same ID.
-				Random rnd = new Random();
+				// One shared Random serves all calls, so calls made very close together
+				// continue the same sequence instead of repeating it.
+				Random rnd = s_recordIdRandom;
                 
 				while (sb.Length < length) 
 				{
 					// Random.Next has an exclusive upper bound, so every one of the 62 characters
 					// can be picked.
-					sb.Append(chArrOfAlphaNumbs[rnd.Next(0,chArrOfAlphaNumbs.Length)]);
+					lock (rnd) sb.Append(chArrOfAlphaNumbs[rnd.Next(0,chArrOfAlphaNumbs.Length)]);
 				}
 			}
 			
@@ -851,7 +853,7 @@ namespace BELLEBEX
 		/// </summary>
 		public static string GetResponseSearchPattern(string strRequestID)
 		{
-			return "res" + strRequestID + ".xml";
+			return "res" + strRequestID + "_*.xml";
 		} // ...End GetResponseSearchPattern().
 
 		/// <summary>
