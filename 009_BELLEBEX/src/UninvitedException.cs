@@ -9,8 +9,8 @@ namespace BELLEBEX
     {
         /// <summary>
         /// This field hides Exception.InnerException only when the object is used as an
-        /// UninvitedException; through a plain Exception reference the base property still returns
-        /// null.
+        /// UninvitedException; through a plain Exception reference the base property returns
+        /// the same inner exception.
         /// </summary>
         private new Exception InnerException;
 
@@ -18,8 +18,10 @@ namespace BELLEBEX
         /// Default Constructor
         /// </summary>
         public UninvitedException()
+            : base("Der Zugriff auf das Netzwerk wurde verweigert. Bitte wenden Sie sich an den Administrator.",
+                   new Exception("Der Zugriff auf das Netzwerk wurde verweigert. Bitte wenden Sie sich an den Administrator."))
         {
-            InnerException = new Exception("Der Zugriff auf das Netzwerk wurde verweigert. Bitte wenden Sie sich an den Administrator.");
+            InnerException = base.InnerException;
         }
     }
 }
