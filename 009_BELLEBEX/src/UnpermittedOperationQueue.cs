@@ -30,9 +30,12 @@ namespace BELLEBEX
         {
             UnpermittedOutlookOperation unpermittedOperation = new UnpermittedOutlookOperation(type, name, folder);
 
-            // Adding takes no lock, unlike the readers, so an add can run at the same time as a
-            // dequeue on another thread.
-            this.outlookOperations.Add(unpermittedOperation);
+            // Adding takes the same lock as the readers, so an add never overlaps a dequeue on
+            // another thread.
+            lock (this.outlookOperations)
+            {
+                this.outlookOperations.Add(unpermittedOperation);
+            }
         }
 
         /// <summary>
@@ -46,7 +49,10 @@ namespace BELLEBEX
 
             unpermittedOperation = new UnpermittedFileOperation(type, folder, fName, fullFName, tID);
 
-            this.fileOperations.Add(unpermittedOperation);
+            lock (this.fileOperations)
+            {
+                this.fileOperations.Add(unpermittedOperation);
+            }
         }
 
         /// <summary>
