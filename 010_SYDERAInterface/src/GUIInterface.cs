@@ -400,10 +400,9 @@ namespace SYDERAInterface
 
                             if (accessIndexAC > -1)
                             {
-                                // Takes the 10-character "Addr 00:0x" match, drops the first two
-                                // characters and parses the rest as hex. For example, "Addr 00:0x"
-                                // followed by digits gives the text after "Ad".
-                                string acceptExitWaitValueAC = lineOfInterest.Substring(accessIndexAC, 10);
+                                // Takes the "0x" value that ends the "Addr 00:0x" match, up to the
+                                // next space, drops the "0x" prefix and parses the rest as hex.
+                                string acceptExitWaitValueAC = lineOfInterest.Substring(accessIndexAC + 8).Split(new char[] { ' ' })[0];
                                 acceptExitWaitValueAC = acceptExitWaitValueAC.Substring(2);
 
                                 AC = int.Parse(acceptExitWaitValueAC, System.Globalization.NumberStyles.HexNumber);
@@ -416,7 +415,7 @@ namespace SYDERAInterface
 
                             if (accessIndexDC > -1)
                             {
-                                string acceptExitWaitValueDC = lineOfInterest.Substring(accessIndexDC, 10);
+                                string acceptExitWaitValueDC = lineOfInterest.Substring(accessIndexDC + 8).Split(new char[] { ' ' })[0];
                                 acceptExitWaitValueDC = acceptExitWaitValueDC.Substring(2);
 
                                 DC = int.Parse(acceptExitWaitValueDC, System.Globalization.NumberStyles.HexNumber);
