@@ -854,7 +854,7 @@ namespace SYDERAInterface
 
             if (string.IsNullOrEmpty(strWaitTime))
             {
-                strWaitTime = "No IE Zone";
+                strWaitTime = "0";
             }
 
             try
@@ -1210,7 +1210,7 @@ namespace SYDERAInterface
                     string fileID = entry.Value.ToString();
 
                     string fileName = Path.GetFileName(completePath).TrimEnd(new char[] { '\\' });
-                    string filePath = completePath.Substring(0, completePath.Length - fileName.Length - 1);
+                    string filePath = completePath.Substring(0, Math.Max(0, completePath.Length - fileName.Length - 1));
 
                     // The out argument replaces the ID that was read from the collection entry.
                     bool exists = m_guiInterface.ExistsOLFolder(strProfilePath, tags.strID, completePath, out fileID);
@@ -1241,7 +1241,7 @@ namespace SYDERAInterface
                 {
                     string folderPath = mTag.Key.ToString().TrimEnd(new char[] { '\\' });
                     string folderName = Path.GetFileName(folderPath).TrimEnd(new char[] { '\\' });
-                    string tempPath = folderPath.Substring(0, folderPath.Length - folderName.Length - 1);
+                    string tempPath = folderPath.Substring(0, Math.Max(0, folderPath.Length - folderName.Length - 1));
 
                     // Paths end with a backslash so they compare equal to the paths that
                     // GetFolderNode builds. For example, "Inbox\Sub" becomes "Inbox\Sub\".
@@ -1312,7 +1312,7 @@ namespace SYDERAInterface
                         string fileID = entry.Value.ToString();
 
                         string fileName = Path.GetFileName(completePath).TrimEnd(new char[] { '\\' });
-                        string filePath = completePath.Substring(0, completePath.Length - fileName.Length - 1);
+                        string filePath = completePath.Substring(0, Math.Max(0, completePath.Length - fileName.Length - 1));
 
                         // The out argument replaces the ID that was read from the collection
                         // entry.
@@ -1346,7 +1346,7 @@ namespace SYDERAInterface
                     {
                         string folderPath = mTag.Key.ToString().TrimEnd(new char[] { '\\' });
                         string folderName = Path.GetFileName(folderPath).TrimEnd(new char[] { '\\' });
-                        string tempPath = folderPath.Substring(0, folderPath.Length - folderName.Length - 1);
+                        string tempPath = folderPath.Substring(0, Math.Max(0, folderPath.Length - folderName.Length - 1));
 
                         // Paths end with a backslash so they compare equal to the paths that
                         // GetFolderNode builds.
@@ -1542,7 +1542,7 @@ namespace SYDERAInterface
 
             if (string.IsNullOrEmpty(strWaitTime))
             {
-                strWaitTime = "No IE Zone";
+                strWaitTime = "0";
             }
 
             try

@@ -67,6 +67,7 @@ namespace SYDERAInterface.Tests
                 "<host_fs_network><attributes name=\"Team B\" pass=\"secret42\" folder=\"" + folderB + "\" sector=\"512\" quota=\"5000000\"/></host_fs_network>" +
                 "<export_fsn_list><attributes name=\"fs\" path=\"" + dir + "\"/></export_fsn_list>" +
                 "<remove_fs_network><attributes name=\"Team A\" deleteData=\"true\"/></remove_fs_network>" +
+                "<verify_fs_network_online><attributes name=\"Team B\"/></verify_fs_network_online>" +
                 "</root>");
 
             gui.StartScriptProcessor(script, true);
@@ -85,6 +86,9 @@ namespace SYDERAInterface.Tests
             var teamB = engine.GetTeambyName(teams.Single(n => n.StartsWith("Team B-")));
             Assert.Equal(folderB, teamB.Folder);
             Assert.Equal(5000000UL, teamB.GetNetworkSizeLimit);
+            // a wait for a network with no wait time given waits none
+            string log = InvitationTests.Read(Directory.GetFiles(gui.LogPath, "*GUI*", SearchOption.AllDirectories)[0]);
+            Assert.DoesNotContain("Error occurred while processing Script file", log);
         }
 
         [Fact]
