@@ -39,7 +39,7 @@ internal sealed class LoadRateController {
         _owner.ManualDownloadValue = _secondaryRate;
         // The settings table may be missing for this interface; then the values are kept in memory
         // only and nothing is saved.
-        Hashtable settings = (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764625)] = _primaryRate;
             settings[StringResolver.LookupString(-1281764851)] = _secondaryRate;
@@ -60,7 +60,7 @@ internal sealed class LoadRateController {
 
         _owner.ManualUploadValue = _primaryRate;
         _owner.ManualDownloadValue = _secondaryRate;
-        Hashtable settings = (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764625)] = _primaryRate;
             settings[StringResolver.LookupString(-1281764851)] = _secondaryRate;
@@ -78,7 +78,7 @@ internal sealed class LoadRateController {
             _primaryRate = rate;
 
         _owner.ManualUploadValue = _primaryRate;
-        Hashtable settings = (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764625)] = _primaryRate;
             _owner.SaveSettings();
@@ -93,7 +93,7 @@ internal sealed class LoadRateController {
             _secondaryRate = rate;
 
         _owner.ManualDownloadValue = _secondaryRate;
-        Hashtable settings = (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764851)] = _secondaryRate;
             _owner.SaveSettings();
