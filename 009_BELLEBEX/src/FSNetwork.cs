@@ -16,44 +16,44 @@ namespace BELLEBEX
     {
         #region  private
 
-        private NetworkType os;
-        private NetworkStatus ot;
-        private string ou;
-        private string ov;
+        private NetworkType networkType;
+        private NetworkStatus networkStatus;
+        private string networkName;
+        private string networkID;
         private string ow;
-        private string ox;
-        private string oy;
-        private string oz;
-        private string pa;
-        private bool pb = false;
+        private string managerUserName;
+        private string managerUserID;
+        private string managerPeerName;
+        private string managerPeerID;
+        private bool loaded = false;
         private SNNetworkPeer pc;
-        private string pd;
-        private ArrayList pe = new ArrayList();
-        private ArrayList pf = new ArrayList();
-        private ArrayList pg = new ArrayList();
-        private ArrayList ph = new ArrayList();
-        private bool pi;
+        private string fileSharingPath;
+        private ArrayList networkPeers = new ArrayList();
+        private ArrayList mobilePeers = new ArrayList();
+        private ArrayList notMobilePeers = new ArrayList();
+        private ArrayList outgoingInvitations = new ArrayList();
+        private bool unread;
         /// <summary>
         /// This stays empty for networks created here or built from a joined team.
         /// </summary>
-        private string pm = String.Empty;   //the name of the inviting user, in case we are connected to a team not yet accepted
-        private string pn = String.Empty;   //Stores the email address to which the invitation has been sent
-        private P2PProcessor.Team pj;
+        private string invitingUserName = String.Empty;   //the name of the inviting user, in case we are connected to a team not yet accepted
+        private string invitedEmailAddress = String.Empty;   //Stores the email address to which the invitation has been sent
+        private P2PProcessor.Team p2pTeam;
         private ulong pk;
-        private P2PProcessor.Invitation pl;
+        private P2PProcessor.Invitation receivedInvitation;
 
-        private string po;	//Path to the Sharefolders private file
+        private string privateFilePath;	//Path to the Sharefolders private file
         /// <summary>
         /// This is set only from invitation custom data; ToGUIObject reports it while the network
         /// is still an invitation.
         /// </summary>
-        private Role pp = Role.Invitee; //stores the role level of the user prior to when
+        private Role invitationRole = Role.Invitee; //stores the role level of the user prior to when
         //invitation accepted when no license info available.
 
-        private long pq;	//Size of the quota.
-        private long pr;	//The current size of th share folder
-        private int ps;		//The percentage of the quota size to stop share
-        private QuotaSizeLimitExceededAction pt;
+        private long quotaSize;	//Size of the quota.
+        private long currentSize;	//The current size of th share folder
+        private int quotaWarningPercent;		//The percentage of the quota size to stop share
+        private QuotaSizeLimitExceededAction quotaExceededAction;
         #endregion
 
         #region public
@@ -70,43 +70,43 @@ namespace BELLEBEX
             {
                 SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork(" + invitation.ToString() + ")", false);
 
-                this.pb = false;
-                this.os = NetworkType.Filesharing;
-                this.ot = NetworkStatus.Available;
-                this.pj = null;
+                this.loaded = false;
+                this.networkType = NetworkType.Filesharing;
+                this.networkStatus = NetworkStatus.Available;
+                this.p2pTeam = null;
                 this.pk = invitation.TeamID;
-                this.pd = String.Empty;
-                this.pl = invitation;
-                this.pm = invitation.HostName;
-                this.pq = Convert.ToInt64(invitation.QuotaSizeLimit);
-                this.pr = Convert.ToInt64(invitation.InitialFolderSize);
-                this.ps = Convert.ToInt32(invitation.QuotaWarningSize);
+                this.fileSharingPath = String.Empty;
+                this.receivedInvitation = invitation;
+                this.invitingUserName = invitation.HostName;
+                this.quotaSize = Convert.ToInt64(invitation.QuotaSizeLimit);
+                this.currentSize = Convert.ToInt64(invitation.InitialFolderSize);
+                this.quotaWarningPercent = Convert.ToInt32(invitation.QuotaWarningSize);
                 switch (invitation.QuotaSizeExceededAction)
                 {
                     case OversizeLimitAction.AddToExistingSpace:
-                        this.pt = QuotaSizeLimitExceededAction.AddSpace;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.AddSpace;
                         break;
                     case OversizeLimitAction.UnshareSpace:
-                        this.pt = QuotaSizeLimitExceededAction.UnShare;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.UnShare;
                         break;
                     case OversizeLimitAction.BackupNewSpace:
-                        this.pt = QuotaSizeLimitExceededAction.BackupNewSpace;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.BackupNewSpace;
                         break;
                     case OversizeLimitAction.VersionNewSpace:
-                        this.pt = QuotaSizeLimitExceededAction.VersionBackup;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.VersionBackup;
                         break;
                     default:
                         break;
                 }
 
                 //Make sure we are starting fresh
-                this.ov = String.Empty;
-                this.ou = String.Empty;
+                this.networkID = String.Empty;
+                this.networkName = String.Empty;
                 this.ow = String.Empty;
-                this.ox = String.Empty;
-                this.oy = String.Empty;
-                this.oz = String.Empty;
-                this.pa = String.Empty;
+                this.managerUserName = String.Empty;
+                this.managerUserID = String.Empty;
+                this.managerPeerName = String.Empty;
+                this.managerPeerID = String.Empty;
 
                 //Get the information and user settings from the invitation CustomData
                 if (!this.LoadNetworkInfoFromInvitation())
@@ -119,9 +119,9 @@ namespace BELLEBEX
                 // The path depends on the network ID, which is only set once
                 // LoadNetworkInfoFromInvitation succeeds. That is why the file is not written on
                 // the early return above.
-                this.po = SyncInfo.Instance.GetFSNetworkPrivateFileByID(this.ov);
+                this.privateFilePath = SyncInfo.Instance.GetFSNetworkPrivateFileByID(this.networkID);
                 this.WritePrivateNetworkFile();
-                this.pb = this.LoadedData();
+                this.loaded = this.LoadedData();
 
             }
             catch (Exception e)
@@ -144,54 +144,54 @@ namespace BELLEBEX
                 SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork(" + team.ToString() + ")", false);
 
                 //Initialize with default parameters
-                this.os = NetworkType.Filesharing;
-                this.ot = NetworkStatus.Sharing;
-                this.pd = team.Folder;
-                this.pj = team;
+                this.networkType = NetworkType.Filesharing;
+                this.networkStatus = NetworkStatus.Sharing;
+                this.fileSharingPath = team.Folder;
+                this.p2pTeam = team;
                 this.pk = team.UniqueId;
-                this.pl = null;
-                this.pm = String.Empty;
-                this.pi = team.Unread;
-                this.pq = Convert.ToInt64(team.GetNetworkSizeLimit);
-                this.pr = Convert.ToInt64(team.GetNetworkSize);
-                this.ps = Convert.ToInt32(team.GetNetworkSizePercent);
+                this.receivedInvitation = null;
+                this.invitingUserName = String.Empty;
+                this.unread = team.Unread;
+                this.quotaSize = Convert.ToInt64(team.GetNetworkSizeLimit);
+                this.currentSize = Convert.ToInt64(team.GetNetworkSize);
+                this.quotaWarningPercent = Convert.ToInt32(team.GetNetworkSizePercent);
                 switch (team.GetNetworkOversizeLimitAction)
                 {
                     case OversizeLimitAction.AddToExistingSpace:
-                        this.pt = QuotaSizeLimitExceededAction.AddSpace;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.AddSpace;
                         break;
                     case OversizeLimitAction.UnshareSpace:
-                        this.pt = QuotaSizeLimitExceededAction.UnShare;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.UnShare;
                         break;
                     case OversizeLimitAction.BackupNewSpace:
-                        this.pt = QuotaSizeLimitExceededAction.BackupNewSpace;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.BackupNewSpace;
                         break;
                     case OversizeLimitAction.VersionNewSpace:
-                        this.pt = QuotaSizeLimitExceededAction.VersionBackup;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.VersionBackup;
                         break;
                     default:
                         break;
                 }
 
                 //If the information could not be loaded from the team, return.
-                if (!(this.pb = this.LoadNetworkInfoFromTeam()))
+                if (!(this.loaded = this.LoadNetworkInfoFromTeam()))
                 {
                     return;
                 }
 
                 //Create the filename and the file path for private shared file storage.  For this to work, the FSNetworkID must 
                 //have been loaded already.
-                this.po = SyncInfo.Instance.GetFSNetworkPrivateFileByID(this.ov);
+                this.privateFilePath = SyncInfo.Instance.GetFSNetworkPrivateFileByID(this.networkID);
 
                 //Read peer info
                 this.ReadAllPeerInfo();
 
                 //Check if all data loaded
-                this.pb = this.LoadedData();
+                this.loaded = this.LoadedData();
 
                 //Check if there are pending invitations that should be removed from the list
                 //after they have been accepted
-                if ((this.pb) && (this.ot == NetworkStatus.Sharing))
+                if ((this.loaded) && (this.networkStatus == NetworkStatus.Sharing))
                 {
                     this.CheckInvitations();
                 }
@@ -222,18 +222,18 @@ namespace BELLEBEX
 
             try
             {
-                this.pb = false;
+                this.loaded = false;
 
                 //Initialize some fields
-                this.os = NetworkType.Filesharing;
-                this.ot = NetworkStatus.Sharing;
-                this.ou = strNewNetworkName;
+                this.networkType = NetworkType.Filesharing;
+                this.networkStatus = NetworkStatus.Sharing;
+                this.networkName = strNewNetworkName;
                 this.ow = SyncInfo.Instance.ThisPeer.EmailAddress;
-                this.ox = SyncInfo.Instance.ThisPeer.UserName;
-                this.oy = SyncInfo.Instance.ThisPeer.UserID;
-                this.oz = SyncInfo.Instance.ThisPeer.PeerName;
-                this.pa = SyncInfo.Instance.ThisPeer.PeerID;
-                this.ov = Guid.NewGuid().ToString();
+                this.managerUserName = SyncInfo.Instance.ThisPeer.UserName;
+                this.managerUserID = SyncInfo.Instance.ThisPeer.UserID;
+                this.managerPeerName = SyncInfo.Instance.ThisPeer.PeerName;
+                this.managerPeerID = SyncInfo.Instance.ThisPeer.PeerID;
+                this.networkID = Guid.NewGuid().ToString();
 
                 // TrimEnd(null) removes trailing white space only; a trailing directory separator
                 // is kept.
@@ -244,18 +244,18 @@ namespace BELLEBEX
                 {
                     Directory.CreateDirectory(folderPath);
                 }
-                this.pd = folderPath;
+                this.fileSharingPath = folderPath;
 
 
-                this.pq = quotaLimit;
-                this.pr = currentFolderSize;
-                this.ps = quotaWarningLimit;
-                this.pt = quotaOversizeLimitAction;
+                this.quotaSize = quotaLimit;
+                this.currentSize = currentFolderSize;
+                this.quotaWarningPercent = quotaWarningLimit;
+                this.quotaExceededAction = quotaOversizeLimitAction;
 
                 // VersionNewSpace is the fallback, so an action value outside the four cases is
                 // sent to the team as versioning.
                 OversizeLimitAction nQuotaOversizeAction = OversizeLimitAction.VersionNewSpace;
-                switch (pt)
+                switch (quotaExceededAction)
                 {
                     case QuotaSizeLimitExceededAction.AddSpace:
                         nQuotaOversizeAction = OversizeLimitAction.AddToExistingSpace;
@@ -290,16 +290,16 @@ namespace BELLEBEX
                     return;
                 }
 
-                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork creating SCN team (TeamName:" + strNewNetworkName + "-" + this.ov + ",Folder:" + this.pd + ",MyPeerCustomData:" + sTeamCustomData + ",TeamCustomData" + customData + ",QuotaSize:" + this.pq.ToString() + ",QuotaWarning:" + quotaWarningLimit.ToString() + ",OversizeAction:" + this.pt.ToString() + ")", false);
+                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork creating SCN team (TeamName:" + strNewNetworkName + "-" + this.networkID + ",Folder:" + this.fileSharingPath + ",MyPeerCustomData:" + sTeamCustomData + ",TeamCustomData" + customData + ",QuotaSize:" + this.quotaSize.ToString() + ",QuotaWarning:" + quotaWarningLimit.ToString() + ",OversizeAction:" + this.quotaExceededAction.ToString() + ")", false);
 
                 // The team name is the network name, a hyphen and the new GUID, for example "Docs"
                 // and "1a2b..." give "Docs-1a2b...". P2PTeamName rebuilds the same string when no
                 // team object is held, and invitations are looked up by it.
-                this.pj = SyncInfo.Instance.P2PProcessor.SCNCreateNewTeam(strNewNetworkName + "-" + this.ov, this.pd,
+                this.p2pTeam = SyncInfo.Instance.P2PProcessor.SCNCreateNewTeam(strNewNetworkName + "-" + this.networkID, this.fileSharingPath,
                     sTeamCustomData, customData, SyncInfo.Instance.SyncingStopped == false,
-                    Convert.ToUInt64(this.pq), Convert.ToUInt64(this.pr), Convert.ToUInt32(this.ps),
+                    Convert.ToUInt64(this.quotaSize), Convert.ToUInt64(this.currentSize), Convert.ToUInt32(this.quotaWarningPercent),
                     nQuotaOversizeAction);
-                if (this.pj == null)
+                if (this.p2pTeam == null)
                 {
                     // A license-limit refusal is shown to the user directly. Every other failure
                     // goes to the shared error handler and the log.
@@ -316,17 +316,17 @@ namespace BELLEBEX
                     return;
                 }
 
-                SyncInfo.Instance.InfoLog.Write("Team created:" + this.pj.ToString(), false);
-                this.pk = this.pj.UniqueId;
+                SyncInfo.Instance.InfoLog.Write("Team created:" + this.p2pTeam.ToString(), false);
+                this.pk = this.p2pTeam.UniqueId;
 
                 user.OnlineState = true;
                 this.pc.OnlineState = true;
 
-                this.pi = this.pj.Unread;
+                this.unread = this.p2pTeam.Unread;
 
                 //Create the filename and the file path for private shared file storage.  For this to work, the FSNetworkID must 
                 //have been loaded already.
-                this.po = SyncInfo.Instance.GetFSNetworkPrivateFileByID(this.ov);
+                this.privateFilePath = SyncInfo.Instance.GetFSNetworkPrivateFileByID(this.networkID);
                 this.WritePrivateNetworkFile();
             }
             catch (PathTooLongException e)
@@ -343,11 +343,11 @@ namespace BELLEBEX
             // Reached only when the try block runs to its end or a PathTooLongException is caught.
             // The early returns inside the try leave the constructor before this point, so a
             // failed team creation never reads peers.
-            this.ot = NetworkStatus.Sharing;
+            this.networkStatus = NetworkStatus.Sharing;
             this.ReadAllPeerInfo();
             // Loaded becomes true only when LoadedData finds every required field, including the
             // team, this peer and the folder, because Status is Sharing here.
-            this.pb = this.LoadedData();
+            this.loaded = this.LoadedData();
         }
 
         /// <summary>
@@ -362,31 +362,31 @@ namespace BELLEBEX
             SyncInfo.Instance.InfoLog.Write("Def : FSNetwork::JoinFSNetwork:" + this.NetworkID, false);
             // A network that is not Available is left unchanged, and true is returned rather than
             // false.
-            if (this.ot != NetworkStatus.Available)
+            if (this.networkStatus != NetworkStatus.Available)
             {
-                SyncInfo.Instance.InfoLog.Write("Cannot join a sharefolder that is not available (" + this.ou + ":" + this.ov + ")", false);
+                SyncInfo.Instance.InfoLog.Write("Cannot join a sharefolder that is not available (" + this.networkName + ":" + this.networkID + ")", false);
                 return returnValue;
             }
 
             // Status is set to Sharing before the join so that ReadAllPeerInfo and LoadedData
             // treat the network as joined. On any error it is set back to Available further down.
-            this.ot = NetworkStatus.Sharing;
+            this.networkStatus = NetworkStatus.Sharing;
 
             //Store the Team Folder Location
             if (!Directory.Exists(folderPath))
             {
                 Directory.CreateDirectory(folderPath);
             }
-            this.pd = folderPath;
+            this.fileSharingPath = folderPath;
 
             // The received invitation is found by team name, which is "name-ID" when no team
             // object is held.
-            this.pl = SyncInfo.Instance.P2PProcessor.GetReceivedInvitationbyTeamName(this.P2PTeamName);
-            if (this.pl == null)
+            this.receivedInvitation = SyncInfo.Instance.P2PProcessor.GetReceivedInvitationbyTeamName(this.P2PTeamName);
+            if (this.receivedInvitation == null)
             {
                 SyncInfo.Instance.InfoLog.Write("Join error: Unable to find an invitation with the name of the sharefolder to join.", true);
                 string SyncThisFolderQuestion = SyncInfo.Instance.Language.TransMsg(LanguageKeys.NoDefaultLocAvailable);
-                SyncThisFolderQuestion = SyncThisFolderQuestion.Replace("<NetworkName>", this.ou);
+                SyncThisFolderQuestion = SyncThisFolderQuestion.Replace("<NetworkName>", this.networkName);
                 // The same message text serves as a question elsewhere, so the question wording is
                 // removed before it is shown as a plain notice.
                 SyncThisFolderQuestion = SyncThisFolderQuestion.Replace("files?", "files");
@@ -401,7 +401,7 @@ namespace BELLEBEX
                     //Join this network's SCN Team
                     string peerRole = string.Empty;
                     Role role = Role.Invitee;
-                    if ((this.pl.CustomData != null) && (this.pl.CustomData != String.Empty))
+                    if ((this.receivedInvitation.CustomData != null) && (this.receivedInvitation.CustomData != String.Empty))
                     {
                         GetP2PInfoFromInviteCustomData(ref role, ref peerRole);
                         // An Administrator invitation is downgraded when the local license forbids
@@ -436,18 +436,18 @@ namespace BELLEBEX
                     }
                     else
                     {
-                        SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork joining SCN team (Invite:" + this.pl.ToString() + ",folderPath:" + this.pd + ",MyPeerCustomData:" + customData + ")", false);
+                        SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork joining SCN team (Invite:" + this.receivedInvitation.ToString() + ",folderPath:" + this.fileSharingPath + ",MyPeerCustomData:" + customData + ")", false);
 
-                        this.pj = SyncInfo.Instance.P2PProcessor.SCNJoinTeam(this.pl, true, this.pd, customData,
+                        this.p2pTeam = SyncInfo.Instance.P2PProcessor.SCNJoinTeam(this.receivedInvitation, true, this.fileSharingPath, customData,
                             SyncInfo.Instance.SyncingStopped == false);
-                        if (this.pj != null)
+                        if (this.p2pTeam != null)
                         {
-                            this.pk = this.pj.UniqueId;
-                            SyncInfo.Instance.InfoLog.Write("Team joined:" + this.pj.UniqueId.ToString(), false);
+                            this.pk = this.p2pTeam.UniqueId;
+                            SyncInfo.Instance.InfoLog.Write("Team joined:" + this.p2pTeam.UniqueId.ToString(), false);
 
                             user.OnlineState = true;
                             this.pc.OnlineState = true;
-                            this.pi = this.pj.Unread;
+                            this.unread = this.p2pTeam.Unread;
                         }
                         else
                         {
@@ -455,21 +455,21 @@ namespace BELLEBEX
                             //Check to see if the error is caused because the invitation has expired or had some other problem
                             if (SyncInfo.Instance.P2PProcessor.Error == ErrorNumber.InvitationNotFound)
                             {
-                                SyncInfo.Instance.InfoLog.WriteTrace("Invite not found for TeamID:" + pl.TeamID.ToString(), false);
-                                this.pk = pl.TeamID;
+                                SyncInfo.Instance.InfoLog.WriteTrace("Invite not found for TeamID:" + receivedInvitation.TeamID.ToString(), false);
+                                this.pk = receivedInvitation.TeamID;
                                 user.OnlineState = true;
                                 this.pc.OnlineState = true;
-                                this.pl.Delete();
+                                this.receivedInvitation.Delete();
                             }
                             else if (SyncInfo.Instance.P2PProcessor.Error == ErrorNumber.InvitationNotForMe)
                             {
                                 string SyncThisFolderQuestion = SyncInfo.Instance.Language.TransMsg(LanguageKeys.NoDefaultLocAvailable);
-                                SyncThisFolderQuestion = SyncThisFolderQuestion.Replace("<NetworkName>", this.ou);
+                                SyncThisFolderQuestion = SyncThisFolderQuestion.Replace("<NetworkName>", this.networkName);
                                 SyncThisFolderQuestion = SyncThisFolderQuestion.Replace("files?", "files");
                                 MessageBox.Show(SyncThisFolderQuestion);
                                 setError = true;
                                 returnValue = false;
-                                this.pl.Delete();
+                                this.receivedInvitation.Delete();
                             }
                             else if (SyncInfo.Instance.P2PProcessor.Error == ErrorNumber.LimitedizeTeamUnallowed)
                             {
@@ -501,9 +501,9 @@ namespace BELLEBEX
             if (!setError)
             {
                 this.ReadAllPeerInfo();
-                this.pb = this.LoadedData();
+                this.loaded = this.LoadedData();
 
-                if (!this.pb)
+                if (!this.loaded)
                 {
                     setError = true;
                 }
@@ -514,8 +514,8 @@ namespace BELLEBEX
             // load.
             if (setError)
             {
-                this.ot = NetworkStatus.Available;
-                this.pd = String.Empty;
+                this.networkStatus = NetworkStatus.Available;
+                this.fileSharingPath = String.Empty;
             }
             else
             {
@@ -532,16 +532,16 @@ namespace BELLEBEX
         public Boolean DeclineInvitation()
         {
             // Only an Available network still holds an unanswered invitation that can be declined.
-            if (this.ot != NetworkStatus.Available)
+            if (this.networkStatus != NetworkStatus.Available)
             {
-                SyncInfo.Instance.InfoLog.Write("Cannot decline a sharefolder that is of status :" + this.ot.ToString() + ":", true);
+                SyncInfo.Instance.InfoLog.Write("Cannot decline a sharefolder that is of status :" + this.networkStatus.ToString() + ":", true);
                 return false;
             }
 
-            this.pl = SyncInfo.Instance.P2PProcessor.GetReceivedInvitationbyTeamName(this.P2PTeamName);
-            if (this.pl == null)
+            this.receivedInvitation = SyncInfo.Instance.P2PProcessor.GetReceivedInvitationbyTeamName(this.P2PTeamName);
+            if (this.receivedInvitation == null)
             {
-                SyncInfo.Instance.InfoLog.Write("No invitation received for : " + this.ou + ":", true);
+                SyncInfo.Instance.InfoLog.Write("No invitation received for : " + this.networkName + ":", true);
                 return false;
             }
 
@@ -550,8 +550,8 @@ namespace BELLEBEX
                 return false;
             }
 
-            SyncInfo.Instance.InfoLog.WriteTrace("Invitation Declined :" + this.pl.ToString(), false);
-            if (!SyncInfo.Instance.P2PProcessor.SCNRejectInvitation(this.pl))
+            SyncInfo.Instance.InfoLog.WriteTrace("Invitation Declined :" + this.receivedInvitation.ToString(), false);
+            if (!SyncInfo.Instance.P2PProcessor.SCNRejectInvitation(this.receivedInvitation))
             {
                 // An invitation that was already rejected or has expired is reported to the user
                 // but still returns false.
@@ -579,7 +579,7 @@ namespace BELLEBEX
         /// </summary>
         public void CheckInvitations()
         {
-            if (this.ph == null)
+            if (this.outgoingInvitations == null)
             {
                 return;
             }
@@ -588,15 +588,15 @@ namespace BELLEBEX
 
             // The index advances only when nothing is removed, because RemoveAt shifts the next
             // invitation into slot i; stepping forward after a removal would skip it.
-            for (int i = 0; i < this.ph.Count; )
+            for (int i = 0; i < this.outgoingInvitations.Count; )
             {
-                InvitationOutgoing inv = (InvitationOutgoing)this.ph[i];
+                InvitationOutgoing inv = (InvitationOutgoing)this.outgoingInvitations[i];
                 Boolean bRemove = false;
 
                 // Invitations sent by user name match a peer's UserName and invitations sent by
                 // email match its UserEmail; both comparisons are case-sensitive. Any match means
                 // the invitation was accepted and is dropped from the list.
-                foreach (SNNetworkPeer peer in pe)
+                foreach (SNNetworkPeer peer in networkPeers)
                 {
                     if (inv.Type == InvitationOutgoing.InvitationType.Username)
                     {
@@ -616,7 +616,7 @@ namespace BELLEBEX
 
                 if (bRemove)
                 {
-                    ph.RemoveAt(i);
+                    outgoingInvitations.RemoveAt(i);
                     bChanged = true;
                 }
                 else
@@ -629,7 +629,7 @@ namespace BELLEBEX
             // unchanged list costs no disk write.
             if (bChanged)
             {
-                SyncInfo.Instance.InfoLog.WriteTrace("CheckInvitations : Removed accepted invitations in: " + this.ou, false);
+                SyncInfo.Instance.InfoLog.WriteTrace("CheckInvitations : Removed accepted invitations in: " + this.networkName, false);
                 WritePrivateNetworkFile();
             }
         }
@@ -648,12 +648,12 @@ namespace BELLEBEX
                 SyncInfo.Instance.InfoLog.Write("Join id == 0, just return as true to remove", false);
                 return true;
             }
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
             // When the team is already gone for a joined share, there is nothing to delete or
             // leave remotely, and true lets the caller remove it locally.
-            if ((this.ot != NetworkStatus.Available) && (this.pj == null))
+            if ((this.networkStatus != NetworkStatus.Available) && (this.p2pTeam == null))
             {
-                SyncInfo.Instance.InfoLog.Write("State is not available and P2PTeam object is null, simply remove --" + this.ou, false);
+                SyncInfo.Instance.InfoLog.Write("State is not available and P2PTeam object is null, simply remove --" + this.networkName, false);
                 return true;
             }
 
@@ -665,8 +665,8 @@ namespace BELLEBEX
                     return false;
                 }
 
-                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork->SCNDeleteTeam(" + this.pj.ToString() + "," + ")", false);
-                if (!SyncInfo.Instance.P2PProcessor.SCNDeleteTeam(this.pj))
+                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork->SCNDeleteTeam(" + this.p2pTeam.ToString() + "," + ")", false);
+                if (!SyncInfo.Instance.P2PProcessor.SCNDeleteTeam(this.p2pTeam))
                 {
                     SyncInfo.Instance.InfoLog.Write("Failed to leave team:" + SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
                     return false;
@@ -679,7 +679,7 @@ namespace BELLEBEX
                 {
                     //Check for multiple instances of the same person
                     Boolean bSameUserPrevails = false;
-                    foreach (SNNetworkPeer peer in this.pe) //in case we have multiple peerids
+                    foreach (SNNetworkPeer peer in this.networkPeers) //in case we have multiple peerids
                     {
                         if ((peer.UserEmail.ToLower() == this.pc.UserEmail.ToLower()) && (peer.PeerID != this.pc.PeerID))
                         {
@@ -693,8 +693,8 @@ namespace BELLEBEX
                     }
                     if (bSameUserPrevails)
                     {
-                        SyncInfo.Instance.InfoLog.Write("--" + this.pj.ToString() + "--: Leaving network, just removing PeerID: (" + this.pc.P2PPeerID.ToString() + ")", false);
-                        if (!SyncInfo.Instance.P2PProcessor.SCNRemovePeer(this.pj, this.pc.P2PPeerID))
+                        SyncInfo.Instance.InfoLog.Write("--" + this.p2pTeam.ToString() + "--: Leaving network, just removing PeerID: (" + this.pc.P2PPeerID.ToString() + ")", false);
+                        if (!SyncInfo.Instance.P2PProcessor.SCNRemovePeer(this.p2pTeam, this.pc.P2PPeerID))
                         {
                             SyncInfo.Instance.InfoLog.Write("Failed to remove peer:" + SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
                             return false;
@@ -702,8 +702,8 @@ namespace BELLEBEX
                     }
                     else
                     {
-                        SyncInfo.Instance.InfoLog.Write("--" + this.pj.ToString() + "--: Leaving network: removing: (" + this.pc.UserEmail + ")", false);
-                        if (!SyncInfo.Instance.P2PProcessor.SCNRemoveUser(this.pj, this.pc.UserEmail))
+                        SyncInfo.Instance.InfoLog.Write("--" + this.p2pTeam.ToString() + "--: Leaving network: removing: (" + this.pc.UserEmail + ")", false);
+                        if (!SyncInfo.Instance.P2PProcessor.SCNRemoveUser(this.p2pTeam, this.pc.UserEmail))
                         {
                             SyncInfo.Instance.InfoLog.Write("Failed to leave network :" + SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
                             return false;
@@ -730,7 +730,7 @@ namespace BELLEBEX
             // Clearing the team ID makes later DeleteOrLeave calls return true at once, and
             // StopSyncing and RestartSyncing do nothing.
             this.pk = 0;
-            this.pj = null;
+            this.p2pTeam = null;
         }
 
         /// <summary>
@@ -739,16 +739,16 @@ namespace BELLEBEX
         ///<returns>True if succesfully</returns>
         public Boolean LoadNetworkInfoFromTeam()
         {
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
             String CustomData = String.Empty;
-            if (this.pj != null)
+            if (this.p2pTeam != null)
             {
-                this.pd = this.pj.Folder;
-                CustomData = this.pj.CustomData;
+                this.fileSharingPath = this.p2pTeam.Folder;
+                CustomData = this.p2pTeam.CustomData;
             }
             // A missing team or empty custom data removes the share and notifies the user. Only
             // invalid XML or missing nodes are logged as a plain failure.
-            if (this.pj != null && CustomData != String.Empty)
+            if (this.p2pTeam != null && CustomData != String.Empty)
             {
                 //load the information
                 XmlDocument xml = new XmlDocument();
@@ -757,7 +757,7 @@ namespace BELLEBEX
                 try
                 {
                     xml.LoadXml(CustomData);
-                    this.pi = this.pj.Unread;
+                    this.unread = this.p2pTeam.Unread;
                     // LoadNetworkCustomData rethrows after removing the share, so that path ends
                     // in the catch below and returns false.
                     returnValue = this.LoadNetworkCustomData(xml);
@@ -769,10 +769,10 @@ namespace BELLEBEX
                 }
                 return returnValue;
             }
-            else if (this.pj == null || CustomData == String.Empty)
+            else if (this.p2pTeam == null || CustomData == String.Empty)
             {
-                RemoveAndNotifyUser("ShareFolder Status changed to Available because the team or CustomData is null for FolderId:" + this.ov + " Will try to recover and continue to use the ShareFolder");
-                SyncInfo.Instance.InfoLog.Write("LoadNetworkInfoFromTeam failed because either team or the customdata is null for FolderId:" + this.ov + " Will try to recover and continue to use the ShareFolder", true);
+                RemoveAndNotifyUser("ShareFolder Status changed to Available because the team or CustomData is null for FolderId:" + this.networkID + " Will try to recover and continue to use the ShareFolder");
+                SyncInfo.Instance.InfoLog.Write("LoadNetworkInfoFromTeam failed because either team or the customdata is null for FolderId:" + this.networkID + " Will try to recover and continue to use the ShareFolder", true);
                 return false;
             }
             return true;
@@ -784,28 +784,28 @@ namespace BELLEBEX
         public void ReadAllPeerInfo()
         {
             // An invitation that has not been accepted has no team members to read.
-            if (this.ot == NetworkStatus.Available)
+            if (this.networkStatus == NetworkStatus.Available)
             {
                 return;
             }
 
             P2PProcessor.IP2PProcessor p2pProcessor = SyncInfo.Instance.P2PProcessor;
-            this.pj = p2pProcessor.GetTeam(this.pk);
+            this.p2pTeam = p2pProcessor.GetTeam(this.pk);
 
-            if (this.pj != null)
+            if (this.p2pTeam != null)
             {
                 // Peers are collected in a new list and swapped in at the end, so readers of Peers
                 // never see a half-built list. The mobile and non-mobile lists, by contrast, are
                 // cleared and refilled in place.
                 ArrayList peerList = new ArrayList();	//always access through this.Peers
-                this.pf.Clear();	//Always access through this.MobilePeers
-                this.pg.Clear();	//Always access through this.NotMobilePeers
+                this.mobilePeers.Clear();	//Always access through this.MobilePeers
+                this.notMobilePeers.Clear();	//Always access through this.NotMobilePeers
 
-                ArrayList peers = p2pProcessor.GetPeersOfTeam(this.pj);
+                ArrayList peers = p2pProcessor.GetPeersOfTeam(this.p2pTeam);
 
                 foreach (P2PProcessor.Peer peer in peers)
                 {
-                    SNNetworkPeer user = new SNNetworkPeer(this.pj, peer);
+                    SNNetworkPeer user = new SNNetworkPeer(this.p2pTeam, peer);
 
                     //Updates the user properties if no license info available
                     if (user.Role == Role.Invitee)
@@ -829,21 +829,21 @@ namespace BELLEBEX
                     // NotMobilePeers.
                     if (user.PeerID.StartsWith("{") && user.PeerID.EndsWith("}"))
                     {
-                        lock (this.pf.SyncRoot)
+                        lock (this.mobilePeers.SyncRoot)
                         {
-                            this.pf.Add(user);
+                            this.mobilePeers.Add(user);
                         }
                     }
                     else
                     {
-                        lock (this.pg.SyncRoot)
+                        lock (this.notMobilePeers.SyncRoot)
                         {
-                            this.pg.Add(user);
+                            this.notMobilePeers.Add(user);
                         }
                     }
                 }
 
-                SyncInfo.Instance.InfoLog.WriteTrace("ReadAllPeerInfo had " + peerList.Count + " peers, " + this.pf.Count + " mobile, " + this.pg.Count + " not mobile", false);
+                SyncInfo.Instance.InfoLog.WriteTrace("ReadAllPeerInfo had " + peerList.Count + " peers, " + this.mobilePeers.Count + " mobile, " + this.notMobilePeers.Count + " not mobile", false);
 
                 // if first query for this peer's license failed, and has limited as default, update the license again.
                 foreach (SNNetworkPeer user in peerList)
@@ -882,9 +882,9 @@ namespace BELLEBEX
                     }
                 }
 
-                lock (this.pe)
+                lock (this.networkPeers)
                 {
-                    this.pe = peerList;
+                    this.networkPeers = peerList;
                 }
             }
         }
@@ -897,16 +897,16 @@ namespace BELLEBEX
         [CLSCompliant(false)]
         public void ReadPeerInfoByP2PPeerID(SNNetworkPeer peer, Boolean online)
         {
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
 
-            if (this.pj == null)
+            if (this.p2pTeam == null)
             {
                 return;
             }
 
             ulong peerId = peer.P2PPeerID;
             SNNetworkPeer currentPeer = null;
-            ArrayList peers = SyncInfo.Instance.P2PProcessor.GetPeersOfTeam(this.pj);
+            ArrayList peers = SyncInfo.Instance.P2PProcessor.GetPeersOfTeam(this.p2pTeam);
 
             foreach (P2PProcessor.Peer p2pPeer in peers)
             {
@@ -914,14 +914,14 @@ namespace BELLEBEX
                 {
                     // When the peer's custom data is unchanged, the existing object is reused with
                     // only its online state updated, which skips rebuilding and the role rules.
-                    if ((peer.LastCustomData != String.Empty) && (peer.LastCustomData == p2pPeer.GetCustomData(this.pj.UniqueId)))
+                    if ((peer.LastCustomData != String.Empty) && (peer.LastCustomData == p2pPeer.GetCustomData(this.p2pTeam.UniqueId)))
                     {
                         currentPeer = peer;
                         currentPeer.OnlineState = online;
                     }
                     else
                     {
-                        currentPeer = new SNNetworkPeer(this.pj, p2pPeer);
+                        currentPeer = new SNNetworkPeer(this.p2pTeam, p2pPeer);
                         if (currentPeer.Role == Role.Invitee)
                         {
                             if (this.ow.ToLower() == currentPeer.UserEmail.ToLower())
@@ -955,7 +955,7 @@ namespace BELLEBEX
                                 {
                                     // Role resolution here compares against the current Peers
                                     // list, not a freshly read one.
-                                    SetPeerRolesAfterLocalInviteeAccept(currentPeer, this.pe);
+                                    SetPeerRolesAfterLocalInviteeAccept(currentPeer, this.networkPeers);
                                 }
                             }
                         }
@@ -973,15 +973,15 @@ namespace BELLEBEX
             {
                 // The peer is replaced in its existing slot so list order is kept. A peer not
                 // already in Peers is not added.
-                for (int i = 0; i < this.pe.Count; ++i)
+                for (int i = 0; i < this.networkPeers.Count; ++i)
                 {
-                    SNNetworkPeer test = (SNNetworkPeer)this.pe[i];
+                    SNNetworkPeer test = (SNNetworkPeer)this.networkPeers[i];
                     if (test.P2PPeerID == currentPeer.P2PPeerID)
                     {
-                        lock (this.pe)
+                        lock (this.networkPeers)
                         {
-                            this.pe.RemoveAt(i);
-                            this.pe.Insert(i, currentPeer);
+                            this.networkPeers.RemoveAt(i);
+                            this.networkPeers.Insert(i, currentPeer);
                         }
                     }
                 }
@@ -995,14 +995,14 @@ namespace BELLEBEX
         {
             // The team is fetched again because the held reference may be stale. With no team the
             // custom data is left as it was.
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(pk);
-            if (this.pj == null)
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(pk);
+            if (this.p2pTeam == null)
             {
                 return;
             }
 
             string CustomData = CreateTeamCustomData();
-            this.pj.SetCustomData(CustomData);
+            this.p2pTeam.SetCustomData(CustomData);
         }
 
         /// <summary>
@@ -1070,7 +1070,7 @@ namespace BELLEBEX
         /// <returns>The peer, or null if not found</returns>
         public SNNetworkPeer GetPeerByName(String email, String userName, String peerName)
         {
-            foreach (SNNetworkPeer peer in this.pe)
+            foreach (SNNetworkPeer peer in this.networkPeers)
             {
                 // The email match ignores case, but user name and peer name must match exactly.
                 if ((peer.UserEmail.ToLower() == email.ToLower()) &&
@@ -1094,7 +1094,7 @@ namespace BELLEBEX
             Role role = Role.Invitee;
             // Members, manager flag and role are reported only for a sharing network. An
             // invitation reports the role read from its custom data and an empty member list.
-            if (this.ot == NetworkStatus.Sharing)
+            if (this.networkStatus == NetworkStatus.Sharing)
             {
                 if (this.Peers != null)
                 {
@@ -1119,22 +1119,22 @@ namespace BELLEBEX
             {
                 // Before acceptance the role comes from the invitation's custom data, and it is
                 // Invitee when that data is absent or unreadable.
-                role = pp;
+                role = invitationRole;
             }
-            return new GuiCacheNetwork(this.ou, 
-                                this.ov, 
-                                this.os, 
-                                this.ot,
+            return new GuiCacheNetwork(this.networkName, 
+                                this.networkID, 
+                                this.networkType, 
+                                this.networkStatus,
                                 bIsManager, 
                                 peers, 
-                                this.pd, 
-                                this.pm, 
-                                this.pi, 
+                                this.fileSharingPath, 
+                                this.invitingUserName, 
+                                this.unread, 
                                 role, 
-                                this.pq, 
-                                this.pr, 
-                                this.ps, 
-                                this.pt);
+                                this.quotaSize, 
+                                this.currentSize, 
+                                this.quotaWarningPercent, 
+                                this.quotaExceededAction);
         }
 
         /// <summary>
@@ -1143,15 +1143,15 @@ namespace BELLEBEX
         /// <param name="peer">A peer of the user to remove</param>
         public void RemoveUser(SNNetworkPeer peer)
         {
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
-            if (this.pj != null)
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            if (this.p2pTeam != null)
             {
                 if (!SyncInfo.Instance.P2PConnected(LogErrors: true))
                 {
                     return;
                 }
-                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork->SCNRemoveUser(" + this.pj.ToString() + "," + peer.UserEmail + ")", false);
-                if (!SyncInfo.Instance.P2PProcessor.SCNRemoveUser(this.pj, peer.UserEmail))
+                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork->SCNRemoveUser(" + this.p2pTeam.ToString() + "," + peer.UserEmail + ")", false);
+                if (!SyncInfo.Instance.P2PProcessor.SCNRemoveUser(this.p2pTeam, peer.UserEmail))
                 {
                     SyncInfo.Instance.P2PState.HandleError(SyncInfo.Instance.P2PProcessor.Error, false, false);
                     SyncInfo.Instance.InfoLog.WriteTrace("Failed to remove user:" + SyncInfo.Instance.P2PProcessor.ErrorDescription, false);
@@ -1168,7 +1168,7 @@ namespace BELLEBEX
             }
             else
             {
-                SyncInfo.Instance.InfoLog.Write("No team found for sharefolder: " + this.ou, false);
+                SyncInfo.Instance.InfoLog.Write("No team found for sharefolder: " + this.networkName, false);
             }
         }
 
@@ -1178,17 +1178,17 @@ namespace BELLEBEX
         /// <returns>Always true</returns>
         public Boolean Remove()
         {
-            SyncInfo.Instance.InfoLog.WriteTrace("Removing sharefolder: " + this.ou + " FolderId:" + this.ov, false);
+            SyncInfo.Instance.InfoLog.WriteTrace("Removing sharefolder: " + this.networkName + " FolderId:" + this.networkID, false);
             // A missing or never-set path is skipped. Failures are only logged, so the method
             // always returns true.
-            if (this.po != String.Empty && File.Exists(this.po))
+            if (this.privateFilePath != String.Empty && File.Exists(this.privateFilePath))
             {
-                SyncInfo.Instance.InfoLog.Write("Deleting private sharefolder file: " + this.po, false);
+                SyncInfo.Instance.InfoLog.Write("Deleting private sharefolder file: " + this.privateFilePath, false);
                 try
                 {
-                    if (!FileIO.DeleteFileComplete(this.po))
+                    if (!FileIO.DeleteFileComplete(this.privateFilePath))
                     {
-                        SyncInfo.Instance.InfoLog.Write("Failed to delete private sharefolder file: " + this.po, true);
+                        SyncInfo.Instance.InfoLog.Write("Failed to delete private sharefolder file: " + this.privateFilePath, true);
                     }
                     else
                     {
@@ -1209,16 +1209,16 @@ namespace BELLEBEX
         /// <param name="peer">The peer to remove</param>
         public void RemovePeer(SNNetworkPeer peer)
         {
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
             // A null peer is reported the same way as a missing team.
-            if (peer != null && this.pj != null)
+            if (peer != null && this.p2pTeam != null)
             {
                 if (!SyncInfo.Instance.P2PConnected(LogErrors: true))
                 {
                     return;
                 }
-                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork->SCNRemovePeer(" + this.pj.ToString() + "," + peer.ToString() + ")", false);
-                if (!SyncInfo.Instance.P2PProcessor.SCNRemovePeer(this.pj, peer.P2PPeerID))
+                SyncInfo.Instance.InfoLog.WriteTrace("FSNetwork->SCNRemovePeer(" + this.p2pTeam.ToString() + "," + peer.ToString() + ")", false);
+                if (!SyncInfo.Instance.P2PProcessor.SCNRemovePeer(this.p2pTeam, peer.P2PPeerID))
                 {
                     SyncInfo.Instance.P2PState.HandleError(SyncInfo.Instance.P2PProcessor.Error, false, false);
                     SyncInfo.Instance.InfoLog.WriteTrace("Failed to remove peer:" + SyncInfo.Instance.P2PProcessor.ErrorDescription, false);
@@ -1227,7 +1227,7 @@ namespace BELLEBEX
                 SyncInfo.Instance.InfoLog.WriteTrace("Peer removed", false);
                 return;
             }
-            SyncInfo.Instance.InfoLog.Write("No team found for sharefolder: " + this.ou, false);
+            SyncInfo.Instance.InfoLog.Write("No team found for sharefolder: " + this.networkName, false);
         }
 
         /// <summary>
@@ -1237,17 +1237,17 @@ namespace BELLEBEX
         public void WriteNetworkAndPeerInfo(string path)
         {
             string customData = String.Empty;
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
             // A joined network takes its custom data from the team, and an invitation takes it
             // from the received invitation. Either one missing means no files are written.
-            if (this.ot != NetworkStatus.Available)
+            if (this.networkStatus != NetworkStatus.Available)
             {
-                if (this.pj == null)
+                if (this.p2pTeam == null)
                 {
                     SyncInfo.Instance.InfoLog.Write("WriteNetworkAndPeerInfo : team not found", true);
                     return;
                 }
-                customData = this.pj.CustomData;
+                customData = this.p2pTeam.CustomData;
             }
             else
             {
@@ -1264,13 +1264,13 @@ namespace BELLEBEX
             {
                 // The network file is named after the network ID and each peer file after its peer
                 // ID, for example "<ID>.xml" and "<PeerID>.peer.xml".
-                using (StreamWriter writer = new StreamWriter(path + Path.DirectorySeparatorChar.ToString() + this.ov + ".xml"))
+                using (StreamWriter writer = new StreamWriter(path + Path.DirectorySeparatorChar.ToString() + this.networkID + ".xml"))
                 {
                     writer.Write(customData);
                 }
             }
 
-            foreach (SNNetworkPeer peer in this.pe)
+            foreach (SNNetworkPeer peer in this.networkPeers)
             {
                 peer.WritePeerInfoToFile(this.pk, path + Path.DirectorySeparatorChar.ToString() + peer.PeerID + ".peer.xml");
             }
@@ -1283,7 +1283,7 @@ namespace BELLEBEX
         /// <returns>The peer, or null if not found</returns>
         public SNNetworkPeer GetPeerById(string peerId)
         {
-            foreach (SNNetworkPeer peer in this.pe)
+            foreach (SNNetworkPeer peer in this.networkPeers)
             {
                 if (peer.PeerID == peerId)
                 {
@@ -1318,14 +1318,14 @@ namespace BELLEBEX
         public void StopSyncing()
         {
             // Folder watching applies only to a joined team that is sharing.
-            if ((this.pk == 0) || (this.ot != NetworkStatus.Sharing))
+            if ((this.pk == 0) || (this.networkStatus != NetworkStatus.Sharing))
             {
                 return;
             }
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
-            if (this.pj != null)
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            if (this.p2pTeam != null)
             {
-                this.pj.WatchFolder = false;
+                this.p2pTeam.WatchFolder = false;
             }
         }
 
@@ -1334,14 +1334,14 @@ namespace BELLEBEX
         /// </summary>
         public void RestartSyncing()
         {
-            if ((this.pk == 0) || (this.ot != NetworkStatus.Sharing))
+            if ((this.pk == 0) || (this.networkStatus != NetworkStatus.Sharing))
             {
                 return;
             }
-            this.pj = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
-            if (this.pj != null)
+            this.p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(this.pk);
+            if (this.p2pTeam != null)
             {
-                this.pj.WatchFolder = true;
+                this.p2pTeam.WatchFolder = true;
             }
         }
 
@@ -1351,7 +1351,7 @@ namespace BELLEBEX
         public Boolean MarkRead()
         {
             // Uses the held team reference without refetching it.
-            return this.pj.MarkRead();
+            return this.p2pTeam.MarkRead();
         }
 
         /// <summary>
@@ -1359,7 +1359,7 @@ namespace BELLEBEX
         /// </summary>
         public Boolean MarkUnread()
         {
-            return this.pj.MarkUnread();
+            return this.p2pTeam.MarkUnread();
         }
 
         /// <summary>
@@ -1451,9 +1451,9 @@ namespace BELLEBEX
                 // A null team throws when the limits are set, which the catch turns into false.
                 // The new values stay in memory but are not written to the private file.
                 Team team = SyncInfo.Instance.P2PProcessor.GetTeam(curSFNetwork.P2PTeamID);
-                curSFNetwork.pq = oCurNetwork.QuotaSize;
-                curSFNetwork.ps = oCurNetwork.QuotaWarningLimit;
-                curSFNetwork.pt = oCurNetwork.QuotaSizeExceededAction;
+                curSFNetwork.quotaSize = oCurNetwork.QuotaSize;
+                curSFNetwork.quotaWarningPercent = oCurNetwork.QuotaWarningLimit;
+                curSFNetwork.quotaExceededAction = oCurNetwork.QuotaSizeExceededAction;
                 // These read the properties, which return the values just assigned above.
                 team.SetNetworkSizeLimit(Convert.ToUInt64(curSFNetwork.quotaSizeLimit));
                 team.SetNetworkPercentWarning(Convert.ToUInt32(curSFNetwork.quotaWarningLimit));
@@ -1497,30 +1497,30 @@ namespace BELLEBEX
             XmlElement root = xml.CreateElement("FSNetwork");
             // The "D" format stores type and status as numbers. Enum.Parse in
             // CheckPrivateSharedFile accepts the numeric strings.
-            XmlIO.AddParam(root, "Type", this.os.ToString("D"));
-            XmlIO.AddParam(root, "Status", this.ot.ToString("D"));
-            XmlIO.AddParam(root, "Name", this.ou);
-            XmlIO.AddParam(root, "ID", this.ov);
+            XmlIO.AddParam(root, "Type", this.networkType.ToString("D"));
+            XmlIO.AddParam(root, "Status", this.networkStatus.ToString("D"));
+            XmlIO.AddParam(root, "Name", this.networkName);
+            XmlIO.AddParam(root, "ID", this.networkID);
             XmlIO.AddParam(root, "TeamID", this.pk.ToString());
-            XmlIO.AddParam(root, "QuotaSize", this.pq.ToString());
-            XmlIO.AddParam(root, "CurrentSize", this.pr.ToString());
-            XmlIO.AddParam(root, "QuotaWarning", this.ps.ToString());
+            XmlIO.AddParam(root, "QuotaSize", this.quotaSize.ToString());
+            XmlIO.AddParam(root, "CurrentSize", this.currentSize.ToString());
+            XmlIO.AddParam(root, "QuotaWarning", this.quotaWarningPercent.ToString());
             // The oversize action is stored by name, unlike type and status.
-            XmlIO.AddParam(root, "OversizeAction", this.pt.ToString());
+            XmlIO.AddParam(root, "OversizeAction", this.quotaExceededAction.ToString());
             // The folder is stored only once a network is joined, and the outgoing invitation list
             // only while sharing.
-            if (this.ot != NetworkStatus.Available)
+            if (this.networkStatus != NetworkStatus.Available)
             {
-                XmlIO.AddParam(root, "Folder", this.pd);
+                XmlIO.AddParam(root, "Folder", this.fileSharingPath);
             }
-            if (this.ot == NetworkStatus.Sharing)
+            if (this.networkStatus == NetworkStatus.Sharing)
             {
-                if (this.ph == null)
+                if (this.outgoingInvitations == null)
                 {
-                    this.ph = new ArrayList();
+                    this.outgoingInvitations = new ArrayList();
                 }
                 XmlElement invitations = xml.CreateElement("Invitations");
-                foreach (InvitationOutgoing inv in this.ph)
+                foreach (InvitationOutgoing inv in this.outgoingInvitations)
                 {
                     inv.AppendToXml(invitations);
                 }
@@ -1533,9 +1533,9 @@ namespace BELLEBEX
                 // Waits for the file to be unlocked before saving, with 5 passed as the limit.
                 // Save errors are logged and not thrown, so callers cannot tell whether the file
                 // was written.
-                FileIO.WaitForUnlockWrite(this.po, 5);
-                xml.Save(this.po);
-                SyncInfo.Instance.InfoLog.WriteTrace("Private sharefolder file written: " + this.po, false);
+                FileIO.WaitForUnlockWrite(this.privateFilePath, 5);
+                xml.Save(this.privateFilePath);
+                SyncInfo.Instance.InfoLog.WriteTrace("Private sharefolder file written: " + this.privateFilePath, false);
             }
             catch (Exception e)
             {
@@ -1553,11 +1553,11 @@ namespace BELLEBEX
         private Boolean LoadedData()
         {
             string missing = String.Empty;
-            if (this.ov == String.Empty)
+            if (this.networkID == String.Empty)
             {
                 missing = missing + "NetworkID ";
             }
-            if (this.ou == String.Empty)
+            if (this.networkName == String.Empty)
             {
                 missing += "NetworkName ";
             }
@@ -1565,31 +1565,31 @@ namespace BELLEBEX
             {
                 missing += "ManagerEMail ";
             }
-            if (this.ox == String.Empty)
+            if (this.managerUserName == String.Empty)
             {
                 missing += "ManagerUserName ";
             }
-            if (this.oy == String.Empty)
+            if (this.managerUserID == String.Empty)
             {
                 missing += "ManagerUserID ";
             }
-            if (this.oz == String.Empty)
+            if (this.managerPeerName == String.Empty)
             {
                 missing += "ManagerPeerName ";
             }
-            if (this.pa == String.Empty)
+            if (this.managerPeerID == String.Empty)
             {
                 missing += "ManagerPeerID ";
             }
             // Folder, peers, local peer and team are only required once the network has left the
             // Available state. An invitation needs the network and manager fields alone.
-            if (this.ot != NetworkStatus.Available)
+            if (this.networkStatus != NetworkStatus.Available)
             {
-                if (this.pd == String.Empty)
+                if (this.fileSharingPath == String.Empty)
                 {
                     missing += "FileSharingPath ";
                 }
-                if (this.pe == null)
+                if (this.networkPeers == null)
                 {
                     missing += "Peers ";
                 }
@@ -1597,7 +1597,7 @@ namespace BELLEBEX
                 {
                     missing += "ThisPeer ";
                 }
-                if (this.pj == null)
+                if (this.p2pTeam == null)
                 {
                     missing += "P2PTeam ";
                 }
@@ -1619,7 +1619,7 @@ namespace BELLEBEX
             xml.XmlResolver = null;
             try
             {
-                xml.LoadXml(this.pl.CustomData);
+                xml.LoadXml(this.receivedInvitation.CustomData);
                 XmlNode node = xml.SelectSingleNode("/Invitation");
                 if (node != null)
                 {
@@ -1654,22 +1654,22 @@ namespace BELLEBEX
             xml.XmlResolver = null;
             Boolean result = false;
 
-            if (!File.Exists(this.po))
+            if (!File.Exists(this.privateFilePath))
             {
-                SyncInfo.Instance.InfoLog.WriteTrace("Private sharefolder file for " + this.ou + " not found", false);
+                SyncInfo.Instance.InfoLog.WriteTrace("Private sharefolder file for " + this.networkName + " not found", false);
                 return false;
             }
 
             // Waits for a read lock, with 5 passed as the limit.
-            if (!FileIO.WaitForUnlockRead(this.po, 5))
+            if (!FileIO.WaitForUnlockRead(this.privateFilePath, 5))
             {
-                SyncInfo.Instance.InfoLog.WriteTrace("Unable to read private sharefolder file: " + this.po, false);
+                SyncInfo.Instance.InfoLog.WriteTrace("Unable to read private sharefolder file: " + this.privateFilePath, false);
                 return result;
             }
 
             try
             {
-                xml.Load(this.po);
+                xml.Load(this.privateFilePath);
             }
             catch
             {
@@ -1677,23 +1677,23 @@ namespace BELLEBEX
             }
 
             string type = xml.SelectSingleNode("/FSNetwork/data[@name='Type']").Attributes.GetNamedItem("value").Value.ToString();
-            this.os = (NetworkType)Enum.Parse(typeof(NetworkType), type);
+            this.networkType = (NetworkType)Enum.Parse(typeof(NetworkType), type);
             string status = xml.SelectSingleNode("/FSNetwork/data[@name='Status']").Attributes.GetNamedItem("value").Value.ToString();
-            this.ot = (NetworkStatus)Enum.Parse(typeof(NetworkStatus), status);
-            this.ov = xml.SelectSingleNode("/FSNetwork/data[@name='ID']").Attributes.GetNamedItem("value").Value.ToString();
-            this.ou = xml.SelectSingleNode("/FSNetwork/data[@name='Name']").Attributes.GetNamedItem("value").Value.ToString();
-            if (this.ot == NetworkStatus.Sharing)
+            this.networkStatus = (NetworkStatus)Enum.Parse(typeof(NetworkStatus), status);
+            this.networkID = xml.SelectSingleNode("/FSNetwork/data[@name='ID']").Attributes.GetNamedItem("value").Value.ToString();
+            this.networkName = xml.SelectSingleNode("/FSNetwork/data[@name='Name']").Attributes.GetNamedItem("value").Value.ToString();
+            if (this.networkStatus == NetworkStatus.Sharing)
             {
                 // The outgoing invitation list is rebuilt from the file only for a sharing
                 // network. Otherwise it keeps whatever it held before.
-                this.ph = new ArrayList();
+                this.outgoingInvitations = new ArrayList();
                 XmlNode invitations = xml.SelectSingleNode("/FSNetwork/Invitations");
                 if (invitations != null)
                 {
                     foreach (XmlNode node in invitations.ChildNodes)
                     {
                         InvitationOutgoing inv = new InvitationOutgoing(node);
-                        this.ph.Add(inv);
+                        this.outgoingInvitations.Add(inv);
                     }
                 }
             }
@@ -1782,18 +1782,18 @@ namespace BELLEBEX
         {
             XmlElement root = xml.CreateElement("TeamInfo");
             // Type is written here by name, while the private file stores it as a number.
-            XmlIO.AddParam(root, "Type", this.os.ToString());
-            XmlIO.AddParam(root, "ID", this.ov);
-            XmlIO.AddParam(root, "Name", this.ou);
-            XmlIO.AddParam(root, "ManagerPeerID", this.pa);
-            XmlIO.AddParam(root, "ManagerPeerName", this.oz);
-            XmlIO.AddParam(root, "ManagerUserID", this.oy);
-            XmlIO.AddParam(root, "ManagerUserName", this.ox);
+            XmlIO.AddParam(root, "Type", this.networkType.ToString());
+            XmlIO.AddParam(root, "ID", this.networkID);
+            XmlIO.AddParam(root, "Name", this.networkName);
+            XmlIO.AddParam(root, "ManagerPeerID", this.managerPeerID);
+            XmlIO.AddParam(root, "ManagerPeerName", this.managerPeerName);
+            XmlIO.AddParam(root, "ManagerUserID", this.managerUserID);
+            XmlIO.AddParam(root, "ManagerUserName", this.managerUserName);
             XmlIO.AddParam(root, "ManagerEmail", this.ow);
-            XmlIO.AddParam(root, "QuotaSize", this.pq.ToString());
-            XmlIO.AddParam(root, "CurrentSize", this.pr.ToString());
-            XmlIO.AddParam(root, "QuotaWarning", this.ps.ToString());
-            XmlIO.AddParam(root, "OversizeAction", this.pt.ToString());
+            XmlIO.AddParam(root, "QuotaSize", this.quotaSize.ToString());
+            XmlIO.AddParam(root, "CurrentSize", this.currentSize.ToString());
+            XmlIO.AddParam(root, "QuotaWarning", this.quotaWarningPercent.ToString());
+            XmlIO.AddParam(root, "OversizeAction", this.quotaExceededAction.ToString());
             xml.AppendChild(root);
         }
 
@@ -1803,15 +1803,15 @@ namespace BELLEBEX
         private Boolean LoadNetworkInfoFromInvitation()
         {
             string teamCustomData = String.Empty;
-            this.pd = String.Empty;
+            this.fileSharingPath = String.Empty;
 
-            if (this.pl == null)
+            if (this.receivedInvitation == null)
             {
                 SyncInfo.Instance.InfoLog.Write("No invitation found for: " + this.P2PTeamName, false);
             }
             else
             {
-                teamCustomData = this.pl.TeamCustomData;
+                teamCustomData = this.receivedInvitation.TeamCustomData;
             }
 
             Boolean result;
@@ -1821,14 +1821,14 @@ namespace BELLEBEX
                 xml.XmlResolver = null;
                 try
                 {
-                    this.pp = Role.Invitee;
-                    this.pn = String.Empty;
-                    if ((this.pl.CustomData != null) && (this.pl.CustomData != String.Empty))
+                    this.invitationRole = Role.Invitee;
+                    this.invitedEmailAddress = String.Empty;
+                    if ((this.receivedInvitation.CustomData != null) && (this.receivedInvitation.CustomData != String.Empty))
                     {
                         // The invitation role and the invited email are read into fields so that
                         // ToGUIObject and InvitedEmail can report them before the invitation is
                         // accepted.
-                        GetP2PInfoFromInviteCustomData(ref this.pp, ref this.pn);
+                        GetP2PInfoFromInviteCustomData(ref this.invitationRole, ref this.invitedEmailAddress);
                     }
                     xml.LoadXml(teamCustomData);
                     result = this.LoadNetworkCustomData(xml);
@@ -1841,14 +1841,14 @@ namespace BELLEBEX
             }
             else
             {
-                if (this.pl == null)
+                if (this.receivedInvitation == null)
                 {
                     SyncInfo.Instance.InfoLog.Write("LoadNetworkInfoFromInvitation : invitation is null", true);
                     return false;
                 }
-                SyncInfo.Instance.InfoLog.Write("Invitation " + this.pl.TeamName + " has no team custom data, rejecting it", true);
-                SyncInfo.Instance.P2PProcessor.SCNRejectInvitation(this.pl);
-                this.pl = null;
+                SyncInfo.Instance.InfoLog.Write("Invitation " + this.receivedInvitation.TeamName + " has no team custom data, rejecting it", true);
+                SyncInfo.Instance.P2PProcessor.SCNRejectInvitation(this.receivedInvitation);
+                this.receivedInvitation = null;
                 return false;
             }
             return result;
@@ -1863,44 +1863,44 @@ namespace BELLEBEX
             {
                 // ID, name and all manager fields are required; a missing node throws, the share
                 // is removed, and the exception is rethrown.
-                this.ov = xml.SelectSingleNode("/TeamInfo/data[@name='ID']").Attributes.GetNamedItem("value").Value.ToString();
-                this.ou = xml.SelectSingleNode("/TeamInfo/data[@name='Name']").Attributes.GetNamedItem("value").Value.ToString();
-                this.pa = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerPeerID']").Attributes.GetNamedItem("value").Value.ToString();
-                this.oz = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerPeerName']").Attributes.GetNamedItem("value").Value.ToString();
-                this.oy = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerUserID']").Attributes.GetNamedItem("value").Value.ToString();
-                this.ox = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerUserName']").Attributes.GetNamedItem("value").Value.ToString();
+                this.networkID = xml.SelectSingleNode("/TeamInfo/data[@name='ID']").Attributes.GetNamedItem("value").Value.ToString();
+                this.networkName = xml.SelectSingleNode("/TeamInfo/data[@name='Name']").Attributes.GetNamedItem("value").Value.ToString();
+                this.managerPeerID = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerPeerID']").Attributes.GetNamedItem("value").Value.ToString();
+                this.managerPeerName = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerPeerName']").Attributes.GetNamedItem("value").Value.ToString();
+                this.managerUserID = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerUserID']").Attributes.GetNamedItem("value").Value.ToString();
+                this.managerUserName = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerUserName']").Attributes.GetNamedItem("value").Value.ToString();
                 this.ow = xml.SelectSingleNode("/TeamInfo/data[@name='ManagerEmail']").Attributes.GetNamedItem("value").Value.ToString();
                 // The quota nodes are optional, so values set earlier from the team or invitation
                 // stay when a node is missing.
                 if (xml.SelectSingleNode("/TeamInfo/data[@name='QuotaSize']") != null)
                 {
-                    this.pq = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/data[@name='QuotaSize']").Attributes.GetNamedItem("value").Value.ToString());
+                    this.quotaSize = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/data[@name='QuotaSize']").Attributes.GetNamedItem("value").Value.ToString());
                 }
                 if (xml.SelectSingleNode("/TeamInfo/data[@name='CurrentSize']") != null)
                 {
-                    this.pr = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/data[@name='CurrentSize']").Attributes.GetNamedItem("value").Value.ToString());
+                    this.currentSize = Convert.ToInt64(xml.SelectSingleNode("/TeamInfo/data[@name='CurrentSize']").Attributes.GetNamedItem("value").Value.ToString());
                 }
                 if (xml.SelectSingleNode("/TeamInfo/data[@name='QuotaWarning']") != null)
                 {
-                    this.ps = Convert.ToInt32(xml.SelectSingleNode("/TeamInfo/data[@name='QuotaWarning']").Attributes.GetNamedItem("value").Value.ToString());
+                    this.quotaWarningPercent = Convert.ToInt32(xml.SelectSingleNode("/TeamInfo/data[@name='QuotaWarning']").Attributes.GetNamedItem("value").Value.ToString());
                 }
                 if (xml.SelectSingleNode("/TeamInfo/data[@name='OversizeAction']") != null)
                 {
                     string oversizeAction = xml.SelectSingleNode("/TeamInfo/data[@name='OversizeAction']").Attributes.GetNamedItem("value").Value.ToString();
                     if (oversizeAction == "VersionBackup")
                     {
-                        this.pt = QuotaSizeLimitExceededAction.VersionBackup;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.VersionBackup;
                     }
                     else
                     {
-                        this.pt = QuotaSizeLimitExceededAction.UnShare;
+                        this.quotaExceededAction = QuotaSizeLimitExceededAction.UnShare;
                     }
                 }
                 return true;
             }
             catch (Exception e)
             {
-                RemoveAndNotifyUser("Unable to load the custom data of ShareFolder Name:" + this.ou + " FolderId:" + this.ov + ".");
+                RemoveAndNotifyUser("Unable to load the custom data of ShareFolder Name:" + this.networkName + " FolderId:" + this.networkID + ".");
                 SyncInfo.Instance.InfoLog.Write("LoadNetworkCustomData failed", true);
                 throw e;
             }
@@ -1915,13 +1915,13 @@ namespace BELLEBEX
             SyncInfo.Instance.InfoLog.Write("RemoveAndNotifyUser", true);
             // An invitation is declined and a joined share is left. The notification is always
             // shown, but the share is removed from the list only when that step succeeded.
-            if (this.ot == NetworkStatus.Available)
+            if (this.networkStatus == NetworkStatus.Available)
             {
-                if (this.pl != null)
+                if (this.receivedInvitation != null)
                 {
-                    SyncInfo.Instance.InfoLog.Write("Declining invitation " + this.pl.TeamName + " because its data is invalid", true);
+                    SyncInfo.Instance.InfoLog.Write("Declining invitation " + this.receivedInvitation.TeamName + " because its data is invalid", true);
                     removed = DeclineInvitation();
-                    this.pl = null;
+                    this.receivedInvitation = null;
                 }
             }
             else
@@ -1931,10 +1931,10 @@ namespace BELLEBEX
 
             string message = SyncInfo.Instance.Language.TransMsg(LanguageKeys.ShareFolderRemoved);
             SyncInfo.Instance.ShowUserNotification(message);
-            SyncInfo.Instance.InfoLog.Write("Sharefolder removed: " + reason + " FolderId:" + this.ov, false);
+            SyncInfo.Instance.InfoLog.Write("Sharefolder removed: " + reason + " FolderId:" + this.networkID, false);
             if (removed)
             {
-                SyncInfo.Instance.RemoveFSNetworkFromList(this.ov, true);
+                SyncInfo.Instance.RemoveFSNetworkFromList(this.networkID, true);
             }
         }
 
@@ -1945,7 +1945,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.os;
+                return this.networkType;
             }
         }
 
@@ -1953,7 +1953,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.ot;
+                return this.networkStatus;
             }
         }
 
@@ -1961,7 +1961,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.ou;
+                return this.networkName;
             }
         }
 
@@ -1969,7 +1969,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.ov;
+                return this.networkID;
             }
         }
 
@@ -1977,7 +1977,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pi;
+                return this.unread;
             }
         }
 
@@ -1993,7 +1993,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.ox;
+                return this.managerUserName;
             }
         }
 
@@ -2001,7 +2001,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.oy;
+                return this.managerUserID;
             }
         }
 
@@ -2009,7 +2009,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pa;
+                return this.managerPeerID;
             }
         }
 
@@ -2025,7 +2025,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pb;
+                return this.loaded;
             }
         }
 
@@ -2033,7 +2033,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pd;
+                return this.fileSharingPath;
             }
         }
 
@@ -2041,7 +2041,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pe;
+                return this.networkPeers;
             }
         }
 
@@ -2049,7 +2049,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pf;
+                return this.mobilePeers;
             }
         }
 
@@ -2057,7 +2057,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pg;
+                return this.notMobilePeers;
             }
         }
 
@@ -2065,7 +2065,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.ph;
+                return this.outgoingInvitations;
             }
         }
 
@@ -2074,7 +2074,7 @@ namespace BELLEBEX
         {
             set
             {
-                this.pj = value;
+                this.p2pTeam = value;
             }
         }
 
@@ -2082,16 +2082,16 @@ namespace BELLEBEX
         {
             get
             {
-                if (this.pj != null)
+                if (this.p2pTeam != null)
                 {
-                    return this.pj.Name;
+                    return this.p2pTeam.Name;
                 }
                 else
                 {
                     // Without a team object the name is rebuilt as "name-ID", for example "Docs"
                     // and "1a2b" give "Docs-1a2b", matching the name given to the team at
                     // creation.
-                    return this.ou + "-" + this.ov;
+                    return this.networkName + "-" + this.networkID;
                 }
             }
         }
@@ -2113,7 +2113,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pq;
+                return this.quotaSize;
             }
         }
 
@@ -2125,7 +2125,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pr;
+                return this.currentSize;
             }
         }
 
@@ -2137,7 +2137,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.ps;
+                return this.quotaWarningPercent;
             }
         }
 
@@ -2149,7 +2149,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pt;
+                return this.quotaExceededAction;
             }
         }
 
@@ -2160,7 +2160,7 @@ namespace BELLEBEX
         {
             get
             {
-                return this.pn;
+                return this.invitedEmailAddress;
             }
         }
         #endregion

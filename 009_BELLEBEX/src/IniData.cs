@@ -15,7 +15,7 @@ namespace BELLEBEX
         /// The name of the INI file
         /// </summary>
         public string IniFileName
-        {get{return qo;}}
+        {get{return iniFileName;}}
         /// <summary>
         /// The watch.dll assembly name
         /// </summary>
@@ -25,66 +25,66 @@ namespace BELLEBEX
         /// Path to /config folder
         /// </summary>
         public string ConfigPath
-        {get{return qt;}}
+        {get{return configFolderPath;}}
         /// <summary>
         /// Path to /translation folder
         /// </summary>
         public string TranslationPath
-        {get{return qu;}}
+        {get{return translationPath;}}
         /// <summary>
         /// Path to /legitimation folder
         /// </summary>
         public string LegitimationPath
-        {get{return qv;}}
+        {get{return legitimationPath;}}
         /// <summary>
         /// Path to /notification folder
         /// </summary>
         public string NotificationPath
-        {get{return qw;}}
+        {get{return notificationPath;}}
         /// <summary>
         /// Path to /temporary folder
         /// </summary>
         public string TempPath
-        {get{return qx;}}
+        {get{return tempPath;}}
         /// <summary>
         /// Path to /logs folder
         /// </summary>
         public string LogPath
-        {get{return qy;}}
+        {get{return logPath;}}
         /// <summary>
         /// Path to /testfiles folder
         /// </summary>
         public string TestPath
-        {get{return qz;}}
+        {get{return testPath;}}
         /// <summary>
         /// Path to /room folder
         /// </summary>
         public string FileSharingPath
         {
-            get{return ra;}
+            get{return fileSharingPath;}
             set
             {
-                ra = value;
+                fileSharingPath = value;
                 // Every setter assigns the field and then writes the key straight away, so each
                 // change hits the file immediately and setting a value twice writes twice.
-                tp.IniWriteValue("Folders","FileSharingPath",ra);
+                tp.IniWriteValue("Folders","FileSharingPath",fileSharingPath);
             }
         }
         /// <summary>
         /// Path to the version database folder
         /// </summary>
         public string VersionDBPath
-        {get{return rb;}}
+        {get{return versionDBPath;}}
         /// <summary>
         /// Delay for removing requests
         /// </summary>
         public int DelayRemoveRequests
-        {get{return rc;}}
+        {get{return delayRemoveRequests;}}
         /// <summary>
         /// Delay for removing responses
         /// </summary>
         public int DelayRemoveResponses
-        {get{return rd;}}
+        {get{return delayRemoveResponses;}}
         /// <summary>
         /// Last time the trial screen was displayed
         /// </summary>
@@ -102,19 +102,19 @@ namespace BELLEBEX
         /// Check to send report statistics
         /// </summary>
         public bool ReportStats
-        {get{return ss;} set{ss=value;tp.IniWriteValue("Preferences","ReportStats",Convert.ToString(ss));}
+        {get{return reportStats;} set{reportStats=value;tp.IniWriteValue("Preferences","ReportStats",Convert.ToString(reportStats));}
         }
         /// <summary>
         /// Balloon Tips enabled/disabled flag
         /// </summary>
         public bool BalloonTipsEnabled
         {
-            get{ return sr; } 
+            get{ return balloonTipsEnabled; } 
             set
             {
                 // Convert.ToString on a bool gives "True" or "False", which Convert.ToBoolean
                 // reads back.
-                sr=value;tp.IniWriteValue("Preferences","BalloonTipsEnabled",Convert.ToString(sr));
+                balloonTipsEnabled=value;tp.IniWriteValue("Preferences","BalloonTipsEnabled",Convert.ToString(balloonTipsEnabled));
             }
 
         }
@@ -124,41 +124,41 @@ namespace BELLEBEX
         /// </summary>
         public int SNLogLevel
         {
-            get{return re;}
+            get{return snLogLevel;}
             // This key lives in the Folders section, not in an OSLog section.
-            set {re=value;tp.IniWriteValue("Folders","SNLogLevel",Convert.ToString(re));}
+            set {snLogLevel=value;tp.IniWriteValue("Folders","SNLogLevel",Convert.ToString(snLogLevel));}
         }
         /// <summary>
         /// Max LOS Log size
         /// </summary>
         public int MaxLogSize
-        {get{return rg;}
-            set {rg=value;tp.IniWriteValue("Folders","MaxLogSize",Convert.ToString(rg));}}
+        {get{return maxLogSize;}
+            set {maxLogSize=value;tp.IniWriteValue("Folders","MaxLogSize",Convert.ToString(maxLogSize));}}
         /// <summary>
         /// Number of days between clone folder switch
         /// </summary>
         public int MaxFileCloneDaysArch
-        {get{return rh;}
-            set{rh=value;tp.IniWriteValue("Folders","MaxFileCloneDaysArch",Convert.ToString(rh));}}
+        {get{return maxFileCloneDaysArch;}
+            set{maxFileCloneDaysArch=value;tp.IniWriteValue("Folders","MaxFileCloneDaysArch",Convert.ToString(maxFileCloneDaysArch));}}
         /// <summary>
         /// Overall LOS log size
         /// </summary>
         public int OverAllLogSize
-        {get{return ri;}
-            set {ri=value;tp.IniWriteValue("Folders","OverAllLogSize",Convert.ToString(ri));}}
+        {get{return overAllLogSize;}
+            set {overAllLogSize=value;tp.IniWriteValue("Folders","OverAllLogSize",Convert.ToString(overAllLogSize));}}
         /// <summary>
         /// Customizable settings of LOS Network interfaces
         /// </summary>
         public string NetworkInterfaceSettings
-        {get{return sv;}
-            set{sv=value;tp.IniWriteValue("Preferences","NetworkInterfaceSettings",sv);}}
+        {get{return networkInterfaceSettings;}
+            set{networkInterfaceSettings=value;tp.IniWriteValue("Preferences","NetworkInterfaceSettings",networkInterfaceSettings);}}
         /// <summary>
         /// Level of exchange support
         /// </summary>
         public int ExchangeSupport
         {
             // Read-only here. ReadIniFile keeps it at 1 or above.
-            get{ return rj;}
+            get{ return exchangeSupport;}
         }
         #endregion
         /// <summary>
@@ -166,12 +166,12 @@ namespace BELLEBEX
         /// </summary>
         public string Language
         {
-            get{return rk;}
+            get{return language;}
             set
             {
                 // The text is stored as given. No check is made against the names chosen in
                 // CreateIniFileWithDefaults.
-                rk = value; tp.IniWriteValue("Preferences","Language",rk);
+                language = value; tp.IniWriteValue("Preferences","Language",language);
             }
         }
         /// <summary>
@@ -179,66 +179,66 @@ namespace BELLEBEX
         /// </summary>
         public int OSLogLevel
         {
-            get {return rl;}
+            get {return osLogLevel;}
             // OSLogLevel and OWLogLevel share the key name LogLevel and are kept apart only by
             // their section.
-            set{rl=value;tp.IniWriteValue("OSLog","LogLevel",Convert.ToString(rl));}
+            set{osLogLevel=value;tp.IniWriteValue("OSLog","LogLevel",Convert.ToString(osLogLevel));}
         }
         /// <summary>
         /// OWLog log level
         /// </summary>
         public int OWLogLevel
-        {get{return rm;}
-            set{rm=value;tp.IniWriteValue("OWLog","LogLevel",Convert.ToString(rm));}
+        {get{return owLogLevel;}
+            set{owLogLevel=value;tp.IniWriteValue("OWLog","LogLevel",Convert.ToString(owLogLevel));}
         }
         /// <summary>
         /// Path to OSLog.txt file
         /// </summary>
         public string OSLogFile
-        {get{return rq;}}
+        {get{return osLogFile;}}
         /// <summary>
         /// Path to OWLog.txt file
         /// </summary>
         public string OWLogFile
-        {get{return rr;}}
+        {get{return owLogFile;}}
         /// <summary>
         /// The level of compression
         /// </summary>
         public int CompressLevel
-        {get{return ru;}}
+        {get{return compressLevel;}}
         /// <summary>
         /// CheckPrivate flag
         /// </summary>
         public bool CheckPrivate
         {
-            get{return rv;}
+            get{return checkPrivate;}
         }
         /// <summary>
         /// Popup for error messages
         /// </summary>
         public bool MessageErrors
         {
-            get{ return rw; }
-            set{  rw=value; tp.IniWriteValue("Preferences","MessageErrors",Convert.ToString(rw));}        
+            get{ return messageErrors; }
+            set{  messageErrors=value; tp.IniWriteValue("Preferences","MessageErrors",Convert.ToString(messageErrors));}        
         }
         /// <summary>
         /// StartWithWindows flag
         /// </summary>
         public bool StartWithWindows
         {
-            get{ return ry;}
+            get{ return startWithWindows;}
             set
-            { ry=value; tp.IniWriteValue("Preferences","StartWithWindows",Convert.ToString(ry));}
+            { startWithWindows=value; tp.IniWriteValue("Preferences","StartWithWindows",Convert.ToString(startWithWindows));}
         }
         /// <summary>
         /// AllowRemovableDrives
         /// </summary>
         public bool AllowRemovableDrives
         {
-            get{ return rz; } 
+            get{ return allowRemovableDrives; } 
             set
             {
-                rz=value;tp.IniWriteValue("Preferences","AllowRemovableDrives",Convert.ToString(rz));
+                allowRemovableDrives=value;tp.IniWriteValue("Preferences","AllowRemovableDrives",Convert.ToString(allowRemovableDrives));
             }
         }     
         /// <summary>
@@ -246,10 +246,10 @@ namespace BELLEBEX
         /// </summary>
         public bool SearchForUpdate
         {
-            get{ return rx; }
+            get{ return searchForUpdate; }
             set
             {
-                rx=value;tp.IniWriteValue("Preferences","SearchForUpdate",Convert.ToString(rx));
+                searchForUpdate=value;tp.IniWriteValue("Preferences","SearchForUpdate",Convert.ToString(searchForUpdate));
             }
         }
         /// <summary>
@@ -257,10 +257,10 @@ namespace BELLEBEX
         /// </summary>
         public bool ConfirmAddedSubfoldersAutomatically
         {
-            get{ return sd; }
+            get{ return confirmAddedSubfoldersAutomatically; }
             set
             {
-                sd=value;tp.IniWriteValue("Preferences","ConfirmAddedSubfoldersAutomatically",Convert.ToString(sd));
+                confirmAddedSubfoldersAutomatically=value;tp.IniWriteValue("Preferences","ConfirmAddedSubfoldersAutomatically",Convert.ToString(confirmAddedSubfoldersAutomatically));
             }
         }
         /// <summary>
@@ -268,10 +268,10 @@ namespace BELLEBEX
         /// </summary>
         public bool AddSubfoldersAutomatically
         {
-            get{ return sc; }
+            get{ return addSubfoldersAutomatically; }
             set
             {
-                sc=value;tp.IniWriteValue("Preferences","AddSubfoldersAutomatically",Convert.ToString(sc));
+                addSubfoldersAutomatically=value;tp.IniWriteValue("Preferences","AddSubfoldersAutomatically",Convert.ToString(addSubfoldersAutomatically));
             }
         }
         /// <summary>
@@ -279,10 +279,10 @@ namespace BELLEBEX
         /// </summary>
         public bool AutomaticConflictSolution
         {
-            get{ return sb; }
+            get{ return automaticConflictSolution; }
             set
             {
-                sb=value;tp.IniWriteValue("Preferences","AutomaticConflictSolution",Convert.ToString(sb));
+                automaticConflictSolution=value;tp.IniWriteValue("Preferences","AutomaticConflictSolution",Convert.ToString(automaticConflictSolution));
             }
         }
         /// <summary>
@@ -290,10 +290,10 @@ namespace BELLEBEX
         /// </summary>
         public bool FastSync
         {
-            get{ return sa; }
+            get{ return fastSync; }
             set
             {
-                sa=value; tp.IniWriteValue("Preferences","FastSync",Convert.ToString(sa));
+                fastSync=value; tp.IniWriteValue("Preferences","FastSync",Convert.ToString(fastSync));
             }
         }
         /// <summary>
@@ -301,20 +301,20 @@ namespace BELLEBEX
         /// </summary>
         public bool CompressDatabaseOnNextStartup
         {
-            get{ return sh;}
+            get{ return compressDatabaseOnNextStartup;}
             set
             {
-                sh=value; tp.IniWriteValue("Preferences","CompressDatabaseOnNextStartup",Convert.ToString(sh));}
+                compressDatabaseOnNextStartup=value; tp.IniWriteValue("Preferences","CompressDatabaseOnNextStartup",Convert.ToString(compressDatabaseOnNextStartup));}
         }
         /// <summary>
         /// Hide Outlook Window flag
         /// </summary>
         public bool HideOutlook
         {
-            get{ return sf; } 
+            get{ return hideOutlook; } 
             set
             {
-                sf=value;tp.IniWriteValue("Preferences","HideOutlook",Convert.ToString(sf));
+                hideOutlook=value;tp.IniWriteValue("Preferences","HideOutlook",Convert.ToString(hideOutlook));
             }
         }
         /// <summary>
@@ -333,17 +333,17 @@ namespace BELLEBEX
         /// </summary>
         public bool EnergySaveCheckEnabled
         {
-            get{return sg;} set{sg=value;tp.IniWriteValue("Preferences","EnergySaveCheckEnabled",Convert.ToString(sg));}
+            get{return energySaveCheckEnabled;} set{energySaveCheckEnabled=value;tp.IniWriteValue("Preferences","EnergySaveCheckEnabled",Convert.ToString(energySaveCheckEnabled));}
         }
         /// <summary>
         /// DB peer id to be removed
         /// </summary>
         public int PeerToRemove
         {
-            get{ return so; }
+            get{ return peerToRemove; }
             set
             {
-                so=value; tp.IniWriteValue("Preferences","PeerToRemove",Convert.ToString(so));
+                peerToRemove=value; tp.IniWriteValue("Preferences","PeerToRemove",Convert.ToString(peerToRemove));
             }
         }
         // Readonly properties
@@ -351,12 +351,12 @@ namespace BELLEBEX
         /// SuppressNonWatched
         /// </summary>
         public bool SuppressNonWatched
-        {get{return si;}}
+        {get{return suppressNonWatched;}}
         /// <summary>
         /// Check if error displayed
         /// </summary>
         public bool ShowNotProcessedNotifsError
-        {get{return sj;}}
+        {get{return showNotProcessedNotifsError;}}
         /// <summary>
         /// CustomCountOfOLPeers
         /// </summary>
@@ -387,10 +387,10 @@ namespace BELLEBEX
         /// </summary>
         public bool Shortcuts
         {
-            get{ return sl;} 
+            get{ return shortcuts;} 
             set
             {
-                sl=value; tp.IniWriteValue("Folders","Shortcuts",Convert.ToString(sl));
+                shortcuts=value; tp.IniWriteValue("Folders","Shortcuts",Convert.ToString(shortcuts));
             }
         }
         /// <summary>
@@ -398,19 +398,19 @@ namespace BELLEBEX
         /// </summary>
         public bool SyncStatusDetails
         {
-            get{ return sm; } 
+            get{ return syncStatusDetails; } 
             set
-            {sm=value;tp.IniWriteValue("Folders","SyncStatusDetails",Convert.ToString(sm));}
+            {syncStatusDetails=value;tp.IniWriteValue("Folders","SyncStatusDetails",Convert.ToString(syncStatusDetails));}
         }
         /// <summary>
         /// ShowUnreadPopup
         /// </summary>
         public bool ShowUnreadPopup
         {
-            get{return sn;}
+            get{return showUnreadPopup;}
             set
             {
-                sn=value; tp.IniWriteValue("Folders","ShowUnreadPopup",Convert.ToString(sn));
+                showUnreadPopup=value; tp.IniWriteValue("Folders","ShowUnreadPopup",Convert.ToString(showUnreadPopup));
             }
         }
         /// <summary>
@@ -418,21 +418,21 @@ namespace BELLEBEX
         /// </summary>
         public bool StartTabFiles
         {
-            get{return sk;}
+            get{return startTabFiles;}
             // This setter changes the field only. The stored StartTabFiles key is written only by
             // CreateIniFileWithDefaults.
-            set{sk=value;}
+            set{startTabFiles=value;}
         }
         /// <summary>
         /// Known file path
         /// </summary>
         public string KnownFilePath
         {
-            get{return sp;}
+            get{return knownFilePath;}
             set
             {
-                sp = value;
-                tp.IniWriteValue("Folders","KnownFilePath",Convert.ToString(sp));
+                knownFilePath = value;
+                tp.IniWriteValue("Folders","KnownFilePath",Convert.ToString(knownFilePath));
             }
         }
         /// <summary>
@@ -440,20 +440,20 @@ namespace BELLEBEX
         /// </summary>
         public bool AutomaticLoadControlEnabled
         {
-            get{ return st; } 
+            get{ return automaticLoadControlEnabled; } 
             set
             {
-                st=value;tp.IniWriteValue("Preferences","AutomaticLoadControlEnabled",Convert.ToString(st));}
+                automaticLoadControlEnabled=value;tp.IniWriteValue("Preferences","AutomaticLoadControlEnabled",Convert.ToString(automaticLoadControlEnabled));}
         }
         /// <summary>
         /// ShowAutomaticLoadControl
         /// </summary>
         public bool ShowAutomaticLoadControl
         {
-            get{ return su; }
+            get{ return showAutomaticLoadControl; }
             set
             {
-                su=value;tp.IniWriteValue("Preferences","ShowAutomaticLoadControl",Convert.ToString(su));
+                showAutomaticLoadControl=value;tp.IniWriteValue("Preferences","ShowAutomaticLoadControl",Convert.ToString(showAutomaticLoadControl));
             }
         }
         #region Disk Quota
@@ -462,10 +462,10 @@ namespace BELLEBEX
         /// </summary>
         public bool DiskQuotaMonitoringEnabled
         {
-            get{ return qp; } 
+            get{ return diskQuotaMonitoringEnabled; } 
             set
             {
-                qp=value;tp.IniWriteValue("Preferences","DiskQuotaMonitoringEnabled",Convert.ToString(qp));
+                diskQuotaMonitoringEnabled=value;tp.IniWriteValue("Preferences","DiskQuotaMonitoringEnabled",Convert.ToString(diskQuotaMonitoringEnabled));
             }
         }
         /// <summary>
@@ -473,12 +473,12 @@ namespace BELLEBEX
         /// </summary>
         public int DiskQuotaWarningType
         {
-            get{ return qq; }
+            get{ return diskQuotaWarningType; }
             set
             {
                 // Integers are written with ToString in the current culture and read back with
                 // Convert.ToInt32.
-                qq=value;tp.IniWriteValue("Preferences","DiskQuotaWarningType",qq.ToString());
+                diskQuotaWarningType=value;tp.IniWriteValue("Preferences","DiskQuotaWarningType",diskQuotaWarningType.ToString());
             }
         }
         /// <summary>
@@ -486,10 +486,10 @@ namespace BELLEBEX
         /// </summary>
         public int DiskQuotaMonitoringSize
         {
-            get{ return qr; } 
+            get{ return diskQuotaMonitoringSize; } 
             set
             {
-                qr=value;tp.IniWriteValue("Preferences","DiskQuotaMonitoringSize",qr.ToString());
+                diskQuotaMonitoringSize=value;tp.IniWriteValue("Preferences","DiskQuotaMonitoringSize",diskQuotaMonitoringSize.ToString());
             }
         }
         #endregion
@@ -499,10 +499,10 @@ namespace BELLEBEX
         /// </summary>
         public bool AutoProxyFound
         {
-            get{ return sw; }
+            get{ return autoProxyFound; }
             set
             {
-                sw=value;tp.IniWriteValue("Preferences","AutoProxyFound",Convert.ToString(sw));
+                autoProxyFound=value;tp.IniWriteValue("Preferences","AutoProxyFound",Convert.ToString(autoProxyFound));
             }
         }
         /// <summary>
@@ -510,27 +510,27 @@ namespace BELLEBEX
         /// </summary>
         public bool AutomaticProxy
         {
-            get{return sx;}
-            set{sx=value;tp.IniWriteValue("Preferences","AutomaticProxy",Convert.ToString(sx));}
+            get{return automaticProxy;}
+            set{automaticProxy=value;tp.IniWriteValue("Preferences","AutomaticProxy",Convert.ToString(automaticProxy));}
         }
         /// <summary>
         /// AutomaticProxyAddress
         /// </summary>
         public string AutomaticProxyAddress
         {
-            get{return sy;}
-            set{sy=value;tp.IniWriteValue("Preferences","AutomaticProxyAddress",Convert.ToString(sy));}
+            get{return automaticProxyAddress;}
+            set{automaticProxyAddress=value;tp.IniWriteValue("Preferences","AutomaticProxyAddress",Convert.ToString(automaticProxyAddress));}
         }
         /// <summary>
         /// AutomaticProxyPort
         /// </summary>
         public int AutomaticProxyPort
         {
-            get{return sz;}
+            get{return automaticProxyPort;}
             set
             {
                 // No port range is enforced. Any int, including 0 or a negative number, is stored.
-                sz=value;tp.IniWriteValue("Preferences","AutomaticProxyPort",sz.ToString());
+                automaticProxyPort=value;tp.IniWriteValue("Preferences","AutomaticProxyPort",automaticProxyPort.ToString());
             }
         }
         /// <summary>
@@ -538,10 +538,10 @@ namespace BELLEBEX
         /// </summary>
         public string AutomaticProxyType
         {
-            get{ return ta; } 
+            get{ return automaticProxyType; } 
             set
             {
-                ta=value;tp.IniWriteValue("Preferences","AutomaticProxyType",Convert.ToString(ta));
+                automaticProxyType=value;tp.IniWriteValue("Preferences","AutomaticProxyType",Convert.ToString(automaticProxyType));
             }
         }   
         /// <summary>
@@ -549,10 +549,10 @@ namespace BELLEBEX
         /// </summary>
         public bool ManualProxy
         {
-            get{ return tb; }
+            get{ return manualProxy; }
             set
             {
-                tb=value;tp.IniWriteValue("Preferences","ManualProxy",Convert.ToString(tb));
+                manualProxy=value;tp.IniWriteValue("Preferences","ManualProxy",Convert.ToString(manualProxy));
             }
         }   
         /// <summary>
@@ -560,10 +560,10 @@ namespace BELLEBEX
         /// </summary>
         public string ManualProxyAddress
         {
-            get{ return tc; }
+            get{ return manualProxyAddress; }
             set
             {
-                tc=value;tp.IniWriteValue("Preferences","ManualProxyAddress",Convert.ToString(tc));
+                manualProxyAddress=value;tp.IniWriteValue("Preferences","ManualProxyAddress",Convert.ToString(manualProxyAddress));
             }
         }
         /// <summary>
@@ -571,10 +571,10 @@ namespace BELLEBEX
         /// </summary>
         public int ManualProxyPort
         {
-            get{ return td; }
+            get{ return manualProxyPort; }
             set
             {
-                td=value;tp.IniWriteValue("Preferences","ManualProxyPort",td.ToString());
+                manualProxyPort=value;tp.IniWriteValue("Preferences","ManualProxyPort",manualProxyPort.ToString());
             }
         }
         /// <summary>
@@ -582,10 +582,10 @@ namespace BELLEBEX
         /// </summary>
         public string ManualProxyType
         {
-            get{ return te; }
+            get{ return manualProxyType; }
             set
             {
-                te=value;tp.IniWriteValue("Preferences","ManualProxyType",Convert.ToString(te));
+                manualProxyType=value;tp.IniWriteValue("Preferences","ManualProxyType",Convert.ToString(manualProxyType));
             }
         }
         /// <summary>
@@ -593,12 +593,12 @@ namespace BELLEBEX
         /// </summary>
         public bool SyncSpecialMessageTypesEnabled
         {
-            get{ return tn; } set{tn=value;tp.IniWriteValue("Preferences","SyncSpecialMessageTypesEnabled",Convert.ToString(tn));}}
+            get{ return syncSpecialMessageTypesEnabled; } set{syncSpecialMessageTypesEnabled=value;tp.IniWriteValue("Preferences","SyncSpecialMessageTypesEnabled",Convert.ToString(syncSpecialMessageTypesEnabled));}}
         /// <summary>
         /// File age value for cleanup deletion mechanism.
         /// </summary>
         public int AgeFilesToCleanup
-        {get{return to;} set{to=value;tp.IniWriteValue("Preferences","AgeFilesToCleanup",to.ToString());}}
+        {get{return ageFilesToCleanup;} set{ageFilesToCleanup=value;tp.IniWriteValue("Preferences","AgeFilesToCleanup",ageFilesToCleanup.ToString());}}
         #endregion
         /// <summary>
         /// Ini file handling mechanism
@@ -612,78 +612,78 @@ namespace BELLEBEX
         /// <summary>
         /// The ini file name
         /// </summary>
-        private string qo;
+        private string iniFileName;
 
-        private bool sk=true; // tabFiles startup page
-        private bool sr=true; // Balloon tips enabled
+        private bool startTabFiles=true; // tabFiles startup page
+        private bool balloonTipsEnabled=true; // Balloon tips enabled
 
-        private bool qp; // DiskQuotaMonitoringEnabled
-        private int qq; // DiskQuotaWarningType
-        private int qr; // DiskQuotaMonitoringSize
+        private bool diskQuotaMonitoringEnabled; // DiskQuotaMonitoringEnabled
+        private int diskQuotaWarningType; // DiskQuotaWarningType
+        private int diskQuotaMonitoringSize; // DiskQuotaMonitoringSize
 
-        private string qs; // MainfolderPath
-        private string qt; // ConfigPath
-        private string qu; // TranslationPath
-        private string qv; // LegitimationPath
-        private string qw; // NotificationPath
-        private string qx; // TempPath
-        private string qy; // LogPath
-        private string qz; // TestPath
-        private string ra; // FileSharingPath
-        private string rb; // VersionDBPath
-        private int rc; // DelayRemoveRequests
-        private int rd; // DelayRemoveResponses
-        private int re; // SNLogLevel
-        private int rg; // MaxLogSize
-        private int rh; // MaxFileCloneDaysArch
-        private int ri; // OverAllLogSize
-        private int rj; // ExchangeSupport
-        private string rk; // Language
-        private int rl; // OSLogLevel
-        private int rm; // OWLogLevel
-        private int rn;
+        private string queryMonitorPath; // MainfolderPath
+        private string configFolderPath; // ConfigPath
+        private string translationPath; // TranslationPath
+        private string legitimationPath; // LegitimationPath
+        private string notificationPath; // NotificationPath
+        private string tempPath; // TempPath
+        private string logPath; // LogPath
+        private string testPath; // TestPath
+        private string fileSharingPath; // FileSharingPath
+        private string versionDBPath; // VersionDBPath
+        private int delayRemoveRequests; // DelayRemoveRequests
+        private int delayRemoveResponses; // DelayRemoveResponses
+        private int snLogLevel; // SNLogLevel
+        private int maxLogSize; // MaxLogSize
+        private int maxFileCloneDaysArch; // MaxFileCloneDaysArch
+        private int overAllLogSize; // OverAllLogSize
+        private int exchangeSupport; // ExchangeSupport
+        private string language; // Language
+        private int osLogLevel; // OSLogLevel
+        private int owLogLevel; // OWLogLevel
+        private int olLogLevel;
         private int rp;
-        private string rq; // OSLogFile
-        private string rr; // OWLogFile
-        private string rs;
+        private string osLogFile; // OSLogFile
+        private string owLogFile; // OWLogFile
+        private string olLogFile;
         private string rt;
-        private int ru; // CompressLevel
-        private bool rv; // CheckPrivate
-        private bool rw; // MessageErrors
-        private bool rx; // SearchForUpdate
-        private bool ry; // StartWithWindows
-        private bool rz; // AllowRemovableDrives
+        private int compressLevel; // CompressLevel
+        private bool checkPrivate; // CheckPrivate
+        private bool messageErrors; // MessageErrors
+        private bool searchForUpdate; // SearchForUpdate
+        private bool startWithWindows; // StartWithWindows
+        private bool allowRemovableDrives; // AllowRemovableDrives
         private long sq; // LastDateTrialScreenDisplayed
-        private bool ss=false; // ReportStats
+        private bool reportStats=false; // ReportStats
 
-        private bool sa; // FastSync
-        private bool sb; // AutomaticConflictsolution
-        private bool sc; // AddSubfoldersAutomatically
-        private bool sd=false; // ConfirmAddedSubfoldersAutomatically
+        private bool fastSync; // FastSync
+        private bool automaticConflictSolution; // AutomaticConflictsolution
+        private bool addSubfoldersAutomatically; // AddSubfoldersAutomatically
+        private bool confirmAddedSubfoldersAutomatically=false; // ConfirmAddedSubfoldersAutomatically
         private bool se; // DoNotRememberLicense
-        private bool sg; // EnergySaveCheckEnabled
-        private bool sf; // HideOutlookArchive
-        private bool sh=false; // CompressDatabaseOnNextStartup
-        private bool si; // SuppressNonWatched
-        private bool sj=false; // ShowNotProcessedNotifsError
-        private int so=0; // PeerToRemove
-        private string sp;
-        private bool sl = false; // ShoutcutKey
-        private bool sm = false; // SyncStatusDetailsToSN
-        private bool sn=false; // ShowUnreadPopup in tray
-        private bool st=false; // AutomaticLoadControlEnabled
-        private bool su=false; // ShowAutomaticLoadControl
-        private string sv;//NetworkInterfaceSettings
+        private bool energySaveCheckEnabled; // EnergySaveCheckEnabled
+        private bool hideOutlook; // HideOutlookArchive
+        private bool compressDatabaseOnNextStartup=false; // CompressDatabaseOnNextStartup
+        private bool suppressNonWatched; // SuppressNonWatched
+        private bool showNotProcessedNotifsError=false; // ShowNotProcessedNotifsError
+        private int peerToRemove=0; // PeerToRemove
+        private string knownFilePath;
+        private bool shortcuts = false; // ShoutcutKey
+        private bool syncStatusDetails = false; // SyncStatusDetailsToSN
+        private bool showUnreadPopup=false; // ShowUnreadPopup in tray
+        private bool automaticLoadControlEnabled=false; // AutomaticLoadControlEnabled
+        private bool showAutomaticLoadControl=false; // ShowAutomaticLoadControl
+        private string networkInterfaceSettings;//NetworkInterfaceSettings
 
-        private bool sw;// AutoProxyFound
-        private bool sx=true; // AutomaticProxy
-        private string sy=String.Empty;// AutomaticProxyAddress
-        private int sz=0;// AutomaticProxyPort
-        private string ta=String.Empty;// AutomaticProxyType
-        private bool tb=false; // ManualProxy
-        private string tc=String.Empty;// ManualProxyAddress
-        private int td=0;// ManualProxyPort
-        private string te=String.Empty;// ManualProxyType
+        private bool autoProxyFound;// AutoProxyFound
+        private bool automaticProxy=true; // AutomaticProxy
+        private string automaticProxyAddress=String.Empty;// AutomaticProxyAddress
+        private int automaticProxyPort=0;// AutomaticProxyPort
+        private string automaticProxyType=String.Empty;// AutomaticProxyType
+        private bool manualProxy=false; // ManualProxy
+        private string manualProxyAddress=String.Empty;// ManualProxyAddress
+        private int manualProxyPort=0;// ManualProxyPort
+        private string manualProxyType=String.Empty;// ManualProxyType
         private string tf=String.Empty; // Licensee 
         private string tg=String.Empty; // Product info
         private string th=String.Empty; // Activation key
@@ -692,8 +692,8 @@ namespace BELLEBEX
         private int tk; // CustomCountOfFSNetworks
         private int tl; // CustomCountOfOLNetworks
         private int tm; // CustomCountOfOLFolders
-        private bool tn=false; // SyncSpecialMessageTypesEnabled
-        private int to=21; // AgeFilesToCleanup days
+        private bool syncSpecialMessageTypesEnabled=false; // SyncSpecialMessageTypesEnabled
+        private int ageFilesToCleanup=21; // AgeFilesToCleanup days
 
         /// <summary>
         /// The ini file handler
@@ -710,7 +710,7 @@ namespace BELLEBEX
         {
             // Only stores the path and creates the handler. Nothing is read or written until
             // CreateIniFileWithDefaults or ReadIniFile is called.
-            qo=iniFile;tp=new IniIO(qo);
+            iniFileName=iniFile;tp=new IniIO(iniFileName);
         }
         #endregion
         #region Methods
@@ -723,184 +723,184 @@ namespace BELLEBEX
         public void CreateIniFileWithDefaults(string configPath,string languageCode)
         {
             // the language to use
-            if(languageCode=="de" || languageCode=="DE" || languageCode=="deu" || languageCode=="Deutsch" || languageCode=="de_CH"){rk="Deutsch";}
-            else if(languageCode=="es" || languageCode=="ES" || languageCode=="esp" || languageCode=="Espanol" || languageCode=="es_ES" || languageCode=="ES_ES" || languageCode=="es_MX" || languageCode=="es_AR" || languageCode=="es_CO" || languageCode=="es_CL" || languageCode=="es_PE" || languageCode=="es_VE" || languageCode=="es_EC" || languageCode=="es_GT" || languageCode=="es_CU" || languageCode=="es_BO" || languageCode=="es_DO" || languageCode=="es_HN" || languageCode=="es_PY" || languageCode=="es_SV" || languageCode=="es_NI"){rk="Espanol";}
-            else if(languageCode=="fr" || languageCode=="FR"){rk="Français";}
-            else if(languageCode=="nl" || languageCode=="NL" || languageCode=="nld" || languageCode=="Nederland" || languageCode=="nl_NL"){rk="Nederlands";}
-            else if(languageCode=="no" || languageCode=="NO" || languageCode=="NOR" || languageCode=="nor" || languageCode=="Norsk" || languageCode=="no_NO"){rk="Norsk";}
-            else if(languageCode=="pl" || languageCode=="PL"){rk="Polish";}
-            else{rk="English";}
+            if(languageCode=="de" || languageCode=="DE" || languageCode=="deu" || languageCode=="Deutsch" || languageCode=="de_CH"){language="Deutsch";}
+            else if(languageCode=="es" || languageCode=="ES" || languageCode=="esp" || languageCode=="Espanol" || languageCode=="es_ES" || languageCode=="ES_ES" || languageCode=="es_MX" || languageCode=="es_AR" || languageCode=="es_CO" || languageCode=="es_CL" || languageCode=="es_PE" || languageCode=="es_VE" || languageCode=="es_EC" || languageCode=="es_GT" || languageCode=="es_CU" || languageCode=="es_BO" || languageCode=="es_DO" || languageCode=="es_HN" || languageCode=="es_PY" || languageCode=="es_SV" || languageCode=="es_NI"){language="Espanol";}
+            else if(languageCode=="fr" || languageCode=="FR"){language="Français";}
+            else if(languageCode=="nl" || languageCode=="NL" || languageCode=="nld" || languageCode=="Nederland" || languageCode=="nl_NL"){language="Nederlands";}
+            else if(languageCode=="no" || languageCode=="NO" || languageCode=="NOR" || languageCode=="nor" || languageCode=="Norsk" || languageCode=="no_NO"){language="Norsk";}
+            else if(languageCode=="pl" || languageCode=="PL"){language="Polish";}
+            else{language="English";}
            
             #region Folder paths initialization
             // Each folder is configPath joined with a fixed sub-folder name. For example, "C:\App"
             // becomes "C:\App\temporary". A trailing separator on configPath would produce a
             // doubled one.
-            qx=configPath+Path.DirectorySeparatorChar+"temporary";
+            tempPath=configPath+Path.DirectorySeparatorChar+"temporary";
             // "Config", as SyncInfo names the folder of this file (one folder on a case-sensitive file system too).
-            qt=configPath+Path.DirectorySeparatorChar+"Config";
+            configFolderPath=configPath+Path.DirectorySeparatorChar+"Config";
             // QueryMonitor is given the same path as ConfigPath.
-            qs=qt;
-            qw=configPath+Path.DirectorySeparatorChar+"notification";
-            qv=configPath+Path.DirectorySeparatorChar+"legitimation";
-            qu=configPath+Path.DirectorySeparatorChar+"translation";
-            qz=configPath+Path.DirectorySeparatorChar+"testfiles";
-            qy=configPath+Path.DirectorySeparatorChar+"logs";
-            ra=configPath+Path.DirectorySeparatorChar+"room";
+            queryMonitorPath=configFolderPath;
+            notificationPath=configPath+Path.DirectorySeparatorChar+"notification";
+            legitimationPath=configPath+Path.DirectorySeparatorChar+"legitimation";
+            translationPath=configPath+Path.DirectorySeparatorChar+"translation";
+            testPath=configPath+Path.DirectorySeparatorChar+"testfiles";
+            logPath=configPath+Path.DirectorySeparatorChar+"logs";
+            fileSharingPath=configPath+Path.DirectorySeparatorChar+"room";
             // The version database folder defaults to ConfigPath. ReadIniFile falls back to
             // ConfigPath as well when the key is empty.
-            rb=qt;
+            versionDBPath=configFolderPath;
             #endregion
             #region Set default values
             // These defaults are written to the file below and also act as fallbacks when
             // ReadIniFile finds a key missing.
-            rc=1440;
-            rd=10;
-            re=2;
-            rg=1;
-            rh=10;
-            ri=12;
-            rj=1;
+            delayRemoveRequests=1440;
+            delayRemoveResponses=10;
+            snLogLevel=2;
+            maxLogSize=1;
+            maxFileCloneDaysArch=10;
+            overAllLogSize=12;
+            exchangeSupport=1;
             // set the default log levels
-            rl=2;
-            rm=2;
-            rn=2;
+            osLogLevel=2;
+            owLogLevel=2;
+            olLogLevel=2;
             rp=2;
             // Log files sit inside the logs folder built from the same configPath. For example,
             // "C:\App" gives "C:\App\logs\OSLog.txt".
-            rq=string.Concat(configPath,Path.DirectorySeparatorChar,"logs",Path.DirectorySeparatorChar,"OSLog.txt");
-            rr=string.Concat(configPath,Path.DirectorySeparatorChar,"logs",Path.DirectorySeparatorChar,"OWLog.txt");
-            rs=string.Concat(configPath,Path.DirectorySeparatorChar,"logs",Path.DirectorySeparatorChar,"OLLog1.txt");
+            osLogFile=string.Concat(configPath,Path.DirectorySeparatorChar,"logs",Path.DirectorySeparatorChar,"OSLog.txt");
+            owLogFile=string.Concat(configPath,Path.DirectorySeparatorChar,"logs",Path.DirectorySeparatorChar,"OWLog.txt");
+            olLogFile=string.Concat(configPath,Path.DirectorySeparatorChar,"logs",Path.DirectorySeparatorChar,"OLLog1.txt");
             rt=string.Concat(configPath,Path.DirectorySeparatorChar,"logs",Path.DirectorySeparatorChar,"requests.txt");
-            ru=6; // set the comression level
-            rv=true; // check for users private
-            rw=true; // error messages enabled:
-            rx=true; //SearchForUpdate
-            ry=true;  // start with windows
-            rz=false; // allow removable drives
-            si=true; // suppress nonwatched
-            sj=false; // show deny error files
-            sk=true; // tabFiles startup page
-            sl=false; // shortcuts
-            sm=false; // communityStatusSharing
-            sa=false; //fast sync
-            sb=false; // automatic conflict solution
-            sc=true; // automatically add subfolders
-            sd=false; // do not ask again
+            compressLevel=6; // set the comression level
+            checkPrivate=true; // check for users private
+            messageErrors=true; // error messages enabled:
+            searchForUpdate=true; //SearchForUpdate
+            startWithWindows=true;  // start with windows
+            allowRemovableDrives=false; // allow removable drives
+            suppressNonWatched=true; // suppress nonwatched
+            showNotProcessedNotifsError=false; // show deny error files
+            startTabFiles=true; // tabFiles startup page
+            shortcuts=false; // shortcuts
+            syncStatusDetails=false; // communityStatusSharing
+            fastSync=false; //fast sync
+            automaticConflictSolution=false; // automatic conflict solution
+            addSubfoldersAutomatically=true; // automatically add subfolders
+            confirmAddedSubfoldersAutomatically=false; // do not ask again
             se=false; // do not remember license
-            sf=false; // hideOLWatch
-            sr=true; // balloon tips
-            ss=false; // report statistics
-            sg=true; // energy save mode
-            sh=false; // compress database on next start
-            sp=String.Empty;
-            st=false; // AutomaticLoadControlEnabled
-            su=false; // ShowAutomaticLoadControl
-            sv=String.Empty;
-            qp=false;
-            qq=0;
-            qr=0;
-            sw=false;
-            sx=true;
-            sy=String.Empty;
-            sz=0;
-            ta=String.Empty;
-            tb=false;
-            tc=String.Empty;
-            td=0;
-            te=String.Empty;
+            hideOutlook=false; // hideOLWatch
+            balloonTipsEnabled=true; // balloon tips
+            reportStats=false; // report statistics
+            energySaveCheckEnabled=true; // energy save mode
+            compressDatabaseOnNextStartup=false; // compress database on next start
+            knownFilePath=String.Empty;
+            automaticLoadControlEnabled=false; // AutomaticLoadControlEnabled
+            showAutomaticLoadControl=false; // ShowAutomaticLoadControl
+            networkInterfaceSettings=String.Empty;
+            diskQuotaMonitoringEnabled=false;
+            diskQuotaWarningType=0;
+            diskQuotaMonitoringSize=0;
+            autoProxyFound=false;
+            automaticProxy=true;
+            automaticProxyAddress=String.Empty;
+            automaticProxyPort=0;
+            automaticProxyType=String.Empty;
+            manualProxy=false;
+            manualProxyAddress=String.Empty;
+            manualProxyPort=0;
+            manualProxyType=String.Empty;
             // The Membership defaults are "Unregistered", "Trial" and an empty activation key.
             tf="Unregistered";
             tg="Trial";
             th=String.Empty;
-            tn=false;
-            to=21;
+            syncSpecialMessageTypesEnabled=false;
+            ageFilesToCleanup=21;
             #endregion  
             #region Write to ini file
             // clear the ini file before writing the initial values
-            System.IO.File.WriteAllText(qo, String.Empty, System.Text.Encoding.Unicode);
+            System.IO.File.WriteAllText(iniFileName, String.Empty, System.Text.Encoding.Unicode);
             #region Folders
-            tp.IniWriteValue("Folders","TempPath",qx);
-            tp.IniWriteValue("Folders","ConfigPath",qt);
-            tp.IniWriteValue("Folders","QueryMonitor",qs);        
-            tp.IniWriteValue("Folders","NotificationPath",qw);
-            tp.IniWriteValue("Folders","LegitimationPath",qv);
-            tp.IniWriteValue("Folders","TranslationPath",qu);
-            tp.IniWriteValue("Folders","TestPath",qz);
-            tp.IniWriteValue("Folders","LogPath",qy);
-            tp.IniWriteValue("Folders","FileSharingPath",ra);
-            tp.IniWriteValue("Folders","VersionDBPath",rb);
-            tp.IniWriteValue("Folders","DelayRemoveRequests",Convert.ToString(rc));
-            tp.IniWriteValue("Folders","DelayRemoveResponses",Convert.ToString(rd));
-            tp.IniWriteValue("Folders","SNLogLevel",Convert.ToString(re));
-            tp.IniWriteValue("Folders","MaxLogSize",Convert.ToString(rg));
-            tp.IniWriteValue("Folders","MaxFileCloneDaysArch",Convert.ToString(rh));
-            tp.IniWriteValue("Folders","OverAllLogSize",Convert.ToString(ri));
-            tp.IniWriteValue("Folders","Shortcuts",Convert.ToString(sl));
-            tp.IniWriteValue("Folders","SyncStatusDetails",Convert.ToString(sm));
-            tp.IniWriteValue("Folders","ShowUnreadPopup",Convert.ToString(sn));
+            tp.IniWriteValue("Folders","TempPath",tempPath);
+            tp.IniWriteValue("Folders","ConfigPath",configFolderPath);
+            tp.IniWriteValue("Folders","QueryMonitor",queryMonitorPath);        
+            tp.IniWriteValue("Folders","NotificationPath",notificationPath);
+            tp.IniWriteValue("Folders","LegitimationPath",legitimationPath);
+            tp.IniWriteValue("Folders","TranslationPath",translationPath);
+            tp.IniWriteValue("Folders","TestPath",testPath);
+            tp.IniWriteValue("Folders","LogPath",logPath);
+            tp.IniWriteValue("Folders","FileSharingPath",fileSharingPath);
+            tp.IniWriteValue("Folders","VersionDBPath",versionDBPath);
+            tp.IniWriteValue("Folders","DelayRemoveRequests",Convert.ToString(delayRemoveRequests));
+            tp.IniWriteValue("Folders","DelayRemoveResponses",Convert.ToString(delayRemoveResponses));
+            tp.IniWriteValue("Folders","SNLogLevel",Convert.ToString(snLogLevel));
+            tp.IniWriteValue("Folders","MaxLogSize",Convert.ToString(maxLogSize));
+            tp.IniWriteValue("Folders","MaxFileCloneDaysArch",Convert.ToString(maxFileCloneDaysArch));
+            tp.IniWriteValue("Folders","OverAllLogSize",Convert.ToString(overAllLogSize));
+            tp.IniWriteValue("Folders","Shortcuts",Convert.ToString(shortcuts));
+            tp.IniWriteValue("Folders","SyncStatusDetails",Convert.ToString(syncStatusDetails));
+            tp.IniWriteValue("Folders","ShowUnreadPopup",Convert.ToString(showUnreadPopup));
             tp.IniWriteValue("Folders","CustomCountOfOLPeers",Convert.ToString(ti));
             tp.IniWriteValue("Folders","CustomCountOfFSPeers",Convert.ToString(tj));
             tp.IniWriteValue("Folders","CustomCountOfFSNetworks",Convert.ToString(tk));
             tp.IniWriteValue("Folders","CustomCountOfOLNetworks",Convert.ToString(tl));
             tp.IniWriteValue("Folders","CustomCountOfOLFolders",Convert.ToString(tm));
-            tp.IniWriteValue("Folders","KnownFilePath",sp);
+            tp.IniWriteValue("Folders","KnownFilePath",knownFilePath);
             #endregion
             #region Preferences
             // Written through the Language property, which returns the value just chosen above.
             tp.IniWriteValue("Preferences","Language",Language);
-            tp.IniWriteValue("Preferences","MessageErrors",Convert.ToString(rw));
-            tp.IniWriteValue("Preferences","SearchForUpdate",Convert.ToString(rx));
-            tp.IniWriteValue("Preferences","StartWithWindows",Convert.ToString(ry));
-            tp.IniWriteValue("Preferences","AllowRemovableDrives",Convert.ToString(rz));
-            tp.IniWriteValue("Preferences","SuppressNonWatched",Convert.ToString(si));
-            tp.IniWriteValue("Preferences","ShowNotProcessedNotifsError",Convert.ToString(sj));
-            tp.IniWriteValue("Preferences","FastSync",Convert.ToString(sa));
-            tp.IniWriteValue("Preferences","AutomaticConflictSolution",Convert.ToString(sb));
-            tp.IniWriteValue("Preferences","AddSubfoldersAutomatically",Convert.ToString(sc));
-            tp.IniWriteValue("Preferences","ConfirmAddedSubfoldersAutomatically",Convert.ToString(sd));
-            tp.IniWriteValue("Preferences","HideOutlook",Convert.ToString(sf));// HIDE WINDOW
+            tp.IniWriteValue("Preferences","MessageErrors",Convert.ToString(messageErrors));
+            tp.IniWriteValue("Preferences","SearchForUpdate",Convert.ToString(searchForUpdate));
+            tp.IniWriteValue("Preferences","StartWithWindows",Convert.ToString(startWithWindows));
+            tp.IniWriteValue("Preferences","AllowRemovableDrives",Convert.ToString(allowRemovableDrives));
+            tp.IniWriteValue("Preferences","SuppressNonWatched",Convert.ToString(suppressNonWatched));
+            tp.IniWriteValue("Preferences","ShowNotProcessedNotifsError",Convert.ToString(showNotProcessedNotifsError));
+            tp.IniWriteValue("Preferences","FastSync",Convert.ToString(fastSync));
+            tp.IniWriteValue("Preferences","AutomaticConflictSolution",Convert.ToString(automaticConflictSolution));
+            tp.IniWriteValue("Preferences","AddSubfoldersAutomatically",Convert.ToString(addSubfoldersAutomatically));
+            tp.IniWriteValue("Preferences","ConfirmAddedSubfoldersAutomatically",Convert.ToString(confirmAddedSubfoldersAutomatically));
+            tp.IniWriteValue("Preferences","HideOutlook",Convert.ToString(hideOutlook));// HIDE WINDOW
             tp.IniWriteValue("Preferences","DoNotRememberLicense",Convert.ToString(se));
-            tp.IniWriteValue("Preferences","BalloonTipsEnabled",Convert.ToString(sr));
-            tp.IniWriteValue("Preferences","ReportStats",Convert.ToString(ss));
-            tp.IniWriteValue("Preferences","EnergySaveCheckEnabled",Convert.ToString(sg));
-            tp.IniWriteValue("Preferences","CompressDatabaseOnNextStartup",Convert.ToString(sh));
-            tp.IniWriteValue("Preferences","StartTabFiles",Convert.ToString(sk));
-            tp.IniWriteValue("Preferences","AutomaticLoadControlEnabled",Convert.ToString(st));
-            tp.IniWriteValue("Preferences","ShowAutomaticLoadControl",Convert.ToString(su));
-            tp.IniWriteValue("Preferences","NetworkInterfaceSettings",sv);
-            tp.IniWriteValue("Preferences","DiskQuotaMonitoringEnabled",Convert.ToString(qp));
-            tp.IniWriteValue("Preferences","DiskQuotaWarningType",Convert.ToString(qq));
-            tp.IniWriteValue("Preferences","DiskQuotaMonitoringSize",Convert.ToString(qr));
-            tp.IniWriteValue("Preferences","AutoProxyFound",Convert.ToString(sw));
-            tp.IniWriteValue("Preferences","AutomaticProxy",Convert.ToString(sx));
-            tp.IniWriteValue("Preferences","AutomaticProxyAddress",Convert.ToString(sy));
-            tp.IniWriteValue("Preferences","AutomaticProxyPort",Convert.ToString(sz));
-            tp.IniWriteValue("Preferences","AutomaticProxyType",Convert.ToString(ta));
-            tp.IniWriteValue("Preferences","ManualProxy",Convert.ToString(tb));
-            tp.IniWriteValue("Preferences","ManualProxyAddress",Convert.ToString(tc));
-            tp.IniWriteValue("Preferences","ManualProxyPort",Convert.ToString(td));
-            tp.IniWriteValue("Preferences","ManualProxyType",Convert.ToString(te));
-            tp.IniWriteValue("Preferences","SyncSpecialMessageTypesEnabled",Convert.ToString(tn));
-            tp.IniWriteValue("Preferences","AgeFilesToCleanup",Convert.ToString(to));
+            tp.IniWriteValue("Preferences","BalloonTipsEnabled",Convert.ToString(balloonTipsEnabled));
+            tp.IniWriteValue("Preferences","ReportStats",Convert.ToString(reportStats));
+            tp.IniWriteValue("Preferences","EnergySaveCheckEnabled",Convert.ToString(energySaveCheckEnabled));
+            tp.IniWriteValue("Preferences","CompressDatabaseOnNextStartup",Convert.ToString(compressDatabaseOnNextStartup));
+            tp.IniWriteValue("Preferences","StartTabFiles",Convert.ToString(startTabFiles));
+            tp.IniWriteValue("Preferences","AutomaticLoadControlEnabled",Convert.ToString(automaticLoadControlEnabled));
+            tp.IniWriteValue("Preferences","ShowAutomaticLoadControl",Convert.ToString(showAutomaticLoadControl));
+            tp.IniWriteValue("Preferences","NetworkInterfaceSettings",networkInterfaceSettings);
+            tp.IniWriteValue("Preferences","DiskQuotaMonitoringEnabled",Convert.ToString(diskQuotaMonitoringEnabled));
+            tp.IniWriteValue("Preferences","DiskQuotaWarningType",Convert.ToString(diskQuotaWarningType));
+            tp.IniWriteValue("Preferences","DiskQuotaMonitoringSize",Convert.ToString(diskQuotaMonitoringSize));
+            tp.IniWriteValue("Preferences","AutoProxyFound",Convert.ToString(autoProxyFound));
+            tp.IniWriteValue("Preferences","AutomaticProxy",Convert.ToString(automaticProxy));
+            tp.IniWriteValue("Preferences","AutomaticProxyAddress",Convert.ToString(automaticProxyAddress));
+            tp.IniWriteValue("Preferences","AutomaticProxyPort",Convert.ToString(automaticProxyPort));
+            tp.IniWriteValue("Preferences","AutomaticProxyType",Convert.ToString(automaticProxyType));
+            tp.IniWriteValue("Preferences","ManualProxy",Convert.ToString(manualProxy));
+            tp.IniWriteValue("Preferences","ManualProxyAddress",Convert.ToString(manualProxyAddress));
+            tp.IniWriteValue("Preferences","ManualProxyPort",Convert.ToString(manualProxyPort));
+            tp.IniWriteValue("Preferences","ManualProxyType",Convert.ToString(manualProxyType));
+            tp.IniWriteValue("Preferences","SyncSpecialMessageTypesEnabled",Convert.ToString(syncSpecialMessageTypesEnabled));
+            tp.IniWriteValue("Preferences","AgeFilesToCleanup",Convert.ToString(ageFilesToCleanup));
             #endregion
             #region OSLog
             // ExchangeSupport and CompressLevel are stored in the OSLog section alongside the log
             // settings.
-            tp.IniWriteValue("OSLog","ExchangeSupport",Convert.ToString(rj));
-            tp.IniWriteValue("OSLog","LogLevel",Convert.ToString(rl));
-            tp.IniWriteValue("OSLog","LogFile",rq);
-            tp.IniWriteValue("OSLog","CompressLevel",Convert.ToString(ru));
+            tp.IniWriteValue("OSLog","ExchangeSupport",Convert.ToString(exchangeSupport));
+            tp.IniWriteValue("OSLog","LogLevel",Convert.ToString(osLogLevel));
+            tp.IniWriteValue("OSLog","LogFile",osLogFile);
+            tp.IniWriteValue("OSLog","CompressLevel",Convert.ToString(compressLevel));
             #endregion
             #region OWLog
-            tp.IniWriteValue("OWLog","LogFile",rr);
-            tp.IniWriteValue("OWLog","LogLevel",Convert.ToString(rm));
-            tp.IniWriteValue("OWLog","CheckPrivate",Convert.ToString(rv));
+            tp.IniWriteValue("OWLog","LogFile",owLogFile);
+            tp.IniWriteValue("OWLog","LogLevel",Convert.ToString(owLogLevel));
+            tp.IniWriteValue("OWLog","CheckPrivate",Convert.ToString(checkPrivate));
             #endregion
             #region OLLog
             // OLLog and Membership have no public property. They are kept only in the file and in
             // the private fields.
-            tp.IniWriteValue("OLLog","LogFile",rs);
-            tp.IniWriteValue("OLLog","LogLevel",Convert.ToString(rn));
+            tp.IniWriteValue("OLLog","LogFile",olLogFile);
+            tp.IniWriteValue("OLLog","LogLevel",Convert.ToString(olLogLevel));
             #endregion
             #region Membership
             tp.IniWriteValue("Membership","LogFile",rt);
@@ -922,76 +922,76 @@ namespace BELLEBEX
         {
             #region Folders
             // If any directory doesn't exist, create it! (Except the parent directory of the EXE)
-            qt=tp.IniReadValue("Folders","ConfigPath",qt);
+            configFolderPath=tp.IniReadValue("Folders","ConfigPath",configFolderPath);
             // A folder is created only when the path has more than three parts split at backslashes
             // and at "/" on Linux, once outer backslashes are trimmed. For example, "C:\A\B\C" splits into four parts
             // and is created, while "C:\A\B" splits into three and is left alone, which keeps the
             // shallow folder holding the executable from being created here. The same test guards
             // every folder below.
-            if((!Directory.Exists(qt)) && (qt.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            if((!Directory.Exists(configFolderPath)) && (configFolderPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(qt);
+                System.IO.Directory.CreateDirectory(configFolderPath);
             }
-            qw=tp.IniReadValue("Folders","NotificationPath",qw);
-            if((!Directory.Exists(qw)) && (qw.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            notificationPath=tp.IniReadValue("Folders","NotificationPath",notificationPath);
+            if((!Directory.Exists(notificationPath)) && (notificationPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(qw);
+                System.IO.Directory.CreateDirectory(notificationPath);
             }
-            qu=tp.IniReadValue("Folders","TranslationPath",qu);
+            translationPath=tp.IniReadValue("Folders","TranslationPath",translationPath);
             // Only the parent of the translation path is ensured, not the path itself.
             // Directory.GetParent returns null for a root path, so ToString would throw on a value
             // such as "C:\".
-            if((!Directory.Exists(Directory.GetParent(qu).ToString())) && (qu.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            if((!Directory.Exists(Directory.GetParent(translationPath).ToString())) && (translationPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(Directory.GetParent(qu).ToString());
+                System.IO.Directory.CreateDirectory(Directory.GetParent(translationPath).ToString());
             }
-            qv=tp.IniReadValue("Folders","LegitimationPath",qv);
-            if((!Directory.Exists(qv)) && (qv.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            legitimationPath=tp.IniReadValue("Folders","LegitimationPath",legitimationPath);
+            if((!Directory.Exists(legitimationPath)) && (legitimationPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(qv);
+                System.IO.Directory.CreateDirectory(legitimationPath);
             }
-            qy=tp.IniReadValue("Folders","LogPath",qy);
-            if((!Directory.Exists(qy)) && (qy.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            logPath=tp.IniReadValue("Folders","LogPath",logPath);
+            if((!Directory.Exists(logPath)) && (logPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(qy);
+                System.IO.Directory.CreateDirectory(logPath);
             }
-            qx=tp.IniReadValue("Folders","TempPath",qx);
-            if((!Directory.Exists(qx)) && (qx.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            tempPath=tp.IniReadValue("Folders","TempPath",tempPath);
+            if((!Directory.Exists(tempPath)) && (tempPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(qx);
+                System.IO.Directory.CreateDirectory(tempPath);
             }
-            qz=tp.IniReadValue("Folders","TestPath",qz);
-            if((!Directory.Exists(qz)) && (qz.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            testPath=tp.IniReadValue("Folders","TestPath",testPath);
+            if((!Directory.Exists(testPath)) && (testPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(qz);
+                System.IO.Directory.CreateDirectory(testPath);
             }
-            ra=tp.IniReadValue("Folders","FileSharingPath",ra);
-            if((!Directory.Exists(ra)) && (ra.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
+            fileSharingPath=tp.IniReadValue("Folders","FileSharingPath",fileSharingPath);
+            if((!Directory.Exists(fileSharingPath)) && (fileSharingPath.Trim('\\').Split('\\', Path.DirectorySeparatorChar).Length>3))
             {
-                System.IO.Directory.CreateDirectory(ra);
+                System.IO.Directory.CreateDirectory(fileSharingPath);
             }
             // Version DB
             if(tp.IniReadValue("Folders","VersionDBPath")==string.Empty)
             {
-                tp.IniWriteValue("Folders","VersionDBPath",qt);
+                tp.IniWriteValue("Folders","VersionDBPath",configFolderPath);
             } 
-            rb=tp.IniReadValue("Folders","VersionDBPath",qt);
-            sp=tp.IniReadValue("Folders","KnownFilePath",sp);
+            versionDBPath=tp.IniReadValue("Folders","VersionDBPath",configFolderPath);
+            knownFilePath=tp.IniReadValue("Folders","KnownFilePath",knownFilePath);
             // These numeric and boolean reads have no try/catch. A value that does not parse
             // throws out of ReadIniFile, and every field read after it keeps its previous value.
-            rc=Convert.ToInt32(tp.IniReadValue("Folders","DelayRemoveRequests",Convert.ToString(rc)));
-            rd=Convert.ToInt32(tp.IniReadValue("Folders","DelayRemoveResponses",Convert.ToString(rd)));
-            re=Convert.ToInt32(tp.IniReadValue("Folders","SNLogLevel",Convert.ToString(re)));
-            rg=Convert.ToInt32(tp.IniReadValue("Folders","MaxLogSize",Convert.ToString(rg)));
-            rh=Convert.ToInt32(tp.IniReadValue("Folders","MaxFileCloneDaysArch",Convert.ToString(rh)));
-            ri=Convert.ToInt32(tp.IniReadValue("Folders","OverAllLogSize",Convert.ToString(ri)));
+            delayRemoveRequests=Convert.ToInt32(tp.IniReadValue("Folders","DelayRemoveRequests",Convert.ToString(delayRemoveRequests)));
+            delayRemoveResponses=Convert.ToInt32(tp.IniReadValue("Folders","DelayRemoveResponses",Convert.ToString(delayRemoveResponses)));
+            snLogLevel=Convert.ToInt32(tp.IniReadValue("Folders","SNLogLevel",Convert.ToString(snLogLevel)));
+            maxLogSize=Convert.ToInt32(tp.IniReadValue("Folders","MaxLogSize",Convert.ToString(maxLogSize)));
+            maxFileCloneDaysArch=Convert.ToInt32(tp.IniReadValue("Folders","MaxFileCloneDaysArch",Convert.ToString(maxFileCloneDaysArch)));
+            overAllLogSize=Convert.ToInt32(tp.IniReadValue("Folders","OverAllLogSize",Convert.ToString(overAllLogSize)));
             // Shortcuts is stored under Folders, together with SyncStatusDetails and
             // ShowUnreadPopup.
-            sl=Convert.ToBoolean(tp.IniReadValue("Folders","Shortcuts",Convert.ToString(sl)));
+            shortcuts=Convert.ToBoolean(tp.IniReadValue("Folders","Shortcuts",Convert.ToString(shortcuts)));
             // From here on, a value that does not parse is replaced by the fixed fallback in the
             // catch, and nothing is written back to the file.
-            try{sm=Convert.ToBoolean(tp.IniReadValue("Folders","SyncStatusDetails",Convert.ToString(sm)));}catch{sm=false;}
-            try{sn=Convert.ToBoolean(tp.IniReadValue("Folders","ShowUnreadPopup",Convert.ToString(sn)));}catch{sn=false;}
+            try{syncStatusDetails=Convert.ToBoolean(tp.IniReadValue("Folders","SyncStatusDetails",Convert.ToString(syncStatusDetails)));}catch{syncStatusDetails=false;}
+            try{showUnreadPopup=Convert.ToBoolean(tp.IniReadValue("Folders","ShowUnreadPopup",Convert.ToString(showUnreadPopup)));}catch{showUnreadPopup=false;}
             try{tj=Convert.ToInt32(tp.IniReadValue("Folders","CustomCountOfFSPeers",Convert.ToString(tj)));}catch{tj=0;}
             try{ti=Convert.ToInt32(tp.IniReadValue("Folders","CustomCountOfOLPeers",Convert.ToString(ti)));}catch{ti=0;}
             try{tk=Convert.ToInt32(tp.IniReadValue("Folders","CustomCountOfFSNetworks",Convert.ToString(tk)));}catch{tk=0;}
@@ -1003,11 +1003,11 @@ namespace BELLEBEX
             #region Preferences
             // These four reads throw on text other than "True" or "False", ignoring case. An empty
             // value would fail as well if the handler returned it.
-            rw=Convert.ToBoolean(tp.IniReadValue("Preferences","MessageErrors",Convert.ToString(rw)));
-            rx=Convert.ToBoolean(tp.IniReadValue("Preferences","SearchForUpdate",Convert.ToString(rx)));
-            si=Convert.ToBoolean(tp.IniReadValue("Preferences","SuppressNonWatched",Convert.ToString(si)));
-            sj=Convert.ToBoolean(tp.IniReadValue("Preferences","ShowNotProcessedNotifsError",Convert.ToString(sj)));
-            try{sa=Convert.ToBoolean(tp.IniReadValue("Preferences","FastSync",Convert.ToString(sa)));}catch{sa=false;}
+            messageErrors=Convert.ToBoolean(tp.IniReadValue("Preferences","MessageErrors",Convert.ToString(messageErrors)));
+            searchForUpdate=Convert.ToBoolean(tp.IniReadValue("Preferences","SearchForUpdate",Convert.ToString(searchForUpdate)));
+            suppressNonWatched=Convert.ToBoolean(tp.IniReadValue("Preferences","SuppressNonWatched",Convert.ToString(suppressNonWatched)));
+            showNotProcessedNotifsError=Convert.ToBoolean(tp.IniReadValue("Preferences","ShowNotProcessedNotifsError",Convert.ToString(showNotProcessedNotifsError)));
+            try{fastSync=Convert.ToBoolean(tp.IniReadValue("Preferences","FastSync",Convert.ToString(fastSync)));}catch{fastSync=false;}
             // A missing StartWithWindows key is written as true through the setter before the
             // read, so the key exists afterwards and the read below picks up "True".
             if(tp.IniReadValue("Preferences","StartWithWindows")==string.Empty)
@@ -1015,66 +1015,66 @@ namespace BELLEBEX
                 StartWithWindows=true;
             }
             // A StartWithWindows value that does not parse falls back to true.
-            try{ry=Convert.ToBoolean(tp.IniReadValue("Preferences","StartWithWindows",Convert.ToString(ry)));}catch{ry=true;}
-            try{rz=Convert.ToBoolean(tp.IniReadValue("Preferences","AllowRemovableDrives",Convert.ToString(rz)));}catch{rz=false;}
-            try{sb=Convert.ToBoolean(tp.IniReadValue("Preferences","AutomaticConflictSolution",Convert.ToString(sb)));}catch{sb=false;}
+            try{startWithWindows=Convert.ToBoolean(tp.IniReadValue("Preferences","StartWithWindows",Convert.ToString(startWithWindows)));}catch{startWithWindows=true;}
+            try{allowRemovableDrives=Convert.ToBoolean(tp.IniReadValue("Preferences","AllowRemovableDrives",Convert.ToString(allowRemovableDrives)));}catch{allowRemovableDrives=false;}
+            try{automaticConflictSolution=Convert.ToBoolean(tp.IniReadValue("Preferences","AutomaticConflictSolution",Convert.ToString(automaticConflictSolution)));}catch{automaticConflictSolution=false;}
             // An AddSubfoldersAutomatically value that does not parse falls back to true. The
             // other booleans here fall back to false.
-            try{sc=Convert.ToBoolean(tp.IniReadValue("Preferences","AddSubfoldersAutomatically",Convert.ToString(sc)));}catch{sc=true;}
-            try{sd=Convert.ToBoolean(tp.IniReadValue("Preferences","ConfirmAddedSubfoldersAutomatically",Convert.ToString(sd)));}catch{sd=true;}
-            try{sf=Convert.ToBoolean(tp.IniReadValue("Preferences","HideOutlook",Convert.ToString(sf)));}catch{sf=false;}
+            try{addSubfoldersAutomatically=Convert.ToBoolean(tp.IniReadValue("Preferences","AddSubfoldersAutomatically",Convert.ToString(addSubfoldersAutomatically)));}catch{addSubfoldersAutomatically=true;}
+            try{confirmAddedSubfoldersAutomatically=Convert.ToBoolean(tp.IniReadValue("Preferences","ConfirmAddedSubfoldersAutomatically",Convert.ToString(confirmAddedSubfoldersAutomatically)));}catch{confirmAddedSubfoldersAutomatically=true;}
+            try{hideOutlook=Convert.ToBoolean(tp.IniReadValue("Preferences","HideOutlook",Convert.ToString(hideOutlook)));}catch{hideOutlook=false;}
             try{se=Convert.ToBoolean(tp.IniReadValue("Preferences","DoNotRememberLicense",Convert.ToString(se)));}catch{se=false;}
             // The default passed here is the literal true, not the current field value, so a
             // missing key always reads as enabled.
-            try{sg=Convert.ToBoolean(tp.IniReadValue("Preferences","EnergySaveCheckEnabled",Convert.ToString(true)));}catch{sg=true;}
-            try{sh=Convert.ToBoolean(tp.IniReadValue("Preferences","CompressDatabaseOnNextStartup",Convert.ToString(sh)));}catch{sh=false;}
-            try{sk=Convert.ToBoolean(tp.IniReadValue("Preferences","StartTabFiles",Convert.ToString(sk)));}catch{sk=true;}
-            try{so=Convert.ToInt32(tp.IniReadValue("Preferences","PeerToRemove",Convert.ToString(so)));}catch{so=0;}
-            try{st=Convert.ToBoolean(tp.IniReadValue("Preferences","AutomaticLoadControlEnabled",Convert.ToString(st)));}catch{st=false;}
-            try{su=Convert.ToBoolean(tp.IniReadValue("Preferences","ShowAutomaticLoadControl",Convert.ToString(su)));}catch{su=false;}
+            try{energySaveCheckEnabled=Convert.ToBoolean(tp.IniReadValue("Preferences","EnergySaveCheckEnabled",Convert.ToString(true)));}catch{energySaveCheckEnabled=true;}
+            try{compressDatabaseOnNextStartup=Convert.ToBoolean(tp.IniReadValue("Preferences","CompressDatabaseOnNextStartup",Convert.ToString(compressDatabaseOnNextStartup)));}catch{compressDatabaseOnNextStartup=false;}
+            try{startTabFiles=Convert.ToBoolean(tp.IniReadValue("Preferences","StartTabFiles",Convert.ToString(startTabFiles)));}catch{startTabFiles=true;}
+            try{peerToRemove=Convert.ToInt32(tp.IniReadValue("Preferences","PeerToRemove",Convert.ToString(peerToRemove)));}catch{peerToRemove=0;}
+            try{automaticLoadControlEnabled=Convert.ToBoolean(tp.IniReadValue("Preferences","AutomaticLoadControlEnabled",Convert.ToString(automaticLoadControlEnabled)));}catch{automaticLoadControlEnabled=false;}
+            try{showAutomaticLoadControl=Convert.ToBoolean(tp.IniReadValue("Preferences","ShowAutomaticLoadControl",Convert.ToString(showAutomaticLoadControl)));}catch{showAutomaticLoadControl=false;}
             // String values are taken as read. An empty entry stays empty and is not checked.
-            try{sv=tp.IniReadValue("Preferences","NetworkInterfaceSettings",sv);}catch{sv=String.Empty;}
+            try{networkInterfaceSettings=tp.IniReadValue("Preferences","NetworkInterfaceSettings",networkInterfaceSettings);}catch{networkInterfaceSettings=String.Empty;}
             // Language
-            rk=tp.IniReadValue("Preferences","Language",rk);
-            try{qp=Convert.ToBoolean(tp.IniReadValue("Preferences","DiskQuotaMonitoringEnabled",Convert.ToString(qp)));}catch{qp=false;}
-            try{qq=Convert.ToInt32(tp.IniReadValue("Preferences","DiskQuotaWarningType",qq.ToString()));}catch{qq=0;}
-            try{qr=Convert.ToInt32(tp.IniReadValue("Preferences","DiskQuotaMonitoringSize",qr.ToString()));}catch{qr=0;}
-            try{sw=Convert.ToBoolean(tp.IniReadValue("Preferences","AutoProxyFound",Convert.ToString(sw)));}catch{sw=false;}
-            try{sx=Convert.ToBoolean(tp.IniReadValue("Preferences","AutomaticProxy",Convert.ToString(sx)));}catch{sx=false;}
-            try{sy=tp.IniReadValue("Preferences","AutomaticProxyAddress",sy);}catch{sy=String.Empty;}
-            try{sz=Convert.ToInt32(tp.IniReadValue("Preferences","AutomaticProxyPort",Convert.ToString(sz)));}catch{sz=0;}
-            try{ta=tp.IniReadValue("Preferences","AutomaticProxyType",ta);}catch{ta=String.Empty;}        
-            try{tb=Convert.ToBoolean(tp.IniReadValue("Preferences","ManualProxy",Convert.ToString(tb)));}catch{tb=false;}
-            try{tc=tp.IniReadValue("Preferences","ManualProxyAddress",tc);}catch{tc=String.Empty;}
-            try{td=Convert.ToInt32(tp.IniReadValue("Preferences","ManualProxyPort",Convert.ToString(td)));}catch{td=0;}
-            try{te=tp.IniReadValue("Preferences","ManualProxyType",te);}catch{te=String.Empty;}
-            try{sr=Convert.ToBoolean(tp.IniReadValue("Preferences","BalloonTipsEnabled",Convert.ToString(sr)));}catch{sr=true;}
-            try{ss=Convert.ToBoolean(tp.IniReadValue("Preferences","ReportStats",Convert.ToString(ss)));}catch{ss=false;}
-            try{tn=Convert.ToBoolean(tp.IniReadValue("Preferences","SyncSpecialMessageTypesEnabled",Convert.ToString(tn)));}catch{tn=false;}
-            try{to=Convert.ToInt32(tp.IniReadValue("Preferences","AgeFilesToCleanup",Convert.ToString(to)));}catch{to=21;}
+            language=tp.IniReadValue("Preferences","Language",language);
+            try{diskQuotaMonitoringEnabled=Convert.ToBoolean(tp.IniReadValue("Preferences","DiskQuotaMonitoringEnabled",Convert.ToString(diskQuotaMonitoringEnabled)));}catch{diskQuotaMonitoringEnabled=false;}
+            try{diskQuotaWarningType=Convert.ToInt32(tp.IniReadValue("Preferences","DiskQuotaWarningType",diskQuotaWarningType.ToString()));}catch{diskQuotaWarningType=0;}
+            try{diskQuotaMonitoringSize=Convert.ToInt32(tp.IniReadValue("Preferences","DiskQuotaMonitoringSize",diskQuotaMonitoringSize.ToString()));}catch{diskQuotaMonitoringSize=0;}
+            try{autoProxyFound=Convert.ToBoolean(tp.IniReadValue("Preferences","AutoProxyFound",Convert.ToString(autoProxyFound)));}catch{autoProxyFound=false;}
+            try{automaticProxy=Convert.ToBoolean(tp.IniReadValue("Preferences","AutomaticProxy",Convert.ToString(automaticProxy)));}catch{automaticProxy=false;}
+            try{automaticProxyAddress=tp.IniReadValue("Preferences","AutomaticProxyAddress",automaticProxyAddress);}catch{automaticProxyAddress=String.Empty;}
+            try{automaticProxyPort=Convert.ToInt32(tp.IniReadValue("Preferences","AutomaticProxyPort",Convert.ToString(automaticProxyPort)));}catch{automaticProxyPort=0;}
+            try{automaticProxyType=tp.IniReadValue("Preferences","AutomaticProxyType",automaticProxyType);}catch{automaticProxyType=String.Empty;}        
+            try{manualProxy=Convert.ToBoolean(tp.IniReadValue("Preferences","ManualProxy",Convert.ToString(manualProxy)));}catch{manualProxy=false;}
+            try{manualProxyAddress=tp.IniReadValue("Preferences","ManualProxyAddress",manualProxyAddress);}catch{manualProxyAddress=String.Empty;}
+            try{manualProxyPort=Convert.ToInt32(tp.IniReadValue("Preferences","ManualProxyPort",Convert.ToString(manualProxyPort)));}catch{manualProxyPort=0;}
+            try{manualProxyType=tp.IniReadValue("Preferences","ManualProxyType",manualProxyType);}catch{manualProxyType=String.Empty;}
+            try{balloonTipsEnabled=Convert.ToBoolean(tp.IniReadValue("Preferences","BalloonTipsEnabled",Convert.ToString(balloonTipsEnabled)));}catch{balloonTipsEnabled=true;}
+            try{reportStats=Convert.ToBoolean(tp.IniReadValue("Preferences","ReportStats",Convert.ToString(reportStats)));}catch{reportStats=false;}
+            try{syncSpecialMessageTypesEnabled=Convert.ToBoolean(tp.IniReadValue("Preferences","SyncSpecialMessageTypesEnabled",Convert.ToString(syncSpecialMessageTypesEnabled)));}catch{syncSpecialMessageTypesEnabled=false;}
+            try{ageFilesToCleanup=Convert.ToInt32(tp.IniReadValue("Preferences","AgeFilesToCleanup",Convert.ToString(ageFilesToCleanup)));}catch{ageFilesToCleanup=21;}
             #endregion
             #region OSLog
             // Exchange channel
-            rj=Convert.ToInt32(tp.IniReadValue("OSLog","ExchangeSupport",Convert.ToString(rj)));
+            exchangeSupport=Convert.ToInt32(tp.IniReadValue("OSLog","ExchangeSupport",Convert.ToString(exchangeSupport)));
             // An ExchangeSupport of 0 is replaced by 1 and stored, so a zero never survives a
             // read. The value is then read back from the file.
-            if(rj==0)
+            if(exchangeSupport==0)
             {
-                rj=1;
-                tp.IniWriteValue("OSLog","ExchangeSupport",Convert.ToString(rj));
+                exchangeSupport=1;
+                tp.IniWriteValue("OSLog","ExchangeSupport",Convert.ToString(exchangeSupport));
             }
-            // Re-reads the value so that rj reflects what is stored in the file after any
+            // Re-reads the value so that exchangeSupport reflects what is stored in the file after any
             // correction above.
-            rj=Convert.ToInt32(tp.IniReadValue("OSLog","ExchangeSupport",Convert.ToString(rj)));
-            rl=Convert.ToInt32(tp.IniReadValue("OSLog","LogLevel",Convert.ToString(rl)));
-            rq=tp.IniReadValue("OSLog","LogFile",rq);
+            exchangeSupport=Convert.ToInt32(tp.IniReadValue("OSLog","ExchangeSupport",Convert.ToString(exchangeSupport)));
+            osLogLevel=Convert.ToInt32(tp.IniReadValue("OSLog","LogLevel",Convert.ToString(osLogLevel)));
+            osLogFile=tp.IniReadValue("OSLog","LogFile",osLogFile);
             // CompressLevel is read as a plain integer, and no range is enforced here.
-            ru=Convert.ToInt32(tp.IniReadValue("OSLog","CompressLevel",Convert.ToString(ru)));
+            compressLevel=Convert.ToInt32(tp.IniReadValue("OSLog","CompressLevel",Convert.ToString(compressLevel)));
             #endregion
             #region OWLog
-            rr=tp.IniReadValue("OWLog","LogFile",rr);
-            rm=Convert.ToInt32(tp.IniReadValue("OWLog","LogLevel",Convert.ToString(rm)));
-            rv=Convert.ToBoolean(tp.IniReadValue("OWLog","CheckPrivate",Convert.ToString(rv)));
+            owLogFile=tp.IniReadValue("OWLog","LogFile",owLogFile);
+            owLogLevel=Convert.ToInt32(tp.IniReadValue("OWLog","LogLevel",Convert.ToString(owLogLevel)));
+            checkPrivate=Convert.ToBoolean(tp.IniReadValue("OWLog","CheckPrivate",Convert.ToString(checkPrivate)));
             #endregion
             #region OLLog
             // A missing OLLog section is rebuilt under LogPath as read above, not under the folder
@@ -1082,22 +1082,22 @@ namespace BELLEBEX
             // block.
             if(tp.IniReadValue("OLLog","LogFile")==string.Empty)
             {
-                rs=string.Concat(qy,Path.DirectorySeparatorChar,"OLLog1.txt");
-                rn=2;
-                tp.IniWriteValue("OLLog","LogFile",rs);
-                tp.IniWriteValue("OLLog","LogLevel",Convert.ToString(rn));
+                olLogFile=string.Concat(logPath,Path.DirectorySeparatorChar,"OLLog1.txt");
+                olLogLevel=2;
+                tp.IniWriteValue("OLLog","LogFile",olLogFile);
+                tp.IniWriteValue("OLLog","LogLevel",Convert.ToString(olLogLevel));
             }
-            rs=tp.IniReadValue("OLLog","LogFile",rs);
+            olLogFile=tp.IniReadValue("OLLog","LogFile",olLogFile);
             // Parsing is done after the possible rewrite, so the level is 2 for a section that has
             // just been rebuilt.
-            rn=Convert.ToInt32(tp.IniReadValue("OLLog","LogLevel",Convert.ToString(rn)));
+            olLogLevel=Convert.ToInt32(tp.IniReadValue("OLLog","LogLevel",Convert.ToString(olLogLevel)));
             #endregion
             #region Membership
             // A missing Membership log entry is rebuilt the same way, under the LogPath read
             // above, with level 2.
             if(tp.IniReadValue("Membership","LogFile")==string.Empty)
             {
-                rt=string.Concat(qy,Path.DirectorySeparatorChar,"requests.txt");
+                rt=string.Concat(logPath,Path.DirectorySeparatorChar,"requests.txt");
                 rp=2;
                 tp.IniWriteValue("Membership","LogFile",rt);
                 tp.IniWriteValue("Membership","LogLevel",Convert.ToString(rp));
