@@ -7,15 +7,15 @@ namespace SYDERA
     using System.Windows.Forms;
 
     /// <summary>
-    /// Asks for the password of a password-protected Outlook store (WizardDialog.6): anm shows the store's name,
-    /// anp its profile. After ShowDialog, canceled tells whether the user cancelled and password holds the entry.
+    /// Asks for the password of a password-protected Outlook store (WizardDialog.6): labelStoreValue shows the store's name,
+    /// labelProfileValue its profile. After ShowDialog, canceled tells whether the user cancelled and password holds the entry.
     /// </summary>
     public class LoginPstDialog : Form
     {
         private Label labelStore;
-        internal Label anm;
+        internal Label labelStoreValue;
         private Label labelProfile;
-        internal Label anp;
+        internal Label labelProfileValue;
         private Label labelPassword;
         private TextBox textPassword;
         private Button buttonOk;
@@ -32,9 +32,9 @@ namespace SYDERA
         private void InitializeComponent()
         {
             this.labelStore = new Label();
-            this.anm = new Label();
+            this.labelStoreValue = new Label();
             this.labelProfile = new Label();
-            this.anp = new Label();
+            this.labelProfileValue = new Label();
             this.labelPassword = new Label();
             this.textPassword = new TextBox();
             this.buttonOk = new Button();
@@ -42,12 +42,12 @@ namespace SYDERA
             base.SuspendLayout();
             this.labelStore.Location = new Point(12, 16);
             this.labelStore.Size = new Size(100, 20);
-            this.anm.Location = new Point(116, 16);
-            this.anm.Size = new Size(220, 20);
+            this.labelStoreValue.Location = new Point(116, 16);
+            this.labelStoreValue.Size = new Size(220, 20);
             this.labelProfile.Location = new Point(12, 40);
             this.labelProfile.Size = new Size(100, 20);
-            this.anp.Location = new Point(116, 40);
-            this.anp.Size = new Size(220, 20);
+            this.labelProfileValue.Location = new Point(116, 40);
+            this.labelProfileValue.Size = new Size(220, 20);
             this.labelPassword.Location = new Point(12, 68);
             this.labelPassword.Size = new Size(100, 20);
             this.textPassword.Location = new Point(116, 66);
@@ -67,9 +67,9 @@ namespace SYDERA
             this.CancelButton = this.buttonCancel;
             this.ClientSize = new Size(348, 136);
             base.Controls.Add(this.labelStore);
-            base.Controls.Add(this.anm);
+            base.Controls.Add(this.labelStoreValue);
             base.Controls.Add(this.labelProfile);
-            base.Controls.Add(this.anp);
+            base.Controls.Add(this.labelProfileValue);
             base.Controls.Add(this.labelPassword);
             base.Controls.Add(this.textPassword);
             base.Controls.Add(this.buttonOk);

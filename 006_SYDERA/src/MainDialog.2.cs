@@ -30,7 +30,7 @@ namespace SYDERA
                 {
                     lvFiles.Items.Clear();
                     GLItem item = lvFiles.Items.Add(string.Empty);
-                    item.SubItems[1].Text = arn.TransMsg(LanguageKeys.ContextMenu_UserManagement_GettingPeerInformation);
+                    item.SubItems[1].Text = lang.TransMsg(LanguageKeys.ContextMenu_UserManagement_GettingPeerInformation);
                     Refresh();
                     Application.DoEvents();
                 }
@@ -38,7 +38,7 @@ namespace SYDERA
             {
                 lvNetworks.Items.Clear();
                 GLItem item = lvNetworks.Items.Add(string.Empty);
-                item.SubItems[1].Text = arn.TransMsg(LanguageKeys.ContextMenu_UserManagement_GettingPeerInformation);
+                item.SubItems[1].Text = lang.TransMsg(LanguageKeys.ContextMenu_UserManagement_GettingPeerInformation);
                 Refresh();
                 Application.DoEvents();
             }
@@ -47,15 +47,15 @@ namespace SYDERA
         internal void OnReset()
         {
             SetState(currentProgram);
-            arv = false;
+            isShowingDetails = false;
 
-            aqa.Text = SYDERAInterface.GUIInterface.Instance.GetUserName() + LHelp.nl15("²GeHÔcTIÛcÛ") + SYDERAInterface.GUIInterface.Instance.GetConnectionStatus();
-            if (arg != 0) aqa.Location = new System.Drawing.Point(arg, aqa.Location.Y);
-            aqj.SetToolTip(aqa, string.Empty);
-            aql.Visible = false;
-            arb.Visible = true;
-            aqp.Visible = false;
-            arp = string.Empty;
+            lblUserName.Text = SYDERAInterface.GUIInterface.Instance.GetUserName() + LHelp.nl15("²GeHÔcTIÛcÛ") + SYDERAInterface.GUIInterface.Instance.GetConnectionStatus();
+            if (userNameLabelX != 0) lblUserName.Location = new System.Drawing.Point(userNameLabelX, lblUserName.Location.Y);
+            toolTipUserName.SetToolTip(lblUserName, string.Empty);
+            btnCloseDetails.Visible = false;
+            lblLicense.Visible = true;
+            detailPanel.Visible = false;
+            detailNetworkId = string.Empty;
             RefreshGuiCaches(true);
             Invalidate();
         }
@@ -68,20 +68,20 @@ namespace SYDERA
         internal void DoProxyConfig()
         {
             if (SYDERAInterface.GUIInterface.Instance.License.IsPersonal || SYDERAInterface.GUIInterface.Instance.License.IsFree) return;
-            if (arp == string.Empty) return;
-            if (!NetworkExists(arp))
+            if (detailNetworkId == string.Empty) return;
+            if (!NetworkExists(detailNetworkId))
             {
-                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^C") + arp, false);
+                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^C") + detailNetworkId, false);
                 return;
             }
             if (!LockNetworks()) return;
             try
             {
-                GuiCacheNetwork network = FindNetwork(arp, false);
+                GuiCacheNetwork network = FindNetwork(detailNetworkId, false);
                 WizardDialog ceeDialog;
-                if (!SYDERAInterface.GUIInterface.Instance.RightManagement.InviteAllowed(arp))
+                if (!SYDERAInterface.GUIInterface.Instance.RightManagement.InviteAllowed(detailNetworkId))
                 {
-                    string message = arn.TransMsg(LanguageKeys.ProxySettings_AccessDeny_Message).Replace(LHelp.nl15("ë{JÈÔÈÈÉæçÌÉIçOëë"), network.Name);
+                    string message = lang.TransMsg(LanguageKeys.ProxySettings_AccessDeny_Message).Replace(LHelp.nl15("ë{JÈÔÈÈÉæçÌÉIçOëë"), network.Name);
                     message = message.Replace(LHelp.nl15("²RMÈcæTxÐëëËÍÔcÍÉËIxIÇåç"), LHelp.nl15("ãããæãçÛIÍÛÈÛ"));
                     MessageBox.Show(message);
                     return;
@@ -112,27 +112,27 @@ namespace SYDERA
 
         internal void DoRemovePeer(string ssAID, string ssGPID, string strSkyDriveAddress)
         {
-            if (arp == string.Empty) return;
-            if (!NetworkExists(arp))
+            if (detailNetworkId == string.Empty) return;
+            if (!NetworkExists(detailNetworkId))
             {
-                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÐxÍÉæÛytªcJÈÙçµÈøJÐÍÈ],@»±") + arp, false);
+                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÐxÍÉæÛytªcJÈÙçµÈøJÐÍÈ],@»±") + detailNetworkId, false);
                 return;
             }
             Cursor = Cursors.WaitCursor;
             string peerPID = strSkyDriveAddress.Substring(strSkyDriveAddress.IndexOf(LHelp.nl15("SæÐÛÃ")) + 1);
-            bool ret = SYDERAInterface.GUIInterface.Instance.RemovePeerFromNetwork(arp, ssAID, ssGPID, peerPID, false);
+            bool ret = SYDERAInterface.GUIInterface.Instance.RemovePeerFromNetwork(detailNetworkId, ssAID, ssGPID, peerPID, false);
             Cursor = Cursors.Default;
         }
 
         internal void DoAdd()
         {
-            if (arp == string.Empty) return;
-            if (!NetworkExists(arp))
+            if (detailNetworkId == string.Empty) return;
+            if (!NetworkExists(detailNetworkId))
             {
-                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + arp, false);
+                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + detailNetworkId, false);
                 return;
             }
-            GuiCacheNetwork network = GetNetwork(arp);
+            GuiCacheNetwork network = GetNetwork(detailNetworkId);
             if (network.Type != NetworkType.OwnedNetwork)
             {
                 return;
@@ -141,9 +141,9 @@ namespace SYDERA
             {
                 return;
             }
-            if (!SYDERAInterface.GUIInterface.Instance.RightManagement.AddFolderAllowed(arp))
+            if (!SYDERAInterface.GUIInterface.Instance.RightManagement.AddFolderAllowed(detailNetworkId))
             {
-                string strMsg = arn.TransMsg(LanguageKeys.ContextMenu_AccessDeny_1).Replace(LHelp.nl15("ë{JÈÔÈÈÉæçÌÉIçOëë"), network.Name);
+                string strMsg = lang.TransMsg(LanguageKeys.ContextMenu_AccessDeny_1).Replace(LHelp.nl15("ë{JÈÔÈÈÉæçÌÉIçOëë"), network.Name);
                 strMsg = strMsg.Replace(LHelp.nl15("²RMÈcæTxÐëëËÍÔcÍÉËIxIÇåç"), LHelp.nl15("ãããæãçÛIÍÛÈÛ"));
                 MessageBox.Show(strMsg);
                 return;
@@ -155,7 +155,7 @@ namespace SYDERA
             Cursor = Cursors.Default;
             try
             {
-                GuiCacheNetwork currentNetwork = FindNetwork(arp, false);
+                GuiCacheNetwork currentNetwork = FindNetwork(detailNetworkId, false);
                 WizardDialog ceeDialog = new WizardDialog(this);
                 ceeDialog.dropboxOperationType = WizardDialog.OperationType.AddFolders;
                 ceeDialog.wizdata_.InviterNetwork = currentNetwork;
@@ -171,24 +171,24 @@ namespace SYDERA
 
         internal void OnContextMenuClick()
         {
-            if (arp == string.Empty) return;
-            if (aqp.FoldersList.SelectedItems.Count != 1) return;
-            string strRemovedPath = aqp.FoldersList.SelectedItems[0].Text;
+            if (detailNetworkId == string.Empty) return;
+            if (detailPanel.FoldersList.SelectedItems.Count != 1) return;
+            string strRemovedPath = detailPanel.FoldersList.SelectedItems[0].Text;
             SYDERAInterface.GUIInterface.Instance.InsertStat(BELDADEX.FeatureType.FeatureRemoveFolder, strRemovedPath);
             SYDERAInterface.GUIInterface.Instance.SaveStats();
-            if (!NetworkExists(arp))
+            if (!NetworkExists(detailNetworkId))
             {
-                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + arp, false);
+                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + detailNetworkId, false);
                 return;
             }
-            GuiCacheNetwork network = GetNetwork(arp);
+            GuiCacheNetwork network = GetNetwork(detailNetworkId);
             if (network.Type != NetworkType.OwnedNetwork || network.Status != NetworkStatus.Online)
             {
                 return;
             }
-            if (!SYDERAInterface.GUIInterface.Instance.RightManagement.RemoveFolderAllowed(arp))
+            if (!SYDERAInterface.GUIInterface.Instance.RightManagement.RemoveFolderAllowed(detailNetworkId))
             {
-                string strMsg = arn.TransMsg(LanguageKeys.ContextMenu_AccessDeny_2).Replace(LHelp.nl15("ë{JÈÔÈÈÉæçÌÉIçOëë"), network.Name);
+                string strMsg = lang.TransMsg(LanguageKeys.ContextMenu_AccessDeny_2).Replace(LHelp.nl15("ë{JÈÔÈÈÉæçÌÉIçOëë"), network.Name);
                 strMsg = strMsg.Replace(LHelp.nl15("²RMÈcæTxÐëëËÍÔcÍÉËIxIÇåç"), LHelp.nl15("ãããæãçÛIÍÛÈÛ"));
                 MessageBox.Show(strMsg);
                 return;
@@ -200,10 +200,10 @@ namespace SYDERA
             try
             {
                 Cursor = Cursors.Default;
-                GuiCacheNetwork currentNetwork = FindNetwork(arp, false);
+                GuiCacheNetwork currentNetwork = FindNetwork(detailNetworkId, false);
                 if (currentNetwork.Folders.Count == 1)
                 {
-                    DialogResult retVal = MessageBox.Show(arn.TransMsg(LanguageKeys.ProxySettings_InviteInfo) + LHelp.nl15("Via") + arn.TransMsg(LanguageKeys.ContextMenu_RemoveLibraryInfo_1), arn.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                    DialogResult retVal = MessageBox.Show(lang.TransMsg(LanguageKeys.ProxySettings_InviteInfo) + LHelp.nl15("Via") + lang.TransMsg(LanguageKeys.ContextMenu_RemoveLibraryInfo_1), lang.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                     if (retVal == DialogResult.Yes)
                     {
                         Cursor = Cursors.WaitCursor;
@@ -218,9 +218,9 @@ namespace SYDERA
                 {
                     if (currfolder.FolderPath.TrimEnd('\\') == strRemovedPath)
                     {
-                        string strMsg = arn.TransMsg(LanguageKeys.ContextMenu_RemoveLibrary).Replace(LHelp.nl15("èÈEÉÛÈÒçÏçÈÛ[ÛÛyÉ"), strRemovedPath);
+                        string strMsg = lang.TransMsg(LanguageKeys.ContextMenu_RemoveLibrary).Replace(LHelp.nl15("èÈEÉÛÈÒçÏçÈÛ[ÛÛyÉ"), strRemovedPath);
                         strMsg = strMsg.Replace(LHelp.nl15("²RMÈcæTxÐëëËÍÔcÍÉËIxIÇåç"), LHelp.nl15("ãããæãçÛIÍÛÈÛ"));
-                        DialogResult retVal = MessageBox.Show(strMsg, arn.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+                        DialogResult retVal = MessageBox.Show(strMsg, lang.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
                         if (retVal == DialogResult.Yes)
                         {
                             WaitDialog waitForm = ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.StopWaitDialog_Message), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.StopWaitDialog_Text));
@@ -229,7 +229,7 @@ namespace SYDERA
                             {
                                 SYDERAInterface.GUIInterface.Instance.InsertStat(FeatureType.FeatureRemoveFolder, FeatureResult.Failure);
                                 SYDERAInterface.GUIInterface.Instance.SaveStats();
-                                MessageBox.Show(arn.TransMsg(LanguageKeys.ContextMenu_RemoveLibraryFailure), arn.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                MessageBox.Show(lang.TransMsg(LanguageKeys.ContextMenu_RemoveLibraryFailure), lang.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                             else
                             {
@@ -254,12 +254,12 @@ namespace SYDERA
         internal MenuItem[] GetContextMenuItems(string strItemTag)
         {
             MenuItem tmpMenuItem = new MenuItem();
-            tmpMenuItem.Text = arn.TransMsg(LanguageKeys.ContextMenu_NoPermission);
+            tmpMenuItem.Text = lang.TransMsg(LanguageKeys.ContextMenu_NoPermission);
             MenuItem[] retVal = { tmpMenuItem };
-            GuiCacheNetwork network = FindNetwork(arp, true);
+            GuiCacheNetwork network = FindNetwork(detailNetworkId, true);
             if (network == null)
             {
-                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("ßÐßëè4Ííc¨RSÛMx£[yçÏQxÍstªxÌëè") + arp + LHelp.nl15("èÉíçÍªq^ru[sèçIÇå"), true);
+                SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("ßÐßëè4Ííc¨RSÛMx£[yçÏQxÍstªxÌëè") + detailNetworkId + LHelp.nl15("èÉíçÍªq^ru[sèçIÇå"), true);
                 return null;
             }
             int pos = -1;
@@ -275,36 +275,36 @@ namespace SYDERA
                 SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("sèçÉÃ~C²¯ÉæÛCÛçÜªñ[xÜý[çëçc¨RSÛMx£[yçÏQxÍst") + strAddress + LHelp.nl15("èÉíçÍªq^ru[sèçIÇå"), true);
                 return null;
             }
-            bool fIsOwner = SYDERAInterface.GUIInterface.Instance.RightManagement.AssignRoleAllowed(arp);
+            bool fIsOwner = SYDERAInterface.GUIInterface.Instance.RightManagement.AssignRoleAllowed(detailNetworkId);
             if (peer.Role == Role.OwnerMDM || peer.Role == Role.OwnerVE)
             {
                 fIsOwner = false;
             }
             MenuItem mnuViewer = new MenuItem();
-            mnuViewer.Text = arn.TransMsg(LanguageKeys.G_Viewer);
+            mnuViewer.Text = lang.TransMsg(LanguageKeys.G_Viewer);
             mnuViewer.Click += new EventHandler(munMakeReader_Click);
             mnuViewer.Enabled = fIsOwner;
             if (peer.Role == Role.Viewer) mnuViewer.Checked = true;
-            if (peer.Role == Role.NotSpecified) { mnuViewer.Text = arn.TransMsg(LanguageKeys.ContextMenu_AssignViewerPendingRole); mnuViewer.Checked = true; }
+            if (peer.Role == Role.NotSpecified) { mnuViewer.Text = lang.TransMsg(LanguageKeys.ContextMenu_AssignViewerPendingRole); mnuViewer.Checked = true; }
             MenuItem mnuReadonlyEditor = new MenuItem();
-            mnuReadonlyEditor.Text = arn.TransMsg(LanguageKeys.G_ReadOnlyEditor);
+            mnuReadonlyEditor.Text = lang.TransMsg(LanguageKeys.G_ReadOnlyEditor);
             mnuReadonlyEditor.Click += new EventHandler(OnMnuReadonlyEditorClick);
             mnuReadonlyEditor.Enabled = fIsOwner;
             if (peer.Role == Role.ReadonlyEditor) mnuReadonlyEditor.Checked = true;
             MenuItem mnuEditor = new MenuItem();
-            mnuEditor.Text = arn.TransMsg(LanguageKeys.G_Editor);
+            mnuEditor.Text = lang.TransMsg(LanguageKeys.G_Editor);
             mnuEditor.Click += new EventHandler(munMakeContributor_Click);
             mnuEditor.Enabled = fIsOwner;
             if (peer.Role == Role.Editor) mnuEditor.Checked = true;
             MenuItem mnuCoOwner = new MenuItem();
-            mnuCoOwner.Text = arn.TransMsg(LanguageKeys.G_CoOwner);
+            mnuCoOwner.Text = lang.TransMsg(LanguageKeys.G_CoOwner);
             mnuCoOwner.Click += delegate (object sender, EventArgs e)
             {
-                if (aqp.PeersList.SelectedItems.Count != 1) return;
-                ListViewItem selectedPeerItem = aqp.PeersList.SelectedItems[0];
+                if (detailPanel.PeersList.SelectedItems.Count != 1) return;
+                ListViewItem selectedPeerItem = detailPanel.PeersList.SelectedItems[0];
                 string peerEMail = selectedPeerItem.Tag.ToString();
                 peerEMail = peerEMail.Substring(peerEMail.IndexOf(';') + 1);
-                SYDERAInterface.GUIInterface.Instance.RightManagement.SetPeerRole(arp, peerEMail, Role.CoOwner);
+                SYDERAInterface.GUIInterface.Instance.RightManagement.SetPeerRole(detailNetworkId, peerEMail, Role.CoOwner);
             };
             mnuCoOwner.Enabled = fIsOwner;
             if (peer.Role == Role.CoOwner) mnuCoOwner.Checked = true;
@@ -312,7 +312,7 @@ namespace SYDERA
             if (peer.Role == Role.OwnerMDM || peer.Role == Role.OwnerVE)
             {
                 mnuOwner = new MenuItem();
-                mnuOwner.Text = peer.Role == Role.OwnerMDM ? arn.TransMsg(LanguageKeys.ContextMenu_OwnerPeerRole_Mdm) : arn.TransMsg(LanguageKeys.ContextMenu_OwnerPeerRole_Ve);
+                mnuOwner.Text = peer.Role == Role.OwnerMDM ? lang.TransMsg(LanguageKeys.ContextMenu_OwnerPeerRole_Mdm) : lang.TransMsg(LanguageKeys.ContextMenu_OwnerPeerRole_Ve);
                 mnuOwner.Enabled = false;
                 mnuOwner.Checked = true;
             }
@@ -388,14 +388,14 @@ namespace SYDERA
         /// </summary>
         public void ShowAdvancedDialog()
         {
-            if (arp != string.Empty)
+            if (detailNetworkId != string.Empty)
             {
-                if (!NetworkExists(arp))
+                if (!NetworkExists(detailNetworkId))
                 {
-                    SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + arp, false);
+                    SYDERAInterface.GUIInterface.Instance.WriteLog(LHelp.nl15("©c¨RSÛMx£[yçÏQxÍstJHy¨çñVÌcyªxpIV£IBpSÔJçÌçc^Û") + detailNetworkId, false);
                     return;
                 }
-                GuiCacheNetwork network = GetNetwork(arp);
+                GuiCacheNetwork network = GetNetwork(detailNetworkId);
                 if (network.Type == NetworkType.OwnedNetwork && network.Status != NetworkStatus.Online)
                 {
                     return;
@@ -423,16 +423,16 @@ namespace SYDERA
             }
             catch (Exception) { }
             CheckForIllegalCrossThreadCalls = false;
-            art = new BELDADEX.WaitDialog(arn, this, false);
-            art.lblHeader.Text = arn.TransMsg(BELDADEX.LanguageKeys.DownloadFolder_Message);
-            art.lblStatusDescription.Text = arn.TransMsg(BELDADEX.LanguageKeys.DownloadFolder_Text);
-            art.progressBarComplete.Visible = false;
-            art.progressBarStatus.Visible = true;
-            art.progressBarStatus.Minimum = 0;
-            art.progressBarStatus.Maximum = 0;
-            art.progressBarStatus.Value = 0;
-            art.TopMost = true;
-            art.Show();
+            downloadWaitDialog = new BELDADEX.WaitDialog(lang, this, false);
+            downloadWaitDialog.lblHeader.Text = lang.TransMsg(BELDADEX.LanguageKeys.DownloadFolder_Message);
+            downloadWaitDialog.lblStatusDescription.Text = lang.TransMsg(BELDADEX.LanguageKeys.DownloadFolder_Text);
+            downloadWaitDialog.progressBarComplete.Visible = false;
+            downloadWaitDialog.progressBarStatus.Visible = true;
+            downloadWaitDialog.progressBarStatus.Minimum = 0;
+            downloadWaitDialog.progressBarStatus.Maximum = 0;
+            downloadWaitDialog.progressBarStatus.Value = 0;
+            downloadWaitDialog.TopMost = true;
+            downloadWaitDialog.Show();
             SYDERAInterface.GUIInterface.Instance.StopSyncing();
             SYDERAInterface.GUIInterface.Instance.SnMutexGuiSleepON = true;
             try
@@ -441,13 +441,13 @@ namespace SYDERA
                 if (!nRes)
                 {
                     SYDERAInterface.GUIInterface.Instance.GuiLog.Write(LHelp.nl15("²c_[eÍræõãOÌÛÕ>Ûaû"), true);
-                    DialogResult dr = MessageBox.Show(arn.TransMsg(LanguageKeys.DownloadUpdate_Message), arn.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                    DialogResult dr = MessageBox.Show(lang.TransMsg(LanguageKeys.DownloadUpdate_Message), lang.TransMsg(LanguageKeys.LongMessageBox_Title), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 }
                 else
                 {
                     SYDERAInterface.GUIInterface.Instance.GuiLog.Write(LHelp.nl15("Ô_[eÍræÞÜÎcõãOÌÛÕNHaû"), false);
                 }
-                art.Close();
+                downloadWaitDialog.Close();
                 if (File.Exists(strDestFileName) & nRes)
                 {
                     Process.Start(strDestFileName, LHelp.nl15("5íÆÏö"));
@@ -498,13 +498,13 @@ namespace SYDERA
                 lvFiles.Visible = false;
                 lvNetworks.Visible = true;
 
-                apq.Visible = true;
-                apt.Visible = false;
+                picNetworksTabActive.Visible = true;
+                picNetworksTabInactive.Visible = false;
 
-                aps.Visible = false;
-                apr.Visible = true;
+                picFilesTabActive.Visible = false;
+                picFilesTabInactive.Visible = true;
 
-                aoc.Enabled = true;
+                miAddNetwork.Enabled = true;
 
             }
             else
@@ -514,15 +514,15 @@ namespace SYDERA
                 lvNetworks.Visible = false;
                 lvFiles.Visible = true;
 
-                apq.Visible = false;
-                apt.Visible = true;
+                picNetworksTabActive.Visible = false;
+                picNetworksTabInactive.Visible = true;
 
-                aps.Visible = true;
-                apr.Visible = false;
+                picFilesTabActive.Visible = true;
+                picFilesTabInactive.Visible = false;
 
-                aoc.Enabled = false;
+                miAddNetwork.Enabled = false;
             }
-            arf.RemoveAll();
+            dynamicToolTip.RemoveAll();
         }
         #endregion
     }

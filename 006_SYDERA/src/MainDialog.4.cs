@@ -21,10 +21,10 @@ namespace SYDERA
 
 				// A pending one-shot request turns this call into a forced refresh and is consumed
 				// here, so the next call only refreshes on its own flags.
-				if(arq)
+				if(forceRefreshPending)
 				{
 					forceRefresh = true;
-					arq = false;
+					forceRefreshPending = false;
 				}
 
 				// A forced refresh only rebuilds the list of the view being shown; the other list
@@ -41,7 +41,7 @@ namespace SYDERA
 						RefreshCache(caches, lvFiles);
 						// Detail views are refilled only for the visible view with a selected
 						// network, since the selected ID is looked up in this cache.
-						if (currentProgram == ProgramState.files && aqp.Visible && arp != string.Empty)
+						if (currentProgram == ProgramState.files && detailPanel.Visible && detailNetworkId != string.Empty)
 						{
 							SetNetworkDetailMembers(caches);
 						}
@@ -58,7 +58,7 @@ namespace SYDERA
 
 						RefreshCache(caches, lvNetworks);
 						
-						if (currentProgram == ProgramState.networks && aqp.Visible && arp != string.Empty)
+						if (currentProgram == ProgramState.networks && detailPanel.Visible && detailNetworkId != string.Empty)
 						{
 							SetNetworkDetailMembers(caches);
 						}
@@ -82,41 +82,41 @@ namespace SYDERA
 				}
 
 				// display information that there are no follow-Me like networks when login Completed
-			    aqw.Visible = false;
+			    lblNoNetworksHeader.Visible = false;
 				if(currentProgram == ProgramState.networks && GUIInterface.Instance.IsConnected)
 				{
 					// With at least one network the placeholder panel is hidden; with none, it
 					// invites creating or joining one, but only while connected.
 					if (fileSharingCount > 0)
 					{
-						aqx.Enabled = false;
-						aqx.Visible = false;
+						pnlNoNetworks.Enabled = false;
+						pnlNoNetworks.Visible = false;
 					}
 					else
 					{
-						aqw.Text = string.Empty;
-						aqv.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.NewTeamMessage);
-						aqq.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.LoginSync);
-						this.aqx.Enabled = true;
-						this.aqx.Visible = true;
-						this.aqx.BringToFront();
+						lblNoNetworksHeader.Text = string.Empty;
+						lblNoNetworksMessage.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.NewTeamMessage);
+						lnkNoNetworksLogin.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.LoginSync);
+						this.pnlNoNetworks.Enabled = true;
+						this.pnlNoNetworks.Visible = true;
+						this.pnlNoNetworks.BringToFront();
 					}
 				}
 				else if(currentProgram == ProgramState.files && GUIInterface.Instance.IsConnected)
 				{
 					if (onlineFilesCount > 0)
 					{
-						aqx.Enabled = false;
-						aqx.Visible = false;
+						pnlNoNetworks.Enabled = false;
+						pnlNoNetworks.Visible = false;
 					}
 					else
 					{
-						aqw.Text = string.Empty;
-						aqv.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.OnlineFilesMessage);
-						aqq.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.LoginWeb);
-						this.aqx.Enabled = true;
-						this.aqx.Visible = true;
-						this.aqx.BringToFront();
+						lblNoNetworksHeader.Text = string.Empty;
+						lblNoNetworksMessage.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.OnlineFilesMessage);
+						lnkNoNetworksLogin.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.LoginWeb);
+						this.pnlNoNetworks.Enabled = true;
+						this.pnlNoNetworks.Visible = true;
+						this.pnlNoNetworks.BringToFront();
 					}
 				}
 			}
@@ -178,11 +178,11 @@ namespace SYDERA
 							if(network.Status == NetworkStatus.DownloadComplete)
 							{ 
 								lvFileSharing.Items[currentListItemIndex].SubItems[1].ForeColor = Color.Black;
-								lvFileSharing.Items[currentListItemIndex].SubItems[2].Control.Text = arn.TransMsg(LanguageKeys.AssetSynchronized);
+								lvFileSharing.Items[currentListItemIndex].SubItems[2].Control.Text = lang.TransMsg(LanguageKeys.AssetSynchronized);
 							}
 							else if (network.Status == NetworkStatus.DownloadFailed)
 							{
-								lvFileSharing.Items[currentListItemIndex].SubItems[2].Control.Text = arn.TransMsg(LanguageKeys.AssetSyncFailed);
+								lvFileSharing.Items[currentListItemIndex].SubItems[2].Control.Text = lang.TransMsg(LanguageKeys.AssetSyncFailed);
 							}
 							
 							isSorted = true;
@@ -280,7 +280,7 @@ namespace SYDERA
 			// The e-mail is shortened to a length derived from the window width (width / 17), so a
 			// wider window shows more of the address.
 			this.Text = GUIInterface.Instance.GetProductName() + " - " + GuiUtilities.FitStringToSize(GUIInterface.Instance.GetUserEmail(), this.Width / 17);
-			if (arp != string.Empty && currentProgram == ProgramState.networks)
+			if (detailNetworkId != string.Empty && currentProgram == ProgramState.networks)
 			{
 				GuiCacheNetwork network = GetSelectedNetwork();
 				if (network != null)
@@ -297,7 +297,7 @@ namespace SYDERA
 		{
 			// Looks up the selected network by ID; if it has left the cache, the detail views are
 			// reset instead of showing stale data.
-			GuiCacheNetwork c = FindNetworkInList(caches, arp, false);
+			GuiCacheNetwork c = FindNetworkInList(caches, detailNetworkId, false);
 			if (c != null)
 			{
 				SetPeers(c); // teammembers
@@ -320,7 +320,7 @@ namespace SYDERA
 		
 		internal void RefreshRemainingTimeAndTransferRate()
 		{
-			if (arn == null)
+			if (lang == null)
 			{
 				return;
 			}
@@ -351,7 +351,7 @@ namespace SYDERA
 				if (uploadSpeed > 0 && sbStatus.Panels.Count > 1)
 				{
 					sbStatus.Panels[1].Text = uploadSpeed.ToString() + uploadUnit;
-					sbStatus.Panels[1].ToolTipText = arn.TransMsg(LanguageKeys.UploadSpeedLong);
+					sbStatus.Panels[1].ToolTipText = lang.TransMsg(LanguageKeys.UploadSpeedLong);
 					sbStatus.Panels[1].Icon = new Icon(this.GetType(), "SP_Arrow_Up.ico");
 				}
 				else
@@ -364,7 +364,7 @@ namespace SYDERA
 				if (downloadSpeed > 0 && sbStatus.Panels.Count > 2)
 				{
 					sbStatus.Panels[2].Text = downloadSpeed.ToString() + downloadUnit;
-					sbStatus.Panels[2].ToolTipText = arn.TransMsg(LanguageKeys.DownloadSpeedLong);
+					sbStatus.Panels[2].ToolTipText = lang.TransMsg(LanguageKeys.DownloadSpeedLong);
 					sbStatus.Panels[2].Icon = new Icon(this.GetType(), "SP_Arrow_Down.ico");
 				}
 				else
@@ -385,19 +385,19 @@ namespace SYDERA
 				{
 					if (GUIInterface.Instance.GetConnectionStatus() == "Connected")
 					{
-						sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncOnline) + " - ";
+						sbStatus.Panels[0].ToolTipText = lang.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + lang.TransMsg(LanguageKeys.Access) + ": " + lang.TransMsg(LanguageKeys.SyncOnline) + " - ";
 						// set icon
-						if (arp == string.Empty)
+						if (detailNetworkId == string.Empty)
 						{
-							apw.Image = new Bitmap(this.GetType(), "SPSyncGeneric.ico");
+							picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncGeneric.ico");
 						}
 						else if (currentProgram == ProgramState.networks)
 						{
-							apw.Image = new Bitmap(this.GetType(), "SPSyncO_FileSharing.ico");
+							picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncO_FileSharing.ico");
 						}
 						else
 						{
-							apw.Image = new Bitmap(this.GetType(), "SPSyncO_Online.ico");
+							picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncO_Online.ico");
 						}
 					}
 					else
@@ -405,29 +405,29 @@ namespace SYDERA
 						// When not online and no network is selected, the icon distinguishes
 						// paused from logged off; with a network selected it shows the error icon
 						// for the current view regardless of pause state.
-						if(arp == string.Empty)
+						if(detailNetworkId == string.Empty)
 						{
 							if(GUIInterface.Instance.SynchronizationPaused == true)
 							{
-								apw.Image = new Bitmap(this.GetType(), "SPSyncSu_Pause.ico");
-								sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncPaused) + " - ";
+								picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncSu_Pause.ico");
+								sbStatus.Panels[0].ToolTipText = lang.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + lang.TransMsg(LanguageKeys.Access) + ": " + lang.TransMsg(LanguageKeys.SyncPaused) + " - ";
 							}
 							else
 							{
-								apw.Image = new Bitmap(this.GetType(), "SPSyncSu_Stop.ico");
-								sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
+								picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncSu_Stop.ico");
+								sbStatus.Panels[0].ToolTipText = lang.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + lang.TransMsg(LanguageKeys.Access) + ": " + lang.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
 							}
 						}
 						else
 						{
-						sbStatus.Panels[0].ToolTipText = arn.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + arn.TransMsg(LanguageKeys.Access) + ": " + arn.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
+						sbStatus.Panels[0].ToolTipText = lang.TransMsg(LanguageKeys.SoftwareTitle) + "\n" + lang.TransMsg(LanguageKeys.Access) + ": " + lang.TransMsg(LanguageKeys.SyncLoggedOff) + " - ";
 						if (currentProgram == ProgramState.networks)
 						{
-							apw.Image = new Bitmap(this.GetType(), "SPSyncE_FileSharing.ico");
+							picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncE_FileSharing.ico");
 						}
 						else
 						{
-							apw.Image = new Bitmap(this.GetType(), "SPSyncE_Online.ico");
+							picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncE_Online.ico");
 						}
 					}
 				}
@@ -436,9 +436,9 @@ namespace SYDERA
 
 				// The user name label is updated only while no network is selected, so a selected
 				// network's detail text is not overwritten.
-				if(arp == string.Empty)
+				if(detailNetworkId == string.Empty)
 				{
-					aqa.Text = GUIInterface.Instance.GetUserName();
+					lblUserName.Text = GUIInterface.Instance.GetUserName();
 				}
 			}
 			catch
@@ -502,16 +502,16 @@ namespace SYDERA
 				}
 			}
 
-			arb.Text = licenseCap;
-			arb.Text += " - "	+ GUIInterface.Instance.License.Description;
+			lblLicense.Text = licenseCap;
+			lblLicense.Text += " - "	+ GUIInterface.Instance.License.Description;
 		}
 
 
 		internal void ResetPictureAndToolTip()
 		{
-			apw.Image = new Bitmap(this.GetType(), "SPSyncSu_Pause.ico");
-			ark.notifyIcon1.Icon = ark.idStopIcon;
-			ark.notifyIcon1.Text = GUIInterface.Instance.GetProductName() + " - " + GUIInterface.Instance.Language.TransMsg(LanguageKeys.SyncPaused);
+			picSyncStatus.Image = new Bitmap(this.GetType(), "SPSyncSu_Pause.ico");
+			owningSyncService.notifyIcon1.Icon = owningSyncService.idStopIcon;
+			owningSyncService.notifyIcon1.Text = GUIInterface.Instance.GetProductName() + " - " + GUIInterface.Instance.Language.TransMsg(LanguageKeys.SyncPaused);
 		}
 
 		private void AddPeersToMembersList(BELDADEX.GuiCacheNetwork cache)
@@ -526,13 +526,13 @@ namespace SYDERA
 		{
 			// A leading placeholder entry is recognised by its translated prefix and removed
 			// before the list is rebuilt.
-			if (aqp.FoldersList.Items.Count > 0)
+			if (detailPanel.FoldersList.Items.Count > 0)
 			{
-				string item = (aqp.FoldersList.Items[0]).Text;
+				string item = (detailPanel.FoldersList.Items[0]).Text;
 
-				if (item.StartsWith(arn.TransMsg(LanguageKeys.OnlineNetworkSelect)))
+				if (item.StartsWith(lang.TransMsg(LanguageKeys.OnlineNetworkSelect)))
 				{
-					aqp.FoldersList.Items.Clear();
+					detailPanel.FoldersList.Items.Clear();
 				}
 			}
 
@@ -542,8 +542,8 @@ namespace SYDERA
 
 			if(first)
 			{
-				aqp.FoldersList.BeginUpdate();
-				aqp.FoldersList.Items.Clear();
+				detailPanel.FoldersList.BeginUpdate();
+				detailPanel.FoldersList.Items.Clear();
 			}
 			// show document list
 			foreach (BELDADEX.GuiCacheOLFolder fol in cache.Folders)
@@ -580,18 +580,18 @@ namespace SYDERA
 				}
 				
 				
-				aqp.FoldersList.Items.Add(folderText);
+				detailPanel.FoldersList.Items.Add(folderText);
 			}
 			
 			// Auto-resize the columns to fit the content
-			for (int i = 0; i < aqp.FoldersList.Columns.Count; i++)
+			for (int i = 0; i < detailPanel.FoldersList.Columns.Count; i++)
 			{
 				// A width of -1 makes a Windows Forms ListView column size itself to its widest
 				// content.
-				aqp.FoldersList.Columns[i].Width = -1;
+				detailPanel.FoldersList.Columns[i].Width = -1;
 			}
 			
-			aqp.FoldersList.EndUpdate();
+			detailPanel.FoldersList.EndUpdate();
 		}
 		
 		/// <summary>
@@ -600,20 +600,20 @@ namespace SYDERA
 		/// <param name="cache">GuiCacheNetwork object</param>
 		private void SetPeers(BELDADEX.GuiCacheNetwork cache)
 		{
-			if(aqp.PeersList.Items.Count > 0)
+			if(detailPanel.PeersList.Items.Count > 0)
 			{
-				string item = (aqp.PeersList.Items[0]).Text;
-				if(item.StartsWith(arn.TransMsg(LanguageKeys.OnlineNetworkSelect)))
+				string item = (detailPanel.PeersList.Items[0]).Text;
+				if(item.StartsWith(lang.TransMsg(LanguageKeys.OnlineNetworkSelect)))
 				{
-					aqp.PeersList.Items.Clear();
+					detailPanel.PeersList.Items.Clear();
 				}
 			}
 			
 			bool first = true;
 			if(first)
 			{
-				aqp.PeersList.BeginUpdate();
-				aqp.PeersList.Items.Clear();
+				detailPanel.PeersList.BeginUpdate();
+				detailPanel.PeersList.Items.Clear();
 			}
 			
 			// add known users
@@ -630,7 +630,7 @@ namespace SYDERA
 				}
 
 				peerItem.Tag = peer.Role.ToString() + "_" + peer.PeerID;
-				aqp.PeersList.Items.Add(peerItem);
+				detailPanel.PeersList.Items.Add(peerItem);
 			}
 
 			// add invited users that are not yet members
@@ -654,24 +654,24 @@ namespace SYDERA
 					{
 						ListViewItem inviteItem = new ListViewItem(invitation.Recipient);
 						inviteItem.SubItems.Add(invitation.Role);
-						inviteItem.SubItems.Add(arn.TransMsg(LanguageKeys.None));
+						inviteItem.SubItems.Add(lang.TransMsg(LanguageKeys.None));
 						inviteItem.ForeColor = Color.Gray;
 						inviteItem.Tag = invitation;
-						aqp.PeersList.Items.Add(inviteItem);
+						detailPanel.PeersList.Items.Add(inviteItem);
 					}
 				}
 			}
 			
 			
 			// distribute the list width evenly over the columns
-			for (int i = 0; i < aqp.PeersList.Columns.Count; i++)
+			for (int i = 0; i < detailPanel.PeersList.Columns.Count; i++)
 			{
 				// Example: a 305-pixel list with 3 columns gives each column (305 - 5) / 3 = 100
 				// pixels; the 5 pixels leave room for the border.
-				aqp.PeersList.Columns[i].Width = (aqp.PeersList.Width - 5) / aqp.PeersList.Columns.Count;
+				detailPanel.PeersList.Columns[i].Width = (detailPanel.PeersList.Width - 5) / detailPanel.PeersList.Columns.Count;
 			}
 			
-			aqp.PeersList.EndUpdate();
+			detailPanel.PeersList.EndUpdate();
 		}
 		
 		/// <summary>
@@ -686,12 +686,12 @@ namespace SYDERA
 				// the link covers the whole shortened text but opens the full path, which also
 				// appears in the tooltip.
 				string text = BELDADEX.MiscIO.PathToFit((this.Width/8) + 1, (cache.FSPath));
-				aqp.fileSharingPathLabel.Text = text;
-				aqp.fileSharingPathLabel.Links.Clear();
-				aqp.fileSharingPathLabel.Links.Add(0, text.Length, (cache.FSPath));
+				detailPanel.fileSharingPathLabel.Text = text;
+				detailPanel.fileSharingPathLabel.Links.Clear();
+				detailPanel.fileSharingPathLabel.Links.Add(0, text.Length, (cache.FSPath));
 				
-				aqp.fileSharingPathLabel.Text = text;
-				aqp.toolTip.SetToolTip(aqp.fileSharingPathLabel, cache.FSPath);
+				detailPanel.fileSharingPathLabel.Text = text;
+				detailPanel.toolTip.SetToolTip(detailPanel.fileSharingPathLabel, cache.FSPath);
 			}
 		}
 
@@ -705,10 +705,10 @@ namespace SYDERA
 		{
 			// The highest member count seen is kept, so a lower count in a later call never
 			// reduces it.
-			if (NumberOfMembers > ars)
+			if (NumberOfMembers > expectedDownloadSize)
 			{
 				// new invitation
-				ars = NumberOfMembers;
+				expectedDownloadSize = NumberOfMembers;
 			}
 
 			// -1 is the signal to hide the bar; otherwise Value must lie between 0 and
@@ -716,15 +716,15 @@ namespace SYDERA
 			if (NumberOfMembers != -1)
 			{
 				// show progress
-				art.progressBarStatus.Minimum = 0;
-				art.progressBarStatus.Maximum = NumberOfMembers;
-				art.progressBarStatus.Value = NumberOfInvites;
-				art.Update();
+				downloadWaitDialog.progressBarStatus.Minimum = 0;
+				downloadWaitDialog.progressBarStatus.Maximum = NumberOfMembers;
+				downloadWaitDialog.progressBarStatus.Value = NumberOfInvites;
+				downloadWaitDialog.Update();
 			}
 			else
 			{
 				// close progress
-				art.progressBarStatus.Visible = false;
+				downloadWaitDialog.progressBarStatus.Visible = false;
 			}
 		}
 

@@ -22,13 +22,13 @@ namespace SYDERA
 			{
 				if (!GUIInterface.Instance.IsOutlookInstalled())
 				{
-					MessageBox.Show(this.arn.TransMsg(LanguageKeys.N0165), this.arn.TransMsg(LanguageKeys.N0057), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show(this.lang.TransMsg(LanguageKeys.N0165), this.lang.TransMsg(LanguageKeys.N0057), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					return;
 				}
 				XmlElement oLProfiles = GUIInterface.Instance.GetOLProfiles();
 				if (oLProfiles == null || !oLProfiles.HasChildNodes)
 				{
-					MessageBox.Show(this.arn.TransMsg(LanguageKeys.N1025), this.arn.TransMsg(LanguageKeys.N0057), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					MessageBox.Show(this.lang.TransMsg(LanguageKeys.N1025), this.lang.TransMsg(LanguageKeys.N0057), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					return;
 				}
 				this.AddOutlookNetwork();
@@ -57,7 +57,7 @@ namespace SYDERA
 		private bool SaveUpgradeFile(byte[] data, int dataLength)
 		{
 			bool flag = false;
-			this.art.lblStatusDescription.Text = this.arn.TransMsg(LanguageKeys.N0199);
+			this.downloadWaitDialog.lblStatusDescription.Text = this.lang.TransMsg(LanguageKeys.N0199);
 			string str = Path.GetTempPath() + MiscIO.AppName(LanguageKeys.AppNameSyncService) + MiscIO.SyncUpgradeFileExtension;
 			FileStream fileStream = null;
 			BinaryWriter binaryWriter = null;
@@ -65,7 +65,7 @@ namespace SYDERA
 			{
 				// The caller's length must equal the stored expected size; a null buffer or a
 				// mismatched length skips the write, and the finally block then restarts syncing.
-				if (data != null && dataLength == this.ars)
+				if (data != null && dataLength == this.expectedDownloadSize)
 				{
 					if (File.Exists(str))
 					{
@@ -78,7 +78,7 @@ namespace SYDERA
 					// Success requires the file on disk to match the expected length exactly, so a
 					// write that leaves the file short or long is treated as a failure and the
 					// file is deleted.
-					if (new FileInfo(str).Length == (long)this.ars)
+					if (new FileInfo(str).Length == (long)this.expectedDownloadSize)
 					{
 						flag = true;
 					}
@@ -152,7 +152,7 @@ namespace SYDERA
 			// freeing a slot.
 			if (GUIInterface.Instance.License.ExistingOLNetworks != 0)
 			{
-				transMsg = string.Concat(transMsg, "\r\n", this.arn.TransMsg(LanguageKeys.N0391));
+				transMsg = string.Concat(transMsg, "\r\n", this.lang.TransMsg(LanguageKeys.N0391));
 			}
 			transMsg = transMsg.Replace("%max%", GUIInterface.Instance.License.MaxOLNetworks.ToString());
 			transMsg = transMsg.Replace("%exist%", GUIInterface.Instance.License.ExistingOLNetworks.ToString());
@@ -190,11 +190,11 @@ namespace SYDERA
 			string transMsg = GUIInterface.Instance.Language.TransMsg(LanguageKeys.N0392);
 			if (GUIInterface.Instance.License.ExistingFSNetworks != 0)
 			{
-				transMsg = string.Concat(transMsg, "\r\n", this.arn.TransMsg(LanguageKeys.N0393));
+				transMsg = string.Concat(transMsg, "\r\n", this.lang.TransMsg(LanguageKeys.N0393));
 			}
 			// A maximum of zero is shown as translated text rather than "0", since folder licences
 			// can allow no folder networks at all.
-			transMsg = transMsg.Replace("%max%", (GUIInterface.Instance.License.MaxFSNetworks == 0 ? this.arn.TransMsg(LanguageKeys.N0162) : GUIInterface.Instance.License.MaxFSNetworks.ToString()));
+			transMsg = transMsg.Replace("%max%", (GUIInterface.Instance.License.MaxFSNetworks == 0 ? this.lang.TransMsg(LanguageKeys.N0162) : GUIInterface.Instance.License.MaxFSNetworks.ToString()));
 			transMsg = transMsg.Replace("%exist%", GUIInterface.Instance.License.ExistingFSNetworks.ToString());
 			this.ShowLicenseDialog(LicenseDialogType.Invitation, transMsg);
 		}
@@ -229,7 +229,7 @@ namespace SYDERA
 					string transMsg3 = GUIInterface.Instance.Language.TransMsg(LanguageKeys.N0390);
 					if (GUIInterface.Instance.License.ExistingOLNetworks != 0)
 					{
-						transMsg3 = string.Concat(transMsg3, "\r\n", this.arn.TransMsg(LanguageKeys.N0391));
+						transMsg3 = string.Concat(transMsg3, "\r\n", this.lang.TransMsg(LanguageKeys.N0391));
 					}
 					transMsg3 = transMsg3.Replace("%max%", GUIInterface.Instance.License.MaxOLNetworks.ToString());
 					transMsg3 = transMsg3.Replace("%exist%", GUIInterface.Instance.License.ExistingOLNetworks.ToString());
@@ -278,16 +278,16 @@ namespace SYDERA
 					string str = GUIInterface.Instance.Language.TransMsg(LanguageKeys.N0392);
 					if (GUIInterface.Instance.License.ExistingFSNetworks != 0)
 					{
-						str = string.Concat(str, "\r\n", this.arn.TransMsg(LanguageKeys.N0393));
+						str = string.Concat(str, "\r\n", this.lang.TransMsg(LanguageKeys.N0393));
 					}
-					str = str.Replace("%max%", (GUIInterface.Instance.License.MaxFSNetworks == 0 ? this.arn.TransMsg(LanguageKeys.N0162) : GUIInterface.Instance.License.MaxFSNetworks.ToString()));
+					str = str.Replace("%max%", (GUIInterface.Instance.License.MaxFSNetworks == 0 ? this.lang.TransMsg(LanguageKeys.N0162) : GUIInterface.Instance.License.MaxFSNetworks.ToString()));
 					str = str.Replace("%exist%", GUIInterface.Instance.License.ExistingFSNetworks.ToString());
 					this.ShowLicenseDialog(LicenseDialogType.Invitation, str);
 					return;
 				}
 				if (peersOfInvitedNetwork != -1 && peersOfInvitedNetwork + 1 > GUIInterface.Instance.License.MaxFSPeers)
 				{
-					string transMsg = this.arn.TransMsg(LanguageKeys.N0396);
+					string transMsg = this.lang.TransMsg(LanguageKeys.N0396);
 					transMsg = transMsg.Replace("%max%", GUIInterface.Instance.License.MaxFSPeers.ToString());
 					transMsg = transMsg.Replace("%exist%", peersOfInvitedNetwork.ToString());
 					this.ShowLicenseDialog(LicenseDialogType.Invitation, transMsg);
@@ -455,7 +455,7 @@ namespace SYDERA
 			NoConnectionDialog noConnectionDialog = new NoConnectionDialog(GUIInterface.Instance.Language);
 			if (noConnectionDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK && noConnectionDialog.ShowHelp)
 			{
-				MiscIO.LaunchTrackingUrl(this.arn, LanguageKeys.N0662, UserActionSource.SourceEnum.IconMenuHelp, false, string.Empty);
+				MiscIO.LaunchTrackingUrl(this.lang, LanguageKeys.N0662, UserActionSource.SourceEnum.IconMenuHelp, false, string.Empty);
 			}
 			return false;
 		}

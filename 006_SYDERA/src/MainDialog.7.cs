@@ -27,8 +27,8 @@ namespace SYDERA
     /// </summary>
     private void OpenNetwork(GlacialList list)
     {
-      arf.RemoveAll();
-      arv = true;
+      dynamicToolTip.RemoveAll();
+      isShowingDetails = true;
 
       if (list.Items.Count > 0 && list.SelectedItems.Count == 1)
       {
@@ -51,7 +51,7 @@ namespace SYDERA
     /// </summary>
     internal WaitDialog ShowWaitDialog(string header, string description)
     {
-      WaitDialog waitDialog = new WaitDialog(arn, this, false);
+      WaitDialog waitDialog = new WaitDialog(lang, this, false);
       waitDialog.progressBarComplete.Visible = false;
       waitDialog.progressBarStatus.Visible = false;
       waitDialog.lblHeader.Text = header;
@@ -127,12 +127,12 @@ namespace SYDERA
 
       // The active language is set first so that the stored setting receives the value the
       // language object accepted.
-      arn.SetActiveLanguage(newLanguage);
-      GUIInterface.Instance.SetSettingForActiveLanguage(arn.ActiveLanguage);
+      lang.SetActiveLanguage(newLanguage);
+      GUIInterface.Instance.SetSettingForActiveLanguage(lang.ActiveLanguage);
 
       // Runs last, after the language and its setting are both updated, so the refresh sees the
       // new language.
-      ark.ShowFormMain(true);
+      owningSyncService.ShowFormMain(true);
     }
 
 
@@ -142,7 +142,7 @@ namespace SYDERA
     /// </summary>
     private void munStartSync_Click(object sender, System.EventArgs e)
     {
-      aqp.PeersList.Items.Clear();
+      detailPanel.PeersList.Items.Clear();
       SetState(ProgramState.files);
     }
 
@@ -152,18 +152,18 @@ namespace SYDERA
     /// </summary>
     private void OCAppOnline_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      aqb.ForeColor = Color.White;
-      SetLabelFontStyle(aqb, FontStyle.Bold);
-      GuiUtilities.DrawLabelOnPictureBox(this, aqb, apq, e.Graphics);
-      aoc.Enabled = true;
-      aqg.Text = arn.TransMsg(LanguageKeys.ClickToSetUpYourOnlineCollaborationNetwork);
+      lblNetworksTab.ForeColor = Color.White;
+      SetLabelFontStyle(lblNetworksTab, FontStyle.Bold);
+      GuiUtilities.DrawLabelOnPictureBox(this, lblNetworksTab, picNetworksTabActive, e.Graphics);
+      miAddNetwork.Enabled = true;
+      lblAddNetwork.Text = lang.TransMsg(LanguageKeys.ClickToSetUpYourOnlineCollaborationNetwork);
     }
 
     private void OCAppOnline_MouseLeave(object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      SetLabelFontStyle(aqb, FontStyle.Regular);
-      GuiUtilities.DrawLabelOnPictureBox(this, aqb, apt, e.Graphics);
-      aoc.Enabled = false;
+      SetLabelFontStyle(lblNetworksTab, FontStyle.Regular);
+      GuiUtilities.DrawLabelOnPictureBox(this, lblNetworksTab, picNetworksTabInactive, e.Graphics);
+      miAddNetwork.Enabled = false;
     }
 
     /// <summary>
@@ -171,11 +171,11 @@ namespace SYDERA
     /// </summary>
     private void FSApp_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      aqc.ForeColor = Color.White;
-      SetLabelFontStyle(aqc, FontStyle.Bold);
-      GuiUtilities.DrawLabelOnPictureBox(this, aqc, aps, e.Graphics);
-      aoc.Enabled = true;
-      aqg.Text = arn.TransMsg(LanguageKeys.ClickToSetUpYourP2PFileSharing);
+      lblFilesTab.ForeColor = Color.White;
+      SetLabelFontStyle(lblFilesTab, FontStyle.Bold);
+      GuiUtilities.DrawLabelOnPictureBox(this, lblFilesTab, picFilesTabActive, e.Graphics);
+      miAddNetwork.Enabled = true;
+      lblAddNetwork.Text = lang.TransMsg(LanguageKeys.ClickToSetUpYourP2PFileSharing);
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ namespace SYDERA
 
     private void OCAppDescOnline_Paint( object sender, System.Windows.Forms.PaintEventArgs e)
     {
-      GuiUtilities.DrawLabelOnPictureBox(this, aqa, apv, e.Graphics);
+      GuiUtilities.DrawLabelOnPictureBox(this, lblUserName, picHeader, e.Graphics);
     }      
 
     private void munConfigure_Click(object sender, System.EventArgs e)
@@ -199,18 +199,18 @@ namespace SYDERA
 
     private void apaSettings_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
     {
-      aqg.ForeColor = Color.White;
-      apz.Image = new Bitmap(GetType(), "Graphics.bmp.SettingsClicked.bmp");
+      lblAddNetwork.ForeColor = Color.White;
+      picAddNetwork.Image = new Bitmap(GetType(), "Graphics.bmp.SettingsClicked.bmp");
     }  
 
     void munBrowseOnline_Click(object sender, System.EventArgs e)
     {
-      apv.Refresh();
+      picHeader.Refresh();
     }
 
     void munBrowseFS_Click(object sender, System.EventArgs e)
     {
-      apz.Refresh();
+      picAddNetwork.Refresh();
     }
 
     /// <summary>
@@ -218,17 +218,17 @@ namespace SYDERA
     /// </summary>
     private void apaConsole_Click(object sender, System.EventArgs e)
     {
-      aqp.FoldersList.SelectedItems.Clear();
-      aqp.PeersList.SelectedItems.Clear();
+      detailPanel.FoldersList.SelectedItems.Clear();
+      detailPanel.PeersList.SelectedItems.Clear();
       OnReset();
     }
 
     private void apaBrowse_Click(object sender, System.EventArgs e)
     {
       if (currentProgram == ProgramState.networks)
-        apr.Refresh();
+        picFilesTabInactive.Refresh();
       else
-        aps.Refresh();
+        picFilesTabActive.Refresh();
     }
     #endregion
 
@@ -287,13 +287,13 @@ namespace SYDERA
     /// </summary>
     void OnGlClkDwnEnterKey( object sender , System.Windows.Forms.KeyEventArgs ea )
     {
-      if( !arj ) return;
+      if( !enterKeyEnabled ) return;
 
-      arj = false;
+      enterKeyEnabled = false;
       
       // Enter opens a network only while the other panel is hidden and exactly one item is
       // selected.
-      if( aqp.Visible == false && ( sender as GlacialList ).Items.Count > 0 && ( sender as GlacialList ).SelectedItems.Count == 1 )
+      if( detailPanel.Visible == false && ( sender as GlacialList ).Items.Count > 0 && ( sender as GlacialList ).SelectedItems.Count == 1 )
       {
         switch ( ea.KeyCode )
         {
@@ -337,7 +337,7 @@ namespace SYDERA
       }
       // The menu is rebuilt on each right click, so items from an earlier network never carry
       // over.
-      aqk.MenuItems.Clear();
+      cmNetworkList.MenuItems.Clear();
 
       bool bShowCreate = true;
 
@@ -365,7 +365,7 @@ namespace SYDERA
           // A network was found, so the "create network" item is not offered.
           bShowCreate = false;
 
-          aqk.MenuItems.AddRange(items);
+          cmNetworkList.MenuItems.AddRange(items);
         }
       }
 
@@ -376,18 +376,18 @@ namespace SYDERA
         MenuItem addNetwork = new MenuItem();
         string text = string.Empty;
         if (currentProgram == ProgramState.networks)
-          text = arn.TransMsg(LanguageKeys.ClickToSetUpYourOnlineCollaborationNetwork);
+          text = lang.TransMsg(LanguageKeys.ClickToSetUpYourOnlineCollaborationNetwork);
         else
-          text = arn.TransMsg(LanguageKeys.ClickToSetUpYourP2PFileSharing);
+          text = lang.TransMsg(LanguageKeys.ClickToSetUpYourP2PFileSharing);
 
         addNetwork.Text = text;
 
         addNetwork.Click += new EventHandler(addNetwork_Click);
-        aqk.MenuItems.AddRange(new MenuItem[] { addNetwork });
+        cmNetworkList.MenuItems.AddRange(new MenuItem[] { addNetwork });
       }  
 
       // Show it
-      aqk.Show((GlacialList)sender, new Point(e.X, e.Y));
+      cmNetworkList.Show((GlacialList)sender, new Point(e.X, e.Y));
     }
 
 
@@ -396,7 +396,7 @@ namespace SYDERA
     {
       // Open Network Folder - default
       MenuItem openFolder = new MenuItem();
-      openFolder.Text = arn.TransMsg(LanguageKeys.Openfolder);
+      openFolder.Text = lang.TransMsg(LanguageKeys.Openfolder);
       openFolder.Click += new EventHandler(openFolder_Click);
 
       // Separator
@@ -413,15 +413,15 @@ namespace SYDERA
 
       // Mark as read
       MenuItem markread = new MenuItem();
-      markread.Text = arn.TransMsg(LanguageKeys.MarkAsRead);
+      markread.Text = lang.TransMsg(LanguageKeys.MarkAsRead);
       markread.Click += new EventHandler(MarkRead_Click);
 
       // Mark as unread
       MenuItem markunread = new MenuItem();
-      markunread.Text = arn.TransMsg(LanguageKeys.MarkAsUnread);
+      markunread.Text = lang.TransMsg(LanguageKeys.MarkAsUnread);
       markunread.Click += new EventHandler(( object sender, EventArgs e ) => {
         GUIInterface gui = GUIInterface.Instance;
-        bool bResult = gui.MarkUnread(arr);                
+        bool bResult = gui.MarkUnread(contextMenuNetworkId);                
       } );
 
       // Generic send content for fs and online
@@ -435,9 +435,9 @@ namespace SYDERA
           GUIInterface.Instance.License.IsFileSharing)
       {             
         if (GUIInterface.Instance.License.AdminAllowed && network.Role == Role.Admin)
-          sendContent.Text = arn.TransMsg(LanguageKeys.MenuItemManageNetwork);
+          sendContent.Text = lang.TransMsg(LanguageKeys.MenuItemManageNetwork);
         else
-          sendContent.Text = arn.TransMsg(LanguageKeys.MenuItemManageProject);
+          sendContent.Text = lang.TransMsg(LanguageKeys.MenuItemManageProject);
       }
       else
       {
@@ -448,7 +448,7 @@ namespace SYDERA
       // Stores the network ID in a field that the mark read, mark unread and permission handlers
       // read later. It must be set before the menu is shown, or those actions would apply to the
       // previously right-clicked network.
-      arr = network.ID;
+      contextMenuNetworkId = network.ID;
 
       // Check if its marked as unread
       if (network.Unread)
@@ -481,23 +481,23 @@ namespace SYDERA
         if (network.Status == NetworkStatus.OCSyncEnabled)
         {
           if (network.Role == Role.Admin || network.Role == Role.Publisher || network.Role == Role.FileServer)
-            menuPermissions.Text = arn.TransMsg(LanguageKeys.Sysperms);
+            menuPermissions.Text = lang.TransMsg(LanguageKeys.Sysperms);
           else
-            menuPermissions.Text = arn.TransMsg(LanguageKeys.MyPermissions);
+            menuPermissions.Text = lang.TransMsg(LanguageKeys.MyPermissions);
 
           MenuItem openArchive = new MenuItem();
-          openArchive.Text = arn.TransMsg(LanguageKeys.OpenArchive);
+          openArchive.Text = lang.TransMsg(LanguageKeys.OpenArchive);
           openArchive.Click += new EventHandler(openArchive_Click);
 
-          openFolder.Text = arn.TransMsg(LanguageKeys.ConfigureTeam);
+          openFolder.Text = lang.TransMsg(LanguageKeys.ConfigureTeam);
           // The separator always goes directly before the permissions item, so permissions ends up
           // last in the menu.
           return new MenuItem[] { openFolder, openArchive, markread, markunread, sendContent, separator, menuPermissions };
         }
         else
         {
-          webarchive.Text = arn.TransMsg(LanguageKeys.Webarchive);
-          menuPermissions.Text = arn.TransMsg(LanguageKeys.NA);
+          webarchive.Text = lang.TransMsg(LanguageKeys.Webarchive);
+          menuPermissions.Text = lang.TransMsg(LanguageKeys.NA);
           return new MenuItem[] { webarchive, separator, menuPermissions };
         }
       }
@@ -506,17 +506,17 @@ namespace SYDERA
         if (network.Status == NetworkStatus.OCSyncEnabled)
         {
           if (network.Role == Role.Admin || network.Role == Role.Publisher || network.Role == Role.FileServer)
-            menuPermissions.Text = arn.TransMsg(LanguageKeys.SystemPermissions);
+            menuPermissions.Text = lang.TransMsg(LanguageKeys.SystemPermissions);
           else
-            menuPermissions.Text = arn.TransMsg(LanguageKeys.MyNetworkPermissions);
+            menuPermissions.Text = lang.TransMsg(LanguageKeys.MyNetworkPermissions);
 
-          openFolder.Text = arn.TransMsg(LanguageKeys.ConfigureMyNetwork);
+          openFolder.Text = lang.TransMsg(LanguageKeys.ConfigureMyNetwork);
           return new MenuItem[] { openFolder, separator, menuPermissions };
         }
         else
         {
-          webarchive.Text = arn.TransMsg(LanguageKeys.WebarchiveNetwork);
-          menuPermissions.Text = arn.TransMsg(LanguageKeys.NANetwork);
+          webarchive.Text = lang.TransMsg(LanguageKeys.WebarchiveNetwork);
+          menuPermissions.Text = lang.TransMsg(LanguageKeys.NANetwork);
           return new MenuItem[] { webarchive, separator, menuPermissions };
         }
       }
@@ -540,7 +540,7 @@ namespace SYDERA
     void MarkRead_Click(object sender, System.EventArgs e)
     {
       GUIInterface gui = GUIInterface.Instance;
-      bool bResult = gui.MarkRead(arr);               
+      bool bResult = gui.MarkRead(contextMenuNetworkId);               
     }
 
     void addNetwork_Click(object sender, System.EventArgs e)
@@ -550,36 +550,36 @@ namespace SYDERA
 
     void munMakeAdmin_Click( object sender , System.EventArgs e )
     {
-      if( aqp.PeersList.SelectedItems.Count == 1 )
+      if( detailPanel.PeersList.SelectedItems.Count == 1 )
       {
-        ListViewItem item = aqp.PeersList.SelectedItems[0];
+        ListViewItem item = detailPanel.PeersList.SelectedItems[0];
         string majorMinorRoleID = item.Tag.ToString();
         // The tag is expected to be of the form "prefix;id", and only the part after the first ';'
         // is passed on. With no ';', IndexOf returns -1 and the whole tag is used.
         majorMinorRoleID = majorMinorRoleID.Substring(majorMinorRoleID.IndexOf(';') + 1);
-        GUIInterface.Instance.RightManagement.SetPeerRole(arp, majorMinorRoleID, Role.Admin);
+        GUIInterface.Instance.RightManagement.SetPeerRole(detailNetworkId, majorMinorRoleID, Role.Admin);
       }
     }
 
     private void munMakeReader_Click(object sender, EventArgs e)
     {
-      if (aqp.PeersList.SelectedItems.Count == 1)
+      if (detailPanel.PeersList.SelectedItems.Count == 1)
       {
-        ListViewItem item = aqp.PeersList.SelectedItems[0];
+        ListViewItem item = detailPanel.PeersList.SelectedItems[0];
         string majorMinorRoleID = item.Tag.ToString();
         majorMinorRoleID = majorMinorRoleID.Substring(majorMinorRoleID.IndexOf(';') + 1);
-        GUIInterface.Instance.RightManagement.SetPeerRole(arp, majorMinorRoleID, Role.Reader);
+        GUIInterface.Instance.RightManagement.SetPeerRole(detailNetworkId, majorMinorRoleID, Role.Reader);
       }
     }
 
     void munMakeContributor_Click( object sender , System.EventArgs e )
     {
-      if( aqp.PeersList.SelectedItems.Count == 1 )
+      if( detailPanel.PeersList.SelectedItems.Count == 1 )
       {
-        ListViewItem item = aqp.PeersList.SelectedItems[0];
+        ListViewItem item = detailPanel.PeersList.SelectedItems[0];
         string majorMinorRoleID = item.Tag.ToString();
         majorMinorRoleID = majorMinorRoleID.Substring(majorMinorRoleID.IndexOf(';') + 1);
-        GUIInterface.Instance.RightManagement.SetPeerRole(arp, majorMinorRoleID, Role.Contributor);
+        GUIInterface.Instance.RightManagement.SetPeerRole(detailNetworkId, majorMinorRoleID, Role.Contributor);
       }
     }
 
@@ -594,9 +594,9 @@ namespace SYDERA
     private void munUserPermissions_Click(object sender, EventArgs e)
     {
       if (lvFiles.Visible)
-        new Permissions(this, PermissionType.NetworkPermissions, arr, string.Empty).ShowDialog(this);
+        new Permissions(this, PermissionType.NetworkPermissions, contextMenuNetworkId, string.Empty).ShowDialog(this);
       else
-        new Permissions(this, PermissionType.FSNetworkPermissions, arr, string.Empty).ShowDialog(this);
+        new Permissions(this, PermissionType.FSNetworkPermissions, contextMenuNetworkId, string.Empty).ShowDialog(this);
     }
 
     private void openArchive_Click(object sender, System.EventArgs e)
@@ -606,7 +606,7 @@ namespace SYDERA
       {
         // An empty path means the network has no local folder, so nothing is opened.
         if (localNetwork.FSPath != string.Empty)
-          ark.OpenUrl(localNetwork.FSPath);
+          owningSyncService.OpenUrl(localNetwork.FSPath);
       }
     }
 
@@ -615,7 +615,7 @@ namespace SYDERA
     /// </summary>
     void munRemoveAllTips(object sender, EventArgs e)
     {
-      arf.RemoveAll();
+      dynamicToolTip.RemoveAll();
     }
   }
 }

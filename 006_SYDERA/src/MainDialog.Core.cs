@@ -17,22 +17,22 @@ namespace SYDERA
     public sealed partial class MainDialog : Form
     {
         #region designer fields (created in InitializeComponent)
-        private IContainer anx;
-        private ImageList aqh;
-        private MainMenu any;
-        private MenuItem anz, aqy, aoa, aob, arc, aoc, aod, aoe, aof, aog, are, ard, aoh, aoi, aoj, aok, aol, aom, aon, ara, aoo;
-        private MenuItem aox, aoy, aoz, apa, apc, apd, apb, aot, aop, aoq, aor, aos, aou, aov, aow;
-        private MenuItem ape, apf, apg, aph, api, apj, apk, apl, apn, apm, apo, app;
+        private IContainer designerComponents;
+        private ImageList ilNetworkIcons;
+        private MainMenu mainMenu;
+        private MenuItem miDetailsMenu, miViewDetails, miExit, miNetworksMenu, miNoDownloads, miAddNetwork, miListMembers, miDownloadFiles, miMarkAsRead, miMarkAsUnread, miSeparatorOpen, miNoUploads, miOpenNetwork, miInviteMembers, miUninviteMember, miSeparatorFolders, miAddFolder, miRemoveFolder, miSeparatorShare, miShareNetwork, miAssignRole;
+        private MenuItem miProgramMenu, miShowNetworks, miShowFiles, miSeparatorClose, miClose, miOpenNetworkFolder, miSeparatorQuit, miQuit, miToolsMenu, aoq, miSeparatorOptions, aos, miOptions, miDiagnostics, miMailDiagnostics;
+        private MenuItem miHelpMenu, miHelp, miSeparatorAccount, miMyAccount, miLicenseInfo, miUnreadFileFolders, miCheckForUpdates, miBuy, miFeedback, miSendLog, miSeparatorAbout, miAbout;
         internal StatusBar sbStatus;
-        private StatusBarPanel aqr, aqs, aqt;
-        private ToolTip aqj;
-        private Label aqa, aqd, aqe, aqb, aqc, aqf, aqg, aqv, aqw, arb;
-        private ContextMenu aqk;
-        private LinkLabel aqq;
-        private Panel aqx;
-        private PictureBox aqu, aps, apr, apw, apy, apx, apz, apv, apt, apq, apu;
-        private System.Drawing.Printing.PrintDocument aqz;
-        private SNButton aql;
+        private StatusBarPanel sbpStatus, sbpUploadSpeed, sbpDownloadSpeed;
+        private ToolTip toolTipUserName;
+        private Label lblUserName, lblListBorderBottom, lblListBorderLeft, lblNetworksTab, lblFilesTab, lblListBorderRight, lblAddNetwork, lblNoNetworksMessage, lblNoNetworksHeader, lblLicense;
+        private ContextMenu cmNetworkList;
+        private LinkLabel lnkNoNetworksLogin;
+        private Panel pnlNoNetworks;
+        private PictureBox picNoNetworksIcon, picFilesTabActive, picFilesTabInactive, picSyncStatus, apy, apx, picAddNetwork, picHeader, picNetworksTabInactive, picNetworksTabActive, apu;
+        private System.Drawing.Printing.PrintDocument printDocument;
+        private SNButton btnCloseDetails;
         #endregion
 
         /// <summary>The list of online-file (mail client) networks.</summary>
@@ -47,56 +47,56 @@ namespace SYDERA
         /// <summary>Raised while the wizard that adds a mail-client network is open.</summary>
         internal bool isCreatingNetwork;
 
-        internal readonly SyncService ark;
-        private LanguageIO arn;
-        private ToolTip arf;
-        private WaitDialog art;
+        internal readonly SyncService owningSyncService;
+        private LanguageIO lang;
+        private ToolTip dynamicToolTip;
+        private WaitDialog downloadWaitDialog;
 
         /// <summary>ID of the network whose details are shown; empty while the lists are shown.</summary>
-        private string arp = string.Empty;
+        private string detailNetworkId = string.Empty;
 
         /// <summary>ID of the network a context menu was built for.</summary>
-        private string arr = string.Empty;
+        private string contextMenuNetworkId = string.Empty;
 
         /// <summary>True while the detail panel of a network is shown.</summary>
-        private bool arv;
+        private bool isShowingDetails;
 
         /// <summary>A one-shot request to refresh the lists fully at the next refresh.</summary>
-        private bool arq;
+        private bool forceRefreshPending;
 
         /// <summary>Lets the Enter key open the selected network once.</summary>
-        private bool arj = true;
+        private bool enterKeyEnabled = true;
 
         /// <summary>The original X of the user name label.</summary>
-        private int arg;
+        private int userNameLabelX;
 
         /// <summary>The highest member count seen while inviting; the expected size of an update download.</summary>
-        private int ars;
+        private int expectedDownloadSize;
 
         /// <summary>The detail view of the network whose details are shown.</summary>
-        private NetworkDetailPanel aqp;
+        private NetworkDetailPanel detailPanel;
 
         public MainDialog(SyncService syncService)
         {
-            ark = syncService;
-            arn = GUIInterface.Instance.Language;
+            owningSyncService = syncService;
+            lang = GUIInterface.Instance.Language;
             InitializeComponent();
-            arf = new ToolTip(anx);
-            arg = aqa.Location.X;
+            dynamicToolTip = new ToolTip(designerComponents);
+            userNameLabelX = lblUserName.Location.X;
             lvFiles = new GlacialList();
             lvFiles.Name = "lvFiles";
             lvNetworks = new GlacialList();
             lvNetworks.Name = "lvNetworks";
             SetupList(lvFiles);
             SetupList(lvNetworks);
-            aqp = new NetworkDetailPanel();
-            aqp.Location = new Point(9, 115);
-            aqp.Size = new Size(474, 348);
-            aqp.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            aqp.Visible = false;
-            aqp.PeersList.DoubleClick += new EventHandler(mlListViewPeers_DoubleClick);
-            Controls.Add(aqp);
-            aqp.BringToFront();
+            detailPanel = new NetworkDetailPanel();
+            detailPanel.Location = new Point(9, 115);
+            detailPanel.Size = new Size(474, 348);
+            detailPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            detailPanel.Visible = false;
+            detailPanel.PeersList.DoubleClick += new EventHandler(mlListViewPeers_DoubleClick);
+            Controls.Add(detailPanel);
+            detailPanel.BringToFront();
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace SYDERA
         /// </summary>
         private void SetupList(GlacialList list)
         {
-            list.ImageList = aqh;
+            list.ImageList = ilNetworkIcons;
             list.HeaderVisible = false;
             list.ItemHeight = 24;
             list.GridLineStyle = GLGridLineStyles.gridNone;
@@ -122,7 +122,7 @@ namespace SYDERA
             ResizeListColumns(list);
             list.ItemChangedEvent += new ChangedEventHandler(GlacialList_ItemChanged);
             list.KeyDown += new KeyEventHandler(OnGlClkDwnEnterKey);
-            list.KeyUp += delegate { arj = true; };
+            list.KeyUp += delegate { enterKeyEnabled = true; };
             list.DoubleClick += new EventHandler(mlListViewNetworks_DoubleClick);
             list.MouseDown += new MouseEventHandler(GlacialList_Click);
             list.GotFocus += new EventHandler(GlacialList_GotFocus);
@@ -147,7 +147,7 @@ namespace SYDERA
             GLSubItem text = new GLSubItem();
             text.Text = GetNetworkText(network);
             SNLinkLabelDetails link = new SNLinkLabelDetails();
-            link.Text = arn.TransMsg(LanguageKeys.Details);
+            link.Text = lang.TransMsg(LanguageKeys.Details);
             link.LinkColor = Color.FromArgb(50, 101, 204);
             link.VisitedLinkColor = Color.FromArgb(50, 101, 204);
             link.BackColor = Color.Transparent;
@@ -192,9 +192,9 @@ namespace SYDERA
         /// </summary>
         internal void InitNetworkDetailUI(string name, string id, NetworkType type, bool show)
         {
-            arp = id;
-            arv = true;
-            aqa.Text = name;
+            detailNetworkId = id;
+            isShowingDetails = true;
+            lblUserName.Text = name;
             ArrayList caches = currentProgram == ProgramState.files ? GUIInterface.Instance.CacheOLNetworksUnsafe : GUIInterface.Instance.CacheFSNetworksUnsafe;
             lock (caches.SyncRoot)
             {
@@ -204,18 +204,18 @@ namespace SYDERA
             {
                 lvFiles.Visible = false;
                 lvNetworks.Visible = false;
-                arb.Visible = false;
-                aql.Visible = true;
-                aqp.Visible = true;
-                aqp.BringToFront();
+                lblLicense.Visible = false;
+                btnCloseDetails.Visible = true;
+                detailPanel.Visible = true;
+                detailPanel.BringToFront();
             }
         }
 
         /// <summary>Empties the detail view when its network has left the cache.</summary>
         private void resetValues()
         {
-            aqp.FoldersList.Items.Clear();
-            aqp.PeersList.Items.Clear();
+            detailPanel.FoldersList.Items.Clear();
+            detailPanel.PeersList.Items.Clear();
         }
 
         /// <summary>Opens the details of a network by its ID.</summary>
@@ -267,11 +267,11 @@ namespace SYDERA
 
         private void OnMnuReadonlyEditorClick(object sender, EventArgs e)
         {
-            if (aqp.PeersList.SelectedItems.Count == 1)
+            if (detailPanel.PeersList.SelectedItems.Count == 1)
             {
-                string peerEMail = aqp.PeersList.SelectedItems[0].Tag.ToString();
+                string peerEMail = detailPanel.PeersList.SelectedItems[0].Tag.ToString();
                 peerEMail = peerEMail.Substring(peerEMail.IndexOf(';') + 1);
-                GUIInterface.Instance.RightManagement.SetPeerRole(arp, peerEMail, Role.ReadonlyEditor);
+                GUIInterface.Instance.RightManagement.SetPeerRole(detailNetworkId, peerEMail, Role.ReadonlyEditor);
             }
         }
 
@@ -289,7 +289,7 @@ namespace SYDERA
 
         private void InviteMembers_Click(object sender, EventArgs e)
         {
-            ShowInviteWizard(GetNetwork(arp));
+            ShowInviteWizard(GetNetwork(detailNetworkId));
         }
 
         private void ShareNetwork()
@@ -300,13 +300,13 @@ namespace SYDERA
         /// <summary>Removes the member selected in the detail view from its network.</summary>
         private void UninviteMember_Click(object sender, EventArgs e)
         {
-            GuiCacheNetwork network = GetNetwork(arp);
-            if (network == null || aqp.PeersList.SelectedItems.Count != 1)
+            GuiCacheNetwork network = GetNetwork(detailNetworkId);
+            if (network == null || detailPanel.PeersList.SelectedItems.Count != 1)
                 return;
-            string tag = aqp.PeersList.SelectedItems[0].Tag.ToString();
+            string tag = detailPanel.PeersList.SelectedItems[0].Tag.ToString();
             GuiCacheNetworkPeer peer = FindPeerByPeerId(network, tag.Substring(tag.IndexOf('_') + 1));
             if (peer != null)
-                GUIInterface.Instance.RemovePeerFromNetwork(arp, peer.UserName, peer.PeerName, peer.PeerID, false);
+                GUIInterface.Instance.RemovePeerFromNetwork(detailNetworkId, peer.UserName, peer.PeerName, peer.PeerID, false);
         }
 
         private void ShowPeerDetails(string peer, string computer, string tag)
@@ -327,13 +327,13 @@ namespace SYDERA
         {
             GuiCacheNetwork network = GetSelectedNetwork();
             if (network != null && network.FSPath != string.Empty)
-                ark.OpenUrl(network.FSPath);
+                owningSyncService.OpenUrl(network.FSPath);
         }
 
         private void ShowBalloonSync(bool show)
         {
             if (show)
-                ark.ShowStatisticsBalloon(10000);
+                owningSyncService.ShowStatisticsBalloon(10000);
         }
 
         private void ShowAboutBox()
@@ -347,9 +347,9 @@ namespace SYDERA
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && anx != null)
+            if (disposing && designerComponents != null)
             {
-                anx.Dispose();
+                designerComponents.Dispose();
             }
 
             base.Dispose(disposing);

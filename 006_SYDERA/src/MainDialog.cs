@@ -19,396 +19,396 @@ namespace SYDERA
         /// </summary>
         private void InitializeComponent()
         {
-            this.anx = new global::System.ComponentModel.Container();
+            this.designerComponents = new global::System.ComponentModel.Container();
             global::System.ComponentModel.ComponentResourceManager resources = new global::System.ComponentModel.ComponentResourceManager(typeof(MainDialog));
-            this.aqh = new global::System.Windows.Forms.ImageList(this.anx);
-            this.any = new global::System.Windows.Forms.MainMenu(this.anx);
-            this.anz = new global::System.Windows.Forms.MenuItem();
-            this.aqy = new global::System.Windows.Forms.MenuItem();
-            this.aoa = new global::System.Windows.Forms.MenuItem();
-            this.aob = new global::System.Windows.Forms.MenuItem();
-            this.arc = new global::System.Windows.Forms.MenuItem();
-            aoc = new global::System.Windows.Forms.MenuItem();
-            aod = new global::System.Windows.Forms.MenuItem();
-            aoe = new global::System.Windows.Forms.MenuItem();
-            aof = new global::System.Windows.Forms.MenuItem();
-            aog = new global::System.Windows.Forms.MenuItem();
-            are = new global::System.Windows.Forms.MenuItem();
-            ard = new global::System.Windows.Forms.MenuItem();
-            aoh = new global::System.Windows.Forms.MenuItem();
-            aoi = new global::System.Windows.Forms.MenuItem();
-            aoj = new global::System.Windows.Forms.MenuItem();
-            aok = new global::System.Windows.Forms.MenuItem();
-            aol = new global::System.Windows.Forms.MenuItem();
-            aom = new global::System.Windows.Forms.MenuItem();
-            aon = new global::System.Windows.Forms.MenuItem();
-            ara = new global::System.Windows.Forms.MenuItem();
-            aoo = new global::System.Windows.Forms.MenuItem();
-            aox = new global::System.Windows.Forms.MenuItem();
-            aoy = new global::System.Windows.Forms.MenuItem();
-            aoz = new global::System.Windows.Forms.MenuItem();
-            apa = new global::System.Windows.Forms.MenuItem();
-            apc = new global::System.Windows.Forms.MenuItem();
-            apd = new global::System.Windows.Forms.MenuItem();
-            apb = new global::System.Windows.Forms.MenuItem();
-            aot = new global::System.Windows.Forms.MenuItem();
-            aop = new global::System.Windows.Forms.MenuItem();
+            this.ilNetworkIcons = new global::System.Windows.Forms.ImageList(this.designerComponents);
+            this.mainMenu = new global::System.Windows.Forms.MainMenu(this.designerComponents);
+            this.miDetailsMenu = new global::System.Windows.Forms.MenuItem();
+            this.miViewDetails = new global::System.Windows.Forms.MenuItem();
+            this.miExit = new global::System.Windows.Forms.MenuItem();
+            this.miNetworksMenu = new global::System.Windows.Forms.MenuItem();
+            this.miNoDownloads = new global::System.Windows.Forms.MenuItem();
+            miAddNetwork = new global::System.Windows.Forms.MenuItem();
+            miListMembers = new global::System.Windows.Forms.MenuItem();
+            miDownloadFiles = new global::System.Windows.Forms.MenuItem();
+            miMarkAsRead = new global::System.Windows.Forms.MenuItem();
+            miMarkAsUnread = new global::System.Windows.Forms.MenuItem();
+            miSeparatorOpen = new global::System.Windows.Forms.MenuItem();
+            miNoUploads = new global::System.Windows.Forms.MenuItem();
+            miOpenNetwork = new global::System.Windows.Forms.MenuItem();
+            miInviteMembers = new global::System.Windows.Forms.MenuItem();
+            miUninviteMember = new global::System.Windows.Forms.MenuItem();
+            miSeparatorFolders = new global::System.Windows.Forms.MenuItem();
+            miAddFolder = new global::System.Windows.Forms.MenuItem();
+            miRemoveFolder = new global::System.Windows.Forms.MenuItem();
+            miSeparatorShare = new global::System.Windows.Forms.MenuItem();
+            miShareNetwork = new global::System.Windows.Forms.MenuItem();
+            miAssignRole = new global::System.Windows.Forms.MenuItem();
+            miProgramMenu = new global::System.Windows.Forms.MenuItem();
+            miShowNetworks = new global::System.Windows.Forms.MenuItem();
+            miShowFiles = new global::System.Windows.Forms.MenuItem();
+            miSeparatorClose = new global::System.Windows.Forms.MenuItem();
+            miClose = new global::System.Windows.Forms.MenuItem();
+            miOpenNetworkFolder = new global::System.Windows.Forms.MenuItem();
+            miSeparatorQuit = new global::System.Windows.Forms.MenuItem();
+            miQuit = new global::System.Windows.Forms.MenuItem();
+            miToolsMenu = new global::System.Windows.Forms.MenuItem();
             aoq = new global::System.Windows.Forms.MenuItem();
-            aor = new global::System.Windows.Forms.MenuItem();
+            miSeparatorOptions = new global::System.Windows.Forms.MenuItem();
             aos = new global::System.Windows.Forms.MenuItem();
-            aou = new global::System.Windows.Forms.MenuItem();
-            aov = new global::System.Windows.Forms.MenuItem();
-            aow = new global::System.Windows.Forms.MenuItem();
-            ape = new global::System.Windows.Forms.MenuItem();
-            apf = new global::System.Windows.Forms.MenuItem();
-            apg = new global::System.Windows.Forms.MenuItem();
-            aph = new global::System.Windows.Forms.MenuItem();
-            api = new global::System.Windows.Forms.MenuItem();
-            apj = new global::System.Windows.Forms.MenuItem();
-            apk = new global::System.Windows.Forms.MenuItem();
-            apl = new global::System.Windows.Forms.MenuItem();
-            apn = new global::System.Windows.Forms.MenuItem();
-            apm = new global::System.Windows.Forms.MenuItem();
-            apo = new global::System.Windows.Forms.MenuItem();
-            app = new global::System.Windows.Forms.MenuItem();
+            miOptions = new global::System.Windows.Forms.MenuItem();
+            miDiagnostics = new global::System.Windows.Forms.MenuItem();
+            miMailDiagnostics = new global::System.Windows.Forms.MenuItem();
+            miHelpMenu = new global::System.Windows.Forms.MenuItem();
+            miHelp = new global::System.Windows.Forms.MenuItem();
+            miSeparatorAccount = new global::System.Windows.Forms.MenuItem();
+            miMyAccount = new global::System.Windows.Forms.MenuItem();
+            miLicenseInfo = new global::System.Windows.Forms.MenuItem();
+            miUnreadFileFolders = new global::System.Windows.Forms.MenuItem();
+            miCheckForUpdates = new global::System.Windows.Forms.MenuItem();
+            miBuy = new global::System.Windows.Forms.MenuItem();
+            miFeedback = new global::System.Windows.Forms.MenuItem();
+            miSendLog = new global::System.Windows.Forms.MenuItem();
+            miSeparatorAbout = new global::System.Windows.Forms.MenuItem();
+            miAbout = new global::System.Windows.Forms.MenuItem();
             sbStatus = new global::System.Windows.Forms.StatusBar();
-            aqr = new global::System.Windows.Forms.StatusBarPanel();
-            aqs = new global::System.Windows.Forms.StatusBarPanel();
-            aqt = new global::System.Windows.Forms.StatusBarPanel();
-            aqj = new global::System.Windows.Forms.ToolTip(this.anx);
-            aqa = new global::System.Windows.Forms.Label();
-            aqd = new global::System.Windows.Forms.Label();
-            aqe = new global::System.Windows.Forms.Label();
-            aqb = new global::System.Windows.Forms.Label();
-            aqc = new global::System.Windows.Forms.Label();
-            aqf = new global::System.Windows.Forms.Label();
-            aqg = new global::System.Windows.Forms.Label();
-            aqk = new global::System.Windows.Forms.ContextMenu();
-            aqv = new global::System.Windows.Forms.Label();
-            aqq = new global::System.Windows.Forms.LinkLabel();
-            aqw = new global::System.Windows.Forms.Label();
-            aqx = new global::System.Windows.Forms.Panel();
-            aqu = new global::System.Windows.Forms.PictureBox();
-            aqz = new global::System.Drawing.Printing.PrintDocument();
-            arb = new global::System.Windows.Forms.Label();
-            aps = new global::System.Windows.Forms.PictureBox();
-            apr = new global::System.Windows.Forms.PictureBox();
-            apw = new global::System.Windows.Forms.PictureBox();
+            sbpStatus = new global::System.Windows.Forms.StatusBarPanel();
+            sbpUploadSpeed = new global::System.Windows.Forms.StatusBarPanel();
+            sbpDownloadSpeed = new global::System.Windows.Forms.StatusBarPanel();
+            toolTipUserName = new global::System.Windows.Forms.ToolTip(this.designerComponents);
+            lblUserName = new global::System.Windows.Forms.Label();
+            lblListBorderBottom = new global::System.Windows.Forms.Label();
+            lblListBorderLeft = new global::System.Windows.Forms.Label();
+            lblNetworksTab = new global::System.Windows.Forms.Label();
+            lblFilesTab = new global::System.Windows.Forms.Label();
+            lblListBorderRight = new global::System.Windows.Forms.Label();
+            lblAddNetwork = new global::System.Windows.Forms.Label();
+            cmNetworkList = new global::System.Windows.Forms.ContextMenu();
+            lblNoNetworksMessage = new global::System.Windows.Forms.Label();
+            lnkNoNetworksLogin = new global::System.Windows.Forms.LinkLabel();
+            lblNoNetworksHeader = new global::System.Windows.Forms.Label();
+            pnlNoNetworks = new global::System.Windows.Forms.Panel();
+            picNoNetworksIcon = new global::System.Windows.Forms.PictureBox();
+            printDocument = new global::System.Drawing.Printing.PrintDocument();
+            lblLicense = new global::System.Windows.Forms.Label();
+            picFilesTabActive = new global::System.Windows.Forms.PictureBox();
+            picFilesTabInactive = new global::System.Windows.Forms.PictureBox();
+            picSyncStatus = new global::System.Windows.Forms.PictureBox();
             apy = new global::System.Windows.Forms.PictureBox();
             apx = new global::System.Windows.Forms.PictureBox();
-            apz = new global::System.Windows.Forms.PictureBox();
-            apv = new global::System.Windows.Forms.PictureBox();
-            apt = new global::System.Windows.Forms.PictureBox();
-            apq = new global::System.Windows.Forms.PictureBox();
+            picAddNetwork = new global::System.Windows.Forms.PictureBox();
+            picHeader = new global::System.Windows.Forms.PictureBox();
+            picNetworksTabInactive = new global::System.Windows.Forms.PictureBox();
+            picNetworksTabActive = new global::System.Windows.Forms.PictureBox();
             apu = new global::System.Windows.Forms.PictureBox();
-            aql = new global::BELDADEX.SNButton();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqr)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqs)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqt)).BeginInit();
-            this.aqx.SuspendLayout();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqu)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aps)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apr)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apw)).BeginInit();
+            btnCloseDetails = new global::BELDADEX.SNButton();
+            ((global::System.ComponentModel.ISupportInitialize)(this.sbpStatus)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.sbpUploadSpeed)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.sbpDownloadSpeed)).BeginInit();
+            this.pnlNoNetworks.SuspendLayout();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picNoNetworksIcon)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picFilesTabActive)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picFilesTabInactive)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picSyncStatus)).BeginInit();
             ((global::System.ComponentModel.ISupportInitialize)(this.apy)).BeginInit();
             ((global::System.ComponentModel.ISupportInitialize)(this.apx)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apz)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apv)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apt)).BeginInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apq)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picAddNetwork)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picHeader)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picNetworksTabInactive)).BeginInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picNetworksTabActive)).BeginInit();
             ((global::System.ComponentModel.ISupportInitialize)(this.apu)).BeginInit();
             this.SuspendLayout();
             // 
-            // aqh
+            // ilNetworkIcons
             // 
-            aqh.ImageStream = ((global::System.Windows.Forms.ImageListStreamer)(resources.GetObject(q.dy(-85622227))));
-            aqh.TransparentColor = global::System.Drawing.Color.Transparent;
+            ilNetworkIcons.ImageStream = ((global::System.Windows.Forms.ImageListStreamer)(resources.GetObject(q.dy(-85622227))));
+            ilNetworkIcons.TransparentColor = global::System.Drawing.Color.Transparent;
             // The list's resource key is hidden behind q.dy and its images do not ship: blank images stand in for the
             // 18 the key names below and the network lists use.
-            for (int i = 0; i < 18; i++) aqh.Images.Add(new global::System.Drawing.Bitmap(16, 16));
-            aqh.Images.SetKeyName(0, string.Empty);
-            aqh.Images.SetKeyName(1, string.Empty);
-            aqh.Images.SetKeyName(2, string.Empty);
-            aqh.Images.SetKeyName(3, string.Empty);
-            aqh.Images.SetKeyName(4, string.Empty);
-            aqh.Images.SetKeyName(5, string.Empty);
-            aqh.Images.SetKeyName(6, string.Empty);
-            aqh.Images.SetKeyName(7, string.Empty);
-            aqh.Images.SetKeyName(8, string.Empty);
-            aqh.Images.SetKeyName(9, string.Empty);
-            aqh.Images.SetKeyName(10, string.Empty);
-            aqh.Images.SetKeyName(11, string.Empty);
-            aqh.Images.SetKeyName(12, string.Empty);
-            aqh.Images.SetKeyName(13, string.Empty);
-            aqh.Images.SetKeyName(14, q.dy(-85606209));
-            aqh.Images.SetKeyName(15, q.dy(-85606180));
-            aqh.Images.SetKeyName(16, q.dy(-85606150));
-            aqh.Images.SetKeyName(17, q.dy(-85606119));
+            for (int i = 0; i < 18; i++) ilNetworkIcons.Images.Add(new global::System.Drawing.Bitmap(16, 16));
+            ilNetworkIcons.Images.SetKeyName(0, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(1, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(2, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(3, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(4, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(5, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(6, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(7, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(8, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(9, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(10, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(11, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(12, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(13, string.Empty);
+            ilNetworkIcons.Images.SetKeyName(14, q.dy(-85606209));
+            ilNetworkIcons.Images.SetKeyName(15, q.dy(-85606180));
+            ilNetworkIcons.Images.SetKeyName(16, q.dy(-85606150));
+            ilNetworkIcons.Images.SetKeyName(17, q.dy(-85606119));
             // 
-            // any
+            // mainMenu
             // 
-            any.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
-            anz,
-            aob,
-            aox,
-            aop,
-            ape});
+            mainMenu.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
+            miDetailsMenu,
+            miNetworksMenu,
+            miProgramMenu,
+            miToolsMenu,
+            miHelpMenu});
             // 
-            // anz
+            // miDetailsMenu
             // 
-            anz.Index = 0;
-            anz.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
-            aqy,
-            aoa});
-            anz.Text = q.dy(-85606086);
-            anz.Select += new global::System.EventHandler(this.mlMenuItemViewDetails_Popup);
+            miDetailsMenu.Index = 0;
+            miDetailsMenu.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
+            miViewDetails,
+            miExit});
+            miDetailsMenu.Text = q.dy(-85606086);
+            miDetailsMenu.Select += new global::System.EventHandler(this.mlMenuItemViewDetails_Popup);
             // 
-            // aqy
+            // miViewDetails
             // 
-            aqy.Index = 0;
-            aqy.Text = q.dy(-85606089);
-            aqy.Click += new global::System.EventHandler(this.mlMenuItemViewDetails_Click);
+            miViewDetails.Index = 0;
+            miViewDetails.Text = q.dy(-85606089);
+            miViewDetails.Click += new global::System.EventHandler(this.mlMenuItemViewDetails_Click);
             // 
-            // aoa
+            // miExit
             // 
-            aoa.Index = 1;
-            aoa.Text = q.dy(-85606077);
-            aoa.Click += new global::System.EventHandler(delegate(global::System.Object i, global::System.EventArgs e)
+            miExit.Index = 1;
+            miExit.Text = q.dy(-85606077);
+            miExit.Click += new global::System.EventHandler(delegate(global::System.Object i, global::System.EventArgs e)
                        {
                            GUIInterface.Instance.RequestClose();
                        });
             // 
-            // aob
+            // miNetworksMenu
             // 
-            aob.Index = 1;
-            aob.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
-            arc,
-            aoc,
-            aod,
-            aoe,
-            aof,
-            aog,
-            are,
-            ard,
-            aoh,
-            aoi,
-            aoj,
-            aok,
-            aol,
-            aom,
-            aon,
-            ara,
-            aoo});
-            aob.Text = q.dy(-85606052);
-            aob.Popup += new global::System.EventHandler(this.mlContextMenu_Popup);
+            miNetworksMenu.Index = 1;
+            miNetworksMenu.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
+            miNoDownloads,
+            miAddNetwork,
+            miListMembers,
+            miDownloadFiles,
+            miMarkAsRead,
+            miMarkAsUnread,
+            miSeparatorOpen,
+            miNoUploads,
+            miOpenNetwork,
+            miInviteMembers,
+            miUninviteMember,
+            miSeparatorFolders,
+            miAddFolder,
+            miRemoveFolder,
+            miSeparatorShare,
+            miShareNetwork,
+            miAssignRole});
+            miNetworksMenu.Text = q.dy(-85606052);
+            miNetworksMenu.Popup += new global::System.EventHandler(this.mlContextMenu_Popup);
             // 
-            // arc
+            // miNoDownloads
             // 
-            arc.Index = 0;
-            arc.Text = q.dy(-85606037);
-            arc.Visible = false;
-            arc.Click += new global::System.EventHandler(this.OnMenuItemNoAction);
+            miNoDownloads.Index = 0;
+            miNoDownloads.Text = q.dy(-85606037);
+            miNoDownloads.Visible = false;
+            miNoDownloads.Click += new global::System.EventHandler(this.OnMenuItemNoAction);
             // 
-            // aoc
+            // miAddNetwork
             // 
-            aoc.Index = 1;
-            aoc.Text = q.dy(-85606012);
-            aoc.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            miAddNetwork.Index = 1;
+            miAddNetwork.Text = q.dy(-85606012);
+            miAddNetwork.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
                            this.AddNetwork();
                        });
             // 
-            // aod
+            // miListMembers
             // 
-            aod.Index = 2;
-            aod.Text = q.dy(-85605977);
-            aod.Visible = false;
-            aod.Click += new global::System.EventHandler(this.mlMenuItemListMembers_Click);
+            miListMembers.Index = 2;
+            miListMembers.Text = q.dy(-85605977);
+            miListMembers.Visible = false;
+            miListMembers.Click += new global::System.EventHandler(this.mlMenuItemListMembers_Click);
             // 
-            // aoe
+            // miDownloadFiles
             // 
-            aoe.Index = 3;
-            aoe.Text = q.dy(-85605949);
-            aoe.Visible = false;
-            aoe.Click += new global::System.EventHandler(this.mlMenuItemDownloadFile_Click);
+            miDownloadFiles.Index = 3;
+            miDownloadFiles.Text = q.dy(-85605949);
+            miDownloadFiles.Visible = false;
+            miDownloadFiles.Click += new global::System.EventHandler(this.mlMenuItemDownloadFile_Click);
             // 
-            // aof
+            // miMarkAsRead
             // 
-            aof.Index = 4;
-            aof.Text = q.dy(-85605912);
-            aof.Visible = false;
-            aof.Click += new global::System.EventHandler(this.mlMenuItemMarkAsRead_Click);
+            miMarkAsRead.Index = 4;
+            miMarkAsRead.Text = q.dy(-85605912);
+            miMarkAsRead.Visible = false;
+            miMarkAsRead.Click += new global::System.EventHandler(this.mlMenuItemMarkAsRead_Click);
             // 
-            // aog
+            // miMarkAsUnread
             // 
-            aog.Index = 5;
-            aog.Text = q.dy(-85605891);
-            aog.Visible = false;
-            aog.Click += new global::System.EventHandler(this.mlMenuItemMarkAsUnRead_Click);
+            miMarkAsUnread.Index = 5;
+            miMarkAsUnread.Text = q.dy(-85605891);
+            miMarkAsUnread.Visible = false;
+            miMarkAsUnread.Click += new global::System.EventHandler(this.mlMenuItemMarkAsUnRead_Click);
             // 
-            // are
+            // miSeparatorOpen
             // 
-            are.Index = 6;
-            are.Text = q.dy(-85618011);
+            miSeparatorOpen.Index = 6;
+            miSeparatorOpen.Text = q.dy(-85618011);
             // 
-            // ard
+            // miNoUploads
             // 
-            ard.Index = 7;
-            ard.Text = q.dy(-85604864);
-            ard.Visible = false;
-            ard.Click += new global::System.EventHandler(this.OnMenuItemNoAction);
+            miNoUploads.Index = 7;
+            miNoUploads.Text = q.dy(-85604864);
+            miNoUploads.Visible = false;
+            miNoUploads.Click += new global::System.EventHandler(this.OnMenuItemNoAction);
             // 
-            // aoh
+            // miOpenNetwork
             // 
-            aoh.Index = 8;
-            aoh.Text = q.dy(-85604804);
-            aoh.Visible = false;
-            aoh.Click += new global::System.EventHandler(this.mlMenuItemOpen_Click);
+            miOpenNetwork.Index = 8;
+            miOpenNetwork.Text = q.dy(-85604804);
+            miOpenNetwork.Visible = false;
+            miOpenNetwork.Click += new global::System.EventHandler(this.mlMenuItemOpen_Click);
             // 
-            // aoi
+            // miInviteMembers
             // 
-            aoi.Index = 9;
-            aoi.Text = q.dy(-85604772);
-            aoi.Visible = false;
-            aoi.Click += new global::System.EventHandler(this.InviteMembers_Click);
+            miInviteMembers.Index = 9;
+            miInviteMembers.Text = q.dy(-85604772);
+            miInviteMembers.Visible = false;
+            miInviteMembers.Click += new global::System.EventHandler(this.InviteMembers_Click);
             // 
-            // aoj
+            // miUninviteMember
             // 
-            aoj.Index = 10;
-            aoj.Text = q.dy(-85604753);
-            aoj.Visible = false;
-            aoj.Click += new global::System.EventHandler(this.UninviteMember_Click);
+            miUninviteMember.Index = 10;
+            miUninviteMember.Text = q.dy(-85604753);
+            miUninviteMember.Visible = false;
+            miUninviteMember.Click += new global::System.EventHandler(this.UninviteMember_Click);
             // 
-            // aok
+            // miSeparatorFolders
             // 
-            aok.Index = 11;
-            aok.Text = q.dy(-85618011);
-            aok.Visible = false;
+            miSeparatorFolders.Index = 11;
+            miSeparatorFolders.Text = q.dy(-85618011);
+            miSeparatorFolders.Visible = false;
             // 
-            // aol
+            // miAddFolder
             // 
-            aol.Index = 12;
-            aol.Text = q.dy(-85604749);
-            aol.Visible = false;
-            aol.Click += new global::System.EventHandler(this.mlMenuItemAddFolder_Click);
+            miAddFolder.Index = 12;
+            miAddFolder.Text = q.dy(-85604749);
+            miAddFolder.Visible = false;
+            miAddFolder.Click += new global::System.EventHandler(this.mlMenuItemAddFolder_Click);
             // 
-            // aom
+            // miRemoveFolder
             // 
-            aom.Index = 13;
-            aom.Text = q.dy(-85604710);
-            aom.Visible = false;
-            aom.Click += new global::System.EventHandler(this.mlMenuItemRemoveFolder_Click);
+            miRemoveFolder.Index = 13;
+            miRemoveFolder.Text = q.dy(-85604710);
+            miRemoveFolder.Visible = false;
+            miRemoveFolder.Click += new global::System.EventHandler(this.mlMenuItemRemoveFolder_Click);
             // 
-            // aon
+            // miSeparatorShare
             // 
-            aon.Index = 14;
-            aon.Text = q.dy(-85618011);
-            aon.Visible = false;
+            miSeparatorShare.Index = 14;
+            miSeparatorShare.Text = q.dy(-85618011);
+            miSeparatorShare.Visible = false;
             // 
-            // ara
+            // miShareNetwork
             // 
-            ara.Index = 15;
-            ara.Text = q.dy(-85604675);
-            ara.Visible = false;
-            ara.Click += new global::System.EventHandler(this.mlMenuItemNetworkShare_Click);
+            miShareNetwork.Index = 15;
+            miShareNetwork.Text = q.dy(-85604675);
+            miShareNetwork.Visible = false;
+            miShareNetwork.Click += new global::System.EventHandler(this.mlMenuItemNetworkShare_Click);
             // 
-            // aoo
+            // miAssignRole
             // 
-            aoo.Index = 16;
-            aoo.Text = q.dy(-85604649);
-            aoo.Visible = false;
-            aoo.Click += new global::System.EventHandler(this.mlMenuItemAssignRole_Click);
+            miAssignRole.Index = 16;
+            miAssignRole.Text = q.dy(-85604649);
+            miAssignRole.Visible = false;
+            miAssignRole.Click += new global::System.EventHandler(this.mlMenuItemAssignRole_Click);
             // 
-            // aox
+            // miProgramMenu
             // 
-            aox.Index = 2;
-            aox.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
-            aoy,
-            aoz,
-            apa,
-            apc,
-            apd,
-            apb,
-            aot});
-            aox.Text = q.dy(-85604617);
+            miProgramMenu.Index = 2;
+            miProgramMenu.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
+            miShowNetworks,
+            miShowFiles,
+            miSeparatorClose,
+            miClose,
+            miOpenNetworkFolder,
+            miSeparatorQuit,
+            miQuit});
+            miProgramMenu.Text = q.dy(-85604617);
             // 
-            // aoy
+            // miShowNetworks
             // 
-            aoy.Index = 0;
-            aoy.Text = q.dy(-85604608);
-            aoy.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            miShowNetworks.Index = 0;
+            miShowNetworks.Text = q.dy(-85604608);
+            miShowNetworks.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqp.FoldersList.Items.Clear();
+                           this.detailPanel.FoldersList.Items.Clear();
                            this.SetState(MainDialog.ProgramState.networks);
-                           if(this.arv)
+                           if(this.isShowingDetails)
                                this.OnReset();
                        });
             // 
-            // aoz
+            // miShowFiles
             // 
-            aoz.Index = 1;
-            aoz.Text = q.dy(-85617210);
-            aoz.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            miShowFiles.Index = 1;
+            miShowFiles.Text = q.dy(-85617210);
+            miShowFiles.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqp.PeersList.Items.Clear();
+                           this.detailPanel.PeersList.Items.Clear();
                            this.SetState(MainDialog.ProgramState.files);
-                           if(this.arv)
+                           if(this.isShowingDetails)
                                this.OnReset();
                        });
             // 
-            // apa
+            // miSeparatorClose
             // 
-            apa.Index = 2;
-            apa.Text = q.dy(-85618011);
+            miSeparatorClose.Index = 2;
+            miSeparatorClose.Text = q.dy(-85618011);
             // 
-            // apc
+            // miClose
             // 
-            apc.Index = 3;
-            apc.Shortcut = global::System.Windows.Forms.Shortcut.AltF4;
-            apc.Text = q.dy(-85604580);
-            apc.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            miClose.Index = 3;
+            miClose.Shortcut = global::System.Windows.Forms.Shortcut.AltF4;
+            miClose.Text = q.dy(-85604580);
+            miClose.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
                            this.Close();
                        });
             // 
-            // apd
+            // miOpenNetworkFolder
             // 
-            apd.Index = 4;
-            apd.Text = q.dy(-85604571);
-            apd.Click += new global::System.EventHandler(this.mlMenuItemOpenNetworksFolder_Click);
+            miOpenNetworkFolder.Index = 4;
+            miOpenNetworkFolder.Text = q.dy(-85604571);
+            miOpenNetworkFolder.Click += new global::System.EventHandler(this.mlMenuItemOpenNetworksFolder_Click);
             // 
-            // apb
+            // miSeparatorQuit
             // 
-            apb.Index = 5;
-            apb.Text = q.dy(-85618011);
+            miSeparatorQuit.Index = 5;
+            miSeparatorQuit.Text = q.dy(-85618011);
             // 
-            // aot
+            // miQuit
             // 
-            aot.Index = 6;
-            aot.Text = q.dy(-85604533);
-            aot.Click += new global::System.EventHandler(this.mlMenuItemQuit_Click);
+            miQuit.Index = 6;
+            miQuit.Text = q.dy(-85604533);
+            miQuit.Click += new global::System.EventHandler(this.mlMenuItemQuit_Click);
             // 
-            // aop
+            // miToolsMenu
             // 
-            aop.Index = 3;
-            aop.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
+            miToolsMenu.Index = 3;
+            miToolsMenu.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
             aoq,
-            aor,
+            miSeparatorOptions,
             aos,
-            aou,
-            aov,
-            aow});
-            aop.Text = q.dy(-85604527);
+            miOptions,
+            miDiagnostics,
+            miMailDiagnostics});
+            miToolsMenu.Text = q.dy(-85604527);
             // 
             // aoq
             // 
             aoq.Index = 0;
             aoq.Text = q.dy(-85604507);
             // 
-            // aor
+            // miSeparatorOptions
             // 
-            aor.Index = 1;
-            aor.Text = q.dy(-85618011);
+            miSeparatorOptions.Index = 1;
+            miSeparatorOptions.Text = q.dy(-85618011);
             // 
             // aos
             // 
@@ -419,72 +419,72 @@ namespace SYDERA
                        {
                        });
             // 
-            // aou
+            // miOptions
             // 
-            aou.Index = 3;
-            aou.Text = q.dy(-85604479);
-            aou.Click += new global::System.EventHandler(this.mlMenuItemOptions_Click);
+            miOptions.Index = 3;
+            miOptions.Text = q.dy(-85604479);
+            miOptions.Click += new global::System.EventHandler(this.mlMenuItemOptions_Click);
             // 
-            // aov
+            // miDiagnostics
             // 
-            aov.Index = 4;
-            aov.Shortcut = global::System.Windows.Forms.Shortcut.CtrlD;
-            aov.ShowShortcut = false;
-            aov.Text = q.dy(-85604449);
-            aov.Visible = false;
-            aov.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            miDiagnostics.Index = 4;
+            miDiagnostics.Shortcut = global::System.Windows.Forms.Shortcut.CtrlD;
+            miDiagnostics.ShowShortcut = false;
+            miDiagnostics.Text = q.dy(-85604449);
+            miDiagnostics.Visible = false;
+            miDiagnostics.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
                            GUIInterface.Instance.RequestDiagnosticsDialog();
                        });
             // 
-            // aow
+            // miMailDiagnostics
             // 
-            aow.Index = 5;
-            aow.Shortcut = global::System.Windows.Forms.Shortcut.CtrlShiftD;
-            aow.Text = q.dy(-85604419);
-            aow.Visible = false;
-            aow.Click += new global::System.EventHandler(this.munMailDiagnostic_Click);
+            miMailDiagnostics.Index = 5;
+            miMailDiagnostics.Shortcut = global::System.Windows.Forms.Shortcut.CtrlShiftD;
+            miMailDiagnostics.Text = q.dy(-85604419);
+            miMailDiagnostics.Visible = false;
+            miMailDiagnostics.Click += new global::System.EventHandler(this.munMailDiagnostic_Click);
             // 
-            // ape
+            // miHelpMenu
             // 
-            ape.Index = 4;
-            ape.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
-            apf,
-            apg,
-            aph,
-            api,
-            apj,
-            apk,
-            apl,
-            apn,
-            apm,
-            apo,
-            app});
-            ape.Text = q.dy(-85604410);
+            miHelpMenu.Index = 4;
+            miHelpMenu.MenuItems.AddRange(new global::System.Windows.Forms.MenuItem[] {
+            miHelp,
+            miSeparatorAccount,
+            miMyAccount,
+            miLicenseInfo,
+            miUnreadFileFolders,
+            miCheckForUpdates,
+            miBuy,
+            miFeedback,
+            miSendLog,
+            miSeparatorAbout,
+            miAbout});
+            miHelpMenu.Text = q.dy(-85604410);
             // 
-            // apf
+            // miHelp
             // 
-            apf.Index = 0;
-            apf.Shortcut = global::System.Windows.Forms.Shortcut.F1;
-            apf.Text = q.dy(-85604410);
-            apf.Click += new global::System.EventHandler(this.mlMenuItemHelp_Click);
+            miHelp.Index = 0;
+            miHelp.Shortcut = global::System.Windows.Forms.Shortcut.F1;
+            miHelp.Text = q.dy(-85604410);
+            miHelp.Click += new global::System.EventHandler(this.mlMenuItemHelp_Click);
             // 
-            // apg
+            // miSeparatorAccount
             // 
-            apg.Index = 1;
-            apg.Text = q.dy(-85618011);
+            miSeparatorAccount.Index = 1;
+            miSeparatorAccount.Text = q.dy(-85618011);
             // 
-            // aph
+            // miMyAccount
             // 
-            aph.Index = 2;
-            aph.Text = q.dy(-85604397);
-            aph.Click += new global::System.EventHandler(this.mlMenuItemMyAccount_Click);
+            miMyAccount.Index = 2;
+            miMyAccount.Text = q.dy(-85604397);
+            miMyAccount.Click += new global::System.EventHandler(this.mlMenuItemMyAccount_Click);
             // 
-            // api
+            // miLicenseInfo
             // 
-            api.Index = 3;
-            api.Text = q.dy(-85604383);
-            api.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            miLicenseInfo.Index = 3;
+            miLicenseInfo.Text = q.dy(-85604383);
+            miLicenseInfo.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
                            GUIInterface.Instance.CheckLicense();
                            if(GUIInterface.Instance.License.IsExceeded)
@@ -493,48 +493,48 @@ namespace SYDERA
                                this.ShowLicenseDialog(LicenseDialogType.LicenseInformation, q.dy(-85602435));
                        });
             // 
-            // apj
+            // miUnreadFileFolders
             // 
-            apj.Index = 4;
-            apj.Text = q.dy(-85605365);
-            apj.Click += new global::System.EventHandler(this.mlMenuItemUnReadFileFolders_Click);
+            miUnreadFileFolders.Index = 4;
+            miUnreadFileFolders.Text = q.dy(-85605365);
+            miUnreadFileFolders.Click += new global::System.EventHandler(this.mlMenuItemUnReadFileFolders_Click);
             // 
-            // apk
+            // miCheckForUpdates
             // 
-            apk.Index = 5;
-            apk.Shortcut = global::System.Windows.Forms.Shortcut.CtrlR;
-            apk.Text = q.dy(-85605360);
-            apk.Click += new global::System.EventHandler(this.mlMenuItemCheckForUpdates_Click);
+            miCheckForUpdates.Index = 5;
+            miCheckForUpdates.Shortcut = global::System.Windows.Forms.Shortcut.CtrlR;
+            miCheckForUpdates.Text = q.dy(-85605360);
+            miCheckForUpdates.Click += new global::System.EventHandler(this.mlMenuItemCheckForUpdates_Click);
             // 
-            // apl
+            // miBuy
             // 
-            apl.Index = 6;
-            apl.Text = q.dy(-85605320);
-            apl.Click += new global::System.EventHandler(this.mlMenuItemBuy_Click);
+            miBuy.Index = 6;
+            miBuy.Text = q.dy(-85605320);
+            miBuy.Click += new global::System.EventHandler(this.mlMenuItemBuy_Click);
             // 
-            // apn
+            // miFeedback
             // 
-            apn.Index = 7;
-            apn.Text = q.dy(-85605273);
-            apn.Click += new global::System.EventHandler(this.mlMenuItemFeedback_Click);
+            miFeedback.Index = 7;
+            miFeedback.Text = q.dy(-85605273);
+            miFeedback.Click += new global::System.EventHandler(this.mlMenuItemFeedback_Click);
             // 
-            // apm
+            // miSendLog
             // 
-            apm.Index = 8;
-            apm.Text = q.dy(-85605233);
-            apm.Visible = false;
-            apm.Click += new global::System.EventHandler(this.mlMenuItemSendLog_Click);
+            miSendLog.Index = 8;
+            miSendLog.Text = q.dy(-85605233);
+            miSendLog.Visible = false;
+            miSendLog.Click += new global::System.EventHandler(this.mlMenuItemSendLog_Click);
             // 
-            // apo
+            // miSeparatorAbout
             // 
-            apo.Index = 9;
-            apo.Text = q.dy(-85618011);
+            miSeparatorAbout.Index = 9;
+            miSeparatorAbout.Text = q.dy(-85618011);
             // 
-            // app
+            // miAbout
             // 
-            app.Index = 10;
-            app.Text = q.dy(-85605217);
-            app.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            miAbout.Index = 10;
+            miAbout.Text = q.dy(-85605217);
+            miAbout.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
                            this.ShowAboutBox();
                        });
@@ -545,237 +545,237 @@ namespace SYDERA
             this.sbStatus.Location = new global::System.Drawing.Point(0, 474);
             this.sbStatus.Name = q.dy(-85605209);
             this.sbStatus.Panels.AddRange(new global::System.Windows.Forms.StatusBarPanel[] {
-            aqr,
-            aqs,
-            aqt});
+            sbpStatus,
+            sbpUploadSpeed,
+            sbpDownloadSpeed});
             this.sbStatus.ShowPanels = true;
             this.sbStatus.Size = new global::System.Drawing.Size(492, 22);
             this.sbStatus.TabIndex = 0;
             this.sbStatus.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.ark.ShowSyncStatus();
+                           this.owningSyncService.ShowSyncStatus();
                        });
             // 
-            // aqr
+            // sbpStatus
             // 
-            aqr.AutoSize = global::System.Windows.Forms.StatusBarPanelAutoSize.Spring;
-            aqr.BorderStyle = global::System.Windows.Forms.StatusBarPanelBorderStyle.None;
-            aqr.MinWidth = 60;
-            aqr.Name = q.dy(-85605173);
-            aqr.Text = q.dy(-85605166);
-            aqr.ToolTipText = q.dy(-85605137);
-            aqr.Width = 275;
+            sbpStatus.AutoSize = global::System.Windows.Forms.StatusBarPanelAutoSize.Spring;
+            sbpStatus.BorderStyle = global::System.Windows.Forms.StatusBarPanelBorderStyle.None;
+            sbpStatus.MinWidth = 60;
+            sbpStatus.Name = q.dy(-85605173);
+            sbpStatus.Text = q.dy(-85605166);
+            sbpStatus.ToolTipText = q.dy(-85605137);
+            sbpStatus.Width = 275;
             // 
-            // aqs
+            // sbpUploadSpeed
             // 
-            aqs.BorderStyle = global::System.Windows.Forms.StatusBarPanelBorderStyle.None;
-            aqs.Icon = ((global::System.Drawing.Icon)(resources.GetObject(q.dy(-85605132))));
-            aqs.MinWidth = 60;
-            aqs.Name = q.dy(-85605100);
-            aqs.ToolTipText = q.dy(-85605071);
+            sbpUploadSpeed.BorderStyle = global::System.Windows.Forms.StatusBarPanelBorderStyle.None;
+            sbpUploadSpeed.Icon = ((global::System.Drawing.Icon)(resources.GetObject(q.dy(-85605132))));
+            sbpUploadSpeed.MinWidth = 60;
+            sbpUploadSpeed.Name = q.dy(-85605100);
+            sbpUploadSpeed.ToolTipText = q.dy(-85605071);
             // 
-            // aqt
+            // sbpDownloadSpeed
             // 
-            aqt.BorderStyle = global::System.Windows.Forms.StatusBarPanelBorderStyle.None;
-            aqt.Icon = ((global::System.Drawing.Icon)(resources.GetObject(q.dy(-85605030))));
-            aqt.MinWidth = 60;
-            aqt.Name = q.dy(-85604996);
-            aqt.ToolTipText = q.dy(-85604965);
+            sbpDownloadSpeed.BorderStyle = global::System.Windows.Forms.StatusBarPanelBorderStyle.None;
+            sbpDownloadSpeed.Icon = ((global::System.Drawing.Icon)(resources.GetObject(q.dy(-85605030))));
+            sbpDownloadSpeed.MinWidth = 60;
+            sbpDownloadSpeed.Name = q.dy(-85604996);
+            sbpDownloadSpeed.ToolTipText = q.dy(-85604965);
             // 
-            // aqa
+            // lblUserName
             // 
-            aqa.BackColor = global::System.Drawing.Color.Transparent;
-            aqa.Font = new global::System.Drawing.Font(q.dy(-85619715), 9.75F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            aqa.ForeColor = global::System.Drawing.Color.Black;
-            aqa.Location = new global::System.Drawing.Point(57, 10);
-            aqa.Name = q.dy(-85616903);
-            aqa.Size = new global::System.Drawing.Size(260, 20);
-            aqa.TabIndex = 0;
-            aqa.Text = q.dy(-85604954);
-            aqa.Visible = false;
-            aqa.TextChanged += new global::System.EventHandler(this.munBrowseOnline_Click);
+            lblUserName.BackColor = global::System.Drawing.Color.Transparent;
+            lblUserName.Font = new global::System.Drawing.Font(q.dy(-85619715), 9.75F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            lblUserName.ForeColor = global::System.Drawing.Color.Black;
+            lblUserName.Location = new global::System.Drawing.Point(57, 10);
+            lblUserName.Name = q.dy(-85616903);
+            lblUserName.Size = new global::System.Drawing.Size(260, 20);
+            lblUserName.TabIndex = 0;
+            lblUserName.Text = q.dy(-85604954);
+            lblUserName.Visible = false;
+            lblUserName.TextChanged += new global::System.EventHandler(this.munBrowseOnline_Click);
             // 
-            // aqd
+            // lblListBorderBottom
             // 
-            aqd.Anchor = (((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
-            aqd.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(171)))), ((int)(((byte)(188)))), ((int)(((byte)(129)))));
-            aqd.Location = new global::System.Drawing.Point(8, 463);
-            aqd.Name = q.dy(-85604919);
-            aqd.Size = new global::System.Drawing.Size(476, 1);
-            aqd.TabIndex = 24;
+            lblListBorderBottom.Anchor = (((global::System.Windows.Forms.AnchorStyles.Bottom | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
+            lblListBorderBottom.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(171)))), ((int)(((byte)(188)))), ((int)(((byte)(129)))));
+            lblListBorderBottom.Location = new global::System.Drawing.Point(8, 463);
+            lblListBorderBottom.Name = q.dy(-85604919);
+            lblListBorderBottom.Size = new global::System.Drawing.Size(476, 1);
+            lblListBorderBottom.TabIndex = 24;
             // 
-            // aqe
+            // lblListBorderLeft
             // 
-            aqe.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Bottom) | global::System.Windows.Forms.AnchorStyles.Left));
-            aqe.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(171)))), ((int)(((byte)(188)))), ((int)(((byte)(129)))));
-            aqe.Location = new global::System.Drawing.Point(8, 115);
-            aqe.Name = q.dy(-85604897);
-            aqe.Size = new global::System.Drawing.Size(1, 348);
-            aqe.TabIndex = 25;
+            lblListBorderLeft.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Bottom) | global::System.Windows.Forms.AnchorStyles.Left));
+            lblListBorderLeft.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(171)))), ((int)(((byte)(188)))), ((int)(((byte)(129)))));
+            lblListBorderLeft.Location = new global::System.Drawing.Point(8, 115);
+            lblListBorderLeft.Name = q.dy(-85604897);
+            lblListBorderLeft.Size = new global::System.Drawing.Size(1, 348);
+            lblListBorderLeft.TabIndex = 25;
             // 
-            // aqb
+            // lblNetworksTab
             // 
-            aqb.Font = new global::System.Drawing.Font(q.dy(-85619715), 10F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            aqb.ForeColor = global::System.Drawing.Color.White;
-            aqb.Location = new global::System.Drawing.Point(47, 58);
-            aqb.Name = q.dy(-85604893);
-            aqb.Size = new global::System.Drawing.Size(85, 20);
-            aqb.TabIndex = 26;
-            aqb.Text = q.dy(-85604608);
-            aqb.Visible = false;
-            aqb.TextChanged += new global::System.EventHandler(delegate(System.Object i, System.EventArgs e)
+            lblNetworksTab.Font = new global::System.Drawing.Font(q.dy(-85619715), 10F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            lblNetworksTab.ForeColor = global::System.Drawing.Color.White;
+            lblNetworksTab.Location = new global::System.Drawing.Point(47, 58);
+            lblNetworksTab.Name = q.dy(-85604893);
+            lblNetworksTab.Size = new global::System.Drawing.Size(85, 20);
+            lblNetworksTab.TabIndex = 26;
+            lblNetworksTab.Text = q.dy(-85604608);
+            lblNetworksTab.Visible = false;
+            lblNetworksTab.TextChanged += new global::System.EventHandler(delegate(System.Object i, System.EventArgs e)
                        {
                            if(this.currentProgram == MainDialog.ProgramState.networks)
-                               this.apq.Refresh();
+                               this.picNetworksTabActive.Refresh();
                            else
-                               this.apt.Refresh();
+                               this.picNetworksTabInactive.Refresh();
                        });
             // 
-            // aqc
+            // lblFilesTab
             // 
-            aqc.Font = new global::System.Drawing.Font(q.dy(-85619715), 10F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            aqc.ForeColor = global::System.Drawing.Color.White;
-            aqc.Location = new global::System.Drawing.Point(179, 58);
-            aqc.Name = q.dy(-85604875);
-            aqc.Size = new global::System.Drawing.Size(88, 20);
-            aqc.TabIndex = 27;
-            aqc.Text = q.dy(-85617210);
-            aqc.Visible = false;
-            aqc.TextChanged += new global::System.EventHandler(this.apaBrowse_Click);
+            lblFilesTab.Font = new global::System.Drawing.Font(q.dy(-85619715), 10F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            lblFilesTab.ForeColor = global::System.Drawing.Color.White;
+            lblFilesTab.Location = new global::System.Drawing.Point(179, 58);
+            lblFilesTab.Name = q.dy(-85604875);
+            lblFilesTab.Size = new global::System.Drawing.Size(88, 20);
+            lblFilesTab.TabIndex = 27;
+            lblFilesTab.Text = q.dy(-85617210);
+            lblFilesTab.Visible = false;
+            lblFilesTab.TextChanged += new global::System.EventHandler(this.apaBrowse_Click);
             // 
-            // aqf
+            // lblListBorderRight
             // 
-            aqf.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Bottom) | global::System.Windows.Forms.AnchorStyles.Right));
-            aqf.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(171)))), ((int)(((byte)(188)))), ((int)(((byte)(129)))));
-            aqf.Location = new global::System.Drawing.Point(483, 115);
-            aqf.Name = q.dy(-85603838);
-            aqf.Size = new global::System.Drawing.Size(1, 348);
-            aqf.TabIndex = 28;
+            lblListBorderRight.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Bottom) | global::System.Windows.Forms.AnchorStyles.Right));
+            lblListBorderRight.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(171)))), ((int)(((byte)(188)))), ((int)(((byte)(129)))));
+            lblListBorderRight.Location = new global::System.Drawing.Point(483, 115);
+            lblListBorderRight.Name = q.dy(-85603838);
+            lblListBorderRight.Size = new global::System.Drawing.Size(1, 348);
+            lblListBorderRight.TabIndex = 28;
             // 
-            // aqg
+            // lblAddNetwork
             // 
-            aqg.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(76)))), ((int)(((byte)(89)))));
-            aqg.Font = new global::System.Drawing.Font(q.dy(-85619715), 9F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            aqg.ForeColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(242)))), ((int)(((byte)(242)))), ((int)(((byte)(242)))));
-            aqg.Location = new global::System.Drawing.Point(36, 89);
-            aqg.Name = q.dy(-85603799);
-            aqg.Size = new global::System.Drawing.Size(260, 20);
-            aqg.TabIndex = 26;
-            aqg.Text = q.dy(-85603783);
-            aqg.Visible = false;
-            aqg.TextChanged += new global::System.EventHandler(this.munBrowseFS_Click);
+            lblAddNetwork.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(76)))), ((int)(((byte)(89)))));
+            lblAddNetwork.Font = new global::System.Drawing.Font(q.dy(-85619715), 9F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            lblAddNetwork.ForeColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(242)))), ((int)(((byte)(242)))), ((int)(((byte)(242)))));
+            lblAddNetwork.Location = new global::System.Drawing.Point(36, 89);
+            lblAddNetwork.Name = q.dy(-85603799);
+            lblAddNetwork.Size = new global::System.Drawing.Size(260, 20);
+            lblAddNetwork.TabIndex = 26;
+            lblAddNetwork.Text = q.dy(-85603783);
+            lblAddNetwork.Visible = false;
+            lblAddNetwork.TextChanged += new global::System.EventHandler(this.munBrowseFS_Click);
             // 
-            // aqv
+            // lblNoNetworksMessage
             // 
-            aqv.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
-            aqv.BackColor = global::System.Drawing.Color.White;
-            aqv.Font = new global::System.Drawing.Font(q.dy(-85619715), 8.25F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            aqv.Location = new global::System.Drawing.Point(0, 0);
-            aqv.Name = q.dy(-85603770);
-            aqv.Size = new global::System.Drawing.Size(455, 85);
-            aqv.TabIndex = 0;
+            lblNoNetworksMessage.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
+            lblNoNetworksMessage.BackColor = global::System.Drawing.Color.White;
+            lblNoNetworksMessage.Font = new global::System.Drawing.Font(q.dy(-85619715), 8.25F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            lblNoNetworksMessage.Location = new global::System.Drawing.Point(0, 0);
+            lblNoNetworksMessage.Name = q.dy(-85603770);
+            lblNoNetworksMessage.Size = new global::System.Drawing.Size(455, 85);
+            lblNoNetworksMessage.TabIndex = 0;
             // 
-            // aqq
+            // lnkNoNetworksLogin
             // 
-            aqq.BackColor = global::System.Drawing.Color.White;
-            aqq.LinkColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(101)))), ((int)(((byte)(204)))));
-            aqq.Location = new global::System.Drawing.Point(40, 100);
-            aqq.Name = q.dy(-85603729);
-            aqq.Size = new global::System.Drawing.Size(392, 23);
-            aqq.TabIndex = 39;
-            aqq.TabStop = true;
-            aqq.Text = q.dy(-85603714);
-            aqq.LinkClicked += new global::System.Windows.Forms.LinkLabelLinkClickedEventHandler(delegate(global::System.Object e, global::System.Windows.Forms.LinkLabelLinkClickedEventArgs i)
+            lnkNoNetworksLogin.BackColor = global::System.Drawing.Color.White;
+            lnkNoNetworksLogin.LinkColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(101)))), ((int)(((byte)(204)))));
+            lnkNoNetworksLogin.Location = new global::System.Drawing.Point(40, 100);
+            lnkNoNetworksLogin.Name = q.dy(-85603729);
+            lnkNoNetworksLogin.Size = new global::System.Drawing.Size(392, 23);
+            lnkNoNetworksLogin.TabIndex = 39;
+            lnkNoNetworksLogin.TabStop = true;
+            lnkNoNetworksLogin.Text = q.dy(-85603714);
+            lnkNoNetworksLogin.LinkClicked += new global::System.Windows.Forms.LinkLabelLinkClickedEventHandler(delegate(global::System.Object e, global::System.Windows.Forms.LinkLabelLinkClickedEventArgs i)
                                        {
                                            if(this.currentProgram == MainDialog.ProgramState.files)
-                                               BELDADEX.MiscIO.LaunchTrackingUrl(this.arn, LanguageKeys.GUIMainDialog_318_XMLFilePathStart, UserActionSource.SourceEnum.TrackingX, false, string.Empty);
+                                               BELDADEX.MiscIO.LaunchTrackingUrl(this.lang, LanguageKeys.GUIMainDialog_318_XMLFilePathStart, UserActionSource.SourceEnum.TrackingX, false, string.Empty);
                                            else
-                                               BELDADEX.MiscIO.LaunchTrackingUrl(this.arn, LanguageKeys.GUIMainDialog_319_XMLFilePathStart, UserActionSource.SourceEnum.TrackingC, false, string.Empty);
+                                               BELDADEX.MiscIO.LaunchTrackingUrl(this.lang, LanguageKeys.GUIMainDialog_319_XMLFilePathStart, UserActionSource.SourceEnum.TrackingC, false, string.Empty);
                                        });
             // 
-            // aqw
+            // lblNoNetworksHeader
             // 
-            aqw.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
-            aqw.BackColor = global::System.Drawing.Color.White;
-            aqw.Font = new global::System.Drawing.Font(q.dy(-85619715), 8.25F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            aqw.Location = new global::System.Drawing.Point(0, 0);
-            aqw.Name = q.dy(-85603709);
-            aqw.Size = new global::System.Drawing.Size(455, 20);
-            aqw.TabIndex = 40;
-            aqw.Text = q.dy(-85603690);
+            lblNoNetworksHeader.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
+            lblNoNetworksHeader.BackColor = global::System.Drawing.Color.White;
+            lblNoNetworksHeader.Font = new global::System.Drawing.Font(q.dy(-85619715), 8.25F, global::System.Drawing.FontStyle.Bold, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            lblNoNetworksHeader.Location = new global::System.Drawing.Point(0, 0);
+            lblNoNetworksHeader.Name = q.dy(-85603709);
+            lblNoNetworksHeader.Size = new global::System.Drawing.Size(455, 20);
+            lblNoNetworksHeader.TabIndex = 40;
+            lblNoNetworksHeader.Text = q.dy(-85603690);
             // 
-            // aqx
+            // pnlNoNetworks
             // 
-            aqx.BackColor = global::System.Drawing.Color.White;
-            aqx.Controls.Add(aqv);
-            aqx.Controls.Add(aqw);
-            aqx.Controls.Add(aqu);
-            aqx.Controls.Add(aqq);
-            aqx.Enabled = false;
-            aqx.Location = new global::System.Drawing.Point(15, 130);
-            aqx.Name = q.dy(-85603649);
-            aqx.Size = new global::System.Drawing.Size(455, 224);
-            aqx.TabIndex = 41;
-            aqx.Visible = false;
+            pnlNoNetworks.BackColor = global::System.Drawing.Color.White;
+            pnlNoNetworks.Controls.Add(lblNoNetworksMessage);
+            pnlNoNetworks.Controls.Add(lblNoNetworksHeader);
+            pnlNoNetworks.Controls.Add(picNoNetworksIcon);
+            pnlNoNetworks.Controls.Add(lnkNoNetworksLogin);
+            pnlNoNetworks.Enabled = false;
+            pnlNoNetworks.Location = new global::System.Drawing.Point(15, 130);
+            pnlNoNetworks.Name = q.dy(-85603649);
+            pnlNoNetworks.Size = new global::System.Drawing.Size(455, 224);
+            pnlNoNetworks.TabIndex = 41;
+            pnlNoNetworks.Visible = false;
             // 
-            // aqu
+            // picNoNetworksIcon
             // 
-            aqu.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85619532))));
-            aqu.Location = new global::System.Drawing.Point(0, 95);
-            aqu.Name = q.dy(-85619492);
-            aqu.Size = new global::System.Drawing.Size(34, 34);
-            aqu.TabIndex = 38;
-            aqu.TabStop = false;
+            picNoNetworksIcon.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85619532))));
+            picNoNetworksIcon.Location = new global::System.Drawing.Point(0, 95);
+            picNoNetworksIcon.Name = q.dy(-85619492);
+            picNoNetworksIcon.Size = new global::System.Drawing.Size(34, 34);
+            picNoNetworksIcon.TabIndex = 38;
+            picNoNetworksIcon.TabStop = false;
             // 
-            // arb
+            // lblLicense
             // 
-            arb.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
-            arb.BackColor = global::System.Drawing.Color.Transparent;
-            arb.Font = new global::System.Drawing.Font(q.dy(-85619715), 8.25F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            arb.ForeColor = global::System.Drawing.Color.Black;
-            arb.Location = new global::System.Drawing.Point(265, 10);
-            arb.Name = q.dy(-85610157);
-            arb.Size = new global::System.Drawing.Size(220, 40);
-            arb.TabIndex = 42;
-            arb.Text = q.dy(-85603643);
-            arb.TextAlign = global::System.Drawing.ContentAlignment.TopRight;
+            lblLicense.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Left) | global::System.Windows.Forms.AnchorStyles.Right));
+            lblLicense.BackColor = global::System.Drawing.Color.Transparent;
+            lblLicense.Font = new global::System.Drawing.Font(q.dy(-85619715), 8.25F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            lblLicense.ForeColor = global::System.Drawing.Color.Black;
+            lblLicense.Location = new global::System.Drawing.Point(265, 10);
+            lblLicense.Name = q.dy(-85610157);
+            lblLicense.Size = new global::System.Drawing.Size(220, 40);
+            lblLicense.TabIndex = 42;
+            lblLicense.Text = q.dy(-85603643);
+            lblLicense.TextAlign = global::System.Drawing.ContentAlignment.TopRight;
             // 
-            // aps
+            // picFilesTabActive
             // 
-            this.aps.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.aps.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85603606))));
-            this.aps.Location = new global::System.Drawing.Point(141, 51);
-            this.aps.Name = q.dy(-85603593);
-            this.aps.Size = new global::System.Drawing.Size(130, 29);
-            this.aps.TabIndex = 22;
-            this.aps.TabStop = false;
-            this.aps.Paint += new global::System.Windows.Forms.PaintEventHandler(this.FSApp_Paint);
+            this.picFilesTabActive.Cursor = global::System.Windows.Forms.Cursors.Hand;
+            this.picFilesTabActive.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85603606))));
+            this.picFilesTabActive.Location = new global::System.Drawing.Point(141, 51);
+            this.picFilesTabActive.Name = q.dy(-85603593);
+            this.picFilesTabActive.Size = new global::System.Drawing.Size(130, 29);
+            this.picFilesTabActive.TabIndex = 22;
+            this.picFilesTabActive.TabStop = false;
+            this.picFilesTabActive.Paint += new global::System.Windows.Forms.PaintEventHandler(this.FSApp_Paint);
             // 
-            // apr
+            // picFilesTabInactive
             // 
-            this.apr.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.apr.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85603558))));
-            this.apr.Location = new global::System.Drawing.Point(141, 51);
-            this.apr.Name = q.dy(-85603527);
-            this.apr.Size = new global::System.Drawing.Size(130, 29);
-            this.apr.TabIndex = 18;
-            this.apr.TabStop = false;
-            this.apr.Click += new global::System.EventHandler(this.munStartSync_Click);
-            this.apr.Paint += new global::System.Windows.Forms.PaintEventHandler(delegate(global::System.Object i, global::System.Windows.Forms.PaintEventArgs e)
+            this.picFilesTabInactive.Cursor = global::System.Windows.Forms.Cursors.Hand;
+            this.picFilesTabInactive.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85603558))));
+            this.picFilesTabInactive.Location = new global::System.Drawing.Point(141, 51);
+            this.picFilesTabInactive.Name = q.dy(-85603527);
+            this.picFilesTabInactive.Size = new global::System.Drawing.Size(130, 29);
+            this.picFilesTabInactive.TabIndex = 18;
+            this.picFilesTabInactive.TabStop = false;
+            this.picFilesTabInactive.Click += new global::System.EventHandler(this.munStartSync_Click);
+            this.picFilesTabInactive.Paint += new global::System.Windows.Forms.PaintEventHandler(delegate(global::System.Object i, global::System.Windows.Forms.PaintEventArgs e)
                        {
-                           SetLabelFontStyle(this.aqc, System.Drawing.FontStyle.Regular);
-                           BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, this.aqc, this.apr, e.Graphics);
-                           this.aoc.Enabled = false;
+                           SetLabelFontStyle(this.lblFilesTab, System.Drawing.FontStyle.Regular);
+                           BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, this.lblFilesTab, this.picFilesTabInactive, e.Graphics);
+                           this.miAddNetwork.Enabled = false;
                        });
             // 
-            // apw
+            // picSyncStatus
             // 
-            this.apw.Location = new global::System.Drawing.Point(0, 0);
-            this.apw.Name = q.dy(-85603506);
-            this.apw.Size = new global::System.Drawing.Size(57, 51);
-            this.apw.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.apw.TabIndex = 30;
-            this.apw.TabStop = false;
+            this.picSyncStatus.Location = new global::System.Drawing.Point(0, 0);
+            this.picSyncStatus.Name = q.dy(-85603506);
+            this.picSyncStatus.Size = new global::System.Drawing.Size(57, 51);
+            this.picSyncStatus.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.picSyncStatus.TabIndex = 30;
+            this.picSyncStatus.TabStop = false;
             // 
             // apy
             // 
@@ -799,68 +799,68 @@ namespace SYDERA
             this.apx.TabStop = false;
             this.apx.Visible = false;
             // 
-            // apz
+            // picAddNetwork
             // 
-            this.apz.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(76)))), ((int)(((byte)(89)))));
-            this.apz.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.apz.Location = new global::System.Drawing.Point(13, 85);
-            this.apz.Name = q.dy(-85603378);
-            this.apz.Size = new global::System.Drawing.Size(300, 24);
-            this.apz.TabIndex = 31;
-            this.apz.TabStop = false;
-            this.apz.Click += new global::System.EventHandler(this.munConfigure_Click);
-            this.apz.Paint += new global::System.Windows.Forms.PaintEventHandler(delegate(global::System.Object sender, global::System.Windows.Forms.PaintEventArgs e)
+            this.picAddNetwork.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(76)))), ((int)(((byte)(89)))));
+            this.picAddNetwork.Cursor = global::System.Windows.Forms.Cursors.Hand;
+            this.picAddNetwork.Location = new global::System.Drawing.Point(13, 85);
+            this.picAddNetwork.Name = q.dy(-85603378);
+            this.picAddNetwork.Size = new global::System.Drawing.Size(300, 24);
+            this.picAddNetwork.TabIndex = 31;
+            this.picAddNetwork.TabStop = false;
+            this.picAddNetwork.Click += new global::System.EventHandler(this.munConfigure_Click);
+            this.picAddNetwork.Paint += new global::System.Windows.Forms.PaintEventHandler(delegate(global::System.Object sender, global::System.Windows.Forms.PaintEventArgs e)
                        {
-                           BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, this.aqg, this.apz, e.Graphics);
+                           BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, this.lblAddNetwork, this.picAddNetwork, e.Graphics);
                        });
-            this.apz.MouseDown += new global::System.Windows.Forms.MouseEventHandler(this.apaSettings_MouseDown);
-            this.apz.MouseEnter += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            this.picAddNetwork.MouseDown += new global::System.Windows.Forms.MouseEventHandler(this.apaSettings_MouseDown);
+            this.picAddNetwork.MouseEnter += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqg.ForeColor = System.Drawing.Color.White;
-                           this.apz.Image = new Bitmap(this.GetType(), q.dy(-85599727));
+                           this.lblAddNetwork.ForeColor = System.Drawing.Color.White;
+                           this.picAddNetwork.Image = new Bitmap(this.GetType(), q.dy(-85599727));
                        });
-            this.apz.MouseLeave += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            this.picAddNetwork.MouseLeave += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqg.ForeColor = System.Drawing.Color.White;
-                           this.apz.Image = new Bitmap(this.GetType(), q.dy(-85602822));
+                           this.lblAddNetwork.ForeColor = System.Drawing.Color.White;
+                           this.picAddNetwork.Image = new Bitmap(this.GetType(), q.dy(-85602822));
                        });
             // 
-            // apv
+            // picHeader
             // 
-            this.apv.Location = new global::System.Drawing.Point(0, 0);
-            this.apv.Name = q.dy(-85603362);
-            this.apv.Size = new global::System.Drawing.Size(492, 50);
-            this.apv.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.StretchImage;
-            this.apv.TabIndex = 29;
-            this.apv.TabStop = false;
-            this.apv.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppDescOnline_Paint);
+            this.picHeader.Location = new global::System.Drawing.Point(0, 0);
+            this.picHeader.Name = q.dy(-85603362);
+            this.picHeader.Size = new global::System.Drawing.Size(492, 50);
+            this.picHeader.SizeMode = global::System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.picHeader.TabIndex = 29;
+            this.picHeader.TabStop = false;
+            this.picHeader.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppDescOnline_Paint);
             // 
-            // apt
+            // picNetworksTabInactive
             // 
-            this.apt.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.apt.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85603354))));
-            this.apt.Location = new global::System.Drawing.Point(8, 51);
-            this.apt.Name = q.dy(-85604347);
-            this.apt.Size = new global::System.Drawing.Size(130, 29);
-            this.apt.TabIndex = 23;
-            this.apt.TabStop = false;
-            this.apt.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
+            this.picNetworksTabInactive.Cursor = global::System.Windows.Forms.Cursors.Hand;
+            this.picNetworksTabInactive.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85603354))));
+            this.picNetworksTabInactive.Location = new global::System.Drawing.Point(8, 51);
+            this.picNetworksTabInactive.Name = q.dy(-85604347);
+            this.picNetworksTabInactive.Size = new global::System.Drawing.Size(130, 29);
+            this.picNetworksTabInactive.TabIndex = 23;
+            this.picNetworksTabInactive.TabStop = false;
+            this.picNetworksTabInactive.Click += new global::System.EventHandler(delegate(global::System.Object e, global::System.EventArgs i)
                        {
-                           this.aqp.FoldersList.Items.Clear();
+                           this.detailPanel.FoldersList.Items.Clear();
                            this.SetState(MainDialog.ProgramState.networks);
                        });
-            this.apt.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppOnline_MouseLeave);
+            this.picNetworksTabInactive.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppOnline_MouseLeave);
             // 
-            // apq
+            // picNetworksTabActive
             // 
-            this.apq.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.apq.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85604310))));
-            this.apq.Location = new global::System.Drawing.Point(8, 51);
-            this.apq.Name = q.dy(-85604297);
-            this.apq.Size = new global::System.Drawing.Size(130, 29);
-            this.apq.TabIndex = 17;
-            this.apq.TabStop = false;
-            this.apq.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppOnline_Paint);
+            this.picNetworksTabActive.Cursor = global::System.Windows.Forms.Cursors.Hand;
+            this.picNetworksTabActive.Image = ((global::System.Drawing.Image)(resources.GetObject(q.dy(-85604310))));
+            this.picNetworksTabActive.Location = new global::System.Drawing.Point(8, 51);
+            this.picNetworksTabActive.Name = q.dy(-85604297);
+            this.picNetworksTabActive.Size = new global::System.Drawing.Size(130, 29);
+            this.picNetworksTabActive.TabIndex = 17;
+            this.picNetworksTabActive.TabStop = false;
+            this.picNetworksTabActive.Paint += new global::System.Windows.Forms.PaintEventHandler(this.OCAppOnline_Paint);
             // 
             // apu
             // 
@@ -874,53 +874,53 @@ namespace SYDERA
             this.apu.TabIndex = 15;
             this.apu.TabStop = false;
             // 
-            // aql
+            // btnCloseDetails
             // 
-            this.aql.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Right)));
-            this.aql.ButtonType = global::BELDADEX.SNButton.IconType.BlackX;
-            this.aql.Cursor = global::System.Windows.Forms.Cursors.Hand;
-            this.aql.Font = new global::System.Drawing.Font(q.dy(-85619715), 9F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.aql.IconPositionX = 10;
-            this.aql.IconPositionY = 6;
-            this.aql.IconVisible = true;
-            this.aql.Location = new global::System.Drawing.Point(364, 10);
-            this.aql.Name = q.dy(-85604234);
-            this.aql.PixMoveToRight = 9;
-            this.aql.Size = new global::System.Drawing.Size(120, 26);
-            this.aql.TabIndex = 37;
-            this.aql.Text = q.dy(-85604220);
-            this.aql.Visible = false;
-            this.aql.Click += new global::System.EventHandler(this.apaConsole_Click);
+            this.btnCloseDetails.Anchor = (((global::System.Windows.Forms.AnchorStyles.Top | global::System.Windows.Forms.AnchorStyles.Right)));
+            this.btnCloseDetails.ButtonType = global::BELDADEX.SNButton.IconType.BlackX;
+            this.btnCloseDetails.Cursor = global::System.Windows.Forms.Cursors.Hand;
+            this.btnCloseDetails.Font = new global::System.Drawing.Font(q.dy(-85619715), 9F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.btnCloseDetails.IconPositionX = 10;
+            this.btnCloseDetails.IconPositionY = 6;
+            this.btnCloseDetails.IconVisible = true;
+            this.btnCloseDetails.Location = new global::System.Drawing.Point(364, 10);
+            this.btnCloseDetails.Name = q.dy(-85604234);
+            this.btnCloseDetails.PixMoveToRight = 9;
+            this.btnCloseDetails.Size = new global::System.Drawing.Size(120, 26);
+            this.btnCloseDetails.TabIndex = 37;
+            this.btnCloseDetails.Text = q.dy(-85604220);
+            this.btnCloseDetails.Visible = false;
+            this.btnCloseDetails.Click += new global::System.EventHandler(this.apaConsole_Click);
             // 
             // MainDialog
             // 
             this.AutoScaleMode = global::System.Windows.Forms.AutoScaleMode.Inherit;
             this.BackColor = global::System.Drawing.Color.FromArgb(((int)(((byte)(242)))), ((int)(((byte)(242)))), ((int)(((byte)(242)))));
             this.ClientSize = new global::System.Drawing.Size(492, 496);
-            this.Controls.Add(arb);
-            this.Controls.Add(aqx);
-            this.Controls.Add(this.aql);
-            this.Controls.Add(this.aqc);
-            this.Controls.Add(this.aps);
-            this.Controls.Add(this.apr);
-            this.Controls.Add(this.apw);
+            this.Controls.Add(lblLicense);
+            this.Controls.Add(pnlNoNetworks);
+            this.Controls.Add(this.btnCloseDetails);
+            this.Controls.Add(this.lblFilesTab);
+            this.Controls.Add(this.picFilesTabActive);
+            this.Controls.Add(this.picFilesTabInactive);
+            this.Controls.Add(this.picSyncStatus);
             this.Controls.Add(this.apy);
             this.Controls.Add(this.apx);
-            this.Controls.Add(this.aqg);
-            this.Controls.Add(this.apz);
-            this.Controls.Add(this.aqa);
-            this.Controls.Add(this.apv);
-            this.Controls.Add(this.aqf);
-            this.Controls.Add(this.aqb);
-            this.Controls.Add(this.aqe);
-            this.Controls.Add(this.aqd);
-            this.Controls.Add(this.apt);
-            this.Controls.Add(this.apq);
+            this.Controls.Add(this.lblAddNetwork);
+            this.Controls.Add(this.picAddNetwork);
+            this.Controls.Add(this.lblUserName);
+            this.Controls.Add(this.picHeader);
+            this.Controls.Add(this.lblListBorderRight);
+            this.Controls.Add(this.lblNetworksTab);
+            this.Controls.Add(this.lblListBorderLeft);
+            this.Controls.Add(this.lblListBorderBottom);
+            this.Controls.Add(this.picNetworksTabInactive);
+            this.Controls.Add(this.picNetworksTabActive);
             this.Controls.Add(this.sbStatus);
             this.Controls.Add(this.apu);
             this.Font = new global::System.Drawing.Font(q.dy(-85620048), 9.75F, global::System.Drawing.FontStyle.Regular, global::System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.Icon = ((global::System.Drawing.Icon)(resources.GetObject(q.dy(-85619791))));
-            this.Menu = this.any;
+            this.Menu = this.mainMenu;
             this.MinimumSize = new global::System.Drawing.Size(472, 496);
             this.Name = q.dy(-85604203);
             this.Text = q.dy(-85618239);
@@ -931,20 +931,20 @@ namespace SYDERA
                        {
                            this.RefreshTitle();
                        });
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqr)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqs)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqt)).EndInit();
-            this.aqx.ResumeLayout(false);
-            ((global::System.ComponentModel.ISupportInitialize)(this.aqu)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.aps)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apr)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apw)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.sbpStatus)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.sbpUploadSpeed)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.sbpDownloadSpeed)).EndInit();
+            this.pnlNoNetworks.ResumeLayout(false);
+            ((global::System.ComponentModel.ISupportInitialize)(this.picNoNetworksIcon)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picFilesTabActive)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picFilesTabInactive)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picSyncStatus)).EndInit();
             ((global::System.ComponentModel.ISupportInitialize)(this.apy)).EndInit();
             ((global::System.ComponentModel.ISupportInitialize)(this.apx)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apz)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apv)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apt)).EndInit();
-            ((global::System.ComponentModel.ISupportInitialize)(this.apq)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picAddNetwork)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picHeader)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picNetworksTabInactive)).EndInit();
+            ((global::System.ComponentModel.ISupportInitialize)(this.picNetworksTabActive)).EndInit();
             ((global::System.ComponentModel.ISupportInitialize)(this.apu)).EndInit();
             this.ResumeLayout(false);
 

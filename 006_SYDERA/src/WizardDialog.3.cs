@@ -390,21 +390,21 @@ namespace SYDERA
             }
             if (!flag)
             {
-                // Even when the passwords differ, cbc is still set from nr, but no second message
+                // Even when the passwords differ, cbc is still set from passwordTextBox, but no second message
                 // is shown because flag is already set.
-                if ((e.nr.Text != e.nt.Text) && !flag)
+                if ((e.passwordTextBox.Text != e.confirmPasswordTextBox.Text) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_TXT_CREATE_WRONG2), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_TXT_WARNING), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.nr;
+                    ctb = e.passwordTextBox;
                 }
-                this.loginData_.Password = e.nr.Text;
+                this.loginData_.Password = e.passwordTextBox.Text;
                 iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.loginData_.Password);
                 if ((iD != ErrorIO.ID.None) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.nr;
+                    ctb = e.passwordTextBox;
                 }
             }
             WaitDialog dialog3 = null;
@@ -496,13 +496,13 @@ namespace SYDERA
             }
             if (!flag)
             {
-                this.loginData_.Password = e.nl.Text;
+                this.loginData_.Password = e.passwordTextBox.Text;
                 iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.loginData_.Password);
                 if ((iD != ErrorIO.ID.None) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.nl;
+                    ctb = e.passwordTextBox;
                 }
             }
             WaitDialog dialog3 = null;

@@ -158,7 +158,7 @@ namespace SYDERA
 				//Failed creating new FullSync account.
 				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_CreateNewNetworkError );
 				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed creating new FullSync account./notify",true );
-				(parentForm_ as MainDialog).ark.ShowMessageBox(
+				(parentForm_ as MainDialog).owningSyncService.ShowMessageBox(
 					UserNotification.MessageType.Error, 
 					mbErrorText, 
 					UserNotification.NotificationButtons.OK, 
@@ -267,7 +267,7 @@ namespace SYDERA
 			{
 				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_ExpandOLIntegratedNetworkError );
 				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed updating new FullSync account./notify",true );
-				(parentForm_ as MainDialog).ark.ShowMessageBox(
+				(parentForm_ as MainDialog).owningSyncService.ShowMessageBox(
 					UserNotification.MessageType.Error, 
 					mbErrorText, 
 					UserNotification.NotificationButtons.OK, 
@@ -325,7 +325,7 @@ namespace SYDERA
 				//Failed creating new FullSync account.
 				string mbErrorText = SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_CreateStoreNetworkError );
 				SYDERAInterface.GUIInterface.Instance.WriteLog( "Failed creating new FullSync account./notify",true );
-				(parentForm_ as MainDialog).ark.ShowMessageBox(
+				(parentForm_ as MainDialog).owningSyncService.ShowMessageBox(
 					UserNotification.MessageType.Error, 
 					mbErrorText, 
 					UserNotification.NotificationButtons.OK, 
@@ -557,8 +557,8 @@ namespace SYDERA
 		private bool can(TagStoreInfo e)
 		{
 			LoginPstDialog loginPstDialog = new LoginPstDialog(this);
-			loginPstDialog.anm.Text = e.strName;
-			loginPstDialog.anp.Text = e.strProfile;
+			loginPstDialog.labelStoreValue.Text = e.strName;
+			loginPstDialog.labelProfileValue.Text = e.strProfile;
 			
 			BELDADEX.MiscIO.SetForegroundWindowEx(loginPstDialog);
 			loginPstDialog.ShowDialog(this);

@@ -62,18 +62,18 @@ namespace SYDERA
 	    {
 		lReview = lvNetworks;
 		lFoundNetworksType = NetworkType.FS;
-		lDetails = arn.TransMsg(LanguageKeys.view_network_details_default_html);
+		lDetails = lang.TransMsg(LanguageKeys.view_network_details_default_html);
 	    }
 	    else
 	    {
 		lReview = lvFiles;
 		lFoundNetworksType = NetworkType.OL;
-		lDetails = arn.TransMsg(LanguageKeys.view_network_details_overview_html);
+		lDetails = lang.TransMsg(LanguageKeys.view_network_details_overview_html);
 	    }
 	    
-	    // Without arv only a summary over the whole list is shown. With arv the details come from
-	    // the controls of the selected network in aqp.
-	    if (!arv)
+	    // Without isShowingDetails only a summary over the whole list is shown. With isShowingDetails the details come from
+	    // the controls of the selected network in detailPanel.
+	    if (!isShowingDetails)
 	    {
 		NetworkSummaryReportView lDlgNetworkReport = 
 		    new NetworkSummaryReportView(lReview, lFoundNetworksType, lUserName, lUserEmail);
@@ -83,25 +83,25 @@ namespace SYDERA
 	    }
 	    
             // the api has to be used for collecting and showing the network details 
-	    string lNetworkInformation = aqa.Text;
-	    ListView tmpLvPeers = aqp.PeersList;
+	    string lNetworkInformation = lblUserName.Text;
+	    ListView tmpLvPeers = detailPanel.PeersList;
             if (currentProgram == MainDialog.ProgramState.networks)
 	    {
-		captionText = aqp.mlTextBoxFSLocation.Text;
+		captionText = detailPanel.mlTextBoxFSLocation.Text;
 		NetworkDetailsReportSFView lDlgStandardDetailedNetworkReport = 
 		    new NetworkDetailsReportSFView(lNetworkInformation, tmpLvPeers, captionText, lFoundNetworksType);
 		lDlgStandardDetailedNetworkReport.Text = 
-		    arn.TransMsg(LanguageKeys.view_network_details_default_caption);
+		    lang.TransMsg(LanguageKeys.view_network_details_default_caption);
 		lDlgStandardDetailedNetworkReport.ShowDialog();
 	    }
 	    else
 	    {
 		// if it is an overview network the description is part of the network details list
 		// so theres need not to provide the description as additional parameter
-		lNetworkDetail = aqp.FoldersList;
+		lNetworkDetail = detailPanel.FoldersList;
 		NetworkDetailsReportOLView lDlgStandardDetailedNetworkReport = 
 		    new NetworkDetailsReportOLView(lNetworkInformation, tmpLvPeers, lNetworkDetail, lFoundNetworksType);
-		lDlgStandardDetailedNetworkReport.Text = arn.TransMsg(LanguageKeys.view_network_details_overview_caption);
+		lDlgStandardDetailedNetworkReport.Text = lang.TransMsg(LanguageKeys.view_network_details_overview_caption);
 		lDlgStandardDetailedNetworkReport.ShowDialog();
 	    }	    
         }
@@ -117,7 +117,7 @@ namespace SYDERA
 
         private void mlMenuItemSendLog_Click(object sender, System.EventArgs e)
         {
-	    ark.SendReport(string.Empty);
+	    owningSyncService.SendReport(string.Empty);
 	}
 
 	private void mlMenuItemOpenNetworksFolder_Click(object sender, System.EventArgs e)
@@ -129,7 +129,7 @@ namespace SYDERA
                 // OpenFolder.
                 if (lClickedNetwork.FSPath != string.Empty)
                 {
-                    ark.OpenUrl(lClickedNetwork.FSPath);
+                    owningSyncService.OpenUrl(lClickedNetwork.FSPath);
                 }		
 	    }
 	}
@@ -164,14 +164,14 @@ namespace SYDERA
             GUIInterface.Instance.InsertStat(Trans.dy(-85601114), GUIInterface.Instance.Language.ActiveLanguage);
             GUIInterface.Instance.SaveStats();
 	    
-	    MiscIO.LaunchTrackingUrl(arn, LanguageKeys.my_account_url, UserActionSource.SourceEnum.IconMenuMyAccountLink, false, string.Empty);
+	    MiscIO.LaunchTrackingUrl(lang, LanguageKeys.my_account_url, UserActionSource.SourceEnum.IconMenuMyAccountLink, false, string.Empty);
 	}
 
 	private void mlMenuItemHelp_Click(object sender, System.EventArgs e)
 	{
 	    try
 	    {
-	    	MiscIO.LaunchTrackingUrl(arn, LanguageKeys.help_url, UserActionSource.SourceEnum.IconMenuHelp, false, string.Empty);
+	    	MiscIO.LaunchTrackingUrl(lang, LanguageKeys.help_url, UserActionSource.SourceEnum.IconMenuHelp, false, string.Empty);
 	    }
 	    catch (Exception ex)
 	    {
@@ -183,7 +183,7 @@ namespace SYDERA
 	{	    
 	    try
 	    {
-		MiscIO.LaunchTrackingUrl(arn, LanguageKeys.activate_message_center_url, UserActionSource.SourceEnum.IconMenuUnReadFilesFolders, false, string.Empty);
+		MiscIO.LaunchTrackingUrl(lang, LanguageKeys.activate_message_center_url, UserActionSource.SourceEnum.IconMenuUnReadFilesFolders, false, string.Empty);
 	    }
 	    catch (Exception ex)
 	    {
@@ -204,12 +204,12 @@ namespace SYDERA
             
             if (lMessage.Length <= 0)
             {
-                ark.ShowMessageBox(arn.TransMsg(LanguageKeys.info_no_update_found), false, 1, string.Empty, Color.Black, false);
+                owningSyncService.ShowMessageBox(lang.TransMsg(LanguageKeys.info_no_update_found), false, 1, string.Empty, Color.Black, false);
             }  
             else
             {
                 // show the description message and the download link were the installation files are available
-                ark.ShowMessageBox(UserNotification.MessageType.SoftwareUpdate, arn.TransMsg(LanguageKeys.info_update_found), 
+                owningSyncService.ShowMessageBox(UserNotification.MessageType.SoftwareUpdate, lang.TransMsg(LanguageKeys.info_update_found), 
                                        UserNotification.NotificationButtons.CheckBox, false, 1, Trans.dy(-85601009), lMessage, Color.Black, false, false
                                        );
                 
@@ -224,41 +224,41 @@ namespace SYDERA
             // otherwise the buy page opens.
             if (GUIInterface.Instance.License.LicenseKey != string.Empty && GUIInterface.Instance.License.IsUpgradePossible)
             {
-                MiscIO.LaunchTrackingUrl(arn, LanguageKeys.upgrade_url, UserActionSource.SourceEnum.IconMenuUpgrade, false, string.Empty);
+                MiscIO.LaunchTrackingUrl(lang, LanguageKeys.upgrade_url, UserActionSource.SourceEnum.IconMenuUpgrade, false, string.Empty);
             }
             else
             {
-                MiscIO.LaunchTrackingUrl(arn, LanguageKeys.buy_url, UserActionSource.SourceEnum.IconMenuBuy, false, string.Empty);
+                MiscIO.LaunchTrackingUrl(lang, LanguageKeys.buy_url, UserActionSource.SourceEnum.IconMenuBuy, false, string.Empty);
             }
         }
 
         private void mlMenuItemFeedback_Click(object sender, System.EventArgs e)
         {
-            MiscIO.LaunchTrackingUrl(arn, LanguageKeys.feedback_url, UserActionSource.SourceEnum.IconMenuFeedback, false, string.Empty);
+            MiscIO.LaunchTrackingUrl(lang, LanguageKeys.feedback_url, UserActionSource.SourceEnum.IconMenuFeedback, false, string.Empty);
         }
 
         private void mlMenuItemViewDetails_Popup(object sender, System.EventArgs e)
         {
-            if (arv)
+            if (isShowingDetails)
             {
                 if (currentProgram == MainDialog.ProgramState.networks)
                 {
-                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_details_default);
+                    miViewDetails.Text = lang.TransMsg(LanguageKeys.menu_view_details_default);
                 }
                 else
                 {
-                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_details_overview);
+                    miViewDetails.Text = lang.TransMsg(LanguageKeys.menu_view_details_overview);
                 }
             }
             else
             {
                 if (currentProgram == MainDialog.ProgramState.networks)
                 {
-                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_summary_default);
+                    miViewDetails.Text = lang.TransMsg(LanguageKeys.menu_view_summary_default);
                 }
                 else
                 {
-                    aqy.Text = arn.TransMsg(LanguageKeys.menu_view_summary_overview);
+                    miViewDetails.Text = lang.TransMsg(LanguageKeys.menu_view_summary_overview);
                 }
             }
         }
@@ -290,13 +290,13 @@ namespace SYDERA
 			{		        
 			    if (lClickedNetwork.Unread)
 			    {
-		                aof.Enabled = true;
-		                aog.Enabled = false;
+		                miMarkAsRead.Enabled = true;
+		                miMarkAsUnread.Enabled = false;
 			    }
 			    else
 			    {
-		                aog.Enabled = true;
-		                aof.Enabled = false;
+		                miMarkAsUnread.Enabled = true;
+		                miMarkAsRead.Enabled = false;
 		            }
 
 			    // Share is offered only for manager, business or file sharing licenses. The text
@@ -307,17 +307,17 @@ namespace SYDERA
 			    {
 			        if (GUIInterface.Instance.License.AdminAllowed && lClickedNetwork.Role == BELDADEX.Role.Admin)
 			        {
-			            ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_self);
+			            miShareNetwork.Text = lang.TransMsg(LanguageKeys.menu_networks_share_self);
 			        }
 			        else
 			        {
-			            ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_online);
+			            miShareNetwork.Text = lang.TransMsg(LanguageKeys.menu_networks_share_online);
 			        }		           
-			        ara.Enabled = true;
+			        miShareNetwork.Enabled = true;
 			    }
 			    else
 			    {
-			        ara.Enabled = false;
+			        miShareNetwork.Enabled = false;
 			    }	
 
 			    // Networks where the user is Admin, ReadOnlyInvited or Local get view wording;
@@ -326,51 +326,51 @@ namespace SYDERA
 				lClickedNetwork.Role == Role.ReadOnlyInvited ||
 				lClickedNetwork.Role == Role.Local)
 			    {
-				aoh.Text = arn.TransMsg(LanguageKeys.action_view);
+				miOpenNetwork.Text = lang.TransMsg(LanguageKeys.action_view);
 			    }
 			    else
 			    {
-				aoh.Text = arn.TransMsg(LanguageKeys.action_open);
+				miOpenNetwork.Text = lang.TransMsg(LanguageKeys.action_open);
 			    }
-			    aoh.Enabled = true;
-			    aoe.Enabled = true;
-			    aod.Enabled = true;
-			    aod.Text = arn.TransMsg(LanguageKeys.menu_networks_download);
-			    are.Enabled = true;
-			    aok.Enabled = true;
-			    ard.Enabled = false;
-			    arc.Enabled = false;
+			    miOpenNetwork.Enabled = true;
+			    miDownloadFiles.Enabled = true;
+			    miListMembers.Enabled = true;
+			    miListMembers.Text = lang.TransMsg(LanguageKeys.menu_networks_download);
+			    miSeparatorOpen.Enabled = true;
+			    miSeparatorFolders.Enabled = true;
+			    miNoUploads.Enabled = false;
+			    miNoDownloads.Enabled = false;
 			}
 			else
 			{
 			    // there is a network entry selected but this network is not a valid network
-			    arc.Enabled = true;
-			    ard.Enabled = true;
-			    are.Enabled = true;
-			    arc.Text = arn.TransMsg(LanguageKeys.no_network_downloads);
-			    ard.Text = arn.TransMsg(LanguageKeys.no_network_uploads);
-			    aoh.Enabled = false;
-			    aod.Enabled = false;
-			    aoe.Enabled = false;
-			    aog.Enabled = false;
-			    aof.Enabled = false;
-			    ara.Enabled = false;
+			    miNoDownloads.Enabled = true;
+			    miNoUploads.Enabled = true;
+			    miSeparatorOpen.Enabled = true;
+			    miNoDownloads.Text = lang.TransMsg(LanguageKeys.no_network_downloads);
+			    miNoUploads.Text = lang.TransMsg(LanguageKeys.no_network_uploads);
+			    miOpenNetwork.Enabled = false;
+			    miListMembers.Enabled = false;
+			    miDownloadFiles.Enabled = false;
+			    miMarkAsUnread.Enabled = false;
+			    miMarkAsRead.Enabled = false;
+			    miShareNetwork.Enabled = false;
 			}
 		    }
 		    else
 		    {	// no entry was selected
-			aoh.Enabled = false;
-			arc.Enabled = false;
-			ard.Enabled = false;
-			aoe.Enabled = false;
-			aod.Enabled = false;
-			aof.Enabled = false;
-			aog.Enabled = false;
-			ara.Enabled = false;
-			are.Enabled = false;
+			miOpenNetwork.Enabled = false;
+			miNoDownloads.Enabled = false;
+			miNoUploads.Enabled = false;
+			miDownloadFiles.Enabled = false;
+			miListMembers.Enabled = false;
+			miMarkAsRead.Enabled = false;
+			miMarkAsUnread.Enabled = false;
+			miShareNetwork.Enabled = false;
+			miSeparatorOpen.Enabled = false;
 		    }
-		    aoc.Enabled = true;
-		    aoc.Text = arn.TransMsg(LanguageKeys.menu_help_details);
+		    miAddNetwork.Enabled = true;
+		    miAddNetwork.Text = lang.TransMsg(LanguageKeys.menu_help_details);
 		}
 		else
 		{	// online networks selected
@@ -387,82 +387,82 @@ namespace SYDERA
 
 			if (lClickedNetwork != null && lClickedNetwork.Status == BELDADEX.NetworkStatus.Good)
 			{
-			    aod.Enabled = true;
-			    aod.Text = arn.TransMsg(LanguageKeys.menu_networks_list_members);
-			    aoh.Enabled = true;
-			    are.Enabled = true;
-			    ard.Enabled = false;
-			    arc.Enabled = false;
+			    miListMembers.Enabled = true;
+			    miListMembers.Text = lang.TransMsg(LanguageKeys.menu_networks_list_members);
+			    miOpenNetwork.Enabled = true;
+			    miSeparatorOpen.Enabled = true;
+			    miNoUploads.Enabled = false;
+			    miNoDownloads.Enabled = false;
 			    if (lClickedNetwork.Role == Role.Admin ||
 				lClickedNetwork.Role == Role.ReadOnlyInvited ||
 				lClickedNetwork.Role == Role.Local)
 			    {
-				aoh.Text = arn.TransMsg(LanguageKeys.action_view_with_browser);
+				miOpenNetwork.Text = lang.TransMsg(LanguageKeys.action_view_with_browser);
 			    }
 			    else
 			    {
-				aoh.Text = arn.TransMsg(LanguageKeys.action_open_with_browser);
+				miOpenNetwork.Text = lang.TransMsg(LanguageKeys.action_open_with_browser);
 			    }
 			}
 			else
 			{
 			    // there is a network entry selected but this network is not a valid network
-			    arc.Enabled = true;
-			    ard.Enabled = true;
-			    arc.Text = arn.TransMsg(LanguageKeys.no_online_network_downloads);
-			    ard.Text = arn.TransMsg(LanguageKeys.no_online_network_uploads);
-			    are.Enabled = true;
-			    aoh.Enabled = false;
-			    aod.Enabled = false;
+			    miNoDownloads.Enabled = true;
+			    miNoUploads.Enabled = true;
+			    miNoDownloads.Text = lang.TransMsg(LanguageKeys.no_online_network_downloads);
+			    miNoUploads.Text = lang.TransMsg(LanguageKeys.no_online_network_uploads);
+			    miSeparatorOpen.Enabled = true;
+			    miOpenNetwork.Enabled = false;
+			    miListMembers.Enabled = false;
 			}
 		    }
 		    else
 		    {
 			// no entry was selected
-			aoh.Enabled = false;
-			aod.Enabled = false;
-			arc.Enabled = false;
-			ard.Enabled = false;
-			are.Enabled = false;
+			miOpenNetwork.Enabled = false;
+			miListMembers.Enabled = false;
+			miNoDownloads.Enabled = false;
+			miNoUploads.Enabled = false;
+			miSeparatorOpen.Enabled = false;
 		    }
-		    aoc.Enabled = true;
-		    aoc.Text = arn.TransMsg(LanguageKeys.menu_help_userguide);
-		    aoe.Enabled = false;
-		    aof.Enabled = false;
-		    aog.Enabled = false;
-		    ara.Enabled = false;
+		    miAddNetwork.Enabled = true;
+		    miAddNetwork.Text = lang.TransMsg(LanguageKeys.menu_help_userguide);
+		    miDownloadFiles.Enabled = false;
+		    miMarkAsRead.Enabled = false;
+		    miMarkAsUnread.Enabled = false;
+		    miShareNetwork.Enabled = false;
 		}
 		    
 		// These items belong to the network content menu and are switched off on every call here,
 		// so the final visibility pass hides them while the task selection menu is shown.
-		aoi.Enabled = false;
-		aoj.Enabled = false;
-		aok.Enabled = false;
-		aoo.Enabled = false;
-		aon.Enabled = false;
-		aol.Enabled = false;
-		aom.Enabled = false;
+		miInviteMembers.Enabled = false;
+		miUninviteMember.Enabled = false;
+		miSeparatorFolders.Enabled = false;
+		miAssignRole.Enabled = false;
+		miSeparatorShare.Enabled = false;
+		miAddFolder.Enabled = false;
+		miRemoveFolder.Enabled = false;
 	
 		// deactivate 'Infos & Updates' menu item if disabled in shfo
 		if (GUIInterface.Instance.GetDisableShellUITeamFunctions())
 		{
-		    aof.Enabled = false;
-		    aog.Enabled = false;
+		    miMarkAsRead.Enabled = false;
+		    miMarkAsUnread.Enabled = false;
 		}
 
 		// make all disabled items invisible
-		for (int i = 0; i < aob.MenuItems.Count; i++)
+		for (int i = 0; i < miNetworksMenu.MenuItems.Count; i++)
 		{    
-		    // Only the top-level items of aob are walked, so an item's Visible always ends up
+		    // Only the top-level items of miNetworksMenu are walked, so an item's Visible always ends up
 		    // equal to its Enabled; every enable decision above therefore also decides whether the
 		    // item is shown at all.
-		    if (aob.MenuItems[i].Enabled)
+		    if (miNetworksMenu.MenuItems[i].Enabled)
 		    {
-			aob.MenuItems[i].Visible = true;
+			miNetworksMenu.MenuItems[i].Visible = true;
 		    }
 		    else
 		    {
-			aob.MenuItems[i].Visible = false;
+			miNetworksMenu.MenuItems[i].Visible = false;
 		    }	    
 		}
 	    }
@@ -482,36 +482,36 @@ namespace SYDERA
 		string lRoleName = string.Empty;
 
 		// Personal and free licenses never get invite or uninvite, whatever the right management
-		// for network arp would allow.
+		// for network detailNetworkId would allow.
 		if (GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
 		{
-		    aoi.Enabled = false;
-		    aoj.Enabled = false;
+		    miInviteMembers.Enabled = false;
+		    miUninviteMember.Enabled = false;
 		}
 		else
 		{
-		    aoi.Enabled = GUIInterface.Instance.RightManagement.InviteAllowed(arp);
-		    aoj.Enabled = GUIInterface.Instance.RightManagement.UninviteAllowed(arp);
+		    miInviteMembers.Enabled = GUIInterface.Instance.RightManagement.InviteAllowed(detailNetworkId);
+		    miUninviteMember.Enabled = GUIInterface.Instance.RightManagement.UninviteAllowed(detailNetworkId);
 		}
-		aoi.Visible = true;
-		aoj.Visible = true;
-		aol.Enabled = GUIInterface.Instance.RightManagement.AddFolderAllowed(arp);
-		aom.Enabled = GUIInterface.Instance.RightManagement.RemoveFolderAllowed(arp);
-		aoo.Enabled = true;
-		aoo.Visible = true;
-		are.Visible = false;
-		aok.Visible = true;
-		aon.Visible = false;
+		miInviteMembers.Visible = true;
+		miUninviteMember.Visible = true;
+		miAddFolder.Enabled = GUIInterface.Instance.RightManagement.AddFolderAllowed(detailNetworkId);
+		miRemoveFolder.Enabled = GUIInterface.Instance.RightManagement.RemoveFolderAllowed(detailNetworkId);
+		miAssignRole.Enabled = true;
+		miAssignRole.Visible = true;
+		miSeparatorOpen.Visible = false;
+		miSeparatorFolders.Visible = true;
+		miSeparatorShare.Visible = false;
 
 		BELDADEX.Role lPeerRole;
                 if (currentProgram == ProgramState.files)
 		{
-		    ara.Visible = false;
+		    miShareNetwork.Visible = false;
 		    // Only the online view has a detail list whose selection matters, so lDetailSelected
-		    // stays false in the folder view and aom is then disabled below.
-		    for (int i = 0; i < aqp.FoldersList.Items.Count; i++)
+		    // stays false in the folder view and miRemoveFolder is then disabled below.
+		    for (int i = 0; i < detailPanel.FoldersList.Items.Count; i++)
 		    {
-			if (aqp.FoldersList.Items[i].Selected)
+			if (detailPanel.FoldersList.Items[i].Selected)
 			{
 			    lDetailSelected = true;
 			    lAnythingSelected = true;
@@ -523,35 +523,35 @@ namespace SYDERA
 			 || GUIInterface.Instance.License.IsFileSharing)
 		{
 		    if (GUIInterface.Instance.License.AdminAllowed &&
-			GUIInterface.Instance.RightManagement.GetOwnPeerRole(arp) == BELDADEX.Role.Admin)
+			GUIInterface.Instance.RightManagement.GetOwnPeerRole(detailNetworkId) == BELDADEX.Role.Admin)
 		    {
-			ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_self);
+			miShareNetwork.Text = lang.TransMsg(LanguageKeys.menu_networks_share_self);
 		    }
 		    else
 		    {
-			ara.Text = arn.TransMsg(LanguageKeys.menu_networks_share_online);
+			miShareNetwork.Text = lang.TransMsg(LanguageKeys.menu_networks_share_online);
 		    }
-		    ara.Enabled = true;
-		    ara.Visible = true;
+		    miShareNetwork.Enabled = true;
+		    miShareNetwork.Visible = true;
 		}
 		else
 		{
-		    ara.Enabled = false;
-		    ara.Visible = false;
+		    miShareNetwork.Enabled = false;
+		    miShareNetwork.Visible = false;
 		}
 
-		for (int i = 0; i < aqp.PeersList.Items.Count; i++)
+		for (int i = 0; i < detailPanel.PeersList.Items.Count; i++)
 		{
-		    if (aqp.PeersList.Items[i].Selected)
+		    if (detailPanel.PeersList.Items[i].Selected)
 		    {
 			// network peer selected
 			lPeerSelected = true;
 			lAnythingSelected = true;
 			if (currentProgram == ProgramState.files)
 			{
-			    aon.Visible = true;
+			    miSeparatorShare.Visible = true;
 			}
-			lRoleName = aqp.PeersList.Items[i].Tag.ToString();
+			lRoleName = detailPanel.PeersList.Items[i].Tag.ToString();
 			// The role name is the part of the peer tag before the Trans.dy(-85606981) separator.
 			// If the tag lacks it, IndexOf returns -1 and Substring throws; the outer catch then
 			// logs it and the rest of the popup setup is skipped.
@@ -570,19 +570,19 @@ namespace SYDERA
 			    GUIInterface.Instance.WriteLog(Trans.dy(-85600947) + ex.ToString(), true);
 			}
 			// Every path in this block ends in break, so only the first selected peer decides the
-			// text of aoo. When assignment is not allowed, aoo keeps the text it had from the
+			// text of miAssignRole. When assignment is not allowed, miAssignRole keeps the text it had from the
 			// previous popup.
 			if (GUIInterface.Instance.License.AdminAllowed)
 			{
-			    if (!GUIInterface.Instance.RightManagement.AssignRoleAllowed(arp))
+			    if (!GUIInterface.Instance.RightManagement.AssignRoleAllowed(detailNetworkId))
 			    {
-				// aoo stays enabled and visible here; only its text is left unchanged.
+				// miAssignRole stays enabled and visible here; only its text is left unchanged.
 				break;
 			    }
-			    aoo.Text = arn.TransMsg(LanguageKeys.menu_members_assign_role);
+			    miAssignRole.Text = lang.TransMsg(LanguageKeys.menu_members_assign_role);
 			    break;
 			}
-			aoo.Text = arn.TransMsg(LanguageKeys.menu_members_show_role);
+			miAssignRole.Text = lang.TransMsg(LanguageKeys.menu_members_show_role);
 			break;
 		    }
 		}
@@ -591,48 +591,48 @@ namespace SYDERA
 		// overridden whenever no peer or detail row is selected.
 		if (!lPeerSelected)
 		{
-		    aoj.Enabled = false;
-		    aoo.Enabled = false;
-		    aoo.Visible = false;
+		    miUninviteMember.Enabled = false;
+		    miAssignRole.Enabled = false;
+		    miAssignRole.Visible = false;
 		}
 		if (!lDetailSelected)
 		{
-		    aom.Enabled = false;
+		    miRemoveFolder.Enabled = false;
 		}
-		// With nothing selected in the folder network view, aok is hidden and aon is offered
+		// With nothing selected in the folder network view, miSeparatorFolders is hidden and miSeparatorShare is offered
 		// instead, unless the license is personal or free.
 		if (!lAnythingSelected && currentProgram == ProgramState.networks)
 		{
-		    aok.Visible = false;
+		    miSeparatorFolders.Visible = false;
 		    if (GUIInterface.Instance.License.IsPersonal || GUIInterface.Instance.License.IsFree)
 		    {
-			aon.Visible = false;
+			miSeparatorShare.Visible = false;
 		    }
 		    else
 		    {
-			aon.Visible = true;
+			miSeparatorShare.Visible = true;
 		    }
 		}
 		if (currentProgram == ProgramState.networks)
 		{
-		    aol.Visible = false;
-		    aom.Visible = false;
+		    miAddFolder.Visible = false;
+		    miRemoveFolder.Visible = false;
 		}
 		else
 		{
-		    aol.Visible = true;
-		    aom.Visible = true;
+		    miAddFolder.Visible = true;
+		    miRemoveFolder.Visible = true;
 		}
-		// The task selection items are hidden here because this menu shares aob with the task
+		// The task selection items are hidden here because this menu shares miNetworksMenu with the task
 		// selection menu.
-		aoc.Visible = false;
-		aoh.Visible = false;
-		aod.Visible = false;
-		aoe.Visible = false;
-		aof.Visible = false;
-		aog.Visible = false;
-		arc.Visible = false;
-		ard.Visible = false;
+		miAddNetwork.Visible = false;
+		miOpenNetwork.Visible = false;
+		miListMembers.Visible = false;
+		miDownloadFiles.Visible = false;
+		miMarkAsRead.Visible = false;
+		miMarkAsUnread.Visible = false;
+		miNoDownloads.Visible = false;
+		miNoUploads.Visible = false;
 	    }
             catch (Exception ex)
 	    {
@@ -641,12 +641,12 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// arv decides which of the two menus is built into the same context menu: network content
+        /// isShowingDetails decides which of the two menus is built into the same context menu: network content
         /// when true, task selection otherwise.
         /// </summary>
         private void mlContextMenu_Popup(object sender, System.EventArgs e)
         {
-            if (arv)
+            if (isShowingDetails)
             {
                 mlContextMenuNetworksContent_Popup();
             }
@@ -701,9 +701,9 @@ namespace SYDERA
         {
             // The role column is read from SubItems[2], so the peer list needs at least three
             // columns.
-            if (aqp.PeersList.Items.Count > 0 && aqp.PeersList.SelectedItems.Count == 1)
+            if (detailPanel.PeersList.Items.Count > 0 && detailPanel.PeersList.SelectedItems.Count == 1)
             {
-                ListViewItem lSelectedPeer = aqp.PeersList.SelectedItems[0];
+                ListViewItem lSelectedPeer = detailPanel.PeersList.SelectedItems[0];
                 ShowPeerDetails(lSelectedPeer.Text, lSelectedPeer.SubItems[2].Text, lSelectedPeer.Tag.ToString());
             }
         }
@@ -722,13 +722,13 @@ namespace SYDERA
 	{
 	    try
 	    {
-		BELDADEX.GuiCacheNetwork lClickedNetwork = FindNetwork(arp, true);
+		BELDADEX.GuiCacheNetwork lClickedNetwork = FindNetwork(detailNetworkId, true);
 
 		// lClickedNetwork is looked up before this check, but it is only used inside it. If the
 		// lookup returns null, lClickedNetwork.Type throws and the outer catch logs it.
-		if (arp != string.Empty && aqp.PeersList.SelectedItems.Count == 1)
+		if (detailNetworkId != string.Empty && detailPanel.PeersList.SelectedItems.Count == 1)
 		{
-		    ListViewItem lSelectedPeer = aqp.PeersList.SelectedItems[0];
+		    ListViewItem lSelectedPeer = detailPanel.PeersList.SelectedItems[0];
 		    string lPeerId = lSelectedPeer.Text;
 		    string lPeerTag = lSelectedPeer.Tag.ToString();
 		    // The email is taken as the last ';'-separated field of the tag; a tag with no ';'
@@ -753,7 +753,7 @@ namespace SYDERA
 		    WizardDialog tmpWizardDlg = new WizardDialog(this);
 		    tmpWizardDlg.wizdata_.PeerRole = lPeerRole;
 		    tmpWizardDlg.wizdata_.PeerNetworkType = lClickedNetwork.Type;
-		    tmpWizardDlg.wizdata_.PeerNetworkRole = arp;
+		    tmpWizardDlg.wizdata_.PeerNetworkRole = detailNetworkId;
 		    tmpWizardDlg.wizdata_.PeerID = lPeerId;
 		    tmpWizardDlg.wizdata_.PeerKeys = new ArrayList();
 		    tmpWizardDlg.wizdata_.PeerNickname = lPeerEmail;
