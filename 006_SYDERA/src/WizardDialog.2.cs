@@ -20,14 +20,14 @@ namespace SYDERA
         /// again for the next page and return early, so this frame skips the closing refresh and
         /// the nested call does it instead.
         /// </summary>
-        private void NavigateTolocal(local e)
+        private void NavigateTolocal(local page)
         {
             // Not all invitees could be added (same address twice, too many members): the invite page again, with
             // the addresses entered, to correct them.
-            if (e == local.DlgAddNetNoSuccess)
-                e = local.InviteOthers;
-            CurrentPage = e;
-            GUIInterface.Instance.WriteLog("dialog" + e.ToString() + TRANSPARENT, false);
+            if (page == local.DlgAddNetNoSuccess)
+                page = local.InviteOthers;
+            CurrentPage = page;
+            GUIInterface.Instance.WriteLog("dialog" + page.ToString() + TRANSPARENT, false);
 
             // The previous page's controls are removed before the new page is built.
             panelContent.Controls.Clear();
@@ -42,7 +42,7 @@ namespace SYDERA
             string setupIsNewTrial = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo603);
             string stepQuotaLast = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo931);
 
-            switch (e)
+            switch (page)
             {               
                 case local.Proxy:
                     {
@@ -2180,7 +2180,7 @@ namespace SYDERA
                         // account pages do before they sign in.
                         if (dropboxOperationType == OperationType.ChangeProxyConfig && !string.IsNullOrEmpty(loginData_.ProxyAddress))
                         {
-                            cam(2000);
+                            TestAndApplyProxy(2000);
                         }
                         Close();
                     }

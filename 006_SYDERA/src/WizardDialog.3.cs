@@ -9,12 +9,12 @@ namespace SYDERA
 
     public partial class WizardDialog : Form
     {
-        private void byx()
+        private void ActivateScreen()
         {
             bool flag = false;
             // The state is marked as activating before any page handler runs, so other code can
             // tell the wizard is busy.
-            this.bxr = ButtonAction.Activating;
+            this.buttonAction_ = ButtonAction.Activating;
             SYDERAInterface.GUIInterface.Instance.WriteLog("Activating Screen:" + this.CurrentPage.ToString() + " -----------------------------------", false);
             try
             {
@@ -26,7 +26,7 @@ namespace SYDERA
                 {
                     case local.Proxy:
                         {
-                            this.byy((ControlProxySettings)this.MainPanel);
+                            this.ProxySettingsDone((ControlProxySettings)this.MainPanel);
                             break;
                         }
                     case local.Login:
@@ -34,17 +34,17 @@ namespace SYDERA
                             // This page reads its control from the first child of panelContent, not from
                             // MainPanel like the other pages. Changing how that page is hosted would
                             // break this cast.
-                            this.byz((ControlAccountNewOrExisting)this.panelContent.Controls[0]);
+                            this.AccountNewOrExistingDone((ControlAccountNewOrExisting)this.panelContent.Controls[0]);
                             break;
                         }
                     case local.CreateAccount:
                         {
                             ControlAccountNew e = (ControlAccountNew)this.MainPanel;
-                            // bza and bzb return false only when saving the peer info failed. In
+                            // AccountNewDone and AccountExistingDone return false only when saving the peer info failed. In
                             // that case the wizard goes back to the new-or-existing choice with
                             // proxyOptionVisible_ set. Plain validation errors return true and keep the user on
                             // the same page with the bad field focused.
-                            if (this.bza(e))
+                            if (this.AccountNewDone(e))
                             {
                                 break;
                             }
@@ -56,7 +56,7 @@ namespace SYDERA
                     case local.LoginExisting:
                         {
                             ControlAccountExisting ex2 = (ControlAccountExisting)this.MainPanel;
-                            if (this.bzb(ex2))
+                            if (this.AccountExistingDone(ex2))
                             {
                                 break;
                             }
@@ -68,13 +68,13 @@ namespace SYDERA
                     case local.FirstStartGuide:
                         {
                             ControlFirstStartGuide ex3 = (ControlFirstStartGuide)this.MainPanel;
-                            this.bzc(ex3);
+                            this.FirstStartGuideDone(ex3);
                             break;
                         }
                     case local.NetworkName:
                         {
                             ControlAnyNetworkName ex4 = (ControlAnyNetworkName)this.MainPanel;
-                            this.bzd(ex4);
+                            this.NetworkNameDone(ex4);
                             break;
                         }
                     case local.FSSelectFolder:
@@ -278,22 +278,22 @@ namespace SYDERA
         /// together. If it is set, the other two fields fall back to fixed defaults when left
         /// empty.
         /// </summary>
-        private void byy(ControlProxySettings e)
+        private void ProxySettingsDone(ControlProxySettings ctrl)
         {
-            if (!string.IsNullOrEmpty(e.proxyTextBox.Text))
+            if (!string.IsNullOrEmpty(ctrl.proxyTextBox.Text))
             {
-                this.loginData_.ProxyAddress = e.proxyTextBox.Text;
-                if (!string.IsNullOrEmpty(e.portTextBox.Text))
+                this.loginData_.ProxyAddress = ctrl.proxyTextBox.Text;
+                if (!string.IsNullOrEmpty(ctrl.portTextBox.Text))
                 {
-                    this.loginData_.ProxyPort = e.portTextBox.Text;
+                    this.loginData_.ProxyPort = ctrl.portTextBox.Text;
                 }
                 else
                 {
                     this.loginData_.ProxyPort = "zenvaria";
                 }
-                if (!string.IsNullOrEmpty(e.protocolCombo.Text))
+                if (!string.IsNullOrEmpty(ctrl.protocolCombo.Text))
                 {
-                    this.loginData_.ProxyProtocol = e.protocolCombo.Text;
+                    this.loginData_.ProxyProtocol = ctrl.protocolCombo.Text;
                 }
                 else
                 {
@@ -307,22 +307,22 @@ namespace SYDERA
                 this.loginData_.ProxyProtocol = string.Empty;
             }
             // nextAction_ holds the account page chosen before proxy settings were requested, so after
-            // this page the wizard continues where byz meant to go.
+            // this page the wizard continues where AccountNewOrExistingDone meant to go.
             this.CurrentPage = this.nextAction_;
             this.NavigateTolocal(this.CurrentPage);
         }
 
         /// <summary>
         /// op decides between a new and an existing account, and oy decides whether proxy settings
-        /// come first. When oy is checked, nextAction_ stores the account page so byy can go there after
+        /// come first. When oy is checked, nextAction_ stores the account page so ProxySettingsDone can go there after
         /// the proxy page. cbe records the proxy choice either way.
         /// </summary>
-        private void byz(ControlAccountNewOrExisting e)
+        private void AccountNewOrExistingDone(ControlAccountNewOrExisting ctrl)
         {
-            if (e.radioNew.Checked)
+            if (ctrl.radioNew.Checked)
             {
                 this.loginData_.IsNew = true;
-                if (!e.radioProxySettings.Checked)
+                if (!ctrl.radioProxySettings.Checked)
                 {
                     this.CurrentPage = local.CreateAccount;
                 }
@@ -335,7 +335,7 @@ namespace SYDERA
             else
             {
                 this.loginData_.IsNew = false;
-                if (!e.radioProxySettings.Checked)
+                if (!ctrl.radioProxySettings.Checked)
                 {
                     this.CurrentPage = local.LoginExisting;
                 }
@@ -345,7 +345,7 @@ namespace SYDERA
                     this.nextAction_ = local.LoginExisting;
                 }
             }
-            this.loginData_.IsWizcontinue = e.radioProxySettings.Checked;
+            this.loginData_.IsWizcontinue = ctrl.radioProxySettings.Checked;
             this.NavigateTolocal(this.CurrentPage);
         }
 
@@ -355,56 +355,56 @@ namespace SYDERA
         /// sees only one message, and ctb keeps the field that failed first. Returns false only
         /// when SavePeerInfo fails.
         /// </summary>
-        private bool bza(ControlAccountNew e)
+        private bool AccountNewDone(ControlAccountNew ctrl)
         {
             bool flag = false;
             bool flag2 = false;
             TextBox ctb = null;
-            this.loginData_.Username = e.emailTextBox.Text;
+            this.loginData_.Username = ctrl.emailTextBox.Text;
             ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckEmailAddress(this.loginData_.Username);
             if (iD != ErrorIO.ID.None)
             {
                 MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 flag = true;
-                ctb = e.emailTextBox;
+                ctb = ctrl.emailTextBox;
             }
             else
             {
-                string text = e.confirmEmailTextBox.Text;
+                string text = ctrl.confirmEmailTextBox.Text;
                 // The confirmation must match the email exactly. A mismatch is reported with the
                 // Mail_NotAvailable text.
                 if (text != this.loginData_.Username)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(ErrorIO.ID.Mail_NotAvailable)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.confirmEmailTextBox;
+                    ctb = ctrl.confirmEmailTextBox;
                 }
             }
-            this.loginData_.Nickname = e.nickNameTextBox.Text;
+            this.loginData_.Nickname = ctrl.nickNameTextBox.Text;
             iD = SYDERAInterface.GUIInterface.Instance.CheckPartnerName(this.loginData_.Nickname);
             if ((iD != ErrorIO.ID.None) && !flag)
             {
                 MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 flag = true;
-                ctb = e.nickNameTextBox;
+                ctb = ctrl.nickNameTextBox;
             }
             if (!flag)
             {
                 // Even when the passwords differ, cbc is still set from passwordTextBox, but no second message
                 // is shown because flag is already set.
-                if ((e.passwordTextBox.Text != e.confirmPasswordTextBox.Text) && !flag)
+                if ((ctrl.passwordTextBox.Text != ctrl.confirmPasswordTextBox.Text) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_TXT_CREATE_WRONG2), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_TXT_WARNING), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.passwordTextBox;
+                    ctb = ctrl.passwordTextBox;
                 }
-                this.loginData_.Password = e.passwordTextBox.Text;
+                this.loginData_.Password = ctrl.passwordTextBox.Text;
                 iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.loginData_.Password);
                 if ((iD != ErrorIO.ID.None) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.passwordTextBox;
+                    ctb = ctrl.passwordTextBox;
                 }
             }
             WaitDialog dialog3 = null;
@@ -430,20 +430,20 @@ namespace SYDERA
                 dialog3 = ((MainDialog)this.parentForm_).ShowWaitDialog(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_CHECKSETTINGS), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_WAIT_NEWPEER));
                 dialog3.lblStatus.Text = string.Empty;
                 iD = ErrorIO.ID.None;
-                // The call to cam is made only when a proxy host was entered on the proxy page.
+                // The call to TestAndApplyProxy is made only when a proxy host was entered on the proxy page.
                 if (!string.IsNullOrEmpty(this.loginData_.ProxyAddress))
                 {
-                    this.cam(0x7d0);
+                    this.TestAndApplyProxy(0x7d0);
                 }
                 // SavePeerInfo returns true on success; flag2 is its negation, so it is true only
-                // when a save was tried and failed, and iD then carries the reason shown by cap.
+                // when a save was tried and failed, and iD then carries the reason shown by ReportSignUpFailure.
                 flag2 = !SYDERAInterface.GUIInterface.Instance.SavePeerInfo(false, true, this.loginData_.IsNew, this.loginData_.Nickname, this.loginData_.Password, this.loginData_.Username, out iD);
                 System.Threading.Thread.Sleep(500);
                 dialog3.Close();
             }
             if (flag2)
             {
-                this.cap(iD);
+                this.ReportSignUpFailure(iD);
                 SYDERAInterface.GUIInterface.Instance.InsertStat("AccountNew", this.loginData_.Username + ";failure");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 return !flag2;
@@ -477,32 +477,32 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// Works like bza but checks only email and password. The partner name is cleared so an
+        /// Works like AccountNewDone but checks only email and password. The partner name is cleared so an
         /// earlier value from the new-account page is not saved with an existing account.
         /// </summary>
-        private bool bzb(ControlAccountExisting e)
+        private bool AccountExistingDone(ControlAccountExisting ctrl)
         {
             bool flag = false;
             bool flag2 = false;
             TextBox ctb = null;
             this.loginData_.Nickname = string.Empty;
-            this.loginData_.Username = e.userNameTextBox.Text;
+            this.loginData_.Username = ctrl.userNameTextBox.Text;
             ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckEmailAddress(this.loginData_.Username);
             if (iD != ErrorIO.ID.None)
             {
                 MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 flag = true;
-                ctb = e.userNameTextBox;
+                ctb = ctrl.userNameTextBox;
             }
             if (!flag)
             {
-                this.loginData_.Password = e.passwordTextBox.Text;
+                this.loginData_.Password = ctrl.passwordTextBox.Text;
                 iD = SYDERAInterface.GUIInterface.Instance.CheckPassword(this.loginData_.Password);
                 if ((iD != ErrorIO.ID.None) && !flag)
                 {
                     MessageBox.Show(SYDERAInterface.GUIInterface.Instance.Language.TransMsg(BELDADEX.ErrorIO.GetErrorTxt(iD)), SYDERAInterface.GUIInterface.Instance.Language.TransMsg(LanguageKeys.TTID_COMMON_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     flag = true;
-                    ctb = e.passwordTextBox;
+                    ctb = ctrl.passwordTextBox;
                 }
             }
             WaitDialog dialog3 = null;
@@ -529,7 +529,7 @@ namespace SYDERA
                 iD = ErrorIO.ID.None;
                 if (!string.IsNullOrEmpty(this.loginData_.ProxyAddress))
                 {
-                    this.cam(0x7d0);
+                    this.TestAndApplyProxy(0x7d0);
                 }
                 flag2 = !SYDERAInterface.GUIInterface.Instance.SavePeerInfo(false, true, this.loginData_.IsNew, this.loginData_.Nickname, this.loginData_.Password, this.loginData_.Username, out iD);
                 System.Threading.Thread.Sleep(500);
@@ -537,7 +537,7 @@ namespace SYDERA
             }
             if (flag2)
             {
-                this.cap(iD);
+                this.ReportSignUpFailure(iD);
                 SYDERAInterface.GUIInterface.Instance.InsertStat("AccountExisting", this.loginData_.Username + ";failure");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 return !flag2;
@@ -554,7 +554,7 @@ namespace SYDERA
                 else
                 {
                     // For an existing account with invitations, the wizard closes directly instead
-                    // of showing the InvitationsAvailable screen as bza does.
+                    // of showing the InvitationsAvailable screen as AccountNewDone does.
                     this.Close();
                 }
             }
@@ -562,40 +562,40 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// If neither option is checked, nothing happens and the page stays. byi and byh set up the
+        /// If neither option is checked, nothing happens and the page stays. StartNewOutlookNetwork and StartNewFolderNetwork set up the
         /// page sequence for each path; NavigateTolocal is then called with CurrentPage, which these calls are expected
         /// to have set.
         /// </summary>
-        private void bzc(ControlFirstStartGuide e)
+        private void FirstStartGuideDone(ControlFirstStartGuide ctrl)
         {
-            if (e.integrateOutlookRadioButton.Checked)
+            if (ctrl.integrateOutlookRadioButton.Checked)
             {
                 SYDERAInterface.GUIInterface.Instance.InsertStat("FirstStartSelection", "StartSync");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 this.dropboxOperationType = OperationType.Outlook;
-                this.byi();
+                this.StartNewOutlookNetwork();
                 this.buttonCancel.Location = new Point(0x10, 8);
                 this.buttonCancel.Size = new Size(100, 0x1a);
                 this.NavigateTolocal(this.CurrentPage);
             }
-            else if (e.customRadio.Checked)
+            else if (ctrl.customRadio.Checked)
             {
                 SYDERAInterface.GUIInterface.Instance.InsertStat("FirstStartSelection", "JoinNetwork");
                 SYDERAInterface.GUIInterface.Instance.SaveStats();
                 this.dropboxOperationType = OperationType.CreateOLNetwork;
-                this.byh();
+                this.StartNewFolderNetwork();
                 this.buttonCancel.Location = new Point(0x10, 8);
                 this.buttonCancel.Size = new Size(100, 0x1a);
                 this.NavigateTolocal(this.CurrentPage);
             }
         }
 
-        private void bzd(ControlAnyNetworkName e)
+        private void NetworkNameDone(ControlAnyNetworkName ctrl)
         {
             bool flag = false;
             // Only trailing whitespace is removed. Leading spaces stay and are passed to
             // CheckNetworkName.
-            this.wizdata_.InviterNetwork.Name = e.networkName.Text.TrimEnd(new char[0]);
+            this.wizdata_.InviterNetwork.Name = ctrl.networkName.Text.TrimEnd(new char[0]);
             ErrorIO.ID iD = SYDERAInterface.GUIInterface.Instance.CheckNetworkName(this.wizdata_.InviterNetwork.Name);
             if (iD != ErrorIO.ID.None)
             {
@@ -629,9 +629,9 @@ namespace SYDERA
             }
             else
             {
-                if (e.networkName.CanSelect)
+                if (ctrl.networkName.CanSelect)
                 {
-                    e.networkName.Select();
+                    ctrl.networkName.Select();
                 }
                 // The rejected name is cleared from the network info so a later step cannot use
                 // it; the text box still keeps the user's input.

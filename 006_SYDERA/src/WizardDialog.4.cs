@@ -16,18 +16,18 @@ namespace SYDERA
             bool fail = false;
             int result = -1;
             
-            bxh = ctlt.optDefRadio.Checked;
-            bxi = ctlt.optCustomRadio.Checked;
+            useDefaultFolder_ = ctlt.optDefRadio.Checked;
+            useCustomFolder_ = ctlt.optCustomRadio.Checked;
             bool fromCurrentProfile = ctlt.optManagerCheck.Checked;
 
             try
             {
-                if (!bxj)
+                if (!syncFolderChecked_)
                 {
-                    if (bxh)
+                    if (useDefaultFolder_)
                     {
                         // If we're creating a new Online Folder and the default folder is free then we're good to go
-                        bxk = OLType.NewOL;
+                        olType_ = OLType.NewOL;
                         string nSFolderPath = String.Empty;
                         status = GUIInterface.Instance.CheckDefaultFSPath(wizdata_.InviterNetwork.Role, wizdata_.InviterNetwork.Name, ref nSFolderPath);
                         syncFolder_.CustomPath = nSFolderPath;
@@ -35,7 +35,7 @@ namespace SYDERA
                         if (status == ErrorIO.ID.OK)
                         {
                             syncFolder_.SyncFolderWasCreated = true;
-                            bxj = true;
+                            syncFolderChecked_ = true;
                         }
                         else
                             if (status == ErrorIO.ID.BranchFSAlreadyExists)
@@ -81,19 +81,19 @@ namespace SYDERA
                     else
                     {
                         string nSFolderPath = string.Empty;
-                        if (bxi)
+                        if (useCustomFolder_)
                         {
                             nSFolderPath = ctlt.optCustomPath.Text;
                             syncFolder_.CustomPath = ctlt.optCustomPath.Text;
                             syncFolder_.SharedFolderWasUsed = true;
-                            bxk = OLType.NewSF;
+                            olType_ = OLType.NewSF;
                         }
                         else
                         {
                             nSFolderPath = ctlt.optManagerPath.Text;
                             syncFolder_.SyncFolderWasSelected = true;
                             GUIInterface.Instance.SetLastKnownSyncFolderPath(nSFolderPath); //remember this path as last known Sync Folder Path
-                            bxk = OLType.OlFs;
+                            olType_ = OLType.OlFs;
 
                             //Verify New FSFolder data
                             string sNewFSFolderPath = string.Empty;
@@ -114,11 +114,11 @@ namespace SYDERA
 
                         if (!fail)
                         {
-                            status = GUIInterface.Instance.CheckFSPathForFSNetwork(wizdata_.InviterNetwork.Role, nSFolderPath, wizdata_.InviterNetwork.Name, bxi);
+                            status = GUIInterface.Instance.CheckFSPathForFSNetwork(wizdata_.InviterNetwork.Role, nSFolderPath, wizdata_.InviterNetwork.Name, useCustomFolder_);
 
                             if (status == ErrorIO.ID.OK)
 					        {
-                                bxj = true;
+                                syncFolderChecked_ = true;
 					        }
                             else if (status == ErrorIO.ID.BranchSyncInProgress)
 					        {
@@ -219,7 +219,7 @@ namespace SYDERA
                         string olwsSizeMsg = string.Empty;
                         //if _newSyncFolder -> will move SF in sync folder path -> and it's size can supply some space on HD and reduce OLQ size
                         long olwsQuotaSize = Convert.ToInt64(freeSpaceInSelectedSyncFolder);
-                        if (bxi)
+                        if (useCustomFolder_)
                             olwsQuotaSize = Convert.ToInt64(freeSpaceInSelectedSyncFolder) + wizdata_.InviterNetwork.CurrentSFolderSize;
                         if (wizdata_.InviterNetwork.QuotaSize > olwsQuotaSize)
                         {
@@ -361,14 +361,14 @@ namespace SYDERA
             {
                 GUIInterface.Instance.WriteLog("Error in AddSyncFolderWillUse." + pe.ToString(), true);
                 MessageBox.Show(pe.Message, GUIInterface.Instance.Language.TransMsg(LanguageKeys.ERROR), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                bxj = false;
+                syncFolderChecked_ = false;
                 fail = true;
             }
             catch (Exception e)
             {
                 GUIInterface.Instance.WriteLog("Error in AddSyncFolderWillUse." + e.ToString(), true);
                 MessageBox.Show(GUIInterface.Instance.Language.TransMsg(LanguageKeys.PROF_GENERIC_ERROR), GUIInterface.Instance.Language.TransMsg(LanguageKeys.ERROR), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                bxj = false;
+                syncFolderChecked_ = false;
                 fail = true;
             }
         }

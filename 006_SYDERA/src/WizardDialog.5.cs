@@ -273,7 +273,7 @@ namespace SYDERA
         {
             // Recorded before the switch so that later code can tell the page change came from
             // Back.
-            bxr = ButtonAction.Back;
+            buttonAction_ = ButtonAction.Back;
 
             // Maps each state to the page that comes before it. Some cases set the same state
             // again or set nothing, depending on the task. In those cases the current page is
@@ -434,9 +434,9 @@ namespace SYDERA
                 case local.CollectAccountInfo:
                     {
                         CurrentPage = local.CollectQuotaInfo;
-                        // The bxj flag is cleared when going back from the account page to the
+                        // The syncFolderChecked_ flag is cleared when going back from the account page to the
                         // quota page.
-                        bxj = false;
+                        syncFolderChecked_ = false;
                         NavigateTolocal(CurrentPage);
                     }
                     break;
@@ -464,7 +464,7 @@ namespace SYDERA
             // Logs the state in which the user cancelled, before any state change.
             gui.WriteLog("Wizard cancel, state: " + CurrentPage.ToString() + ".", false);
 
-            bxr = ButtonAction.Cancel;
+            buttonAction_ = ButtonAction.Cancel;
 
             switch (CurrentPage)
             {

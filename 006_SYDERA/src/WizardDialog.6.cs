@@ -18,7 +18,7 @@ namespace SYDERA
 	/// </summary>
 	public partial class WizardDialog : Form
 	{
-		internal sealed class au
+		internal sealed class WizardData
 		{
 			public BELDADEX.GuiCacheNetwork InviterNetwork;
 			public ArrayList PeersFromInvitation = new ArrayList();
@@ -38,7 +38,7 @@ namespace SYDERA
 			public string PeerInternalId;
 			public int sizeType;
 			public bool InviteCopyToSelf;
-			public aw WizardProtocol;
+			public WizardProtocolType WizardProtocol;
 			// Values the pages of the other builds keep here as well.
 			public string InvitationNetworkId = string.Empty;
 			public string InviteMessage = string.Empty;
@@ -51,7 +51,7 @@ namespace SYDERA
 			public string supplFile = string.Empty;
 		}
 
-		internal struct ay
+		internal struct SyncFolderData
 		{
 			public bool SyncFolderWasCreated;
 			public bool SharedFolderWasUsed;
@@ -59,7 +59,7 @@ namespace SYDERA
 			public string CustomPath;
 		}
 
-		private struct ax
+		private struct OutlookSetupData
 		{
 			public string Profile;
 			public TagStoreInfo Store;
@@ -67,14 +67,14 @@ namespace SYDERA
 			public ArrayList Stores;
 		}
 
-		internal sealed class ba
+		internal sealed class LicenseDialogData
 		{
 			public LicenseDialogType Type;
 			public LicenseDialogType Operation;
 			public string Message;
 		}
 
-		private struct bb
+		private struct OutlookJoinData
 		{
 			public string Profile;
 			public string TagStorePeerData;
@@ -84,7 +84,7 @@ namespace SYDERA
 			public bool needExport;
 		}
 
-		private struct at
+		private struct LoginData
 		{
 			public bool IsNew;
 			public string Username;
@@ -199,7 +199,7 @@ namespace SYDERA
 
 			try
 			{
-				newnetwork = SYDERAInterface.GUIInterface.Instance.JoinIntegratedNetwork(wizdata_.InviterNetwork.ID, syncFolder_.CustomPath, bxh, bxi);
+				newnetwork = SYDERAInterface.GUIInterface.Instance.JoinIntegratedNetwork(wizdata_.InviterNetwork.ID, syncFolder_.CustomPath, useDefaultFolder_, useCustomFolder_);
 			}
 			catch(Exception ex)
 			{				
@@ -353,9 +353,9 @@ namespace SYDERA
 		/// exact match with the saved store wins. Otherwise the default store is picked, and
 		/// failing that the first item.
 		/// </summary>
-		private void FillOutlookStores(ListBox e)
+		private void FillOutlookStores(ListBox listBox)
 		{
-			e.Items.Clear();
+			listBox.Items.Clear();
 			this.Cursor = Cursors.WaitCursor;
 
 			//get stores info for the selected network's profile ID - either global or local network
@@ -365,50 +365,50 @@ namespace SYDERA
 			foreach(XmlNode xmlProf in xmlStoreProfs.ChildNodes)
 			{
 				TagStoreInfo tagStore = new TagStoreInfo(outlookSetup_.Profile, xmlProf);
-				int index = e.Items.Add(tagStore);
+				int index = listBox.Items.Add(tagStore);
 				// Stores are compared by their XML form. Once result is true, a later default
 				// store is not selected as well. For a multi-select list, an earlier default can
 				// stay selected alongside a later exact match.
 				if ((outlookSetup_.Store != null) && ( tagStore.ToXml() == outlookSetup_.Store.ToXml() ) )
 				{
 					result = true;
-					e.SetSelected(index, true);
+					listBox.SetSelected(index, true);
 				}
 
 				if((tagStore.bDefault) && (result == false))
 				{
 					result = true;
-					e.SetSelected(index, true);
+					listBox.SetSelected(index, true);
 				}
 			}
 
-			if (e.Items.Count == 0)
+			if (listBox.Items.Count == 0)
 			{
 				SYDERAInterface.GUIInterface.Instance.WriteLog("No stores in this profile, chose another", false);
 			}
 			else if (result == false)
 			{
-				e.SetSelected(0, true);
+				listBox.SetSelected(0, true);
 			}
 
 			this.Cursor = Cursors.Default;
 		}
 
-		private void FillOutlookProfiles(ListBox e)
+		private void FillOutlookProfiles(ListBox listBox)
 		{
 			XmlElement allOLProfs = SYDERAInterface.GUIInterface.Instance.GetOLProfiles();
-			e.Items.Clear();
+			listBox.Items.Clear();
 			foreach(XmlNode i in allOLProfs.ChildNodes)
 			{
 				// Every profile node must carry a Name attribute, or this throws.
 				string profAttr = i.Attributes.GetNamedItem("Name").Value;
 				SYDERAInterface.GUIInterface.Instance.WriteLog("Found Profile: " + profAttr, false);
-				int index = e.Items.Add(profAttr);
+				int index = listBox.Items.Add(profAttr);
 				XmlNode myAttrNode = i.Attributes.GetNamedItem(profilecheckAttributeName);
 				if ( myAttrNode != null )
 				{
 					if ( myAttrNode.Value.Equals(profilecheckAttributeValue))
-						e.SetSelected(index, true);
+						listBox.SetSelected(index, true);
 				}
 			}
 		}
@@ -417,11 +417,11 @@ namespace SYDERA
 		/// Fills the tree with the stores of the profile in outlookJoin_.Profile. In StoreChange mode only the
 		/// store already bound to the account is shown.
 		/// </summary>
-		private void FillOutlookFolders(TreeView e)
+		private void FillOutlookFolders(TreeView treeView)
 		{
-			e.BeforeExpand -= new TreeViewCancelEventHandler(OnStoreNodeExpand);
-			e.BeforeExpand += new TreeViewCancelEventHandler(OnStoreNodeExpand);
-			e.Nodes.Clear();
+			treeView.BeforeExpand -= new TreeViewCancelEventHandler(OnStoreNodeExpand);
+			treeView.BeforeExpand += new TreeViewCancelEventHandler(OnStoreNodeExpand);
+			treeView.Nodes.Clear();
 			this.Cursor = Cursors.WaitCursor;
 
 			//get stores info for the selected network's profile ID - either global or local network
@@ -429,7 +429,7 @@ namespace SYDERA
 
 			TreeNode defaultStore = null;
 
-			e.BeginUpdate();
+			treeView.BeginUpdate();
 			foreach(XmlNode xmlProf in xmlStoreProfs.ChildNodes)
 			{
 				TagStoreInfo tagStore = new TagStoreInfo(outlookJoin_.Profile, xmlProf);
@@ -447,26 +447,26 @@ namespace SYDERA
 				// its folders are loaded.
 				node.Nodes.Add(string.Empty);
 				
-				e.Nodes.Add(node);
+				treeView.Nodes.Add(node);
 
 				// DoEvents lets other messages run inside BeginUpdate, so handlers can run while
 				// the tree is half filled.
 				Application.DoEvents();
 			}
 
-			if(e.Nodes.Count == 0)
+			if(treeView.Nodes.Count == 0)
 			{
 				SYDERAInterface.GUIInterface.Instance.WriteLog("No stores in this profile, chose another", false);
 				MessageBox.Show( this, SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_NoStores ), SYDERAInterface.GUIInterface.Instance.Language.TransMsg( BELDADEX.LanguageKeys.LANGKEY_Caution ) );
 			}
 			else
 			{
-				if(defaultStore == null && e.Nodes.Count != 0)
-					defaultStore = e.Nodes[0];
+				if(defaultStore == null && treeView.Nodes.Count != 0)
+					defaultStore = treeView.Nodes[0];
 
 				if(defaultStore != null)
 				{
-					e.SelectedNode = defaultStore;
+					treeView.SelectedNode = defaultStore;
 										
 					// The chosen store is expanded only after a successful logon to it.
 					if(SYDERAInterface.GUIInterface.Instance.LogonToStore((TagStoreInfo)defaultStore.Tag))
@@ -474,7 +474,7 @@ namespace SYDERA
 				}
 			}
 
-			e.EndUpdate();
+			treeView.EndUpdate();
 
 			this.Cursor = Cursors.Default;
 		}
@@ -484,19 +484,19 @@ namespace SYDERA
 		/// parents are still searched. x is set when at least one node is checked and is never
 		/// cleared, so the caller must reset it first.
 		/// </summary>
-		private void CheckSelectedFolders(TreeNode e, ArrayList t, ref bool x)
+		private void CheckSelectedFolders(TreeNode parentNode, ArrayList checkedTags, ref bool anyChecked)
 		{
-			foreach(TreeNode i in e.Nodes)
+			foreach(TreeNode i in parentNode.Nodes)
 			{
 				if(i.Checked == true)
 				{
-					t.Add(i.Tag);
-					x = true;
+					checkedTags.Add(i.Tag);
+					anyChecked = true;
 				}
 
 				if(i.Nodes.Count > 0)
 				{
-					CheckSelectedFolders(i, t, ref x);
+					CheckSelectedFolders(i, checkedTags, ref anyChecked);
 				}
 			}		
 		}
@@ -506,14 +506,14 @@ namespace SYDERA
 		/// the ping. A port that is not numeric throws in int.Parse, and the catch below logs that
 		/// as a ping exception.
 		/// </summary>
-		private void cam(int e)
+		private void TestAndApplyProxy(int timeout)
 		{
 			SYDERAInterface.GUIInterface.Instance.WriteTrace("Testing Proxy:" + " " + loginData_.ProxyAddress, false);
 
 			Ping ping = new Ping();
 			try
 			{
-				PingReply reply = ping.Send(loginData_.ProxyAddress, e);
+				PingReply reply = ping.Send(loginData_.ProxyAddress, timeout);
 				if(reply.Status == System.Net.NetworkInformation.IPStatus.Success)
 				{
 					// Attempt to add the manual proxy
@@ -554,11 +554,11 @@ namespace SYDERA
 		/// Returns false when the password prompt is cancelled, and the store's password is then
 		/// left unchanged.
 		/// </summary>
-		private bool can(TagStoreInfo e)
+		private bool AskStorePassword(TagStoreInfo store)
 		{
 			LoginPstDialog loginPstDialog = new LoginPstDialog(this);
-			loginPstDialog.labelStoreValue.Text = e.strName;
-			loginPstDialog.labelProfileValue.Text = e.strProfile;
+			loginPstDialog.labelStoreValue.Text = store.strName;
+			loginPstDialog.labelProfileValue.Text = store.strProfile;
 			
 			BELDADEX.MiscIO.SetForegroundWindowEx(loginPstDialog);
 			loginPstDialog.ShowDialog(this);
@@ -566,7 +566,7 @@ namespace SYDERA
 			if(loginPstDialog.canceled)
 				return false;
 
-			e.strPassword = loginPstDialog.password;
+			store.strPassword = loginPstDialog.password;
 			return true;
 		}
 
@@ -574,13 +574,13 @@ namespace SYDERA
 		/// Builds folder nodes under t by recursion. x is the parent path. Task, journal and search
 		/// folders are skipped together with all their subfolders.
 		/// </summary>
-		private void cao(XmlNode e, TreeNode t, string x)
+		private void AddFolderNodes(XmlNode folders, TreeNode parentNode, string parentPath)
 		{
 			TagFolderInfo tagFolder = null;
 
-			foreach(XmlNode i in e)
+			foreach(XmlNode i in folders)
 			{
-				tagFolder = new TagFolderInfo(i, x);
+				tagFolder = new TagFolderInfo(i, parentPath);
 
 				if (tagFolder.FolderIPMType != SYDERAInterface.TagFolderInfo.ExchUIDefinedFolders.ExchUIFolderIPMTask && tagFolder.FolderIPMType != SYDERAInterface.TagFolderInfo.ExchUIDefinedFolders.ExchUIFolderIPMJournal && tagFolder.FolderType != SYDERAInterface.TagFolderInfo.ExchUIGenericFolders.ExchUIFolderSearch)
 				{
@@ -630,10 +630,10 @@ namespace SYDERA
 					if(i.ChildNodes.Count > 0)
 					{
 						// Children are added before the node itself is attached to t.
-						cao(i, node, tagFolder.FolderPath);
+						AddFolderNodes(i, node, tagFolder.FolderPath);
 					}
 
-					t.Nodes.Add(node);
+					parentNode.Nodes.Add(node);
 				}
 			}
 		}
@@ -642,13 +642,13 @@ namespace SYDERA
 		/// Sending this report is best effort, and any failure, including a missing n.exe, is
 		/// ignored.
 		/// </summary>
-		private void cap(BELDADEX.ErrorIO.ID e)
+		private void ReportSignUpFailure(BELDADEX.ErrorIO.ID errorId)
 		{
 			try
 			{
-				SYDERAInterface.GUIInterface.Instance.WriteLog("Sending signup failure data to CCP: " + e.ToString(), true);
+				SYDERAInterface.GUIInterface.Instance.WriteLog("Sending signup failure data to CCP: " + errorId.ToString(), true);
 
-				string szDisplayVersion = "Sending signup failure data to CCP: " + e.ToString();
+				string szDisplayVersion = "Sending signup failure data to CCP: " + errorId.ToString();
 				string szVersion = System.Reflection.Assembly.GetEntryAssembly().GetName().Version.ToString();
 
 				string szDataDir = SYDERAInterface.GUIInterface.Instance.GetBinDir() + System.IO.Path.DirectorySeparatorChar.ToString() + "n.exe";
@@ -665,29 +665,29 @@ namespace SYDERA
 			}
 		}
 
-		private void car(object e, EventArgs t)
+		private void buttonNext_Click(object sender, EventArgs e)
 		{
-			// Only a trial license in the trial-license page takes the bzy path.
+			// Only a trial license in the trial-license page takes the OpenBuyOrUpgradePage path.
 			if(CurrentPage == local.EditionInfo && SYDERAInterface.GUIInterface.Instance.License.IsTrial)
 			{
-				bzy();
+				OpenBuyOrUpgradePage();
 			}
 			else
 			{
-				byx();
+				ActivateScreen();
 			}
 		}
 
-		private void cas(object e, EventArgs t)
+		private void Buy_Click(object sender, EventArgs e)
 		{
-			bzy();
+			OpenBuyOrUpgradePage();
 		}
 
-		private void cav(object e, PaintEventArgs t)
+		private void logoBox_Paint(object sender, PaintEventArgs e)
 		{
 			try
 			{
-				BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, labelTitle, logoBox, t.Graphics);
+				BELDADEX.GuiUtilities.DrawLabelOnPictureBox(this, labelTitle, logoBox, e.Graphics);
 			}
 			catch 
 			{
@@ -695,18 +695,18 @@ namespace SYDERA
 			}
 		}
 
-		private void caw(object e, EventArgs t)
+		private void labelTitle_TextChanged(object sender, EventArgs e)
 		{
 			logoBox.Refresh();
 		}
 
-		private void cax(object e, HelpEventArgs t)
+		private void WizardDialog_HelpRequested(object sender, HelpEventArgs e)
 		{
 			BELDADEX.MiscIO.LaunchTrackingUrl( SYDERAInterface.GUIInterface.Instance.Language, BELDADEX.LanguageKeys.URL_Help, UserActionSource.SourceEnum.WizardHelp, false, string.Empty );
-			t.Handled = true;
+			e.Handled = true;
 		}
 
-		private void cay(object e, EventArgs t)
+		private void WizardDialog_Closed(object sender, EventArgs e)
 		{
 			Dispose(true);
 		}
@@ -717,21 +717,21 @@ namespace SYDERA
 		/// For example, text 90 px wide on a plain button gives diffX = 10 and padding 10, so a
 		/// width of 110. The buttonNext and buttonBack buttons also subtract a 16 px icon allowance first.
 		/// </summary>
-		private void SetNavigationButtons(SNButton e)
+		private void SetNavigationButtons(SNButton button)
 		{
 			Graphics graphics = this.CreateGraphics();			
-			SizeF sizeF = graphics.MeasureString(e.Text, e.Font );
+			SizeF sizeF = graphics.MeasureString(button.Text, button.Font );
 			int minWidth = 100;
 			int widthAddFactor = ((int)sizeF.Width);
 
 			if(widthAddFactor > minWidth)
 			{
-				e.Width = widthAddFactor + 20;
+				button.Width = widthAddFactor + 20;
 			}				
 			else if(widthAddFactor <= minWidth)
 			{
 				int diffX = 0;
-				if (e == buttonBack || e == buttonNext) // buttons to be right-aligned
+				if (button == buttonBack || button == buttonNext) // buttons to be right-aligned
 					diffX = minWidth - widthAddFactor - ( 16 + 0 );
 				else
 					diffX = minWidth - widthAddFactor;
@@ -740,21 +740,21 @@ namespace SYDERA
 				int paddingRight = 20 - System.Math.Abs(diffX);
 								
 				if( paddingRight > 0 && paddingRight <= 20)
-					e.Width = minWidth + paddingRight;
+					button.Width = minWidth + paddingRight;
 				else
-					e.Width = minWidth;
+					button.Width = minWidth;
 			}
 
-			if (e == buttonNext)
+			if (button == buttonNext)
 			{
 				// back button to be right-aligned
 				buttonNext.Location = new Point(panelButtons.Width - buttonNext.Width - 10, buttonCancel.Location.Y);
 
 				// The icon is drawn 24 px from the button's right edge.
-				e.IconPositionX = e.Width - 24;
+				button.IconPositionX = button.Width - 24;
 			}
 
-			if (e == buttonBack)
+			if (button == buttonBack)
 			{
 				// nothing button to be right-aligned
 				buttonBack.Location = new Point(buttonNext.Location.X - buttonBack.Width - 10, buttonCancel.Location.Y);

@@ -58,7 +58,7 @@ namespace SYDERA
         internal enum OLType { None, NewOL, NewSF, OlFs }
         internal enum FolderPolicy { None, Integrated, Predefined }
         internal enum PrState { Unchanged, UserClicksOnOk }
-        internal enum aw { None, mvWizardModifyNetwork }
+        internal enum WizardProtocolType { None, mvWizardModifyNetwork }
 
         /// <summary>Statistics keys of the wizard (GUIInterface.InsertStat).</summary>
         internal static class VisualTrack
@@ -87,16 +87,16 @@ namespace SYDERA
 
         internal local CurrentPage = local.None;
         internal OperationType dropboxOperationType = OperationType.WelcomePage;
-        internal au wizdata_ = new au();
-        internal ba licenseDialog_ = new ba();
+        internal WizardData wizdata_ = new WizardData();
+        internal LicenseDialogData licenseDialog_ = new LicenseDialogData();
         internal bool fromLicenseDlg;
 
         private local nextAction_ = local.None;
-        private ButtonAction bxr;
-        private at loginData_;
-        private ay syncFolder_;
-        private ax outlookSetup_;
-        private bb outlookJoin_;
+        private ButtonAction buttonAction_;
+        private LoginData loginData_;
+        private SyncFolderData syncFolder_;
+        private OutlookSetupData outlookSetup_;
+        private OutlookJoinData outlookJoin_;
         private SetupState state = SetupState.NewSetup;
         private StartMode startMode_ = StartMode.Normal;
         private OptionFSSelected optionFSSelected_ = OptionFSSelected.None;
@@ -106,8 +106,8 @@ namespace SYDERA
         private bool olStoreAutomatically_;
         private bool wizardSilentStart_;
         private CheckBox cbDNR_;
-        private bool bxh, bxi, bxj, bxd, bxe;
-        private OLType bxk;
+        private bool useDefaultFolder_, useCustomFolder_, syncFolderChecked_, bxd, bxe;
+        private OLType olType_;
         private Form dlgAsk32or64 = new Form();
         private readonly Form parentForm_;
 
@@ -146,14 +146,14 @@ namespace SYDERA
             logoBox.Size = new Size(424, 56);
             logoBox.SizeMode = PictureBoxSizeMode.StretchImage;
             logoBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            logoBox.Paint += new PaintEventHandler(cav);
-            // The title is drawn onto the header picture (cav), not shown as a label of its own.
+            logoBox.Paint += new PaintEventHandler(logoBox_Paint);
+            // The title is drawn onto the header picture (logoBox_Paint), not shown as a label of its own.
             labelTitle.Location = new Point(16, 16);
             labelTitle.Size = new Size(390, 32);
             labelTitle.Font = new Font("Trebuchet MS", 12F, FontStyle.Bold);
             labelTitle.ForeColor = Color.FromArgb(0, 51, 102);
             labelTitle.Visible = false;
-            labelTitle.TextChanged += new EventHandler(caw);
+            labelTitle.TextChanged += new EventHandler(labelTitle_TextChanged);
             stepsBox.Location = new Point(0, 56);
             stepsBox.Size = new Size(424, 28);
             stepsBox.SizeMode = PictureBoxSizeMode.StretchImage;
@@ -181,7 +181,7 @@ namespace SYDERA
             buttonNext.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             buttonNext.ButtonType = SNButton.IconType.Next;
             buttonNext.Text = GUIInterface.Instance.TransMsg(59);
-            buttonNext.Click += new EventHandler(car);
+            buttonNext.Click += new EventHandler(buttonNext_Click);
             buttonClose.Location = new Point(-100, -100);
             buttonClose.Size = new Size(100, 26);
             buttonClose.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.BTN_CLOSE);
@@ -205,8 +205,8 @@ namespace SYDERA
             Font = new Font("Trebuchet MS", 9F);
             Text = GUIInterface.Instance.GetProductName();
             Load += new EventHandler(WizardDialog_Load);
-            HelpRequested += new HelpEventHandler(cax);
-            Closed += new EventHandler(cay);
+            HelpRequested += new HelpEventHandler(WizardDialog_HelpRequested);
+            Closed += new EventHandler(WizardDialog_Closed);
             ResumeLayout(false);
         }
 
@@ -290,7 +290,7 @@ namespace SYDERA
         }
 
         /// <summary>Buy or upgrade: opens the shop's page for the licence held (the licence pages' buy buttons).</summary>
-        private void bzy()
+        private void OpenBuyOrUpgradePage()
         {
             if (GUIInterface.Instance.License.LicenseKey != string.Empty && GUIInterface.Instance.License.IsUpgradePossible)
             {
@@ -303,9 +303,9 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// The first start guide chose folders (byh) or Outlook (byi): a new network of that kind, named next.
+        /// The first start guide chose folders (StartNewFolderNetwork) or Outlook (StartNewOutlookNetwork): a new network of that kind, named next.
         /// </summary>
-        private void byh()
+        private void StartNewFolderNetwork()
         {
             state = SetupState.FirstSetupNew;
             wizdata_.InviterNetwork.Type = NetworkType.Filesharing;
@@ -313,7 +313,7 @@ namespace SYDERA
             CurrentPage = local.NetworkName;
         }
 
-        private void byi()
+        private void StartNewOutlookNetwork()
         {
             state = SetupState.FirstSetupNew;
             wizdata_.InviterNetwork.Type = NetworkType.Integrated;
@@ -322,7 +322,7 @@ namespace SYDERA
         }
 
         /// <summary>
-        /// A store of the folder tree is opened: its folders are read from Outlook (cao builds the nodes) in place
+        /// A store of the folder tree is opened: its folders are read from Outlook (AddFolderNodes builds the nodes) in place
         /// of the empty child FillOutlookFolders gives each store.
         /// </summary>
         private void OnStoreNodeExpand(object sender, TreeViewCancelEventArgs e)
@@ -334,7 +334,7 @@ namespace SYDERA
                 System.Xml.XmlElement folders = GUIInterface.Instance.GetOLStoreFolders(store);
                 if (folders != null)
                 {
-                    cao(folders, e.Node, string.Empty);
+                    AddFolderNodes(folders, e.Node, string.Empty);
                 }
             }
         }
@@ -357,7 +357,7 @@ namespace SYDERA
         {
             if (CurrentPage == local.Activate)
             {
-                cas(sender, e);
+                Buy_Click(sender, e);
             }
             else if (CurrentPage == local.OLSelectDelFolder && MainPanel is ControlOLFolders)
             {

@@ -806,7 +806,7 @@ namespace SYDERA
 			// show the members of the network
 			WizardDialog tmpWizardDlg = new WizardDialog(this);
 			tmpWizardDlg.dropboxOperationType = WizardDialog.OperationType.ListNetworkMembers;
-			tmpWizardDlg.wizdata_.WizardProtocol = WizardDialog.aw.mvWizardModifyNetwork;
+			tmpWizardDlg.wizdata_.WizardProtocol = WizardDialog.WizardProtocolType.mvWizardModifyNetwork;
 			tmpWizardDlg.wizdata_.InviterNetwork = lClickedNetwork;
 			tmpWizardDlg.ShowDialog(this);
 		}
