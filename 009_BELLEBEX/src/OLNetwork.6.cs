@@ -30,9 +30,9 @@ namespace BELLEBEX
 
             if (removeFolders)
             {
-                string text = SyncInfo.Instance.Language.TransMsg((LanguageKeys)604) + "ЕӘЕөЙҘГҺГһГ…ЙҚГҺГҡЕҸГҺГ•зҮ§ГіЙҜГҺГ–ГҺГӯГҺГҡГ…ЙҹГҺГӢГҺГӣГүГҺГ•ГҺГҸЕҸГҺГҘ" + rootPath + " " + SyncInfo.Instance.Language.TransMsg((LanguageKeys)128) + "ЙІГҺГ–ГҺГӯГҺГҡГ…ЙҹГҺГӢГҺГӣГүГҺГ“зҮ§ГіГҺГӯГҺГҺГҺГҸГҺГ•ГҺГҸЕ“ГҺГ”ГҺГ“ЙңГҺГӯГүГҺГ—ГҺГҷГүГҺГҹГҺГёзҮ§Г“ГҺГӢГҺГӣГҺГӨГҺГӣГүГҺГ• " + SyncInfo.Instance.Language.TransMsg((LanguageKeys)90);
+                string text = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_OutlookGroup) + "ЕӘЕөЙҘГҺГһГ…ЙҚГҺГҡЕҸГҺГ•зҮ§ГіЙҜГҺГ–ГҺГӯГҺГҡГ…ЙҹГҺГӢГҺГӣГүГҺГ•ГҺГҸЕҸГҺГҘ" + rootPath + " " + SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_HasBeenRemoved) + "ЙІГҺГ–ГҺГӯГҺГҡГ…ЙҹГҺГӢГҺГӣГүГҺГ“зҮ§ГіГҺГӯГҺГҺГҺГҸГҺГ•ГҺГҸЕ“ГҺГ”ГҺГ“ЙңГҺГӯГүГҺГ—ГҺГҷГүГҺГҹГҺГёзҮ§Г“ГҺГӢГҺГӣГҺГӨГҺГӣГүГҺГ• " + SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_RemoveRelatedOutlookFolders);
                 SyncInfo.Instance.InfoLog.WriteTrace(text, false);
-                DialogResult dialogResult = SyncInfo.ShowCustomMessageBox(SyncInfo.Instance.Language.TransMsg((LanguageKeys)57), text, SyncInfo.Instance.Language.TransMsg((LanguageKeys)161), SyncInfo.Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, true);
+                DialogResult dialogResult = SyncInfo.ShowCustomMessageBox(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention), text, SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Yes), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_No), FormStartPosition.CenterScreen, true, true, true);
                 // Any answer other than Yes, including closing the dialog, cancels the whole
                 // operation before anything is moved or deleted.
                 if (dialogResult != DialogResult.Yes)
@@ -40,10 +40,10 @@ namespace BELLEBEX
                     return;
                 }
                 SyncInfo.Instance.InfoLog.WriteTrace("ЕёГҸГӣГҺГЎГҺГӣГҺГҡГҸГҺГҢГҺГёГҺГ—зҮ§ГіГҺГ—ГҺГӣГҺГҸГҺГӢГөЕҺГҺГЎГҺГёГҺГўГҺГӣГҺГӨГҺГӣГҺГҸГҺГһГҺГўГҸГҺГӣГҺГ”ГҺГӣГҚГҺГӘГҺГӣГҺГҸГҺГӯГҸГҺГҸГҺГЎГҺГ“зҮ§ГіГҺГҸГҺГўГҺГЎГҺГўГҺГӣГҺГҘГҸГҺГӣГҺГҸзҮ§Г№ГҺГўГҺГӣГҺГ”ГҺГ•ГҺГӢГҺГёзҡЎГҺГЎГҺГӣГҺГҘ", false);
-                string text2 = SyncInfo.Instance.Language.TransMsg((LanguageKeys)205);
+                string text2 = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_ConfirmRemoveOLFolders);
                 // A second, separate confirmation is required; both must be Yes before any folder
                 // is touched.
-                dialogResult = SyncInfo.ShowCustomMessageBox(SyncInfo.Instance.Language.TransMsg((LanguageKeys)57), text2, SyncInfo.Instance.Language.TransMsg((LanguageKeys)161), SyncInfo.Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, true);
+                dialogResult = SyncInfo.ShowCustomMessageBox(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention), text2, SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Yes), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_No), FormStartPosition.CenterScreen, true, true, true);
                 if (dialogResult != DialogResult.Yes)
                 {
                     return;
@@ -555,7 +555,7 @@ namespace BELLEBEX
             catch (Exception ex)
             {
                 SyncInfo.Instance.InfoLog.Write("ЕқГ·ГҺГӣГҺГўГҺГўГҺГҺГ—зҮ§Г№'ГҺГӣГҺГҜГҺГҸГҺГ—ГҺГЎГҺГҸГҺГҷГҺГҰГҺГўГҺГңГҺГһzzГ“ГҺГӣГҺГҺГҺГУГҺГ”ГҺГңГҺГХЈГ–ГҺГӣГҺГҙГҺГӣГҺГҸГҺГЎГҺГЎГҺГӣГҺГҜГҺГҸГҺГЎ WriteNetworkfile(): " + ex.ToString(), true);
-                MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)107), SyncInfo.Instance.Language.TransMsg((LanguageKeys)104), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_ErrorSavingPNF), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Error), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 

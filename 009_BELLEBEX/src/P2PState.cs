@@ -419,8 +419,8 @@ namespace BELLEBEX
 					{
 						// The 15 minutes in this text do not match the 360 x 500 ms wait above.
 						SyncInfo.Instance.InfoLog.Write("Failure contacting server for 15 minutes, stop waiting.", true);
-						String tStr = SyncInfo.Instance.Language.TransMsg((LanguageKeys)115) + ". " + SyncInfo.Instance.Language.TransMsg((LanguageKeys)194);
-						System.Windows.Forms.MessageBox.Show(tStr, SyncInfo.Instance.Language.TransMsg((LanguageKeys)57), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+						String tStr = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_FatalError) + ". " + SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_ReportProblemToSupport);
+						System.Windows.Forms.MessageBox.Show(tStr, SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 						System.Environment.Exit(100);
 					}
 				}
@@ -762,9 +762,9 @@ namespace BELLEBEX
 					while (again && newPath == string.Empty)
 					{
 						string tempPath = MiscIO.PathToFit(45, de.Value.ToString());
-						string question = SyncInfo.Instance.Language.TransMsg((LanguageKeys)428) + "\n" + tempPath +"\n" +SyncInfo.Instance.Language.TransMsg((LanguageKeys)535);
+						string question = SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_SyncFolderCanNotBeFound) + "\n" + tempPath +"\n" +SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_SyncFolderNotFoundWarning);
 						question = question.Replace(@"\\", @"\");
-						System.Windows.Forms.DialogResult dialogResult = SyncInfo.ShowCustomMessageBox(SyncInfo.Instance.Language.TransMsg((LanguageKeys)57), question, SyncInfo.Instance.Language.TransMsg((LanguageKeys)429), SyncInfo.Instance.Language.TransMsg((LanguageKeys)148), SyncInfo.Instance.Language.TransMsg((LanguageKeys)60), System.Windows.Forms.FormStartPosition.CenterParent, true, true, 1);
+						System.Windows.Forms.DialogResult dialogResult = SyncInfo.ShowCustomMessageBox(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention), question, SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_SelectFolder), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_LeaveSyncFolder), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Cancel), System.Windows.Forms.FormStartPosition.CenterParent, true, true, 1);
 						// No exits the whole application; Yes opens a folder browser; any other
 						// result falls back to the temporary folder for this team.
 						if (dialogResult == System.Windows.Forms.DialogResult.No)
@@ -833,7 +833,7 @@ namespace BELLEBEX
 								}
 								else
 								{
-									System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)454).Replace("%NAME%", newPath));
+									System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_PathNotFound).Replace("%NAME%", newPath));
 									newPath = string.Empty;
 								}
 							} // If result ok
@@ -855,7 +855,7 @@ namespace BELLEBEX
 						}
 						catch (Exception e)
 						{
-							System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)453).Replace("%NAME%", tempPathString));
+							System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_CreateTmpPathError).Replace("%NAME%", tempPathString));
 							SyncInfo.Instance.InfoLog.Write("Error, not allowed to create temp folder for "+de.Key.ToString()+": " + e.ToString(), true);
 							SyncInfo.Instance.P2PProcessor = null;
 							m_ismStarted = false;
@@ -1116,30 +1116,30 @@ namespace BELLEBEX
 				case ErrorNumber.DiskFull:
 					// disk full
 					SyncInfo.Instance.InfoLog.Write(ErrorIO.ID.Disk_full.ToString()+": " + errorNumber.ToString(), true);
-					System.Windows.Forms.DialogResult diskResult = System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)37), SyncInfo.Instance.Language.TransMsg((LanguageKeys)57));
+					System.Windows.Forms.DialogResult diskResult = System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)37), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					break;
 				case ErrorNumber.NoWritePermission:
 					//not enough rank
 					SyncInfo.Instance.InfoLog.Write(ErrorIO.ID.No_Write_permission.ToString()+": " + errorNumber.ToString(), true);
-					System.Windows.Forms.DialogResult rankResult = System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)38), SyncInfo.Instance.Language.TransMsg((LanguageKeys)57));
+					System.Windows.Forms.DialogResult rankResult = System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)38), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					break;
 				case ErrorNumber.InvalidUser:
 					// Invalid user
 					if (!suppressInvalidUser)
 					{
 						SyncInfo.Instance.InfoLog.Write(ErrorIO.ID.Invalid_User.ToString()+": " + errorNumber.ToString(), true);
-						System.Windows.Forms.DialogResult invalidResult = System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)265), SyncInfo.Instance.Language.TransMsg((LanguageKeys)57));
+						System.Windows.Forms.DialogResult invalidResult = System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_IncorrectEmailPassword), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					}
 					break;
 				case ErrorNumber.NoReadPermission:
 					//not enough rank
 					SyncInfo.Instance.InfoLog.Write(ErrorIO.ID.No_Read_permission.ToString()+": " + errorNumber.ToString(), true);
-					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)139), SyncInfo.Instance.Language.TransMsg((LanguageKeys)57));
+					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)139), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					break;
 				case ErrorNumber.AlreadyLocked:
 					//object is locked
 					SyncInfo.Instance.InfoLog.Write(ErrorIO.ID.Is_Locked.ToString()+": " + errorNumber.ToString(), true);
-					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)275), SyncInfo.Instance.Language.TransMsg((LanguageKeys)57));
+					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)275), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					break;
 				case ErrorNumber.ServerNoConnection:
 					// No connection to server
@@ -1150,7 +1150,7 @@ namespace BELLEBEX
 				case ErrorNumber.NotEnoughSyncDiskSpace:
 					// Not enough sync disk space
 					SyncInfo.Instance.InfoLog.Write(ErrorIO.ID.Not_enough_Syncdiskspace.ToString()+": " + errorNumber.ToString(), true);
-					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)276), SyncInfo.Instance.Language.TransMsg((LanguageKeys)57));
+					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)276), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					break;
 				case ErrorNumber.NotEnoughUserDiskSpace:
 					// Not enough user disk space
@@ -1162,7 +1162,7 @@ namespace BELLEBEX
 					break;
 				case ErrorNumber.LocalPeerExists:
 					SyncInfo.Instance.InfoLog.Write(ErrorIO.ID.Local_peer_exist.ToString()+": " + errorNumber.ToString(), true);
-					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)141), SyncInfo.Instance.Language.TransMsg((LanguageKeys)57));
+					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)141), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					break;
 				case ErrorNumber.ApplicationDestructed:
 				case (ErrorNumber)27:
@@ -1176,7 +1176,7 @@ namespace BELLEBEX
 					break;
 				default:
 					// Unknown errors always show a dialog, whatever the suppress flags say.
-					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)113)+": "+SyncInfo.Instance.P2PProcessor.ErrorDescription);
+					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_FailedToRegisterNewUser)+": "+SyncInfo.Instance.P2PProcessor.ErrorDescription);
 					SyncInfo.Instance.InfoLog.Write("HandleError() unknown error: "+SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
 					break;
 			} // switch

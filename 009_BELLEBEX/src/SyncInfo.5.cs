@@ -116,7 +116,7 @@ namespace BELLEBEX
                     
 					invitation = new InvitationOutgoing(InvitationOutgoing.InvitationType.EMail, userID, role);
                     string OLCustomDataXmlToSend = olNetwork.CreateInvitationCustomDataXML(role, userID);
-                    string message = languageIO.TransMsg((LanguageKeys)787); // message inviation
+                    string message = languageIO.TransMsg(LanguageKeys.Key_EmailTemplateOLSync); // message inviation
 					
 					try
 					{
@@ -258,11 +258,11 @@ namespace BELLEBEX
 	                if (ownerForm != null)
 	                {
 	                    waitDialog = new WaitDialog(languageIO, ownerForm, true);
-	                    waitDialog.lblHeader.Text = languageIO.TransMsg((LanguageKeys)374);
+	                    waitDialog.lblHeader.Text = languageIO.TransMsg(LanguageKeys.Key_PrepareOLDataForSync);
 	                    waitDialog.idOL = true;
 	                    waitDialog.picBoxIcon.Visible = true;
 	                    waitDialog.Text = "SN - Import";
-	                    waitDialog.linkLblFAQ.Text = Language.TransMsg((LanguageKeys)609);
+	                    waitDialog.linkLblFAQ.Text = Language.TransMsg(LanguageKeys.Key_FAQOLExport);
 	                    waitDialog.faqID = 101;
 	                    waitDialog.currentLang = Language.ActiveLanguage;
 	                    waitDialog.linkLblFAQ.Visible = true;
@@ -272,7 +272,7 @@ namespace BELLEBEX
 	                    waitDialog.progressBarComplete.Visible = true;
 	                    waitDialog.progressBarStatus.Visible = false;
 	                    waitDialog.Show();
-	                    waitDialog.lblStatusDescription.Text = languageIO.TransMsg((LanguageKeys)375);
+	                    waitDialog.lblStatusDescription.Text = languageIO.TransMsg(LanguageKeys.Key_PreparingOLGroup);
 	                    waitDialog.Refresh();
 	                    // DoEvents lets the dialog paint before CreateNetwork runs, because this
 	                    // method runs on the UI thread.
@@ -299,9 +299,9 @@ namespace BELLEBEX
                     throw new OLAccessException1("Cannot synchronize Versions with internal Version-Database...\n");
                 }
 
-                string textProcessStatus1 = languageIO.TransMsg((LanguageKeys)421) + ":\r\n";
-                string textProcessStatus2 = languageIO.TransMsg((LanguageKeys)422) + ":\r\n";
-                string textProcessStatus3 = languageIO.TransMsg((LanguageKeys)423) + ":\r\n";
+                string textProcessStatus1 = languageIO.TransMsg(LanguageKeys.Key_ImportProgressCheckOLFolder) + ":\r\n";
+                string textProcessStatus2 = languageIO.TransMsg(LanguageKeys.Key_ImportProgressExportOLFolder) + ":\r\n";
+                string textProcessStatus3 = languageIO.TransMsg(LanguageKeys.Key_ImportProgressItem) + ":\r\n";
                 string tmpProgressDescriptionText = string.Empty;
 
                 // CreateNetwork works in the background; this loop polls its progress on the UI
@@ -362,7 +362,7 @@ namespace BELLEBEX
 
                 if (waitDialog != null)
                 {
-                    waitDialog.lblStatusDescription.Text = languageIO.TransMsg((LanguageKeys)120);
+                    waitDialog.lblStatusDescription.Text = languageIO.TransMsg(LanguageKeys.Key_Finishing);
                     waitDialog.lblStatusDescription2.Text = String.Empty;
 
                     waitDialog.Refresh();
@@ -451,7 +451,7 @@ namespace BELLEBEX
                         
                         if (waitDialog != null)
                         {
-                            waitDialog.lblStatusDescription2.Text = languageIO.TransMsg((LanguageKeys)74) +
+                            waitDialog.lblStatusDescription2.Text = languageIO.TransMsg(LanguageKeys.Key_CopyFile) +
                                 ":\r\n" + ctr.ToString() + "/" + numberOfFiles.ToString();
                             waitDialog.Refresh();
                             waitDialog.BringToFront();
@@ -535,13 +535,13 @@ namespace BELLEBEX
             }
             catch (Exception ex)
             {
-                string strErr4User = languageIO.TransMsg((LanguageKeys)689);
+                string strErr4User = languageIO.TransMsg(LanguageKeys.Key_InvitationFailedRestart);
                 InfoLog.Write("Overall error in InviteUsers:\r\n" + ex.ToString(), true);
                 if (ex.GetType() == typeof(OLAccessException1))
                 {
                     strErr4User += "\n\n";
-                    strErr4User += languageIO.TransMsg((LanguageKeys)101);
-                    MessageBox.Show(strErr4User, languageIO.TransMsg((LanguageKeys)57),
+                    strErr4User += languageIO.TransMsg(LanguageKeys.Key_OutlookDataAccess);
+                    MessageBox.Show(strErr4User, languageIO.TransMsg(LanguageKeys.Key_Attention),
                                     MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1,
                                     MessageBoxOptions.DefaultDesktopOnly);
                     
@@ -551,10 +551,10 @@ namespace BELLEBEX
                 else if (ex.GetType() == typeof(OLAccessException2))
                 {
                     strErr4User += "\n\n";
-                    strErr4User += languageIO.TransMsg((LanguageKeys)101);
+                    strErr4User += languageIO.TransMsg(LanguageKeys.Key_OutlookDataAccess);
                     strErr4User += "\n\n";
-                    strErr4User += languageIO.TransMsg((LanguageKeys)136);
-                    MessageBox.Show(strErr4User, languageIO.TransMsg((LanguageKeys)57),
+                    strErr4User += languageIO.TransMsg(LanguageKeys.Key_CheckOutlookProfileAndStore);
+                    MessageBox.Show(strErr4User, languageIO.TransMsg(LanguageKeys.Key_Attention),
                                     MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1,
                                     MessageBoxOptions.DefaultDesktopOnly);
 
@@ -571,7 +571,7 @@ namespace BELLEBEX
                 }
                 else
                 {
-                    MessageBox.Show(strErr4User, languageIO.TransMsg((LanguageKeys)57),
+                    MessageBox.Show(strErr4User, languageIO.TransMsg(LanguageKeys.Key_Attention),
                                     MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1,
                                     MessageBoxOptions.DefaultDesktopOnly);
 
@@ -731,8 +731,8 @@ namespace BELLEBEX
             if ((olNetwork = GetOLNetworkByID(networkID)) != null)
             {
                 // possible only if network is not loaded
-                string declineInvitation = languageIO.TransMsg((LanguageKeys)420);
-                DialogResult result = ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
+                string declineInvitation = languageIO.TransMsg(LanguageKeys.Key_DeclineOLGroupInvite);
+                DialogResult result = ShowCustomMessageBox(Instance.Language.TransMsg(LanguageKeys.Key_DeclineInvitation), declineInvitation, Instance.Language.TransMsg(LanguageKeys.Key_Yes), Instance.Language.TransMsg(LanguageKeys.Key_No), FormStartPosition.CenterScreen, true, true, false);
                 
                 if (result == DialogResult.Yes)
                 {
@@ -747,8 +747,8 @@ namespace BELLEBEX
             else if ((fsNetwork = GetFSNetworkByID(networkID)) != null)
             {
                 // possible only if network is not joined
-                string declineInvitation = this.languageIO.TransMsg((LanguageKeys)419);
-                DialogResult result = ShowCustomMessageBox(Instance.Language.TransMsg((LanguageKeys)509), declineInvitation, Instance.Language.TransMsg((LanguageKeys)161), Instance.Language.TransMsg((LanguageKeys)162), FormStartPosition.CenterScreen, true, true, false);
+                string declineInvitation = this.languageIO.TransMsg(LanguageKeys.Key_DeclineSFolderInvite);
+                DialogResult result = ShowCustomMessageBox(Instance.Language.TransMsg(LanguageKeys.Key_DeclineInvitation), declineInvitation, Instance.Language.TransMsg(LanguageKeys.Key_Yes), Instance.Language.TransMsg(LanguageKeys.Key_No), FormStartPosition.CenterScreen, true, true, false);
                 
                 if (result == DialogResult.Yes)
                 {
