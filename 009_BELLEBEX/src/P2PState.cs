@@ -678,7 +678,7 @@ namespace BELLEBEX
 			SyncInfo.Instance.InfoLog.WriteTrace("Start registration of client...", false);
 			// Login counts as successful when SCNLogin returns true or when it fails with error
 			// 20; every other error leaves the peer unregistered.
-			if (!SyncInfo.Instance.P2PProcessor.SCNLogin() && SyncInfo.Instance.P2PProcessor.Error != (ErrorNumber)20)
+			if (!SyncInfo.Instance.P2PProcessor.SCNLogin() && SyncInfo.Instance.P2PProcessor.Error != ErrorNumber.ServerAlreadyConnected)
 			{
 				SyncInfo.Instance.InfoLog.Write("Registration failed: " + SyncInfo.Instance.P2PProcessor.ErrorDescription, true);
 			}
@@ -1165,7 +1165,7 @@ namespace BELLEBEX
 					System.Windows.Forms.MessageBox.Show(SyncInfo.Instance.Language.TransMsg((LanguageKeys)141), SyncInfo.Instance.Language.TransMsg(LanguageKeys.Key_Attention));
 					break;
 				case ErrorNumber.ApplicationDestructed:
-				case (ErrorNumber)27:
+				case ErrorNumber.NoNetwork:
 					SyncInfo.Instance.InfoLog.Write(((ErrorIO.ID)17).ToString()+": " + errorNumber.ToString(), true);
 					if (!suppressNoConnectionDialog) SyncInfo.Instance.ShowNoConnectionDialog();
 					canContinue = false;

@@ -607,9 +607,8 @@ namespace BELLEBEX
 					try
 					{
 						int handle = Win32IO.FindWindow(null, "Sync Framework Service");
-						// 0x10 is WM_CLOSE, which lets the service shut down by itself before the
-						// kill.
-						Win32IO.PostMessage(handle, 0x10, 0, 0);
+						// WM_CLOSE lets the service shut down by itself before the kill.
+						Win32IO.PostMessage(handle, Win32IO.WM_CLOSE, 0, 0);
 						// Waits 25 times 200 ms, 5 seconds in all, pumping messages so the UI
 						// stays responsive.
 						for (int i = 0; i < 0x19; i += 1)

@@ -54,7 +54,7 @@ namespace BELLEBEX
 
     private bool closeRequested;
 
-    private int countOfSpaceFiles = 9500;
+    private int countOfSpaceFiles = countOfSpaceFilesFolderDefault;
 
     private DateTime timeOfNetworkRessourceTest = DateTime.Now;
 
