@@ -112,12 +112,12 @@ namespace SYDERA
                         cNew.helpLblTitle.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo30);
                         cNew.radioNew.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo77);
                         cNew.radioExisting.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo296);
-                        ((Control)cNew.radioAutoLogin).Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo28);
-                        ((Control)cNew.radioManualLogin).Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo29);
+                        cNew.radioAutoLogin.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo28);
+                        cNew.radioManualLogin.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo29);
                         cNew.btnGetHelpWithError.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo542);
                         cNew.labelProxyHint.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo915);
                         cNew.radioProxySettings.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo971);
-                        ((Control)cNew.linkExtra).Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo310);
+                        cNew.linkExtra.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo310);
                         
                         SetStartPage(WizardButtons.NextOnly, false);
                         SetPage(cNew);
@@ -164,7 +164,7 @@ namespace SYDERA
                         cNew.lastNameLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo213);
                         cNew.passwdLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo188);
                         cNew.confirmLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo214);
-                        ((Control)cNew.linkExtra).Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo310);
+                        cNew.linkExtra.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo310);
                         string agreement = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo566);
                         cNew.btnGetHelpWithError.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo542);
                         // Both marker positions are read from the text with markers still in it.
@@ -210,7 +210,7 @@ namespace SYDERA
                         cExisting.usernameLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo94);
                         cExisting.passwordLabel.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo188);
                         cExisting.linkForgotPassword.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo450);
-                        ((Control)cExisting.linkExtra).Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo310);
+                        cExisting.linkExtra.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo310);
                         cExisting.btnGetHelpWithError.Text = GUIInterface.Instance.Language.TransMsg(LanguageKeys.logo542);
                         
                         SetStartPage(WizardButtons.BackNext, false);

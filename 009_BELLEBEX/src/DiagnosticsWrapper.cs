@@ -1044,7 +1044,7 @@ namespace BELLEBEX
                                 this.oLogIO.WriteTrace("count files now", false);
                                 // This peer is identified by comparing PeerID strings. The row is
                                 // labeled "(me)" and shown in the color for this peer.
-                                if (networkPeer.PeerID.ToString().Equals((string)SyncInfo.Instance.ThisPeer.PeerID))
+                                if (networkPeer.PeerID.ToString().Equals(SyncInfo.Instance.ThisPeer.PeerID))
                                 {
                                     listItem = new ListViewItem(networkPeer.PeerName + " (me)");
                                     listItem.ForeColor = this.thisPeersColor;
@@ -1069,7 +1069,7 @@ namespace BELLEBEX
                                     strRequestedFilesCount = intFoundFilesCount.ToString();
 
                                     // color row red, if current peer it doesnt tell relevant difference
-                                    if (networkPeer.PeerID.Equals((string)SyncInfo.Instance.ThisPeer.PeerID))
+                                    if (networkPeer.PeerID.Equals(SyncInfo.Instance.ThisPeer.PeerID))
                                     {
                                         // for current peer comparison makes no sense, number of all requests will always be more
                                         listItem.SubItems.Add("---");
@@ -1100,7 +1100,7 @@ namespace BELLEBEX
                                 strManagersFilesCount = SyncInfo.Instance.SyncEngine.GetCountOfSelectedPeersRequests(networkPeer.PeerID, network)[1].ToString();
 
                                 // requested
-                                if (networkPeer.PeerID.Equals((string)SyncInfo.Instance.ThisPeer.PeerID))
+                                if (networkPeer.PeerID.Equals(SyncInfo.Instance.ThisPeer.PeerID))
                                 {
                                     // for current peer comparison makes no sense, number of all requests will always be more
                                     listItem.SubItems.Add("---");
@@ -1111,7 +1111,7 @@ namespace BELLEBEX
                                     // count the number of requests the peer deposited compared to the files offered by the network around
                                     listItem.SubItems.Add(strCurrentPeersFilesCount + " / " + strManagersFilesCount);
 
-                                    if (System.Convert.ToInt32(strCurrentPeersFilesCount) < System.Convert.ToInt32(strManagersFilesCount) && !networkPeer.PeerID.Equals((string)SyncInfo.Instance.ThisPeer.PeerID))
+                                    if (System.Convert.ToInt32(strCurrentPeersFilesCount) < System.Convert.ToInt32(strManagersFilesCount) && !networkPeer.PeerID.Equals(SyncInfo.Instance.ThisPeer.PeerID))
                                     {
                                         listItem.SubItems[2].ForeColor = this.errorColor;
                                     }

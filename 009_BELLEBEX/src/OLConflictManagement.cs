@@ -728,13 +728,13 @@ namespace BELLEBEX
 					{
 						fsp = oNet.FileSharingPath;
 						if(File.Exists(fsp + System.IO.Path.DirectorySeparatorChar + 
-							SyncInfo.GetRequestFilenamebyID((string)conflictElement.ForeignRequests[i])))
+							SyncInfo.GetRequestFilenamebyID(conflictElement.ForeignRequests[i])))
 						{
 							newFileFound = true;
 							fsp = oNet.FileSharingPath;
 							oForeignRequest = new OLRequest(fsp + 
 								Path.DirectorySeparatorChar + 
-								SyncInfo.GetRequestFilenamebyID((string)conflictElement.ForeignRequests[i]));
+								SyncInfo.GetRequestFilenamebyID(conflictElement.ForeignRequests[i]));
 							i++;
 						}
 						else

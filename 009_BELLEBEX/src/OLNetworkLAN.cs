@@ -38,7 +38,7 @@ namespace BELLEBEX
             {
                 // The stored table maps each file to the FileOperation recorded for it while the
                 // LAN was unreachable.
-                this.netChangesHashPre = (Hashtable)BELVITOR.FileIO.LoadHashtable(this.networkIDPath);
+                this.netChangesHashPre = BELVITOR.FileIO.LoadHashtable(this.networkIDPath);
             }
             else
             {
@@ -48,7 +48,7 @@ namespace BELLEBEX
             this.hashIDPath = SyncInfo.Instance.NetworkPrivateFilesPath + Path.DirectorySeparatorChar + "network_" + networkID + "_local.ole";
             if (File.Exists(hashIDPath))
             {
-                this.netChangesHashAdd = (Hashtable)BELVITOR.FileIO.LoadHashtable(this.hashIDPath);
+                this.netChangesHashAdd = BELVITOR.FileIO.LoadHashtable(this.hashIDPath);
             }
             else
             {

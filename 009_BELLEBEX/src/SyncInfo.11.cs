@@ -157,7 +157,7 @@ namespace BELLEBEX
         {
             get
             {
-                return (iniData.ConfigPath + (char)Path.DirectorySeparatorChar + peerFileName);
+                return (iniData.ConfigPath + Path.DirectorySeparatorChar + peerFileName);
             }
         }
 

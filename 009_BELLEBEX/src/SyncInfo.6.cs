@@ -70,7 +70,7 @@ namespace BELLEBEX
 								string noticeMessage;
 								System.Version noticeVersion;
 								string noticeUrl = this.ProcessUpdateMessage(node, curVersion, osVersion, clientVersion, this.Language, out noticeMessage, out noticeVersion);
-								if ((noticeUrl.Length > 0) || (noticeVersion != (System.Version)null))
+								if ((noticeUrl.Length > 0) || (noticeVersion != null))
 								{
 									str5 = noticeUrl;
 									messageToDisplay = noticeMessage;
@@ -150,7 +150,7 @@ namespace BELLEBEX
 						// update, running 4.9 does not.
 						if (version > curVersion)
 						{
-							if (((version2 != (System.Version)null) && (version3 != (System.Version)null)) && ((curVersion < version2) || (curVersion > version3)))
+							if (((version2 != null) && (version3 != null)) && ((curVersion < version2) || (curVersion > version3)))
 							{
 								this.InfoLog.WriteTrace("  The revision version does not require an upgrade", false);
 								return string.Empty;
@@ -164,7 +164,7 @@ namespace BELLEBEX
 					}
 					// The os and clientversion checks reset the bounds first, so limits read in
 					// one section never leak into the next.
-					if ((node2.Name.ToLower() == "os") && (os != (System.Version)null))
+					if ((node2.Name.ToLower() == "os") && (os != null))
 					{
 						version2 = null;
 						version3 = null;
@@ -182,7 +182,7 @@ namespace BELLEBEX
 						// As with the version trace, a missing minversion or maxversion is written
 						// as an empty value before the null checks below are reached.
 						this.InfoLog.WriteTrace("  os: " + os.ToString() + " minVer: " + version2 + " maxVer: " + version3, false);
-						if ((version2 != (System.Version)null) && (version3 != (System.Version)null))
+						if ((version2 != null) && (version3 != null))
 						{
 							if ((os < version2) || (os > version3))
 							{
@@ -191,7 +191,7 @@ namespace BELLEBEX
 							}
 						}
 					}
-					if ((node2.Name.ToLower() == "clientversion") && (clientV != (System.Version)null))
+					if ((node2.Name.ToLower() == "clientversion") && (clientV != null))
 					{
 						version2 = null;
 						version3 = null;
@@ -207,7 +207,7 @@ namespace BELLEBEX
 							}
 						}
 						this.InfoLog.WriteTrace("  clientV: " + clientV.ToString() + " minVer: " + version2 + " maxVer: " + version3, false);
-						if ((version2 != (System.Version)null) && (version3 != (System.Version)null))
+						if ((version2 != null) && (version3 != null))
 						{
 							if ((clientV < version2) || (clientV > version3))
 							{
@@ -363,7 +363,7 @@ namespace BELLEBEX
 								version3 = new System.Version(node3.Attributes[0].Value);
 							}
 						}
-						if ((version2 != (System.Version)null) && (version3 != (System.Version)null))
+						if ((version2 != null) && (version3 != null))
 						{
 							// continue moves on to the next section, so a section that passes is
 							// not tested against the other section names.
@@ -389,7 +389,7 @@ namespace BELLEBEX
 								version3 = new System.Version(node4.Attributes[0].Value);
 							}
 						}
-						if ((version2 != (System.Version)null) && (version3 != (System.Version)null))
+						if ((version2 != null) && (version3 != null))
 						{
 							if ((os >= version2) && (os <= version3))
 							{
@@ -413,7 +413,7 @@ namespace BELLEBEX
 								version3 = new System.Version(node5.Attributes[0].Value);
 							}
 						}
-						if ((version2 != (System.Version)null) && (version3 != (System.Version)null))
+						if ((version2 != null) && (version3 != null))
 						{
 							if ((clientV >= version2) && (clientV <= version3))
 							{

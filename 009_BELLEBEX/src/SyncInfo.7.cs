@@ -194,7 +194,7 @@ namespace BELLEBEX
 				return;
 			}
 
-			OLNetwork network = (OLNetwork)GetOLNetworkByID(networkID);
+			OLNetwork network = GetOLNetworkByID(networkID);
 
 			if (network != null)
 			{
@@ -568,16 +568,16 @@ namespace BELLEBEX
 			switch (this.p2pProcessor.GetTeam(teamID).GetNetworkOversizeLimitAction)
 			{
 				case OversizeLimitAction.CancelAddFile:
-					result = (QuotaSizeLimitExceededAction)QuotaSizeLimitExceededAction.CancelAddFile;
+					result = QuotaSizeLimitExceededAction.CancelAddFile;
 					break;
 				case OversizeLimitAction.ContinueAddFile:
-					result = (QuotaSizeLimitExceededAction)QuotaSizeLimitExceededAction.ContinueAddFile;
+					result = QuotaSizeLimitExceededAction.ContinueAddFile;
 					break;
 				case OversizeLimitAction.AskInvitedUser:
-					result = (QuotaSizeLimitExceededAction)QuotaSizeLimitExceededAction.AskInvitedUser;
+					result = QuotaSizeLimitExceededAction.AskInvitedUser;
 					break;
 				case OversizeLimitAction.InformInvitedUserAndContinueAddFile:
-					result = (QuotaSizeLimitExceededAction)QuotaSizeLimitExceededAction.InformInvitedUserAndContinueAddFile;
+					result = QuotaSizeLimitExceededAction.InformInvitedUserAndContinueAddFile;
 					break;
 			}
 			return result;
@@ -700,7 +700,7 @@ namespace BELLEBEX
 					}
 				}
 			}
-			return (XmlElement)xml.DocumentElement;
+			return xml.DocumentElement;
 
 		}
 
@@ -723,7 +723,7 @@ namespace BELLEBEX
 			this.log.WriteTrace(stores, false);
 			XMLFromCPlusPlus xml = new XMLFromCPlusPlus();
 			xml.LoadXml(stores);
-			return (XmlElement)xml.DocumentElement;
+			return xml.DocumentElement;
 		}
 
 		/// <summary>
@@ -742,7 +742,7 @@ namespace BELLEBEX
 			this.log.WriteTrace(folders, false);
 			XMLFromCPlusPlus xml = new XMLFromCPlusPlus();
 			xml.LoadXml(folders);
-			return (XmlElement)xml.DocumentElement;
+			return xml.DocumentElement;
 		}
 
 		/// <summary>

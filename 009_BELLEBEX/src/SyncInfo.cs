@@ -493,7 +493,7 @@ namespace BELLEBEX
         }
         string[] files = Directory.GetFiles(this.favoritesPath);
         List<string> stringList = new List<string>();
-        stringList.AddRange((IEnumerable<string>)files);
+        stringList.AddRange(files);
         foreach (FSNetwork fsNetwork in this.FSNetworks)
         {
           // Matches by substring, so an existing link whose name contains this network name plus
@@ -725,7 +725,7 @@ namespace BELLEBEX
         profilesDocument.XmlResolver = null;
         profilesDocument.LoadXml(xml);
         XmlElement element = xmlDocument.CreateElement("Profiles");
-        xmlDocument.AppendChild((XmlNode)element);
+        xmlDocument.AppendChild(element);
         foreach (XmlNode childNode in profilesDocument.DocumentElement.ChildNodes)
         {
           string profileName = childNode.Attributes.GetNamedItem("Name").Value;
@@ -773,7 +773,7 @@ namespace BELLEBEX
           // Stores that have no root folder are still listed, with no folder children.
           if (rootFolder != null)
             this.ProcessOLStoreFolders(targetDocument, rootFolder, element);
-          profileElement.AppendChild((XmlNode)element);
+          profileElement.AppendChild(element);
         }
       }
       catch (Exception ex)

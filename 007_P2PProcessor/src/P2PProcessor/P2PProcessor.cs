@@ -758,8 +758,8 @@ namespace P2PProcessor
                                 Peer recipient = null;
                                 // A remote peer id of 0 means there is no remote peer, so no
                                 // engine lookup is made and the row shows the Unknown text.
-                                if ((ulong)activeTransfer.ActiveTransfer.PeerUniqueId > 0)
-                                    recipient = GetPeer((ulong)activeTransfer.ActiveTransfer.PeerUniqueId);
+                                if (activeTransfer.ActiveTransfer.PeerUniqueId > 0)
+                                    recipient = GetPeer(activeTransfer.ActiveTransfer.PeerUniqueId);
                                 if (recipient != null)
                                     item.SubItems.Add(recipient.Device + " (" + recipient.Email + ")");
                                 else
@@ -781,8 +781,8 @@ namespace P2PProcessor
                                 else
                                     item.SubItems.Add((this.ao.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
 
-                                if ((ulong)activeTransfer.ActiveTransfer.PeerUniqueId > 0)
-                                    recipient = GetPeer((ulong)activeTransfer.ActiveTransfer.PeerUniqueId);
+                                if (activeTransfer.ActiveTransfer.PeerUniqueId > 0)
+                                    recipient = GetPeer(activeTransfer.ActiveTransfer.PeerUniqueId);
                                 if (recipient != null)
                                     item.SubItems.Add(recipient.Device + " (" + recipient.Email + ")");
                                 else
