@@ -737,7 +737,6 @@ namespace SYDERAInterface
 		}
 		/// <summary>
 		/// Returns path to directory, containing legitimations.
-		/// See TP114902 for details about the need.
 		/// </summary>
 		/// <returns>path to legitimation directory</returns>
 		public string GetLegitimationsPath ()
@@ -746,7 +745,6 @@ namespace SYDERAInterface
 		}
 		/// <summary>
 		/// Returns path to directory, containing user notifications.
-		/// See TP114902 for details about the need.
 		/// </summary>
 		/// <returns>user notification directory</returns>
 		public string GetNotificationsPath ()
@@ -2061,7 +2059,7 @@ namespace SYDERAInterface
 			}
 		}
 		/// <summary>
-		/// Get monitoring setting enabled. TP121990
+		/// Get monitoring setting enabled.
 		/// </summary>
 		/// <returns>ini file value</returns>
 		public bool GetDiskQuotaEnabled()
@@ -2069,7 +2067,7 @@ namespace SYDERAInterface
 			return SyncInfo.Instance.IniData.DiskQuotaMonitoringEnabled;
 		}
 		/// <summary>
-		/// Set monitoring setting enabled. TP121990
+		/// Set monitoring setting enabled.
 		/// </summary>
 		/// <param name="enabled"></param>
 		/// <returns></returns>
@@ -2090,7 +2088,7 @@ namespace SYDERAInterface
 			}
 		}
 		/// <summary>
-		/// Get quota settings warning type. TP121990
+		/// Get quota settings warning type.
 		/// </summary>
 		/// <returns>% or MB</returns>
 		public int GetDiskQuotaWarngingType()
@@ -2098,7 +2096,7 @@ namespace SYDERAInterface
 			return SyncInfo.Instance.IniData.DiskQuotaWarningType;
 		}
 		/// <summary>
-		/// Set quota settings warning type. TP121990
+		/// Set quota settings warning type.
 		/// </summary>
 		/// <param name="quotaType"></param>
 		/// <returns></returns>
@@ -2119,7 +2117,7 @@ namespace SYDERAInterface
 			}
 		}
 		/// <summary>
-		/// Get quota settings size. TP121990
+		/// Get quota settings size.
 		/// </summary>
 		/// <returns></returns>
 		public int GetDiskQuotaMonitoringSize()
@@ -2127,7 +2125,7 @@ namespace SYDERAInterface
 			return SyncInfo.Instance.IniData.DiskQuotaMonitoringSize;
 		}
 /// <summary>
-/// Set quota settings size. TP121990
+/// Set quota settings size.
 /// </summary>
 /// <param name="quotaSize"></param>
 /// <returns></returns>
@@ -3070,7 +3068,7 @@ namespace SYDERAInterface
 		/// <summary>
 		/// Syncs the current state of the quota settings to the GUI's cache and writes the corresponding
 		/// ini value. If the network is in state partially synchonized create and share the new quota policies to
-		/// the joined peers. TP127846
+		/// the joined peers.
 		/// </summary>
 		/// <param name="oCurNetwork">The GUI's cache of that network</param>
 		/// <returns></returns>
@@ -3703,7 +3701,7 @@ namespace SYDERAInterface
 			}
 		}
 		/// <summary>
-		/// required to phase possible sleep periods out. the reason TP#114009 Anhang E
+		/// Set while a change (a wizard, a removal) has stopped syncing; no other change starts meanwhile.
 		/// </summary>
 		public bool SnMutexGuiSleepON
 		{
@@ -3717,7 +3715,7 @@ namespace SYDERAInterface
 			}
 		}
 		/// <summary>
-		/// indicator that the Outlook networks cache has been updated TP143598-1.13
+		/// indicator that the Outlook networks cache has been updated
 		/// </summary>
 		public bool CacheOLNetworksChanged
 		{
