@@ -115,15 +115,15 @@ internal sealed class FuzzyController {
     /// </summary>
     public void FuzzifyInputs(int first, int second, int third) {
         try {
-            _memberships[0] = LowMembership(first, _monitor.GetInfo().cg, _monitor.GetInfo().ch);
-            _memberships[1] = MediumMembership(first, _monitor.GetInfo().cg, _monitor.GetInfo().ch);
-            _memberships[2] = HighMembership(first, _monitor.GetInfo().cg, _monitor.GetInfo().ch);
-            _memberships[3] = LowMembership(second, _monitor.GetInfo().ck, _monitor.GetInfo().cl);
-            _memberships[4] = MediumMembership(second, _monitor.GetInfo().ck, _monitor.GetInfo().cl);
-            _memberships[5] = HighMembership(second, _monitor.GetInfo().ck, _monitor.GetInfo().cl);
-            _memberships[6] = LowMembership(third, _monitor.GetInfo().cc, _monitor.GetInfo().cd);
-            _memberships[7] = MediumMembership(third, _monitor.GetInfo().cc, _monitor.GetInfo().cd);
-            _memberships[8] = HighMembership(third, _monitor.GetInfo().cc, _monitor.GetInfo().cd);
+            _memberships[0] = LowMembership(first, _monitor.GetInfo().UploadMaxLower, _monitor.GetInfo().UploadMaxUpper);
+            _memberships[1] = MediumMembership(first, _monitor.GetInfo().UploadMaxLower, _monitor.GetInfo().UploadMaxUpper);
+            _memberships[2] = HighMembership(first, _monitor.GetInfo().UploadMaxLower, _monitor.GetInfo().UploadMaxUpper);
+            _memberships[3] = LowMembership(second, _monitor.GetInfo().DownloadMaxLower, _monitor.GetInfo().DownloadMaxUpper);
+            _memberships[4] = MediumMembership(second, _monitor.GetInfo().DownloadMaxLower, _monitor.GetInfo().DownloadMaxUpper);
+            _memberships[5] = HighMembership(second, _monitor.GetInfo().DownloadMaxLower, _monitor.GetInfo().DownloadMaxUpper);
+            _memberships[6] = LowMembership(third, _monitor.GetInfo().CpuHeadroomLower, _monitor.GetInfo().CpuHeadroomUpper);
+            _memberships[7] = MediumMembership(third, _monitor.GetInfo().CpuHeadroomLower, _monitor.GetInfo().CpuHeadroomUpper);
+            _memberships[8] = HighMembership(third, _monitor.GetInfo().CpuHeadroomLower, _monitor.GetInfo().CpuHeadroomUpper);
         } catch (Exception ex) {
             _logger.WriteEntry(StringResolver.LookupString(-1281763900) + ex.Message, false);
         }

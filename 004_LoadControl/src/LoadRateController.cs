@@ -53,9 +53,9 @@ internal sealed class LoadRateController {
 
         // The floor comes from the monitor: with a floor of 5 and step 10, a rate must exceed 16
         // to drop.
-        if (_primaryRate > _owner.Monitor.GetInfo().cf + step + 1)
+        if (_primaryRate > _owner.Monitor.GetInfo().UploadFloor + step + 1)
             _primaryRate -= step;
-        if (_secondaryRate > _owner.Monitor.GetInfo().cj + step + 1)
+        if (_secondaryRate > _owner.Monitor.GetInfo().DownloadFloor + step + 1)
             _secondaryRate -= step;
 
         _owner.ManualUploadValue = _primaryRate;

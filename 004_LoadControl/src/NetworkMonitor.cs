@@ -85,29 +85,29 @@ internal sealed class NetworkMonitor
     /// </summary>
     private bool isPCCPUEnable;
     /// <summary>
-    /// The is p ch NG enable
+    /// Whether the memory counter can be read
     /// </summary>
-    private bool isPCHNGEnable;
+    private bool isPCMemoryEnable;
     /// <summary>
-    /// The is ac tn vr enable
+    /// Whether the counter of all bytes sent and received can be read
     /// </summary>
-    private bool isACTNVREnable;
+    private bool isPCTotalByteEnable;
     /// <summary>
-    /// The is n ca it enable
+    /// Whether the adapter's bytes received counter can be read
     /// </summary>
-    private bool isNCAITEnable;
+    private bool isPCNwBytesReceivedEnable;
     /// <summary>
-    /// The is n oy bd enable
+    /// Whether the adapter's bytes sent counter can be read
     /// </summary>
-    private bool isNOYBDEnable;
+    private bool isPCNwBytesSentEnable;
     /// <summary>
-    /// The is nt st it enable
+    /// Whether the counter of all bytes received can be read
     /// </summary>
-    private bool isNTSTITEnable;
+    private bool isPCTotalByteReceivedEnable;
     /// <summary>
-    /// The is bt st it enable
+    /// Whether the counter of all bytes sent can be read
     /// </summary>
-    private bool isBTSTITEnable;
+    private bool isPCTotalByteSentEnable;
     /// <summary>
     /// The is queue length enable
     /// </summary>
@@ -264,11 +264,11 @@ internal sealed class NetworkMonitor
             _PCMemory.CategoryName = "Memory";
             _PCMemory.CounterName = "% Committed Bytes in Use";
             _PCMemory.NextValue();
-            isPCHNGEnable = true;
+            isPCMemoryEnable = true;
         }
         catch
         {
-            isPCHNGEnable = false;
+            isPCMemoryEnable = false;
         }
 
         //Network Interface\\Bytes Received/sec","_Total",
@@ -278,11 +278,11 @@ internal sealed class NetworkMonitor
             _PCTotalByteReceived.CounterName = "Bytes Received/sec";
             _PCTotalByteReceived.InstanceName = "_Total";
             _PCTotalByteReceived.NextValue();
-            isNTSTITEnable = true;
+            isPCTotalByteReceivedEnable = true;
         }
         catch
         {
-            isNTSTITEnable = false;
+            isPCTotalByteReceivedEnable = false;
         }
 
         //Network Interface\\Bytes Sent/sec","_Total"
@@ -292,11 +292,11 @@ internal sealed class NetworkMonitor
             _PCTotalByteSent.CounterName = "Bytes Sent/sec";
             _PCTotalByteSent.InstanceName = "_Total";
             _PCTotalByteSent.NextValue();
-            isBTSTITEnable = true;
+            isPCTotalByteSentEnable = true;
         }
         catch
         {
-            isBTSTITEnable = false;
+            isPCTotalByteSentEnable = false;
         }
 
         //Network Interface\\Bytes Total/sec","_Total"
@@ -306,11 +306,11 @@ internal sealed class NetworkMonitor
             _PCTotalByte.CounterName = "Bytes Total/sec";
             _PCTotalByte.InstanceName = "_Total";
             _PCTotalByte.NextValue();
-            isACTNVREnable = true;
+            isPCTotalByteEnable = true;
         }
         catch
         {
-            isACTNVREnable = false;
+            isPCTotalByteEnable = false;
         }
 
         return true;
@@ -426,8 +426,8 @@ internal sealed class NetworkMonitor
             if (isAvailable == false)
             {
                 lc.Log.WriteEntry("Detect NIC is not available in Performance Counter." + result, false);
-                isNCAITEnable = false;
-                isNOYBDEnable = false;
+                isPCNwBytesReceivedEnable = false;
+                isPCNwBytesSentEnable = false;
                 isQueueLengthEnable = false;
                 return nicType;
             }
@@ -467,11 +467,11 @@ internal sealed class NetworkMonitor
                 _PCNwBytesReceived.CategoryName = StringResolver.LookupString(-1281765021);
                 _PCNwBytesReceived.CounterName = StringResolver.LookupString(-1281765121);
                 _PCNwBytesReceived.NextValue();
-                isNCAITEnable = true;
+                isPCNwBytesReceivedEnable = true;
             }
             catch
             {
-                isNCAITEnable = false;
+                isPCNwBytesReceivedEnable = false;
             }
 
             //Check if the category is enable.
@@ -480,11 +480,11 @@ internal sealed class NetworkMonitor
                 _PCNwBytesSent.CategoryName = StringResolver.LookupString(-1281765021);
                 _PCNwBytesSent.CounterName = StringResolver.LookupString(-1281765376);
                 _PCNwBytesSent.NextValue();
-                isNOYBDEnable = true;
+                isPCNwBytesSentEnable = true;
             }
             catch
             {
-                isNOYBDEnable = false;
+                isPCNwBytesSentEnable = false;
             }
 
             //Check if the category is enable.
@@ -670,7 +670,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isPCHNGEnable)
+        if (!isPCMemoryEnable)
         {
             return (float)0;
         }
@@ -682,7 +682,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isPCHNGEnable = false;
+            isPCMemoryEnable = false;
             result = 0;
         }
         return result;
@@ -698,7 +698,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isNTSTITEnable)
+        if (!isPCTotalByteReceivedEnable)
         {
             return (float)0;
         }
@@ -711,7 +711,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isNTSTITEnable = false;
+            isPCTotalByteReceivedEnable = false;
             result = 0;
         }
         return result;
@@ -726,7 +726,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isBTSTITEnable)
+        if (!isPCTotalByteSentEnable)
         {
             return (float)0;
         }
@@ -739,7 +739,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isBTSTITEnable = false;
+            isPCTotalByteSentEnable = false;
             result = 0;
         }
         return result;
@@ -755,7 +755,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isACTNVREnable)
+        if (!isPCTotalByteEnable)
         {
             return (float)0;
         }
@@ -767,7 +767,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isACTNVREnable = false;
+            isPCTotalByteEnable = false;
             result = 0;
         }
         return result;
@@ -783,7 +783,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isNCAITEnable)
+        if (!isPCNwBytesReceivedEnable)
         {
             return (float)0;
         }
@@ -801,7 +801,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isNCAITEnable = false;
+            isPCNwBytesReceivedEnable = false;
             result = 0;
         }
         return result;
@@ -817,7 +817,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isNOYBDEnable)
+        if (!isPCNwBytesSentEnable)
         {
             return (float)0;
         }
@@ -833,7 +833,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isNOYBDEnable = false;
+            isPCNwBytesSentEnable = false;
             result = 0;
         }
         return result;
@@ -882,7 +882,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isNOYBDEnable)
+        if (!isPCNwBytesSentEnable)
         {
             return (float)0;
         }
@@ -898,7 +898,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isNOYBDEnable = false;
+            isPCNwBytesSentEnable = false;
             result = 0;
         }
         return result;
@@ -914,7 +914,7 @@ internal sealed class NetworkMonitor
         {
             return (float)0;
         }
-        if (!isNCAITEnable)
+        if (!isPCNwBytesReceivedEnable)
         {
             return (float)0;
         }
@@ -930,7 +930,7 @@ internal sealed class NetworkMonitor
         }
         catch
         {
-            isNCAITEnable = false;
+            isPCNwBytesReceivedEnable = false;
             result = 0;
         }
         return result;

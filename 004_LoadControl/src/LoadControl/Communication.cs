@@ -16,17 +16,17 @@ internal struct BandwidthSample
     internal int Reserved3;
     internal int UploadLimit;
 
-    // Bounds the fuzzy rules grade their inputs against (lower < upper): cg/ch the highest upload and ck/cl the
-    // highest download seen (kB/s), cc/cd the processor headroom (100 minus the load, in percent).
-    internal int cc;
-    internal int cd;
-    internal int cg;
-    internal int ch;
-    internal int ck;
-    internal int cl;
-    // Floors the manual upload (cf) and download (cj) rates are not lowered below.
-    internal int cf;
-    internal int cj;
+    // Bounds the fuzzy rules grade their inputs against (lower < upper): the highest upload and download seen
+    // (kB/s) and the processor headroom (100 minus the load, in percent).
+    internal int CpuHeadroomLower;
+    internal int CpuHeadroomUpper;
+    internal int UploadMaxLower;
+    internal int UploadMaxUpper;
+    internal int DownloadMaxLower;
+    internal int DownloadMaxUpper;
+    // Floors the manual upload and download rates are not lowered below.
+    internal int UploadFloor;
+    internal int DownloadFloor;
 
     /// <summary>
     /// A sample for an adapter of this type: the maxima are graded from the values LoadControl starts them at
@@ -35,22 +35,22 @@ internal struct BandwidthSample
     internal BandwidthSample(System.Net.NetworkInformation.NetworkInterfaceType type) : this()
     {
         Type = (int)type;
-        cc = 0;
-        cd = 100;
-        cg = LoadControl.LoadControl.uploadStartValue;
-        ck = LoadControl.LoadControl.downloadStartValue;
+        CpuHeadroomLower = 0;
+        CpuHeadroomUpper = 100;
+        UploadMaxLower = LoadControl.LoadControl.uploadStartValue;
+        DownloadMaxLower = LoadControl.LoadControl.downloadStartValue;
         if (type == System.Net.NetworkInformation.NetworkInterfaceType.Wireless80211)
         {
-            ch = 1000;
-            cl = 5000;
+            UploadMaxUpper = 1000;
+            DownloadMaxUpper = 5000;
         }
         else
         {
-            ch = 10000;
-            cl = 50000;
+            UploadMaxUpper = 10000;
+            DownloadMaxUpper = 50000;
         }
-        cf = 5;
-        cj = 5;
+        UploadFloor = 5;
+        DownloadFloor = 5;
     }
 }
 
