@@ -763,13 +763,13 @@ namespace P2PProcessor
                                 if (recipient != null)
                                     item.SubItems.Add(recipient.Device + " (" + recipient.Email + ")");
                                 else
-                                    item.SubItems.Add((this.ao.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
+                                    item.SubItems.Add((this.language.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
 
                                 Peer sender = GetPeer(PeerUniqueId);
                                 if (sender != null)
                                     item.SubItems.Add(sender.Device + " (" + sender.Email + ")");
                                 else
-                                    item.SubItems.Add((this.ao.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
+                                    item.SubItems.Add((this.language.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
 
                             }
                             else
@@ -779,14 +779,14 @@ namespace P2PProcessor
                                 if (sender != null)
                                     item.SubItems.Add(sender.Device + " (" + sender.Email + ")");
                                 else
-                                    item.SubItems.Add((this.ao.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
+                                    item.SubItems.Add((this.language.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
 
                                 if (activeTransfer.ActiveTransfer.PeerUniqueId > 0)
                                     recipient = GetPeer(activeTransfer.ActiveTransfer.PeerUniqueId);
                                 if (recipient != null)
                                     item.SubItems.Add(recipient.Device + " (" + recipient.Email + ")");
                                 else
-                                    item.SubItems.Add((this.ao.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
+                                    item.SubItems.Add((this.language.TransMsg(LanguageKeys.COMMON_UNKNOWN)));
 
                             }
                             item.SubItems.Add(activeTransfer.ActiveTransfer.ConnectionType.ToString());
@@ -817,7 +817,7 @@ namespace P2PProcessor
                             // with DisplayID -1.
                             if (activeTransfer.ActiveTransfer.Progress >= 10000)
                             {
-                                item.SubItems[4].Text = this.ao.TransMsg(LanguageKeys.COMMON_COMPLETED);
+                                item.SubItems[4].Text = this.language.TransMsg(LanguageKeys.COMMON_COMPLETED);
                                 item.SubItems[5].Text = String.Empty;
                                 item.SubItems[6].Text = String.Empty;
                                 item.SubItems[11].Text = DateTime.Now.ToString();
@@ -839,7 +839,7 @@ namespace P2PProcessor
                                     found = true;
                                     if (activeTransfer.ActiveTransfer.Finished || activeTransfer.ActiveTransfer.Progress >= 10000)
                                     {
-                                        item.SubItems[4].Text = this.ao.TransMsg(LanguageKeys.COMMON_COMPLETED);
+                                        item.SubItems[4].Text = this.language.TransMsg(LanguageKeys.COMMON_COMPLETED);
                                         item.SubItems[5].Text = String.Empty;
                                         item.SubItems[6].Text = String.Empty;
                                         item.SubItems[11].Text = DateTime.Now.ToString();

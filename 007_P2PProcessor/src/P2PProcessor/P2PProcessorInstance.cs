@@ -64,7 +64,7 @@ namespace P2PProcessor
                              int maxLogFileSize,
                              LogIO log)
         {
-            ao = lang;
+            language = lang;
             appLog = log;
 
             string engineType = System.Configuration.ConfigurationManager.AppSettings["P2PEngine"];
@@ -103,7 +103,7 @@ namespace P2PProcessor
         /// </summary>
         private volatile ActiveTransferCollection activeTransfers = null;
 
-        private LanguageIO ao;
+        private LanguageIO language;
         private P2P p2p;
     }
 }
