@@ -654,7 +654,7 @@ namespace BELLEBEX
         public void RemoveUser(SNNetworkPeer peer)
         {
             IP2PProcessor iP2PProcessor = SyncInfo.Instance.P2PProcessor;
-            // The team is fetched again on every call, so xu reflects the service's current state
+            // The team is fetched again on every call, so p2pTeam reflects the service's current state
             // rather than a cached one.
             p2pTeam = iP2PProcessor.GetTeam(teamID);
             if(p2pTeam != null)
