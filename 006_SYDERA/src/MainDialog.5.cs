@@ -666,8 +666,7 @@ namespace SYDERA
 						{
 							continue;
 						}
-						bool flag = true;
-						return flag;
+						return true;
 					}
 				}
 				finally
@@ -696,8 +695,7 @@ namespace SYDERA
 						{
 							continue;
 						}
-						bool flag1 = true;
-						return flag1;
+						return true;
 					}
 				}
 				finally

@@ -125,9 +125,7 @@ namespace BELLEBEX
       string result = string.Empty;
       try
       {
-        string tmpID = id;
-        FSConflictElement elem        = FindConflictById(tmpID);
-        FSConflictElement conflict    = elem;
+        FSConflictElement conflict = FindConflictById(id);
         if (conflict == null)
         {
           SyncInfo.Instance.InfoLog.Write("Cannot found conflict with ID[" + id + "]", false);
@@ -253,9 +251,7 @@ namespace BELLEBEX
     /// </summary>
     public void SolveConflict(string id)
     {
-      string tmp_id = id;
-      FSConflictElement elem        = FindConflictById(tmp_id);
-      FSConflictElement conflict    = elem;
+      FSConflictElement conflict = FindConflictById(id);
       if(conflict == null)
       {
         SyncInfo.Instance.InfoLog.Write("Cannot found conflict with ID[" + id + "]", false);
@@ -299,20 +295,16 @@ namespace BELLEBEX
     
     public void ConflictSolved(string id)
     {
-      string tmpID = id;
-      FSConflictElement elem        = FindConflictById(tmpID);
-      FSConflictElement conflict    = elem;
+      FSConflictElement conflict = FindConflictById(id);
       if(conflict != null)
       {
-        fConflictForUI.Remove(elem);
+        fConflictForUI.Remove(conflict);
       }
     }
 
     public void UserSolvedConflictUpdate(string id, int selected)
     {
-      string tmpID = id;
-      FSConflictElement elem        = FindConflictById(tmpID);
-      FSConflictElement conflict    = elem;
+      FSConflictElement conflict = FindConflictById(id);
       if(conflict == null)
       {
         SyncInfo.Instance.InfoLog.Write("Cannot found conflict with ID[" + id + "]", false);

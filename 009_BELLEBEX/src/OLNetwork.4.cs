@@ -653,10 +653,9 @@ namespace BELLEBEX
         /// <seealso cref="SNNetworkPeer"/>
         public void RemoveUser(SNNetworkPeer peer)
         {
-            IP2PProcessor iP2PProcessor = SyncInfo.Instance.P2PProcessor;
             // The team is fetched again on every call, so p2pTeam reflects the service's current state
             // rather than a cached one.
-            p2pTeam = iP2PProcessor.GetTeam(teamID);
+            p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(teamID);
             if(p2pTeam != null)
             {
                 // Nothing is done or logged when offline. The log line below is written only for a
@@ -699,8 +698,7 @@ namespace BELLEBEX
         /// </param>
         public void RemovePeer(SNNetworkPeer peer)
         {
-            IP2PProcessor iP2PProcessor = SyncInfo.Instance.P2PProcessor;
-            p2pTeam = iP2PProcessor.GetTeam(teamID);
+            p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(teamID);
             // A null peer and a missing team both end with the same log message.
             if (peer != null && p2pTeam != null)
             {
@@ -727,8 +725,7 @@ namespace BELLEBEX
         /// </summary>
         public void WriteNetworkAndPeerInfo(string path)
         {
-			IP2PProcessor iP2PProcessor = SyncInfo.Instance.P2PProcessor;
-            p2pTeam = iP2PProcessor.GetTeam(teamID);
+            p2pTeam = SyncInfo.Instance.P2PProcessor.GetTeam(teamID);
 			
             string customData = String.Empty;
             // Initialized networks take custom data from the team. Uninitialized ones take it from

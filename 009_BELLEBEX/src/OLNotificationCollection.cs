@@ -17,16 +17,7 @@ namespace BELLEBEX
         // operations with list
         public void Add(OLNotification no) // add element to the last position
         {
-            while (true)
-            {
-                IList iList = this.List;
-                object value = no;
-                int num;
-
-                num = iList.Add(value);
-
-                return;
-            }
+            this.List.Add(no);
         }
 
         /// <summary>
@@ -89,9 +80,7 @@ namespace BELLEBEX
         {
             get
             {
-                IList list = this.List;
-
-                return (OLNotification)list[index];
+                return (OLNotification)this.List[index];
             }
             set
             {

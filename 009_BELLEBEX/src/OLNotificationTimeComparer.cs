@@ -16,13 +16,8 @@ namespace BELLEBEX
         {
             // Orders notifications oldest first by FileCreated. Arguments that are not
             // OLNotification throw InvalidCastException.
-            OLNotification olNo1;
-            object obj = x;
-
-            olNo1 = (OLNotification)obj;
-            OLNotification olNo2;
-            object obj2 = y;
-            olNo2 = (OLNotification)obj2;
+            OLNotification olNo1 = (OLNotification)x;
+            OLNotification olNo2 = (OLNotification)y;
 
             DateTime T1 = olNo1.FileCreated;
             DateTime fileCreated = olNo2.FileCreated;
