@@ -55,7 +55,7 @@ namespace BELDADEX {
         disponible = Available,
         /// <summary>
         /// A running network: a file-sharing network is Sharing (FSNetwork), an Outlook network présent
-        /// (OLNetwork2-0). The main window's names of a running network are Sharing; the sync engine's (on
+        /// (OLNetwork.Core). The main window's names of a running network are Sharing; the sync engine's (on
         /// Outlook networks) présent.
         /// </summary>
         Online = Sharing,

@@ -7,7 +7,7 @@ namespace SYDERA
     using System.Windows.Forms;
 
     /// <summary>
-    /// Asks for the password of a password-protected Outlook store (WizardDialog.6): labelStoreValue shows the store's name,
+    /// Asks for the password of a password-protected Outlook store (WizardDialog.OutlookSetup): labelStoreValue shows the store's name,
     /// labelProfileValue its profile. After ShowDialog, canceled tells whether the user cancelled and password holds the entry.
     /// </summary>
     public class LoginPstDialog : Form

@@ -7,7 +7,7 @@ namespace SYDERA
     using System.Windows.Forms;
 
     /// <summary>
-    /// The options dialog of the main window (maindialog.6 mlMenuItemOptions): the user settings GUIInterface
+    /// The options dialog of the main window (MainDialog.MainMenu mlMenuItemOptions): the user settings GUIInterface
     /// reads and writes, one box each. OK stores them; start with the system is applied at once as well.
     /// </summary>
     public class Options : Form

@@ -7,7 +7,7 @@ namespace SYDERA
     using System.Windows.Forms;
 
     /// <summary>
-    /// Shows what each role may do in a network (MainDialog.7 munUserPermissions): the network's permission table
+    /// Shows what each role may do in a network (MainDialog.ListEvents munUserPermissions): the network's permission table
     /// from the right management, one row per role and one tick column per permission, with the user's own role
     /// named above it and its row selected. The table is read-only.
     /// </summary>

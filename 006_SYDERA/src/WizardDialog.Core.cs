@@ -7,8 +7,8 @@ using SYDERAInterface;
 namespace SYDERA
 {
     /// <summary>
-    /// The wizard's frame: the first commit holds its page builder (WizardDialog.2), its page handlers (.3 to .6,
-    /// WizardDialogSend) and its callers, not the form itself. Here: the page and task names, the values the pages
+    /// The wizard's frame; its page builder (WizardDialog.PageBuilder), its page handlers (the other WizardDialog files,
+    /// WizardDialogSend) and its callers are elsewhere. Here: the page and task names, the values the pages
     /// share, the form (header picture with the title drawn on it, step strip, page panel, buttons) and where it
     /// starts. The callers pick the task (dropboxOperationType) or the page (CurrentPage) before ShowDialog.
     /// </summary>

@@ -1,7 +1,7 @@
 namespace BELLEBEX
 {
     /// <summary>
-    /// The Outlook event names of the older notification processing (SyncEngine.5), the special
+    /// The Outlook event names of the older notification processing (SyncEngine.LegacyNotificationLoop), the special
     /// item lines it skips and the clone types it logs under.
     /// </summary>
     public static class constants

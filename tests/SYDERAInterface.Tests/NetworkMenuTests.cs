@@ -38,7 +38,7 @@ namespace SYDERAInterface.Tests
         static void FolderNetwork(string root)
         {
             GuiCacheNetwork network = Cached(GUIInterface.Instance, ListedNetwork(root));
-            // MainDialog.2.cs DoAdd and OnContextMenuClick, maindialog.6.cs network menu, MainDialog.7.cs right-click menu
+            // MainDialog.GuiInterface.cs DoAdd and OnContextMenuClick, MainDialog.MainMenu.cs network menu, MainDialog.ListEvents.cs right-click menu
             Assert.True(network.Type == NetworkType.OwnedNetwork && network.Status == NetworkStatus.Online);
             Assert.True(network.Status == NetworkStatus.Good && network.Status == NetworkStatus.OCSyncEnabled);
         }
@@ -51,7 +51,7 @@ namespace SYDERAInterface.Tests
             GUIInterface gui = GUIInterface.Instance;
             string id = ListedNetwork(root);
             gui.InviteUsersToFSNetwork(id, new ArrayList { "bob@example.org" }, new ArrayList { Role.User }, new ArrayList());
-            // the details list the invitation under its network, with the role chosen (MainDialog.4.cs SetPeers)
+            // the details list the invitation under its network, with the role chosen (MainDialog.Refresh.cs SetPeers)
             GuiCacheInvitation invitation = (GuiCacheInvitation)Assert.Single(gui.GetSentInvitations());
             Assert.Equal(id + " bob@example.org User", invitation.NetworkID + " " + invitation.InvitedEmail + " " + invitation.Role);
 
