@@ -2,7 +2,7 @@
 // served: a plain owner-drawn Control with the members the program calls. It draws a header of columns and rows of
 // cells (image, text, check box, a hosted control per cell), selects rows by mouse and arrow keys, scrolls with a
 // vertical scroll bar and sorts by a column. The enums, the change delegate and the embedded-control interface that
-// ship with the program (006_SYDERA/src/GlacialComponents) are built into this assembly beside it.
+// ship with the program (SYDERA/src/GlacialComponents) are built into this assembly beside it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -13,8 +13,8 @@ namespace SYDERA.Tests
     public partial class StartTests
     {
         static readonly string Folder = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
-        // The program as built: 006_SYDERA/bin/<configuration>/net48, beside this project's bin/<configuration>/net48.
-        internal static readonly string Exe = Path.GetFullPath(Path.Combine(Folder, "../../../../../006_SYDERA/bin", new DirectoryInfo(Folder).Parent.Name, "net48/SYDERA.exe"));
+        // The program as built: SYDERA/bin/<configuration>/net48, beside this project's bin/<configuration>/net48.
+        internal static readonly string Exe = Path.GetFullPath(Path.Combine(Folder, "../../../../../SYDERA/bin", new DirectoryInfo(Folder).Parent.Name, "net48/SYDERA.exe"));
 
         internal static void WaitFor(Func<bool> condition, int seconds)
         {
