@@ -23,6 +23,13 @@ internal sealed class LoadRateController {
     }
 
     /// <summary>
+    /// The settings table of the current interface; null when it has none or no interface is resolved.
+    /// </summary>
+    private Hashtable InterfaceSettings() {
+        return _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+    }
+
+    /// <summary>
     /// Ignored in automatic mode; each rate rises only if the step keeps it below the interface
     /// speed, e.g. speed 100, step 10, rate 95 stays 95.
     /// </summary>
@@ -39,7 +46,7 @@ internal sealed class LoadRateController {
         _owner.ManualDownloadValue = _secondaryRate;
         // The settings table may be missing for this interface; then the values are kept in memory
         // only and nothing is saved.
-        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = InterfaceSettings();
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764625)] = _primaryRate;
             settings[StringResolver.LookupString(-1281764851)] = _secondaryRate;
@@ -60,7 +67,7 @@ internal sealed class LoadRateController {
 
         _owner.ManualUploadValue = _primaryRate;
         _owner.ManualDownloadValue = _secondaryRate;
-        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = InterfaceSettings();
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764625)] = _primaryRate;
             settings[StringResolver.LookupString(-1281764851)] = _secondaryRate;
@@ -78,7 +85,7 @@ internal sealed class LoadRateController {
             _primaryRate = rate;
 
         _owner.ManualUploadValue = _primaryRate;
-        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = InterfaceSettings();
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764625)] = _primaryRate;
             _owner.SaveSettings();
@@ -93,7 +100,7 @@ internal sealed class LoadRateController {
             _secondaryRate = rate;
 
         _owner.ManualDownloadValue = _secondaryRate;
-        Hashtable settings = _owner.InterfaceName == null ? null : (Hashtable)_owner.UsedNetworkInterfaces[_owner.InterfaceName];
+        Hashtable settings = InterfaceSettings();
         if (settings != null) {
             settings[StringResolver.LookupString(-1281764851)] = _secondaryRate;
             _owner.SaveSettings();
