@@ -540,12 +540,16 @@ namespace BELLEBEX
                                 }
 
                                 this.PauseSyncProcess();
+                                try
+                                {
+                                    newFSNetwork = new FSNetwork(invitation);
 
-                                newFSNetwork = new FSNetwork(invitation);
-
-                                checkOLNetworkMsgs = addNetwork(newFSNetwork, true);
-
-                                this.ContinueSyncProcess();
+                                    checkOLNetworkMsgs = addNetwork(newFSNetwork, true);
+                                }
+                                finally
+                                {
+                                    this.ContinueSyncProcess();
+                                }
 
                                 networkName = newFSNetwork.NetworkName;
                                 networkId = newFSNetwork.NetworkID;
@@ -583,11 +587,15 @@ namespace BELLEBEX
                                 }
 
                                 this.PauseSyncProcess();
-
-                                newOLNetwork = new OLNetwork(invitation);
-                                checkOLNetworkMsgs = addNetwork(newOLNetwork, true);
-
-                                this.ContinueSyncProcess();
+                                try
+                                {
+                                    newOLNetwork = new OLNetwork(invitation);
+                                    checkOLNetworkMsgs = addNetwork(newOLNetwork, true);
+                                }
+                                finally
+                                {
+                                    this.ContinueSyncProcess();
+                                }
 
                                 string netDateTime = BELVITOR.FileIO.GetFileLastModified(newOLNetwork.PrivateNetworkFile);
                                 if (netDateTime.CompareTo(privateFilesLastModified) >= 1 || privateFilesLastModified == string.Empty)
