@@ -314,6 +314,9 @@ namespace BELVITOR
             {
                 wrtHlp_WriteError(logName + " ############################# Start Buffered log #############################", logNameForError, false);
                 object syncRoot = logBuffer.SyncRoot;
+                // lock(this) is taken before the buffer's lock, in the order WriteClone takes them,
+                // so the two cannot wait on each other.
+                System.Threading.Monitor.Enter(this);
                 System.Threading.Monitor.Enter(syncRoot);
                 try
                 {
@@ -325,6 +328,7 @@ namespace BELVITOR
                 finally
                 {
                     System.Threading.Monitor.Exit(syncRoot);
+                    System.Threading.Monitor.Exit(this);
                 }
 
                 wrtHlp_WriteError(logName + " ############################## End Buffered log ##############################", logNameForError, false);
