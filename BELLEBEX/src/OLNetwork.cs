@@ -398,11 +398,11 @@ namespace BELLEBEX
                 foreach (OLFolder objFolder in objFolders)
                 {
                     // Cancellation is checked between folders, so a cancel leaves the folders
-                    // already imported in place.
+                    // already imported in place; the import is not marked done.
                     if (wf != null && wf.AbortedByUser)
                     {
                         SyncInfo.Instance.AbortedByUser = true;
-                        break;
+                        throw new UserAbortException("Sync process cancelled by user.");
                     }
 
                     if (wf != null)
