@@ -202,8 +202,8 @@ namespace BELVITOR
 			compress2( cBuffer, out compressedSize, unCompBuffer, uncompressedSize, compression_level );
 
 			// The output is the uncompressed byte count, then the separator, then the compressed
-			// bytes read back as UTF-16 text.
-			return uncompressedSize.ToString() + ResourceStrings.GetString( -595228226 ) + ce.GetString( cBuffer, 0, (int)compressedSize );			
+			// bytes in Base64.
+			return uncompressedSize.ToString() + ResourceStrings.GetString( -595228226 ) + Convert.ToBase64String( cBuffer, 0, (int)compressedSize );			
 		}
 
 		public static string UncompressString(string str)
@@ -220,14 +220,13 @@ namespace BELVITOR
 			// The text after the separator starts one character past its position.
 			str = str.Substring(sep_pos + 1);
 			UnicodeEncoding uce = new UnicodeEncoding();
-			Int64 byteCount = uce.GetByteCount( str );
+			byte[] cBuffer = Convert.FromBase64String( str );
+			Int64 byteCount = cBuffer.Length;
 			// The length prefix sizes the output buffer. The prefix must parse as an integer, or
 			// Parse throws.
 			Int64 dBufferLen = Int64.Parse( tmpString );
-			byte[] cBuffer = new byte[byteCount];
 			byte[] unCBuffer = new byte[dBufferLen];
 
-			uce.GetBytes( str, 0, str.Length, cBuffer, 0 );
 			// uncompress replaces dBufferLen with the number of bytes actually produced.
 			uncompress( unCBuffer, out dBufferLen, cBuffer, byteCount );
 
