@@ -3,7 +3,7 @@ namespace BELLEBEX
     /// <summary>
     /// The SQL and log texts DatabaseIO uses. Where DatabaseIO puts a value into a statement, the
     /// statement is split around a quoted literal: the text before it ends with an opening quote and
-    /// the text after it starts with the closing one.
+    /// the text after it starts with the closing one; s3 takes its value as the parameter @ID.
     /// SyncronizerData.sqlite holds the tables UserMessages (server notices, created here),
     /// UpdateMessages (update notices shown, created here) and Files (synchronized files; nothing
     /// in the repo writes or creates it, so the statistics read 0); SNData.db holds the table
@@ -21,7 +21,7 @@ namespace BELLEBEX
         public const string s1 = "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = 'UserMessages'";
         // columns 0..11 as GetActualUserMessages reads them
         public const string s2 = "SELECT RowID, ID, StartTime, EndTime, Duration, Message, Type, Style, Shown, Buttons, Inients, Schedule FROM UserMessages WHERE Displayed = 0";
-        public const string s3 = "UPDATE UserMessages SET Displayed = 1 WHERE ID = '";
+        public const string s3 = "UPDATE UserMessages SET Displayed = 1 WHERE ID = @ID";
         public const string s4 = "'";
         public const string s5 = "ERROR DatabaseIO: ";
         public const string s6 = "StoreUserMessage: creating the database ";

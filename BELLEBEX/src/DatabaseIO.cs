@@ -225,7 +225,8 @@ namespace BELLEBEX
                                 // updated as soon as the message is queued, so the same row is not
                                 // returned again by later calls.
                                 SQLiteCommand updatecommand = new SQLiteCommand(conn);
-                                updatecommand.CommandText = DBRequestStrings.s3 + reader[1].ToString() + DBRequestStrings.s4;
+                                updatecommand.CommandText = DBRequestStrings.s3;
+                                updatecommand.Parameters.AddWithValue("@ID", reader[1].ToString());
                                 updatecommand.ExecuteNonQuery();
                             }
                         }

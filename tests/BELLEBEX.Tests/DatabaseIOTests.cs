@@ -47,13 +47,14 @@ namespace BELLEBEX.Tests
             DatabaseIO.StoreUserMessage(Message("1", now.AddHours(-1), now.AddHours(1), "draft", "0"));
             DatabaseIO.StoreUserMessage(Message("1", now.AddHours(-1), now.AddHours(1), "Don't miss the update", "0"));
             DatabaseIO.StoreUserMessage(Message("2", now.AddHours(-3), now.AddHours(-2), "expired", "0"));
-            DatabaseIO.StoreUserMessage(Message("3", now.AddHours(-1), now.AddHours(1), "scheduled, due", "60"));
+            // An ID with a quote is stored escaped and marked shown by parameter.
+            DatabaseIO.StoreUserMessage(Message("3'a", now.AddHours(-1), now.AddHours(1), "scheduled, due", "60"));
             DatabaseIO.StoreUserMessage(Message("4", now.AddHours(-1), now.AddHours(1), "scheduled, later", "60"));
             // A schedule is a UTC time; the notice is due its duration (minutes) after it.
             using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + database))
             {
                 connection.Open();
-                foreach (KeyValuePair<string, DateTime> schedule in new Dictionary<string, DateTime> { { "3", DateTime.UtcNow.AddHours(-2) }, { "4", DateTime.UtcNow } })
+                foreach (KeyValuePair<string, DateTime> schedule in new Dictionary<string, DateTime> { { "3'a", DateTime.UtcNow.AddHours(-2) }, { "4", DateTime.UtcNow } })
                 {
                     SQLiteCommand command = new SQLiteCommand("UPDATE UserMessages SET Schedule = @schedule WHERE ID = @id", connection);
                     command.Parameters.AddWithValue("@schedule", schedule.Value.ToString("yyyy-MM-dd HH:mm:ss"));
