@@ -44,8 +44,9 @@ namespace BELLEBEX
 				// Every message in this list is either deleted or handed on to
 				// ExpandInitIntegratedStore. Messages that are deleted are those that fail to
 				// parse, name an unknown network, come from a peer that is not allowed, or target
-				// a network that already has initial data. Messages handed on to
-				// ExpandInitIntegratedStore are not deleted here.
+				// a network that already has initial data (after its folders are added). Messages
+				// handed on to ExpandInitIntegratedStore for a network without it are not deleted
+				// here.
 				foreach (P2PProcessor.SyncMessage message in syncMessages)
 				{
 					// Load the xml (Expected xml file structure) :
@@ -121,9 +122,10 @@ namespace BELLEBEX
 						************************************************************************/
 						if (validSynMessage &&  net.InitialData != null)
 						{
-							// The network already has initial data, so nothing more is done than
-							// deleting the message.
+							// The network already has initial data: the folders the message
+							// announces are added, then the message is deleted.
 							log.WriteTrace("Invited to a network (ExpandIntegratedNetwork) "  + net.NetworkName + " cachedInititalData ", false);
+							ExpandInitIntegratedStore(strNetworkID, folderIDs, folderPaths);
 							
 							// We're done with the message, we ready it and delete it	
 							p2pProcessor.DeleteSyncMessage(message);
