@@ -507,12 +507,11 @@ namespace BELLEBEX
                 {
                     logIO.WriteTrace(Descriptions.CheckForReferenzes1 + olNetwork.NetworkName, false);
 
-                    // These lists are reused per network and cleared here. conflictExists is also
-                    // reset, so after the loop it only reflects the last network processed.
+                    // These lists are reused per network and cleared here. conflictExists is not
+                    // reset, so a conflict repointed in any network runs the final CheckConflicts.
                     requests.Clear();
                     reqCacheEntries.Clear();
                     localfileCache.Clear();
-                    conflictExists = false;
 
                     Hashtable hashtable = (Hashtable)this.ownResponses[olNetwork.NetworkID];
 
