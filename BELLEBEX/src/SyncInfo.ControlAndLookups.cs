@@ -38,14 +38,18 @@ namespace BELLEBEX
 			{
 				// While a full rescan is running, the network is only queued and stays in the list
 				// until RescanAllOLNetworks applies the queue. The method still returns true, so
-				// callers must not assume it is already gone.
-				if (this.rescanInProgress == true)
+				// callers must not assume it is already gone. The queue is used under the list's
+				// lock, as RescanAllOLNetworks applies it.
+				lock (this.olNetworks.SyncRoot)
 				{
-					if (this.networksToRemove == null)
-						this.networksToRemove = new ArrayList();
-					this.networksToRemove.Add(network);
-					this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Marked network for deletion after scan or sync", false);
-					return true;
+					if (this.rescanInProgress == true)
+					{
+						if (this.networksToRemove == null)
+							this.networksToRemove = new ArrayList();
+						this.networksToRemove.Add(network);
+						this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Marked network for deletion after scan or sync", false);
+						return true;
+					}
 				}
 
 				this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Removing network """+network.NetworkName, false);
@@ -157,24 +161,26 @@ namespace BELLEBEX
 
 			// Queued removals are applied only after the enumeration has finished. The view is
 			// refreshed once for the whole batch and the queue is cleared, so a network is never
-			// removed twice.
-			if (this.networksToRemove != null && this.networksToRemove.Count > 0)
+			// removed twice. The list's lock is held until the flag is reset, so a removal
+			// arriving meanwhile waits and is then applied directly.
+			lock (this.olNetworks.SyncRoot)
 			{
-				foreach (OLNetwork olNetwork in this.networksToRemove)
+				if (this.networksToRemove != null && this.networksToRemove.Count > 0)
 				{
-					this.log.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Deleting network """+olNetwork.NetworkName, false);
-					lock (this.olNetworks.SyncRoot)
-						this.olNetworks.Remove(olNetwork);						
+					foreach (OLNetwork olNetwork in this.networksToRemove)
+					{
+						this.log.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Deleting network """+olNetwork.NetworkName, false);
+						lock (this.olNetworks.SyncRoot)
+							this.olNetworks.Remove(olNetwork);						
+					}
+
+					this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Refreshing guiCache", false);
+					this.guiCache.Refresh(true, false);
+					this.networksToRemove.Clear();
 				}
 
-				this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Refreshing guiCache", false);
-				this.guiCache.Refresh(true, false);
-				this.networksToRemove.Clear();
+				this.rescanInProgress = false;
 			}
-
-			// Reset last, so that a removal arriving while the queue is being processed is still
-			// deferred rather than applied directly.
-			this.rescanInProgress = false;
 
 			#endregion
 		}
