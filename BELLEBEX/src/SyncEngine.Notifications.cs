@@ -274,17 +274,21 @@ namespace BELLEBEX
             FileSystemWatcher watch = new FileSystemWatcher();
             watch.Path = syncInfo.IniData.NotificationPath;
             watch.NotifyFilter = NotifyFilters.FileName;
-            // FileSystemWatcher raises events on a thread-pool thread, so these counter updates
-            // and label writes run off the UI thread.
+            // FileSystemWatcher raises events on a thread-pool thread, so the counters are raised
+            // atomically and the labels are written on the form's own thread.
             watch.Created += new FileSystemEventHandler((sender, e) =>
             {
                 this.DateTimeNotifications = DateTime.Now;
-                this.CountOfNotifications++;
-                LastCountOfNotifications++;
-                if (miniMonitorForm != null)
+                Interlocked.Increment(ref this.CountOfNotifications);
+                Interlocked.Increment(ref LastCountOfNotifications);
+                MiniMonitor monitor = miniMonitorForm;
+                if (monitor != null && monitor.IsHandleCreated)
                 {
-                    miniMonitorForm.lblAlle.Text = CountOfNotifications.ToString();
-                    miniMonitorForm.lblLast.Text = LastCountOfNotifications.ToString();
+                    monitor.BeginInvoke((MethodInvoker)delegate
+                    {
+                        monitor.lblAlle.Text = CountOfNotifications.ToString();
+                        monitor.lblLast.Text = LastCountOfNotifications.ToString();
+                    });
                 }
             });
             watch.EnableRaisingEvents = true;
