@@ -102,9 +102,10 @@ namespace BELDADEX
 
 				for (int x = 0; x <= BytesToSend.Length - 1; x++)
 				{
-					// The byte value travels in lParam and the other arguments repeat unchanged
-					// for every message.
-					PostMessageA(m_hWnd, m_wMsg, m_wParam, (int)BytesToSend[x]);
+					// The byte value travels in lParam's low 8 bits, with bit 8 set so that a zero
+					// byte is not taken for the end; the other arguments repeat unchanged for
+					// every message.
+					PostMessageA(m_hWnd, m_wMsg, m_wParam, (int)BytesToSend[x] | 0x100);
 				}
 				PostMessageA(m_hWnd, m_wMsg, m_wParam, 0);
 			});
