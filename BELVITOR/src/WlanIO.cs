@@ -188,8 +188,8 @@ namespace BELVITOR
 			/// <summary>
 			/// An array of bytes that contains the 802.11 MAC address of the association.
 			/// </summary>
-			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 6)]
-			public string dot11Bssid;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
+			public byte[] dot11Bssid;
 
 			/// <summary>
 			/// A DOT11_PHY_TYPE enumeration value that indicates the PHY (physical layer) type of the association.
