@@ -256,9 +256,9 @@ namespace BELLEBEX
 						if ( olProcessor.AddRecordIDToTable(e.EntryId, e.RecordId, e.FolderId, e.NetworkId, false) ==false) 
 						{
 							logIO.Write("error generating local item identifier: "+e.EntryId+".",true);
-							// A failed id table write returns true, so the notice is not logged as
-							// unsynced and no clone is written.
-							ok=true;
+							// A failed id table write returns false, so the notice is logged as
+							// unsynced and cloned.
+							ok=false;
 						}
 						else
 						{
