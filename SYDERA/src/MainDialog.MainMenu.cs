@@ -769,9 +769,8 @@ namespace SYDERA
 
 	private void mlMenuItemListMembers_Click(object sender, System.EventArgs e)
 	{
-	    // lvNetworks is passed for both views, while the worker picks the cache from currentProgram. In the online
-	    // view, the id is therefore taken from the lvNetworks selection.
-	    mlMenuItemListMembersWorker(lvNetworks);
+	    // The visible view's list is passed, as the worker picks the cache from currentProgram.
+	    mlMenuItemListMembersWorker(currentProgram == ProgramState.networks ? lvNetworks : lvFiles);
 	}
 
 	private void mlMenuItemListMembersWorker(GlacialList pListViews)
