@@ -74,7 +74,7 @@ namespace P2PProcessor
 		}
 	}
 
-	public class ActiveTransferWrapper
+	public class ActiveTransferWrapper : IComparable
 	{
 		private SyncP2P.ActiveTransfer m_ActiveTransfer;
 		private long m_ID;
@@ -106,6 +106,14 @@ namespace P2PProcessor
 			{
 				m_ID = value;
 			}
+		}
+
+		/// <summary>
+		/// Wrappers are ordered by their display number.
+		/// </summary>
+		public int CompareTo(object obj)
+		{
+			return m_ID.CompareTo(((ActiveTransferWrapper)obj).m_ID);
 		}
 	}
 }
