@@ -170,8 +170,7 @@ namespace BELLEBEX
 					foreach (OLNetwork olNetwork in this.networksToRemove)
 					{
 						this.log.WriteTrace(@"SyncInfo.RescanAllOLNetworks(): Deleting network """+olNetwork.NetworkName, false);
-						lock (this.olNetworks.SyncRoot)
-							this.olNetworks.Remove(olNetwork);						
+						this.olNetworks.Remove(olNetwork);
 					}
 
 					this.log.WriteTrace(@"SyncInfo.RemoveOLNetworkFromList(): Refreshing guiCache", false);
