@@ -126,7 +126,7 @@ namespace BELLEBEX
                                         // converted to local time. For example, "2000-01-01 08:00"
                                         // stored with a +02:00 local offset becomes 10:00 local.
                                         // That local value is what the duration is added to.
-                                        DateTime systemTime = DateTime.Parse(schedule);
+                                        DateTime systemTime = DateTime.Parse(schedule.Replace("day:", string.Empty));
                                         systemTime = new DateTime(systemTime.Ticks, DateTimeKind.Utc);
                                         scheduletime = systemTime.ToLocalTime();
 
@@ -177,7 +177,7 @@ namespace BELLEBEX
                                         // This follows the same UTC-to-local handling as the
                                         // exact-date branch, so both kinds of range treat the
                                         // schedule the same way.
-                                        DateTime systemTime = DateTime.Parse(schedule);
+                                        DateTime systemTime = DateTime.Parse(schedule.Replace("day:", string.Empty));
                                         systemTime = new DateTime(systemTime.Ticks, DateTimeKind.Utc);
                                         scheduletime = systemTime.ToLocalTime();
 

@@ -50,21 +50,22 @@ namespace BELLEBEX.Tests
             // An ID with a quote is stored escaped and marked shown by parameter.
             DatabaseIO.StoreUserMessage(Message("3'a", now.AddHours(-1), now.AddHours(1), "scheduled, due", "60"));
             DatabaseIO.StoreUserMessage(Message("4", now.AddHours(-1), now.AddHours(1), "scheduled, later", "60"));
-            // A schedule is a UTC time; the notice is due its duration (minutes) after it.
+            DatabaseIO.StoreUserMessage(Message("5", now.AddHours(-1), now.AddHours(1), "scheduled by day, due", "60"));
+            // A schedule is a UTC time, with or without the day prefix; the notice is due its duration (minutes) after it.
             using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + database))
             {
                 connection.Open();
-                foreach (KeyValuePair<string, DateTime> schedule in new Dictionary<string, DateTime> { { "3'a", DateTime.UtcNow.AddHours(-2) }, { "4", DateTime.UtcNow } })
+                foreach (KeyValuePair<string, DateTime> schedule in new Dictionary<string, DateTime> { { "3'a", DateTime.UtcNow.AddHours(-2) }, { "4", DateTime.UtcNow }, { "5", DateTime.UtcNow.AddHours(-2) } })
                 {
                     SQLiteCommand command = new SQLiteCommand("UPDATE UserMessages SET Schedule = @schedule WHERE ID = @id", connection);
-                    command.Parameters.AddWithValue("@schedule", schedule.Value.ToString("yyyy-MM-dd HH:mm:ss"));
+                    command.Parameters.AddWithValue("@schedule", (schedule.Key == "5" ? "day:" : "") + schedule.Value.ToString("yyyy-MM-dd HH:mm:ss"));
                     command.Parameters.AddWithValue("@id", schedule.Key);
                     Assert.Equal(1, command.ExecuteNonQuery());
                 }
             }
 
             List<UserNotification> due = DatabaseIO.GetActualUserMessages();
-            Assert.Equal(new[] { "Don't miss the update", "scheduled, due" }, due.Select(n => n.Message).OrderBy(m => m).ToArray());
+            Assert.Equal(new[] { "Don't miss the update", "scheduled by day, due", "scheduled, due" }, due.Select(n => n.Message).OrderBy(m => m).ToArray());
             UserNotification notice = due.First(n => n.CustomParameter1 == "1");
             Assert.Equal(UserNotification.MessageType.Database, notice.MsgType);
             Assert.Equal("1;OK;info;plain;0;", notice.CustomParameter2);
