@@ -453,17 +453,22 @@ namespace BELLEBEX
             {
                 if (conn != null)
                 {
-                    //Build a command to execute a vacuum
-                    command = new SQLiteCommand();
-                    command.Connection = conn;
-                    command.CommandText = DBRequestStrings.s32;
-                    // Open the connection if it is not already open
-                    if (conn.State != ConnectionState.Open) conn.Open();
-                    command.ExecuteNonQuery();
-                    // dispose the command
-                    command.Dispose();
-                    if (conn != null)
-                        conn.Close();
+                    // A database that cannot be opened or vacuumed is logged like the reading above.
+                    try
+                    {
+                        //Build a command to execute a vacuum
+                        command = new SQLiteCommand();
+                        command.Connection = conn;
+                        command.CommandText = DBRequestStrings.s32;
+                        // Open the connection if it is not already open
+                        if (conn.State != ConnectionState.Open) conn.Open();
+                        command.ExecuteNonQuery();
+                        // dispose the command
+                        command.Dispose();
+                        if (conn != null)
+                            conn.Close();
+                    }
+                    catch (Exception e) { SyncInfo.Instance.InfoLog.Write(DBRequestStrings.s31 + e.ToString(), true); }
                 }
             }
             }

@@ -74,6 +74,14 @@ namespace BELLEBEX.Tests
         }
 
         [Fact]
+        public void TheStructureOfAFileThatIsNoDatabaseIsEmpty()
+        {
+            string file = Path.Combine(Directory.GetParent(fixture.Info.DataPath).FullName, "broken.sqlite");
+            File.WriteAllText(file, "this is not a database, but long enough to be read as its header page");
+            Assert.Equal(string.Empty, DatabaseIO.BuildDBStructure(file));
+        }
+
+        [Fact]
         public void TheServerWrittenToTheEnginesDatabaseIsReadBack()
         {
             // SyncInfo's start rebuilds the database in the config folder; GUIInterface names it there.
