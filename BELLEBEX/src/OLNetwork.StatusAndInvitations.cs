@@ -532,7 +532,8 @@ namespace BELLEBEX
         /// </summary>  
         public void CheckInvitations()
         {
-            if (pendingInvites == null)
+            // Before the team's peers are read, the peer list is null and nothing can be matched.
+            if (pendingInvites == null || peerList == null)
                 return;
 
             bool update = false;
