@@ -1125,6 +1125,8 @@ namespace BELLEBEX
 				enableControls(false);
 			}
 			catch {
+				// Text that is no XML, or a file that cannot be saved, leaves the busy state too.
+				enableControls(false);
 			}
 		}
 		#endregion
