@@ -337,7 +337,7 @@ namespace BELLEBEX
 				// Some invitations where received for teams that looked like "Team_<number>" with a random number suffix
 				// => Let's not add invitations for such teams
 				int i = invitation.TeamName.IndexOf("Team_");
-				if ((i > 0) && (invitation.TeamName.Substring(0, i + 1) == "Team_") && ((invitation.TeamName[i + 1] >= '0') && (invitation.TeamName[i + 1] <= '9')))
+				if ((i == 0) && (invitation.TeamName.Length > i + 5) && ((invitation.TeamName[i + 5] >= '0') && (invitation.TeamName[i + 5] <= '9')))
 				{
 					unappliedInvitations.Add(invitation);
 					continue;

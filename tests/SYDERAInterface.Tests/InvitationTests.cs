@@ -19,11 +19,13 @@ namespace SYDERAInterface.Tests
             Program.Run<InvitationTests>(nameof(Join), Path.Combine(root, "b"));
         }
 
-        static void Invite(string root)
+        static void Invite(string root) { InviteTo("Docs", root); }
+
+        static void InviteTo(string name, string root)
         {
             GUIInterface gui = GUIInterfaceTests.SignUp("Alice", "alice@example.org");
-            string folder = Directory.CreateDirectory(Path.Combine(root, "Docs")).FullName;
-            string id = gui.CreateFSNetwork("Docs", false, true, folder, 0, 0, 10, QuotaSizeLimitExceededAction.WarningOnly);
+            string folder = Directory.CreateDirectory(Path.Combine(root, name)).FullName;
+            string id = gui.CreateFSNetwork(name, false, true, folder, 0, 0, 10, QuotaSizeLimitExceededAction.WarningOnly);
             GUIInterfaceTests.WaitFor(() => gui.RightManagement.GetOwnPeerRole(id) != Role.Unknown, 30);
             // the creator on a trial (ManagerLimit) may invite
             Assert.True(gui.RightManagement.InviteAllowed(id));
@@ -32,15 +34,37 @@ namespace SYDERAInterface.Tests
         }
 
         /// <summary>Bob reads the invitation Invite wrote for him; the id of the network it lists.</summary>
-        static string Received(GUIInterface gui, string root)
+        static string Received(GUIInterface gui, string root, string name = "Docs")
         {
             string sni = Directory.GetFiles(Path.Combine(root, "..", "appdata", "SYDERA", "Config", "Invitations", "bob@example.org"))[0];
-            File.Copy(sni, Path.Combine(gui.GetNotificationsPath(), "Docs.sni"));
+            File.Copy(sni, Path.Combine(gui.GetNotificationsPath(), name + ".sni"));
             gui.InvitationFileClicked();
             // the invitation is listed
             string id = null;
-            GUIInterfaceTests.WaitFor(() => (id = gui.GetNetworkIDFromName("Docs")) != string.Empty, 60);
+            GUIInterfaceTests.WaitFor(() => (id = gui.GetNetworkIDFromName(name)) != string.Empty, 60);
             return id;
+        }
+
+        [Fact]
+        public void AnInvitationToANumberedTeamIsDroppedAtTheNextStart()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "gui-tests-" + System.Guid.NewGuid().ToString("N"));
+            Program.Run<InvitationTests>(nameof(InviteNumbered), root);
+            Program.Run<InvitationTests>(nameof(ReceiveNumbered), Path.Combine(root, "b"));
+            Program.Run<InvitationTests>(nameof(StartAgain), Path.Combine(root, "b"));
+        }
+
+        static void InviteNumbered(string root) { InviteTo("Team_5", root); }
+
+        static void ReceiveNumbered(string root) { Received(GUIInterfaceTests.SignUp("Bob", "bob@example.org"), root, "Team_5"); }
+
+        static void StartAgain(string root)
+        {
+            // teams named Team_<digits> are left out of the networks read at the start, and their invitations deleted
+            GUIInterface gui = GUIInterface.Instance;
+            GUIInterfaceTests.WaitFor(() => gui.IsP2PStarted, 60);
+            GUIInterfaceTests.WaitFor(() => BELLEBEX.SyncInfo.Instance.P2PProcessor.GetReceivedInvitations().Count == 0, 60);
+            Assert.Equal(string.Empty, gui.GetNetworkIDFromName("Team_5"));
         }
 
         static void Join(string root)
