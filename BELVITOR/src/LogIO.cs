@@ -115,12 +115,12 @@ namespace BELVITOR
                     break;
             }
 
-            // With level NONE, logFileSize is 0, so wrtHlp_WriteError rolls the file over on every
-            // write. The clone retention of 0 days also makes CheckFilesForRemoving delete every
+            // With level NONE, the log file keeps its size limit, as lines that Write logs still
+            // go to it. The clone retention of 0 days makes CheckFilesForRemoving delete every
             // file older than one full day.
             if (curLogLevel == LOGLEVELS.NONE)
             {
-                logFileSize = 0;
+                logFileSize = (int)logfileSize * 1024000;
                 maxCloneFileDaysArch = 0;
                 overAllLogSize = 0;
             }
