@@ -44,9 +44,8 @@ namespace BELLEBEX
         {
             while (true)
             {
-                // The default sort needs the elements to implement IComparable. The comparer
-                // overloads avoid that.
-                this.InnerList.Sort();
+                // The implicit order is by creation time, as the collection is typed for it.
+                this.InnerList.Sort(new OLNotificationTimeComparer());
 
                 return;
             }
