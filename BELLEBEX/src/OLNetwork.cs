@@ -28,6 +28,7 @@ namespace BELLEBEX
             if (folderInitialData == null || !folderInitialData.ContainsKey(dataFileID))
             {
                 SyncInfo.Instance.InfoLog.Write("ImportAddedFolders(): FolderInitialData is null", true);
+                this.isProcessing = false;
                 return false;
             }
             FolderInitialData fid = (FolderInitialData)folderInitialData[dataFileID];
