@@ -115,20 +115,20 @@ namespace BELVITOR
                     break;
             }
 
-            // With level NONE, the log file keeps its size limit, as lines that Write logs still
-            // go to it. The clone retention of 0 days makes CheckFilesForRemoving delete every
-            // file older than one full day.
+            // The sizes are scaled by 1024000 bytes per unit, not 1048576. The int cast wraps
+            // above about 2097 units, and the caps above (100 and 200) stay below that limit.
+            // The log file keeps its size limit at every level, as lines that Write logs still go
+            // to it.
+            logFileSize = (int)logfileSize * 1024000;
+            // With level NONE, the clone retention of 0 days makes CheckFilesForRemoving delete
+            // every file older than one full day.
             if (curLogLevel == LOGLEVELS.NONE)
             {
-                logFileSize = (int)logfileSize * 1024000;
                 maxCloneFileDaysArch = 0;
                 overAllLogSize = 0;
             }
             else
             {
-                // The sizes are scaled by 1024000 bytes per unit, not 1048576. The int cast wraps
-                // above about 2097 units, and the caps above (100 and 200) stay below that limit.
-                logFileSize = (int)logfileSize * 1024000;
                 maxCloneFileDaysArch = cloneFileDaysArch;
                 overAllLogSize = (int)overAll * 1024000;
             }
