@@ -427,7 +427,7 @@ namespace SYDERA
       // Generic send content for fs and online
       MenuItem sendContent = new MenuItem();
       sendContent.Click += new EventHandler( ( object sender, EventArgs e ) => {
-        mlMenuItemListMembersWorker(currentProgram == ProgramState.networks ? lvNetworks : lvFiles);
+        mlMenuItemListMembers_Click(sender, e);
       } );
 
       if (GUIInterface.Instance.License.IsManager || 
